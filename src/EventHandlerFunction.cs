@@ -1,0 +1,4 @@
+/**
+ * @brief ゲームのイベントハンドラ（関数ポインタ型）.
+ */
+public delegate void EventHandlerFunction();

@@ -1,0 +1,261 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+
+
+namespace LeagueGame2 {
+    /// <summary>
+    /// Reference-counted entry for one uniform id and the two textures loaded for it.
+    /// </summary>
+    public class CharaUniform {
+        private int             _req_cnt;
+        private int             _uniform_id;
+        private List<Texture2D> _tex_list;
+        public CharaUniform() {
+
+        }
+        public int GetReqCnt()
+        {
+            return this._req_cnt;
+        }
+        public void AddReqCnt(int add_val)
+        {
+            this._req_cnt += add_val;
+        }
+        public void ResetReqCnt()
+        {
+            this._req_cnt = 0;
+        }
+
+        public int GetUniformId()
+        {
+            return this._uniform_id;
+        }
+        public void SetUniformId( int uniform_id )
+        {
+            this._uniform_id = uniform_id;
+        }
+        public List<Texture2D> GetTexList()
+        {
+            return this._tex_list;
+        }
+        public void SetTexList( List<Texture2D> tex_list )
+        {
+            this._tex_list = tex_list;
+        }
+        public override string ToString()
+        {
+            return string.Format( "{0}:c={1} ", this._uniform_id, this._req_cnt ) + base.ToString(); 
+        }
+    }
+
+    /// <summary>
+    /// Loads uniform textures in batches and frees each one when its request count falls to zero.
+    /// </summary>
+    public class CharaUniformMgr {
+        private List<CharaUniform>              _chara_uniform_list;
+        private List<CharaUniform>              _load_req_chara_uniform_list;
+        private bool                            _is_load_cmp;
+        public CharaUniformMgr() {
+
+        }
+        private static string CreateAssetKey(int uniform_id)
+        {
+            // Zero-padded to ten digits, so id 42 gives "UniformMgr_0000000042"; the load, wait
+            // and release steps all look the asset up by this key.
+            return string.Format("UniformMgr_{0:D10}", uniform_id);
+        }
+        public void Startup()
+        {
+            this._chara_uniform_list = new List<CharaUniform>();
+            this._load_req_chara_uniform_list = new List<CharaUniform>();
+        }
+
+
+        private CharaUniform tmp_GetCharaUniformData(int uniform_id)
+        {
+            for( int i = 0; i< this._chara_uniform_list.Count; ++ i )
+            {
+                CharaUniform data = this._chara_uniform_list[ i ];
+                if ( data.GetUniformId() == uniform_id )
+                {
+                    return data;
+                }
+            }
+            return null;
+        }
+        private CharaUniform tmp_GetLoadReqCharaUniformData( int uniform_id)
+        {
+            for ( int i = 0; i < this._load_req_chara_uniform_list.Count; ++ i )
+            {
+                CharaUniform data = this._load_req_chara_uniform_list[ i ];
+                if ( data.GetUniformId() == uniform_id )
+                {
+                    return data;
+                }
+            }
+            return null;
+        }
+        public void AddLoadRequestCharaUniform(int uniform_id)
+        {
+            // The pending list is checked first, so the same id is never queued twice while a
+            // batch is waiting to load.
+            if ( this.tmp_GetLoadReqCharaUniformData( uniform_id ) != null ) {
+                this.tmp_GetLoadReqCharaUniformData( uniform_id ).AddReqCnt(1);
+                return;
+            }
+            if ( this.tmp_GetCharaUniformData( uniform_id ) != null ) {
+                this.tmp_GetCharaUniformData( uniform_id ).AddReqCnt(1);
+                return;
+            }
+            {
+                // A new id starts at count 1 and stays pending until the next load coroutine runs.
+                CharaUniform data = new CharaUniform();
+                data.SetUniformId( uniform_id );
+                data.AddReqCnt(1);
+                this._load_req_chara_uniform_list.Add( data );
+            }
+        }
+        public bool IsLoadEndCharaUniform()
+        {
+            return this._is_load_cmp;
+        }
+        public void StartLoadReqCharaUniformCoroutine( MonoBehaviour mono)
+        {
+            mono.StartCoroutine( this.StartLoadReqCharaUniformCoroutineFunc( mono ) );
+        }
+        /// <summary>
+        /// True only when every pending key has finished loading; an empty pending list counts as
+        /// finished.
+        /// </summary>
+        protected bool tmp_IsEndLoadAsset()
+        {
+            GameLib.GameAssetMgr assetm_mgr = Singleton<GameLib.GameAssetMgr>.GetInstance();
+            for ( int i = 0; i < this._load_req_chara_uniform_list.Count; ++ i )
+            {
+                CharaUniform data = this._load_req_chara_uniform_list[ i ];
+                int uniform_id    = data.GetUniformId();
+                if ( assetm_mgr.IsEndLoadAsset( CreateAssetKey( uniform_id ) ) == false )
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+        public IEnumerator StartLoadReqCharaUniformCoroutineFunc( MonoBehaviour mono )
+        {
+            GameLib.GameAssetMgr asset_mgr = Singleton<GameLib.GameAssetMgr>.GetInstance();
+            // The flag goes false at the start of a batch; ids added during the wait join the list
+            // and are moved over with it, but their loads are never started here.
+            this._is_load_cmp = false;
+
+            for ( int i =0; i < this._load_req_chara_uniform_list.Count; ++ i)
+            {
+                CharaUniform data   = this._load_req_chara_uniform_list[ i ];
+                int uniform_id      = data.GetUniformId();
+                asset_mgr.StartLoadAsset_CharaUniform2( mono, uniform_id, CreateAssetKey( uniform_id ) );
+            }
+            // Polls once per frame, with no timeout, until all loads are done.
+            while ( this.tmp_IsEndLoadAsset() == false )
+            {
+                yield return null;
+            }
+            // Each entry receives the textures "uniform_00" and "uniform_01" in that order, and
+            // only then moves to the loaded list.
+            for ( int i =0; i < this._load_req_chara_uniform_list.Count; ++ i)
+            {
+                CharaUniform data   = this._load_req_chara_uniform_list[ i ];
+                int uniform_id      = data.GetUniformId();
+
+                List<Texture2D> tex_list = new List<Texture2D>();
+
+                tex_list.Add( asset_mgr.Load2_chara_uniform2<Texture2D>(uniform_id, "uniform_00") );
+                tex_list.Add( asset_mgr.Load2_chara_uniform2<Texture2D>(uniform_id, "uniform_01") );
+                {
+                    data.SetUniformId( uniform_id );
+                    data.SetTexList( tex_list );
+                    this._chara_uniform_list.Add( data );
+                }
+            }
+            // The pending entries are cleared only after all of them have been moved.
+            this._load_req_chara_uniform_list.Clear();
+            this._is_load_cmp = true;
+        }
+
+        public CharaUniform GetCharaUniform(int uniform_id )
+        {
+            CharaUniform data = this.tmp_GetCharaUniformData( uniform_id );
+            if ( data == null )
+            {
+                return null;
+            }
+            return data;
+        }
+
+        public List<Texture2D> GetCharaUniformTextueList(int uniform_id )
+        {
+            CharaUniform data = this.tmp_GetCharaUniformData( uniform_id );
+            if ( data == null )
+            {
+                // Unknown ids get a new empty list rather than null, so callers can iterate over
+                // the result without a check.
+                return new List<Texture2D>();
+            }
+            return data.GetTexList();
+
+        }
+        /// <summary>
+        /// Returns true when the entry was released and removed; the caller relies on this to know
+        /// that list indexes have shifted.
+        /// </summary>
+        private bool tmpReleaseCharaUniform( CharaUniform data, bool is_force)
+        {
+            GameLib.GameAssetMgr asset_mgr = Singleton<GameLib.GameAssetMgr>.GetInstance();
+            
+            if ( data == null ) return false;
+
+            // A forced release drops every outstanding request at once; a normal release drops
+            // one. Either way, a count of 0 or below frees the asset.
+            if ( is_force )
+            {
+                data.ResetReqCnt();
+            } else
+            {
+                data.AddReqCnt( -1 );
+            }
+
+            string name = CreateAssetKey(data.GetUniformId());
+            if ( data.GetReqCnt() <= 0 )
+            {
+                asset_mgr.ReleaseAsset( name, false );
+                this._chara_uniform_list.Remove( data );
+                return true;
+            }
+            return false;
+        }
+        /// <summary>
+        /// Only loaded entries can be released; ids still pending are not found and nothing
+        /// happens.
+        /// </summary>
+        public void ReleaseCharaUniform(int uniform_id, bool is_force)
+        {
+            CharaUniform data = this.tmp_GetCharaUniformData( uniform_id );
+            this.tmpReleaseCharaUniform(data, is_force);  
+        }
+
+        public void ReleaseAll()
+        {
+            // The index moves on only when nothing was removed, because a removal shifts the next
+            // entry into the same slot.
+            int index = 0;
+            while ( index < this._chara_uniform_list.Count )
+            {
+                CharaUniform data = this._chara_uniform_list[ index ];
+                if ( this.tmpReleaseCharaUniform(data, true) == false )
+                {
+                    ++ index;
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Menu
+{
+    /// <summary>
+    /// Singleton MonoBehaviour; no members are declared here.
+    /// </summary>
+    public class MenuManager : SingletonMonoBehaviour2<MenuManager>
+    {
+    }
+}
