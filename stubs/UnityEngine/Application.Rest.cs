@@ -1,0 +1,34 @@
+// Stand-in for Unity's Application (all but its scene part): frame rate, URLs, the log event, the data folders.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+    public static partial class Application
+    {
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+        public static event LogCallback logMessageReceived;
+
+        public static int targetFrameRate { get; set; } = -1;
+
+        // No browser here: the address is printed.
+        public static void OpenURL(string url) { Console.WriteLine("OpenURL: " + url); }
+
+        internal static void RaiseLog(string condition, string stackTrace, LogType type)
+        {
+            LogCallback handler = logMessageReceived;
+            if (handler != null) handler(condition, stackTrace, type);
+        }
+
+        // The folder under which the game's data is kept on this machine (PlayerPrefs' file);
+        // the start and the tests may set it, else the env var UNITY_STANDIN_ROOT, else a folder under the system temp.
+        internal static string dataRoot = Environment.GetEnvironmentVariable("UNITY_STANDIN_ROOT")
+            ?? Path.Combine(Path.GetTempPath(), "unity-standin");
+
+        internal static string persistentDataPath
+        {
+            get { string p = Path.Combine(dataRoot, "persistent"); Directory.CreateDirectory(p); return p; }
+        }
+    }
+}
