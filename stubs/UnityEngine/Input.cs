@@ -1,0 +1,115 @@
+// Stand-in for Unity's Input: one pointer (mouse button 0, touch 0), pressed and released by the start's tap and by tests;
+// no keyboard on the phone, so no key is ever down.
+using System;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public static class Input
+    {
+        static bool held;
+        static int downFrame = -1, upFrame = -1;
+        static GameObject pressedOn;
+
+        // For UnityEngine.EventSystems: a press and a release on an object, and a click (release on the pressed object).
+        internal static event Action<GameObject> PointerDown;
+        internal static event Action<GameObject> PointerUp;
+        internal static event Action<GameObject> PointerClick;
+
+        public static Vector3 mousePosition { get; private set; }
+
+        public static bool GetMouseButton(int button) { return button == 0 && held; }
+
+        public static bool GetMouseButtonDown(int button) { return button == 0 && downFrame == Time.frameCount; }
+
+        public static bool GetMouseButtonUp(int button) { return button == 0 && upFrame == Time.frameCount; }
+
+        public static int touchCount { get { return held || upFrame == Time.frameCount ? 1 : 0; } }
+
+        public static Touch GetTouch(int index) { return new Touch { position = mousePosition }; }
+
+        public static bool GetKey(KeyCode key) { return false; }
+
+        public static bool GetKeyUp(KeyCode key) { return false; }
+
+        // Presses at a screen point during the next frame (on an object, when given: OnMouseDown on its scripts).
+        internal static void Press(Vector3 point, GameObject on)
+        {
+            mousePosition = point;
+            held = true;
+            downFrame = Time.frameCount + 1;
+            pressedOn = on;
+            pendingDown = on;
+        }
+
+        // Releases during the next frame: OnMouseUp on the pressed object, OnMouseUpAsButton when released over it.
+        internal static void Release(GameObject over)
+        {
+            held = false;
+            upFrame = Time.frameCount + 1;
+            pendingUp = pressedOn;
+            pendingUpOver = over;
+            pressedOn = null;
+        }
+
+        // A click on an object: press, one frame, release, one frame.
+        internal static void Tap(GameObject on)
+        {
+            Press(Vector3.zero, on);
+            Engine.Frame();
+            Release(on);
+            Engine.Frame();
+        }
+
+        static GameObject pendingDown, pendingUp, pendingUpOver;
+
+        // Unity sends the mouse messages before Update.
+        internal static void BeginFrame()
+        {
+            GameObject down = pendingDown, up = pendingUp, over = pendingUpOver;
+            pendingDown = pendingUp = pendingUpOver = null;
+            if (down != null)
+            {
+                Engine.SendAll(down, "OnMouseDown");
+                PointerDown?.Invoke(down);
+            }
+            if (up != null)
+            {
+                Engine.SendAll(up, "OnMouseUp");
+                PointerUp?.Invoke(up);
+                if (up == over)
+                {
+                    Engine.SendAll(up, "OnMouseUpAsButton");
+                    PointerClick?.Invoke(up);
+                }
+            }
+        }
+
+        internal static void Reset()
+        {
+            held = false;
+            downFrame = upFrame = -1;
+            pressedOn = pendingDown = pendingUp = pendingUpOver = null;
+            mousePosition = Vector3.zero;
+        }
+    }
+
+    public struct Touch
+    {
+        public Vector2 position { get; set; }
+    }
+
+    public enum KeyCode
+    {
+        None = 0,
+        Return = 13,
+        Space = 32,
+        Z = 122,
+        UpArrow = 273,
+        DownArrow = 274,
+        RightArrow = 275,
+        LeftArrow = 276,
+        RightControl = 305,
+        LeftControl = 306,
+    }
+}
