@@ -98,18 +98,4 @@ namespace UnityEngine
     {
         public Vector2 position { get; set; }
     }
-
-    public enum KeyCode
-    {
-        None = 0,
-        Return = 13,
-        Space = 32,
-        Z = 122,
-        UpArrow = 273,
-        DownArrow = 274,
-        RightArrow = 275,
-        LeftArrow = 276,
-        RightControl = 305,
-        LeftControl = 306,
-    }
 }

@@ -15,7 +15,7 @@ namespace UnityEngine
         internal static bool Serialized(FieldInfo f)
         {
             if (f.IsStatic || f.IsInitOnly || f.IsNotSerialized) return false;
-            if (!f.IsPublic && !Array.Exists(f.GetCustomAttributes(false), a => a.GetType().Name == "SerializeField")) return false;
+            if (!f.IsPublic && !Attribute.IsDefined(f, typeof(SerializeField))) return false;
             Type t = f.FieldType;
             if (t.IsArray) t = t.GetElementType();
             else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) t = t.GetGenericArguments()[0];
