@@ -13,17 +13,13 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
 
-        public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
-
         public Component[] GetComponents(Type type) { return gameObject.GetComponents(type); }
 
         public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
 
-        public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-
-        public T GetComponentInChildren<T>(bool includeInactive)
+        public T GetComponentInChildren<T>()
         {
-            T[] all = GetComponentsInChildren<T>(includeInactive);
+            T[] all = GetComponentsInChildren<T>();
             if (all.Length > 0) return all[0];
             return gameObject.placeholder ? gameObject.GetComponent<T>() : default(T);
         }
@@ -38,22 +34,18 @@ namespace UnityEngine
             return default(T);
         }
 
-        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        public T[] GetComponentsInChildren<T>()
         {
             var found = new System.Collections.Generic.List<T>();
-            Collect(transform, includeInactive, found);
+            Collect(transform, found);
             return found.ToArray();
         }
 
-        static void Collect<T>(Transform t, bool includeInactive, System.Collections.Generic.List<T> found)
+        static void Collect<T>(Transform t, System.Collections.Generic.List<T> found)
         {
-            if (!includeInactive && !t.gameObject.activeInHierarchy) return;
+            if (!t.gameObject.activeInHierarchy) return;
             foreach (Component c in t.gameObject.GetComponents(typeof(T))) found.Add((T)(object)c);
-            foreach (Transform child in t.children.ToArray()) Collect(child, includeInactive, found);
+            foreach (Transform child in t.children.ToArray()) Collect(child, found);
         }
-
-        public bool CompareTag(string tag) { return gameObject.tag == tag; }
     }
 }

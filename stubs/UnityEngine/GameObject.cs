@@ -27,11 +27,6 @@ namespace UnityEngine
             AddComponent<Transform>();
         }
 
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
-
         public Transform transform { get { return (Transform)components[0]; } }
 
         public GameObject gameObject { get { return this; } }
@@ -102,10 +97,6 @@ namespace UnityEngine
 
         public T[] GetComponentsInChildren<T>() { return transform.GetComponentsInChildren<T>(); }
 
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return transform.GetComponentsInChildren<T>(includeInactive); }
-
-        public bool CompareTag(string tag) { return this.tag == tag; }
-
         public static GameObject Find(string name)
         {
             if (name.Contains('/'))
@@ -122,11 +113,5 @@ namespace UnityEngine
             }
             return Engine.Live().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         }
-
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-
-        public static GameObject FindGameObjectWithTag(string tag) { return Engine.Live().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy); }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.Live().Where(g => g.tag == tag && g.activeInHierarchy).ToArray(); }
     }
 }

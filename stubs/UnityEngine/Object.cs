@@ -16,6 +16,8 @@ namespace UnityEngine
             set { if (this is Component c && c.gameObject != null) c.gameObject.name = value; else _name = value; }
         }
 
+        public HideFlags hideFlags { get; set; }
+
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
         public static implicit operator bool(Object o) { return !IsNull(o); }
@@ -42,8 +44,6 @@ namespace UnityEngine
             return copy;
         }
 
-        public int GetInstanceID() { return base.GetHashCode(); }
-
         // A copy: a GameObject (or a component's object) is cloned with its children and components; other assets are copied shallowly.
         public static Object Instantiate(Object original) { return Engine.Clone(original, null); }
 
@@ -66,10 +66,6 @@ namespace UnityEngine
         }
 
         public static Object FindObjectOfType(Type type) { return Engine.FindObjects(type).FirstOrDefault(); }
-
-        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-
-        public static Object[] FindObjectsOfType(Type type) { return Engine.FindObjects(type).ToArray(); }
 
         public static T[] FindObjectsOfType<T>() where T : Object { return Engine.FindObjects(typeof(T)).Cast<T>().ToArray(); }
     }

@@ -16,7 +16,7 @@ namespace UnityEngine
             set { SetParent(value); }
         }
 
-        public Transform root
+        internal Transform root
         {
             get
             {
