@@ -1,5 +1,11 @@
-// The start: stands in for the Unity player. Fills the scene table, loads the first scene and runs the player loop.
+// The start: stands in for the Unity player. Starts the game's server stand-in, fills the scene table, loads the first
+// scene (or the named one), runs the player loop, then takes lines from standard input:
+//   tap <object path>   clicks that object      run <n>   runs n frames
+//   tree                prints the active objects and the text they show       quit
 using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
 
 namespace Start
 {
@@ -7,8 +13,56 @@ namespace Start
     {
         public static int Main(string[] args)
         {
-            Console.WriteLine("start: the engine stand-in is not laid yet");
+            string scene = args.Length > 0 ? args[0] : SceneTable.First;
+            int frames = args.Length > 1 ? int.Parse(args[1]) : 600;
+            StartServer();
+            SceneTable.Fill();
+            if (!Engine.Scenes.ContainsKey(scene))
+            {
+                Console.WriteLine("no scene named " + scene);
+                return 1;
+            }
+            Engine.Build(scene);
+            Engine.Run(frames);
+            string line;
+            while ((line = Console.ReadLine()) != null)
+            {
+                string[] words = line.Trim().Split(new[] { ' ' }, 2);
+                if (words[0] == "quit") break;
+                if (words[0] == "run") Engine.Run(int.Parse(words[1]));
+                else if (words[0] == "tree") Tree();
+                else if (words[0] == "tap")
+                {
+                    GameObject target = GameObject.Find(words[1]);
+                    if (target == null) Console.WriteLine("no active object " + words[1]);
+                    else Input.Tap(target);
+                }
+                else if (words[0] != "") Console.WriteLine("commands: tap <object path>, run <n>, tree, quit");
+            }
+            Console.WriteLine("scene " + Application.loadedLevelName + ", frame " + Time.frameCount + ", exceptions in game callbacks: " + Engine.Exceptions);
             return 0;
+        }
+
+        static void StartServer()
+        {
+        }
+
+        static void Tree()
+        {
+            foreach (GameObject root in Engine.Roots().Where(g => g.activeSelf)) Print(root.transform, "");
+        }
+
+        static void Print(Transform t, string indent)
+        {
+            string shown = "";
+            foreach (Component c in t.gameObject.GetComponents(typeof(Component)))
+            {
+                PropertyInfo text = c.GetType().GetProperty("text", typeof(string));
+                if (text != null) shown += " \"" + text.GetValue(c) + "\"";
+            }
+            Console.WriteLine(indent + t.name + shown);
+            foreach (Transform child in t)
+                if (child.gameObject.activeSelf) Print(child, indent + "  ");
         }
     }
 }
