@@ -28,6 +28,13 @@ namespace UnityEngine
 
         internal static void Register(GameObject g) { objects.Add(g); }
 
+        // Lists of engine objects are changed by reference: Object's == makes all destroyed objects equal, as in Unity.
+        internal static void RemoveRef<T>(List<T> list, T item)
+        {
+            int i = list.FindIndex(x => ReferenceEquals(x, item));
+            if (i >= 0) list.RemoveAt(i);
+        }
+
         internal static IEnumerable<GameObject> Live() { return objects.Where(g => !g.destroyed).ToArray(); }
 
         internal static IEnumerable<GameObject> Roots() { return Live().Where(g => g.transform.parent == null); }
@@ -166,8 +173,8 @@ namespace UnityEngine
                 foreach (Transform child in g.transform.children.ToArray()) DestroyNow(child.gameObject);
                 foreach (Component c in g.components.ToArray()) DestroyNow(c);
                 g.destroyed = true;
-                if (g.transform.parent != null) g.transform.parent.children.Remove(g.transform);
-                objects.Remove(g);
+                if (g.transform.parent != null) RemoveRef(g.transform.parent.children, g.transform);
+                RemoveRef(objects, g);
                 return;
             }
             Component component = obj as Component;
@@ -181,7 +188,7 @@ namespace UnityEngine
                     StopCoroutines(b, c => true);
                 }
                 component.destroyed = true;
-                if (!(component is Transform)) component.gameObject.components.Remove(component);
+                if (!(component is Transform)) RemoveRef(component.gameObject.components, component);
                 return;
             }
             obj.destroyed = true;
@@ -193,7 +200,7 @@ namespace UnityEngine
         {
             GameObject g = original as GameObject ?? (original as Component)?.gameObject;
             if (g == null) return original.Copy();
-            var map = new Dictionary<Object, Object>();
+            var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             suspend++;
             GameObject copy;
             try
@@ -357,12 +364,9 @@ namespace UnityEngine
             foreach (MonoBehaviour b in all)
                 if (Runs(b) && b.started) Send(b, "OnGUI");
             StepCoroutines(true);
-            foreach (var pair in pendingDestroy.ToArray())
-                if (pair.Value <= Time.time)
-                {
-                    pendingDestroy.Remove(pair);
-                    DestroyNow(pair.Key);
-                }
+            var due = pendingDestroy.Where(pair => pair.Value <= Time.time).ToArray();
+            pendingDestroy.RemoveAll(pair => pair.Value <= Time.time);
+            foreach (var pair in due) DestroyNow(pair.Key);
             if (pendingScene != null) LoadScene();
         }
 
@@ -403,7 +407,7 @@ namespace UnityEngine
         internal static void Build(string name)
         {
             LoadedScene = name;
-            var before = new HashSet<GameObject>(Live());
+            var before = new HashSet<GameObject>(Live(), ReferenceEqualityComparer.Instance);
             suspend++;
             try { Scenes[name](); }
             finally { suspend--; }

@@ -72,7 +72,7 @@ namespace UnityEngine
         internal void Attach(Transform parent)
         {
             bool was = gameObject.activeInHierarchy;
-            if (_parent != null) _parent.children.Remove(this);
+            if (_parent != null) Engine.RemoveRef(_parent.children, this);
             _parent = parent;
             if (parent != null) parent.children.Add(this);
             bool now = gameObject.activeInHierarchy;
