@@ -1,0 +1,48 @@
+// Stand-in for Unity's Animator: the clips are not here, so each state played runs for one second of game time
+// (normalizedTime goes 0 to 1 and on, scaled by speed); parameters are kept.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Animator : Behaviour
+    {
+        const float StateLength = 1f;
+
+        string state = "";
+        float startTime;
+        readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
+
+        public float speed { get; set; } = 1f;
+
+        public void Play(string stateName) { Play(stateName, -1, 0f); }
+
+        public void Play(string stateName, int layer) { Play(stateName, layer, 0f); }
+
+        public void Play(string stateName, int layer, float normalizedTime)
+        {
+            state = stateName;
+            startTime = Time.time - normalizedTime * StateLength / (speed != 0f ? speed : 1f);
+        }
+
+        public void StopPlayback() { }
+
+        public void SetBool(string name, bool value) { bools[name] = value; }
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+        {
+            return new AnimatorStateInfo(state, (Time.time - startTime) * speed / StateLength);
+        }
+    }
+
+    public struct AnimatorStateInfo
+    {
+        readonly string name;
+
+        internal AnimatorStateInfo(string name, float normalizedTime) { this.name = name; this.normalizedTime = normalizedTime; }
+
+        public float normalizedTime { get; }
+
+        // A state name, or "Layer.State".
+        public bool IsName(string name) { return this.name == name || name.EndsWith("." + this.name); }
+    }
+}
