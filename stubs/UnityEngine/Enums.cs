@@ -1,6 +1,13 @@
 // Stand-in for Unity's small enums that the game's code names.
 namespace UnityEngine
 {
+    public enum KeyCode
+    {
+        None = 0, Return = 13, Space = 32, Z = 122,
+        UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276,
+        RightControl = 305, LeftControl = 306
+    }
+
     public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 
     public enum TextAlignment { Left, Center, Right }
