@@ -17,7 +17,7 @@ namespace UnityEngine
         // The enabled cameras, by depth.
         public static Camera[] allCameras
         {
-            get { return Engine.FindObjects(typeof(Camera)).Cast<Camera>().Where(c => c.isActiveAndEnabled).OrderBy(c => c.depth).ToArray(); }
+            get { return Engine.FindObjects(typeof(Camera)).Cast<Camera>().Where(c => c.enabled && c.gameObject.activeInHierarchy).OrderBy(c => c.depth).ToArray(); }
         }
 
         float UnitsPerPixel { get { return orthographicSize * 2f / pixelHeight; } }
