@@ -55,7 +55,8 @@ namespace UnityEngine
         // A click on an object: press, one frame, release, one frame.
         internal static void Tap(GameObject on)
         {
-            Press(Vector3.zero, on);
+            Camera cam = Camera.main;
+            Press(cam != null ? cam.WorldToScreenPoint(on.transform.position) : Vector3.zero, on);
             Engine.Frame();
             Release(on);
             Engine.Frame();
