@@ -1,10 +1,11 @@
 // Stand-in for the iTween tweening plug-in: each tween is a component on the tweened object that,
 // over the player loop's frames, moves or scales its transform, or tweens a value handed to
-// "onupdate", and calls "onstart"/"onupdate"/"oncomplete" by SendMessage on their "...target"
-// objects (by default the tweened object). Keys are read without regard to case, as callers
-// write both "easeType" and "easetype".
+// "onupdate", and calls the methods named by "onstart"/"onupdate"/"oncomplete" on the scripts of
+// their "...target" objects (by default the tweened object), as SendMessage does. Keys are read
+// without regard to case, as callers write both "easeType" and "easetype".
 using System;
 using System.Collections;
+using System.Reflection;
 using UnityEngine;
 
 public class iTween : MonoBehaviour
@@ -232,6 +233,7 @@ public class iTween : MonoBehaviour
         }
     }
 
+    /// <summary>Calls the named method, with the value if one is given, on each script of the key's target, as SendMessage would.</summary>
     private void Callback(string key, object value)
     {
         string method = (string)Arg(_args, key);
@@ -240,13 +242,15 @@ public class iTween : MonoBehaviour
             return;
         }
         GameObject target = (GameObject)Arg(_args, key + "target") ?? gameObject;
-        if (value == null)
+        object[] parameters = value == null ? new object[0] : new object[] { value };
+        foreach (MonoBehaviour script in target.GetComponents<MonoBehaviour>())
         {
-            target.SendMessage(method);
-        }
-        else
-        {
-            target.SendMessage(method, value);
+            MethodInfo info = script.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic,
+                null, Array.ConvertAll(parameters, p => p.GetType()), null);
+            if (info != null)
+            {
+                info.Invoke(script, parameters);
+            }
         }
     }
 
@@ -255,11 +259,11 @@ public class iTween : MonoBehaviour
         switch (_easeType)
         {
             case EaseType.easeOutSine:
-                return Mathf.Sin(t * Mathf.PI / 2.0f);
+                return (float)Math.Sin(t * Math.PI / 2.0);
             case EaseType.easeInOutSine:
-                return -0.5f * (Mathf.Cos(Mathf.PI * t) - 1.0f);
+                return -0.5f * ((float)Math.Cos(Math.PI * t) - 1.0f);
             case EaseType.easeOutExpo:
-                return t >= 1.0f ? 1.0f : 1.0f - Mathf.Pow(2.0f, -10.0f * t);
+                return t >= 1.0f ? 1.0f : 1.0f - (float)Math.Pow(2.0, -10.0 * t);
             case EaseType.easeOutBack:
                 const float s = 1.70158f;
                 t -= 1.0f;
