@@ -1,6 +1,4 @@
 using UnityEngine;
-using Amazing;
-using Amazing.Unity;
 
 /// <summary>
 /// Empty component with no behavior of its own.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using PartsFunction;
 
 /// <summary>
 /// Shows the navigator line that matches the selected tab. Lines are added with AddNavi in tab

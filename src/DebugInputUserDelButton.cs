@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using GameDataTable;
-using GameDataTableExtension;
 
 /// <summary>
 /// Debug row with a single button that deletes the current user on the server and, on completion,

@@ -1,6 +1,4 @@
 using UnityEngine;
-using GameDataTable;
-using GameDataTableExtension;
 
 /// <summary>
 /// Toggles the debug menu panel and offers a button that loads the "debug" scene.

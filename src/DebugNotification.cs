@@ -1,6 +1,4 @@
 using UnityEngine;
-using GameDataTable;
-using GameDataTableExtension;
 
 /// <summary>
 /// Debug row that shows the user's push notification setting and flips it.

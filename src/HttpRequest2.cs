@@ -8,8 +8,6 @@ using System.Text;
 using UnityEngine;
 using GameLib;
 using System.Collections.Specialized;
-using miniJSON;
-using Tapjoy;
 
 public class HttpRequest2
 {

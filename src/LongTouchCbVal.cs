@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using AttachUtil;
 
 public class LongTouchCbVal : MonoBehaviour {
 	#region public.

@@ -1,7 +1,5 @@
 using UnityEngine;
 using GameLib;
-using DialogUtility;
-using ModalWindow;
 using OwnerRoomVer5;
 /// <summary>
 /// Main menu root. Init must run before any other member, since it resolves the child panels and

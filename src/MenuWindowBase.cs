@@ -1,9 +1,7 @@
 using UnityEngine;
 using GameLib;
-using DialogUtility;
 using System.Collections;
 using System.Collections.Generic;
-using ModalWindow;
 using OwnerRoomVer5;
 using UnityEngine.UI;
 /// <summary>

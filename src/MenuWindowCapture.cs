@@ -1,8 +1,6 @@
 using UnityEngine;
 using GameLib;
-using DialogUtility;
 using Lobi;
-using ModalWindow;
 /// <summary>
 /// Links window: each button opens the community or an external page. The return button only closes
 /// the window.

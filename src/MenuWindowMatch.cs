@@ -1,9 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using GameLib;
-using DialogUtility;
 using System.Collections.Generic;
-using ModalWindow;
 /// <summary>
 /// Match window with four fixed slots, positions 1 to 4, each filled from the menu match data or
 /// shown as unopened.

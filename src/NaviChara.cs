@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using GameLib;
-using GameLib.Enum;
 
 /// <summary>
 /// Guide character that picks lines by place and condition, shows them in a message window and

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;		// List<T>使用
 
 using StdChara;
-using PositionDef;
 
 // ポジションパネル
 public class PositionPanel : MonoBehaviour

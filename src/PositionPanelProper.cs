@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;		// List<T>使用
 
-using PositionDef;
 
 // ポジションパネルの適正
 public class PositionPanelProper : MonoBehaviour

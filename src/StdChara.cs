@@ -1,5 +1,4 @@
 using Chara;
-using Deck;
 using GameLib;
 using LeagueGame2;
 using System;

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Security.Cryptography;
 using GameLib;
-using GameLib.GameApp;
-using GameLib.StdUtil;
 using TakeOver;
 using UnityEngine;
 

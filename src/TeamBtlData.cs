@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using GameLib;
 using LitJson;
-using Tapjoy;
 
 /// <summary>
 /// Team battle standings parsed from a response: per-user data under "i" and world data under "w",

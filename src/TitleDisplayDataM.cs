@@ -4,12 +4,7 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using GameVars;
-using GameResources;
-using GemUpdater;
 
-using StdItem;
-using GameStates;
 
 
 /// <summary>

@@ -5,8 +5,6 @@ using System;
 using System.IO;
 
 using GameLib;
-using GameLib2;
-using GameGlobal;
 using Bingo;
 
 namespace Bingo

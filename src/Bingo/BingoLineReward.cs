@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using GameLib;
-using GameLib2;
 using Bingo;
 
 namespace Bingo

@@ -3,7 +3,6 @@ using System.Collections;
 using GameLib;
 using System.Collections.Generic;
 
-using League2;
 
 namespace Caution
 {

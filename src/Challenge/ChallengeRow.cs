@@ -1,4 +1,3 @@
-using PartsFunction;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

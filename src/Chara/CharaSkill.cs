@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using GameLib;
 using Random = UnityEngine.Random;
 using UnityEngine.SceneManagement;
-using CommonServerAPI;
 
 namespace Chara
 {

@@ -3,7 +3,6 @@ using System.Collections;
 using GameLib;
 using System.Collections.Generic;
 using LitJson;
-using CommonServerAPI;
 
 namespace Chara
 {

@@ -3,7 +3,6 @@ using StdChara;
 using SpriteUtil;
 using Status;
 using System.Collections.Generic;
-using Staff;
 using Team;
 
 namespace Expedition

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using GameLib;
-using VRAirMessage;
 
 /// <summary>
 /// フレンド

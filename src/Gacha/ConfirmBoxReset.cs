@@ -1,6 +1,5 @@
 using System;
 using GameLib;
-using GameLib.Animation;
 using UnityEngine;
 
 namespace Gacha

@@ -5,7 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Text;    
 using System.Security.Cryptography;
-using LorriTec.CryptDataProvider;    
 
 namespace GameLib
 {

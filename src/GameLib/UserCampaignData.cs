@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 
 using GameLib;
-using MatchData;
 
 namespace GameLib
 {

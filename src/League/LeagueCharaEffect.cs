@@ -1,6 +1,5 @@
 using UnityEngine;
 using Adv;
-using GameDataUserDefine;
 
 
 namespace League

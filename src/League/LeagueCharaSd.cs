@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using GameDataUserDefine;
 
 namespace League
 {

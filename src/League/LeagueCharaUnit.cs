@@ -3,7 +3,6 @@ using UnityEngine;
 using GameLib;
 using StdChara;
 
-using UnitDeck;
 
 
 namespace League {

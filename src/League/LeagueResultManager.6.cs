@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 using GameLib;
-using DG.Tweening;
 using SpriteUtil;
 
 namespace League

@@ -1,11 +1,6 @@
 #region Preamble
 using System.Collections.Generic;
-using MarchingBytes;
 using UnityEngine;
-using DeviceKit;
-using UnitResource;
-using legacy;
-using master;
 
 #endregion
 #region LeagueResultManager

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using GameLib;
 using UnityEngine;
-using TutorialClasses;
 
 namespace League2Result
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using GameLib;
-using General;
 namespace League2Select
 {
     /// <summary>

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System;
 using GameLib;
 using StdChara;
-using StdAchieve;
 using LitJson;
 using TEAM_BTL_RANK = GameLib.TeamBtlRankMasterDataMgr.RANK_PTN_ID;
 

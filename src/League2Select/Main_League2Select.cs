@@ -6,9 +6,7 @@ using LeagueGame2;
 using GameLib;
 using Team;
 using StdChara;
-using StdPlayer;
 using Adv;
-using CharaList;
 
 using Diccionary_TBData = System.Collections.Generic.Dictionary<string, System.Object>;
 

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using GameLib;
-using GameLib.UI;
 
 namespace League2Select
 {

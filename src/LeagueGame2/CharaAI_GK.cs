@@ -1,4 +1,3 @@
-using DatabaseCommon;
 using UnityEngine;
 using UnityEngine.UI;
 

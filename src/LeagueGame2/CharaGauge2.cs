@@ -1,5 +1,4 @@
 using UnityEngine;
-using DatabaseCommon;
 
 namespace LeagueGame2 {
     /// <summary>

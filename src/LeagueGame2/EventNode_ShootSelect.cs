@@ -1,5 +1,4 @@
 using UnityEngine;
-using MyBehaviour;
 using Data;
 
 namespace LeagueGame2 {

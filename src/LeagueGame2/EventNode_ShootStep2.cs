@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using MyBehaviour;
 
 namespace LeagueGame2 {
 	/// <summary>

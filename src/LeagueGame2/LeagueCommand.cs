@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using LeagueGame2;
-using GameMemberSystem;
 
 namespace LeagueGame2
 {

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using LitJson;
 using League;
-using SoccerSdk;
 
 namespace LeagueGame2
 {

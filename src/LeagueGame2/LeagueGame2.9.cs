@@ -4,12 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using GameLib;
 using LitJson;
-using SharedMaster;
-using MasterData;
-using MasterData.Common;
-using MasterData.LeagueStage;
-using SharedMasterData.Common;
-using SharedMasterData.LeagueStage;
 
 namespace LeagueGame2
 {

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Tapjoy;
-using DeckCheck;
 
 namespace LeagueGame2
 {

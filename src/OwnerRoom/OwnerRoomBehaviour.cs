@@ -4,7 +4,6 @@ using Paging;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using DataTables;
 using GameLib;
 using Lobi;
 using Menu;

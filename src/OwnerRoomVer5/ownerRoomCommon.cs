@@ -3,11 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using GameLib;
 using StdChara;
-using TutorialGame;
-using Live;
-using AdvScheduler;
-using Event;
-using Gallery;
 using Adv;
 using System.Collections;
 

@@ -3,7 +3,6 @@ using System.Collections;
 using GameLib;
 using UnityEngine;
 using System;
-using Stage;
 
 /**
  * ランキンング選択Manager

@@ -4,9 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using HttpRequest2;
 using GameLib;
-using gcloud_http;
 using LitJson;
-using Nightmare;
 using RankingVote;
 
 namespace RankingVote

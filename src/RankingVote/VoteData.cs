@@ -2,8 +2,6 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 using HttpRequest2;
-using Nightmare;
-using nw.util;
 using LitJson;
 
 namespace RankingVote

@@ -3,7 +3,6 @@ using System.Collections;
 
 using System.Collections.Generic;
 
-using Adv_TagCommand;
 
 namespace Scout
 {

@@ -1,7 +1,5 @@
 using UnityEngine;
 using GameLib;
-using GameLib.GameApp;
-using GameLib.StdUtil;
 
 namespace Team
 {

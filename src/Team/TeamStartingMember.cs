@@ -1,10 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using StdChara;
-using StdItem;
-using GemUpdater;
-using Effect;
-using StdSkill;
 
 using Deck2;
 

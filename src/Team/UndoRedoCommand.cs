@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using StdChara;
-using StdItem;
-using GemUpdater;
 using Deck2;
 
 

@@ -1,11 +1,4 @@
 using UnityEngine;
-using GameVars;
-using GameResources;
-using GameStates;
-using GemUpdater;
-using GemUpdater.PlayerSerial;
-using GemUpdater.PlayerSerial.Cheat;
-using GemUpdater.PlayerSerial.Condition;
 
 namespace Title {
 public class StdTitle{

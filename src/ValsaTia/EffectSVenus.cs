@@ -1,5 +1,3 @@
-using CriWare;
-using CriWare.UI;
 using GameLib;
 using UnityEngine;
 using UnityEngine.UI;

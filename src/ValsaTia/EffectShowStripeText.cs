@@ -2,7 +2,6 @@ using UnityEngine;
 
 using GameLib;
 using UnityEngine.UI;
-using CriWare;
 
 
 namespace ValsaTia {

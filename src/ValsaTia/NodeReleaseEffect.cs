@@ -3,7 +3,6 @@ using UnityEngine;
 using System;
 
 using GameLib;
-using CriWare;
 
 namespace ValsaTia {
     /// <summary>

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-using CriWare;
 using GameLib;
 using System;
 

@@ -4,7 +4,6 @@ using System;
 
 using GameLib;
 using Adv;
-using Counter;
 
 namespace ValsaTia
 {

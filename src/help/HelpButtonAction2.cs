@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using GameLib;
-using GameData;
 
 namespace help
 {
