@@ -612,6 +612,13 @@ public static class Common
 		if( a_type.IsEnum ) {
 			return Enum.ToObject(a_type, long.Parse(a_val.ToString()));
 		}
+		if( a_type == typeof(bool) ) {
+			int num;
+			if( int.TryParse(a_val.ToString(), out num) ) {
+				return num != 0;
+			}
+			return bool.Parse(a_val.ToString());
+		}
 		if( a_type == typeof(DateTime) ) {
 			return TimeManager.String2DateTime(a_val.ToString());
 		}
