@@ -108,19 +108,19 @@ namespace League2Select
 			// Each text field is optional. A null reference skips that value.
 			if( _text_unit_rank != null )
 			{
-				_text_unit_rank.SetText( GameLib.Common.GetValueCommaStr( a_dragon_league_prev_result_data.GetRank() ) );
+				_text_unit_rank.SetText( Common.GetValueCommaStr( a_dragon_league_prev_result_data.GetRank() ) );
 			}
 			if( _text_unit_point != null )
 			{
-				_text_unit_point.SetText( GameLib.Common.GetValueCommaStr( a_dragon_league_prev_result_data.GetPoint() ) );
+				_text_unit_point.SetText( Common.GetValueCommaStr( a_dragon_league_prev_result_data.GetPoint() ) );
 			}
 			if( _text_unit_up_border != null )
 			{
-				_text_unit_up_border.SetText( GameLib.Common.GetValueCommaStr( a_dragon_league_prev_result_data.GetUpBorder() ) );
+				_text_unit_up_border.SetText( Common.GetValueCommaStr( a_dragon_league_prev_result_data.GetUpBorder() ) );
 			}
 			if( _text_unit_down_border != null )
 			{
-				_text_unit_down_border.SetText( GameLib.Common.GetValueCommaStr( a_dragon_league_prev_result_data.GetDownBorder() ) );
+				_text_unit_down_border.SetText( Common.GetValueCommaStr( a_dragon_league_prev_result_data.GetDownBorder() ) );
 			}
 
 			//報酬の表示.
@@ -128,9 +128,9 @@ namespace League2Select
 			List<RewardNode> reward_list = a_dragon_league_prev_result_data.GetRankReward();
 			// The reward uses the second icon slot only. It starts as the empty placeholder and is
 			// swapped only when a reward exists.
-			GameObject result_icon = GameLib.Common.GetFindGameObj( _reward_icon_obj_list[ 1 ] , "Icon" );
+			GameObject result_icon = Common.GetFindGameObj( _reward_icon_obj_list[ 1 ] , "Icon" );
 			result_icon.SetActive( false );
-			GameObject result_empty_icon = GameLib.Common.GetFindGameObj( _reward_icon_obj_list[ 1 ] , "item_empty" );
+			GameObject result_empty_icon = Common.GetFindGameObj( _reward_icon_obj_list[ 1 ] , "item_empty" );
 			result_empty_icon.SetActive( true );
 
 			
@@ -227,14 +227,14 @@ namespace League2Select
 			// for 3 (comma hidden too), three plus 0.07 for 2, and four plus 0.07 for 1.
 			const float ADD_WIDTH = 0.24f;
 			//それぞれの桁のゲームオブジェクトの取得.
-			SpriteRenderer number_1 = ( GameLib.Common.GetFindGameObj( a_number_obj , "num 4" ) ).GetComponent< SpriteRenderer >();
-			SpriteRenderer number_10 = ( GameLib.Common.GetFindGameObj( a_number_obj , "num 3" ) ).GetComponent< SpriteRenderer >();
-			SpriteRenderer number_100 = ( GameLib.Common.GetFindGameObj( a_number_obj , "num 2" ) ).GetComponent< SpriteRenderer >();
-			SpriteRenderer number_1000 = ( GameLib.Common.GetFindGameObj( a_number_obj , "num 1" ) ).GetComponent< SpriteRenderer >();
-			SpriteRenderer number_max = ( GameLib.Common.GetFindGameObj( a_number_obj , "num" ) ).GetComponent< SpriteRenderer >();
+			SpriteRenderer number_1 = ( Common.GetFindGameObj( a_number_obj , "num 4" ) ).GetComponent< SpriteRenderer >();
+			SpriteRenderer number_10 = ( Common.GetFindGameObj( a_number_obj , "num 3" ) ).GetComponent< SpriteRenderer >();
+			SpriteRenderer number_100 = ( Common.GetFindGameObj( a_number_obj , "num 2" ) ).GetComponent< SpriteRenderer >();
+			SpriteRenderer number_1000 = ( Common.GetFindGameObj( a_number_obj , "num 1" ) ).GetComponent< SpriteRenderer >();
+			SpriteRenderer number_max = ( Common.GetFindGameObj( a_number_obj , "num" ) ).GetComponent< SpriteRenderer >();
 
-			GameObject camma = GameLib.Common.GetFindGameObj( a_number_obj , "camma" );
-			GameObject by = GameLib.Common.GetFindGameObj( a_number_obj , "by" );
+			GameObject camma = Common.GetFindGameObj( a_number_obj , "camma" );
+			GameObject by = Common.GetFindGameObj( a_number_obj , "by" );
 			
 			//数字を入れる.
 			string[] number_ary = Resource.GetLeagueResultNumber( Resource.Kind.Start_Number , Mathf.FloorToInt( a_object_data._num % 10 ) );

@@ -35,17 +35,17 @@ namespace League2Select
 			Exhibition2DataM exhibition_m = _parent_wnd.GetExhibitionData();
 
 			//自分自身のやつを取得.
-			GameObject target_icon = GameLib.Common.GetFindGameObj_formPath( this.gameObject , "Icon" );
-			GameObject target_info = GameLib.Common.GetFindGameObj_formPath( this.gameObject , "owner_info" );
+			GameObject target_icon = Common.GetFindGameObj_formPath( this.gameObject , "Icon" );
+			GameObject target_info = Common.GetFindGameObj_formPath( this.gameObject , "owner_info" );
 
-			GameObject target_event_info = GameLib.Common.GetFindGameObj_formPath( this.gameObject , "owner_info_event" );
+			GameObject target_event_info = Common.GetFindGameObj_formPath( this.gameObject , "owner_info_event" );
 
-			GameObject submit_button = GameLib.Common.GetFindGameObj_formPath( this.gameObject , "btn_exivision_submit" );
-			GameObject missing_button = GameLib.Common.GetFindGameObj_formPath( this.gameObject , "btn_lack_actionP" );
+			GameObject submit_button = Common.GetFindGameObj_formPath( this.gameObject , "btn_exivision_submit" );
+			GameObject missing_button = Common.GetFindGameObj_formPath( this.gameObject , "btn_lack_actionP" );
 
 			//--共通処理
 
-			GameLib.Common.SetFindTextVal2( this.gameObject , "flag_owner_level/_dytext_owner_lv" , _user_info_data.GetOwnerLvStr() );
+			Common.SetFindTextVal2( this.gameObject , "flag_owner_level/_dytext_owner_lv" , _user_info_data.GetOwnerLvStr() );
 
 			ObjectIcon target_object_icon =  target_icon.GetComponent< ObjectIcon >();
 			target_object_icon.SetIcon( ObjectIcon.TYPE.CHARA_ICON , ObjectIcon.SIZE.SIZE_96 , _user_info_data.GetCaptainCharaId() , _user_info_data.GetCaptainCharaPose() , _user_info_data.GetCaptainCharaCostume() , ObjectIcon.FRAME.NOT_TOUCH );

@@ -60,7 +60,7 @@ namespace NameChange
         {
             // The message is written only if the child path and its TextUnit exist; otherwise the
             // dialog opens with its existing title.
-            GameObject obj = GameLib.Common.GetFindGameObj_formPath(this.gameObject, "Dialog/text_title_recieve");
+            GameObject obj = Common.GetFindGameObj_formPath(this.gameObject, "Dialog/text_title_recieve");
             if (obj != null)
             {
                 TextUnit text = obj.GetComponent<TextUnit>();

@@ -324,7 +324,7 @@ namespace OwnerRoom
 			int vlv = userInfo.VipLv;
 			// Shows only the child whose name equals the VIP level, for example "3". All other
 			// children were hidden above.
-			GameObject eff = GameLib.Common.GetFindGameObj(_ownerVipLv, vlv.ToString());
+			GameObject eff = Common.GetFindGameObj(_ownerVipLv, vlv.ToString());
 			eff.SetActive(true);
 			
 			
