@@ -1,3 +1,5 @@
+// GUIScaler. Not in GUIScaler.cs: that name differs from GuiScaler.cs only by case, and the build
+// (like case-blind file systems) takes the two as one file.
 using UnityEngine;
 
 /// <summary>
