@@ -1,5 +1,4 @@
 using UnityEngine;
-using Message;
 using StdChara;
 
 namespace OwnerRoom

@@ -5,7 +5,6 @@
 //----------------------------------------------------------
 using UnityEngine;
 using System.Collections.Generic;
-using Message;
 
 namespace Shop {
 	/// <summary>

@@ -4,7 +4,6 @@
 // </summary>
 //----------------------------------------------------------
 using UnityEngine;
-using Message;
 
 namespace Shop {
 	/// <summary>
