@@ -4,7 +4,6 @@ using Paging;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using DataTables;
 using GameLib;
 using Lobi;
 using Menu;
@@ -324,7 +323,7 @@ namespace OwnerRoom
 			int vlv = userInfo.VipLv;
 			// Shows only the child whose name equals the VIP level, for example "3". All other
 			// children were hidden above.
-			GameObject eff = GameLib.Common.GetFindGameObj(_ownerVipLv, vlv.ToString());
+			GameObject eff = Common.GetFindGameObj(_ownerVipLv, vlv.ToString());
 			eff.SetActive(true);
 			
 			
