@@ -1,0 +1,202 @@
+// Stand-in for the game's server: the paths of the boot sequence (01-boot-core.md, steps 10-12), the
+// takeover, the name change, and the common ones. Reply keys are the ones the client's callers read.
+using System;
+using System.Collections.Generic;
+using System.Text;
+using System.Text.Json.Nodes;
+
+namespace GameServer
+{
+	public partial class Server
+	{
+		// Data files whose reader uses a key other than GameMgr's.
+		static readonly Dictionary<string, string> DataKeys = new Dictionary<string, string>
+		{
+			{ "db/chara_grow_rarity_data_m.dat", "YOUR_DB_FILE_KEY" },      // CharaGrowRarityDataM
+			{ "db/training_menu_data_m.dat", "YOUR_LOCAL_DB_KEY" },         // TrainingMenuParamHolder
+		};
+
+		static string DataKey(string path)
+		{
+			return DataKeys.ContainsKey(path) ? DataKeys[path] : DbKey;
+		}
+
+		void AddHandlers()
+		{
+			Handlers["web/token/get_token.php"] = GetToken;
+			Handlers["web/user/create_user.php"] = CreateUser;
+			Handlers["web/user/get_user_data.php"] = GetUserData;
+			Handlers["web/install/get_install_info_data.php"] = GetInstallInfoData;
+			Handlers["web/login/exe_login_bonus.php"] = ExeLoginBonus;
+			Handlers["web/tutorial/exe_tutorial_skip.php"] = Nothing;
+			Handlers["web/league2/exe_cancel_league.php"] = ExeCancelLeague;
+			Handlers["web/title/exe_title_takeover_check.php"] = ExeTitleTakeoverCheck;
+			Handlers["web/takeover/exe_takeover.php"] = req => ExeTakeover(req, "");
+			Handlers["web/takeover/exe_takeover_re.php"] = req => ExeTakeover(req, "re_");
+			Handlers["web/takeover/exe_takeover_search.php"] = ExeTakeoverSearch;
+			Handlers["web/namechange/exe_name_change.php"] = ExeNameChange;
+			Handlers["web/common/do_nothing.php"] = Nothing;
+			Handlers["web/common/local_exception.php"] = LocalException;
+		}
+
+		JsonObject Nothing(Dictionary<string, string> req)
+		{
+			return new JsonObject();
+		}
+
+		// HttpRequest2.tmp_get_token_reqeust_proc reads "token".
+		JsonObject GetToken(Dictionary<string, string> req)
+		{
+			return new JsonObject { ["token"] = NewToken() };
+		}
+
+		// UserData.SetUserData_fromResponseStr reads "user_data" as a JSON text of the user's fields.
+		string UserDataStr()
+		{
+			return User["user"].ToJsonString();
+		}
+
+		// GameMgr.subfunc_login (create branch) then responseBootData.
+		JsonObject CreateUser(Dictionary<string, string> req)
+		{
+			JsonObject reply = BootData();
+			reply["user_data"] = UserDataStr();
+			return reply;
+		}
+
+		// GameMgr.subfunc_login (existing user) then responseBootData.
+		JsonObject GetUserData(Dictionary<string, string> req)
+		{
+			JsonObject reply = BootData();
+			reply["user_data"] = UserDataStr();
+			reply["friend_num"] = User["friend_num"].DeepClone();
+			reply["minigameHeart"] = User["minigameHeart"].DeepClone();
+			return reply;
+		}
+
+		// GameMgr.responseBootData: is_login_bonus, next_login_bonus_time, chara_data, deck_data, const_data,
+		// league_state, event_data.event, tutorial_data, scenario_user, (add_house_data, special_user_data),
+		// chk_invite, chk_tapjoy_view, (mng_msg).
+		JsonObject BootData()
+		{
+			JsonObject reply = User["boot"].DeepClone().AsObject();
+			reply["is_login_bonus"] = User["is_login_bonus"].DeepClone();
+			reply["next_login_bonus_time"] = NextLoginBonusTime();
+			reply["league_state"] = User["league_state"].DeepClone();
+			return reply;
+		}
+
+		static string NextLoginBonusTime()
+		{
+			return DateTime.Now.Date.AddDays(1).ToString("yyyy-MM-dd HH:mm:ss");
+		}
+
+		// InstallMgr.tmp_load_func_step10.
+		JsonObject GetInstallInfoData(Dictionary<string, string> req)
+		{
+			return new JsonObject
+			{
+				["data_ver"] = 1,
+				["cache_val"] = 1,
+				["file_list_cache_val"] = 1,
+				["install_val"] = 1,
+				["adv_file_cache_val"] = 0,
+				["is_web_ver500"] = 1,
+				["chara_update_list_val"] = 1,
+				["enable_report_response"] = 0,
+				["force_file_list_update"] = 0,
+				["inst_dl_timeout"] = 60,
+				["data_dl_timeout"] = 30,
+				["server_ver"] = 1,
+			};
+		}
+
+		// Login.LoginManager reads login_bonus_data.{next_login_bonus_time, is_receive, login_data};
+		// Login.LoginBonusManager reads login_bonus_data.reward_data_ary. Today's bonus is taken once.
+		JsonObject ExeLoginBonus(Dictionary<string, string> req)
+		{
+			User["is_login_bonus"] = false;
+			return new JsonObject
+			{
+				["login_bonus_data"] = new JsonObject
+				{
+					["next_login_bonus_time"] = NextLoginBonusTime(),
+					["is_receive"] = false,
+					["login_data"] = new JsonObject(),
+					["reward_data_ary"] = new JsonObject(),
+				},
+			};
+		}
+
+		// Caution.CautionManager: the interrupted league is dropped.
+		JsonObject ExeCancelLeague(Dictionary<string, string> req)
+		{
+			User["league_state"] = -1;
+			return new JsonObject();
+		}
+
+		// Title.TitleManager2.TakeOverSearchSuccessAction: get_take_over_user_data + minigameHeart, or
+		// takeover_error 1 (wrong ID or password).
+		JsonObject ExeTitleTakeoverCheck(Dictionary<string, string> req)
+		{
+			JsonObject takeover = User["takeover"] as JsonObject;
+			if (takeover == null || (string)takeover["id"] != req["set_id"] || (string)takeover["pass"] != req["set_pass"])
+			{
+				return new JsonObject { ["takeover_error"] = 1 };
+			}
+			return new JsonObject
+			{
+				["get_take_over_user_data"] = UserDataStr(),
+				["minigameHeart"] = User["minigameHeart"].DeepClone(),
+			};
+		}
+
+		// TakeOver.StdTakeOver.exeTakeOver / exeReTakeOver: TakeOverManager.TakeOverSuccess reads take_over_date.
+		JsonObject ExeTakeover(Dictionary<string, string> req, string prefix)
+		{
+			DateTime limit = DateTime.Parse(req[prefix + "limit"]);
+			string date = limit.ToString("yyyy/MM/dd HH:mm:ss");
+			User["takeover"] = new JsonObject
+			{
+				["id"] = req[prefix + "set_id"],
+				["pass"] = req[prefix + "set_pass"],
+				["take_over_date"] = date,
+			};
+			return new JsonObject { ["take_over_date"] = date };
+		}
+
+		// TakeOverManager.TakeOverSearchSuccessAction: "setting" {id, take_over_date} once one is set.
+		JsonObject ExeTakeoverSearch(Dictionary<string, string> req)
+		{
+			JsonObject takeover = User["takeover"] as JsonObject;
+			if (takeover == null)
+			{
+				return new JsonObject();
+			}
+			return new JsonObject
+			{
+				["setting"] = new JsonObject { ["id"] = takeover["id"].DeepClone(), ["take_over_date"] = takeover["take_over_date"].DeepClone() },
+			};
+		}
+
+		// NameChange.NameChangeChangeButton: team_name is Base64 of UTF-8, type 0 team / 1 owner; reads is_update.
+		JsonObject ExeNameChange(Dictionary<string, string> req)
+		{
+			string name = Encoding.UTF8.GetString(Convert.FromBase64String(req["team_name"]));
+			if (name.Length == 0)
+			{
+				return new JsonObject { ["is_update"] = 0 };
+			}
+			string key = req.ContainsKey("type") && req["type"] == "1" ? "owner_name" : "team_name";
+			User["user"][key] = name;
+			return new JsonObject { ["is_update"] = 1 };
+		}
+
+		// CrashReport: the client's unhandled exception, shown on the console.
+		JsonObject LocalException(Dictionary<string, string> req)
+		{
+			Console.Error.WriteLine("GameServer: client exception: " + req["exception"] + "\n" + req["stackTrace"]);
+			return new JsonObject();
+		}
+	}
+}

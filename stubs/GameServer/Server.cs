@@ -1,0 +1,249 @@
+// Stand-in for the game's server (not on this machine): answers the client's calls on 127.0.0.1.
+//
+// API, for the start and the tests:
+//   var server = new GameServer.Server();  // one user, seeded from user.json (embedded from stubs/GameServer/)
+//   server.Start();                        // HttpListener on 127.0.0.1, a free port
+//   server.Url    "http://127.0.0.1:<port>/": the game's domain-server setting points here; a request to a
+//                 path that is no handler and no data file answers the domain reply (plain JSON)
+//   server.Host   "127.0.0.1:<port>", given back as web_domain/asset_domain/page_domain
+//   server.Port
+//   server.Stop();
+// Routing: Handlers maps a web path ("web/user/get_user_data.php") to a handler; a request whose URL path
+// ends with that key is decrypted (form field req_data, TextUtil's format with HttpSimple's key) and the
+// handler's reply is sent back as 4 header bytes + the encrypted JSON that HttpRequest2.ParseResposData reads.
+// A later part adds its paths in its own file (partial class Server) with a line in AddHandlers' style.
+// The data server: "file_list.txt" lists every file under data/ (x.json served as x.dat, encrypted with
+// the key its reader uses), and each listed file is served by its path.
+// MainteMsg / BinVerMsg, when set, make every encrypted reply answer MAINTE / BIN_VERSION.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text;
+using System.Text.Json.Nodes;
+using System.Threading;
+
+namespace GameServer
+{
+	public partial class Server
+	{
+		// Keys the client holds (placeholders in src, both ends agree).
+		const string RequestKey = "YOUR_ENCRYPTION_KEY";           // HttpSimple
+		const string ResponseKey = "YOUR_RESPONSE_KEY";            // HttpRequest2
+		const string ExceptionKey = "ENCRYPTION_KEY_PLACEHOLDER";   // CrashReport
+		const string DbKey = "DB_ENCODE_KEY_PLACEHOLDER";           // GameMgr
+
+		// HttpRequest2.RESPONSE_CODE
+		public const int OK = 0, ERROR = 1, MAINTE = 2, BIN_VERSION = 3;
+
+		public readonly Dictionary<string, Func<Dictionary<string, string>, JsonObject>> Handlers =
+			new Dictionary<string, Func<Dictionary<string, string>, JsonObject>>();
+
+		// The one user's state.
+		public JsonObject User;
+		public string MainteMsg;
+		public string BinVerMsg;
+
+		public int Port { get; private set; }
+		public string Host { get { return "127.0.0.1:" + Port; } }
+		public string Url { get { return "http://" + Host + "/"; } }
+
+		HttpListener _listener;
+		Thread _thread;
+		int _token_no;
+		// data file path as the client asks for it -> served bytes
+		readonly Dictionary<string, byte[]> _files = new Dictionary<string, byte[]>();
+		string _file_list;
+
+		public Server()
+		{
+			User = JsonNode.Parse(ReadResource("user.json")).AsObject();
+			LoadDataFiles();
+			AddHandlers();
+		}
+
+		public void Start()
+		{
+			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			Port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+
+			_listener = new HttpListener();
+			_listener.Prefixes.Add(Url);
+			_listener.Start();
+			_thread = new Thread(Loop) { IsBackground = true, Name = "GameServer" };
+			_thread.Start();
+		}
+
+		public void Stop()
+		{
+			_listener.Stop();
+			_listener.Close();
+		}
+
+		void Loop()
+		{
+			while (true)
+			{
+				HttpListenerContext ctx;
+				try { ctx = _listener.GetContext(); }
+				catch (HttpListenerException) { return; }
+				catch (ObjectDisposedException) { return; }
+				try { Answer(ctx); }
+				catch (Exception e)
+				{
+					Console.Error.WriteLine("GameServer: " + ctx.Request.Url + ": " + e);
+					ctx.Response.StatusCode = 500;
+				}
+				ctx.Response.Close();
+			}
+		}
+
+		void Answer(HttpListenerContext ctx)
+		{
+			string path = ctx.Request.Url.AbsolutePath;
+			string body = string.Empty;
+			if (ctx.Request.HasEntityBody)
+			{
+				using (StreamReader r = new StreamReader(ctx.Request.InputStream, Encoding.UTF8))
+				{
+					body = r.ReadToEnd();
+				}
+			}
+
+			foreach (KeyValuePair<string, Func<Dictionary<string, string>, JsonObject>> h in Handlers)
+			{
+				if (path.EndsWith("/" + h.Key))
+				{
+					string key = h.Key == "web/common/local_exception.php" ? ExceptionKey : RequestKey;
+					JsonObject reply = h.Value(ReadRequest(body, key));
+					Send(ctx, EncodeReply(reply));
+					return;
+				}
+			}
+			if (path.EndsWith("/file_list.txt"))
+			{
+				Send(ctx, Encoding.UTF8.GetBytes(_file_list));
+				return;
+			}
+			foreach (KeyValuePair<string, byte[]> f in _files)
+			{
+				if (path.EndsWith("/" + f.Key))
+				{
+					Send(ctx, f.Value);
+					return;
+				}
+			}
+			if (path.Contains("/web/"))
+			{
+				Console.Error.WriteLine("GameServer: no handler for " + path);
+				ctx.Response.StatusCode = 404;
+				return;
+			}
+			// GameMgr.GetDomainCoroutine: plain JSON, no decryption.
+			JsonObject domain = new JsonObject
+			{
+				["res_code"] = OK,
+				["web_domain"] = Host,
+				["asset_domain"] = Host,
+				["page_domain"] = Host,
+				["web_folder"] = "",
+				["asset_folder"] = "data/",
+				["info_base_url"] = Url,
+				["is_https_mode"] = 0,
+			};
+			Send(ctx, Encoding.UTF8.GetBytes(domain.ToJsonString()));
+		}
+
+		static void Send(HttpListenerContext ctx, byte[] data)
+		{
+			ctx.Response.ContentLength64 = data.Length;
+			ctx.Response.OutputStream.Write(data, 0, data.Length);
+		}
+
+		// HttpSimple: form field req_data = TextUtil.EncryptText(JSON of string fields).
+		static Dictionary<string, string> ReadRequest(string body, string key)
+		{
+			Dictionary<string, string> fields = new Dictionary<string, string>();
+			string req_data = null;
+			foreach (string pair in body.Split('&'))
+			{
+				int eq = pair.IndexOf('=');
+				if (eq > 0 && pair.Substring(0, eq) == "req_data")
+				{
+					req_data = WebUtility.UrlDecode(pair.Substring(eq + 1));
+				}
+			}
+			if (req_data == null)
+			{
+				return fields;
+			}
+			foreach (KeyValuePair<string, JsonNode> p in JsonNode.Parse(Crypt.DecryptText(req_data, key)).AsObject())
+			{
+				fields[p.Key] = p.Value == null ? null : p.Value.ToString();
+			}
+			return fields;
+		}
+
+		// HttpRequest2.ParseResposData: 4 header bytes (anything but "MPRF") + TextUtil.EncryptText(JSON).
+		// res_multi_mode 0 makes the client turn the whole JSON tree into dictionaries.
+		byte[] EncodeReply(JsonObject reply)
+		{
+			if (BinVerMsg != null)
+			{
+				reply = new JsonObject { ["res_code"] = BIN_VERSION, ["bin_ver_msg"] = BinVerMsg };
+			}
+			else if (MainteMsg != null)
+			{
+				reply = new JsonObject { ["res_code"] = MAINTE, ["mainte_msg"] = MainteMsg };
+			}
+			if (!reply.ContainsKey("res_code"))
+			{
+				reply["res_code"] = OK;
+			}
+			reply["res_multi_mode"] = 0;
+			reply["next_token"] = NewToken();
+			string text = "JSON" + Crypt.EncryptText(reply.ToJsonString(), ResponseKey);
+			return Encoding.UTF8.GetBytes(text);
+		}
+
+		string NewToken()
+		{
+			return "tk" + Interlocked.Increment(ref _token_no);
+		}
+
+		// Every data/<path>.json becomes <path>.dat, encrypted with the key its reader uses.
+		void LoadDataFiles()
+		{
+			StringBuilder list = new StringBuilder();
+			Assembly asm = typeof(Server).Assembly;
+			List<string> names = new List<string>(asm.GetManifestResourceNames());
+			names.Sort(StringComparer.Ordinal);
+			foreach (string res in names)
+			{
+				if (!res.StartsWith("data/"))
+				{
+					continue;
+				}
+				string path = res.Substring("data/".Length);
+				path = path.Substring(0, path.Length - ".json".Length) + ".dat";
+				byte[] data = Encoding.UTF8.GetBytes(Crypt.EncryptText(ReadResource(res), DataKey(path)));
+				_files[path] = data;
+				list.Append(path).Append(',').Append(Crypt.Md5(data)).Append('\n');
+			}
+			_file_list = list.ToString();
+		}
+
+		static string ReadResource(string name)
+		{
+			using (Stream s = typeof(Server).Assembly.GetManifestResourceStream(name))
+			using (StreamReader r = new StreamReader(s, Encoding.UTF8))
+			{
+				return r.ReadToEnd();
+			}
+		}
+	}
+}
