@@ -92,13 +92,18 @@ namespace GameServer
 				try { ctx = _listener.GetContext(); }
 				catch (HttpListenerException) { return; }
 				catch (ObjectDisposedException) { return; }
-				try { Answer(ctx); }
+				try
+				{
+					Answer(ctx);
+					ctx.Response.Close();
+				}
 				catch (Exception e)
 				{
+					// The client sees a failed request (its retry panel).
 					Console.Error.WriteLine("GameServer: " + ctx.Request.Url + ": " + e);
 					ctx.Response.StatusCode = 500;
+					ctx.Response.Close();
 				}
-				ctx.Response.Close();
 			}
 		}
 
