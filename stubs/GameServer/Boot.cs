@@ -28,7 +28,7 @@ namespace GameServer
 			Handlers["web/user/get_user_data.php"] = GetUserData;
 			Handlers["web/install/get_install_info_data.php"] = GetInstallInfoData;
 			Handlers["web/login/exe_login_bonus.php"] = ExeLoginBonus;
-			Handlers["web/tutorial/exe_tutorial_skip.php"] = Nothing;
+			Handlers["web/tutorial/exe_tutorial_skip.php"] = ExeTutorialSkip;
 			Handlers["web/league2/exe_cancel_league.php"] = ExeCancelLeague;
 			Handlers["web/title/exe_title_takeover_check.php"] = ExeTitleTakeoverCheck;
 			Handlers["web/takeover/exe_takeover.php"] = req => ExeTakeover(req, "");
@@ -50,7 +50,8 @@ namespace GameServer
 			return new JsonObject { ["token"] = NewToken() };
 		}
 
-		// UserData.SetUserData_fromResponseStr reads "user_data" as a JSON text of the user's fields.
+		// UserData.SetUserData_fromResponseStr reads "user_data" as a JSON text of the user's fields
+		// (UserData's keys: user_id, uuid, sv, iv, take_over_key, owner_name, team_name, owner_lv, exp, gold, ...).
 		string UserDataStr()
 		{
 			return User["user"].ToJsonString();
@@ -126,6 +127,13 @@ namespace GameServer
 					["reward_data_ary"] = new JsonObject(),
 				},
 			};
+		}
+
+		// Caution.CautionManager: the opening tutorial is skipped (OpeningTutorialStep.Skip).
+		JsonObject ExeTutorialSkip(Dictionary<string, string> req)
+		{
+			User["user"]["opening_step"] = 100;
+			return new JsonObject();
 		}
 
 		// Caution.CautionManager: the interrupted league is dropped.

@@ -3,8 +3,8 @@
 // API, for the start and the tests:
 //   var server = new GameServer.Server();  // one user, seeded from user.json (embedded from stubs/GameServer/)
 //   server.Start();                        // HttpListener on 127.0.0.1, a free port
-//   server.Url    "http://127.0.0.1:<port>/": the game's domain-server setting points here; a request to a
-//                 path that is no handler and no data file answers the domain reply (plain JSON)
+//   server.Url    "http://127.0.0.1:<port>/": the game's domain-server setting (Common.DomainServerURL)
+//                 points here; this path answers the domain reply (plain JSON), web/... and data/... the rest
 //   server.Host   "127.0.0.1:<port>", given back as web_domain/asset_domain/page_domain
 //   server.Port
 //   server.Stop();
@@ -124,7 +124,13 @@ namespace GameServer
 				if (path.EndsWith("/" + h.Key))
 				{
 					string key = h.Key == "web/common/local_exception.php" ? ExceptionKey : RequestKey;
-					JsonObject reply = h.Value(ReadRequest(body, key));
+					Dictionary<string, string> req = ReadRequest(body, key);
+					// HttpRequest2 sends the opening-tutorial step when it changes.
+					if (req.ContainsKey("req_openingStep"))
+					{
+						User["user"]["opening_step"] = int.Parse(req["req_openingStep"]);
+					}
+					JsonObject reply = h.Value(req);
 					Send(ctx, EncodeReply(reply));
 					return;
 				}
@@ -142,9 +148,9 @@ namespace GameServer
 					return;
 				}
 			}
-			if (path.Contains("/web/"))
+			if (path != "/")
 			{
-				Console.Error.WriteLine("GameServer: no handler for " + path);
+				Console.Error.WriteLine("GameServer: nothing at " + path);
 				ctx.Response.StatusCode = 404;
 				return;
 			}
