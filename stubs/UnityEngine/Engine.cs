@@ -15,7 +15,7 @@ namespace UnityEngine
         // Scene name -> what builds its root objects (filled by the start).
         internal static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>();
 
-        // Exceptions thrown by game callbacks, logged and counted as Unity's console would show them.
+        // Exceptions thrown by game callbacks: logged as Unity logs them (Debug.LogException), and counted.
         internal static int Exceptions;
 
         static readonly List<GameObject> objects = new List<GameObject>();
@@ -85,7 +85,7 @@ namespace UnityEngine
         internal static void Report(Exception e)
         {
             Exceptions++;
-            Console.WriteLine(e.GetType().FullName + ": " + e.Message + "\n" + e.StackTrace);
+            Debug.LogException(e);
         }
 
         static IEnumerable<MonoBehaviour> Behaviours(GameObject g) { return g.components.OfType<MonoBehaviour>().ToArray(); }
