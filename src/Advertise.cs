@@ -54,7 +54,7 @@ public static class Advertise
 	/// Noahの結果を受けるNoahHandlerを置く(無ければ).
 	public static void NoahInit()
 	{
-		if( Object.FindObjectOfType<NoahHandler>() == null ) {
+		if( Object.FindObjectOfType(typeof(NoahHandler)) == null ) {
 			new GameObject("NoahHandler").AddComponent<NoahHandler>();
 		}
 	}

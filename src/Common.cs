@@ -451,7 +451,7 @@ public static class Common
 	/// 配下のRendererの描画順をずらす.
 	public static void SetOffsetOrder_All(GameObject a_obj, int a_offset)
 	{
-		Renderer[] renderers = a_obj.GetComponentsInChildren<Renderer>(true);
+		Renderer[] renderers = a_obj.GetComponentsInChildren<Renderer>();
 		for( int i = 0; i < renderers.Length; i++ ) {
 			renderers[i].sortingOrder += a_offset;
 		}
@@ -460,7 +460,7 @@ public static class Common
 	/// 配下のRendererのソーティングレイヤーと描画順を設定.
 	public static void SetOrder_All(GameObject a_obj, string a_sorting_name, int a_order)
 	{
-		Renderer[] renderers = a_obj.GetComponentsInChildren<Renderer>(true);
+		Renderer[] renderers = a_obj.GetComponentsInChildren<Renderer>();
 		for( int i = 0; i < renderers.Length; i++ ) {
 			renderers[i].sortingLayerName = a_sorting_name;
 			renderers[i].sortingOrder = a_order;
@@ -777,7 +777,7 @@ public static class Common
 		return sum;
 	}
 
-	public static void AddList_NoDuplication<T>(ref List<T> a_list, T a_val, bool a_is_create)
+	public static void AddList_NoDuplication<T>(ref List<T> a_list, T a_val, bool a_is_create = true)
 	{
 		if( a_list == null ) {
 			if( !a_is_create ) {
@@ -1014,7 +1014,7 @@ public static class Common
 			return a_center1;
 		}
 		if( dir.sqrMagnitude == 0.0f ) {
-			dir = Vector2.right;
+			dir = new Vector2(1.0f, 0.0f);
 		}
 		return a_center2 + dir.normalized * len;
 	}
@@ -1026,6 +1026,6 @@ public static class Common
 	/// 読み込んだシーンのCommonManager.
 	public static CommonManager GetFindCommonMgr()
 	{
-		return UnityEngine.Object.FindObjectOfType<CommonManager>();
+		return (CommonManager)UnityEngine.Object.FindObjectOfType(typeof(CommonManager));
 	}
 }
