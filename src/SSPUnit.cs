@@ -139,6 +139,14 @@ public class SSPUnit
 		}
 	}
 
+	/// <summary>
+	/// Plays the animation with the label a_label.
+	/// </summary>
+	public void AnimationPlay(string a_label, int a_times, int a_frame_start = -1, float a_speed = 0.0f)
+	{
+		AnimationPlay(_ssspr.AnimationGetIndex(a_label), a_times, a_frame_start, a_speed);
+	}
+
 	public void AnimationPause(bool a_pause)
 	{
 		_is_pause = a_pause;
