@@ -21,30 +21,14 @@ namespace GameServer
 			return DataKeys.ContainsKey(path) ? DataKeys[path] : DbKey;
 		}
 
-		void AddHandlers()
-		{
-			Handlers["web/token/get_token.php"] = GetToken;
-			Handlers["web/user/create_user.php"] = CreateUser;
-			Handlers["web/user/get_user_data.php"] = GetUserData;
-			Handlers["web/install/get_install_info_data.php"] = GetInstallInfoData;
-			Handlers["web/login/exe_login_bonus.php"] = ExeLoginBonus;
-			Handlers["web/tutorial/exe_tutorial_skip.php"] = ExeTutorialSkip;
-			Handlers["web/league2/exe_cancel_league.php"] = ExeCancelLeague;
-			Handlers["web/title/exe_title_takeover_check.php"] = ExeTitleTakeoverCheck;
-			Handlers["web/takeover/exe_takeover.php"] = req => ExeTakeover(req, "");
-			Handlers["web/takeover/exe_takeover_re.php"] = req => ExeTakeover(req, "re_");
-			Handlers["web/takeover/exe_takeover_search.php"] = ExeTakeoverSearch;
-			Handlers["web/namechange/exe_name_change.php"] = ExeNameChange;
-			Handlers["web/common/do_nothing.php"] = Nothing;
-			Handlers["web/common/local_exception.php"] = LocalException;
-		}
-
-		JsonObject Nothing(Dictionary<string, string> req)
+		[Web("web/common/do_nothing.php")]
+		JsonObject DoNothing(Dictionary<string, string> req)
 		{
 			return new JsonObject();
 		}
 
 		// HttpRequest2.tmp_get_token_reqeust_proc reads "token".
+		[Web("web/token/get_token.php")]
 		JsonObject GetToken(Dictionary<string, string> req)
 		{
 			return new JsonObject { ["token"] = NewToken() };
@@ -58,6 +42,7 @@ namespace GameServer
 		}
 
 		// GameMgr.subfunc_login (create branch) then responseBootData.
+		[Web("web/user/create_user.php")]
 		JsonObject CreateUser(Dictionary<string, string> req)
 		{
 			JsonObject reply = BootData();
@@ -66,6 +51,7 @@ namespace GameServer
 		}
 
 		// GameMgr.subfunc_login (existing user) then responseBootData.
+		[Web("web/user/get_user_data.php")]
 		JsonObject GetUserData(Dictionary<string, string> req)
 		{
 			JsonObject reply = BootData();
@@ -93,6 +79,7 @@ namespace GameServer
 		}
 
 		// InstallMgr.tmp_load_func_step10.
+		[Web("web/install/get_install_info_data.php")]
 		JsonObject GetInstallInfoData(Dictionary<string, string> req)
 		{
 			return new JsonObject
@@ -114,6 +101,7 @@ namespace GameServer
 
 		// Login.LoginManager reads login_bonus_data.{next_login_bonus_time, is_receive, login_data};
 		// Login.LoginBonusManager reads login_bonus_data.reward_data_ary. Today's bonus is taken once.
+		[Web("web/login/exe_login_bonus.php")]
 		JsonObject ExeLoginBonus(Dictionary<string, string> req)
 		{
 			User["is_login_bonus"] = false;
@@ -130,6 +118,7 @@ namespace GameServer
 		}
 
 		// Caution.CautionManager: the opening tutorial is skipped (OpeningTutorialStep.Skip).
+		[Web("web/tutorial/exe_tutorial_skip.php")]
 		JsonObject ExeTutorialSkip(Dictionary<string, string> req)
 		{
 			User["user"]["opening_step"] = 100;
@@ -137,6 +126,7 @@ namespace GameServer
 		}
 
 		// Caution.CautionManager: the interrupted league is dropped.
+		[Web("web/league2/exe_cancel_league.php")]
 		JsonObject ExeCancelLeague(Dictionary<string, string> req)
 		{
 			User["league_state"] = -1;
@@ -145,6 +135,7 @@ namespace GameServer
 
 		// Title.TitleManager2.TakeOverSearchSuccessAction: get_take_over_user_data + minigameHeart, or
 		// takeover_error 1 (wrong ID or password).
+		[Web("web/title/exe_title_takeover_check.php")]
 		JsonObject ExeTitleTakeoverCheck(Dictionary<string, string> req)
 		{
 			JsonObject takeover = User["takeover"] as JsonObject;
@@ -160,7 +151,19 @@ namespace GameServer
 		}
 
 		// TakeOver.StdTakeOver.exeTakeOver / exeReTakeOver: TakeOverManager.TakeOverSuccess reads take_over_date.
-		JsonObject ExeTakeover(Dictionary<string, string> req, string prefix)
+		[Web("web/takeover/exe_takeover.php")]
+		JsonObject ExeTakeover(Dictionary<string, string> req)
+		{
+			return SetTakeover(req, "");
+		}
+
+		[Web("web/takeover/exe_takeover_re.php")]
+		JsonObject ExeTakeoverRe(Dictionary<string, string> req)
+		{
+			return SetTakeover(req, "re_");
+		}
+
+		JsonObject SetTakeover(Dictionary<string, string> req, string prefix)
 		{
 			DateTime limit = DateTime.Parse(req[prefix + "limit"]);
 			string date = limit.ToString("yyyy/MM/dd HH:mm:ss");
@@ -174,6 +177,7 @@ namespace GameServer
 		}
 
 		// TakeOverManager.TakeOverSearchSuccessAction: "setting" {id, take_over_date} once one is set.
+		[Web("web/takeover/exe_takeover_search.php")]
 		JsonObject ExeTakeoverSearch(Dictionary<string, string> req)
 		{
 			JsonObject takeover = User["takeover"] as JsonObject;
@@ -188,6 +192,7 @@ namespace GameServer
 		}
 
 		// NameChange.NameChangeChangeButton: team_name is Base64 of UTF-8, type 0 team / 1 owner; reads is_update.
+		[Web("web/namechange/exe_name_change.php")]
 		JsonObject ExeNameChange(Dictionary<string, string> req)
 		{
 			string name = Encoding.UTF8.GetString(Convert.FromBase64String(req["team_name"]));
@@ -201,6 +206,7 @@ namespace GameServer
 		}
 
 		// CrashReport: the client's unhandled exception, shown on the console.
+		[Web("web/common/local_exception.php")]
 		JsonObject LocalException(Dictionary<string, string> req)
 		{
 			Console.Error.WriteLine("GameServer: client exception: " + req["exception"] + "\n" + req["stackTrace"]);

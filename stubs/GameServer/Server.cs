@@ -8,10 +8,11 @@
 //   server.Host   "127.0.0.1:<port>", given back as web_domain/asset_domain/page_domain
 //   server.Port
 //   server.Stop();
-// Routing: Handlers maps a web path ("web/user/get_user_data.php") to a handler; a request whose URL path
-// ends with that key is decrypted (form field req_data, TextUtil's format with HttpSimple's key) and the
-// handler's reply is sent back as 4 header bytes + the encrypted JSON that HttpRequest2.ParseResposData reads.
-// A later part adds its paths in its own file (partial class Server) with a line in AddHandlers' style.
+// Routing: a handler is a method of this partial class marked [Web("web/.../x.php")], taking the request's
+// fields and returning the reply's keys; a later part adds its paths as such methods in its own file here.
+// Handlers (web path -> handler) is filled from them. A request whose URL path ends with a key is decrypted
+// (form field req_data, TextUtil's format with HttpSimple's key) and the handler's reply is sent back as
+// 4 header bytes + the encrypted JSON that HttpRequest2.ParseResposData reads.
 // The data server: "file_list.txt" lists every file under data/ (x.json served as x.dat, encrypted with
 // the key its reader uses), and each listed file is served by its path.
 // MainteMsg / BinVerMsg, when set, make every encrypted reply answer MAINTE / BIN_VERSION.
@@ -27,6 +28,14 @@ using System.Threading;
 
 namespace GameServer
 {
+	// Marks a Server method as the handler of one web path.
+	[AttributeUsage(AttributeTargets.Method)]
+	class WebAttribute : Attribute
+	{
+		public readonly string Path;
+		public WebAttribute(string path) { Path = path; }
+	}
+
 	public partial class Server
 	{
 		// Keys the client holds (placeholders in src, both ends agree).
@@ -61,7 +70,14 @@ namespace GameServer
 		{
 			User = JsonNode.Parse(ReadResource("user.json")).AsObject();
 			LoadDataFiles();
-			AddHandlers();
+			foreach (MethodInfo m in typeof(Server).GetMethods(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public))
+			{
+				WebAttribute web = m.GetCustomAttribute<WebAttribute>();
+				if (web != null)
+				{
+					Handlers[web.Path] = (Func<Dictionary<string, string>, JsonObject>)m.CreateDelegate(typeof(Func<Dictionary<string, string>, JsonObject>), this);
+				}
+			}
 		}
 
 		public void Start()
