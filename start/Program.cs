@@ -1,4 +1,4 @@
-// The start: stands in for the Unity player. Starts the game's server stand-in, fills the scene table, loads the first
+// The start: stands in for the Unity player. Starts the game's server stand-in (stubs/GameServer), fills the scene table, loads the first
 // scene (or the named one), runs the player loop, then takes lines from standard input:
 //   tap <object path>   clicks that object      run <n>   runs n frames
 //   tree                prints the active objects and the text they show       quit
@@ -43,8 +43,14 @@ namespace Start
             return 0;
         }
 
+        // The game's server stand-in on 127.0.0.1; the game's domain-server setting (Common.DomainServerURL, named
+        // because Common may not be in the build yet) points at it.
         static void StartServer()
         {
+            var server = new GameServer.Server();
+            server.Start();
+            Type.GetType("Common, Game")?.GetField("DomainServerURL")?.SetValue(null, server.Url);
+            Console.WriteLine("game server on " + server.Url);
         }
 
         static void Tree()
