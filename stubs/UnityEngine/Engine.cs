@@ -312,6 +312,7 @@ namespace UnityEngine
                     continue;
                 }
                 object y = top.Current;
+                // A nested IEnumerator runs inside this one (a CustomYieldInstruction, so WWW, is one: it steps while keepWaiting).
                 IEnumerator nested = y as IEnumerator;
                 if (nested != null) { c.stack.Push(nested); continue; }
                 WaitForSeconds wait = y as WaitForSeconds;
@@ -331,9 +332,6 @@ namespace UnityEngine
             if (other != null) return other.done;
             AsyncOperation op = y as AsyncOperation;
             if (op != null) return op.isDone;
-            // WWW and the like: wait while isDone is false.
-            PropertyInfo isDone = y?.GetType().GetProperty("isDone", typeof(bool));
-            if (isDone != null) return (bool)isDone.GetValue(y);
             return c.yieldFrame < Time.frameCount;
         }
 
