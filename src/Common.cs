@@ -38,7 +38,7 @@ public static class Common
 	public static string ADV_FILE_CACHE_NO = "1";
 
 	/// 端末情報.
-	public static string OSVersion = string.Empty;
+	public static int OSVersion = 0;
 	public static string DeviceName = string.Empty;
 
 	public enum PlatformType
@@ -893,6 +893,11 @@ public static class Common
 
 	/// min 以上 max 未満.
 	public static int GetRandVal(int a_min, int a_max, ObretiaRandom a_rand)
+	{
+		return a_rand.GetRandVal(a_min, a_max);
+	}
+
+	public static float GetRandVal(float a_min, float a_max, ObretiaRandom a_rand)
 	{
 		return a_rand.GetRandVal(a_min, a_max);
 	}
