@@ -163,4 +163,27 @@ public class CoreRulesTests
 
         Common.ResetDomain();
     }
+
+    [Fact]
+    public void Account_is_minus_one_until_the_server_gives_one_and_is_kept_in_the_local_user_db()
+    {
+        UserData.DeleteUserData();
+        Assert.Equal(-1, UserData.GetUserId());
+
+        UserData.SetUserData_fromResponseStr("{\"user_id\":1001,\"uuid\":\"u-1\",\"owner_name\":\"Owner\",\"gold\":12345678901}");
+        UserData.UpdSetUserData(new Dictionary<string, object> { { "owner_lv", 7 } });
+        Assert.Equal(1001, UserData.GetUserId());
+
+        // The next boot reads it back from the local user DB.
+        UserData.LoadUserData_fromLoacalDB();
+        Assert.Equal(1001, UserData.GetUserId());
+        Assert.Equal("u-1", UserData.GetUUId());
+        Assert.Equal("Owner", UserData.GetOwnerName());
+        Assert.Equal(7, UserData.GetOwnerLv());
+        Assert.Equal(12345678901L, UserData.GetGold());
+
+        UserData.DeleteUserData();
+        UserData.LoadUserData_fromLoacalDB();
+        Assert.Equal(-1, UserData.GetUserId());
+    }
 }
