@@ -58,7 +58,8 @@ namespace UnityEngine
             if (methods.TryGetValue(key, out found)) return found;
             for (Type t = type; t != null && found == null; t = t.BaseType)
                 found = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                    .FirstOrDefault(m => m.Name == name && m.GetParameters().Length <= 1 && !m.IsGenericMethod);
+                    .Where(m => m.Name == name && m.GetParameters().Length <= 1 && !m.IsGenericMethod)
+                    .OrderBy(m => m.GetParameters().Length).FirstOrDefault();
             methods[key] = found;
             return found;
         }
@@ -281,7 +282,7 @@ namespace UnityEngine
         {
             if (!owner.gameObject.activeInHierarchy)
             {
-                Console.WriteLine("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
+                Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
                 return null;
             }
             var c = new Coroutine(owner, routine, methodName);
