@@ -41,7 +41,7 @@ namespace UnityEngine
             depth++;
             try
             {
-                for (Type t = b.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+                for (Type t = b.GetType(); t.Assembly != typeof(Object).Assembly; t = t.BaseType)
                     foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                         if (Serialized(f)) FillField(b, f);
             }
