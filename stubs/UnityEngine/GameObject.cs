@@ -78,7 +78,7 @@ namespace UnityEngine
             return null;
         }
 
-        public Component GetComponent(Type type)
+        internal Component GetComponent(Type type)
         {
             Component own = FindOwn(type);
             if (own != null) return own;
