@@ -26,6 +26,8 @@ namespace UnityEngine
 
         public void StopPlayback() { }
 
+        public void Stop() { }
+
         public void SetBool(string name, bool value) { bools[name] = value; }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)

@@ -21,14 +21,20 @@ namespace UnityEngine
             if (handler != null) handler(condition, stackTrace, type);
         }
 
-        // The folder under which the game's data is kept on this machine (PlayerPrefs' file);
+        // The folder under which the game's data folders are kept on this machine;
         // the start and the tests may set it, else the env var UNITY_STANDIN_ROOT, else a folder under the system temp.
         internal static string dataRoot = Environment.GetEnvironmentVariable("UNITY_STANDIN_ROOT")
             ?? Path.Combine(Path.GetTempPath(), "unity-standin");
 
-        internal static string persistentDataPath
+        public static string persistentDataPath { get { return Folder("persistent"); } }
+
+        public static string streamingAssetsPath { get { return Folder("streaming"); } }
+
+        static string Folder(string name)
         {
-            get { string p = Path.Combine(dataRoot, "persistent"); Directory.CreateDirectory(p); return p; }
+            string p = Path.Combine(dataRoot, name);
+            Directory.CreateDirectory(p);
+            return p;
         }
     }
 }

@@ -14,6 +14,8 @@ namespace UnityEngine
         public float yMin { get { return y; } set { height += y - value; y = value; } }
         public float xMax { get { return x + width; } set { width = value - x; } }
         public float yMax { get { return y + height; } set { height = value - y; } }
+        public Vector2 min { get { return new Vector2(xMin, yMin); } set { xMin = value.x; yMin = value.y; } }
+        public Vector2 max { get { return new Vector2(xMax, yMax); } set { xMax = value.x; yMax = value.y; } }
         public Vector2 center { get { return new Vector2(x + width / 2f, y + height / 2f); } }
         public Vector2 size { get { return new Vector2(width, height); } }
 

@@ -17,6 +17,8 @@ namespace UnityEngine
 
         public Material sharedMaterial { get { return material; } set { material = value; } }
 
+        public Material[] sharedMaterials { get { return new[] { material }; } }
+
         public int sortingOrder { get; set; }
         public int sortingLayerID { get; set; }
         public string sortingLayerName { get; set; } = "Default";
@@ -43,11 +45,14 @@ namespace UnityEngine
 
     public class MeshRenderer : Renderer
     {
+        public bool receiveShadows { get; set; } = true;
     }
 
     public sealed class MeshFilter : Component
     {
         public Mesh mesh { get; set; }
+
+        public Mesh sharedMesh { get { return mesh; } set { mesh = value; } }
     }
 
     public sealed class LineRenderer : Renderer
@@ -67,5 +72,9 @@ namespace UnityEngine
         public float lineSpacing { get; set; } = 1f;
         public int fontSize { get; set; }
         public Font font { get; set; }
+        public FontStyle fontStyle { get; set; }
+        public bool richText { get; set; } = true;
+        public float tabSize { get; set; } = 4f;
+        public float offsetZ { get; set; }
     }
 }
