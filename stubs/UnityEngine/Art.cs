@@ -120,6 +120,8 @@ namespace UnityEngine
     {
         internal Font() { }
 
+        public Material material { get; set; } = new Material((Shader)null);
+
         public static event Action<Font> textureRebuilt;
     }
 

@@ -17,6 +17,8 @@ namespace UnityEngine
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
         public Vector2 normalized { get { Vector2 v = this; v.Normalize(); return v; } }
 
+        public float SqrMagnitude() { return x * x + y * y; }
+
         public void Set(float newX, float newY) { x = newX; y = newY; }
         public void Normalize()
         {

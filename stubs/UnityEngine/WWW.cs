@@ -109,7 +109,9 @@ namespace UnityEngine
 
         public void Dispose() { cancel.Cancel(); }
 
-        public static string EscapeURL(string s) { return WebUtility.UrlEncode(s); }
+        public static string EscapeURL(string s) { return EscapeURL(s, Encoding.UTF8); }
+
+        public static string EscapeURL(string s, Encoding e) { return System.Web.HttpUtility.UrlEncode(s, e); }
 
         // The asset cache is not kept: every call downloads.
         public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
