@@ -120,11 +120,21 @@ namespace UnityEngine
     {
         internal Font() { }
 
+        public Material material { get; set; } = new Material((Shader)null);
+
         public static event Action<Font> textureRebuilt;
     }
 
     public sealed class Mesh : Object
     {
+        public Vector3[] vertices { get; set; } = new Vector3[0];
+        public Vector2[] uv { get; set; } = new Vector2[0];
+        public int[] triangles { get; set; } = new int[0];
+
+        public void RecalculateNormals() { }
+
+        public void RecalculateBounds() { }
+
         public void Optimize() { }
     }
 
