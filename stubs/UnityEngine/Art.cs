@@ -16,13 +16,11 @@ namespace UnityEngine
 
         internal Texture2D() { }
 
-        public Texture2D(int width, int height) { this.width = width; this.height = height; format = TextureFormat.RGBA32; }
+        public Texture2D(int width, int height) { this.width = width; this.height = height; }
 
-        public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { this.format = format; }
+        public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
 
-        public Texture2D(int width, int height, TextureFormat format, bool mipmap, bool linear) : this(width, height) { this.format = format; }
-
-        public TextureFormat format { get; private set; }
+        public Texture2D(int width, int height, TextureFormat format, bool mipmap, bool linear) : this(width, height) { }
 
         public static Texture2D whiteTexture { get { return _whiteTexture ?? (_whiteTexture = new Texture2D(4, 4) { name = "white" }); } }
 
@@ -66,7 +64,7 @@ namespace UnityEngine
 
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
+        Vector2 pivot;
         public float pixelsPerUnit { get; private set; } = 100f;
 
         // pivot is given 0..1 of the rect (Unity's Sprite.Create); Sprite.pivot is in pixels.
@@ -108,8 +106,6 @@ namespace UnityEngine
         internal Material() { }
 
         public Material(Shader shader) { this.shader = shader; name = shader != null ? shader.name : ""; }
-
-        public Material(Material source) { shader = source.shader; mainTexture = source.mainTexture; color = source.color; name = source.name; }
 
         public Shader shader { get; set; }
         public Texture mainTexture { get; set; }

@@ -13,10 +13,5 @@ namespace UnityEngine
         public Vector3 min { get { return center - _extents; } }
         public Vector3 max { get { return center + _extents; } }
 
-        public bool Contains(Vector3 point)
-        {
-            Vector3 lo = min, hi = max;
-            return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y && point.z >= lo.z && point.z <= hi.z;
-        }
     }
 }

@@ -3,21 +3,20 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None = 0, Return = 13, Space = 32, Z = 122,
+        Return = 13, Space = 32, Z = 122,
         UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276,
         RightControl = 305, LeftControl = 306
     }
 
     public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 
-    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+    public enum FontStyle { Normal }
 
     public enum TextAlignment { Left, Center, Right }
 
-    public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum TextureFormat { ARGB4444 = 2, RGB24 = 3 }
 
-    public enum ThreadPriority { Low = 0, BelowNormal = 1, Normal = 2, High = 4 }
+    public enum ThreadPriority { Low = 0, BelowNormal = 1, Normal = 2 }
 
-    [System.Flags]
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8 }
+    public enum HideFlags { None = 0, HideInHierarchy = 1 }
 }

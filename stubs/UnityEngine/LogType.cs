@@ -1,5 +1,5 @@
 // Stand-in for Unity's LogType: the kind of a log message.
 namespace UnityEngine
 {
-    public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
+    public enum LogType { Error = 0, Warning = 2, Log = 3, Exception = 4 }
 }

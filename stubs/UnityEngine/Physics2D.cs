@@ -57,16 +57,13 @@ namespace UnityEngine
 
     public class Collision
     {
-        public GameObject gameObject { get; internal set; }
     }
 
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }
-        public Vector2 point { get; internal set; }
         public Transform transform { get { return collider != null ? collider.transform : null; } }
 
-        public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
     }
 
     // Unity's built-in layers, then the project's own: a name first asked for takes the next free user layer (8..31).
@@ -106,7 +103,7 @@ namespace UnityEngine
         public static RaycastHit2D[] BoxCastAll(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance, int layerMask)
         {
             Bounds box = new Bounds(origin, size);
-            return Live(layerMask).Where(c => Overlaps(box, c.bounds)).Select(c => new RaycastHit2D { collider = c, point = origin }).ToArray();
+            return Live(layerMask).Where(c => Overlaps(box, c.bounds)).Select(c => new RaycastHit2D { collider = c }).ToArray();
         }
 
         public static RaycastHit2D BoxCast(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance, int layerMask, float minDepth)

@@ -12,8 +12,6 @@ namespace UnityEngine
             set { state = (uint)value; }
         }
 
-        public static void InitState(int seed) { state = (uint)seed; }
-
         // xorshift32 (a zero state is moved off zero so the sequence does not stick)
         static uint Next()
         {
