@@ -95,12 +95,16 @@ namespace UnityEngine
             }
         }
 
-        // A blank texture (the bytes are not decoded).
+        // A blank texture with the image's size (the pixels are not decoded).
         public Texture2D texture
         {
             get
             {
-                if (_texture == null) _texture = new Texture2D(2, 2);
+                if (_texture == null)
+                {
+                    _texture = new Texture2D(2, 2);
+                    _texture.LoadImage(bytes);
+                }
                 return _texture;
             }
         }
