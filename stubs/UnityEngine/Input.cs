@@ -71,19 +71,27 @@ namespace UnityEngine
             pendingDown = pendingUp = pendingUpOver = null;
             if (down != null)
             {
-                Engine.SendAll(down, "OnMouseDown");
+                if (HasCollider(down)) Engine.SendAll(down, "OnMouseDown");
                 PointerDown?.Invoke(down);
             }
             if (up != null)
             {
-                Engine.SendAll(up, "OnMouseUp");
+                if (HasCollider(up)) Engine.SendAll(up, "OnMouseUp");
                 PointerUp?.Invoke(up);
                 if (up == over)
                 {
-                    Engine.SendAll(up, "OnMouseUpAsButton");
+                    if (HasCollider(up)) Engine.SendAll(up, "OnMouseUpAsButton");
                     PointerClick?.Invoke(up);
                 }
             }
+        }
+
+        // Unity sends the OnMouse messages only to an object with an enabled collider; a placeholder whose collider
+        // nobody asked for stands for a prefab that has one.
+        static bool HasCollider(GameObject g)
+        {
+            Component[] colliders = g.GetComponents(typeof(Collider2D));
+            return colliders.Any(c => ((Collider2D)c).enabled) || (g.placeholder && colliders.Length == 0);
         }
 
         internal static void Reset()
