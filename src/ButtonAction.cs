@@ -122,18 +122,18 @@ public class ButtonAction : MonoBehaviour
 		}
 	}
 
-	public void Awake()
+	public virtual void Awake()
 	{
 	}
 
-	public void Start()
+	public virtual void Start()
 	{
 		ButtonAction.SetupButtonAction();
 		// Runs one update now so colour and material are applied before the first frame draws.
 		this.Update();
 	}
 
-	public void Update()
+	public virtual void Update()
 	{
 		if (this._active)
 		{

@@ -38,7 +38,7 @@ public static class Common
 	public static string ADV_FILE_CACHE_NO = "1";
 
 	/// 端末情報.
-	public static string OSVersion = string.Empty;
+	public static int OSVersion;
 	public static string DeviceName = string.Empty;
 
 	public enum PlatformType

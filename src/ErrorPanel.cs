@@ -41,12 +41,12 @@ public class ErrorPanel : MonoBehaviour
     /// A null retry action decides the layout: only the cancel case is shown and wired; otherwise
     /// only the retry case.
     /// </summary>
-    public void Setup(bool retry_btn, Action retry_btn_func, Action cancel_btn_func)
+    public void Setup(bool isRetry, Action retry_proc, Action cancel_proc)
 	{
-        _click_func_retry = retry_btn_func;
-        _click_func_cancel = cancel_btn_func;
+        _click_func_retry = retry_proc;
+        _click_func_cancel = cancel_proc;
 
-        if (retry_btn_func == null)
+        if (retry_proc == null)
 		{
 			// The two case objects are toggled only when the retry object is assigned; the cancel
 			// object must then be assigned too.

@@ -52,7 +52,7 @@ public class PurchasePlugin
 	}
 
 	// 支払い処理準備
-	public static void SetupPaymentPlugin( MonoBehaviour callerObj, PaymentProcessCallback callback )
+	public static void SetupPaymentPlugin( MonoBehaviour callerObj, PaymentProcessCallback callback = null )
 	{
 		_callerObj = callerObj;
 		_paymentCallBack = callback;

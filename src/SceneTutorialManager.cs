@@ -346,7 +346,7 @@ public class SceneTutorialManager : Singleton<SceneTutorialManager> {
 
 	public void StartSceneTutorial() {
 		// Call only after the script has loaded; the tutorial runs from _tutorialString.
-		_tutorialMainObj = Instantiate(Resources.Load("Prefabs/Tutorial/TutorialMain")) as GameObject;
+		_tutorialMainObj = GameObject.Instantiate(Resources.Load("Prefabs/Tutorial/TutorialMain")) as GameObject;
 		_tutorialMain = _tutorialMainObj.GetComponent<TutorialMain>();
 		_tutorialMain.SetData(_tutorialString);
 		UpdateSceneTutorial();

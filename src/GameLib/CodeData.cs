@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-using ObjectManager;
 
 namespace GameLib
 {
@@ -16,7 +15,7 @@ namespace GameLib
         public string _event_name;
         public int _result;
         public bool _read_flg;
-        public List<ObjectData> _reward;
+        public List<ObjectManager.ObjectData> _reward;
         public string _error_msg = string.Empty;
 
         public CodeData()

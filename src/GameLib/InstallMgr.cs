@@ -360,7 +360,7 @@ namespace GameLib
                             bool isErrorWait = true;
 
                             GameMgr game_mgr = GameMgr.GetInstance();
-                            GameObject panelObject = ErrorPanelCtrl.GetInstance().StartErrorPanel(new Action(() =>
+                            ErrorPanelCtrl.GetInstance().StartErrorPanel(new Action(() =>
                                 {
                                     isErrorWait = false;
                                 }),
@@ -473,7 +473,7 @@ namespace GameLib
             string dataFilePath = Common.GetLocalFilePath("data");
             _drawLoadFlg = false;
 
-            bool light_draw_flg = Singleton<GameMgr>.GetInstance().Loacl_data._league_light_draw_mode;
+            bool light_draw_flg = GameMgr.GetInstance().Loacl_data._league_light_draw_mode;
             if (light_draw_flg == false)
             {
                 drawDirName = "uniform";
@@ -914,7 +914,7 @@ namespace GameLib
                         bool is_error = true;
 
                         GameMgr game_mgr = GameMgr.GetInstance();
-                        GameObject panelObject = ErrorPanelCtrl.GetInstance().StartErrorPanel(new Action(() =>
+                        ErrorPanelCtrl.GetInstance().StartErrorPanel(new Action(() =>
                             {
                                 is_error = false;
                             }),

@@ -25,7 +25,7 @@ public class LocalData {
 	public bool _mute_se = false;
 	public bool _mute_voice = false;
 	public bool _league_hi_speed_mode = false;
-	public LeagueGame2.TEAM_STRATEGY _league_team_strategy = LeagueGame2.TEAM_STRATEGY.PASS;
+	public LeagueGame2.TEAM_STRATEGY _league_team_strategy = LeagueGame2.TEAM_STRATEGY.CENTRAL_BREAK_THROUGH;
 	public bool _league_enable_sp_action = true;
 	public int _select_deck_id = 1;           /** < 選択したチームの編成ID */
     public bool _league_light_draw_mode = false;

@@ -447,17 +447,17 @@ namespace Shop {
 		/// <summary>
 		/// private methods
 		/// </summary>
-		override protected void Awake()
+		override public void Awake()
 		{
 			base.Awake();
 		}
 
-		override protected void Start()
+		override public void Start()
 		{
 			base.Start();
 		}
 
-		override protected void Update()
+		override public void Update()
 		{
 			base.Update();
 		}

@@ -16,6 +16,8 @@ namespace UnityEngine
 
         public void Play(string stateName) { Play(stateName, -1, 0f); }
 
+        public void Play(int stateNameHash) { Play(stateNameHash.ToString(), -1, 0f); }
+
         public void Play(string stateName, int layer) { Play(stateName, layer, 0f); }
 
         public void Play(string stateName, int layer, float normalizedTime)

@@ -121,6 +121,8 @@ namespace UnityEngine
         internal Font() { }
 
         public static event Action<Font> textureRebuilt;
+
+        public Material material { get; set; } = new Material();
     }
 
     public sealed class Mesh : Object
