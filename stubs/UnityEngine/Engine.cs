@@ -58,7 +58,8 @@ namespace UnityEngine
             if (methods.TryGetValue(key, out found)) return found;
             for (Type t = type; t != null && found == null; t = t.BaseType)
                 found = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                    .FirstOrDefault(m => m.Name == name && m.GetParameters().Length <= 1 && !m.IsGenericMethod);
+                    .Where(m => m.Name == name && m.GetParameters().Length <= 1 && !m.IsGenericMethod)
+                    .OrderBy(m => m.GetParameters().Length).FirstOrDefault();
             methods[key] = found;
             return found;
         }
@@ -281,7 +282,7 @@ namespace UnityEngine
         {
             if (!owner.gameObject.activeInHierarchy)
             {
-                Console.WriteLine("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
+                Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
                 return null;
             }
             var c = new Coroutine(owner, routine, methodName);
@@ -312,6 +313,7 @@ namespace UnityEngine
                     continue;
                 }
                 object y = top.Current;
+                // A nested IEnumerator runs inside this one (a CustomYieldInstruction, so WWW, is one: it steps while keepWaiting).
                 IEnumerator nested = y as IEnumerator;
                 if (nested != null) { c.stack.Push(nested); continue; }
                 WaitForSeconds wait = y as WaitForSeconds;
@@ -331,9 +333,6 @@ namespace UnityEngine
             if (other != null) return other.done;
             AsyncOperation op = y as AsyncOperation;
             if (op != null) return op.isDone;
-            // WWW and the like: wait while isDone is false.
-            PropertyInfo isDone = y?.GetType().GetProperty("isDone", typeof(bool));
-            if (isDone != null) return (bool)isDone.GetValue(y);
             return c.yieldFrame < Time.frameCount;
         }
 
