@@ -119,8 +119,6 @@ namespace UnityEngine
         public Material material { get; set; } = new Material((Shader)null);
 
         public static event Action<Font> textureRebuilt;
-
-        public Material material { get; set; } = new Material();
     }
 
     public sealed class Mesh : Object
