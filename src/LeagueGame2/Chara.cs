@@ -1,7 +1,7 @@
 namespace LeagueGame2
 {
     using GameLib;
-    using StdChara;
+    using static StdChara;
     using System.Collections;
     using System.Collections.Generic;
     using UnityEngine;

@@ -579,6 +579,7 @@ namespace LeagueGame2
 	    {
 	        MANUAL ,
 	        SEMI_AUTO ,
+	        TUTORIAL ,
 	    }
 	
         public enum UNIFORM_CORE_INDEX

@@ -3,7 +3,6 @@ using System.Collections;
 using System;
 using System.Collections.Generic;
 
-using amazon.extension;
 
 //--------------------------------------------
 namespace LeagueGame2
@@ -320,8 +319,8 @@ namespace LeagueGame2
 
 			w			= 64;
 			h			= 32;
-			_load_req_chara1_id	= amazon.extension.ObretiaGUIText.TextField(  new Rect( 600, 200 + ( h * 1 ), w, h ), _load_req_chara1_id );
-			_load_req_chara2_id	= amazon.extension.ObretiaGUIText.TextField(  new Rect( 600, 200 + ( h * 2 ), w, h ), _load_req_chara2_id );
+			_load_req_chara1_id	= ObretiaGUIText.TextField(  new Rect( 600, 200 + ( h * 1 ), w, h ), _load_req_chara1_id );
+			_load_req_chara2_id	= ObretiaGUIText.TextField(  new Rect( 600, 200 + ( h * 2 ), w, h ), _load_req_chara2_id );
 
 			_load_req_chara1_is_enemy	= GUI.Toggle( new Rect( 700, 200 + ( h * 1 ), w, h ), _load_req_chara1_is_enemy, "enemy" );
 			_load_req_chara2_is_enemy	= GUI.Toggle( new Rect( 700, 200 + ( h * 2 ), w, h ), _load_req_chara2_is_enemy, "enemy" );
