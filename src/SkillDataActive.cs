@@ -93,6 +93,7 @@ public class SkillDataActive : SkillData
 		KEEPER_PUNCHING,	// PUNCHING
 		PASS_AND_GO,	// パスアンドゴー
 		NUM,
+		UNIQUE,			// 旧版のユニークスキル（この版にはない）.
 	}
 
 	public string GetSkillTypeName()
@@ -170,9 +171,13 @@ public class SkillDataActive : SkillData
 		}
 		return null;
 	}
-	public string GetDemoName(int index)
+	public string GetDemoName(int index = 0)
 	{
 		return tmp_GetDemoSSPObjName(index);
+	}
+	public string GetDemoName(LeagueGame2.DEMO_STEP step)
+	{
+		return tmp_GetDemoSSPObjName((int)step);
 	}
 	public string GetEffectResID()
 	{

@@ -1,6 +1,7 @@
 using Chara;
 using GameLib;
 using LeagueGame2;
+using Def = GameLib.Def;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -27,6 +27,7 @@ namespace LeagueGame2
             // 仰角付きパス
             SIDE_AREA_UP = 0x40,
             SIDE_AREA_DOWN = 0x80,
+            SIDE_AREA_ALL = SIDE_AREA_UP | SIDE_AREA_DOWN,
 
             SHOOT_RANGE = 0x100,
         };
@@ -44,6 +45,8 @@ namespace LeagueGame2
             NONE = 0,
            FIRST = 0x0001,
            SECOND = 0x0002,
+           PLAY_GAME_1 = FIRST, PLAY_GAME_2 = SECOND,			// 旧名.
+           OnlyFirstHalf = FIRST, OnlySecondHalf = SECOND,	// 旧名.
         }
 
         private int _lg_man_id;
@@ -309,7 +312,7 @@ namespace LeagueGame2
         {
             GameAssetMgr gam = GameAssetMgr.GetInstance();
             string tag_name = GetWorkAssetCtrlKey();
-            Sprite sprite = gam.Load2_chara_cutin<Sprite>(GetCharaId(), GetPose(), GetCostumeCutin());
+            Sprite sprite = gam.Load2_chara_cutin<Sprite>(GetCharaId(), GetPose(), GetCostumeCutin(), 0);
 
             if (sprite == null)
             {
@@ -2701,7 +2704,7 @@ namespace LeagueGame2
         /// direction, and 0 keeps both. GetGoalDir_X(1.5) is cast to int, so a value between 1 and
         /// 2 truncates to ±1.
         /// </summary>
-        public List<Chara> GetPassList(int front_dir_x, bool is_keeper = true, bool is_offside = true)
+        public List<Chara> GetPassList(int front_dir_x = 0, bool is_keeper = true, bool is_offside = true)
         {
             List<Chara> list = new List<Chara>();
             Chara[] team_ary = _league.GetMyTeamAry(this);
@@ -2796,7 +2799,7 @@ namespace LeagueGame2
         /// <summary>
         /// 自分の前方に誰がいるかを調べる。
         /// </summary>
-        public List<Chara> GetPassListEx(List<Chara> chara_ary, PASS_FLG pass_flg, float safe_range, bool is_keeper = false)
+        public List<Chara> GetPassListEx(List<Chara> chara_ary, PASS_FLG pass_flg, float safe_range = 150, bool is_keeper = false)
         {
             if (chara_ary == null)
             {

@@ -3,6 +3,7 @@ namespace LeagueGame2{
 		/// <summary>
 		/// Values start at 1, so a zero or default value matches no command.
 		/// </summary>
+		NONE = 0 ,
 		COMMENTARY = 1 ,//実況.
 		BATTLE_UI = 2 , 	// バトルUI
 		SKILL_UI = 3 ,  	// スキルUI

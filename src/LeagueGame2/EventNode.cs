@@ -681,7 +681,7 @@ namespace LeagueGame2
 			OnPlayEncountDemo();
 		}
 
-		public LeagueDemoPlayer CreateAddDemo(string demo_name , bool is_rev)
+		public LeagueDemoPlayer CreateAddDemo(string demo_name , bool is_rev = false)
 		{
 			var demo_player = new LeagueDemoPlayer();
 			demo_player.Startup(_league,_league._debug_panel_obj);

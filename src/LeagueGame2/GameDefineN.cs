@@ -2,6 +2,10 @@ using UnityEngine;
 
 namespace LeagueGame2
 {
+	// スキル演出の段階（SkillDataActive.GetDemoNameの番号）.
+	public enum DEMO_TYPE { BEGIN, GOAL, FAIL }
+	public enum DEMO_STEP { ONLY }
+
 	// コマンド種別.
 	public enum CMD_TYPE
 	{

@@ -8,6 +8,10 @@ namespace LeagueGame2
 {
 public class LeagueDemoPlayer
 {
+	// SSPUnit.AnimationPlayのラベルと再生回数（0:ループ 1:一回）.
+	public enum ANIME_LABEL_TYPE { IDLE }
+	public enum ANIME_LABEL_LOOP_TYPE { LOOP, ONECE }
+
 	public class DATA
 	{
 		public enum DEMO_TYPE

@@ -581,6 +581,13 @@ namespace LeagueGame2
 	        SEMI_AUTO ,
 	        TUTORIAL ,
 	    }
+
+	    // チーム（0:プレイヤー 1:敵）.
+	    public enum TEAM_ID
+	    {
+	        TEAM_1P ,
+	        TEAM_2P ,
+	    }
 	
         public enum UNIFORM_CORE_INDEX
         {

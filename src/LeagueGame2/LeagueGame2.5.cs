@@ -547,7 +547,7 @@ namespace LeagueGame2
 			local_data_._league_team_strategy = this.GetTeamStrategy(0);
 			local_data_.Save();
 
-			Common.Log(string.Format("game_end:cnt={0}:formation_id=[1P:{1},2P:{2}]", this._debug_play_cnt, this._player_ary[0].GetFormationData().GetFormationId(), this._enemy_ary[0].GetFormationData().GetFormationId()));
+			Common.Log(string.Format("game_end:cnt={0}:formation_id=[1P:{1},2P:{2}]", _debug_play_cnt, this._player_ary[0].GetFormationData().GetFormationId(), this._enemy_ary[0].GetFormationData().GetFormationId()));
 
 			//チュートリアルの場合は前半後半の判定はスキップ
 			if (this.IsTutorial())
@@ -601,7 +601,7 @@ namespace LeagueGame2
 			tmp_post_param.Add("enemy_total_btl_point", this.GetEnemyTotalBtlPoint());
 			tmp_post_param.Add("enemy_total_btl_point_base", this.GetEnemyTotalBtlPointBase());
 
-			Common.Log(string.Format("game_end:前半終了:cnt={0}:{1}-{2}", this._debug_play_cnt, this._score_1p, this._score_2p));
+			Common.Log(string.Format("game_end:前半終了:cnt={0}:{1}-{2}", _debug_play_cnt, this._score_1p, this._score_2p));
 
 			this._http_loader.Startup();
 			this._http_loader.AddRequest("LeagueGame2", Common.GetWebServerURL("web/league2/exe_end_first_half.php"), tmp_post_param);
@@ -618,7 +618,7 @@ namespace LeagueGame2
 			if (this._score_1p > this._score_2p)
 			{
 				result = Def.RESULT_VAL_WIN;
-				Common.Log(string.Format("game_end:後半終了:cnt={0}:勝利:{1}-{2}", this._debug_play_cnt, this._score_1p, this._score_2p));
+				Common.Log(string.Format("game_end:後半終了:cnt={0}:勝利:{1}-{2}", _debug_play_cnt, this._score_1p, this._score_2p));
 			}
 			else if (this._score_1p == this._score_2p)
 			{
@@ -627,22 +627,22 @@ namespace LeagueGame2
 				if ((this._pk_manager.result == 0 && this._pk_manager.first_player) || (this._pk_manager.result == 1 && !this._pk_manager.first_player))
 				{
 					result = Def.RESULT_VAL_PK_WIN;
-					Common.Log(string.Format("game_end:後半終了:cnt={0}:勝利PK:{1}-{2}", this._debug_play_cnt, this._score_1p, this._score_2p));
+					Common.Log(string.Format("game_end:後半終了:cnt={0}:勝利PK:{1}-{2}", _debug_play_cnt, this._score_1p, this._score_2p));
 				}
 				else
 				{
 					result = Def.RESULT_VAL_PK_LOSE;
-					Common.Log(string.Format("game_end:後半終了:cnt={0}:敗北PK:{1}-{2}", this._debug_play_cnt, this._score_1p, this._score_2p));
+					Common.Log(string.Format("game_end:後半終了:cnt={0}:敗北PK:{1}-{2}", _debug_play_cnt, this._score_1p, this._score_2p));
 				}
 				Common.Log("[RESULT:" + result + "]");
 			}
 			else
 			{
 				result = Def.RESULT_VAL_LOSE;
-				Common.Log(string.Format("game_end:後半終了:cnt={0}:敗北:{1}-{2}", this._debug_play_cnt, this._score_1p, this._score_2p));
+				Common.Log(string.Format("game_end:後半終了:cnt={0}:敗北:{1}-{2}", _debug_play_cnt, this._score_1p, this._score_2p));
 			}
 
-			this._debug_play_cnt++;
+			_debug_play_cnt++;
 
 			Dictionary<string, object> dataToPost = new Dictionary<string, object>();
 			dataToPost.Add("result", result);

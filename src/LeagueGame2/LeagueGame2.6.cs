@@ -550,7 +550,7 @@ namespace LeagueGame2
 			return _is_enable_sp_action;
 		}
 
-		public bool IsEnableSPAction( bool is_enemy ) {
+		public bool IsEnableSPAction( bool is_enemy = false ) {
 			if( !is_enemy ) {
 				return _is_enable_sp_action;
 			}

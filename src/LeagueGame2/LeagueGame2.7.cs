@@ -307,7 +307,7 @@ namespace LeagueGame2
 					// ムーブ
 					for (int i = 0; i < _chara_list.Count; i++)
 					{
-						_chara_list[i].Update_Move(is_data_check_only: false);
+						_chara_list[i].Update_Move(false);
 					}
 
 					//---------------
@@ -763,7 +763,7 @@ namespace LeagueGame2
 			if (_is_second_half)
 			{
 				// 試合終了
-				GameLib.GameMgr.GetInstance().SetLeagueState(GameLib.GameConstant.LEAGUE_STATUS.RESULT);
+				GameLib.GameMgr.GetInstance().SetLeagueState(5);	// 5:結果待ち (map.Def.State).
 				FadeManager.Instance.LoadLevel("league2_result", 0.2f, -0.2f);
 			}
 			else if (_is_halftime_skip)

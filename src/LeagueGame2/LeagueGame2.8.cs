@@ -155,7 +155,7 @@ public partial class LeagueGame2 : CommonManager {
 			if( mask_obj != null ){
 				// The mask shows while the skill costs more SP than is currently held;
 				// UpdateSkillPanel reapplies the same rule each time.
-				mask_obj.SetActive( ( skill.GetLeagueSPCost() > GetSPPoint( is_fix_point:false ) ) );
+				mask_obj.SetActive( ( skill.GetLeagueSPCost() > GetSPPoint( false ) ) );
 			}
 
 			Dictionary<string,object> tmp = new Dictionary<string,object>() {
@@ -180,7 +180,7 @@ public partial class LeagueGame2 : CommonManager {
 
 				GameObject mask_obj = Common.GetFindGameObj( obj, "skillMask" );
 				if( mask_obj != null ){
-					mask_obj.SetActive( ( skill.GetLeagueSPCost() > GetSPPoint( is_fix_point:false ) ) );
+					mask_obj.SetActive( ( skill.GetLeagueSPCost() > GetSPPoint( false ) ) );
 				}
 			}
 		}
@@ -829,7 +829,7 @@ public partial class LeagueGame2 : CommonManager {
 	/// </summary>
 	public float GetTurnCntNormalize(){ return ((float)_turn_cnt)/ 14.0f; }
 
-	public void UpdateActionComboResetCheck(Chara ball_chara){
+	public void UpdateActionComboResetCheck(Chara ball_chara = null){
 		_action_point_obj.UpdateActionComboResetCheck(ball_chara);
 	}
 	public void AddActionComboCntCheck(Chara ball_chara, int val){

@@ -115,7 +115,7 @@ namespace LeagueGame2
 		/// The new player replaces the current demo. ClearNowDemo runs before SetNowDemo, after
 		/// playback has already started. A null array leaves that side's characters unset.
 		/// </summary>
-		public void PlayInputDemo(string demo_name,bool is_rev,Chara[] chara_1p_ary,Chara[] chara_2p_ary)
+		public void PlayInputDemo(string demo_name,bool is_rev,Chara[] chara_1p_ary,Chara[] chara_2p_ary = null)
 		{
 			LeagueDemoPlayer player = new LeagueDemoPlayer();
 
@@ -258,7 +258,7 @@ namespace LeagueGame2
 		}
 
 
-		public bool IsInputAutoSelect(Chara owner_chara){
+		public bool IsInputAutoSelect(Chara owner_chara = null){
 			// While ENABLE_ENEMY_CTRL is set, auto-selection is always off, even for enemies.
 			if(Def.ENABLE_ENEMY_CTRL == true)
 			{

@@ -88,7 +88,7 @@ namespace LeagueGame2
 		private void StartupChara( GameLib.GameAssetMgr asset_mgr, Chara chara )
 		{
 			Sprite chara_icon		= asset_mgr.Load2_chara_icon<Sprite>( chara.GetCharaId(), chara.GetPose(), chara.GetCostume() );
-			Sprite face_sp			= asset_mgr.Load2_chara_league_face<Sprite>( chara.GetCharaId() );
+			Sprite face_sp			= asset_mgr.Load2_chara_league_face<Sprite>( chara.GetCharaId(), "sd_face_00" );
 			chara.SetHeadSprite( face_sp );
 			chara.SetIconSprite( chara_icon );
 		}
@@ -232,7 +232,7 @@ namespace LeagueGame2
 				_demo.SetDemo_1P( new Chara[]{ _chara1 } );
 				_demo.SetDemo_2P( new Chara[]{ _chara1 } );
 				if( _chara1_skill.Count > 0 ){
-					_demo.SetSkill( _chara1, null, CHARA_SKILL_TYPE.ACTIVE );
+					_demo.SetSkill( _chara1, null, _league.GetSPPoint( _chara1.IsEnemy() ) );
 				}
 				_chara1.AddStamina( -100 );
 				_chara2.AddStamina( -100 );

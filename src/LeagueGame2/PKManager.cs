@@ -103,6 +103,7 @@ namespace LeagueGame2
 			CATCHING_CENTER,
 			PUNCHING_RIGHT,
 			PUNCHING_LEFT,
+			PUNCHING_CENTER = CATCHING_CENTER,	// 旧名.
 		};
 
 

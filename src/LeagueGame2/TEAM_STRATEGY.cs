@@ -10,6 +10,8 @@ namespace LeagueGame2
 		/// <summary>
 		/// MAX equals 3, the number of strategies, and is not itself a strategy.
 		/// </summary>
-		MAX					// 戦略の種類max=3.
+		MAX,				// 戦略の種類max=3.
+		CENTER_BREAK = CENTRAL_BREAK_THROUGH,	// 旧名.
+		PASS = CENTRAL_BREAK_THROUGH,			// 旧版の初期値（LocalData）.
 	}
 }
