@@ -36,7 +36,6 @@ namespace LeagueGame2
 
 			foreach( CmdUIPanel panel in _panel_list ) {
 				panel.Startup( league, this );
-				panel.SetEnable( false );
 			}
 		}
 
