@@ -14,6 +14,10 @@ namespace GameServer
 		{
 			{ "db/chara_grow_rarity_data_m.dat", "YOUR_DB_FILE_KEY" },      // CharaGrowRarityDataM
 			{ "db/training_menu_data_m.dat", "YOUR_LOCAL_DB_KEY" },         // TrainingMenuParamHolder
+			{ "league_dat/league_demo_list_league.dat", "CMD_DATA_KEY_PLACEHOLDER" },   // LeagueGame2 (match demos)
+			{ "league_dat/league_demo_list_skill.dat", "CMD_DATA_KEY_PLACEHOLDER" },
+			{ "league_dat/league_demo_list_pk.dat", "CMD_DATA_KEY_PLACEHOLDER" },
+			{ "league_dat/league_cmd_data_1_1001_1002_1.dat", "CMD_DATA_KEY_PLACEHOLDER" },
 		};
 
 		static string DataKey(string path)

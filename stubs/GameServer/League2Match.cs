@@ -1,0 +1,160 @@
+// Stand-in for the game's server: the paths of the match scene league_game2 (04-league-game2.md, "Server API").
+// The user's match is kept in User["league2_match"]: state (League2GameData.LEAGUE_STATE), score, seed and the
+// last play data the client saved. Reply keys are the ones LeagueGame2.3.cs / .5.cs / .9.cs read.
+using System;
+using System.Collections.Generic;
+using System.Text.Json.Nodes;
+
+namespace GameServer
+{
+	public partial class Server
+	{
+		// League2GameData.LEAGUE_STATE
+		const int LeagueStart = 1, LeagueHalfTime = 2, LeagueSecondHalf = 3, LeagueResult = 5;
+
+		// The seed of the next match's ObretiaRandom (tests may set it).
+		public int LeagueRandSeed = 12345;
+
+		JsonObject LeagueMatch()
+		{
+			if (!(User["league2_match"] is JsonObject))
+			{
+				User["league2_match"] = new JsonObject
+				{
+					["state"] = LeagueStart,
+					["score_1p"] = 0,
+					["score_2p"] = 0,
+					["rand_seed"] = LeagueRandSeed,
+					["play_data_str"] = "",
+				};
+			}
+			return User["league2_match"].AsObject();
+		}
+
+		// The tutorial's match starts afresh each time.
+		[Web("web/league2/exe_start_league_tutorial.php")]
+		JsonObject ExeStartLeagueTutorial(Dictionary<string, string> req)
+		{
+			User.Remove("league2_match");
+			return StartLeagueReply();
+		}
+
+		// A match in progress (first half, or second half after the half-time scene).
+		[Web("web/league2/exe_start_league_continue.php")]
+		JsonObject ExeStartLeagueContinue(Dictionary<string, string> req)
+		{
+			return StartLeagueReply();
+		}
+
+		JsonObject StartLeagueReply()
+		{
+			JsonObject match = LeagueMatch();
+			int state = (int)match["state"];
+			if (state == LeagueHalfTime)
+			{
+				state = LeagueSecondHalf;
+				match["state"] = state;
+			}
+			return new JsonObject
+			{
+				// League2GameData fields (Common.SetMemberValue_fromMetaObj); play_mode 1 = SEMIAUTO.
+				["league_game_data"] = new JsonObject
+				{
+					["user_id"] = (int)User["user"]["user_id"],
+					["league_man_id"] = LeagueManId,
+					["league_key_id"] = 1,
+					["state"] = state,
+					["play_mode"] = 1,
+					["select_deck_id"] = 1,
+					["select_formation_id"] = 1,
+					["select_target_formation_id"] = 1,
+					["target_uniform_color_type"] = 2,
+					["target_team_name"] = "CPU",
+					["play_data_str"] = (string)match["play_data_str"],
+				},
+				["my_deck_chara_data_ex_meta_ary"] = LeagueDeck((int)User["user"]["user_id"], 0),
+				["tgt_deck_chara_data_ex_meta_ary"] = LeagueDeck(0, 1000),
+				["league_info_data"] = new JsonObject
+				{
+					["cmt_left_chara_id"] = 1001,
+					["cmt_right_chara_id"] = 1002,
+					["cmt_type"] = 1,
+					["league_bg_id"] = 1,
+				},
+				["league_man_id"] = LeagueManId,
+				["game_play_mode"] = 1,	// LeagueGame2.LEAGUE_PLAY_MODE.SEMI_AUTO: every command is chosen by the AI
+				["league_ai_lv"] = 1,
+				["league_ai_skill_use_per"] = 10,
+				["stamina_rate_1p"] = 100,
+				["stamina_rate_2p"] = 100,
+				["league_key_id"] = 1,
+				["league_rand_seed"] = (int)match["rand_seed"],
+				["league_game_mode"] = 0,
+				["is_action_point"] = 0,
+				["game_comment_data"] = new JsonObject(),
+			};
+		}
+
+		// symbol type 1 (the first '-' field, read by SendSaveData_forMetaObj).
+		const string LeagueManId = "1-1-1";
+
+		// Eleven players and five on the bench: the user's characters repeated, each with its own man id.
+		JsonObject LeagueDeck(int user_id, int man_id_base)
+		{
+			List<JsonNode> charas = new List<JsonNode>();
+			foreach (KeyValuePair<string, JsonNode> c in User["boot"]["chara_data"].AsObject())
+			{
+				charas.Add(c.Value);
+			}
+			JsonObject deck = new JsonObject();
+			for (int i = 0; i < 16; i++)
+			{
+				JsonObject row = charas[i % charas.Count].DeepClone().AsObject();
+				row["user_id"] = user_id;
+				row["man_id"] = man_id_base + i + 1;
+				row["captain"] = i == 0 ? 1 : 0;
+				deck[i.ToString()] = row;
+			}
+			return deck;
+		}
+
+		// Fire-and-forget save of the match state (LeagueGame2.SendSaveData_forMetaObj).
+		[Web("web/league2/exe_save_league.php")]
+		JsonObject ExeSaveLeague(Dictionary<string, string> req)
+		{
+			LeagueMatch()["play_data_str"] = req["play_data_str"];
+			return new JsonObject();
+		}
+
+		// A goal: the server's score replaces the client's (LeagueGame2.SendGoalScore_forMetaObj).
+		[Web("web/league2/exe_goal_score.php")]
+		JsonObject ExeGoalScore(Dictionary<string, string> req)
+		{
+			JsonObject match = LeagueMatch();
+			match["score_1p"] = int.Parse(req["score_1p"]);
+			match["score_2p"] = int.Parse(req["score_2p"]);
+			match["play_data_str"] = req["play_data_str"];
+			return new JsonObject { ["score_1p"] = (int)match["score_1p"], ["score_2p"] = (int)match["score_2p"] };
+		}
+
+		[Web("web/league2/exe_end_first_half.php")]
+		JsonObject ExeEndFirstHalf(Dictionary<string, string> req)
+		{
+			JsonObject match = LeagueMatch();
+			match["state"] = LeagueHalfTime;
+			match["play_data_str"] = req["play_data_str"];
+			return new JsonObject();
+		}
+
+		// The end of the match: the result ("a-b" score, Def.RESULT_VAL_*) is kept, the match is over.
+		[Web("web/league2/exe_result_league_game.php")]
+		JsonObject ExeResultLeagueGame(Dictionary<string, string> req)
+		{
+			JsonObject match = LeagueMatch();
+			match["state"] = LeagueResult;
+			if (req.ContainsKey("result")) match["result"] = req["result"];
+			if (req.ContainsKey("score")) match["score"] = req["score"];
+			return new JsonObject { ["result_success_flg"] = 1 };
+		}
+	}
+}
