@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;		// List<T>使用
 
-using StdChara;
+using static StdChara;
 
 // ポジションパネル
 public class PositionPanel : MonoBehaviour

@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using StdChara;
+using static StdChara;
 using GameLib;
 
 namespace Chara

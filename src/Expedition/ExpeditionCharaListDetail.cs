@@ -1,7 +1,6 @@
 using UnityEngine;
-using StdChara;
+using static StdChara;
 using SpriteUtil;
-using Status;
 using System.Collections.Generic;
 using Team;
 

@@ -17,7 +17,7 @@ public class FormationUnit : MonoBehaviour
 
     private int _formation_id = -1;         // 陣形ID
 
-    public void Init(int select_formation_id, int num, Deck2.FormationData formation_data)
+    public void Init(int select_formation_id, int num, GameLib.FormationMasterData.NODE formation_data)
     {
         _formation_id = num + 1;
 

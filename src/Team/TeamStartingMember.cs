@@ -1,8 +1,8 @@
 using UnityEngine;
 using System.Collections.Generic;
-using StdChara;
+using static StdChara;
 
-using Deck2;
+using static Deck2;
 
 namespace Team
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
-using StdChara;
-using Deck2;
+using static StdChara;
+using static Deck2;
 
 
 namespace Team

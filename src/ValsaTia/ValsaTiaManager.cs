@@ -1619,7 +1619,7 @@ namespace ValsaTia {
         /// <summary>
         /// 前回のnodeWIndow情報
         /// </summary>
-        private ValsaTia.CharaGraph.NodeInfo _nodeWindowLastNodeInfo;
+        private CharaGraph.NodeInfo _nodeWindowLastNodeInfo;
 
         /// <summary>
         /// 前回のnodeWindowの向き
