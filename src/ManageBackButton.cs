@@ -18,15 +18,15 @@ public class ManageBackButton : ButtonAction {
 		base.Action();
 		SetPlaySe("se_0003");
 
-		if (StdManage.getAppSceneType () == StdManage.APP_SCENE_TYPE_MANAGE_INIT) {
+		if (StdManage.getAppSceneType () == (int)StdManage.SceneType.SCENE_SELECT) {
 			//管理クラスのデータクリア
 			StdManage.ClearManageData ();
 			// The manage data is cleared before the scene changes, so the next entry starts fresh.
 			FadeManager.Instance.LoadLevel("ownerroom", 0.2f, -0.2f);
-		} else if (StdManage.getAppSceneType () == StdManage.APP_SCENE_TYPE_MANAGE_LIST) {
-			StdManage.setAppSceneType (StdManage.APP_SCENE_TYPE_MANAGE_INIT);
-		} else if (StdManage.getAppSceneType () == StdManage.APP_SCENE_TYPE_MANAGE_DETAIL) {
-			StdManage.setAppSceneType (StdManage.APP_SCENE_TYPE_MANAGE_LIST);
+		} else if (StdManage.getAppSceneType () == (int)StdManage.SceneType.SCENE_MAIN) {
+			StdManage.setAppSceneType ((int)StdManage.SceneType.SCENE_SELECT);
+		} else if (StdManage.getAppSceneType () == (int)StdManage.SceneType.SCENE_STAFF) {
+			StdManage.setAppSceneType ((int)StdManage.SceneType.SCENE_MAIN);
 		}
 		
 		((Manage.ManageManager)CommonManager.Instance).ManageUpdate (true);

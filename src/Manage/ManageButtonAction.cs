@@ -22,11 +22,11 @@ namespace Manage{
 		/// </summary>
 		public override void Action(){
 			switch (_button_type) {
-			case StdManage.ACTIION_BUILD_APP:
+			case (int)StdManage.BtnActionType.SELECT:
 				// Only a button created on the init screen moves to the list; _manage_type is
 				// recorded at the same point.
-				if (_scene_type == StdManage.APP_SCENE_TYPE_MANAGE_INIT) {
-					StdManage.setAppSceneType(StdManage.APP_SCENE_TYPE_MANAGE_LIST);
+				if (_scene_type == (int)StdManage.SceneType.SCENE_SELECT) {
+					StdManage.setAppSceneType((int)StdManage.SceneType.SCENE_MAIN);
 					StdManage.setAppManageType(_manage_type);
 				}
 				// Pauses the tutorial whenever a build is chosen from any screen.
@@ -38,8 +38,8 @@ namespace Manage{
 				
 			// Same back navigation as ManageBackButton, but this one uses the scene type set on
 			// the button, not the current app scene type.
-			case StdManage.ACTIION_BACK:
-				if(_scene_type == StdManage.APP_SCENE_TYPE_MANAGE_INIT)
+			case (int)StdManage.BtnActionType.BACK:
+				if(_scene_type == (int)StdManage.SceneType.SCENE_SELECT)
 				{
 					//管理クラスのデータクリア
 					StdManage.ClearManageData();
@@ -47,13 +47,13 @@ namespace Manage{
 					FadeManager.Instance.LoadLevel("ownerroom", 0.2f, -0.2f);
 					
 				}
-				else if(_scene_type == StdManage.APP_SCENE_TYPE_MANAGE_LIST)
+				else if(_scene_type == (int)StdManage.SceneType.SCENE_MAIN)
 				{
-					StdManage.setAppSceneType(StdManage.APP_SCENE_TYPE_MANAGE_INIT);
+					StdManage.setAppSceneType((int)StdManage.SceneType.SCENE_SELECT);
 				}
-				else if(_scene_type == StdManage.APP_SCENE_TYPE_MANAGE_DETAIL)
+				else if(_scene_type == (int)StdManage.SceneType.SCENE_STAFF)
 				{
-					StdManage.setAppSceneType(StdManage.APP_SCENE_TYPE_MANAGE_LIST);
+					StdManage.setAppSceneType((int)StdManage.SceneType.SCENE_MAIN);
 				}
 				
 				((Manage.ManageManager)CommonManager.Instance).ManageUpdate(true);
@@ -63,11 +63,11 @@ namespace Manage{
 				
 			// Opens the build confirmation dialog only from the list screen; the refresh runs
 			// either way.
-			case StdManage.ACTIION_DIALOG_VIEW:
-				if(_scene_type == StdManage.APP_SCENE_TYPE_MANAGE_LIST)
+			case (int)StdManage.BtnActionType.MAIN_EXTEND:
+				if(_scene_type == (int)StdManage.SceneType.SCENE_MAIN)
 				{
 					StdManage.setAppDialogViewFlg(true);
-					StdManage.setDialogManageType(StdManage.DIALOG_MANAGE_TYPE_BUILD);
+					StdManage.setDialogManageType((int)StdManage.DialogType.EXTEND_TYPE);
 					Singleton<SceneTutorialManager>.GetInstance().IsTutorialStop = true;
 					//ダイアログが見える
 				}
@@ -78,8 +78,8 @@ namespace Manage{
 				
 			// The flag asks ManageUpdate to send the build update; outside the list screen it only
 			// refreshes.
-			case StdManage.ACTIION_BUILD_START:
-				if(_scene_type == StdManage.APP_SCENE_TYPE_MANAGE_LIST)
+			case (int)StdManage.BtnActionType.DIALOG_EXTEND:
+				if(_scene_type == (int)StdManage.SceneType.SCENE_MAIN)
 				{
 					//管理データ更新フラグ
 					StdManage.setManageUpdateDataFlg(true, StdManage.UpdateType.MANAGE_BUILD);
@@ -91,8 +91,8 @@ namespace Manage{
 				
 				
 				
-			case StdManage.ACTIION_DIALOG_END:
-				if(_scene_type == StdManage.APP_SCENE_TYPE_MANAGE_LIST)
+			case (int)StdManage.BtnActionType.DIALOG_BACK:
+				if(_scene_type == (int)StdManage.SceneType.SCENE_MAIN)
 				{
 					StdManage.setAppDialogViewFlg(false);
 					//ダイアログが見えない
@@ -102,32 +102,32 @@ namespace Manage{
 				
 				
 				
-			case StdManage.ACTIION_CHANGE_DECK_MAN:// 管理室スタッフの入れ替え
+			case (int)StdManage.BtnActionType.STAFF_SELECT:// 管理室スタッフの入れ替え
 				StdManage.setManageDeckChangeManId(_select_deck_man_id);
 				((ManageManager)CommonManager.Instance).SetStaffFocus(_select_deck_man_id);
 				((Manage.ManageManager)CommonManager.Instance).ManageUpdate(true);
 				break;
 				
-			case StdManage.ACTIION_DEL_MANAGE_DETAIL:// 詳細削除前
-				StdManage.setAppSceneType(StdManage.APP_SCENE_TYPE_MANAGE_DETAIL);
+			case (int)StdManage.BtnActionType.STAFF_VIEW_SELECT:// 詳細削除前
+				StdManage.setAppSceneType((int)StdManage.SceneType.SCENE_STAFF);
 				((ManageManager)CommonManager.Instance).ManageUpdate(true);
 				break;
-			case StdManage.ACTIION_DEL_MANAGE_LIST:// 削除リスト表示
-				StdManage.setAppSceneType(StdManage.APP_SCENE_TYPE_MANAGE_LIST);
+			case (int)StdManage.BtnActionType.BUILD_VIEW_SELECT:// 削除リスト表示
+				StdManage.setAppSceneType((int)StdManage.SceneType.SCENE_MAIN);
 				((ManageManager)CommonManager.Instance).ManageUpdate(true);
 				break;
 			// Unlike the build dialog, the refresh happens only on the list screen.
-			case StdManage.ACTIION_DEL_BEFORE_DIALOG_VIEW:
-				if(_scene_type == StdManage.APP_SCENE_TYPE_MANAGE_LIST)
+			case (int)StdManage.BtnActionType.MAIN_SHORT:
+				if(_scene_type == (int)StdManage.SceneType.SCENE_MAIN)
 				{
 					StdManage.setAppDialogViewFlg(true);
-					StdManage.setDialogManageType(StdManage.DIALOG_MANAGE_TYPE_DELETE);
+					StdManage.setDialogManageType((int)StdManage.DialogType.SHORT_TYPE);
 					((Manage.ManageManager)CommonManager.Instance).ManageUpdate(true);
 				}
 				break;
 			// This uses UpdateType.MANAGE_BUILD; the sound plays once the update has finished.
-			case StdManage.ACTIION_DEL_START:
-				if(_scene_type == StdManage.APP_SCENE_TYPE_MANAGE_LIST)
+			case (int)StdManage.BtnActionType.DIALOG_SHORT:
+				if(_scene_type == (int)StdManage.SceneType.SCENE_MAIN)
 				{
 					//管理データ更新フラグ
 					StdManage.setManageUpdateDataFlg(true, StdManage.UpdateType.MANAGE_BUILD);
@@ -138,7 +138,7 @@ namespace Manage{
 					((Manage.ManageManager)CommonManager.Instance).ManageUpdate(true);
 				}
 				break;
-			case StdManage.ACTIION_MOVE_SHOP:
+			case (int)StdManage.BtnActionType.DIALOG_SHOP:
 				FadeManager.Instance.LoadLevel("shop", 0.2f, -0.2f);
 				break;
 			// An unknown button type is logged but still gets the base action.

@@ -79,10 +79,10 @@ namespace Manage
 
 		private static HttpLoader						_http_loader			=null;
 		
-		private static StdManage.ManageBuildUserData	_mg_manage_user_data			=null;		//!< 選択中建設データ
+		private static StdManage.ManageBuildUserData	_mg_manage_user_data			;		//!< 選択中建設データ
 		private static List<StdManage.ManageBuildUserData>	_mg_manage_user_data_list		=null;		//!< 建設リストデータ
-		private static StdManage.ManageBaseBuildData		_mg_manage_base_data			=null;		//!< 基本建設データ
-		private static StdManage.ManageBaseBuildData		_mg_next_manage_base_data		=null;		//!< 次基本建設データ
+		private static StdManage.ManageBaseBuildData		_mg_manage_base_data			;		//!< 基本建設データ
+		private static StdManage.ManageBaseBuildData		_mg_next_manage_base_data		;		//!< 次基本建設データ
 		private static List<StdManage.ManageBaseBuildData>	_mg_manage_base_data_list		=null;		//!< 基本建設リストデータ
 		private static List<StdManage.ManageBaseBuildData>	_mg_next_manage_base_data_list	=null;		//!< 次基本建設リストデータ
 		
@@ -1086,7 +1086,9 @@ namespace Manage
 					
 					// Keeps the node on the data item so that it can be found from the log data
 					// later.
-					src_list[i]._work_obj = obj;
+					StdManage.ManageCharaActLogData log_data = src_list[i];
+					log_data._work_obj = obj;
+					src_list[i] = log_data;
 					obj.SetActive(true);
 					fnc_setupActLogNode(obj, src_list[i] ); 
 					
@@ -1226,15 +1228,15 @@ namespace Manage
 			// for clubhouse experience.
 			switch( _mg_manage_type )
 			{
-			case StdManage.MANAGE_TYPE_COMPANY :
+			case (int)StdManage.Type.COMPANY :
 				add_param = "+" + fnc_staff_param_value( _mg_manage_type, chara_data._company ).ToString("#,0") + "G";
 				view_param_name = "ゴールド";
 				break;
-			case StdManage.MANAGE_TYPE_STADIUM :
+			case (int)StdManage.Type.STADIUM :
 				add_param = "+" + fnc_staff_param_value( _mg_manage_type, chara_data._stadium ).ToString("#,0") + "人";
 				view_param_name = "ファン数";
 				break;					
-			case StdManage.MANAGE_TYPE_CLUB_HOUSE :
+			case (int)StdManage.Type.CLUBHOUSE :
 				add_param = "+" + fnc_staff_param_value( _mg_manage_type, chara_data._clubhouse ).ToString("#,0") + "exp";
 				view_param_name = "経験値";
 				break;					
@@ -1371,21 +1373,21 @@ namespace Manage
 			
 			switch( a_type )
 			{
-			case StdManage.MANAGE_TYPE_COMPANY:
+			case (int)StdManage.Type.COMPANY:
 				for( int i = 0; i < chara_list.Count; i++ ) {
 					if( 0 < chara_list[i]._man_id ) {
 						param_sum += fnc_staff_param_value( a_type, chara_list[i]._chara_data._company );
 					}
 				}
 				break;
-			case StdManage.MANAGE_TYPE_STADIUM:
+			case (int)StdManage.Type.STADIUM:
 				for( int i = 0; i < chara_list.Count; i++ ) {
 					if( 0 < chara_list[i]._man_id ) {
 						param_sum += fnc_staff_param_value( a_type, chara_list[i]._chara_data._stadium );
 					}
 				}
 				break;
-			case StdManage.MANAGE_TYPE_CLUB_HOUSE:
+			case (int)StdManage.Type.CLUBHOUSE:
 				for( int i = 0; i < chara_list.Count; i++ ) {
 					if( 0 < chara_list[i]._man_id ) {
 						param_sum += fnc_staff_param_value( a_type, chara_list[i]._chara_data._clubhouse );
@@ -1550,9 +1552,9 @@ namespace Manage
 			GameObject stadium = Common.GetFindGameObj(_manage_select, "Stadium");
 			GameObject clubhouse = Common.GetFindGameObj(_manage_select, "Clubhouse");
 			
-			fnc_SetManageBuild( company, StdManage.MANAGE_TYPE_COMPANY		);
-			fnc_SetManageBuild( stadium, StdManage.MANAGE_TYPE_STADIUM		);
-			fnc_SetManageBuild( clubhouse, StdManage.MANAGE_TYPE_CLUB_HOUSE	);	
+			fnc_SetManageBuild( company, (int)StdManage.Type.COMPANY		);
+			fnc_SetManageBuild( stadium, (int)StdManage.Type.STADIUM		);
+			fnc_SetManageBuild( clubhouse, (int)StdManage.Type.CLUBHOUSE	);	
 			
 			UpdateBuildingTime();
 		}
@@ -1680,9 +1682,9 @@ namespace Manage
 			if( null_check < _mg_manage_user_data_list[a_manage_type]._rest_time ) {
 				switch( a_manage_type )
 				{
-				case StdManage.MANAGE_TYPE_COMPANY			: _mg_tmp_com_obj = under_construction; break;
-				case StdManage.MANAGE_TYPE_STADIUM			: _mg_tmp_sta_obj = under_construction; break;
-				case StdManage.MANAGE_TYPE_CLUB_HOUSE		: _mg_tmp_club_obj = under_construction; break;
+				case (int)StdManage.Type.COMPANY			: _mg_tmp_com_obj = under_construction; break;
+				case (int)StdManage.Type.STADIUM			: _mg_tmp_sta_obj = under_construction; break;
+				case (int)StdManage.Type.CLUBHOUSE		: _mg_tmp_club_obj = under_construction; break;
 				default:	break;
 				}
 				foreach (Transform child in under_construction.transform){
@@ -1694,7 +1696,7 @@ namespace Manage
 			}
 			
 			//スタジアムの場合は上限解除の表示を変更しない
-			if( a_manage_type != StdManage.MANAGE_TYPE_STADIUM )     //レベルが0の場合は上限解除の表示
+			if( a_manage_type != (int)StdManage.Type.STADIUM )     //レベルが0の場合は上限解除の表示
 			{
 				GameObject under_limit = Common.GetFindGameObj(symbol, "under_limit");
 				under_limit.SetActive(false);
@@ -1736,17 +1738,17 @@ namespace Manage
 			string		support_result	= "+";
 			switch(_mg_manage_type)
 			{
-				case StdManage.MANAGE_TYPE_COMPANY:		// 会社
+				case (int)StdManage.Type.COMPANY:		// 会社
 					manage_type_o = company_m;
 					support_result	+= _mg_manage_base_data._base_val.ToString("#,0");
 					company_m.SetActive(true);
 					break;
-				case StdManage.MANAGE_TYPE_STADIUM:		// スタジアム
+				case (int)StdManage.Type.STADIUM:		// スタジアム
 					manage_type_o = stadium_m;
 					support_result	+= _mg_manage_base_data._base_val.ToString("#,0");
 					stadium_m.SetActive(true);
 					break;
-				case StdManage.MANAGE_TYPE_CLUB_HOUSE:	// クラブハウス
+				case (int)StdManage.Type.CLUBHOUSE:	// クラブハウス
 					manage_type_o = clubhouse_m;
 					support_result	+= _mg_manage_base_data._base_val.ToString("#,0");
 					clubhouse_m.SetActive(true);					
@@ -1807,7 +1809,7 @@ namespace Manage
                 
 				switch( _mg_manage_type )
 				{
-				case StdManage.MANAGE_TYPE_COMPANY :
+				case (int)StdManage.Type.COMPANY :
 					_mg_tmp_com_obj = under_construction;
                     if (TimeCounter.IsTimer("C_BuildingTime") == false)
                     {
@@ -1824,7 +1826,7 @@ namespace Manage
                          _extend_btn_view_flg = true;
                     }
 					break;
-				case StdManage.MANAGE_TYPE_STADIUM :
+				case (int)StdManage.Type.STADIUM :
 					_mg_tmp_sta_obj = under_construction;
                     if (TimeCounter.IsTimer("S_BuildingTime") == false)
                     {
@@ -1841,7 +1843,7 @@ namespace Manage
                          _extend_btn_view_flg = true;
                     }
 					break;
-				case StdManage.MANAGE_TYPE_CLUB_HOUSE :
+				case (int)StdManage.Type.CLUBHOUSE :
 					_mg_tmp_club_obj = under_construction;
 					if (TimeCounter.IsTimer("CL_BuildingTime") == false)
 					{
@@ -1975,13 +1977,13 @@ namespace Manage
 				
 			switch(_mg_manage_type)
 			{
-				case StdManage.MANAGE_TYPE_COMPANY:		// 会社
+				case (int)StdManage.Type.COMPANY:		// 会社
 					r_company_m.SetActive(true);
 					break;
-				case StdManage.MANAGE_TYPE_STADIUM:		// スタジアム
+				case (int)StdManage.Type.STADIUM:		// スタジアム
 					r_stadium_m.SetActive(true);
 					break;
-				case StdManage.MANAGE_TYPE_CLUB_HOUSE:	// クラブハウス
+				case (int)StdManage.Type.CLUBHOUSE:	// クラブハウス
 					r_clubhouse_m.SetActive(true);		
 					break;
 			}
@@ -2054,15 +2056,15 @@ namespace Manage
 			r_clubhouse_m.SetActive (false);
 			switch(_mg_manage_type)
 			{
-				case StdManage.MANAGE_TYPE_COMPANY:		// 会社
+				case (int)StdManage.Type.COMPANY:		// 会社
 					r_company_m.SetActive(true);
 					fnc_SetManageStaffParamView( r_company_m );
 					break;
-				case StdManage.MANAGE_TYPE_STADIUM:		// スタジアム
+				case (int)StdManage.Type.STADIUM:		// スタジアム
 					r_stadium_m.SetActive(true);
 					fnc_SetManageStaffParamView( r_stadium_m );
 					break;
-				case StdManage.MANAGE_TYPE_CLUB_HOUSE:	// クラブハウス
+				case (int)StdManage.Type.CLUBHOUSE:	// クラブハウス
 					r_clubhouse_m.SetActive(true);	
 					fnc_SetManageStaffParamView( r_clubhouse_m );
 					break;
@@ -2136,9 +2138,9 @@ namespace Manage
 			string view_param = "+" + param_value.ToString("#,0");
 			switch( _mg_manage_type )
 			{
-			case StdManage.MANAGE_TYPE_COMPANY : view_param += "G"; break;
-			case StdManage.MANAGE_TYPE_STADIUM: view_param += "人"; break;
-			case StdManage.MANAGE_TYPE_CLUB_HOUSE: view_param += "exp"; break;
+			case (int)StdManage.Type.COMPANY : view_param += "G"; break;
+			case (int)StdManage.Type.STADIUM: view_param += "人"; break;
+			case (int)StdManage.Type.CLUBHOUSE: view_param += "exp"; break;
 			default:	break;
 			}
 			
@@ -2160,7 +2162,7 @@ namespace Manage
 
 			if( a_chk_flg ) {
 				// 施設強化ダイアログ
-				if( StdManage.getDialogManageType() == StdManage.UpdateType.COMMON ) {
+				if( StdManage.getDialogManageType() == (int)StdManage.DialogType.EXTEND_TYPE ) {
 					GameObject b = Common.GetFindGameObj(_manage_view_dialog, "Dialog");
 					GameObject dialog_before = Common.GetFindGameObj(b, "before");
 					GameObject dialog_afrer = Common.GetFindGameObj(b, "after");
@@ -2198,12 +2200,12 @@ namespace Manage
 					
 					// 短縮確認ダイアログ
 				}else{
-					if( StdManage.getDialogManageType() == StdManage.UpdateType.TIME_ACC ) {
+					if( StdManage.getDialogManageType() == (int)StdManage.DialogType.SHORT_TYPE ) {
 					
 						GameObject b = Common.GetFindGameObj(_manage_short_view_dialog, "Dialog");
 
 						//アイテム数
-						int item_num = item_holder.GetItemNum(((int)ItemInfo.TYPE.STAMINA).ToString());//所持ハート
+						int item_num = item_holder.GetItemNum(((int)ItemManager.ITEM_ID.VENUS_BALL).ToString());//所持ハート
 						// Hearts left after the speed-up. A negative value switches the dialog to
 						// the shop button.
 						int diff = item_num - _mg_next_manage_base_data_list[_mg_manage_type]._speed_use_num;
@@ -2221,9 +2223,9 @@ namespace Manage
 						{
 						// While the dialog is open, the countdown is redirected into it so the
 						// remaining time there stays live.
-						case StdManage.MANAGE_TYPE_COMPANY : _mg_tmp_com_obj = _manage_short_view_dialog; break;
-						case StdManage.MANAGE_TYPE_STADIUM : _mg_tmp_sta_obj = _manage_short_view_dialog; break;
-						case StdManage.MANAGE_TYPE_CLUB_HOUSE : _mg_tmp_club_obj = _manage_short_view_dialog; break;
+						case (int)StdManage.Type.COMPANY : _mg_tmp_com_obj = _manage_short_view_dialog; break;
+						case (int)StdManage.Type.STADIUM : _mg_tmp_sta_obj = _manage_short_view_dialog; break;
+						case (int)StdManage.Type.CLUBHOUSE : _mg_tmp_club_obj = _manage_short_view_dialog; break;
 						default:	break;
 						}
 						
@@ -2330,15 +2332,15 @@ namespace Manage
 			clubhouse.SetActive (false);
 			string view_name = string.Empty;
 			switch( a_manage_type )	{
-			case StdManage.MANAGE_TYPE_COMPANY:		// 会社
+			case (int)StdManage.Type.COMPANY:		// 会社
                     company.SetActive(true);
                     view_name = "G";
 				break;
-			case StdManage.MANAGE_TYPE_STADIUM:		// スタジアム
+			case (int)StdManage.Type.STADIUM:		// スタジアム
                     stadium.SetActive(true);
                     view_name = "人";
 				break;
-			case StdManage.MANAGE_TYPE_CLUB_HOUSE:	// クラブハウス
+			case (int)StdManage.Type.CLUBHOUSE:	// クラブハウス
                     clubhouse.SetActive(true);
                     view_name = "exp";
 				break;
@@ -2355,11 +2357,11 @@ namespace Manage
         /// </summary>
         public void UpdateBuildingTime()
         {
-            if (_mg_manage_user_data_list[StdManage.MANAGE_TYPE_COMPANY]._build_start_time != null)
+            if (_mg_manage_user_data_list[(int)StdManage.Type.COMPANY]._build_start_time != null)
             {
                 _build_time = Common.GetTimeLeft(0, 1,
-                    _mg_manage_user_data_list[StdManage.MANAGE_TYPE_COMPANY]._build_end_time,
-                    _mg_next_manage_base_data_list[StdManage.MANAGE_TYPE_COMPANY]._build_time,
+                    _mg_manage_user_data_list[(int)StdManage.Type.COMPANY]._build_end_time,
+                    _mg_next_manage_base_data_list[(int)StdManage.Type.COMPANY]._build_time,
                     string.Empty,
                     0);
 
@@ -2373,11 +2375,11 @@ namespace Manage
                 }
             }
 
-			if (_mg_manage_user_data_list[StdManage.MANAGE_TYPE_STADIUM]._build_start_time != null)
+			if (_mg_manage_user_data_list[(int)StdManage.Type.STADIUM]._build_start_time != null)
 			{
 				_build_time = Common.GetTimeLeft(0, 1,
-					_mg_manage_user_data_list[StdManage.MANAGE_TYPE_STADIUM]._build_end_time,
-					_mg_next_manage_base_data_list[StdManage.MANAGE_TYPE_STADIUM]._build_time,
+					_mg_manage_user_data_list[(int)StdManage.Type.STADIUM]._build_end_time,
+					_mg_next_manage_base_data_list[(int)StdManage.Type.STADIUM]._build_time,
 					string.Empty,
 					0);
 
@@ -2389,11 +2391,11 @@ namespace Manage
                 }
 			}
 
-			if (_mg_manage_user_data_list[StdManage.MANAGE_TYPE_CLUB_HOUSE]._build_start_time != null)
+			if (_mg_manage_user_data_list[(int)StdManage.Type.CLUBHOUSE]._build_start_time != null)
 			{
 				_build_time = Common.GetTimeLeft(0, 1,
-					_mg_manage_user_data_list[StdManage.MANAGE_TYPE_CLUB_HOUSE]._build_end_time,
-					_mg_next_manage_base_data_list[StdManage.MANAGE_TYPE_CLUB_HOUSE]._build_time,
+					_mg_manage_user_data_list[(int)StdManage.Type.CLUBHOUSE]._build_end_time,
+					_mg_next_manage_base_data_list[(int)StdManage.Type.CLUBHOUSE]._build_time,
 					string.Empty,
 					0);
 
@@ -2419,7 +2421,7 @@ namespace Manage
 				{
 					switch (i)
 					{
-						case StdManage.MANAGE_TYPE_COMPANY:
+						case (int)StdManage.Type.COMPANY:
                             {
                                 
                                 // IsTimer is checked first, so a timer is never started twice for
@@ -2436,7 +2438,7 @@ namespace Manage
                             }
                             break;
 
-                        case StdManage.MANAGE_TYPE_STADIUM:
+                        case (int)StdManage.Type.STADIUM:
                             {
                                 
                                 if (TimeCounter.IsTimer("S_BuildingTime") == false)
@@ -2451,7 +2453,7 @@ namespace Manage
                             }
                             break;
 
-                        case StdManage.MANAGE_TYPE_CLUB_HOUSE:
+                        case (int)StdManage.Type.CLUBHOUSE:
                             {
                                 
                                 if (TimeCounter.IsTimer("CL_BuildingTime") == false)
@@ -2471,7 +2473,7 @@ namespace Manage
 				{
 					switch (i)
 					{
-                        case StdManage.MANAGE_TYPE_COMPANY:
+                        case (int)StdManage.Type.COMPANY:
                             {
                                 if (TimeCounter.IsTimer("C_BuildingTime"))
                                 {
@@ -2482,7 +2484,7 @@ namespace Manage
                             }
                             break;
 
-                        case StdManage.MANAGE_TYPE_STADIUM:
+                        case (int)StdManage.Type.STADIUM:
                             {
                                 if (TimeCounter.IsTimer("S_BuildingTime"))
                                 {
@@ -2493,7 +2495,7 @@ namespace Manage
                             }
                             break;
 
-                        case StdManage.MANAGE_TYPE_CLUB_HOUSE:
+                        case (int)StdManage.Type.CLUBHOUSE:
                             {
                                 if (TimeCounter.IsTimer("CL_BuildingTime"))
                                 {
