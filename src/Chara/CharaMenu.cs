@@ -68,7 +68,7 @@ namespace Chara
 							StdChara._playersbook_chara_id = a_chara_id;
 							FadeManager.GetInstance().LoadLevel("players_book", 0.2f, -0.2f);
 						}
-						else if(a_menu_type == CharaStatus.TYPE.DEFAULT)					// キャラ育成選択時の処理.
+						else if(a_menu_type == CharaStatus.TYPE.CHARA)					// キャラ育成選択時の処理.
 						{
 							(CommonManager.Instance as CharaManager).ChangeTab((CharaMenu.MENU)a_self._user_param_obj);
 						}

@@ -131,7 +131,7 @@ namespace Chara
             else if (_content_list != null)
             {
                 //アイテムリスト
-                List<ItemManager.ItemData> item_list = ItemManager.GetItemData_fromCategory(ItemManager.CATEGORY.CHARA_SKILL);
+                List<ItemManager.ItemData> item_list = ItemManager.GetItemData_fromCategory(new ItemManager.CATEGORY[] { ItemManager.CATEGORY.CHARA_SKILL });
 
                 foreach (ItemManager.ItemData data in item_list)
                 {
@@ -150,7 +150,7 @@ namespace Chara
                     _item_list.Add(data._item_id, data);
                 }
 
-                _list.SetPosY_fromRate();
+                _list.SetPosY_fromRate(0);
 
                 //データ取得したらいきなり空整頓リスト呼び出し
                 int[] sort_result = SkillItemSort.SortData(_sort, _filter, new List<int>(_item_list.Keys));
@@ -175,7 +175,7 @@ namespace Chara
 
             _item_list = new Dictionary<int, ItemManager.ItemData>();
             //アイテムリスト
-            List<ItemManager.ItemData> item_list = ItemManager.GetItemData_fromCategory(ItemManager.CATEGORY.CHARA_SKILL);
+            List<ItemManager.ItemData> item_list = ItemManager.GetItemData_fromCategory(new ItemManager.CATEGORY[] { ItemManager.CATEGORY.CHARA_SKILL });
 
             foreach (ItemManager.ItemData data in item_list)
             {
@@ -306,7 +306,7 @@ namespace Chara
 
             Common.SetFindTextVal(_button_sort.transform.parent.gameObject, "_dytext_sort_type", type_str);
             _button_sort.gameObject.transform.parent.gameObject.SetActive(true);
-            _list.SetPosY_fromRate();
+            _list.SetPosY_fromRate(0);
         }
 
         public void Update()

@@ -376,15 +376,15 @@ namespace Chara
                         }
                     );
                     // The injury button and the condition display/button are mutually exclusive:
-                    // INDEX_000 counts as not injured.
-                    _button_injury.gameObject.SetActive(!(_chara_data.GetInjury() == StdChara.CharaDataEx.HURT.INDEX_000));
+                    // An injury of 0 counts as not injured.
+                    _button_injury.gameObject.SetActive(!(_chara_data.GetInjury() == 0));
                 }
 
                 // コンディション
                 if (_condition != null)
                 {
                     _condition.SetCondition(_chara_data);
-                    _condition.gameObject.SetActive(_chara_data.GetInjury() == StdChara.CharaDataEx.HURT.INDEX_000);
+                    _condition.gameObject.SetActive(_chara_data.GetInjury() == 0);
                 }
 
 				// コンディションボタン
@@ -398,7 +398,7 @@ namespace Chara
 							FadeManager.Instance.LoadLevel("condition", 0.2f, -0.2f);
 						}
 					);
-					_button_condition.gameObject.SetActive(_chara_data.GetInjury() == StdChara.CharaDataEx.HURT.INDEX_000);
+					_button_condition.gameObject.SetActive(_chara_data.GetInjury() == 0);
 				}
 			}
 

@@ -455,8 +455,8 @@ namespace Chara
 							// Only _result equal to 1 selects the success line; any other value
 							// takes the failure line.
 							NaviChara.PLACE_ID				serif_id			= (_resultData._result==1)					// 成功したかどうか
-																				? NaviChara.PLACE_ID.FAIRY1 								// 成功
-																				: NaviChara.PLACE_ID.FAIRY2; 								// 失敗
+																				? NaviChara.PLACE_ID.RESULT_TRAINING_GOOD 								// 成功
+																				: NaviChara.PLACE_ID.RESULT_TRAINING; 								// 失敗
 
 							// 結果の表示状態切り替え
 							_obj_result_alone.SetActive( !_staff_support_flg );

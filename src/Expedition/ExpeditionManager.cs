@@ -1838,7 +1838,7 @@ Common.Log2("update_chara_id:" + update_chara_id);
 		string set_url = Common.GetDataServerURL(ssp_bg_path, "cmn/");
 
 		_ssp_bg_data = new Dictionary<string, object>();
-		Singleton<DataLoaderMgr>.GetInstance().requestLoad(DataLoaderMgr.REQUEST_TYPE.CACHE_TEXTURE,
+		Singleton<DataLoaderMgr>.GetInstance().requestLoad((int)DataLoaderMgr.DataType.IMG,
 			set_url, _ssp_bg_data, onEndLoadImg);
 
 		// onEndLoadImg sets "isLoadEnd" only on success, so a failed download keeps this loop

@@ -50,10 +50,10 @@ namespace SkillMixer {
 				_obj_param_back.SetActive(true);
 			}
 
-			int[] _params = new int[]{(int)ObjectIcon.PARAM_TYPE.ATK, (int)ObjectIcon.PARAM_TYPE.DEF, (int)ObjectIcon.PARAM_TYPE.SUPPORT, (int)ObjectIcon.PARAM_TYPE.SOCIAL};
+			int[] _params = new int[]{(int)ObjectIcon.PARAM.SHOOT, (int)ObjectIcon.PARAM.DRIBBLE, (int)ObjectIcon.PARAM.PASS, (int)ObjectIcon.PARAM.TECHNIC};
 
-			// _text_skill_param must have at least four entries, in the order ATK, DEF, SUPPORT,
-			// SOCIAL.
+			// _text_skill_param must have at least four entries, in the order SHOOT, DRIBBLE, PASS,
+			// TECHNIC (passive param slots 0-3, as CharaSkillEquipUnit shows them).
 			for(int i=0 ; i < _params.Length ; i++)
 			{
 				_text_skill_param[i].transform.parent.gameObject.SetActive(false);

@@ -36,7 +36,7 @@ namespace Team{
                 HarfTimeEditManager manager = (HarfTimeEditManager)CommonManager.Instance;
                 manager.SetJumpShopFlg(true);
                 FadeManager.Instance.LoadLevel(_scene, _fade_time, -0.2f);
-                SetState(Team.ButtonAction.State.DECISION);
+                SetState(ButtonAction.State.DECISION);
             }
         }
     }

@@ -2048,7 +2048,7 @@ namespace Team
 
             int league_id = _leagueManIdSt.leauge_id;
             LEAGUE_TYPE league_type = _leagueManIdSt.leauge_type;
-            if (league_type == LEAGUE_TYPE.LEAGUE)
+            if (league_type == LEAGUE_TYPE.NORMAL)
             {
                 League2DataM league_data2 = GameMgr.GetInstance().GetLeagueDataM(league_id);
                 if (league_data2 != null) { rate = league_data2.IsEvent() ? 1 : 0; }

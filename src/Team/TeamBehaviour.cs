@@ -244,7 +244,7 @@ namespace Team
                             // member is reselected for the detail panel.
                             if (selected_num == -1)
                             {
-                                ((TeamSelectManager)cmn_mgr).SetSelectPositionIndex(0, global::TeamSelectManager.POSITION_TYPE.STAMEN);
+                                ((TeamSelectManager)cmn_mgr).SetSelectPositionIndex(0, TeamSelectManager.POSITION_TYPE.STAMEN);
                                 ((TeamSelectManager)cmn_mgr).ShowSelectedCharaDetail();
                             }
                             SetActivePositionChangeButton(true);

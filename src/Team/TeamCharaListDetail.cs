@@ -165,7 +165,7 @@ namespace Team
 			_caseExpedition.SetActive(false);
 			_caseStaff.SetActive(false);
 
-			ExpeditionData.ExditionUserData data = GameLib.UserDataManager.GetInstance()._expeditionData;
+			GameLib.ExpeditionData.ExditionUserData data = GameLib.UserDataManager.GetInstance()._expeditionData;
 
 			// 所属会社の場合
 			if (chara_data._affiliation == 3 || chara_data._affiliation == 2 || chara_data._affiliation == 1)

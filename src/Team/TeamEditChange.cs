@@ -246,7 +246,7 @@ namespace Team
 		/// @param	int						変更対象キャラの位置
 		/// --------------------------------------------------------------------
 		public void		SetMemberDetail( StdChara.CharaDataEx chara_data, int num,
-										 StdChara.CharaDataEx change_chara_data, int change_num )
+										 StdChara.CharaDataEx change_chara_data = null, int change_num = -1 )
 		{
 			_teamSelectList[ _nowSelectDeckId - 1 ].SetMemberDetail( chara_data, num, change_chara_data, change_num );
 		}
@@ -259,7 +259,7 @@ namespace Team
 		/// @param	int						変更対象キャラの位置
 		/// --------------------------------------------------------------------
 		public void		SetBenchDetail( StdChara.CharaDataEx chara_data, int num,
-										StdChara.CharaDataEx change_chara_data, int change_num )
+										StdChara.CharaDataEx change_chara_data = null, int change_num = -1 )
 		{
 			_teamSelectList[ _nowSelectDeckId - 1 ].SetBenchDetail( chara_data, num, change_chara_data, change_num );
 		}

@@ -987,6 +987,11 @@ namespace Team
 			return _formationDataList;
 		}
 
+		public int GetFormationNum()
+		{
+			return _formationDataList.Count;
+		}
+
 		public Deck2.FormationReleaseData GetFormationReleaseData( int formation_id = 0 )
 		{
 			if( formation_id > 0 )
@@ -1622,14 +1627,13 @@ namespace Team
 			// 全キャラクターリストから代表編成キャラと遠征キャラ以外を抽出する
 			Dictionary<int, StdChara.CharaDataEx> char_data_list = GameLib.GameMgr.GetInstance().GetCharaDataArray();
 
-			// Only free characters can be picked: anyone already representative, substitute or on
-			// an expedition is skipped, whether that is known from the affiliation or from the
-			// expedition data.
+			// Only free characters can be picked: anyone placed in a facility (affiliation) or on
+			// an expedition (expedition data) is skipped.
 			foreach (StdChara.CharaDataEx char_data in char_data_list.Values) {
 
-				if (char_data._affiliation == (int)StdChara.AFFILIATION.REPRESENTATIVE
-					|| char_data._affiliation == (int)StdChara.AFFILIATION.SUBSTITUTE
-					|| char_data._affiliation == (int)StdChara.AFFILIATION.EXPEDITION) {		
+				if (char_data._affiliation == (int)StdChara.AFFILIATION.COMPANY
+					|| char_data._affiliation == (int)StdChara.AFFILIATION.STADIUM
+					|| char_data._affiliation == (int)StdChara.AFFILIATION.CLUBHOUSE) {		
 					continue;
 				}
 				if (expeditionData.IsExpeditionMember(char_data._man_id))

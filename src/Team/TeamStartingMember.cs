@@ -155,7 +155,7 @@ public class TeamStartingMember : MonoBehaviour
 			{
 				if( edit_mode == TeamSelectManager.Mode.SETPOSITION )
 				{
-					if( i == select_deck_num && select_position_type == TeamSelectManager.POSITION_TYPE.FRONT )
+					if( i == select_deck_num && select_position_type == TeamSelectManager.POSITION_TYPE.STAMEN )
 					{
 						unit.SetCursor( true );
 					}

@@ -43,7 +43,7 @@ namespace ValsaTia {
 
 			// キャッシュ
 			var allItemDatas = ItemManager.GetItemData_fromCategory(
-				ItemManager.CATEGORY.CHARA_FAVOR
+				new ItemManager.CATEGORY[] { ItemManager.CATEGORY.CHARA_FAVOR }
 			);
 
 			// The cache is replaced on every call. Only items with a count above zero are kept,

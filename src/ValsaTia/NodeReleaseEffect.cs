@@ -87,7 +87,7 @@ namespace ValsaTia {
                     UnityEngine.Object.Destroy(this._icon.sprite);
                     this._icon.sprite = null;
                 }
-                GameAssetMgr gameMgr = GameLib.Singleton<GameAssetMgr>.GetInstance();
+                GameAssetMgr gameMgr = Singleton<GameAssetMgr>.GetInstance();
 
 
 				//id[4桁]+pose[2桁]+costume[2桁]

@@ -34,7 +34,7 @@ namespace ValsaTia{
 
 		public enum BOARD_TYPE{
 
-			Chara = 0,
+			CHARA = 0,
 			EVENT = 1,
 		}
 		//盤面の種類 exd ：特別編 

@@ -102,7 +102,7 @@ namespace ValsaTia
 				string explain = "説明";
 				// Groups thousands, so 12345 shows as "12,345".
 				string num = string.Format("{0:#,0}", headItemData._num);
-				if (headItemData._type == (int)ItemManager.ITEM_EX_TYPE.POSITION_CHANGE)
+				if (headItemData._type == ObjectManager.OBJECT_TYPE_ITEM)
 				{
 					if (ItemManager.IsPositionChangeItem((int)headItemData._id))
 					{
@@ -115,26 +115,26 @@ namespace ValsaTia
 					ItemManager.ItemData essenseData = ItemManager.GetItemData((int)headItemData._id);
 					explain = essenseData._item_name + " ×" + num;
 				}
-				else if (headItemData._type == (int)ItemManager.ITEM_EX_TYPE.GOLD)
+				else if (headItemData._type == ObjectManager.OBJECT_TYPE_G)
 				{
 					spriteKey = "gold";
 					ItemManager.ItemData essenseData = ItemManager.GetItemData(4);
 					explain = essenseData._item_name + " ×" + num;
 				}
-				else if (headItemData._type == (int)ItemManager.ITEM_EX_TYPE.HEART)
+				else if (headItemData._type == ObjectManager.OBJECT_TYPE_VC)
 				{
 					spriteKey = "heart";
 					ItemManager.ItemData essenseData = ItemManager.GetItemData(1);
 					explain = essenseData._item_name + " ×" + num;
 				}
-				else if (headItemData._type == (int)ItemManager.ITEM_EX_TYPE.SCENARIO)
+				else if (headItemData._type == ObjectManager.OBJECT_TYPE_ADV)
 				{
 					// The episode number pads to two digits, so extra 3 gives the key "story_03".
 					spriteKey = string.Format("story_{0:D2}", headItemData._extra);
 					var scenarioInfo = GameMgr.GetInstance().GetScenarioInfo(headItemData._id.ToString());
 					explain = "第" + headItemData._extra.ToString() + "話＠" + scenarioInfo._title;
 				}
-				else if (headItemData._type == (int)ItemManager.ITEM_EX_TYPE.EQUIPMENT)
+				else if (headItemData._type == ObjectManager.OBJECT_TYPE_CHARA_ITEM)
 				{
 					if (ItemManager.IsPositionChangeItem((int)headItemData._id))
 					{
@@ -147,18 +147,18 @@ namespace ValsaTia
 					ItemManager.ItemData essenseData = ItemManager.GetItemData((int)headItemData._id);
 					explain = essenseData._item_name + " ×" + num;
 				}
-				else if (headItemData._type == (int)ItemManager.ITEM_EX_TYPE.STAMINA)
+				else if (headItemData._type == ObjectManager.OBJECT_TYPE_CHARA_BOARD_PARAM)
 				{
 					spriteKey = "staminaplus";
 					explain = "スタミナ ＋" + num;
 				}
-				else if (headItemData._type == (int)ItemManager.ITEM_EX_TYPE.STAMINA_LEASE)
+				else if (headItemData._type == ObjectManager.OBJECT_TYPE_RENTAL_POINT)
 				{
 					spriteKey = "rental";
 					ItemManager.ItemData essenseData = ItemManager.GetItemData(13);
 					explain = essenseData._item_name + " ×" + num;
 				}
-				else if (headItemData._type == (int)ItemManager.ITEM_EX_TYPE.CHARA)
+				else if (headItemData._type == ObjectManager.OBJECT_TYPE_CHARA)
 				{
 					var decoda = StdChara.CharaFormat((int)headItemData._id);
 					GameLib.CharaMasterData charaMaster = GameLib.GameMgr.GetInstance().GetCharaMasterData(decoda["chara_id"]);
@@ -172,7 +172,7 @@ namespace ValsaTia
 					explain = charaMaster._name + System.Environment.NewLine + "衣装：" + aData._name;
 				}
 				// Chara rewards use a separately loaded icon instead of the shared icon sheet.
-				if (headItemData._type == (int)ItemManager.ITEM_EX_TYPE.CHARA)
+				if (headItemData._type == ObjectManager.OBJECT_TYPE_CHARA)
 				{
 					this._spriteObj.SetActive(false);
 					this._charaIconSpriteObj.SetActive(true);

@@ -40,7 +40,7 @@ namespace ValsaTia
 			var itemData = nodeInfo.HeadItemData;
 			if(itemData != null)
 			{
-				if (itemData._type == (int)ItemManager.ITEM_EX_TYPE.SCENARIO)
+				if (itemData._type == ObjectManager.OBJECT_TYPE_ADV)
 				{
 					_scenarioObj.SetActive(true);
 					_scenarioBtn.gameObject.SetActive(true);
@@ -68,7 +68,7 @@ namespace ValsaTia
 			}
 			else
 			{
-				Common.Log2("node have no item", MessageType.Error);
+				Common.Log2("node have no item", Common.LOGTYPE.ERROR);
 			}
 
 			// Stored even when the node has no head item, so the button sees the latest node.

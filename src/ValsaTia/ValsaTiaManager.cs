@@ -1493,16 +1493,16 @@ namespace ValsaTia {
             
             // Types not listed produce an empty name.
             switch(objData._type){
-            case ObjectManager.OBJECT_TYPE_REWARD:
-            case ObjectManager.OBJECT_TYPE_EVENT_ITEM:
+            case ObjectManager.OBJECT_TYPE_ITEM:
+            case ObjectManager.OBJECT_TYPE_CHARA_ITEM:
                 ItemManager.ItemData tmpItemMaterData = ItemManager.GetItemData((int)objData._id);
                 objNameText = tmpItemMaterData._item_name + "×" + objData._num;
                 break;
-            case ObjectManager.OBJECT_TYPE_SPARK:
+            case ObjectManager.OBJECT_TYPE_G:
                 ItemManager.ItemData itemMasterData1 = ItemManager.GetItemData(4);
                 objNameText = itemMasterData1._item_name + "×" + objData._num ;
                 break;
-            case ObjectManager.OBJECT_TYPE_FRIEND:
+            case ObjectManager.OBJECT_TYPE_VC:
                 ItemManager.ItemData itemMasterData2 = ItemManager.GetItemData(1);
                 objNameText = itemMasterData2._item_name + "×" + objData._num ;
                 break;
@@ -1510,7 +1510,7 @@ namespace ValsaTia {
                 Adv.StdAdv.ScenarioInfo advInfo = GetAdvInfo(objData._id.ToString());
                 objNameText = advInfo._head_title;
                 break;
-            case ObjectManager.OBJECT_TYPE_GACHA_REWARD:
+            case ObjectManager.OBJECT_TYPE_CHARA_BOARD_PARAM:
                 objNameText = "スタミナ ＋" + objData._num;
                 break;
             case ObjectManager.OBJECT_TYPE_CHARA:

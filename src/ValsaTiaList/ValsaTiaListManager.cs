@@ -282,7 +282,7 @@ public override void InitScene() {
 	GameLib.GameMgr.GetInstance().GetSystemMonobehaviour().StartCoroutine(GetDataCoroutine());
 	if(_scroll != null && _scroll.gameObject.activeSelf) {
 		_scroll.Init();
-		_scroll.ScrollIn();
+		_scroll.ScrollIn(0.0f);
 	}
 }
 
@@ -380,7 +380,7 @@ private void InitScrollList() {
             // This reads _master_data without a null check. A board known only from the server,
             // with a header but no master row, reaches this line.
             ValsaTia.VVBMasterData.BOARD_TYPE board_type = elem._master_data._boardType;
-            if (board_type == ValsaTia.VVBMasterData.BOARD_TYPE.Chara) {
+            if (board_type == ValsaTia.VVBMasterData.BOARD_TYPE.CHARA) {
                 list_unit_charaboard_list.Add(elem);
             }
             else {
@@ -497,7 +497,7 @@ private void InitListUnit(ValsaTiaListUnit list_unit, CreateListUnitData unit_da
     // 新規判定
     bool is_new = (user_data != null) ? (user_data._new_flag != 0) : (false);
 
-    bool is_chara_board = (master_data._boardType == ValsaTia.VVBMasterData.BOARD_TYPE.Chara);
+    bool is_chara_board = (master_data._boardType == ValsaTia.VVBMasterData.BOARD_TYPE.CHARA);
     // header_data is dereferenced here even though the text above allows for null; rows reach this
     // method only after the header filters.
     var chara_tmp = StdChara.CharaFormat(int.Parse(header_data._chara_ids[0]));
@@ -550,7 +550,7 @@ private List<CreateListUnitData> SortCharaData(SORT a_sort, FILTER a_filter) {
         // キャラデータ取得
         CreateListUnitData unit_data = pair.Value.First().Value;
         ValsaTia.VVBMasterData.BOARD_TYPE board_type = unit_data._master_data._boardType;
-        if (board_type != ValsaTia.VVBMasterData.BOARD_TYPE.Chara) {
+        if (board_type != ValsaTia.VVBMasterData.BOARD_TYPE.CHARA) {
             continue;
         }
 
