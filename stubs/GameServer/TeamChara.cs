@@ -1,0 +1,97 @@
+// Stand-in for the game's server: the first steps of the team edit and management screens
+// (06-team-chara-manage.md). Reply keys are the ones the client's callers read.
+using System.Collections.Generic;
+using System.Text.Json.Nodes;
+
+namespace GameServer
+{
+	public partial class Server
+	{
+		// The last deck_data_list / remove_other_member that exe_update_deck received (for the tests).
+		public Dictionary<string, string> LastDeckUpdate;
+
+		// TeamSelectManager.onGetPHPResponse: "team_edit_res" is tab-separated, field 1 the released
+		// formation ids ("1,4,7"); "team_btl_data" is optional.
+		[Web("web/deck/get_deck_data.php")]
+		JsonObject GetDeckData(Dictionary<string, string> req)
+		{
+			return new JsonObject { ["team_edit_res"] = "0\t1" };
+		}
+
+		// TeamSelectManager.MakeEndSceneQueryParam: deck_data_list is a JSON map index -> { deck_id,
+		// formation_id, deck_man_id_ary, bench_man_id_ary } (comma lists); the reply's "deck_data" is
+		// the decks in the boot form (GameMgr.SetDeckData).
+		[Web("web/deck/exe_update_deck.php")]
+		JsonObject ExeUpdateDeck(Dictionary<string, string> req)
+		{
+			LastDeckUpdate = req;
+			JsonObject decks = User["boot"]["deck_data"].AsObject();
+			foreach (KeyValuePair<string, JsonNode> entry in JsonNode.Parse(req["deck_data_list"]).AsObject())
+			{
+				string deck_id = entry.Value["deck_id"].ToString();
+				decks[deck_id] = new JsonObject
+				{
+					["deck_id"] = int.Parse(deck_id),
+					["member_list"] = IdList(entry.Value["deck_man_id_ary"].ToString()),
+					["bench_list"] = IdList(entry.Value["bench_man_id_ary"].ToString()),
+					["formation_id"] = int.Parse(entry.Value["formation_id"].ToString()),
+					["open_flg"] = 1,
+				};
+			}
+			return new JsonObject { ["deck_data"] = decks.DeepClone() };
+		}
+
+		static JsonObject IdList(string ids)
+		{
+			JsonObject list = new JsonObject();
+			string[] parts = ids.Split(',');
+			for (int i = 0; i < parts.Length; i++)
+			{
+				list[i.ToString()] = int.Parse(parts[i]);
+			}
+			return list;
+		}
+
+		// StdManage.setManageDBData: the three facilities (type 0 company, 1 stadium, 2 clubhouse), the
+		// staff places, the characters that can be placed, and, as no local master file is installed,
+		// the build levels and the log lines in the reply.
+		[Web("web/manage/get_manage_data.php")]
+		JsonObject GetManageData(Dictionary<string, string> req)
+		{
+			JsonObject build = new JsonObject();
+			JsonObject deck = new JsonObject();
+			JsonObject base_data = new JsonObject();
+			for (int type = 0; type < 3; type++)
+			{
+				build[type.ToString()] = new JsonObject
+				{
+					["type"] = type, ["lv"] = 1, ["staff_num"] = 1, ["release_lv"] = 1,
+					["build_start_time"] = "", ["update_time"] = "", ["rest_time"] = 0,
+				};
+				deck[type.ToString()] = new JsonObject { ["type"] = type, ["man_id"] = type + 1, ["chara_man_id"] = -1 };
+				for (int lv = 1; lv <= 3; lv++)
+				{
+					base_data[(type * 3 + lv - 1).ToString()] = new JsonObject
+					{
+						["type"] = type, ["lv"] = lv, ["need_gold"] = 1000 * lv, ["img"] = "manage_" + type + "_" + lv,
+						["base_val"] = lv, ["extend_flg"] = lv == 1 ? 1 : 0, ["build_time"] = 600 * lv, ["speed_use_num"] = lv,
+					};
+				}
+			}
+			JsonObject charas = new JsonObject();
+			int i = 0;
+			foreach (KeyValuePair<string, JsonNode> chara in User["boot"]["chara_data"].AsObject())
+			{
+				charas[(i++).ToString()] = new JsonObject { ["man_id"] = chara.Value["man_id"].DeepClone() };
+			}
+			return new JsonObject
+			{
+				["manage_build_user_data"] = build,
+				["manage_deck_data"] = deck,
+				["user_chara_data"] = charas,
+				["manage_build_base_data"] = base_data,
+				["log_act_base_data"] = new JsonObject(),
+			};
+		}
+	}
+}
