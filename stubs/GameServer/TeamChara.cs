@@ -1,5 +1,6 @@
-// Stand-in for the game's server: the first steps of the team edit and management screens
-// (06-team-chara-manage.md). Reply keys are the ones the client's callers read.
+// Stand-in for the game's server: the first steps of the team edit, character, management, treatment,
+// expedition, skill mixer and board list screens (06-team-chara-manage.md). Reply keys are the ones the
+// client's callers read.
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
 
@@ -92,6 +93,62 @@ namespace GameServer
 				["manage_build_base_data"] = base_data,
 				["log_act_base_data"] = new JsonObject(),
 			};
+		}
+
+		// CharaManager: "extend_data" and "is_use_rarity_fragment" are both optional.
+		[Web("web/chara/get_chara.php")]
+		JsonObject GetChara(Dictionary<string, string> req)
+		{
+			return new JsonObject();
+		}
+
+		// StdTreatment.setTreatmentDBData: the lists are maps "0", "1", ...; no own character is injured
+		// in the seed and no friend is listed; an empty treatment_data is skipped.
+		[Web("web/treatment/get_treatment_data.php")]
+		JsonObject GetTreatmentData(Dictionary<string, string> req)
+		{
+			return new JsonObject
+			{
+				["account_item_num"] = 0,
+				["exe_result"] = 0,
+				["user_injury_list"] = new JsonObject(),
+				["fellow_injury_list"] = new JsonObject(),
+				["treatment_data"] = new JsonObject(),
+			};
+		}
+
+		// ExditionUserData: "lv \t end time (-1: none running) \t member man ids \t ended now".
+		[Web("web/expedition/get_expedition.php")]
+		JsonObject GetExpedition(Dictionary<string, string> req)
+		{
+			return new JsonObject { ["expedition_data"] = "1\t-1\t\t0" };
+		}
+
+		// SkillMixerManager: the flat form (free_num, success_rate_base, use_heart_num) and the chance by
+		// the target level.
+		[Web("web/skill_mixer/get_skill_mixer_data.php")]
+		JsonObject GetSkillMixerData(Dictionary<string, string> req)
+		{
+			JsonObject rates = new JsonObject();
+			for (int lv = 1; lv <= 5; lv++)
+			{
+				rates[(lv - 1).ToString()] = new JsonObject { ["target_lv"] = lv, ["rate"] = 100 - 15 * (lv - 1) };
+			}
+			return new JsonObject
+			{
+				["free_num"] = 1,
+				["success_rate_base"] = 50,
+				["use_heart_num"] = 10,
+				["success_rate_data_ary"] = rates,
+			};
+		}
+
+		// ValsaTiaListManager: "board_header_data" and "board_user_data" are optional; the list is the
+		// local master.
+		[Web("web/valsatia/get_board_list.php")]
+		JsonObject GetBoardList(Dictionary<string, string> req)
+		{
+			return new JsonObject();
 		}
 	}
 }
