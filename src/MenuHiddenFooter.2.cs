@@ -5,22 +5,12 @@ using UnityEngine.UI;
 /// Base for footer bars; Awake runs FindObj once, so subclasses must resolve every child they use
 /// there, before any Update or Set call from outside.
 /// </summary>
-public abstract class MenuHiddenFooterBase : MonoBehaviour
+public abstract partial class MenuHiddenFooterBase : MonoBehaviour
 {
-	/// <summary>
-	/// Each subclass fills only the shared fields its prefab has; the others stay null, so callers
-	/// must not assume a menu button, back button or marquee exists.
-	/// </summary>
-	protected ButtonAction2				_btnMenu;
-	protected ButtonAction2				_btnSceneBack;
-	protected Marquee2					_marquee;
-
 	void Awake()
 	{
 		this.FindObj();
 	}
-
-	protected abstract void FindObj();
 }
 
 public class MenuHiddenFooter_Chara : MenuHiddenFooterBase

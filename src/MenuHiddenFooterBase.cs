@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class MenuHiddenFooterBase : MonoBehaviour
+public partial class MenuHiddenFooterBase : MonoBehaviour
 {
 		protected ButtonAction2 _btnMenu;
 		protected ButtonAction2 _btnBack;

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;         // Listで必要
 using System.Linq;                        // OrderByで必要
 using GameLib;
-using Text = GameLib.Text;
 
 public class StdRanking
 {

@@ -97,7 +97,7 @@ namespace Adv
 
 					string url = Common.GetDataServerURL("scenario/" + _adv_id,"",Common.ADV_FILE_CACHE_NO);
 
-					Singleton<DataLoaderMgr>.GetInstance().requestLoad(DataLoaderMgr.REQ_DATA_LOAD_INFO.TYPE_TEXT,
+					Singleton<DataLoaderMgr>.GetInstance().requestLoad((int)DataLoaderMgr.DataType.TEXT,
 											  				url,
 											  				_scenario_base_data,
 											  				new DataLoaderMgr.onEndCb(onEndLoadScenario));
@@ -405,7 +405,7 @@ namespace Adv
 
 				string tmpUrl = Common.GetDataServerURL(string.Format("scenario/{0:D4}.png",node ) , "cmn/" , null);
 				
-				Singleton<DataLoaderMgr>.GetInstance().requestLoad(DataLoaderMgr.REQ_DATA_LOAD_INFO.TYPE_RESOURCE_TEXTURE,
+				Singleton<DataLoaderMgr>.GetInstance().requestLoad((int)DataLoaderMgr.DataType.IMG,
 													  tmpUrl,
 													  tmpDict,
 													  new DataLoaderMgr.onEndCb(onEndLoadImg));
@@ -419,7 +419,7 @@ namespace Adv
 				
 				string tmpUrl = Common.GetDataServerURL(string.Format("scenario/tutorial_clear_reward.png" ) , "cmn/" , null);
 				
-				Singleton<DataLoaderMgr>.GetInstance().requestLoad(DataLoaderMgr.REQ_DATA_LOAD_INFO.TYPE_RESOURCE_TEXTURE,
+				Singleton<DataLoaderMgr>.GetInstance().requestLoad((int)DataLoaderMgr.DataType.IMG,
 														tmpUrl,
 														tmpDict,
 														new DataLoaderMgr.onEndCb(onEndLoadImg));

@@ -82,7 +82,7 @@ namespace Information
                 if(a_position_x == 4.45f)
                 {
                     //横の長さがあれば画面遷移
-                    SingletonMonoBehaviour2<FadeManager>.Instance.LoadLevel(_transition, 0.2f, -0.2f);
+                    FadeManager.Instance.LoadLevel(_transition, 0.2f, -0.2f);
                 }
             }
             else

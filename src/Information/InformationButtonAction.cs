@@ -51,7 +51,7 @@ namespace Information
             // detail scene can read them after this object is gone.
             StdInformation._select_id = _id;
             StdInformation._select_title = _title;
-            SingletonMonoBehaviour2<FadeManager>.Instance.LoadLevel("information_detail", 0.2f, -0.2f);
+            FadeManager.Instance.LoadLevel("information_detail", 0.2f, -0.2f);
         }
 
         void OnMouseDown()

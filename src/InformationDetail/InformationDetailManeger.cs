@@ -33,7 +33,7 @@ namespace InformationDetail
 			_info_title.SetText(_select_title, 0, false);
 
 			_button_return.SetActionFunction(() => {
-				SingletonMonoBehaviour2<FadeManager>.Instance.GoBack(0.2f);
+				FadeManager.Instance.GoBack(0.2f);
 			});
 		}
 

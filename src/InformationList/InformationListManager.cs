@@ -24,7 +24,7 @@ namespace InformationList
 		public override void Init()
 		{
 			_button_return.SetActionFunction(() => {
-				SingletonMonoBehaviour2<FadeManager>.Instance.GoBack(0.2f);
+				FadeManager.Instance.GoBack(0.2f);
 			});
 		}
 

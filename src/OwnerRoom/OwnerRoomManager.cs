@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using GameLib;
-using StdChara;
+using static StdChara;
 
 namespace OwnerRoom
 {

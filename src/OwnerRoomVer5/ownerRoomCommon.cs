@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using GameLib;
-using StdChara;
+using static StdChara;
 using Adv;
 using System.Collections;
 
@@ -12,6 +12,13 @@ using System.Collections;
 [System.Serializable]
 public class OwnerroomFlickCallBackRule
 {
+	// Swipe directions in OwnerroomFlick's angles: up 0, right 90, down 180, left 270.
+	public static class FlickType
+	{
+		public const int RIGHT = 90;
+		public const int LEFT = 270;
+	}
+
 	public int _deg;
 	public Callback _callback;
 

@@ -197,7 +197,7 @@ namespace Ranking
 					jpg = string.Format ("banner/ranking/monthly/{0:d2}.png", Int32.Parse (this_month));
 				}
 				tex_path = Common.GetDataServerURL(jpg, "cmn/");
-				Singleton<DataLoaderMgr>.GetInstance().requestLoad(DataLoader.FILE_TYPE.JPG, tex_path, _banner_data2, onEndLoadImg_2);
+				Singleton<DataLoaderMgr>.GetInstance().requestLoad((int)DataLoaderMgr.DataType.IMG, tex_path, _banner_data2, onEndLoadImg_2);
 				// Each requested banner is registered as pending so IsStartSceneOK waits for its
 				// callback.
 				if(_loaded_list.ContainsKey(2) == false)
@@ -210,7 +210,7 @@ namespace Ranking
 			// "banner/ranking/monthly/07.png".
 			jpg 		= string.Format ("banner/ranking/monthly/{0:d2}.png", Int32.Parse (this_month));
 			tex_path 	= Common.GetDataServerURL (jpg, "cmn/");
-			Singleton<DataLoaderMgr> .GetInstance ().requestLoad (DataLoader.FILE_TYPE.JPG, tex_path, _banner_data1, onEndLoadImg_1);
+			Singleton<DataLoaderMgr> .GetInstance ().requestLoad ((int)DataLoaderMgr.DataType.IMG, tex_path, _banner_data1, onEndLoadImg_1);
 			if (_loaded_list.ContainsKey (1) == false) {
 				_loaded_list [1] = false;
 			}
@@ -221,7 +221,7 @@ namespace Ranking
 			{
 				jpg 		= "banner/ranking/event/"+event_img_filename;
 				tex_path 	= Common.GetDataServerURL(jpg, "cmn/");
-				Singleton<DataLoaderMgr>.GetInstance().requestLoad(DataLoader.FILE_TYPE.JPG, tex_path, _banner_data3, onEndLoadImg_3);
+				Singleton<DataLoaderMgr>.GetInstance().requestLoad((int)DataLoaderMgr.DataType.IMG, tex_path, _banner_data3, onEndLoadImg_3);
 				if(_loaded_list.ContainsKey(3) == false)
 				{
 					_loaded_list[3] = false;
@@ -279,7 +279,7 @@ namespace Ranking
 			_scroll_control.ListMoveIndex(0, 0);
 		}
 
-		private void onEndLoadImg_1(bool isSuccess, DataLoader.FILE_TYPE type, string url, object loadingData, object cbParam)
+		private void onEndLoadImg_1(bool isSuccess, int type, string url, object loadingData, object cbParam)
 		{
 			// A failed load leaves the entry false, so IsStartSceneOK keeps returning false for
 			// this banner.
@@ -301,7 +301,7 @@ namespace Ranking
 			}
 		}
 		
-		private void onEndLoadImg_2(bool isSuccess, DataLoader.FILE_TYPE type, string url, object loadingData, object cbParam)
+		private void onEndLoadImg_2(bool isSuccess, int type, string url, object loadingData, object cbParam)
 		{
 			if(isSuccess)
 			{
@@ -320,7 +320,7 @@ namespace Ranking
 		}
 		
 		
-		private void onEndLoadImg_3(bool isSuccess, DataLoader.FILE_TYPE type, string url, object loadingData, object cbParam)
+		private void onEndLoadImg_3(bool isSuccess, int type, string url, object loadingData, object cbParam)
 		{
 			if(isSuccess)
 			{

@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using HttpRequest2;
+using static HttpRequest2;
 using GameLib;
 using LitJson;
 using RankingVote;

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using System.Collections.Generic;
-using HttpRequest2;
+using static HttpRequest2;
 using LitJson;
 
 namespace RankingVote
