@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class FriendButtonAction : ButtonAction
 {
-	private Friend.StdFriend.FriendData	_select_user_data = null;
+	private Friend.StdFriend.FriendData	_select_user_data;
 	[SerializeField]
 	private int			_move_list_index = 0;
 

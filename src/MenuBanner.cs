@@ -20,7 +20,7 @@ public class NotificationBtn
 		_notificationIcon = new NotificationIcon(notifyIconObj);
 	}
 
-	public void Init(ButtonAction2.DelegateFunc func, int num)
+	public void Init(ButtonAction2.DelegateFunc func, int num = 0)
 	{
 		_btn.SetActionFunction(() => func());
 		_notificationIcon.SetNum(num);

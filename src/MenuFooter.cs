@@ -83,7 +83,7 @@ public class MenuFooter : MonoBehaviour
 						if( userDataManager._teamBattleData == null ||
 							userDataManager._teamBattleData._userDataList == null ||
 							!userDataManager._teamBattleData._userDataList.ContainsKey( menuMatchData._eventDataM._event_id ) ||
-							userDataManager._teamBattleData._userDataList[menuMatchData._eventDataM._event_id].GetSelectTeamId() == eCountry.None )
+							userDataManager._teamBattleData._userDataList[menuMatchData._eventDataM._event_id].GetSelectTeamId() == TEAM_BTL_TEAM_ID.NONE )
 						{
 							_objEntryTeamBtl.SetActive( true );
 						}

@@ -42,7 +42,7 @@ namespace Adv
 				obj.transform.parent = _obj_icon.transform;
 				obj.transform.localPosition = Vector3.zero;
 				_icon = obj.GetComponent<ObjectIcon>();
-				_icon.SetLayer("Effect", "front" );
+				_icon.SetLayer("Effect", "front", _icon.init_base_sorting_order );
 			}
 
 			//アイテム切り出し

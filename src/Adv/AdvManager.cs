@@ -627,7 +627,7 @@ namespace Adv
 			StdAdv.SCRIPT_COMMAND command = StdAdv.SCRIPT_COMMAND.NONE;
 			string script_param0 = string.Empty;
 			// Without a break, command and script_param0 end up holding the last row's values. The
-			// END and SCENARIO branches below therefore react only to the final row, or to the
+			// SCENE and SCENARIO branches below therefore react only to the final row, or to the
 			// NAME_CHANGE row the break stops on during the opening tutorial.
 			for(int i = _scenario_no; i < _scenario_data.Count; i++)
 			{
@@ -636,7 +636,7 @@ namespace Adv
 				if(Singleton<OpeningTutorial>.GetInstance().IsNowOpening() && command == StdAdv.SCRIPT_COMMAND.NAME_CHANGE) break;
 			}
 			
-			if(command == StdAdv.SCRIPT_COMMAND.END)
+			if(command == StdAdv.SCRIPT_COMMAND.SCENE)
 			{
 				// Target scene order is script_param0 first, then StdAdv._next_scene, then the
 				// scene FadeManager reports as the back scene.
@@ -954,7 +954,7 @@ namespace Adv
 
 			if (_scenario_info != null) {
 				if (_scenario_info._type == StdAdv.TYPE.CHARA_BRANCH) {
-					ConfirmAdvChoiceResult.RESULT choice_result = (StdAdv._best_scenario_id == _adv_id) ? ConfirmAdvChoiceResult.RESULT.BEST : ConfirmAdvChoiceResult.RESULT.WORSE;
+					ConfirmAdvChoiceResult.RESULT choice_result = (StdAdv._best_scenario_id == _adv_id) ? ConfirmAdvChoiceResult.RESULT.GOOD : ConfirmAdvChoiceResult.RESULT.BAD;
 					_confirm_choice_result.Init (choice_result, () => {
 						_choice_result_flg = true;
 					});

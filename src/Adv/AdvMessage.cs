@@ -86,7 +86,7 @@ namespace Adv
 			_replace_word_map = replace_word_map;
 		}
 		// ﾒｯｾｰｼﾞをｾｯﾄ
-		public void SetMessageText(string a_text, bool a_moment, Message.DelegateFunc a_func = null)
+		public void SetMessageText(string a_text, bool a_moment = true, Message.DelegateFunc a_func = null)
 		{
 			string path = string.Empty;
 			int size = 0;

@@ -296,7 +296,7 @@ namespace Adv
 						if(voice_str != string.Empty)
 						{	// キャラ変更ボイス.
 							// The number of "/"-separated fields picks the voice form: 2 uses both
-							// ids, 3 skips the middle field, 4 also passes a scene id. Any other
+							// ids, 3 skips the middle field, 4 plays as 3 (PlayVoice takes no scene id). Any other
 							// count plays nothing.
 							List<string> voice_data = Common.SplitText(voice_str, "/");
 							if(voice_data.Count == 2)
@@ -314,8 +314,7 @@ namespace Adv
 							else if(voice_data.Count == 4)
 							{
 								AudioManager.PlayVoice(int.Parse(voice_data[0]), 
-								                           int.Parse(voice_data[2]), 
-								                           scene_id:int.Parse(voice_data[3]));
+								                           int.Parse(voice_data[2]));
 							}
 						}
 					}

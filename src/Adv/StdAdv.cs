@@ -564,7 +564,7 @@ namespace Adv
 				_reward = string.Empty;
 				_is_vvb_release = false;
 				foreach(ObjectManager.ObjectData temp_obj in obj_list){
-					if(temp_obj._type == (int)ObjectManager.TYPE.VVB_RELEASE){
+					if(temp_obj._type == (int)ObjectManager.OBJ_TYPE.VALSATIA){
 						_is_vvb_release = true;
 					}else{
 						_reward			= ObjectManager.EncodeObjectExtra(temp_obj._type, temp_obj._id, temp_obj._num, temp_obj._extra);

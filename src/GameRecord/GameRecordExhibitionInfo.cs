@@ -30,12 +30,12 @@ namespace GameRecord
         /// <summary>
         /// 表示情報を外から取得
         /// </summary>
-        public void SetExhibitionData()
+        public void SetExhibitionData(Data.StdRecord std_record)
         {
             // Period -1 requests the all-time record; the monthly one uses the current month as a
             // yyyyMM number, e.g. 202405 style digits.
-            StdRecord.RecordData l_recoTotalData    = StdRecord.GetRecordData(UserData.GetUserId(), (int)Const.RecordDataType.EXHIBITION_MATCH, -1);
-            StdRecord.RecordData l_recoMonthlyData  = StdRecord.GetRecordData(UserData.GetUserId(), (int)Const.RecordDataType.EXHIBITION_MATCH, int.Parse(TimeManager.GetNowTime("yyyyMM")));
+            StdRecord.RecordData l_recoTotalData    = std_record.GetRecordData(UserData.GetUserId(), 1, -1);
+            StdRecord.RecordData l_recoMonthlyData  = std_record.GetRecordData(UserData.GetUserId(), 1, int.Parse(TimeManager.GetNowTime("yyyyMM")));
 
             // Index 0 of each array shows the monthly figure and index 1 the total, and each array
             // needs at least two elements.

@@ -54,7 +54,7 @@ namespace GameRecord
             if (_scroll != null && _scroll.gameObject.activeSelf)
             {
                 _scroll.Init(0, true);
-                _scroll.ScrollIn();
+                _scroll.ScrollIn(0);
             }
         }
 

@@ -682,7 +682,7 @@ namespace OwnerRoom
 					//------------------
 					// 派遣終了
 					//------------------
-					ExpeditionData.ExditionUserData exdtUserData = Singleton<UserDataManager>.GetInstance()._expeditionData;
+					GameLib.ExpeditionData.ExditionUserData exdtUserData = Singleton<UserDataManager>.GetInstance()._expeditionData;
 					// The end time must be more than one whole minute past, because the cast
 					// truncates: 59 seconds gives 0 and no notice. SetNotificationEndOn is called
 					// here, so the expedition notice is raised at most once.

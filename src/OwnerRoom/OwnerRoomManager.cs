@@ -526,7 +526,7 @@ namespace OwnerRoom
                 // Set before Create so the present-box notice is shown only once per scene, even
                 // while the later flags stay clear.
                 _is_chk_warning_present = true;
-                PresentBoxOverConfirm.Create(Singleton<UserInfo>.GetInstance().PresentGeneralNum);
+                PresentBoxOverConfirm.Create(Singleton<UserInfo>.GetInstance().PresentGeneralNum, null);
 				
 			}
 

@@ -443,7 +443,7 @@ namespace OwnerRoomVer5 {
             UserInfo userData = UserInfo.GetInstance();
             bool isAlert = false;
 
-            ExpeditionData.ExditionUserData expeditionUserData = Singleton<UserDataManager>.GetInstance()._expeditionData;
+            GameLib.ExpeditionData.ExditionUserData expeditionUserData = Singleton<UserDataManager>.GetInstance()._expeditionData;
             if (!expeditionUserData.IsNotificationEnd() && expeditionUserData.IsNowExpedition()) {
                 DateTime nowDateTime = TimeManager.GetNowDateTime();
                 // SetNotificationEndOn marks the expedition as shown so this notice does not

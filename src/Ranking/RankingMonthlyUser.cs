@@ -236,7 +236,7 @@ public class RankingMonthlyUser : SingletonMonoBehaviour<RankingMonthlyUser>
 		}
 		_this_month.GetComponent<RankingPrefabChange>().Change(month-1);
 
-		_return_btn.GetComponent<TopMenuButtonReturn>().SetScene("ranking_chara");
+		_return_btn.GetComponent<ButtonReturn>().SetReturnScene("ranking_chara");
 		
 		//報酬
 		Dictionary<string,object> reward_data = (Dictionary<string,object>)data["reward_data"];

@@ -29,7 +29,7 @@ namespace Ranking
             _ranking_team_btl.InitStart();
 
             _scroll_camera.Init(0);
-            _scroll_camera.ScrollIn();
+            _scroll_camera.ScrollIn(0);
 
             foreach (string sei in _load_se)
             {

@@ -260,7 +260,7 @@ namespace Scenario {
 				Dictionary<string, Adv.StdAdv.ScenarioUserInfo> user_list = GameLib.GameMgr.GetInstance().GetScenarioUserInfoDataArray();
 				foreach (string key in all_list.Keys)
 				{	
-                    if (all_list[key]._type != Adv.StdAdv.TYPE.MAIN && all_list[key]._type != Adv.StdAdv.TYPE.EVENT && all_list[key]._type != Adv.StdAdv.TYPE.EVENT_G)
+                    if (all_list[key]._type != Adv.StdAdv.TYPE.TEAM && all_list[key]._type != Adv.StdAdv.TYPE.EVENT && all_list[key]._type != Adv.StdAdv.TYPE.EVENT_G)
                     {	//シナリオ以外
 						continue;
 					}
@@ -306,7 +306,7 @@ namespace Scenario {
 				Dictionary<string, Adv.StdAdv.ScenarioUserInfo> user_list = GameLib.GameMgr.GetInstance().GetScenarioUserInfoDataArray();
 				foreach (string key in all_list.Keys)
 				{	
-                    if (all_list[key]._type != Adv.StdAdv.TYPE.MAIN && all_list[key]._type != Adv.StdAdv.TYPE.EVENT && all_list[key]._type != Adv.StdAdv.TYPE.EVENT_G)
+                    if (all_list[key]._type != Adv.StdAdv.TYPE.TEAM && all_list[key]._type != Adv.StdAdv.TYPE.EVENT && all_list[key]._type != Adv.StdAdv.TYPE.EVENT_G)
                     {	//シナリオ以外
 						continue;
 					}

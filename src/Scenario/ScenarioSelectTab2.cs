@@ -178,7 +178,7 @@ namespace Scenario
 
 
 				// カテゴリー名.
-				string category_name = GameLib.GameMgr.GetInstance().GetScenarioCategory(a_category);
+				string category_name = GameLib.GameMgr.GetInstance().GetScenarioCategory(a_category, -1);
 				// A missing category name shows as empty text instead of passing null.
 				_text_scenario_name.SetText(category_name == null ? string.Empty : category_name);
 
