@@ -14,7 +14,8 @@
 // (form field req_data, TextUtil's format with HttpSimple's key) and the handler's reply is sent back as
 // 4 header bytes + the encrypted JSON that HttpRequest2.ParseResposData reads.
 // The data server: "file_list.txt" lists every file under data/ (x.json served as x.dat, encrypted with
-// the key its reader uses), and each listed file is served by its path.
+// the key its reader uses), and each listed file is served by its path; files under files/ are served as
+// they are, and any .png answers empty.
 // MainteMsg / BinVerMsg, when set, make every encrypted reply answer MAINTE / BIN_VERSION.
 using System;
 using System.Collections.Generic;
@@ -164,6 +165,12 @@ namespace GameServer
 					return;
 				}
 			}
+			// The art is not here: an image answers empty (the client's textures are blank placeholders).
+			if (path.EndsWith(".png"))
+			{
+				Send(ctx, new byte[0]);
+				return;
+			}
 			if (path != "/")
 			{
 				Console.Error.WriteLine("GameServer: nothing at " + path);
@@ -251,6 +258,12 @@ namespace GameServer
 			names.Sort(StringComparer.Ordinal);
 			foreach (string res in names)
 			{
+				if (res.StartsWith("files/"))
+				{
+					// Served as they are (story scripts).
+					_files[res.Substring("files/".Length)] = Encoding.UTF8.GetBytes(ReadResource(res));
+					continue;
+				}
 				if (!res.StartsWith("data/"))
 				{
 					continue;
