@@ -274,8 +274,18 @@ namespace GameServer
 				_files[path] = data;
 				list.Append(path).Append(',').Append(Crypt.Md5(data)).Append('\n');
 			}
+			Dictionary<string, byte[]> built = new Dictionary<string, byte[]>();
+			AddDataFiles(built);
+			foreach (KeyValuePair<string, byte[]> f in built)
+			{
+				_files[f.Key] = f.Value;
+				list.Append(f.Key).Append(',').Append(Crypt.Md5(f.Value)).Append('\n');
+			}
 			_file_list = list.ToString();
 		}
+
+		// Data files a later part builds itself (path -> bytes), served and listed like the rest.
+		partial void AddDataFiles(Dictionary<string, byte[]> files);
 
 		static string ReadResource(string name)
 		{

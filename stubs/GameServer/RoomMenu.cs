@@ -1,0 +1,162 @@
+// Stand-in for the game's server: the owner room, story player, scenario list, records and ranking paths
+// (08-ranking-room-menu-misc.md). Reply keys are the ones the client's callers read.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using System.Text.Json.Nodes;
+
+namespace GameServer
+{
+	public partial class Server
+	{
+		// AdvInfoData reads db/adv_info_data.dat: int32 block count (names + data blocks), int32 sizes, the block
+		// names (an adv id's first 4 characters) joined by " \r\n", then each block as encrypted JSON rows.
+		const string AdvInfoKey = "YOUR_JSON_DECRYPTION_KEY";
+
+		// The stories: 00200001 asks a choice whose answers lead to 00200002 or 00200003.
+		static readonly string[] AdvIds = { "00200001", "00200002", "00200003" };
+
+		static JsonObject AdvInfo(string adv_id)
+		{
+			return new JsonObject
+			{
+				["adv_id"] = adv_id, ["type"] = 0, ["category_main"] = 1, ["category_sub"] = 1,
+				["chara_id"] = 1001, ["pose"] = 1, ["costume"] = 1, ["head_title"] = "第1話", ["title"] = "はじまり",
+				["reward"] = null, ["reward_skill"] = -1, ["condition0"] = null, ["condition1"] = null, ["condition2"] = null,
+				["premise_adv_id"] = null, ["best_adv_id"] = null, ["skill_up_flg"] = 0,
+			};
+		}
+
+		partial void AddDataFiles(Dictionary<string, byte[]> files)
+		{
+			Dictionary<string, JsonObject> blocks = new Dictionary<string, JsonObject>();
+			foreach (string adv_id in AdvIds)
+			{
+				string name = adv_id.Substring(0, 4);
+				if (!blocks.ContainsKey(name)) blocks[name] = new JsonObject();
+				blocks[name][blocks[name].Count.ToString()] = AdvInfo(adv_id);
+			}
+			List<byte[]> parts = new List<byte[]>();
+			parts.Add(Encoding.UTF8.GetBytes(string.Join(" \r\n", blocks.Keys) + " \r\n"));
+			foreach (JsonObject rows in blocks.Values)
+			{
+				parts.Add(Encoding.UTF8.GetBytes(Crypt.EncryptText(rows.ToJsonString(), AdvInfoKey)));
+			}
+			MemoryStream s = new MemoryStream();
+			s.Write(BitConverter.GetBytes(parts.Count));
+			foreach (byte[] p in parts) s.Write(BitConverter.GetBytes(p.Length));
+			foreach (byte[] p in parts) s.Write(p);
+			files["db/adv_info_data.dat"] = s.ToArray();
+		}
+
+		JsonObject ScenarioUser()
+		{
+			JsonObject user = new JsonObject();
+			foreach (string adv_id in AdvIds)
+			{
+				user[adv_id] = new JsonObject { ["adv_id"] = adv_id, ["select_state"] = 0, ["read_flg"] = 0 };
+			}
+			return user;
+		}
+
+		// OwnerRoomManager.onGetPHPResponse: banner_data rows (end_time, img_id, transition), event_banner_data rows
+		// (event_id, event_type, banner_*, transition_*, end_time, banner_unlock_lv), exhibition_data "0".."n", bg.
+		[Web("web/ownerroom/get_onwer_room_first.php")]
+		JsonObject GetOwnerRoomFirst(Dictionary<string, string> req)
+		{
+			string end = DateTime.Now.AddDays(7).ToString("yyyy-MM-dd HH:mm:ss");
+			return new JsonObject
+			{
+				["banner_data"] = new JsonObject
+				{
+					["0"] = new JsonObject { ["img_id"] = 1, ["end_time"] = end, ["transition"] = "scene://scout,3" },
+					["1"] = new JsonObject { ["img_id"] = 2, ["end_time"] = end, ["transition"] = "scene://vote" },
+				},
+				["event_banner_data"] = new JsonObject
+				{
+					["0"] = new JsonObject
+					{
+						["event_id"] = 1, ["event_type"] = 1, ["banner_teaser"] = "", ["banner_open"] = "banner/320x160/0001.png",
+						["banner_result"] = "", ["transition_teaser"] = null, ["transition_open"] = "scene://ranking",
+						["transition_result"] = null, ["end_time"] = end, ["banner_unlock_lv"] = 0,
+					},
+				},
+				["exhibition_data"] = new JsonObject(),
+				["bg"] = 1,
+			};
+		}
+
+		// AdvManager.LoadDataCoroutine: scenario_user, reward, replace_word_map.
+		[Web("web/adv/get_scenario.php")]
+		JsonObject GetScenario(Dictionary<string, string> req)
+		{
+			return new JsonObject { ["scenario_user"] = ScenarioUser(), ["reward"] = 0 };
+		}
+
+		// AdvManager.LoadLevelCoroutine: get_object (none here).
+		[Web("web/adv/exe_comp.php")]
+		JsonObject ExeComp(Dictionary<string, string> req)
+		{
+			return new JsonObject();
+		}
+
+		// ScenarioSelectManager.GetDataCoroutine: scenario_user.
+		[Web("web/scenario/get_data.php")]
+		JsonObject GetScenarioData(Dictionary<string, string> req)
+		{
+			return new JsonObject { ["scenario_user"] = ScenarioUser() };
+		}
+
+		// StdRecord.LoadRecordDataCoroutine: user_record_data, record_data, pos_item_data, pos_skill_data.
+		[Web("web/gamerecord/get_data.php")]
+		JsonObject GetGameRecord(Dictionary<string, string> req)
+		{
+			int user_id = (int)User["user"]["user_id"];
+			int month = int.Parse(DateTime.Now.ToString("yyyyMM"));
+			return new JsonObject
+			{
+				["user_record_data"] = new JsonObject { ["begin_time"] = "2026-01-01 00:00:00", ["now_friend"] = 0, ["next_exp"] = 100 },
+				["record_data"] = new JsonObject
+				{
+					["0"] = Record(user_id, 0, -1, 10, 6, 3, 1, 21, 12),
+					["1"] = Record(user_id, 0, month, 4, 2, 1, 1, 8, 5),
+					["2"] = Record(user_id, 1, -1, 2, 1, 1, 0, 4, 3),
+					["3"] = Record(user_id, 1, month, 1, 1, 0, 0, 2, 1),
+				},
+				["pos_item_data"] = new JsonObject(),
+				["pos_skill_data"] = new JsonObject(),
+			};
+		}
+
+		static JsonObject Record(int user_id, int type, int date, int game, int win, int lose, int draw, int point, int lost)
+		{
+			return new JsonObject
+			{
+				["user_id"] = user_id, ["type"] = type, ["date"] = date, ["game"] = game, ["win"] = win, ["lose"] = lose,
+				["draw"] = draw, ["point"] = point, ["lost"] = lost,
+			};
+		}
+
+		// RankingSelectManager.SuccessRecieveAll: event_banner_data{open,result,teaser}, this_month, is_announce_vote,
+		// vote_ranking_data, event_type, is_open_team_btl.
+		[Web("web/ranking_event/chk_ranking_event.php")]
+		JsonObject ChkRankingEvent(Dictionary<string, string> req)
+		{
+			return new JsonObject
+			{
+				["event_banner_data"] = new JsonObject
+				{
+					["open"] = new JsonObject { ["banner_img"] = "0001.png" },
+					["result"] = new JsonObject(),
+					["teaser"] = new JsonObject(),
+				},
+				["this_month"] = DateTime.Now.Month,
+				["is_announce_vote"] = 0,
+				["vote_ranking_data"] = new JsonObject(),
+				["event_type"] = 1,
+				["is_open_team_btl"] = false,
+			};
+		}
+	}
+}
