@@ -4,6 +4,11 @@ using System.Collections.Generic;
 public class FlagManager {
 	public FlagManager () {
 	}
+
+	// フラグの分類 (a_type)
+	public static class FLAG_TYPE {
+		public const int SCOUT = 1;	// スカウトの既読 (NEWの表示, フラグ番号はセットID)
+	}
 	
 	//二段階にする
 	private static Dictionary<int, Dictionary<int, string>> _flag_data = new Dictionary<int, Dictionary<int, string> >();

@@ -823,20 +823,20 @@ namespace Bingo
                 // Only the first decoded object is used; other entries in the string are ignored.
                 ObjectManager.ObjectData o_data = obj_data_list[0];
 
-                if (o_data._type == ObjectManager.OBJ_TYPE.CHARA)
+                if (o_data._type == (int)ObjectManager.OBJ_TYPE.CHARA)
                 {
                     Dictionary<string, int> fmt_data = StdChara.CharaFormat((int)(o_data._id));
                     _obj_data = new GameLib.ObjectData( o_data._type, fmt_data["chara_id"], null );
                     _obj_data._chara_costume = fmt_data["costume"];
                     _obj_data._chara_pose = fmt_data["pose"];
                 }
-                else if (o_data._type == ObjectManager.OBJ_TYPE.EQUIP)
+                else if (o_data._type == (int)ObjectManager.OBJ_TYPE.ITEM)
                 {
                     _obj_data = new GameLib.ObjectData(o_data._type, (int)o_data._id, null);
                 }
-                else if (o_data._type == ObjectManager.OBJ_TYPE.RARE_TICKET)
+                else if (o_data._type == (int)ObjectManager.OBJ_TYPE.G)
                 {
-                    // Rare tickets always use item id 4 regardless of the decoded id.
+                    // Gold always uses item id 4 (GP) regardless of the decoded id.
                     _obj_data = new GameLib.ObjectData(o_data._type, 4, null);
                 }
                 // For types other than the three handled, _obj_data is still null here and this
@@ -855,7 +855,7 @@ namespace Bingo
 		{
 			// Characters get a pose and costume-specific icon; every other type is looked up as an
 			// item icon by id.
-			if ( _obj_data._type == ObjectManager.OBJ_TYPE.CHARA )
+			if ( _obj_data._type == (int)ObjectManager.OBJ_TYPE.CHARA )
 			{
 				return SpriteManager.SetSprite_CharaIcon( (int)(_obj_data._id), _obj_data._chara_pose, _obj_data._chara_costume );
 			}

@@ -49,7 +49,7 @@ public class BingoPeriodDataM
 			if( File.Exists(data_file_path) == false ){	return ret_list;	}
 
 			Dictionary<string,object> file_dic = ObretiaFile.LoadLocalDBFile_toDicionary(data_file_path, "YOUR_DB_FILE_KEY", out read_ret);
-			if( read_ret != (int)Multiple.RET_CODE.RESULT_OK ){	return ret_list;	}
+			if( read_ret != (int)FILE_ERR_CHK.CHK_SUCCESS ){	return ret_list;	}
 
 			IDictionary<string, object> period_dic = (IDictionary<string, object>)file_dic;
 			foreach(KeyValuePair<string, object> pair in period_dic){
@@ -103,7 +103,7 @@ public class BingoDataM
 			if( File.Exists(data_file_path) == false ){	return ret_list;	}
 
 			Dictionary<string,object> file_dic = ObretiaFile.LoadLocalDBFile_toDicionary(data_file_path, "YOUR_DB_FILE_KEY", out read_ret);
-			if( read_ret != (int)Multiple.RET_CODE.RESULT_OK ){	return ret_list;	}
+			if( read_ret != (int)FILE_ERR_CHK.CHK_SUCCESS ){	return ret_list;	}
 
 			IDictionary<string, object> period_dic = (IDictionary<string, object>)file_dic;
 			foreach(KeyValuePair<string, object> pair in period_dic){
@@ -146,7 +146,7 @@ public class BingoLineDataM
 			if( File.Exists(data_file_path) == false ){	return ret_list;	}
 
 			Dictionary<string,object> file_dic = ObretiaFile.LoadLocalDBFile_toDicionary(data_file_path, "YOUR_DB_FILE_KEY", out read_ret);
-			if( read_ret != (int)Multiple.RET_CODE.RESULT_OK ){	return ret_list;	}
+			if( read_ret != (int)FILE_ERR_CHK.CHK_SUCCESS ){	return ret_list;	}
 
 			IDictionary<string, object> period_dic = (IDictionary<string, object>)file_dic;
 			foreach(KeyValuePair<string, object> pair in period_dic){
@@ -194,7 +194,7 @@ public class BingoUnitDataM
 			if( File.Exists(data_file_path) == false ){	return ret_list;	}
 
 			Dictionary<string,object> file_dic = ObretiaFile.LoadLocalDBFile_toDicionary(data_file_path, "YOUR_DB_FILE_KEY", out read_ret);
-			if( read_ret != (int)Multiple.RET_CODE.RESULT_OK ){	return ret_list;	}
+			if( read_ret != (int)FILE_ERR_CHK.CHK_SUCCESS ){	return ret_list;	}
 
 			IDictionary<string, object> period_dic = (IDictionary<string, object>)file_dic;
 			foreach(KeyValuePair<string, object> pair in period_dic){

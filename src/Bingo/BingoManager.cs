@@ -352,7 +352,7 @@ namespace Bingo{
             GameObject period_slide_prefab = (UnityEngine.GameObject)Resources.Load("Prefabs/Bingo/BingoSlideObj");
             var now_prefab_obj = (GameObject)UnityEngine.GameObject.Instantiate(bingo_prefab );
             BingoOne now_logic = now_prefab_obj.GetComponent<BingoOne>();
-            now_logic.Init(_open_response_data._bingo_data_list[_now_bingo_data_index]);
+            now_logic.Init(_open_response_data._bingo_data_list[_now_bingo_data_index], false);
             now_logic.SetOpenDialog(_detail_dialog);
             now_logic.SetSeAry( _open_response_data._load_se_ary);
             _bingo_prefab_now = now_logic;
@@ -361,7 +361,7 @@ namespace Bingo{
 
             var next_prefab_obj = (GameObject)UnityEngine.GameObject.Instantiate(bingo_prefab );
             BingoOne next_logic = next_prefab_obj.GetComponent<BingoOne>();
-            next_logic.Init(_open_response_data._bingo_data_list[_now_bingo_data_index]);
+            next_logic.Init(_open_response_data._bingo_data_list[_now_bingo_data_index], false);
             next_logic.SetOpenDialog(_detail_dialog);
             next_logic.SetSeAry( _open_response_data._load_se_ary);
             _bingo_prefab_next = next_logic;

@@ -45,15 +45,15 @@ public class ChallengeCondiitonDataM
       if ( obj._type == 1 ) {
         Dictionary<string, int>ret = StdChara.CharaFormat( (int)obj._id );
         //パラメーターの設定
-        _reward_obj_data = new GameLib.ObjectData( obj._type, ret["chara_id"] );
+        _reward_obj_data = new GameLib.ObjectData( obj._type, ret["chara_id"], null );
         _reward_obj_data._chara_costume = ret["costume"];
         _reward_obj_data._chara_pose = ret["pose"];
       } else if ( obj._type == 2 ) {
         //パラメーターの設定
-        _reward_obj_data = new GameLib.ObjectData( obj._type, (int)obj._id );
+        _reward_obj_data = new GameLib.ObjectData( obj._type, (int)obj._id, null );
       } else if ( obj._type == 3 ) {
         //パラメーターの設定
-        _reward_obj_data = new GameLib.ObjectData( obj._type, 4 );
+        _reward_obj_data = new GameLib.ObjectData( obj._type, 4, null );
       }
 			// If the type is not 1, 2 or 3, _reward_obj_data is never set here and this line
 			// fails.

@@ -400,7 +400,7 @@ public class ChallengeDaily : MonoBehaviour {
 
 		//完了数を反映させる
 		string num = GetClearNum() + "/" + GetNoClearNum();
-		_clear_noclear_num.SetText( num, 0f, false );
+		_clear_noclear_num.SetText( num, 0, false );
 	}
 
 	//全報酬受け取りの処理
@@ -420,7 +420,7 @@ public class ChallengeDaily : MonoBehaviour {
 		//完了数を反映させる
 		if ( draw_num_flg ) {
 			string num = GetClearNum() + "/" + GetNoClearNum();
-			_clear_noclear_num.SetText( num, 0f, false );
+			_clear_noclear_num.SetText( num, 0, false );
 		}
 	}
 

@@ -179,7 +179,7 @@ namespace Challenge {
 
 
 			ChallengeRow.ChallengeRowData row = new ChallengeRow.ChallengeRowData();
-			row._challenge_type = (int)ConstChallenge.CHALLENGE_TYPE.DAILY;
+			row._challenge_type = (int)ChallengeSceneManager.ChallengeType.TOTAL;
 			row._challenge_id = challenge_data["challenge_id"].ToString();
 			row._challenge_name = after_regex_comment;
 			row._item_name = reward_expand_extra["object_name"].ToString();
@@ -363,7 +363,7 @@ namespace Challenge {
 
 
 			ChallengeRow.ChallengeRowData row = new ChallengeRow.ChallengeRowData();
-			row._challenge_type = (int)ConstChallenge.CHALLENGE_TYPE.DAILY;
+			row._challenge_type = (int)ChallengeSceneManager.ChallengeType.TOTAL;
 			row._challenge_id = condition_data_m._challenge_id.ToString();
 			row._challenge_name = after_regex_comment;
 			row._item_name = condition_data_m._reward_obj_data._object_name;

@@ -274,7 +274,7 @@ namespace Gacha
 
                 MenuHiddenFooterManager footerMgr = gameMgr.GetFooterManager();
                 {
-                    MenuHiddenFooterManager.FooterIconInfo_Scout icon_info = footerMgr.GetCreateFooter_Scout();
+                    MenuHiddenFooter_Scout icon_info = footerMgr.GetCreateFooter_Scout();
 
                     icon_info.SetActive_ScoutBtn(false);
                 }
@@ -815,7 +815,7 @@ namespace Gacha
                 {
                     FadeManager.Instance.LoadLevel("scout_shiratori", 0.2f, -0.2f);
                 }
-                else if (extraType == (int)GachaData.EXTRA_TYPE.VIVID)
+                else if (extraType == (int)GachaData.EXTRA_TYPE.VIVID_TOWN)
                 {
                     FadeManager.Instance.LoadLevel("scout_vividTown", 0.2f, -0.2f);
                 }
@@ -1139,7 +1139,7 @@ namespace Gacha
                 if (!_img_data_list.ContainsKey(data._img_thumb_path))
                 {
                     Dictionary<string, object> map = new Dictionary<string, object>();
-                    Singleton<DataLoaderMgr>.GetInstance().requestLoad(DataLoaderMgr.REQUEST_TYPE.IMAGE_DOWNLOAD, Common.GetDataServerURL(data._img_thumb_path, "cmn/"), map, new DataLoaderMgr.onEndCb(onEndLoadImg));
+                    Singleton<DataLoaderMgr>.GetInstance().requestLoad((int)DataLoaderMgr.DataType.IMG, Common.GetDataServerURL(data._img_thumb_path, "cmn/"), map, new DataLoaderMgr.onEndCb(onEndLoadImg));
                     _img_data_list.Add(data._img_thumb_path, map);
 
                     IsLoaded = true;
@@ -1148,7 +1148,7 @@ namespace Gacha
                 if (!_img_data_list.ContainsKey(data._img_thumb_select_path))
                 {
                     Dictionary<string, object> map = new Dictionary<string, object>();
-                    Singleton<DataLoaderMgr>.GetInstance().requestLoad(DataLoaderMgr.REQUEST_TYPE.IMAGE_DOWNLOAD, Common.GetDataServerURL(data._img_thumb_select_path, "cmn/"), map, new DataLoaderMgr.onEndCb(onEndLoadImg));
+                    Singleton<DataLoaderMgr>.GetInstance().requestLoad((int)DataLoaderMgr.DataType.IMG, Common.GetDataServerURL(data._img_thumb_select_path, "cmn/"), map, new DataLoaderMgr.onEndCb(onEndLoadImg));
                     _img_data_list.Add(data._img_thumb_select_path, map);
 
                     IsLoaded = true;

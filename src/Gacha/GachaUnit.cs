@@ -569,7 +569,7 @@ namespace Gacha
             // 画像読み込みリクエスト
             Dictionary<string, object> left_temp = new Dictionary<string, object>();
             Singleton<DataLoaderMgr>.GetInstance().requestLoad(
-                (int)DataLoaderMgr.TYPE.IMAGE,
+                (int)DataLoaderMgr.DataType.IMG,
                 Common.GetDataServerURL(this._gacha_data._img_left_path, "cmn/"),
                 left_temp,
                 onEndLoadImg);
@@ -577,7 +577,7 @@ namespace Gacha
 
             Dictionary<string, object> right_temp = new Dictionary<string, object>();
             Singleton<DataLoaderMgr>.GetInstance().requestLoad(
-                (int)DataLoaderMgr.TYPE.IMAGE,
+                (int)DataLoaderMgr.DataType.IMG,
                 Common.GetDataServerURL(this._gacha_data._img_right_path, "cmn/"),
                 right_temp,
                 onEndLoadImg);

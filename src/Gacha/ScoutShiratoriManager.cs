@@ -151,7 +151,7 @@ namespace Gacha
             _button_retry.SetDecisionState(ButtonAction.State.NONE);
             _button_retry.SetActionFunction(() =>
                 {
-                    _confirm_gacha.Open(null, SceneManager.GetInstance()._shiratori_scout_data, true);
+                    _confirm_gacha.Open(null, SceneManager.GetInstance()._shiratori_scout_data, true, false);
                 });
            // やめるボタンに登録
             _button_end.SetDecisionState(ButtonAction.State.NONE);
@@ -460,7 +460,7 @@ namespace Gacha
             while(!GameLib.GameAssetMgr.GetInstance().IsEndLoadAsset(ASSET_KEY)) { yield return 0; }
 
             _navi_chara.SetChara(chara_id, pose, costume, StdChara.FACE.BASIC);
-            _navi_chara.SetComment(master_data._name, a_serif, true, chara_id, StdChara.FACE.JOY);
+            _navi_chara.SetComment(master_data._name, a_serif, true, chara_id, StdChara.FACE.JOY, false);
             _navi_chara.StopEffectAll(true);
 
             _text_name.SetText(master_data._name);
@@ -470,7 +470,7 @@ namespace Gacha
 
             // The parameter type values are used as indexes into _text_appearance_param, so that
             // array must follow the same order.
-            var param_list = new int[] { StdChara.PARAM_TYPE.HP, StdChara.PARAM_TYPE.SP, StdChara.PARAM_TYPE.POW, StdChara.PARAM_TYPE.TECH };
+            var param_list = new int[] { Param.SHOOT, Param.DRIBBLE, Param.PASS, Param.TECHNIC };
             foreach(int param in param_list)
             {
                 if (appearance_data._param[param] > 0)

@@ -48,19 +48,19 @@ namespace MedalExchange {
                 if( object_data._type == 1 )    // キャラ
                 {
                     Dictionary<string, int> format = StdChara.CharaFormat( (int)object_data._id );
-                    _item_obj_data = new GameLib.ObjectData( object_data._type , (int)format["chara_id"] );
+                    _item_obj_data = new GameLib.ObjectData( object_data._type , (int)format["chara_id"], null );
                     _item_obj_data._chara_costume = format["costume"];
                     _item_obj_data._chara_pose = format["pose"];
                     _item_obj_data._extra = object_data._extra;
                 }
                 else if( object_data._type == 2 )   // アイテム
                 {
-                    _item_obj_data = new GameLib.ObjectData( object_data._type , (int)object_data._id );
+                    _item_obj_data = new GameLib.ObjectData( object_data._type , (int)object_data._id, null );
                 }
                 else if( object_data._type == 3 )   // マテリアル
                 {
                     // Type 3 always maps to object id 4, whatever _id the data holds.
-                    _item_obj_data = new GameLib.ObjectData( object_data._type , 4 );
+                    _item_obj_data = new GameLib.ObjectData( object_data._type , 4, null );
                 }
                 // For any type other than 1, 2 or 3, _item_obj_data stays null here and this
                 // assignment throws.

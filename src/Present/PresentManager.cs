@@ -270,7 +270,7 @@ namespace Present
                     {"present_type", StdPresent.PRESENT_TYPE.NONE}
 			                       }
 			                       ,	HttpRequest2.SIMPLE_MODE.NONE
-			                       ,	isCommonError : true
+			                       ,	true
 			                       );
 			this._http_loader.StartRequest();
 
@@ -449,7 +449,7 @@ namespace Present
 				                        {"present_type", a_type}
 			                             }
 			                             ,	HttpRequest2.SIMPLE_MODE.NONE
-			                             ,	isCommonError : true
+			                             ,	true
 			                             );
 			this._http_loader.StartRequest();
 			

@@ -11,12 +11,12 @@ namespace Present
 		[SerializeField]
 		private ButtonAction _btn_close;
 
-		protected override void Start()
+		public override void Start()
 		{
 			base.Start ();
 		}
         
-        protected override void Update()
+        public override void Update()
         {
             base.Update();
         }

@@ -541,7 +541,7 @@ namespace Scout
 
 			SetActiveCharaDetail(true);
 
-			Texture2D face_texture = SpriteManager.SetSprite(Resource.GetPath(Resource.Type.CharaExtra, Resource.Kind.Cutin, chara_id, pose, costume), (int)Def.COMMON_TEXTURE.TOP).texture;
+			Texture2D face_texture = SpriteManager.SetSprite(Resource.GetPath(Resource.Type.CharaExtra, Resource.Kind.Cutin, chara_id, pose, costume), 0).texture;
 			_ssp_3_2.SetTexture ( "cutin_player_00" , face_texture );
 
 			this._shake_flg = false;

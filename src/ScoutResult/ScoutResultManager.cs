@@ -153,7 +153,7 @@ namespace ScoutResult
 			for (int count = 0; count < load_se.Length; count++)
 			{
 				string se = load_se[count];
-				AudioManager.LoadSe(se, null, false, null);
+				AudioManager.LoadSe(se);
 			}
 			// Set only after every load has been queued. IsStartSceneOK also needs this, so the
 			// scene cannot start before the queue is complete.

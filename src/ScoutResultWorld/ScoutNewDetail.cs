@@ -1,5 +1,5 @@
 using UnityEngine;
-using StdChara;
+using static StdChara;
 using ScoutResult;
 
 namespace ScoutResultWorld

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using StdChara;
+using static StdChara;
 using GameLib;
 
 namespace ScoutResultWorld {

@@ -447,17 +447,17 @@ namespace Shop {
 		/// <summary>
 		/// private methods
 		/// </summary>
-		override protected void Awake()
+		public override void Awake()
 		{
 			base.Awake();
 		}
 
-		override protected void Start()
+		public override void Start()
 		{
 			base.Start();
 		}
 
-		override protected void Update()
+		public override void Update()
 		{
 			base.Update();
 		}
