@@ -17,6 +17,8 @@ namespace UnityEngine
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
         public Vector2 normalized { get { Vector2 v = this; v.Normalize(); return v; } }
 
+        public float SqrMagnitude() { return x * x + y * y; }
+
         public void Set(float newX, float newY) { x = newX; y = newY; }
         public void Normalize()
         {
@@ -26,7 +28,6 @@ namespace UnityEngine
 
         public static float Dot(Vector2 a, Vector2 b) { return a.x * b.x + a.y * b.y; }
         public static float Distance(Vector2 a, Vector2 b) { return (a - b).magnitude; }
-        public static Vector2 Lerp(Vector2 a, Vector2 b, float t) { t = Mathf.Clamp01(t); return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t); }
 
         public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
         public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
