@@ -10,6 +10,21 @@ namespace GameLib
      */
     public class ObjectData : ICloneable
     {
+        // オブジェクトの種類 (_type の値, ObjectManager.OBJ_TYPE と同じ番号)
+        public enum ObjectType
+        {
+            CHARA_ID = 1,
+            ITEM_ID,
+            GENE,
+            ADVICE,
+            BOND_ITEM,
+            SCENARIO,
+            LIMIT_ITEM,
+            OMAKE,
+            OMAKE_COSTUME,
+            POINT,
+        }
+
         /// <summary>
         /// Type code set by the caller. InitMetaData only fills in details for 1 (chara) and for 2,
         /// 3 and 5 (items).

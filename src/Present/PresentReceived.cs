@@ -159,7 +159,7 @@ namespace Present
 
 				// Bonus costumes show a character icon built from the unpacked id rather than the
 				// generic type conversion.
-				if(a_data._type == ObjectManager.OBJECT_TYPE_CHARA_APPEARANCE)
+				if(a_data._type == (int)GameLib.ObjectData.ObjectType.OMAKE_COSTUME)
 				{
 					var ary = StdChara.CharaFormat(a_data._id);
 					_icon.SetIcon(ObjectIcon.TYPE.CHARA_ICON, ObjectIcon.SIZE.SIZE_96, ary["chara_id"], ary["pose"], ary["costume"], ObjectIcon.FRAME.NOT_TOUCH);
