@@ -14,16 +14,6 @@ namespace GameServer
 		{
 			{ "db/chara_grow_rarity_data_m.dat", "YOUR_DB_FILE_KEY" },      // CharaGrowRarityDataM
 			{ "db/training_menu_data_m.dat", "YOUR_LOCAL_DB_KEY" },         // TrainingMenuParamHolder
-			{ "db/scout_data_m.dat", "<db-file-key>" },                    // Gacha.ScoutDataM
-			{ "db/medal_exchange_data_m.dat", "YOUR_DB_FILE_KEY" },         // MedalExchange*DataM
-			{ "db/medal_exchange_item_data_m.dat", "YOUR_DB_FILE_KEY" },
-			{ "db/bingo_period_data_m.dat", "YOUR_DB_FILE_KEY" },           // Bingo*DataM
-			{ "db/bingo_data_m.dat", "YOUR_DB_FILE_KEY" },
-			{ "db/bingo_line_data_m.dat", "YOUR_DB_FILE_KEY" },
-			{ "db/bingo_unit_data_m.dat", "YOUR_DB_FILE_KEY" },
-			{ "db/bingo_unit_type_data_m.dat", "YOUR_DATA_FILE_CRYPTO_KEY" }, // BingoDataClass
-			{ "db/challenge_condition_data_m.dat", "YOUR_LOCAL_DB_KEY" },   // Challenge.ChallengeCondiitonDataM
-			{ "db/challenge_type_data_m.dat", "YOUR_LOCAL_DB_KEY" },
 		};
 
 		static string DataKey(string path)
