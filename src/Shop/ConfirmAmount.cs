@@ -447,17 +447,17 @@ namespace Shop {
 		/// <summary>
 		/// private methods
 		/// </summary>
-		public override void Awake()
+		override public void Awake()
 		{
 			base.Awake();
 		}
 
-		public override void Start()
+		override public void Start()
 		{
 			base.Start();
 		}
 
-		public override void Update()
+		override public void Update()
 		{
 			base.Update();
 		}
