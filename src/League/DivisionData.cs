@@ -46,7 +46,7 @@ namespace League
 		public bool _now_flg;
 		public bool _progress_flg;
 		public bool _new_flg;
-		public Dictionary<string, List<ObjectData2>> _reward_list;
+		public Dictionary<string, List<GameLib.ObjectData>> _reward_list;
 
 
 		public DivisionData (){
@@ -85,7 +85,7 @@ namespace League
 			_now_flg = false;
 			_progress_flg = false;
 			_new_flg = false;
-			_reward_list = new Dictionary<string, List<ObjectData2>>();
+			_reward_list = new Dictionary<string, List<GameLib.ObjectData>>();
 		}
 		
 		/// <summary>

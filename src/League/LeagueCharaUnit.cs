@@ -1,7 +1,7 @@
 using UnityEngine;
 
 using GameLib;
-using StdChara;
+using static StdChara;
 
 
 

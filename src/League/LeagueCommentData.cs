@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using StdChara;
+using static StdChara;
 
 
 namespace League {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using StdChara;
+using static StdChara;
 using GameLib;
 
 namespace League

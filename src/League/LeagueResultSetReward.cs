@@ -29,23 +29,23 @@ namespace League{
 		public const int LEAGUE_RESULT_BTN_VIEW_NOT_TYPE 			= 1;	// 選択ボタン 非表示
 
 		static int sum_reward_num;											// １リザルトシーンで表示する報酬数（キャラクター以外は計算に入れない[報酬６つ上限])
-		static GameLib.ObjectData2 _select_reward_data;						// キャラクター詳細画面に取り回す選択された報酬アイテムの情報
+		static GameLib.ObjectData _select_reward_data;						// キャラクター詳細画面に取り回す選択された報酬アイテムの情報
 
 		private static int _select_item_type = 0;								// 選択された報酬アイテムのタイプ
 		private static int _select_item_id;										// 選択された報酬アイテムのID
 
 		private static bool _conform_flg = false;								// キャラクター選択視認フラグ
 
-		private static List<GameLib.ObjectData2> reward_join;
-		private static List<GameLib.ObjectData2> reward_win;
-		private static List<GameLib.ObjectData2> reward_championship;
-		private static List<GameLib.ObjectData2> reward_event_join;
-		private static List<GameLib.ObjectData2> reward_event_win;
-		private static List<GameLib.ObjectData2> reward_event_championship;
-		private static List<GameLib.ObjectData2> reward_event_special;
+		private static List<GameLib.ObjectData> reward_join;
+		private static List<GameLib.ObjectData> reward_win;
+		private static List<GameLib.ObjectData> reward_championship;
+		private static List<GameLib.ObjectData> reward_event_join;
+		private static List<GameLib.ObjectData> reward_event_win;
+		private static List<GameLib.ObjectData> reward_event_championship;
+		private static List<GameLib.ObjectData> reward_event_special;
 		private static int[] reward_event_special_extra;
-		private static List<GameLib.ObjectData2> reward_play_mode;
-		private static List<GameLib.ObjectData2> reward_vip;
+		private static List<GameLib.ObjectData> reward_play_mode;
+		private static List<GameLib.ObjectData> reward_vip;
 
 		private static List<RewardItemData> reward_item_data_list;
 
@@ -59,18 +59,18 @@ namespace League{
 		// ------------------------------------------------------------
 		/**
 		 * キャラクター詳細画面に取り回す選択された報酬アイテムの情報をセットする
-		 * @param	GameLib.ObjectData2	a_select_reward_data選択された報酬アイテム情報
+		 * @param	GameLib.ObjectData	a_select_reward_data選択された報酬アイテム情報
 		 * @return  void
 		 */
-		public static void SetSelectItemObjectData(GameLib.ObjectData2 a_select_reward_data){
+		public static void SetSelectItemObjectData(GameLib.ObjectData a_select_reward_data){
 			LeagueResultSetReward._select_reward_data = a_select_reward_data;
 		}
 
 		/**
 		 * キャラクター詳細画面に取り回す選択された報酬アイテムの情報を取得する
-		 * @return  GameLib.ObjectData2 選択された報酬アイテム情報
+		 * @return  GameLib.ObjectData 選択された報酬アイテム情報
 		 */
-		public static GameLib.ObjectData2 GetSelectItemObjectData(){
+		public static GameLib.ObjectData GetSelectItemObjectData(){
 			return LeagueResultSetReward._select_reward_data;
 		}
 
@@ -86,18 +86,18 @@ namespace League{
 			LeagueResultSetReward._select_item_id = LeagueResultSetReward.LEAGUE_RESULT_NON_SELECT_ID;
 			LeagueResultSetReward._conform_flg = false;
 
-			reward_join = new List<GameLib.ObjectData2>();
-			reward_win = new List<GameLib.ObjectData2>();
-			reward_championship = new List<GameLib.ObjectData2>();
-			reward_event_join = new List<GameLib.ObjectData2>();
-			reward_event_win = new List<GameLib.ObjectData2>();
-			reward_event_championship = new List<GameLib.ObjectData2>();
-			reward_event_special = new List<GameLib.ObjectData2>();
+			reward_join = new List<GameLib.ObjectData>();
+			reward_win = new List<GameLib.ObjectData>();
+			reward_championship = new List<GameLib.ObjectData>();
+			reward_event_join = new List<GameLib.ObjectData>();
+			reward_event_win = new List<GameLib.ObjectData>();
+			reward_event_championship = new List<GameLib.ObjectData>();
+			reward_event_special = new List<GameLib.ObjectData>();
 			// Always 4 slots; slots that the data leaves unset stay 0.
 			reward_event_special_extra = new int[4];
 
-			reward_play_mode = new List<GameLib.ObjectData2>();
-			reward_vip = new List<GameLib.ObjectData2>();
+			reward_play_mode = new List<GameLib.ObjectData>();
+			reward_vip = new List<GameLib.ObjectData>();
 
 			reward_item_data_list = new List<LeagueResultSetReward.RewardItemData>();
 		}
@@ -172,12 +172,12 @@ namespace League{
 		/**
 		 * レザルトシーンの報酬配列を取得
 		 * @param	int	a_type 取得したい報酬用配列のタイプ
-		 * @return	List<GameLib.ObjectData2>	リザルトシーンリワードデータを返します
+		 * @return	List<GameLib.ObjectData>	リザルトシーンリワードデータを返します
 		 */
-		public static List<GameLib.ObjectData2> getRewardBaseData(int a_type){
+		public static List<GameLib.ObjectData> getRewardBaseData(int a_type){
 			// An unknown type returns a new empty list. A known type returns the stored list
 			// itself, so changes made by the caller affect this store.
-			List<GameLib.ObjectData2>  _reward = new List<GameLib.ObjectData2>();
+			List<GameLib.ObjectData>  _reward = new List<GameLib.ObjectData>();
 
 			switch(a_type){
 			case LeagueResultSetReward.LEAGUE_RESULT_REWARD_JOIN_TYPE:
@@ -230,15 +230,15 @@ namespace League{
 
 		/**
 		 * レザルトシーンで表示する報酬を取得
-		 * @return	Dictionary<int, GameLib.ObjectData2>	表示位置ごとのリザルトシーンリワードデータを返します
+		 * @return	Dictionary<int, GameLib.ObjectData>	表示位置ごとのリザルトシーンリワードデータを返します
 		 */
-		public static Dictionary<int, GameLib.ObjectData2> getRewardData(int a_max_reward_championship_num = 1, int a_max_reward_win_num = 2, int a_max_reward_join_num = 2, int a_max_reward_play_mode_num = 1, int a_max_reward_vip_num = 1){
+		public static Dictionary<int, GameLib.ObjectData> getRewardData(int a_max_reward_championship_num = 1, int a_max_reward_win_num = 2, int a_max_reward_join_num = 2, int a_max_reward_play_mode_num = 1, int a_max_reward_vip_num = 1){
 
 			// Keys are display slots in fixed blocks: championship, then win, then join, then
 			// play-mode, with each block's size set by its max argument. With the defaults this
 			// gives 0, 1-2, 3-4 and 5. Slots whose source is short or null are left empty, and vip
 			// is never placed.
-			Dictionary<int, GameLib.ObjectData2>  _data = new Dictionary<int, GameLib.ObjectData2>();
+			Dictionary<int, GameLib.ObjectData>  _data = new Dictionary<int, GameLib.ObjectData>();
 
 			if( 0 < LeagueResultSetReward.reward_championship.Count ){
 				for(int i=0; i<LeagueResultSetReward.reward_championship.Count; i++){
@@ -369,7 +369,7 @@ namespace League{
 			return _data;
 		}
 
-		public static void SetIcon(ObjectIcon a_icon, ObjectIcon.FRAME a_frame, GameLib.ObjectData2 a_objct_data ){
+		public static void SetIcon(ObjectIcon a_icon, ObjectIcon.FRAME a_frame, GameLib.ObjectData a_objct_data ){
 
 			ObjectIcon.TYPE _type = ObjectIcon.TYPE.CHARA;
 			ObjectIcon.SIZE _size = ObjectIcon.SIZE.SIZE_96;

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using StdChara;
+using static StdChara;
 
 
 namespace League {

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using GameLib;
-using GameLib.EventMasterDataHolder;
+using static GameLib.EventMasterDataHolder;
 
 namespace League2Result
 {

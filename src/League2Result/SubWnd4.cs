@@ -152,7 +152,7 @@ public class SubWnd4 : SubWnd
 		string ranking_str = string.Empty;
 		if( division_data != null )
 		{
-			League2LeagueDataM	league_data = GameMgr.GetInstance().GetLeagueDataM( division_data._league_id );
+			League2DataM	league_data = GameMgr.GetInstance().GetLeagueDataM( division_data._league_id );
 			// The rank text is the league name followed directly by the division name, with no
 			// separator.
 			ranking_str = league_data._name + division_data._name;

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using GameLib;
-using StdChara;
+using static StdChara;
 using LitJson;
 using TEAM_BTL_RANK = GameLib.TeamBtlRankMasterDataMgr.RANK_PTN_ID;
 

@@ -5,7 +5,7 @@ using System.Collections;
 using LeagueGame2;
 using GameLib;
 using Team;
-using StdChara;
+using static StdChara;
 using Adv;
 
 using Diccionary_TBData = System.Collections.Generic.Dictionary<string, System.Object>;

@@ -179,7 +179,7 @@ namespace League2Select
 		/* ------------------------------------------------------------ */
 		public override void StartupMenu()
 		{
-			MenuWnd menu = GameMgr.GetInstance().GetMenu();
+			MenuVer5 menu = GameMgr.GetInstance().GetMenu();
 			menu.SetHelpUrl("web/html/ranking/dragon/index_dragon.php");
 
 			_root.SetCustomFooterMenu(() =>

@@ -95,7 +95,7 @@ namespace League2Select
 		/* ------------------------------------------------------------ */
 		public override void StartupMenu()
 		{
-			MenuWnd menu = GameMgr.GetInstance().GetMenu();
+			MenuVer5 menu = GameMgr.GetInstance().GetMenu();
 			menu.SetHelpUrl("web/html/help/help_league_exhibition.html");
 
 			_root.SetCustomFooterMenu(null, string.Empty);

@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using GameLib;
-using StdChara;
+using static StdChara;
 using LeagueGame2;
 using Adv;
 

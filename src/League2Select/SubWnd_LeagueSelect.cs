@@ -79,7 +79,7 @@ namespace League2Select
         public override void StartupMenu()
         {
             GameLib.GameMgr game_mgr = GameLib.GameMgr.GetInstance();
-            MenuComponent mc = game_mgr.GetMenu();
+            MenuVer5 mc = game_mgr.GetMenu();
             mc.SetHelpUrl("web/html/help/help_league.html");
 
             this._root.SetCustomFooterMenu(null, "");

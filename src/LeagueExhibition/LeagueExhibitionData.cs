@@ -59,7 +59,7 @@ public class LeagueExhibitionData
 	// 期間限定フラグ
 	public int _guerrilla_flg;
 	// 報酬リスト
-	public Dictionary<string, List<ObjectData2>> _reward_list;
+	public Dictionary<string, List<GameLib.ObjectData>> _reward_list;
 
 	public LeagueExhibitionData()
 	{
@@ -89,7 +89,7 @@ public class LeagueExhibitionData
 		_end_time = string.Empty;
 		_end_time_str = string.Empty;
 		_guerrilla_flg = 0;
-		_reward_list = new Dictionary<string, List<ObjectData2>>();
+		_reward_list = new Dictionary<string, List<GameLib.ObjectData>>();
 
 	}
 
