@@ -5,7 +5,6 @@ using System;
 using GameLib;
 using static StdChara;
 using LitJson;
-using TEAM_BTL_RANK = GameLib.TeamBtlRankMasterDataMgr.RANK_PTN_ID;
 
 namespace League2Select
 {
