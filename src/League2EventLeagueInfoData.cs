@@ -83,7 +83,7 @@ public class League2EventLeagueInfoData
 			for ( int i = 0 ; i < object_manager_list.Count ; i++ )
 			{
 				ObjectManager.ObjectData src_data = object_manager_list[ i ];
-				ObjectData data = new ObjectData( src_data._type , (int)src_data._id );
+				ObjectData data = new ObjectData( src_data._type , (int)src_data._id , null );
 				data._num = src_data._num;
 				item_data_list.Add( data );
 			}

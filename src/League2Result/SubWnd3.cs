@@ -331,7 +331,7 @@ namespace League2Result
 				if (numericObj != null) {
 					numericObj.gameObject.SetActive (true);
 					string text2 = reward_data._reward._num.ToString ();
-					numericObj.SetNum (text2, null);
+					numericObj.SetNum (long.Parse (text2), null);
 					Vector3 localPosition = gameObject2.transform.localPosition;
 					// Moves the "by" mark left by 0.24 units per digit so it stays next to the
 					// count; for example, a count of 150 has 3 digits and gives x = -0.72.

@@ -66,7 +66,7 @@ namespace League2Result
 			
 			// レンタルポイント描画
 			ChangeReward( reward_last_id );
-			Common.SetFindTextVal2( gameObject, "animation_root/rentalPointNum/_dytext_own_rentalPoint", Common.GetValueCommaStr( Singleton<UserItemHolder>.GetInstance().GetItemNum( ((int)ItemManager.ItemKind.WITHDRAWAL_RENTAL_POINT).ToString() ) ) );
+			Common.SetFindTextVal2( gameObject, "animation_root/rentalPointNum/_dytext_own_rentalPoint", Common.GetValueCommaStr( Singleton<UserItemHolder>.GetInstance().GetItemNum( ((int)ItemManager.ITEM_ID.RENTAL_POINT).ToString() ) ) );
 
 			// ゲージ長さ描画
 			SpriteUtil.BarSpriteRenderer	bar_sp	= Common.GetFindGameObj_formPath( gameObject, "animation_root/_case_itemNotGotten/rentalP_gage/gage_rentalp" ).GetComponent<SpriteUtil.BarSpriteRenderer>();

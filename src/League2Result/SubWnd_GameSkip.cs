@@ -18,8 +18,8 @@ namespace League2Result
 
 			// アイテム情報の取得
 			UserItemHolder		holder			= Singleton<UserItemHolder>.GetInstance();
-			ItemManager.ItemData	item_data	= ItemManager.GetItemData((int)ItemManager.ItemKind.LEAGUE_GAMESKIP_TICKET);
-			int					num_skip_ticket	= holder.GetItemNum( ((int)ItemManager.ItemKind.LEAGUE_GAMESKIP_TICKET).ToString() );
+			ItemManager.ItemData	item_data	= ItemManager.GetItemData((int)ItemManager.ITEM_ID.GAME_SKIP_ITEM);
+			int					num_skip_ticket	= holder.GetItemNum( ((int)ItemManager.ITEM_ID.GAME_SKIP_ITEM).ToString() );
 	
 			// アイテムの名前、説明、画像
 			Common.SetFindTextVal2( gameObject, "motion/animation_root1/ticket/text_skip_ticket", item_data._item_name );
@@ -28,7 +28,7 @@ namespace League2Result
 			icon.SetIcon(
 						ObjectIcon.TYPE.ITEM,
 						ObjectIcon.SIZE.SIZE_76,
-						(int)ItemManager.ItemKind.LEAGUE_GAMESKIP_TICKET,
+						(int)ItemManager.ITEM_ID.GAME_SKIP_ITEM,
 						0,
 						0,
 						ObjectIcon.FRAME.NOT_TOUCH );

@@ -146,11 +146,11 @@ namespace League2Select
 				string item_name = string.Empty;
 				// A reward type not handled below leaves the name empty, yet the icon is still
 				// turned on.
-				ObjectIcon.TYPE icon_type = ObjectIcon.TYPE.EMPTY;
+				ObjectIcon.TYPE icon_type = ObjectIcon.TYPE.NONE;
 
 				switch( reward_node._type )
 				{
-					case StageRewardData.REWARD_TYPE.CHARA:
+					case ObjectManager.OBJ_TYPE.CHARA:
 					{
 						int[] chara_data_ary = reward_node.CreateIconIdAry();
 						icon_type = ObjectIcon.TYPE.CHARA;
@@ -172,7 +172,7 @@ namespace League2Select
 					}
 						break;
 
-					case StageRewardData.REWARD_TYPE.ITEM:
+					case ObjectManager.OBJ_TYPE.ITEM:
 					{
 						icon_type = ObjectIcon.TYPE.ITEM;
 						item_data = ItemManager.GetItemData( reward_node._id );
@@ -180,13 +180,13 @@ namespace League2Select
 						result_icon.GetComponent< ObjectIcon >().SetIcon( icon_type , ObjectIcon.SIZE.SIZE_76 , reward_node._id , 0 , 0 , ObjectIcon.FRAME.NOT_TOUCH );
 					}
 						break;
-					case StageRewardData.REWARD_TYPE.MONEY:
+					case ObjectManager.OBJ_TYPE.G:
 					{
 						icon_type = ObjectIcon.TYPE.G;
-						item_data = ItemManager.GetItemData( ItemManager.ID.CHARA_P );
+						item_data = ItemManager.GetItemData( (int)ItemManager.ITEM_ID.GP );
 						item_name = item_data._item_name + "×" + num;
 						// Money rewards use the currency icon with no id, and take their display
-						// name from the CHARA_P item entry.
+						// name from the GP item entry.
 						result_icon.GetComponent< ObjectIcon >().SetIcon( icon_type , ObjectIcon.SIZE.SIZE_76 , -1 , 0 , 0 , ObjectIcon.FRAME.NOT_TOUCH );
 					}
 						break;

@@ -603,7 +603,7 @@ namespace League2Select
                         if (team_btl_data_w == null) { return; }
 
                         Common.SetFindTextVal2(btl_node, "team_texts/_dytext_team_name", GetSelectTeamName());
-                        Common.SetFindTextVal2(btl_node, "team_texts/_dytext_total_time", team_btl_data_m.GetEndTimeStr());
+                        Common.SetFindTextVal2(btl_node, "team_texts/_dytext_total_time", team_btl_data_m.GetEndTimeStr(false));
                         Common.SetFindTextVal2(btl_node, "team_texts/_dytext_1_team_name", team_btl_data_m.GetTeamName(TEAM_BTL_TEAM_ID.TEAM1));
                         Common.SetFindTextVal2(btl_node, "team_texts/_dytext_2_team_name", team_btl_data_m.GetTeamName(TEAM_BTL_TEAM_ID.TEAM2));
 

@@ -267,13 +267,13 @@ namespace League2Select
                 division_name = division_name.Replace( "部", string.Empty );
                 text_bu_base.SetActive( true );
                 _grade_num.SetActive( true );
-                _grade_num.SetNum( division_name, null );
+                _grade_num.SetNum( long.Parse( division_name ), null );
             }
             else if( division_name.Contains( "＋" ) == true ){
                 division_name = division_name.Replace( "＋", string.Empty );
                 text_plus.SetActive( true );
                 _plus_grade_num.SetActive( true );
-                _plus_grade_num.SetNum( division_name, null );
+                _plus_grade_num.SetNum( long.Parse( division_name ), null );
             }
             else {
                 text_other.SetActive( true );

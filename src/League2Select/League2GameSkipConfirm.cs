@@ -92,7 +92,7 @@ namespace League2Select
 	                    string comment = string.Empty;
 
                         only_ticket_obj.SetActive(true);
-	                    switch (data._type) {
+	                    switch ((int)data._type) {
 	                        case 1:     // 選手
 	                            {
 	                                // The icon ID array is read at indexes 0 to 2, so it must hold

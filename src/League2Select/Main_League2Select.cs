@@ -906,7 +906,7 @@ namespace League2Select
                 }
                 else
                 {
-                    PresentBoxOverConfirm.Create(Singleton<UserInfo>.GetInstance().PresentGeneralNum);
+                    PresentBoxOverConfirm.Create(Singleton<UserInfo>.GetInstance().PresentGeneralNum, null);
                 }
             }
 

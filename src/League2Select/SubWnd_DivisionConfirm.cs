@@ -389,7 +389,7 @@ namespace League2Select
 			}
 
 			CharaDataM chara_data_m = game_mgr.GetCharaDataM( _chara_data._chara_id );
-			string uniform_id = chara_data_m.GetUniformId3( UserData.GetLeagueSelectUnifromColorType() );
+			string uniform_id = chara_data_m.GetUniformId3( UserData.GetLeagueSelectUnifromColorType(), false );
 
 			// A NORMAL game loads the uniform, the running animation and the face, then builds the
 			// character. FIRST and FINAL games load only the venue banner.

@@ -227,7 +227,7 @@ namespace League2Select
         public override void StartWnd()
         {
             NaviChara chara = Common.GetFindGameObj_formPath(gameObject, "left/hina/NaviChara").GetComponent<NaviChara>();
-            chara.SetChara( 6, 0 );
+            chara.SetChara( 6, 0, 0 );
             string base_text = "対戦したいIDを入力して＠最大{0}名までリストに＠追加できるのじゃ！";
             string message = string.Format( base_text, _regist_max );
             // A non-empty comment from the exhibition data replaces the default text, which

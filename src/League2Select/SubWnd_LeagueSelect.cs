@@ -201,7 +201,7 @@ namespace League2Select
                     break;
             }
 
-            this._league_symbol_scroll.ListMoveIndex(select_league_index);
+            this._league_symbol_scroll.ListMoveIndex(select_league_index, 0f);
 
             this._root.SetActiveMenu_Token(true);
 

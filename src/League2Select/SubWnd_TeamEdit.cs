@@ -378,7 +378,7 @@ public class SubWnd_TeamEdit : SubWnd, ICharaGetter
             is_view_sp_chara_obj.SetActive(true);
 
             // ボーナスポイント.
-            int bonus_val = chara_sp_data_m.GetBonusVal(chara_data_ex._rarity);
+            int bonus_val = chara_sp_data_m.GetBonusVal(chara_data_ex._rarity, 1f);
             // Owned characters take the bonus from their own rarity, unowned ones from master
             // rarity below.
             tmp_SetupSpCharaListNode_PointVal(node_obj, chara_sp_data_m, bonus_val, is_get);
@@ -391,7 +391,7 @@ public class SubWnd_TeamEdit : SubWnd, ICharaGetter
 
             is_view_sp_chara_obj.SetActive(false);
             is_view_sp_chara_not_get_obj.SetActive(true);
-            int bonus_val = chara_sp_data_m.GetBonusVal(chara_data_m._rarity);
+            int bonus_val = chara_sp_data_m.GetBonusVal(chara_data_m._rarity, 1f);
             tmp_SetupSpCharaListNode_PointVal(node_obj, chara_sp_data_m, bonus_val, is_get);
         }
 
@@ -747,7 +747,7 @@ public class SubWnd_TeamEdit : SubWnd, ICharaGetter
         //------------------------
         // 決定ボタン.
         //------------------------
-        System.Action ok_act = (() =>
+        ButtonAction.DelegateFunc ok_act = (() =>
         {
             // 決定処理.
             SetSelectOK();
@@ -759,7 +759,7 @@ public class SubWnd_TeamEdit : SubWnd, ICharaGetter
         //------------------------
         // 治療ボタン.
         //------------------------
-        System.Action injury_act = (() =>
+        ButtonAction.DelegateFunc injury_act = (() =>
         {
             // 治療画面へ移動.
             FadeManager.Instance.LoadLevel("treatment", 0.2f, -0.2f);
