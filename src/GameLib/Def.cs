@@ -10,6 +10,9 @@ namespace GameLib
 	{
 		//definition const
 		public static readonly int LEAGUE_SE_ID_START = 5000;
+		public const string SIGN_HYPHEN = "-";	// 区切り文字(リーグ結果の文字列)
+		public const string SIGN_VERTICAL = "|";
+		public const string SIGN_COMMA = ",";
 
 		//------
 		public static readonly string OSTYPE_IOS 		= "OSTYPE_IOS";

@@ -170,7 +170,7 @@ namespace League {
 
         // ユニットデータをセットする
         public void UpdateData(bool a_captain, int a_none = -1) {
-            _icon.SetFrame(a_captain == true ? ObjectIcon.FRAME.UI_MEMBER_CAPTAIN : ObjectIcon.FRAME.UI_MEMBER_NORMAL, 0, 0);
+            _icon.SetFrame(a_captain == true ? ObjectIcon.FRAME.TOUCH : ObjectIcon.FRAME.NOT_TOUCH, 0, 0);
             _icon.SetBack(a_captain);
             _invalid_flg = a_captain;
         }
