@@ -1,0 +1,277 @@
+// Stand-in for the game's server: the paths of the league screens league2_select and league2_result
+// (05-league.md, "Current endpoints"). The user's divisions are kept in User["league2"]: one row a division of
+// the master data (League2DivisionDataI's fields), the league and division picked for the match, and whether
+// the last match's result has been counted. The match itself is the match scene's (League2Match.cs).
+// Reply keys are the ones Main_League2Select, SubWnd_RentalSelect, SubWnd_TeamEdit and Main_League2Result read.
+using System;
+using System.Collections.Generic;
+using System.Text.Json.Nodes;
+
+namespace GameServer
+{
+	public partial class Server
+	{
+		// The NPC the league matches are played against (League2UserInfoData.OWNER_TYPE.NPC).
+		const int LeagueNpcId = 9001;
+
+		// DIVISION_UNLOCK_TYPE
+		const int UnlockAlwaysOpen = 1, UnlockDivisionClear = 3;
+
+		JsonObject League2()
+		{
+			if (!(User["league2"] is JsonObject))
+			{
+				JsonObject divisions = new JsonObject();
+				foreach (JsonObject m in MasterRows("db/league2_division_data_m.json"))
+				{
+					divisions[(int)m["league_id"] + "-" + (int)m["division_id"]] = new JsonObject
+					{
+						["user_id"] = (int)User["user"]["user_id"],
+						["league_type"] = 0,
+						["league_id"] = (int)m["league_id"],
+						["division_id"] = (int)m["division_id"],
+						["now_division_cnt"] = 0,
+						["now_win_point"] = 0,
+						["best_win_point"] = 0,
+						["total_games"] = 0,
+						["total_win"] = 0,
+						["total_lose"] = 0,
+						["total_draw"] = 0,
+						["clear_flg"] = 0,
+						["unlock_flg"] = 0,
+					};
+				}
+				User["league2"] = new JsonObject { ["divisions"] = divisions, ["league_id"] = 1, ["division_id"] = 1, ["counted"] = true };
+			}
+			JsonObject league2 = User["league2"].AsObject();
+			// unlock_flg: always open, or the division named by unlock_val (same league) is cleared.
+			foreach (JsonObject m in MasterRows("db/league2_division_data_m.json"))
+			{
+				JsonObject row = league2["divisions"][(int)m["league_id"] + "-" + (int)m["division_id"]].AsObject();
+				JsonNode need = league2["divisions"][(int)m["league_id"] + "-" + (int)m["unlock_val"]];
+				bool open = (int)m["unlock_type"] == UnlockAlwaysOpen
+					|| ((int)m["unlock_type"] == UnlockDivisionClear && need != null && (int)need["clear_flg"] == 1);
+				row["unlock_flg"] = open ? 1 : 0;
+			}
+			return league2;
+		}
+
+		IEnumerable<JsonObject> MasterRows(string path)
+		{
+			foreach (KeyValuePair<string, JsonNode> r in JsonNode.Parse(ReadResource("data/" + path)).AsObject())
+			{
+				yield return r.Value.AsObject();
+			}
+		}
+
+		JsonObject MasterRow(string path, int league_id, int division_id)
+		{
+			foreach (JsonObject m in MasterRows(path))
+			{
+				if ((int)m["league_id"] == league_id && (int)m["division_id"] == division_id)
+				{
+					return m;
+				}
+			}
+			return null;
+		}
+
+		// League2DivisionPlayDataI._league_man_id: type(2) league(4) division(2) count(2).
+		static string League2ManId(int league_id, int division_id, int division_cnt)
+		{
+			return string.Format("00{0:D4}{1:D2}{2:D2}", league_id, division_id, division_cnt);
+		}
+
+		// Main_League2Select.tmp_SetupData.
+		[Web("web/league2/get_league_data.php")]
+		JsonObject GetLeagueData(Dictionary<string, string> req)
+		{
+			JsonObject league2 = League2();
+			JsonObject active = new JsonObject();
+			foreach (JsonObject m in MasterRows("db/league2_data_m.json"))
+			{
+				active[active.Count.ToString()] = ((int)m["league_id"]).ToString();
+			}
+			return new JsonObject
+			{
+				["active_league_data_id_ary"] = active,
+				["active_exhibition_data_m_id_ary"] = new JsonObject(),
+				["my_member_injury_man_id_ary"] = new JsonObject(),
+				["is_view_demote_point"] = 1,
+				["league_division_data_i_ary"] = league2["divisions"].DeepClone(),
+				["league_division_play_data_i_ary"] = new JsonObject(),
+				["adv_data_ary"] = new JsonObject(),
+				["game_first_win_flg"] = 0,
+			};
+		}
+
+		// SubWnd_RentalSelect: no rental players on offer.
+		[Web("web/league2/get_rental_data.php")]
+		JsonObject GetRentalData(Dictionary<string, string> req)
+		{
+			return new JsonObject
+			{
+				["friend_user_id_ary"] = new JsonObject(),
+				["rental_user_data_ary"] = new JsonObject(),
+				["rental_user_id_deepest_division_id_map"] = new JsonObject(),
+				["rental_chara_data_ary"] = new JsonObject(),
+			};
+		}
+
+		// League2UserInfoData of the user (captain from the boot data) or of the NPC.
+		JsonObject League2UserInfo(bool npc)
+		{
+			JsonObject captain = null;
+			foreach (KeyValuePair<string, JsonNode> c in User["boot"]["chara_data"].AsObject())
+			{
+				if (captain == null || (int)c.Value["captain"] == 1)
+				{
+					captain = c.Value.AsObject();
+				}
+			}
+			return new JsonObject
+			{
+				["owner_user_id"] = npc ? LeagueNpcId : (int)User["user"]["user_id"],
+				["owner_type"] = npc ? 1 : 0,
+				["owner_lv"] = npc ? 1 : (int)User["user"]["owner_lv"],
+				["owner_name"] = npc ? "CPU" : (string)User["user"]["owner_name"],
+				["owner_team_name"] = npc ? "CPU" : (string)User["user"]["team_name"],
+				["owner_login_time"] = "2015-01-01 00:00:00",
+				["captain_chara_id"] = (int)captain["chara_id"],
+				["captain_chara_pose"] = (int)captain["pose"],
+				["captain_chara_costume"] = (int)captain["costume"],
+				["captain_chara_man_id"] = (int)captain["man_id"],
+			};
+		}
+
+		// SubWnd_TeamEdit.ReceiveEnemyData: the NPC's players (the user's, under the NPC's id) and deck.
+		[Web("web/league2/exe_matching_league_game.php")]
+		JsonObject ExeMatchingLeagueGame(Dictionary<string, string> req)
+		{
+			JsonObject charas = new JsonObject();
+			JsonObject nodes = new JsonObject();
+			foreach (KeyValuePair<string, JsonNode> c in User["boot"]["chara_data"].AsObject())
+			{
+				JsonObject row = c.Value.DeepClone().AsObject();
+				row["user_id"] = LeagueNpcId;
+				charas[charas.Count.ToString()] = row;
+				nodes[nodes.Count.ToString()] = new JsonObject
+				{
+					["deck_index"] = nodes.Count,
+					["user_id"] = LeagueNpcId,
+					["chara_man_id"] = (int)row["man_id"],
+					["owner_user_id"] = LeagueNpcId,
+					["owner_id_type"] = 0,
+				};
+			}
+			return new JsonObject
+			{
+				["enemy_chara_data"] = charas,
+				["enemy_deck_data"] = new JsonObject { ["formation_id"] = 1, ["node_list"] = nodes },
+				["enemy_user_data"] = League2UserInfo(true),
+			};
+		}
+
+		// Main_League2Select.Coroutine_LeaugeSubmit: a new match in the picked division, started as the
+		// match scene's reply (League2Match.cs) that LeagueGame2 reads.
+		[Web("web/league2/exe_start_league.php")]
+		JsonObject ExeStartLeague(Dictionary<string, string> req)
+		{
+			JsonObject league2 = League2();
+			league2["league_id"] = int.Parse(req["league_id"]);
+			league2["division_id"] = int.Parse(req["division_id"]);
+			league2["counted"] = false;
+			User.Remove("league2_match");
+			User["league_state"] = 1;
+			return StartLeagueReply();
+		}
+
+		// Main_League2Result.tmp_pre_startup: the last match's result, counted into its division once:
+		// win points from the division master (a division is cleared at promote_point), rewards from the
+		// reward master (join always, win on a win), gold added to the user.
+		[Web("web/league2/get_league_result_data.php")]
+		JsonObject GetLeagueResultData(Dictionary<string, string> req)
+		{
+			JsonObject league2 = League2();
+			JsonObject match = LeagueMatch();
+			int league_id = (int)league2["league_id"];
+			int division_id = (int)league2["division_id"];
+			JsonObject div_m = MasterRow("db/league2_division_data_m.json", league_id, division_id);
+			JsonObject reward_m = MasterRow("db/league2_reward_data_m.json", league_id, division_id);
+			JsonObject row = league2["divisions"][league_id + "-" + division_id].AsObject();
+
+			int result = match.ContainsKey("result") ? int.Parse((string)match["result"]) : 0;
+			string score = match.ContainsKey("score") ? (string)match["score"] : (int)match["score_1p"] + "-" + (int)match["score_2p"];
+			bool win = result == 1 || result == 4;
+			bool draw = result == 2;
+			int gold = (int)div_m["reward_g_base"] * (win ? 2 : 1);
+			long gold_before = (long)User["user"]["gold"];
+			if (!(bool)league2["counted"])
+			{
+				league2["counted"] = true;
+				row["now_win_point"] = (int)row["now_win_point"] + (int)div_m[win ? "point_win" : draw ? "point_draw" : "point_lose"];
+				row["best_win_point"] = Math.Max((int)row["best_win_point"], (int)row["now_win_point"]);
+				row["total_games"] = (int)row["total_games"] + 1;
+				string total = win ? "total_win" : draw ? "total_draw" : "total_lose";
+				row[total] = (int)row[total] + 1;
+				if ((int)row["now_win_point"] >= (int)div_m["promote_point"])
+				{
+					row["clear_flg"] = 1;
+				}
+				User["user"]["gold"] = gold_before + gold;
+			}
+			else
+			{
+				gold_before -= gold;
+			}
+			return new JsonObject
+			{
+				// League2ResultDataI; reward strings are "type,id,num" joined by '|' (RewardNode).
+				["league_result_data"] = new JsonObject
+				{
+					["user_id"] = (int)User["user"]["user_id"],
+					["league_man_id"] = League2ManId(league_id, division_id, (int)row["total_games"]),
+					["target_id"] = LeagueNpcId,
+					["target_type"] = 1,
+					["target_name"] = "CPU",
+					["target_lv"] = 1,
+					["result"] = result,
+					["score"] = score,
+					["pk_score"] = "",
+					["skill"] = "",
+					["reward_gold"] = gold + ",0,0",
+					["reward_fan"] = (int)div_m["reward_fan_base"] + ",0,0",
+					["reward_chara_exp"] = (int)div_m["reward_chara_exp_base"] + ",0,0",
+					["reward_favor"] = "",
+					["reward_join"] = (string)reward_m["reward_join"],
+					["reward_win"] = win ? (string)reward_m["reward_win"] : "",
+					["reward_championship"] = "",
+					["reward_event_join"] = "",
+					["reward_event_win"] = "",
+					["reward_event_championship"] = "",
+					["reward_event_special"] = "",
+					["reward_play_mode"] = "",
+					["boost_team_flg"] = 0,
+					["user_gold_str"] = gold_before + "," + (gold_before + gold),
+					["day_first_win_flg"] = 0,
+					["select_formation_id"] = 1,
+					["select_deck_id"] = 1,
+					["select_target_formation_id"] = 1,
+					["play_mode"] = 1,
+				},
+				["my_user_info_data"] = League2UserInfo(false),
+				["target_user_info_data"] = League2UserInfo(true),
+				["division_data_i"] = row.DeepClone(),
+			};
+		}
+
+		// Main_League2Result.tmp_end_scene: the result has been seen; the league is free again.
+		[Web("web/league2/exe_result_end_league_game.php")]
+		JsonObject ExeResultEndLeagueGame(Dictionary<string, string> req)
+		{
+			User.Remove("league2_match");
+			User["league_state"] = -1;
+			return new JsonObject { ["is_go_review"] = 0 };
+		}
+	}
+}
