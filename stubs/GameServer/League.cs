@@ -13,6 +13,8 @@ namespace GameServer
 	{
 		// The NPC the league matches are played against (League2UserInfoData.OWNER_TYPE.NPC).
 		const int LeagueNpcId = 9001;
+		// The owner of the rental player on offer.
+		const int LeagueRentalId = 9002;
 
 		// DIVISION_UNLOCK_TYPE
 		const int UnlockAlwaysOpen = 1, UnlockDivisionClear = 3;
@@ -105,16 +107,25 @@ namespace GameServer
 			};
 		}
 
-		// SubWnd_RentalSelect: no rental players on offer.
+		// SubWnd_RentalSelect: one rental player on offer, the user's first player lent by another owner.
 		[Web("web/league2/get_rental_data.php")]
 		JsonObject GetRentalData(Dictionary<string, string> req)
 		{
+			JsonObject owner = RentalOwner();
+			JsonObject chara = null;
+			foreach (KeyValuePair<string, JsonNode> c in User["boot"]["chara_data"].AsObject())
+			{
+				chara = chara ?? c.Value.DeepClone().AsObject();
+			}
+			chara["user_id"] = LeagueRentalId;
+			chara["captain"] = 0;
+			chara["rental"] = 1;
 			return new JsonObject
 			{
 				["friend_user_id_ary"] = new JsonObject(),
-				["rental_user_data_ary"] = new JsonObject(),
+				["rental_user_data_ary"] = new JsonObject { ["0"] = owner },
 				["rental_user_id_deepest_division_id_map"] = new JsonObject(),
-				["rental_chara_data_ary"] = new JsonObject(),
+				["rental_chara_data_ary"] = new JsonObject { ["0"] = chara },
 			};
 		}
 
@@ -142,6 +153,15 @@ namespace GameServer
 				["captain_chara_costume"] = (int)captain["costume"],
 				["captain_chara_man_id"] = (int)captain["man_id"],
 			};
+		}
+
+		JsonObject RentalOwner()
+		{
+			JsonObject owner = League2UserInfo(false);
+			owner["owner_user_id"] = LeagueRentalId;
+			owner["owner_name"] = "Rental";
+			owner["owner_team_name"] = "Rental";
+			return owner;
 		}
 
 		// SubWnd_TeamEdit.ReceiveEnemyData: the NPC's players (the user's, under the NPC's id) and deck.
@@ -262,6 +282,25 @@ namespace GameServer
 				["my_user_info_data"] = League2UserInfo(false),
 				["target_user_info_data"] = League2UserInfo(true),
 				["division_data_i"] = row.DeepClone(),
+				// The rental player's owner (get_rental_data), the user's rental points and their reward chain,
+				// and the friend counts (SubWnd4, SubWnd6).
+				["rental_owner_data"] = RentalOwner(),
+				["rental_point_data"] = new JsonObject
+				{
+					["user_id"] = (int)User["user"]["user_id"],
+					["rental_point"] = 10,
+					["before_rental_point"] = 0,
+					["after_rental_point"] = 10,
+					["reward_last_id"] = 1,
+					["reward_last_time"] = "2015-01-01 00:00:00",
+					["reward_get_flg"] = 0,
+					["multi_get_flg"] = 0,
+				},
+				["rental_reward_data_ary"] = new JsonObject
+				{
+					["0"] = new JsonObject { ["reward_id"] = 1, ["reward_next_id"] = 1, ["reward_list"] = "2,13,1", ["max_rental_point"] = 100 },
+				},
+				["friend_data"] = new JsonObject { ["friend_num"] = (int)User["friend_num"], ["friend_max"] = 50, ["is_friend"] = 0 },
 			};
 		}
 
