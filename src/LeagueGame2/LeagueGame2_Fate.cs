@@ -3,7 +3,6 @@ using System.Collections;
 using System;
 using System.Collections.Generic;
 
-using amazon.extension;
 
 //--------------------------------------------
 namespace LeagueGame2
@@ -89,7 +88,7 @@ namespace LeagueGame2
 		private void StartupChara( GameLib.GameAssetMgr asset_mgr, Chara chara )
 		{
 			Sprite chara_icon		= asset_mgr.Load2_chara_icon<Sprite>( chara.GetCharaId(), chara.GetPose(), chara.GetCostume() );
-			Sprite face_sp			= asset_mgr.Load2_chara_league_face<Sprite>( chara.GetCharaId() );
+			Sprite face_sp			= asset_mgr.Load2_chara_league_face<Sprite>( chara.GetCharaId(), "sd_face_00" );
 			chara.SetHeadSprite( face_sp );
 			chara.SetIconSprite( chara_icon );
 		}
@@ -233,7 +232,7 @@ namespace LeagueGame2
 				_demo.SetDemo_1P( new Chara[]{ _chara1 } );
 				_demo.SetDemo_2P( new Chara[]{ _chara1 } );
 				if( _chara1_skill.Count > 0 ){
-					_demo.SetSkill( _chara1, null, CHARA_SKILL_TYPE.ACTIVE );
+					_demo.SetSkill( _chara1, null, _league.GetSPPoint( _chara1.IsEnemy() ) );
 				}
 				_chara1.AddStamina( -100 );
 				_chara2.AddStamina( -100 );
@@ -320,8 +319,8 @@ namespace LeagueGame2
 
 			w			= 64;
 			h			= 32;
-			_load_req_chara1_id	= amazon.extension.ObretiaGUIText.TextField(  new Rect( 600, 200 + ( h * 1 ), w, h ), _load_req_chara1_id );
-			_load_req_chara2_id	= amazon.extension.ObretiaGUIText.TextField(  new Rect( 600, 200 + ( h * 2 ), w, h ), _load_req_chara2_id );
+			_load_req_chara1_id	= ObretiaGUIText.TextField(  new Rect( 600, 200 + ( h * 1 ), w, h ), _load_req_chara1_id );
+			_load_req_chara2_id	= ObretiaGUIText.TextField(  new Rect( 600, 200 + ( h * 2 ), w, h ), _load_req_chara2_id );
 
 			_load_req_chara1_is_enemy	= GUI.Toggle( new Rect( 700, 200 + ( h * 1 ), w, h ), _load_req_chara1_is_enemy, "enemy" );
 			_load_req_chara2_is_enemy	= GUI.Toggle( new Rect( 700, 200 + ( h * 2 ), w, h ), _load_req_chara2_is_enemy, "enemy" );
