@@ -1019,7 +1019,7 @@ public class GraphNodeBehaviour : MonoBehaviour
         this._rootObj.SetActive(false);
         switch (objectData._type)
         {
-            case (int)ScenarioManager.RewardType.ITEM:
+            case ObjectManager.OBJECT_TYPE_ITEM:
                 {
 					if (ItemManager.IsPositionChangeItem((int)objectData._id))
                     {
@@ -1033,19 +1033,19 @@ public class GraphNodeBehaviour : MonoBehaviour
                 }
                 }
                 break;
-            case (int)ScenarioManager.RewardType.GOLD:
+            case ObjectManager.OBJECT_TYPE_G:
                 {
 					Sprite sp = resHolder.GetNodeSprite("gold");
 					this._nodeItemSp.sprite = sp;
             }
                 break;
-            case (int)ScenarioManager.RewardType.VENUSHEART:
+            case ObjectManager.OBJECT_TYPE_VC:
                 {
 					Sprite sp = resHolder.GetNodeSprite("heart");
 					this._nodeItemSp.sprite = sp;
             }
                 break;
-            case (int)ScenarioManager.RewardType.STORY:
+            case ObjectManager.OBJECT_TYPE_ADV:
                 {
                     int advId = objectData._extra;
                     // D2 pads the id to two digits: 7 becomes "story_07", while 123 stays
@@ -1055,7 +1055,7 @@ public class GraphNodeBehaviour : MonoBehaviour
 					this._nodeItemSp.sprite = sp;
                 }
                 break;
-            case (int)ScenarioManager.RewardType.ITEM_COSTUME:
+            case ObjectManager.OBJECT_TYPE_CHARA_ITEM:
                 {
                     if (ItemManager.IsPositionChangeItem((int)objectData._id))
                     {
@@ -1069,13 +1069,13 @@ public class GraphNodeBehaviour : MonoBehaviour
                     }
                 }
                 break;
-            case (int)ScenarioManager.RewardType.STAMINA_BONUS:
+            case ObjectManager.OBJECT_TYPE_CHARA_BOARD_PARAM:
                 {
                    Sprite sp = resHolder.GetNodeSprite("staminaplus");
                     this._nodeItemSp.sprite = sp;
                 }
                 break;
-            case (int)ScenarioManager.RewardType.CHARA:
+            case ObjectManager.OBJECT_TYPE_CHARA:
                 {
                     // A CHARA reward shows the character icon with the base frame instead of a
                     // reward sprite.
@@ -1089,7 +1089,7 @@ public class GraphNodeBehaviour : MonoBehaviour
                 }
                 break;
 
-            case (int)ScenarioManager.RewardType.RENTAL_MATERIAL:
+            case ObjectManager.OBJECT_TYPE_RENTAL_POINT:
                 {
                     Sprite sp = resHolder.GetNodeSprite("rental");
                     this._nodeItemSp.sprite = sp;
