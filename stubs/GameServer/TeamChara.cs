@@ -1,5 +1,5 @@
 // Stand-in for the game's server: the first steps of the team edit, character, management, treatment,
-// expedition, skill mixer and board list screens (06-team-chara-manage.md). Reply keys are the ones the
+// expedition, skill mixer, board and board list screens (06-team-chara-manage.md). Reply keys are the ones the
 // client's callers read.
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
@@ -149,6 +149,23 @@ namespace GameServer
 		JsonObject GetBoardList(Dictionary<string, string> req)
 		{
 			return new JsonObject();
+		}
+
+		// ValsaTiaManager.onGetPHPResponse: one board with no node released yet, no charge, no point.
+		[Web("web/valsatia/get_chara_data.php")]
+		JsonObject GetValsaTiaCharaData(Dictionary<string, string> req)
+		{
+			return new JsonObject
+			{
+				["chara_node_flags"] = new JsonObject(),
+				["node_charge_data"] = new JsonObject(),
+				["user_adv_info"] = new JsonObject(),
+				["vvb_user_data"] = new JsonObject { ["item_num"] = 0 },
+				["header"] = new JsonObject { ["scenario_ids"] = "", ["chara_ids"] = "", ["item_num"] = 0, ["node_num"] = 0 },
+				["bgid"] = 1,
+				["condition_flags"] = new JsonObject(),
+				["vvvpt_dic"] = new JsonObject(),
+			};
 		}
 	}
 }
