@@ -110,7 +110,22 @@ namespace UnityEngine
                 b.awoken = true;
                 Send(b, "Awake");
             }
-            if (b.enabled && !b.destroyed && b.gameObject.activeInHierarchy) Send(b, "OnEnable");
+            if (b.enabled && !b.destroyed && b.gameObject.activeInHierarchy) Enable(b);
+        }
+
+        // OnDisable follows an OnEnable only.
+        static void Enable(MonoBehaviour b)
+        {
+            if (b.onEnabled) return;
+            b.onEnabled = true;
+            Send(b, "OnEnable");
+        }
+
+        static void Disable(MonoBehaviour b)
+        {
+            if (!b.onEnabled) return;
+            b.onEnabled = false;
+            Send(b, "OnDisable");
         }
 
         // Awake/OnEnable for every active object of a tree just built.
@@ -142,9 +157,9 @@ namespace UnityEngine
                 foreach (MonoBehaviour b in Behaviours(g))
                 {
                     if (now) Wake(b);
-                    else if (b.awoken && b.enabled)
+                    else
                     {
-                        Send(b, "OnDisable");
+                        Disable(b);
                         StopCoroutines(b, c => true);
                     }
                 }
@@ -154,7 +169,8 @@ namespace UnityEngine
         {
             MonoBehaviour b = behaviour as MonoBehaviour;
             if (b == null || !b.awoken || !b.gameObject.activeInHierarchy) return;
-            Send(b, b.enabled ? "OnEnable" : "OnDisable");
+            if (b.enabled) Enable(b);
+            else Disable(b);
         }
 
         // ---- destroy ----
@@ -184,7 +200,7 @@ namespace UnityEngine
                 MonoBehaviour b = component as MonoBehaviour;
                 if (b != null && b.awoken)
                 {
-                    if (b.enabled && b.gameObject.activeInHierarchy) Send(b, "OnDisable");
+                    Disable(b);
                     Send(b, "OnDestroy");
                     StopCoroutines(b, c => true);
                 }

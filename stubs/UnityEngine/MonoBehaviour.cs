@@ -8,6 +8,7 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         internal bool awoken;
+        internal bool onEnabled;
         internal bool started;
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
