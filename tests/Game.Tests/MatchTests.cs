@@ -1,0 +1,177 @@
+using System.Collections.Generic;
+using LeagueGame2;
+using UnityEngine;
+using Xunit;
+
+// The match's rules (src/LeagueGame2): the one-on-one checks of LeagueUtil, the AI's choice of a command
+// from what a panel offers, and stamina, each with the match's random seed fixed.
+public class MatchTests
+{
+	static LeagueGame2.LeagueGame2 NewLeague(int seed)
+	{
+		LeagueGame2.LeagueGame2 league = new GameObject("LeagueGame2").AddComponent<LeagueGame2.LeagueGame2>();
+		league.InitRandSeed(seed);
+		return league;
+	}
+
+	static T NewChara<T>(LeagueGame2.LeagueGame2 league, int man_id, int shoot, int dribble, int pass, int technic) where T : LeagueGame2.Chara, new()
+	{
+		T chara = new T();
+		chara.Init(league);
+		chara.SetData_fromMetaObj(new Dictionary<string, object>
+		{
+			{ "man_id", man_id }, { "name", "c" + man_id }, { "stamina_max", 300 }, { "stamina", 300 },
+		});
+		// Without Startup (formation master data) the position-proper rate is 0, so each stat is its add value.
+		chara.SetShootBaseAddVal(shoot);
+		chara.SetDribbleBaseAddVal(dribble);
+		chara.SetPassBaseAddVal(pass);
+		chara.SetTecBaseAddVal(technic);
+		chara._formation_data = new FormationData();
+		return chara;
+	}
+
+	[Fact]
+	public void Dribble_battle_chance_follows_the_stat_gap_and_the_seed()
+	{
+		LeagueGame2.LeagueGame2 league = NewLeague(777);
+		Player dribbler = NewChara<Player>(league, 1, 50, 120, 50, 50);
+		Enemy defender = NewChara<Enemy>(league, 2, 50, 60, 50, 60);
+		dribbler.SetCmdNode(new CmdNode_Dribble("dribble_btl", "", 10));
+		defender.SetCmdNode(new CmdNode_Sliding("sliding", "", 10));
+
+		// 120 against 60*0.75 + 60*0.25 = 60: a gap of 60, 30 over the even band, gives 80% (799 in per-mille
+		// after the game's float truncation).
+		int wins = 0;
+		for (int i = 0; i < 200; i++)
+		{
+			if (LeagueUtil.ExeDribbleBtlCheck(league, dribbler, defender)) wins++;
+		}
+		Assert.Equal(799, dribbler.GetCmdSuccessPer());
+		Assert.Equal(201, defender.GetCmdSuccessPer());
+		Assert.InRange(wins, 140, 180);
+
+		// The same seed gives the same run of results.
+		LeagueGame2.LeagueGame2 again = NewLeague(777);
+		int wins2 = 0;
+		for (int i = 0; i < 200; i++)
+		{
+			if (LeagueUtil.ExeDribbleBtlCheck(again, dribbler, defender)) wins2++;
+		}
+		Assert.Equal(wins, wins2);
+	}
+
+	[Fact]
+	public void Close_stats_are_an_even_battle_and_a_tired_side_keeps_a_fifth()
+	{
+		LeagueGame2.LeagueGame2 league = NewLeague(1);
+		Player dribbler = NewChara<Player>(league, 1, 50, 80, 50, 50);
+		Enemy defender = NewChara<Enemy>(league, 2, 50, 60, 50, 60);
+		dribbler.SetCmdNode(new CmdNode_Dribble("dribble_btl", "", 10));
+		defender.SetCmdNode(new CmdNode_Sliding("sliding", "", 10));
+		LeagueUtil.ExeDribbleBtlCheck(league, dribbler, defender);
+		Assert.Equal(500, dribbler.GetCmdSuccessPer());
+
+		// A dribbler who cannot move brings 80*0.2 = 16 against 60: the player side keeps its floor of 2%.
+		dribbler.SetCmdNode(new CmdNode_CantMove("cant_move", "", -1));
+		LeagueUtil.ExeDribbleBtlCheck(league, dribbler, defender);
+		Assert.Equal(360, dribbler.GetCmdSuccessPer());
+		Player weak = NewChara<Player>(league, 3, 50, 5, 50, 50);
+		weak.SetCmdNode(new CmdNode_CantMove("cant_move", "", -1));
+		LeagueUtil.ExeDribbleBtlCheck(league, weak, NewDefender(league, 200));
+		Assert.Equal(20, weak.GetCmdSuccessPer());
+	}
+
+	static Enemy NewDefender(LeagueGame2.LeagueGame2 league, int tec)
+	{
+		Enemy defender = NewChara<Enemy>(league, 9, 50, tec, 50, tec);
+		defender.SetCmdNode(new CmdNode_Sliding("sliding", "", 10));
+		return defender;
+	}
+
+	[Fact]
+	public void An_enemy_dribbler_never_passes_98_percent_and_a_pass_cut_standby_lets_him_through()
+	{
+		LeagueGame2.LeagueGame2 league = NewLeague(5);
+		Enemy dribbler = NewChara<Enemy>(league, 1, 50, 250, 50, 50);
+		Player defender = NewChara<Player>(league, 2, 50, 10, 50, 10);
+		dribbler.SetCmdNode(new CmdNode_Dribble("dribble_btl", "", 10));
+		defender.SetCmdNode(new CmdNode_Sliding("sliding", "", 10));
+		LeagueUtil.ExeDribbleBtlCheck(league, dribbler, defender);
+		Assert.Equal(980, dribbler.GetCmdSuccessPer());
+
+		// A defender waiting for a pass does not take part: the dribbler wins without a roll.
+		defender.SetCmdNode(new CmdNode_PassCutStandby("passcut", "", 10));
+		Enemy weak = NewChara<Enemy>(league, 3, 50, 1, 50, 50);
+		weak.SetCmdNode(new CmdNode_Dribble("dribble_btl", "", 10));
+		for (int i = 0; i < 20; i++)
+		{
+			Assert.True(LeagueUtil.ExeDribbleBtlCheck(league, weak, defender));
+		}
+	}
+
+	[Fact]
+	public void Pass_cut_chance_is_the_cutter_technic_against_the_pass()
+	{
+		LeagueGame2.LeagueGame2 league = NewLeague(42);
+		Player passer = NewChara<Player>(league, 1, 50, 50, 60, 50);
+		Enemy cutter = NewChara<Enemy>(league, 2, 50, 50, 50, 140);
+		passer.SetCmdNode(new CmdNode_Pass("pass_3", "", 10, null, true));
+		cutter.SetCmdNode(new CmdNode_PassCut("pass_cut", "", 10));
+
+		// Cutter: 140*0.75 + 60*0.25 = 120 against the pass 60: a gap of 60 gives the cutter 80% (799).
+		int cuts = 0;
+		for (int i = 0; i < 200; i++)
+		{
+			if (LeagueUtil.ExePassCutCheck(league, true, cutter, passer)) cuts++;
+		}
+		Assert.Equal(799, cutter.GetCmdSuccessPer());
+		Assert.Equal(201, passer.GetCmdSuccessPer());
+		Assert.InRange(cuts, 140, 180);
+	}
+
+	[Fact]
+	public void Shoot_check_weighs_the_shot_power_against_the_keeper_and_a_tired_keeper()
+	{
+		LeagueGame2.LeagueGame2 league = NewLeague(9);
+		Player shooter = NewChara<Player>(league, 1, 100, 50, 50, 50);
+		Enemy keeper = NewChara<Enemy>(league, 2, 80, 50, 50, 80);
+		shooter.SetCmdNode(new CmdNode_Shoot("shoot", "", 10, false));
+		keeper.SetCmdNode(new CmdNode_KeeperCatch("keeper_catch", "", 10));
+
+		// Keeper 80*0.75 + 80*0.25 = 80 against a power of 100: within the even band.
+		LeagueUtil.ExeShootCheck(league, shooter, 100, keeper);
+		Assert.Equal(500, shooter.GetCmdSuccessPer());
+
+		// A keeper who cannot move keeps a fifth: 16 against 100 gives the shot 0.5 + 0.54.
+		keeper.SetCmdNode(new CmdNode_CantMove("cant_move", "", -1));
+		int goals = 0;
+		for (int i = 0; i < 50; i++)
+		{
+			if (LeagueUtil.ExeShootCheck(league, shooter, 100, keeper)) goals++;
+		}
+		Assert.Equal(1000, shooter.GetCmdSuccessPer());
+		Assert.Equal(50, goals);
+	}
+
+	[Fact]
+	public void Command_stamina_cost_follows_the_chara_rate_and_a_low_stamina_is_a_pinch()
+	{
+		LeagueGame2.LeagueGame2 league = NewLeague(3);
+		Player player = NewChara<Player>(league, 1, 50, 50, 50, 50);
+		Assert.Equal(60, player.GetCalcUseStamina(60));
+		player.AddStaminaUseRateAddVal(0.25f);
+		Assert.Equal(75, player.GetCalcUseStamina(60));
+		player.AddStaminaUseRateAddVal(-0.75f);
+		Assert.Equal(30, player.GetCalcUseStamina(60));
+
+		Assert.False(player.IsStaminaPinch());
+		player.SetStamina(10);
+		Assert.True(player.IsStaminaPinch());
+
+		// Choosing without paying keeps the stamina and the command.
+		player.SetCmdNode_UseStamina(new CmdNode_Dribble("dribble_btl", "", 30), false);
+		Assert.Equal(10, player.GetStamina());
+		Assert.True(player.GetCmdNode().IsCmdType(CMD_TYPE.DRIBBLE));
+	}
+}
