@@ -81,42 +81,36 @@ namespace LeagueGame2
 
 		public bool IsEnd() { return _result_node != null; }
 
-		// 入力なしでキャラのAIに選ばせる.
+		// 入力なしでキャラのAIに選ばせる（開いているパネルは閉じる）.
 		public void ExeAutoSelect( Chara chara, bool is_skill_ok = true )
 		{
 			_result_node = chara.GetCharaAI().GetSelectCmdNode( _select_node_list, is_skill_ok );
-			tmp_HidePanel();
+			if( _active_panel != null ) {
+				_active_panel.SetEnable( false );
+			}
 		}
 
-		// 選択を消す（パネルは閉じる）.
+		// 選択を消して、パネルを全部閉じる.
 		public void Clear()
 		{
-			tmp_HidePanel();
+			foreach( CmdUIPanel panel in _panel_list ) {
+				panel.SetEnable( false );
+			}
 			_active_panel = null;
 			_select_node_list.Clear();
 			_result_node = null;
 		}
 
-		// 全パネルを閉じて初期状態に戻す.
+		// 次の入力の前に初期状態に戻す.
 		public void Reset()
 		{
 			Clear();
-			foreach( CmdUIPanel panel in _panel_list ) {
-				panel.SetEnable( false );
-			}
 		}
 
 		public void PrintSelectNode_Debug()
 		{
 			foreach( CmdNode node in _select_node_list ) {
 				Common.Log( "select_node:" + node.GetId() + ( node == _result_node ? " *" : string.Empty ) );
-			}
-		}
-
-		private void tmp_HidePanel()
-		{
-			if( _active_panel != null ) {
-				_active_panel.SetEnable( false );
 			}
 		}
 	}
