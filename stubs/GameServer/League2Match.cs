@@ -91,12 +91,13 @@ namespace GameServer
 				["league_rand_seed"] = (int)match["rand_seed"],
 				["league_game_mode"] = 0,
 				["is_action_point"] = 0,
+				["enable_arche_mira_ai"] = 0,
 				["game_comment_data"] = new JsonObject(),
 			};
 		}
 
-		// symbol type 1 (the first '-' field, read by SendSaveData_forMetaObj).
-		const string LeagueManId = "1-1-1";
+		// LeagueUtil.CreateLeagueManId: league type 00 (NORMAL), league 0001, division 01, count 01.
+		const string LeagueManId = "0000010101";
 
 		// Eleven players and five on the bench: the user's characters repeated, each with its own man id.
 		JsonObject LeagueDeck(int user_id, int man_id_base)
