@@ -95,12 +95,16 @@ namespace UnityEngine
             }
         }
 
-        // A blank texture (the bytes are not decoded).
+        // A blank texture with the image's size (the pixels are not decoded).
         public Texture2D texture
         {
             get
             {
-                if (_texture == null) _texture = new Texture2D(2, 2);
+                if (_texture == null)
+                {
+                    _texture = new Texture2D(2, 2);
+                    _texture.LoadImage(bytes);
+                }
                 return _texture;
             }
         }
@@ -109,7 +113,9 @@ namespace UnityEngine
 
         public void Dispose() { cancel.Cancel(); }
 
-        public static string EscapeURL(string s) { return WebUtility.UrlEncode(s); }
+        public static string EscapeURL(string s) { return EscapeURL(s, Encoding.UTF8); }
+
+        public static string EscapeURL(string s, Encoding e) { return System.Web.HttpUtility.UrlEncode(s, e); }
 
         // The asset cache is not kept: every call downloads.
         public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
