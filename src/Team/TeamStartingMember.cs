@@ -1,8 +1,8 @@
 using UnityEngine;
 using System.Collections.Generic;
-using StdChara;
+using static StdChara;
 
-using Deck2;
+using static Deck2;
 
 namespace Team
 {
@@ -155,7 +155,7 @@ public class TeamStartingMember : MonoBehaviour
 			{
 				if( edit_mode == TeamSelectManager.Mode.SETPOSITION )
 				{
-					if( i == select_deck_num && select_position_type == TeamSelectManager.POSITION_TYPE.FRONT )
+					if( i == select_deck_num && select_position_type == TeamSelectManager.POSITION_TYPE.STAMEN )
 					{
 						unit.SetCursor( true );
 					}
