@@ -82,8 +82,9 @@ namespace UnityEngine
         {
             Component own = FindOwn(type);
             if (own != null) return own;
+            // A placeholder's renderer is a sprite's: the game's art is 2D sprites.
             if (placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface)
-                return AddComponent(type);
+                return AddComponent(type == typeof(Renderer) ? typeof(SpriteRenderer) : type);
             return null;
         }
 

@@ -37,13 +37,15 @@ namespace UnityEngine
         // a blank asset, empty arrays and lists, "" strings.
         internal static void Fill(MonoBehaviour b)
         {
-            if (b.GetType().Assembly == typeof(Object).Assembly || depth > 2) return;
+            if (b.GetType().Assembly == typeof(Object).Assembly) return;
             depth++;
             try
             {
+                // Past three levels only what makes no further script is filled (objects, assets), so that scripts
+                // referring to each other end.
                 for (Type t = b.GetType(); t.Assembly != typeof(Object).Assembly; t = t.BaseType)
                     foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        if (Serialized(f)) FillField(b, f);
+                        if (Serialized(f) && (depth <= 3 || !typeof(Component).IsAssignableFrom(f.FieldType))) FillField(b, f);
             }
             finally { depth--; }
         }

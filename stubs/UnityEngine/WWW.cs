@@ -1,5 +1,7 @@
 // Stand-in for Unity's WWW: real HTTP through HttpClient (GET, or POST of the given bytes and headers),
 // file:// (and plain paths) read from this machine. A coroutine that yields it waits until isDone.
+// Frames run faster than real time, so asking whether it is done first gives the request up to 10 real
+// seconds (the server is on this machine): the game's timeouts count frames, not the network.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -17,6 +19,7 @@ namespace UnityEngine
 
         readonly string _url;
         readonly CancellationTokenSource cancel = new CancellationTokenSource();
+        readonly Task task;
         volatile bool done;
         volatile float _progress;
         byte[] _bytes;
@@ -29,7 +32,7 @@ namespace UnityEngine
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
             _url = url;
-            Task.Run(() => Load(postData, headers));
+            task = Task.Run(() => Load(postData, headers));
         }
 
         async Task Load(byte[] postData, Dictionary<string, string> headers)
@@ -71,9 +74,9 @@ namespace UnityEngine
             }
         }
 
-        public override bool keepWaiting { get { return !done; } }
+        public override bool keepWaiting { get { return !isDone; } }
 
-        public bool isDone { get { return done; } }
+        public bool isDone { get { if (!done) task.Wait(TimeSpan.FromSeconds(10)); return done; } }
 
         public float progress { get { return _progress; } }
 
