@@ -44,10 +44,13 @@ namespace Paging
 		}
 
 		/// <summary>
-		/// The strip moves left by the widths (100 pixels a unit) of the pages before a_page.
+		/// The strip moves left by the widths (100 pixels a unit) of the pages before a_page. A strip
+		/// with no such page (one that was never set up) stays as it is.
 		/// </summary>
 		public void MovePage(int a_page)
 		{
+			if(_pages.Count < a_page) return;
+
 			int before = _page;
 			_page = a_page;
 

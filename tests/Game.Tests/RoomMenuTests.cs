@@ -1,0 +1,255 @@
+// The owner room and the story player as the start joins them, and the rules they rest on: the story script's
+// commands, the banners' scene://name[,id] targets and the banner strip's paging.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using Adv;
+using OwnerRoom;
+using Start;
+using UnityEngine;
+using Xunit;
+using POS = Adv.StdAdv.POS;
+using SCRIPT_COMMAND = Adv.StdAdv.SCRIPT_COMMAND;
+
+namespace Game.Tests
+{
+    [Collection("engine")]
+    public class RoomMenuTests
+    {
+        static GameServer.Server StartServer()
+        {
+            GameServer.Server server = new GameServer.Server();
+            server.Start();
+            Common.DomainServerURL = server.Url;
+            return server;
+        }
+
+        static bool RunUntil(Func<bool> done, int frames)
+        {
+            for (int i = 0; i < frames && !done(); i++) Engine.Run(1);
+            return done();
+        }
+
+        // A child that a placeholder made for a serialized reference of the scene's manager.
+        static GameObject Part(string path)
+        {
+            return GameObject.Find(path);
+        }
+
+        static bool Started()
+        {
+            CommonManager manager = CommonManager.Instance as CommonManager;
+            return manager != null && manager._isPreparaionEnd;
+        }
+
+        // The line the story's message box shows.
+        static string Shown()
+        {
+            return Part("AdvManager/_message/_message/_text").GetComponent<TextUnit>()._text;
+        }
+
+        // The choice dialog's prefab as the game holds it: ConfirmAdvSelect with its three answer units.
+        static void ChoicePrefab()
+        {
+            GameObject prefab = (GameObject)Resources.Load("Prefabs/Adv/ConfirmSelectText");
+            ConfirmAdvSelect select = prefab.GetComponent<ConfirmAdvSelect>();
+            FieldInfo units = typeof(ConfirmAdvSelect).GetField("_unit", BindingFlags.Instance | BindingFlags.NonPublic);
+            ConfirmAdvSelectUnit[] held = (ConfirmAdvSelectUnit[])units.GetValue(select);
+            if (held != null && held.Length == 3) return;
+            ConfirmAdvSelectUnit[] list = new ConfirmAdvSelectUnit[3];
+            for (int i = 0; i < 3; i++)
+            {
+                GameObject unit = new GameObject("unit" + i, true) { placeholder = true };
+                unit.transform.SetParent(prefab.transform);
+                list[i] = unit.GetComponent<ConfirmAdvSelectUnit>();
+            }
+            units.SetValue(select, list);
+        }
+
+        [Fact]
+        public void A_tap_on_the_story_badge_of_the_owner_room_opens_the_story_list()
+        {
+            GameServer.Server server = StartServer();
+            try
+            {
+                Engine.Reset();
+                SceneTable.Fill();
+                Application.LoadLevel("ownerroom");
+                Assert.True(RunUntil(() => Application.loadedLevelName == "ownerroom" && Started(), 3000));
+
+                Input.Tap(Part("OwnerRoomManager/_onwerRoomBh/_scenarioNoticeIcon"));
+
+                Assert.True(RunUntil(() => Application.loadedLevelName == "scenario_select", 600));
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        [Fact]
+        public void A_story_shows_its_lines_takes_an_answer_and_returns_to_the_owner_room()
+        {
+            GameServer.Server server = StartServer();
+            try
+            {
+                Engine.Reset();
+                SceneTable.Fill();
+                ChoicePrefab();
+                StdAdv._next_scene = null;
+                StdAdv.LoadLevel("00200001", "ownerroom");
+                Assert.True(RunUntil(() => Application.loadedLevelName == "adv_scenario" && Started(), 3000));
+
+                // Each tap finishes the line being typed, or moves on; the effects (shake, fades) end by themselves.
+                List<string> shown = new List<string>();
+                Transform confirm_parent = Part("AdvManager/_script/_obj_confirm_parent").transform;
+                for (int i = 0; i < 40 && confirm_parent.childCount == 0; i++)
+                {
+                    shown.Add(Shown());
+                    ((AdvManager)CommonManager.Instance).Action();
+                    Engine.Run(60);
+                }
+                Assert.Contains("ある日のこと。", shown);
+                Assert.Contains("どうする？", shown);
+
+                // The third SELECT row opened the choice; the second answer leads to 00200003, which ends with
+                // SCENE ownerroom.
+                Assert.Equal(1, confirm_parent.childCount);
+                ConfirmAdvSelect confirm = confirm_parent.GetChild(0).GetComponent<ConfirmAdvSelect>();
+                ConfirmAdvSelectUnit answer = confirm.transform.GetChild(1).GetComponent<ConfirmAdvSelectUnit>();
+                Input.Tap(answer.transform.Find("_button").gameObject);
+                Assert.True(RunUntil(() => StdAdv._adv_id == "00200003", 60));
+                Assert.True(RunUntil(() => Application.loadedLevelName == "adv_scenario" && Started(), 3000));
+
+                for (int i = 0; i < 10 && Application.loadedLevelName == "adv_scenario"; i++)
+                {
+                    shown.Add(Shown());
+                    ((AdvManager)CommonManager.Instance).Action();
+                    Engine.Run(60);
+                }
+                Assert.Contains("電話は鳴りやんだ。", shown);
+                Assert.True(RunUntil(() => Application.loadedLevelName == "ownerroom", 600));
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        [Fact]
+        public void Script_command_names_and_positions_map_both_ways()
+        {
+            AdvScript script = new GameObject("script").AddComponent<AdvScript>();
+
+            Assert.Equal(SCRIPT_COMMAND.MOVE_RIGHT_OUT_LEFT, StdAdv.GetCommand_fromString("MOVE_RIGHT_OUT_LEFT"));
+            Assert.Equal(SCRIPT_COMMAND.NONE, StdAdv.GetCommand_fromString("JUMP"));
+
+            // A two-position move goes from the second named place to the first.
+            Dictionary<string, POS> move = script.GetMovePos_fromCommand(SCRIPT_COMMAND.MOVE_LEFT_CENTER);
+            Assert.Equal(POS.LEFT, move["to"]);
+            Assert.Equal(POS.CENTER, move["from"]);
+            Assert.Equal(POS.NONE, script.GetMovePos_fromCommand(SCRIPT_COMMAND.MOVE_RIGHT)["from"]);
+
+            // A skipped move is replaced by the SET of its destination.
+            Assert.Equal(SCRIPT_COMMAND.SET_RIGHT_OUT, script.GetCommand_fromPos(move["to"] == POS.LEFT ? POS.RIGHT_OUT : POS.NONE));
+            Assert.Equal(POS.RIGHT_OUT, script.GetSetPos_fromCommand(SCRIPT_COMMAND.SET_RIGHT_OUT));
+            Assert.Equal(POS.NONE, script.GetSetPos_fromCommand(SCRIPT_COMMAND.MOVE_LEFT));
+            Assert.Equal(SCRIPT_COMMAND.NONE, script.GetCommand_fromPos(POS.OUT));
+
+            // An empty script is no command; any other is looked up by name.
+            script.Analysis("", "x", "y");
+            Assert.Equal(SCRIPT_COMMAND.NONE, script.GetCommand());
+            script.Analysis("FADE_IN", "0.5", "");
+            Assert.Equal(SCRIPT_COMMAND.FADE_IN, script.GetCommand());
+        }
+
+        // The banner strip: a placeholder OwnerRoomBanner (as a scene would hold it) set up with banners whose targets
+        // the server sends.
+        static OwnerRoomBanner Banners(params string[] urls)
+        {
+            // The banner prefab's collider is a box (a placeholder would make a plain Collider2D).
+            GameObject prefab = (GameObject)Resources.Load("Prefabs/OwnerRoom/Banner");
+            if (prefab.GetComponents<BoxCollider2D>().Length == 0) prefab.AddComponent<BoxCollider2D>();
+            GameObject root = new GameObject("Banners", false) { placeholder = true };
+            OwnerRoomBanner banner = root.AddComponent<OwnerRoomBanner>();
+            List<OwnerRoomBanner.BannerInfo> list = new List<OwnerRoomBanner.BannerInfo>();
+            foreach (string url in urls)
+            {
+                list.Add(new OwnerRoomBanner.BannerInfo { _tex = new Texture2D(640, 200), _url = url });
+            }
+            banner.Setup(list);
+            return banner;
+        }
+
+        static List<OwnerroomFlick> Pages()
+        {
+            List<OwnerroomFlick> flicks = new List<OwnerroomFlick>(UnityEngine.Object.FindObjectsOfType<OwnerroomFlick>());
+            return flicks;
+        }
+
+        [Fact]
+        public void A_banner_target_scene_name_with_an_id_opens_that_scene_and_hands_on_the_id()
+        {
+            Engine.Reset();
+            SceneTable.Fill();
+            Singleton<SceneManager>.GetInstance()._scout_init_id = 0;
+            Banners("scene://scout,3", "http://127.0.0.1/info", "dialog://x", null);
+            List<OwnerroomFlick> flicks = Pages();
+            Assert.Equal(4, flicks.Count);
+
+            // Only scene:// and http targets get a tap; the others leave the button off.
+            Assert.NotNull(flicks[0]._click_callback);
+            Assert.NotNull(flicks[1]._click_callback);
+            Assert.Null(flicks[2]._click_callback);
+            Assert.False(flicks[2].GetComponent<ButtonAction>().enabled);
+            Assert.False(flicks[3].GetComponent<ButtonAction>().enabled);
+
+            flicks[0]._click_callback();
+            Assert.Equal(3, Singleton<SceneManager>.GetInstance()._scout_init_id);
+            Assert.True(RunUntil(() => Application.loadedLevelName == "scout", 300));
+        }
+
+        [Fact]
+        public void A_banner_target_without_an_id_leaves_the_scout_id_alone()
+        {
+            Engine.Reset();
+            SceneTable.Fill();
+            Singleton<SceneManager>.GetInstance()._scout_init_id = 7;
+            Banners("scene://ranking");
+
+            Pages()[0]._click_callback();
+
+            Assert.Equal(7, Singleton<SceneManager>.GetInstance()._scout_init_id);
+            Assert.True(RunUntil(() => Application.loadedLevelName == "ranking", 300));
+        }
+
+        [Fact]
+        public void The_banner_strip_turns_a_page_every_240_frames_and_starts_again_after_the_last()
+        {
+            Engine.Reset();
+            OwnerRoomBanner banner = Banners("scene://a", "scene://b", "scene://c");
+            Paging.PagingMain paging = banner.GetComponentInChildren<Paging.PagingMain>();
+            Assert.Equal(1, paging.GetPage());
+
+            Engine.Run(240);
+            Assert.Equal(2, paging.GetPage());
+            Engine.Run(240);
+            Assert.Equal(3, paging.GetPage());
+            Engine.Run(240);
+            Assert.Equal(1, paging.GetPage());
+
+            // A held touch stops the turning; a swipe to the left turns one page on.
+            List<OwnerroomFlick> flicks = Pages();
+            flicks[0]._on_mouse_down_callback();
+            Engine.Run(300);
+            Assert.Equal(1, paging.GetPage());
+            paging.Next();
+            paging.Next();
+            Assert.False(paging.HasNext());
+            paging.Next();
+            Assert.Equal(3, paging.GetPage());
+            paging.Prev();
+            Assert.Equal(2, paging.GetPage());
+        }
+    }
+}
