@@ -158,5 +158,152 @@ namespace GameServer
 				["is_open_team_btl"] = false,
 			};
 		}
+		// RankingMonth.SuccessLoad / InitRanking: get_ranking's four lists (empty: no ranking this month yet),
+		// this_month, last_update_date, update_time.
+		[Web("web/ranking/get_ranking_data.php")]
+		JsonObject GetRankingData(Dictionary<string, string> req)
+		{
+			return new JsonObject
+			{
+				["get_ranking"] = new JsonObject
+				{
+					["get_chara_ranking"] = new JsonObject(), ["get_chara_ranking_prev"] = new JsonObject(),
+					["get_my_chara_ranking"] = new JsonObject(), ["get_my_chara_ranking_prev"] = new JsonObject(),
+				},
+				["this_month"] = DateTime.Now.Month,
+				["last_update_date"] = new JsonObject { ["month"] = DateTime.Now.Month, ["day"] = DateTime.Now.Day },
+				["update_time"] = 5,
+			};
+		}
+
+		// RankingMonthlyUser.SuccessLoad / InitUI: user_ranking_data rows, chara_data, my_data, reward_data, date,
+		// update_time.
+		[Web("web/ranking/get_user_ranking.php")]
+		JsonObject GetUserRanking(Dictionary<string, string> req)
+		{
+			JsonObject user = User["user"].AsObject();
+			return new JsonObject
+			{
+				["user_ranking_data"] = new JsonObject
+				{
+					["0"] = new JsonObject { ["ranking_no"] = 1, ["owner_name"] = user["owner_name"].DeepClone(), ["fan_point"] = 120 },
+				},
+				["chara_data"] = new JsonObject
+				{
+					["chara_id"] = req.ContainsKey("chara_id") ? req["chara_id"] : "1001", ["name"] = "キャラ",
+					["fan_point"] = 120, ["ranking_no"] = 3, ["ranking_no_yesterday"] = 4,
+				},
+				["my_data"] = new JsonObject { ["owner_name"] = user["owner_name"].DeepClone(), ["fan_point"] = 120, ["ranking_no"] = 1 },
+				["reward_data"] = new JsonObject(),
+				["date"] = new JsonObject(),
+				["update_time"] = 5,
+			};
+		}
+
+		[Web("web/ranking/get_user_ranking_prev.php")]
+		JsonObject GetUserRankingPrev(Dictionary<string, string> req)
+		{
+			return GetUserRanking(req);
+		}
+
+		// The leaderboards' requests (record_num, record_offset, is_own, is_init...), newest last.
+		public readonly List<Dictionary<string, string>> RankingRequests = new List<Dictionary<string, string>>();
+
+		// One page of a leaderboard: rows ranked from record_offset + 1, record_num of them, out of 120.
+		static JsonObject RankingRows(Dictionary<string, string> req, string point_key)
+		{
+			int offset = req.ContainsKey("record_offset") ? int.Parse(req["record_offset"]) : 0;
+			int num = req.ContainsKey("record_num") ? int.Parse(req["record_num"]) : 20;
+			JsonObject rows = new JsonObject();
+			for (int i = 0; i < num && offset + i < 120; i++)
+			{
+				rows[i.ToString()] = new JsonObject
+				{
+					["user_id"] = 2000 + offset + i, ["ranking_no"] = offset + i + 1, [point_key] = 1000 - offset - i,
+					["owner_name"] = "Owner" + (offset + i + 1), ["owner_level"] = 10, ["rental_chara_id"] = 0,
+					["rental_chara_pose"] = null, ["rental_chara_costume"] = null,
+				};
+			}
+			return rows;
+		}
+
+		static JsonObject Period()
+		{
+			return new JsonObject
+			{
+				["start_time"] = DateTime.Now.AddDays(-3).ToString("yyyy-MM-dd HH:mm:ss"),
+				["end_time"] = DateTime.Now.AddDays(4).ToString("yyyy-MM-dd HH:mm:ss"),
+			};
+		}
+
+		// RankingEvent.InitLoad / InitCreate: record_num, event_ids, now_event_ids_no, record_datas, my_data,
+		// total_record_num, event_banner_data, date, jump_data, event_name.
+		[Web("web/ranking_event/get_ranking_event_init.php")]
+		JsonObject GetRankingEventInit(Dictionary<string, string> req)
+		{
+			RankingRequests.Add(req);
+			return new JsonObject
+			{
+				["record_num"] = 20,
+				["event_ids"] = new JsonObject { ["0"] = 1 },
+				["now_event_ids_no"] = 0,
+				["record_datas"] = RankingRows(req, "point"),
+				["my_data"] = new JsonObject(),
+				["total_record_num"] = 120,
+				["event_banner_data"] = new JsonObject
+				{
+					["open"] = new JsonObject { ["banner_img"] = "0001.png" }, ["result"] = new JsonObject(), ["teaser"] = new JsonObject(),
+				},
+				["date"] = Period(),
+				["jump_data"] = new JsonObject { ["0"] = 100, ["1"] = 200 },
+				["event_name"] = "イベント",
+			};
+		}
+
+		// RankingVote: voting closed (ranking_id 0), no tickets, no announcement.
+		[Web("web/ranking_vote/get_ranking_vote.php")]
+		JsonObject GetRankingVote(Dictionary<string, string> req)
+		{
+			return new JsonObject
+			{
+				["ranking_id"] = 0, ["round_id"] = 0, ["end_time"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"),
+				["user_vote_data"] = new JsonObject
+				{
+					["fan_point"] = 0, ["today_vote_num"] = 0, ["last_vote_time"] = "", ["ticket_data"] = new JsonObject(),
+				},
+				["ticket_data"] = new JsonObject(), ["top_chara_data"] = new JsonObject(), ["is_main"] = 0,
+				["announce_data"] = new JsonObject(),
+			};
+		}
+
+		// HelpDetailManager through StdHelp: no sub-categories or details here.
+		[Web("web/help/get_help_subcategory.php")]
+		JsonObject GetHelpSubcategory(Dictionary<string, string> req)
+		{
+			return new JsonObject();
+		}
+
+		[Web("web/help/get_help_detail.php")]
+		JsonObject GetHelpDetail(Dictionary<string, string> req)
+		{
+			return new JsonObject();
+		}
+
+		// InformationDetailManeger: info_detail_data rows (id, detail, img, color, transition, outside_flg).
+		[Web("web/information/get_info_detail.php")]
+		JsonObject GetInfoDetail(Dictionary<string, string> req)
+		{
+			return new JsonObject
+			{
+				["info_detail_data"] = new JsonObject
+				{
+					["0"] = new JsonObject
+					{
+						["id"] = 1, ["detail"] = "メンテナンスのお知らせ", ["img"] = "", ["color"] = "", ["transition"] = "",
+						["outside_flg"] = 0,
+					},
+				},
+			};
+		}
 	}
 }
