@@ -1,18 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-/// <summary>
-/// Base for footer bars; Awake runs FindObj once, so subclasses must resolve every child they use
-/// there, before any Update or Set call from outside.
-/// </summary>
-public abstract partial class MenuHiddenFooterBase : MonoBehaviour
-{
-	void Awake()
-	{
-		this.FindObj();
-	}
-}
-
 public class MenuHiddenFooter_Chara : MenuHiddenFooterBase
 {
 	private NotificationBtn					_btnPlayersbook		= null;
