@@ -55,7 +55,7 @@ namespace Adv
 		{
 			if(_pos == a_pos && !a_update) return;
 
-			_chara._trans.MoveStop(_chara.gameObject, false);
+			_chara._trans.MoveStop(_chara._trans.gameObject, false);
 			_chara._trans.SetPosX(StdAdv.GetPosition(a_pos, _chara.GetBase()));
 			_pos = a_pos;
 		}
@@ -75,19 +75,22 @@ namespace Adv
 			Move(from, to, a_sec, a_comp);
 		}
 
+		/// <summary>
+		/// The tween runs on the object that carries the TransUnit2D, which receives its callbacks.
+		/// </summary>
 		public void Move(Vector2 a_from, Vector2 a_to, float a_sec, System.Action a_comp = null)
 		{
 			_chara._trans.SetMoveOnCompleteFunction(() => { if(a_comp != null) a_comp(); });
 			if(a_sec <= 0.0f)
 			{
-				_chara._trans.MoveStop(_chara.gameObject, false);
+				_chara._trans.MoveStop(_chara._trans.gameObject, false);
 				_chara._trans.SetPos(a_to);
 				return;
 			}
-			_chara._trans.Move(_chara.gameObject, a_from, a_to, a_sec, iTween.EaseType.linear);
+			_chara._trans.Move(_chara._trans.gameObject, a_from, a_to, a_sec, iTween.EaseType.linear);
 		}
 
-		public void MoveComp(){ _chara._trans.MoveStop(_chara.gameObject, true); }
+		public void MoveComp(){ _chara._trans.MoveStop(_chara._trans.gameObject, true); }
 
 		public void Jump(System.Action a_comp)
 		{

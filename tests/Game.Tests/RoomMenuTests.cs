@@ -163,6 +163,50 @@ namespace Game.Tests
             Assert.Equal(SCRIPT_COMMAND.FADE_IN, script.GetCommand());
         }
 
+        [Fact]
+        public void Script_effects_hold_the_story_until_they_end_and_a_deleted_character_frees_its_slot()
+        {
+            Engine.Reset();
+            SceneTable.Fill();
+            Engine.Build("adv_scenario");
+            Engine.Run(1);
+            AdvScript script = Part("AdvManager/_script").GetComponent<AdvScript>();
+            SpriteRenderer sheet = Part("AdvManager/_fade/_sprite").GetComponent<SpriteRenderer>();
+
+            // A fade to black runs for its seconds (0.5 s: 15 frames), then lets the story go on.
+            script.Next(null, "FADE_BLACK", "0.5", "");
+            Assert.True(script.IsScriptRunning());
+            Engine.Run(10);
+            Assert.True(script.IsScriptRunning());
+            Engine.Run(10);
+            Assert.False(script.IsScriptRunning());
+            Assert.Equal(1f, sheet.color.a);
+            script.Next(null, "FADE_IN", "", "");
+            Engine.Run(40);
+            Assert.False(script.IsFading());
+            Assert.Equal(0f, sheet.color.a);
+
+            // A character placed in the centre moves from there to the left; skipping a move lands it at once.
+            AdvChara chara = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/Adv/AdvChara"))).GetComponent<AdvChara>();
+            chara.Init(AdvChara.TYPE.CHARA, 10010101, 1);
+            Assert.Equal(1001, chara.GetId());
+            script.Next(chara, "SET_CENTER", "", "");
+            Assert.Equal(POS.CENTER, chara.GetPos());
+            script.Next(chara, "MOVE_LEFT_CENTER", "0.3", "");
+            Assert.True(script.IsScriptRunning());
+            Engine.Run(30);
+            Assert.False(script.IsScriptRunning());
+            Assert.Equal(POS.LEFT, chara.GetPos());
+            script.Next(chara, "MOVE_RIGHT", "", "", true);
+            Assert.False(script.IsScriptRunning());
+            Assert.Equal(SCRIPT_COMMAND.SET_RIGHT, script.GetCommand());
+            Assert.Equal(POS.RIGHT, chara.GetPos());
+
+            script.Next(chara, "CHARA_DELETE", "", "");
+            Assert.Equal(-1, chara.GetId());
+            Assert.Equal(POS.NONE, chara.GetPos());
+        }
+
         // The banner strip: a placeholder OwnerRoomBanner (as a scene would hold it) set up with banners whose targets
         // the server sends.
         static OwnerRoomBanner Banners(params string[] urls)
