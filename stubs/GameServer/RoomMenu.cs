@@ -255,7 +255,7 @@ namespace GameServer
 					["open"] = new JsonObject { ["banner_img"] = "0001.png" }, ["result"] = new JsonObject(), ["teaser"] = new JsonObject(),
 				},
 				["date"] = Period(),
-				["jump_data"] = new JsonObject { ["0"] = 100, ["1"] = 200 },
+				["jump_data"] = new JsonObject(),
 				["event_name"] = "イベント",
 			};
 		}
@@ -304,6 +304,62 @@ namespace GameServer
 					},
 				},
 			};
+		}
+		// RankingWinpoint.ChangeRankingLoad / RequestChangeRanking: record_num, ranking_ids, record_datas, my_data
+		// (ranking_data and the rental chara keys are read even when the user has no rank), total_record_num, date,
+		// jump_data, update_time.
+		[Web("web/ranking_winpoint/get_ranking_winpoint_init.php")]
+		JsonObject GetRankingWinpointInit(Dictionary<string, string> req)
+		{
+			RankingRequests.Add(req);
+			return new JsonObject
+			{
+				["record_num"] = 20,
+				["ranking_ids"] = new JsonObject { ["0"] = 1 },
+				["record_datas"] = RankingRows(req, "win_point"),
+				["my_data"] = new JsonObject
+				{
+					["ranking_data"] = new JsonObject(), ["rental_chara_id"] = 0, ["rental_chara_pose"] = null, ["rental_chara_costume"] = null,
+				},
+				["total_record_num"] = 120,
+				["date"] = Period(),
+				["jump_data"] = new JsonObject(),
+				["update_time"] = 5,
+			};
+		}
+
+		// RankingTeamBtl: record_num, exhibition_ids, now_exhibition_ids_no, record_datas, my_data, total_record_num,
+		// date, jump_data (no team_data: the team names stay as they are).
+		[Web("web/ranking_team_btl/get_ranking_team_btl.php")]
+		JsonObject GetRankingTeamBtl(Dictionary<string, string> req)
+		{
+			RankingRequests.Add(req);
+			return new JsonObject
+			{
+				["record_num"] = 20,
+				["exhibition_ids"] = new JsonObject { ["0"] = 1 },
+				["now_exhibition_ids_no"] = 0,
+				["record_datas"] = RankingRows(req, "point"),
+				["my_data"] = new JsonObject(),
+				["total_record_num"] = 120,
+				["date"] = Period(),
+				["jump_data"] = new JsonObject(),
+			};
+		}
+
+		// VoteAnnounceManager: announce_chara_data, ranking_id, start_time, end_time, is_main, is_draw, is_result,
+		// ranking_ids.
+		[Web("web/ranking_vote/get_top_chara_ranking.php")]
+		JsonObject GetTopCharaRanking(Dictionary<string, string> req)
+		{
+			JsonObject reply = Period();
+			reply["announce_chara_data"] = new JsonObject();
+			reply["ranking_id"] = 1;
+			reply["is_main"] = 0;
+			reply["is_draw"] = 0;
+			reply["is_result"] = 0;
+			reply["ranking_ids"] = new JsonObject { ["0"] = 1 };
+			return reply;
 		}
 	}
 }
