@@ -36,6 +36,18 @@ namespace Game.Tests
             return GameObject.Find(path);
         }
 
+        // The boot as the game runs it: "_common" sets the game up and goes on to the title; from there the owner
+        // room loads as the title's start loads it.
+        static void ToOwnerRoom()
+        {
+            Engine.Reset();
+            SceneTable.Fill();
+            Application.LoadLevel("_common");
+            Assert.True(RunUntil(() => Application.loadedLevelName == "title", 6000));
+            FadeManager.Instance.LoadLevel("ownerroom");
+            Assert.True(RunUntil(() => Application.loadedLevelName == "ownerroom" && Started(), 6000));
+        }
+
         static bool Started()
         {
             CommonManager manager = CommonManager.Instance as CommonManager;
@@ -72,10 +84,7 @@ namespace Game.Tests
             GameServer.Server server = StartServer();
             try
             {
-                Engine.Reset();
-                SceneTable.Fill();
-                Application.LoadLevel("ownerroom");
-                Assert.True(RunUntil(() => Application.loadedLevelName == "ownerroom" && Started(), 3000));
+                ToOwnerRoom();
 
                 Input.Tap(Part("OwnerRoomManager/_onwerRoomBh/_scenarioNoticeIcon"));
 
@@ -93,8 +102,7 @@ namespace Game.Tests
             GameServer.Server server = StartServer();
             try
             {
-                Engine.Reset();
-                SceneTable.Fill();
+                ToOwnerRoom();
                 ChoicePrefab();
                 StdAdv._next_scene = null;
                 StdAdv.LoadLevel("00200001", "ownerroom");
