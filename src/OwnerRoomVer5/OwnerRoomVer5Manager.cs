@@ -19,19 +19,14 @@ namespace OwnerRoomVer5
 
 		private ResponceData _responce_data = new ResponceData();
 
-		private int _chara_index = 0;
-		private int _bg_index = 0;
-
 		public ResponceData GetResponceData(){ return _responce_data; }
 
 		/// <summary>
-		/// Steps to the next of the user's characters shown in the room.
+		/// The room's character and background are drawn by the version-5 scene, which this build does
+		/// not have (OwnerRoomVer5Def keeps it off), so the menu's switch buttons change nothing here.
 		/// </summary>
-		public void ChangeChara(){ _chara_index++; }
+		public void ChangeChara(){}
 
-		/// <summary>
-		/// Steps to the next background of _BGImageIdList, back to the first after the last.
-		/// </summary>
-		public void ChangeBG(){ _bg_index = (_bg_index + 1) % _responce_data._BGImageIdList.Count; }
+		public void ChangeBG(){}
 	}
 }
