@@ -18,6 +18,8 @@ namespace UnityEngine
 
         public void Play(int stateNameHash) { Play(stateNameHash.ToString(), -1, 0f); }
 
+        public void Play(int stateNameHash, int layer, float normalizedTime) { Play(stateNameHash.ToString(), layer, normalizedTime); }
+
         public void Play(string stateName, int layer) { Play(stateName, layer, 0f); }
 
         public void Play(string stateName, int layer, float normalizedTime)
