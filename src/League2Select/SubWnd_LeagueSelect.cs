@@ -79,7 +79,7 @@ namespace League2Select
         public override void StartupMenu()
         {
             GameLib.GameMgr game_mgr = GameLib.GameMgr.GetInstance();
-            MenuComponent mc = game_mgr.GetMenu();
+            MenuVer5 mc = game_mgr.GetMenu();
             mc.SetHelpUrl("web/html/help/help_league.html");
 
             this._root.SetCustomFooterMenu(null, "");
@@ -201,7 +201,7 @@ namespace League2Select
                     break;
             }
 
-            this._league_symbol_scroll.ListMoveIndex(select_league_index);
+            this._league_symbol_scroll.ListMoveIndex(select_league_index, 0f);
 
             this._root.SetActiveMenu_Token(true);
 

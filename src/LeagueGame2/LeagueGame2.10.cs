@@ -579,6 +579,14 @@ namespace LeagueGame2
 	    {
 	        MANUAL ,
 	        SEMI_AUTO ,
+	        TUTORIAL ,
+	    }
+
+	    // チーム（0:プレイヤー 1:敵）.
+	    public enum TEAM_ID
+	    {
+	        TEAM_1P ,
+	        TEAM_2P ,
 	    }
 	
         public enum UNIFORM_CORE_INDEX
