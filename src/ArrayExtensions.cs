@@ -152,4 +152,28 @@ public static class ArrayExtensions
                 return compare_flg;
             });
     }
+
+    /// <summary>
+    /// 配列が無いか
+    /// </summary>
+    public static bool IsNull<TSource>(this TSource[] array)
+    {
+        return array == null;
+    }
+
+    /// <summary>
+    /// 添字が配列の範囲内か
+    /// </summary>
+    public static bool IsInRange<TSource>(this TSource[] array, int index)
+    {
+        return array != null && 0 <= index && index < array.Length;
+    }
+
+    /// <summary>
+    /// オブジェクトが無いか (破棄済みも無いとみなす)
+    /// </summary>
+    public static bool IsNull(this UnityEngine.Object obj)
+    {
+        return obj == null;
+    }
 }

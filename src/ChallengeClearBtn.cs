@@ -33,6 +33,6 @@ public class ChallengeClearBtn : ButtonAction
 	public void SetNum( int num )
 	{
 		// Shows the count as plain text with no formatting or clamping.
-		_num.SetText( num.ToString(), 0f, false );
+		_num.SetText( num.ToString(), 0, false );
 	}
 }

@@ -1019,7 +1019,7 @@ public class GraphNodeBehaviour : MonoBehaviour
         this._rootObj.SetActive(false);
         switch (objectData._type)
         {
-            case (int)ScenarioManager.RewardType.ITEM:
+            case (int)ObjectManager.OBJ_TYPE.ITEM:
                 {
 					if (ItemManager.IsPositionChangeItem((int)objectData._id))
                     {
@@ -1033,19 +1033,19 @@ public class GraphNodeBehaviour : MonoBehaviour
                 }
                 }
                 break;
-            case (int)ScenarioManager.RewardType.GOLD:
+            case (int)ObjectManager.OBJ_TYPE.G:
                 {
 					Sprite sp = resHolder.GetNodeSprite("gold");
 					this._nodeItemSp.sprite = sp;
             }
                 break;
-            case (int)ScenarioManager.RewardType.VENUSHEART:
+            case (int)ObjectManager.OBJ_TYPE.VC:
                 {
 					Sprite sp = resHolder.GetNodeSprite("heart");
 					this._nodeItemSp.sprite = sp;
             }
                 break;
-            case (int)ScenarioManager.RewardType.STORY:
+            case (int)ObjectManager.OBJ_TYPE.ADV:
                 {
                     int advId = objectData._extra;
                     // D2 pads the id to two digits: 7 becomes "story_07", while 123 stays
@@ -1055,7 +1055,7 @@ public class GraphNodeBehaviour : MonoBehaviour
 					this._nodeItemSp.sprite = sp;
                 }
                 break;
-            case (int)ScenarioManager.RewardType.ITEM_COSTUME:
+            case (int)ObjectManager.OBJ_TYPE.CHARA_ITEM:
                 {
                     if (ItemManager.IsPositionChangeItem((int)objectData._id))
                     {
@@ -1069,13 +1069,13 @@ public class GraphNodeBehaviour : MonoBehaviour
                     }
                 }
                 break;
-            case (int)ScenarioManager.RewardType.STAMINA_BONUS:
+            case (int)ObjectManager.OBJ_TYPE.CHARA_BOARD_PARAM:
                 {
                    Sprite sp = resHolder.GetNodeSprite("staminaplus");
                     this._nodeItemSp.sprite = sp;
                 }
                 break;
-            case (int)ScenarioManager.RewardType.CHARA:
+            case (int)ObjectManager.OBJ_TYPE.CHARA:
                 {
                     // A CHARA reward shows the character icon with the base frame instead of a
                     // reward sprite.
@@ -1089,7 +1089,7 @@ public class GraphNodeBehaviour : MonoBehaviour
                 }
                 break;
 
-            case (int)ScenarioManager.RewardType.RENTAL_MATERIAL:
+            case (int)ObjectManager.OBJ_TYPE.RENTAL_POINT:
                 {
                     Sprite sp = resHolder.GetNodeSprite("rental");
                     this._nodeItemSp.sprite = sp;

@@ -171,7 +171,7 @@ public class ConditionManager : CommonManager {
 		if (_scroll != null && _scroll.gameObject.activeSelf ) {
 			// トップへスクロール.
 			_scroll.Init(0, true);
-			_scroll.ScrollIn();
+			_scroll.ScrollIn(0);
 		}
 		StdCondition.initConditionCharaAppData();
 		StdCondition.initConditionCharaDBData();

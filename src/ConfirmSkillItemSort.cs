@@ -241,8 +241,8 @@ public class ConfirmSkillItemSort : ConfirmBase
 			{
 				foreach (var sort_list in _sort_list)
 				{
-					if (sort_list.GetSort() == (int)Chara.SkillItemSort.SORT.ID_ORDER_ASC
-						|| sort_list.GetSort() == (int)Chara.SkillItemSort.SORT.ID_ORDER_DESC)
+					if (sort_list.GetSort() == (int)Chara.SkillItemSort.SORT.GET_TIME_ASC
+						|| sort_list.GetSort() == (int)Chara.SkillItemSort.SORT.GET_TIME_DESC)
 					{
 						// Action goes through the button's own toggle and callback, so _sort_now
 						// is updated by SortButtonCallback.

@@ -994,7 +994,7 @@ public class DebugCharaManager : CommonManager
 		// ユニフォーム、フェイス用
 		bool before_league_light_draw_mode = game_mgr.Loacl_data._league_light_draw_mode;
 		CharaDataM chara_data_m = game_mgr.GetCharaDataM(charaId);
-		string uniform_id = chara_data_m.GetUniformId3(UserData.GetLeagueSelectUnifromColorType());
+		string uniform_id = chara_data_m.GetUniformId3(UserData.GetLeagueSelectUnifromColorType(), false);
 
 		filePath = GameLib.GameAssetMgr.GetPath_chara_cutin(charaId, pose, costume) + ".dat";
 		// The cut-in handle is kept in a field rather than a local because showCutin reads its

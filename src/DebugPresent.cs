@@ -260,7 +260,7 @@ public class DebugPresent : DebugInputBase
 			{
 				// Character-type items and the rental item are removed from the plain item list;
 				// they are offered in the character-item sub list.
-				if (tmp_dic[i]._item_category == ItemManager.CATEGORY.CHARA_TYPE || i == ItemManager.ITEM_ID_RENTAL)
+				if (tmp_dic[i]._item_category == ItemManager.CATEGORY.CHARA_TYPE || i == (int)ItemManager.ITEM_ID.RENTAL_POINT)
 				{
 					// キャラのデータならば除外
 					del_list.Add(i);
@@ -388,7 +388,7 @@ public class DebugPresent : DebugInputBase
 			
 			Dictionary<int, ItemManager.ItemData> item_data_tmp = ItemManager.GetData_fromCategory(ItemManager.CATEGORY.CHARA_TYPE, -1, true);
 			// Dictionary.Add throws if the category lookup already returned the rental item.
-			item_data_tmp.Add(ItemManager.ITEM_ID_RENTAL, ItemManager.GetItemData(ItemManager.ITEM_ID_RENTAL));	// レンタル用も追加
+			item_data_tmp.Add((int)ItemManager.ITEM_ID.RENTAL_POINT, ItemManager.GetItemData((int)ItemManager.ITEM_ID.RENTAL_POINT));	// レンタル用も追加
 			
 			action_rect_sub = _gui_scaler.GetRect(internal_x + 700, _y + 70, 300, 250);
 			action_rect2_sub = _gui_scaler.GetRect(internal_x + 700, _y + 70, 150, item_data_tmp.Count * 50);

@@ -77,8 +77,8 @@ public class NumberDisp : MonoBehaviour {
 
     switch(_type) {
     case DispType.HEART:
-      // Hearts are looked up by the HEART category value turned into a string key.
-      now_value = Singleton<UserItemHolder>.GetInstance().GetItemNum(((int)ItemCategory.HEART).ToString());
+      // Hearts are item 1 (VENUS_BALL), looked up by its id turned into a string key.
+      now_value = Singleton<UserItemHolder>.GetInstance().GetItemNum(((int)ItemManager.ITEM_ID.VENUS_BALL).ToString());
       break;
     case DispType.GOLD:
       now_value = (long)UserData.GetGold(false);

@@ -499,12 +499,12 @@ public class PlayersbookDetail : ConfirmBase {
 				if (this._ssp_league_chara == null)
 				{
 					//alloc
-					this._ssp_league_chara = new SSPUnit[(int)League.LeagueCharaSd.ANIMATION_TYPE.NUM];
+					this._ssp_league_chara = new SSPUnit[League.LeagueCharaSd.ANIMATION_NUM];
 				}
 				if (this._ssp_league_chara_view_obj_ary == null)
 				{
 					//objアロケート
-					this._ssp_league_chara_view_obj_ary = new GameObject[(int)League.LeagueCharaSd.ANIMATION_TYPE.NUM];
+					this._ssp_league_chara_view_obj_ary = new GameObject[League.LeagueCharaSd.ANIMATION_NUM];
 				}
 
 				GameLib.GameAssetMgr _iGameAssetMgr = Singleton<GameLib.GameAssetMgr>.GetInstance();

@@ -1,4 +1,5 @@
 using LeagueGame2;
+using GameLib;
 using UnityEngine;
 using System.Collections.Generic;
 

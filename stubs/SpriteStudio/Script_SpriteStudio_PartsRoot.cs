@@ -34,6 +34,12 @@ public class Script_SpriteStudio_PartsRoot : MonoBehaviour
         return true;
     }
 
+    /// <summary>There is no art and so no list of labels: every label names the one animation played here.</summary>
+    public int AnimationGetIndex(string label)
+    {
+        return 0;
+    }
+
     public void AnimationStop()
     {
         _playing = false;

@@ -34,18 +34,26 @@ namespace UnityEngine
             return default(T);
         }
 
-        public T[] GetComponentsInChildren<T>()
+        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             var found = new System.Collections.Generic.List<T>();
-            Collect(transform, found);
+            Collect(transform, found, includeInactive);
             return found.ToArray();
         }
 
-        static void Collect<T>(Transform t, System.Collections.Generic.List<T> found)
+        static void Collect<T>(Transform t, System.Collections.Generic.List<T> found, bool includeInactive)
         {
-            if (!t.gameObject.activeInHierarchy) return;
+            if (!includeInactive && !t.gameObject.activeInHierarchy) return;
             foreach (Component c in t.gameObject.GetComponents(typeof(T))) found.Add((T)(object)c);
-            foreach (Transform child in t.children.ToArray()) Collect(child, found);
+            foreach (Transform child in t.children.ToArray()) Collect(child, found, includeInactive);
+        }
+
+        // Calls the named method on every MonoBehaviour of this object, as Unity's SendMessage does.
+        public void SendMessage(string methodName, SendMessageOptions options)
+        {
+            foreach (MonoBehaviour b in gameObject.GetComponents<MonoBehaviour>()) Engine.Send(b, methodName);
         }
     }
 }

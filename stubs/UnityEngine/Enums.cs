@@ -19,4 +19,6 @@ namespace UnityEngine
     public enum ThreadPriority { Low = 0, BelowNormal = 1, Normal = 2 }
 
     public enum HideFlags { None = 0, HideInHierarchy = 1 }
+
+    public enum SendMessageOptions { DontRequireReceiver = 1 }
 }

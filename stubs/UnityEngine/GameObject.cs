@@ -97,6 +97,8 @@ namespace UnityEngine
 
         public T[] GetComponentsInChildren<T>() { return transform.GetComponentsInChildren<T>(); }
 
+        public T[] GetComponentsInChildren<T>(bool includeInactive) { return transform.GetComponentsInChildren<T>(includeInactive); }
+
         public static GameObject Find(string name)
         {
             if (name.Contains('/'))
