@@ -181,7 +181,7 @@ public class ScrollControl : Flick
     }
 
     // スクロールStart
-    public void ScrollIn( float time ){
+    public void ScrollIn( float time = 0 ){
 
         // A zero or negative time shows everything at once, with no slide-in and no pause.
         if( time <= 0 ){
@@ -529,7 +529,7 @@ public class ScrollControl : Flick
     }
 
     // 指定リストへ移動
-    public void ListMoveIndex( int a_move_index , float a_speed ){
+    public void ListMoveIndex( int a_move_index , float a_speed = 0 ){
         int     move_right  = 0;
         int     move_left   = 0;
         if( _list_index != a_move_index ){

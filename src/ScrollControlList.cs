@@ -992,7 +992,7 @@ public class ScrollControlList : MonoBehaviour
     /// 座標の設定(率)
     /// </summary>
     /// <param name="a_rate">率</param>
-    public void SetPosY_fromRate(float a_rate, bool a_bar = false, bool a_update = true)
+    public void SetPosY_fromRate(float a_rate = 0, bool a_bar = false, bool a_update = true)
     {
         _camera.ResetSlideParam();
         Vector3 pos = this.GetScrollPos() - this.GetDefaultPos();
