@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public partial class MenuHiddenFooterBase : MonoBehaviour
+public class MenuHiddenFooterBase : MonoBehaviour
 {
 		protected ButtonAction2 _btnMenu;
 		protected ButtonAction2 _btnBack;

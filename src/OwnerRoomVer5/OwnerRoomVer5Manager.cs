@@ -4,14 +4,6 @@ using System.Collections.Generic;
 namespace OwnerRoomVer5
 {
 	/// <summary>
-	/// Switch for the version-5 owner room ("ownerroom_v5"); this build starts in the version-4 room.
-	/// </summary>
-	public static class OwnerRoomVer5Def
-	{
-		public const bool ENABLE_OWNER_ROOM_VER5_START = false;
-	}
-
-	/// <summary>
 	/// The version-5 owner room, as far as the global menu asks of it: the banner page, banner ids
 	/// and background ids from its first response, and the buttons that switch the room's character
 	/// and background.
