@@ -1,5 +1,6 @@
 /// <summary>
-/// 	パラメータ種別: the keys of CharaDataEx._param that PresetParam shows (0-3 the four match stats, 4 the one with a board bonus only).
+/// 	パラメータ種別: PresetParam's names for the keys 0-4 of CharaDataEx._param, in that order
+/// 	(0-3 the four match stats; 4 stamina, which has a board bonus and no training).
 /// </summary>
 public static class ManageParam
 {
