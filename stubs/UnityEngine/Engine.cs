@@ -213,6 +213,9 @@ namespace UnityEngine
                 if (parent != null) copy.transform.Attach(parent);
             }
             finally { suspend--; }
+            // A copy of a placeholder prefab gets its blank references filled, as a scene's objects do.
+            foreach (GameObject made in Tree(copy, false))
+                if (made.placeholder) foreach (MonoBehaviour b in Behaviours(made)) Placeholders.Fill(b);
             WakeTree(copy);
             Object result;
             return map.TryGetValue(original, out result) ? result : copy;
