@@ -164,6 +164,12 @@ namespace GameServer
 					return;
 				}
 			}
+			// GameMgr.GetCacheDateFileCoroutine: the characters' update dates (none: no cached character is out of date).
+			if (path.EndsWith("/chara_cache.txt"))
+			{
+				Send(ctx, new byte[0]);
+				return;
+			}
 			if (path != "/")
 			{
 				Console.Error.WriteLine("GameServer: nothing at " + path);
@@ -242,7 +248,8 @@ namespace GameServer
 			return "tk" + Interlocked.Increment(ref _token_no);
 		}
 
-		// Every data/<path>.json becomes <path>.dat, encrypted with the key its reader uses.
+		// Every data/<path>.json becomes <path>.dat, encrypted with the key its reader uses; every raw/<path> is
+		// served as it is (the SSP bundle manifest, a blank placeholder; the tutorial settings list).
 		void LoadDataFiles()
 		{
 			StringBuilder list = new StringBuilder();
@@ -251,6 +258,18 @@ namespace GameServer
 			names.Sort(StringComparer.Ordinal);
 			foreach (string res in names)
 			{
+				if (res.StartsWith("raw/"))
+				{
+					using (Stream s = asm.GetManifestResourceStream(res))
+					using (MemoryStream m = new MemoryStream())
+					{
+						s.CopyTo(m);
+						string raw = res.Substring("raw/".Length);
+						_files[raw] = m.ToArray();
+						list.Append(raw).Append(',').Append(Crypt.Md5(_files[raw])).Append('\n');
+					}
+					continue;
+				}
 				if (!res.StartsWith("data/"))
 				{
 					continue;
