@@ -31,12 +31,16 @@ namespace UnityEngine
 
         public static void Box(Rect position, string text, GUIStyle style) { }
 
-        public static string TextField(Rect position, string text) { return text; }
+        // What the player types (the start and tests): each text field drawn takes the next of these in place of its text.
+        internal static readonly System.Collections.Generic.Queue<string> typed = new System.Collections.Generic.Queue<string>();
 
-        public static string TextField(Rect position, string text, GUIStyle style) { return text; }
+        public static string TextField(Rect position, string text) { return typed.Count > 0 ? typed.Dequeue() : text; }
+
+        public static string TextField(Rect position, string text, GUIStyle style) { return TextField(position, text); }
 
         public static string TextField(Rect position, string text, int maxLength, GUIStyle style)
         {
+            text = TextField(position, text);
             return text != null && text.Length > maxLength ? text.Substring(0, maxLength) : text;
         }
 
