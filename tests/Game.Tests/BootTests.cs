@@ -1,0 +1,249 @@
+// The boot chain as the start joins it: scenes from the start's scene table, the player's taps, the game's server
+// stand-in on 127.0.0.1. The boot's classes are named (they come into the build with the rest of the game), and what
+// a screen shows is read as the start's "tree" reads it: the objects that are active and the text they show.
+using System;
+using System.IO;
+using System.Reflection;
+using Start;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    // Skipped while the boot chain's classes are not in the build (they come in with the rest of the game).
+    public class BootFactAttribute : FactAttribute
+    {
+        public BootFactAttribute()
+        {
+            if (Type.GetType("Title.TitleManager2, Game") == null) Skip = "the boot chain is not in this build yet";
+        }
+    }
+
+    [Collection("engine")]
+    public class BootTests
+    {
+        const string WrongIdOrPassword = "引き継ぎIDもしくは\r\nパスワードが違います｡\r\nもう一度入力してください｡";
+
+        static GameServer.Server server;
+
+        // The first test starts the game from the splash; the others go back to the top as the game itself does
+        // (Application.LoadLevel("_common"), which resets the game's systems). Each starts with no account on the
+        // device (the game's own way back to that: UserData.DeleteUserData), against one server and one data folder.
+        static void StartGame()
+        {
+            GUI.typed.Clear();
+            if (server == null)
+            {
+                Engine.Reset();
+                Application.dataRoot = Path.Combine(Path.GetTempPath(), "boot-tests-" + Guid.NewGuid().ToString("N"));
+                server = new GameServer.Server();
+                server.Start();
+                GameType("Common").GetField("DomainServerURL").SetValue(null, server.Url);
+                SceneTable.Fill();
+                Static("UserData", "DeleteUserData");
+                Engine.Build(SceneTable.First);
+            }
+            else
+            {
+                server.MainteMsg = null;
+                server.BinVerMsg = null;
+                Static("UserData", "DeleteUserData");
+                Application.LoadLevel("_common");
+            }
+            Engine.Exceptions = 0;
+            Assert.True(RunUntil(() => Application.loadedLevelName == "title" && Active("Canvas_DefaultDisplayObj_v5(Clone)/notBG/btn_start")), "the title shows its start button");
+        }
+
+        static bool RunUntil(Func<bool> done, int frames = 3000)
+        {
+            for (int i = 0; i < frames; i++)
+            {
+                if (done()) return true;
+                Engine.Run(1);
+            }
+            return done();
+        }
+
+        static bool Active(string path)
+        {
+            return GameObject.Find(path) != null;
+        }
+
+        static void Tap(string path)
+        {
+            GameObject target = GameObject.Find(path);
+            Assert.True(target != null, "no active object " + path);
+            Input.Tap(target);
+            Engine.Run(10);
+        }
+
+        // The text a screen object shows (TextUnit and the UI texts have a "text").
+        static string Text(string path)
+        {
+            foreach (Component c in GameObject.Find(path).GetComponents<Component>())
+            {
+                PropertyInfo text = c.GetType().GetProperty("text", typeof(string));
+                if (text != null) return (string)text.GetValue(c);
+            }
+            return null;
+        }
+
+        static Type GameType(string name)
+        {
+            return Type.GetType(name + ", Game", true);
+        }
+
+        static object Static(string type, string method, params object[] args)
+        {
+            return GameType(type).GetMethod(method, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, args);
+        }
+
+        static void LoadLevel(string scene)
+        {
+            object fade = Static("FadeManager", "GetInstance");
+            fade.GetType().GetMethod("LoadLevel").Invoke(fade, new object[] { scene, 0.2f, -0.2f });
+            Assert.True(RunUntil(() => Application.loadedLevelName == scene), "scene " + scene + " loads");
+            Engine.Run(60);
+        }
+
+        // Title (tap start) -> new game -> terms -> light setting -> download -> caution -> login bonus -> owner room.
+        static void BootToOwnerRoom()
+        {
+            StartGame();
+            Tap("Canvas_DefaultDisplayObj_v5(Clone)/notBG/btn_start");
+            if (Active("TitleManager2/_confirm_take_over_select/button_new")) Tap("TitleManager2/_confirm_take_over_select/button_new");
+            if (Active("TitleManager2/_windowConstitution/_approval_off"))
+            {
+                Tap("TitleManager2/_windowConstitution/_approval_off");
+                Tap("TitleManager2/_windowConstitution/_ok_btn");
+                Tap("DialogLightSetting_no_close(Clone)/_confirmSetting/_btnOk");
+                Tap("DialogLightSetting_no_close(Clone)/_confirmChanged/_btnOk");
+            }
+            Assert.True(RunUntil(() => Application.loadedLevelName == "caution" || Active("DownLoadSceneManager/_progrress_object/_comp_text") && Application.loadedLevelName == "downloading"));
+            if (Application.loadedLevelName == "downloading") Tap("DownLoadSceneManager/_progrress_object/_comp_text");
+            Assert.True(RunUntil(() => Application.loadedLevelName == "caution"), "the caution screen is reached");
+            Engine.Run(60);
+            Tap("CautionManager/_btnGotoNext");
+            Assert.True(RunUntil(() => Application.loadedLevelName == "ownerroom"), "the owner room is reached");
+        }
+
+        [BootFact]
+        public void Boot_goes_from_the_splash_through_title_terms_download_caution_and_login_bonus_to_the_owner_room()
+        {
+            BootToOwnerRoom();
+
+            Assert.Equal(0, Engine.Exceptions);
+            // create_user gave the account, kept by the game and saved in its local user DB.
+            Assert.NotEqual(-1, (int)Static("UserData", "GetUserId"));
+            Assert.True((bool)Static("UserData", "GetReadConstitutionFlag"));
+            Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "data/db/chara_data_m.dat")), "the master data was installed");
+        }
+
+        [BootFact]
+        public void Takeover_with_a_wrong_id_shows_the_wrong_id_or_password_message()
+        {
+            StartGame();
+            Tap("Canvas_DefaultDisplayObj_v5(Clone)/notBG/btn_start");
+            Tap("TitleManager2/_confirm_take_over_select/button_takeover");
+            Assert.True(Active("TitleManager2/_takeover_input"));
+
+            GUI.typed.Enqueue("NOSUCHID");
+            GUI.typed.Enqueue("password");
+            Engine.Run(1);
+            Tap("TitleManager2/_takeover_send");
+
+            Assert.True(RunUntil(() => Active("TitleManager2/_takeover_input_error")), "the takeover error window opens");
+            Assert.Equal(WrongIdOrPassword, Text("TitleManager2/_takeover_error_serihu"));
+            Assert.False(Active("TitleManager2/_takeover_input_success"));
+        }
+
+        [BootFact]
+        public void Takeover_with_an_empty_password_is_refused_before_the_server()
+        {
+            StartGame();
+            Tap("Canvas_DefaultDisplayObj_v5(Clone)/notBG/btn_start");
+            Tap("TitleManager2/_confirm_take_over_select/button_takeover");
+            GUI.typed.Enqueue("SOMEID");
+            GUI.typed.Enqueue("");
+            Engine.Run(1);
+            Tap("TitleManager2/_takeover_send");
+
+            Assert.True(Active("TitleManager2/_takeover_input_error"));
+            Assert.False(Active("TitleManager2/_takeover_input"));
+            Assert.Equal(WrongIdOrPassword, Text("TitleManager2/_takeover_error_serihu"));
+        }
+
+        [BootFact]
+        public void Maintenance_reply_raises_the_maintenance_panel_with_the_servers_message()
+        {
+            StartGame();
+            server.MainteMsg = "メンテナンス中です";
+            Tap("Canvas_DefaultDisplayObj_v5(Clone)/notBG/btn_start");
+            Tap("TitleManager2/_confirm_take_over_select/button_takeover");
+            GUI.typed.Enqueue("SOMEID");
+            GUI.typed.Enqueue("password");
+            Engine.Run(1);
+            Tap("TitleManager2/_takeover_send");
+
+            Assert.True(RunUntil(() => Active("sys:GameMgr/ErrorPanelMainte(Clone)")), "the maintenance panel opens");
+            Assert.Equal("メンテナンス中です", Text("sys:GameMgr/ErrorPanelMainte(Clone)/_msg"));
+        }
+
+        [BootFact]
+        public void Bin_version_reply_raises_the_update_panel_with_the_servers_message()
+        {
+            StartGame();
+            server.BinVerMsg = "新しいバージョンがあります";
+            Tap("Canvas_DefaultDisplayObj_v5(Clone)/notBG/btn_start");
+            Tap("TitleManager2/_confirm_take_over_select/button_takeover");
+            GUI.typed.Enqueue("SOMEID");
+            GUI.typed.Enqueue("password");
+            Engine.Run(1);
+            Tap("TitleManager2/_takeover_send");
+
+            Assert.True(RunUntil(() => Active("sys:GameMgr/ErrorPanelUpdate(Clone)")), "the update panel opens");
+            Assert.Equal("新しいバージョンがあります", Text("sys:GameMgr/ErrorPanelUpdate(Clone)/_msg"));
+            Assert.False(Active("TitleManager2/_takeover_input_success"));
+        }
+
+        [BootFact]
+        public void Name_change_refuses_an_empty_name()
+        {
+            BootToOwnerRoom();
+            LoadLevel("namechange");
+            string before = server.User["user"]["team_name"]?.ToString();
+
+            GUI.typed.Enqueue("");
+            Engine.Run(1);
+            Tap("NameChangeManager/_change_button");
+            Engine.Run(60);
+
+            // An empty field disables the change button: nothing is sent and the name stays.
+            Assert.Equal(before, server.User["user"]["team_name"]?.ToString());
+            Assert.Equal(0, Engine.Exceptions);
+
+            GUI.typed.Enqueue("NEWTEAM");
+            Engine.Run(1);
+            Tap("NameChangeManager/_change_button");
+            Assert.True(RunUntil(() => server.User["user"]["team_name"]?.ToString() == "NEWTEAM"), "a name is sent");
+        }
+
+        [BootFact]
+        public void Settings_screen_saves_the_volumes_when_it_ends()
+        {
+            BootToOwnerRoom();
+            LoadLevel("setting");
+            Static("AudioManager", "SetBGM_Volume", 0.3f);
+            Static("AudioManager", "SetSE_Volume", 0.7f);
+            Static("AudioManager", "SetVOICE_Volume", 0.1f);
+            LoadLevel("ownerroom");
+
+            // The settings are read back from the local user data file the screen saved.
+            object saved = Activator.CreateInstance(GameType("GameLib.LocalData"), Static("Common", "GetLocalFilePath", "user_data.dat"));
+            saved.GetType().GetMethod("Load").Invoke(saved, null);
+            Assert.Equal(0.3f, (float)saved.GetType().GetField("_volume_bgm").GetValue(saved), 3);
+            Assert.Equal(0.7f, (float)saved.GetType().GetField("_volume_se").GetValue(saved), 3);
+            Assert.Equal(0.1f, (float)saved.GetType().GetField("_volume_voice").GetValue(saved), 3);
+        }
+    }
+}
