@@ -22,7 +22,8 @@ namespace Start
                 Console.WriteLine("no scene named " + scene);
                 return 1;
             }
-            Engine.Build(scene);
+            if (Array.IndexOf(BootScenes, scene) >= 0) Engine.Build(scene);
+            else ToScene(scene);
             Engine.Run(frames);
             string line;
             while ((line = Console.ReadLine()) != null)
@@ -41,6 +42,17 @@ namespace Start
             }
             Console.WriteLine("scene " + Application.loadedLevelName + ", frame " + Time.frameCount + ", exceptions in game callbacks: " + Engine.Exceptions);
             return 0;
+        }
+
+        // The scenes of the boot; any other scene is reached as the game reaches it: "_common" sets the game's
+        // systems up and goes on to the title, from where the scene is loaded.
+        static readonly string[] BootScenes = { "splash", "_common", "title", "downloading", "caution", "login_bonus" };
+
+        static void ToScene(string scene)
+        {
+            Engine.Build("_common");
+            for (int i = 0; i < 6000 && Application.loadedLevelName != "title"; i++) Engine.Run(1);
+            FadeManager.GetInstance().LoadLevel(scene);
         }
 
         // The game's server stand-in on 127.0.0.1; the game's domain-server setting (Common.DomainServerURL, named
