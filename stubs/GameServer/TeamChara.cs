@@ -53,6 +53,53 @@ namespace GameServer
 			return list;
 		}
 
+		// HarfTimeEditManager.onGetPHPResponse: play_data_str is the match's JSON (score, player_ary of
+		// member_index / man_id); a starter's data is chara_data_ary[10 - member_index] (the rest null).
+		// Deck 1's starters play; no rental player.
+		[Web("web/deck/get_leage_harftime_data.php")]
+		JsonObject GetLeageHarftimeData(Dictionary<string, string> req)
+		{
+			JsonObject players = new JsonObject();
+			JsonObject charas = new JsonObject();
+			for (int i = 0; i <= 10; i++)
+			{
+				charas[i.ToString()] = null;
+			}
+			foreach (KeyValuePair<string, JsonNode> member in User["boot"]["deck_data"]["1"]["member_list"].AsObject())
+			{
+				int man_id = (int)member.Value;
+				if (man_id == 0)
+				{
+					continue;
+				}
+				int index = int.Parse(member.Key);
+				players[players.Count.ToString()] = new JsonObject { ["member_index"] = index, ["man_id"] = man_id };
+				charas[(10 - index).ToString()] = User["boot"]["chara_data"][man_id.ToString()].DeepClone();
+			}
+			JsonObject play_data = new JsonObject { ["score_1p"] = 1, ["score_2p"] = 0, ["player_ary"] = players };
+			return new JsonObject
+			{
+				["league_game_data"] = new JsonObject
+				{
+					["user_id"] = (int)User["user"]["user_id"],
+					["league_man_id"] = "0000010101",	// LeagueManIdStruct: type 00 (normal), league 0001, division 01, count 01
+					["select_deck_id"] = 1,
+					["select_formation_id"] = 1,
+					["play_data_str"] = play_data.ToJsonString(),
+				},
+				["chara_data_ary"] = charas,
+				["rental_data"] = new JsonObject(),
+			};
+		}
+
+		// NaviChara (the guide character's lines, asked for the ids not yet held): "serif_data" maps a chara id to
+		// its lines; none here.
+		[Web("web/chara/get_serif_data.php")]
+		JsonObject GetSerifData(Dictionary<string, string> req)
+		{
+			return new JsonObject { ["serif_data"] = new JsonObject() };
+		}
+
 		// StdManage.setManageDBData: the three facilities (type 0 company, 1 stadium, 2 clubhouse), the
 		// staff places, the characters that can be placed, and, as no local master file is installed,
 		// the build levels and the log lines in the reply.
