@@ -34,22 +34,22 @@ namespace Game.Tests
             GUI.typed.Clear();
             if (server == null)
             {
-                Engine.Reset();
                 Application.dataRoot = Path.Combine(Path.GetTempPath(), "boot-tests-" + Guid.NewGuid().ToString("N"));
                 server = new GameServer.Server();
                 server.Start();
                 GameType("Common").GetField("DomainServerURL").SetValue(null, server.Url);
                 SceneTable.Fill();
-                Static("UserData", "DeleteUserData");
+            }
+            server.MainteMsg = null;
+            server.BinVerMsg = null;
+            Static("UserData", "DeleteUserData");
+            // Once the game has run in this process (CommonManagerPage's first run is done), it goes back to the top.
+            if (!(bool)GameType("CommonManagerPage").GetField("_isInit", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))
+            {
+                Engine.Reset();
                 Engine.Build(SceneTable.First);
             }
-            else
-            {
-                server.MainteMsg = null;
-                server.BinVerMsg = null;
-                Static("UserData", "DeleteUserData");
-                Application.LoadLevel("_common");
-            }
+            else Application.LoadLevel("_common");
             Engine.Exceptions = 0;
             Assert.True(RunUntil(() => Application.loadedLevelName == "title" && Active("Canvas_DefaultDisplayObj_v5(Clone)/notBG/btn_start")), "the title shows its start button");
         }
