@@ -82,9 +82,9 @@ namespace UnityEngine
         {
             Component own = FindOwn(type);
             if (own != null) return own;
-            // A placeholder's renderer is a sprite's: the game's art is 2D sprites.
+            // A placeholder's renderer is a sprite's, its 2D collider a box: the game's art is 2D sprites.
             if (placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface)
-                return AddComponent(type == typeof(Renderer) ? typeof(SpriteRenderer) : type);
+                return AddComponent(type == typeof(Renderer) ? typeof(SpriteRenderer) : type == typeof(Collider2D) ? typeof(BoxCollider2D) : type);
             return null;
         }
 

@@ -219,9 +219,6 @@ namespace Game.Tests
         // the server sends.
         static OwnerRoomBanner Banners(params string[] urls)
         {
-            // The banner prefab's collider is a box (a placeholder would make a plain Collider2D).
-            GameObject prefab = (GameObject)Resources.Load("Prefabs/OwnerRoom/Banner");
-            if (prefab.GetComponents<BoxCollider2D>().Length == 0) prefab.AddComponent<BoxCollider2D>();
             GameObject root = new GameObject("Banners", false) { placeholder = true };
             OwnerRoomBanner banner = root.AddComponent<OwnerRoomBanner>();
             List<OwnerRoomBanner.BannerInfo> list = new List<OwnerRoomBanner.BannerInfo>();
