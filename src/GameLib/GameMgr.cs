@@ -179,6 +179,8 @@ namespace GameLib
 		
 		// チュートリアル.
 		protected Dictionary<int, int> _tutorialSceneList = new Dictionary<int, int>();
+		// チュートリアル進行(シーンごとの値): READY = 始める準備ができた.
+		public enum TUTORIAL { READY = 1 }
 		protected bool _isUpdateTutorialSceneList = false;
 		
 		// 特別ユーザーデータ.
