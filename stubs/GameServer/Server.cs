@@ -166,7 +166,8 @@ namespace GameServer
 				}
 			}
 			// The art is not here: an image answers empty (the client's textures are blank placeholders).
-			if (path.EndsWith(".png"))
+			// GameMgr.GetCacheDateFileCoroutine: the characters' update dates (none: no cached character is out of date).
+			if (path.EndsWith(".png") || path.EndsWith("/chara_cache.txt"))
 			{
 				Send(ctx, new byte[0]);
 				return;
@@ -249,7 +250,8 @@ namespace GameServer
 			return "tk" + Interlocked.Increment(ref _token_no);
 		}
 
-		// Every data/<path>.json becomes <path>.dat, encrypted with the key its reader uses.
+		// Every data/<path>.json becomes <path>.dat, encrypted with the key its reader uses; every raw/<path> is
+		// served as it is (the SSP bundle manifest, a blank placeholder; the tutorial settings list).
 		void LoadDataFiles()
 		{
 			StringBuilder list = new StringBuilder();
@@ -262,6 +264,18 @@ namespace GameServer
 				{
 					// Served as they are (story scripts).
 					_files[res.Substring("files/".Length)] = Encoding.UTF8.GetBytes(ReadResource(res));
+					continue;
+				}
+				if (res.StartsWith("raw/"))
+				{
+					using (Stream s = asm.GetManifestResourceStream(res))
+					using (MemoryStream m = new MemoryStream())
+					{
+						s.CopyTo(m);
+						string raw = res.Substring("raw/".Length);
+						_files[raw] = m.ToArray();
+						list.Append(raw).Append(',').Append(Crypt.Md5(_files[raw])).Append('\n');
+					}
 					continue;
 				}
 				if (!res.StartsWith("data/"))
