@@ -120,6 +120,7 @@ namespace GameServer
 			chara["user_id"] = LeagueRentalId;
 			chara["captain"] = 0;
 			chara["rental"] = 1;
+			chara["proper"] = LeagueProper();
 			return new JsonObject
 			{
 				["friend_user_id_ary"] = new JsonObject(),
@@ -155,6 +156,17 @@ namespace GameServer
 			};
 		}
 
+		// StdChara.CharaDataEx's position aptitudes ("proper"."total".position1..10) of another owner's player.
+		static JsonObject LeagueProper()
+		{
+			JsonObject total = new JsonObject();
+			for (int i = 1; i <= 10; i++)
+			{
+				total["position" + i] = 3;
+			}
+			return new JsonObject { ["total"] = total };
+		}
+
 		JsonObject RentalOwner()
 		{
 			JsonObject owner = League2UserInfo(false);
@@ -174,6 +186,7 @@ namespace GameServer
 			{
 				JsonObject row = c.Value.DeepClone().AsObject();
 				row["user_id"] = LeagueNpcId;
+				row["proper"] = LeagueProper();
 				charas[charas.Count.ToString()] = row;
 				nodes[nodes.Count.ToString()] = new JsonObject
 				{
