@@ -22,7 +22,15 @@ namespace Start
                 Console.WriteLine("no scene named " + scene);
                 return 1;
             }
-            Engine.Build(scene);
+            if (scene == SceneTable.First || scene == "_common") Engine.Build(scene);
+            else
+            {
+                // Another scene is reached as the game reaches it: "_common" sets the game up and goes on to the
+                // title, from where the named scene is loaded.
+                Engine.Build("_common");
+                for (int i = 0; i < 6000 && Application.loadedLevelName != "title"; i++) Engine.Run(1);
+                Application.LoadLevel(scene);
+            }
             Engine.Run(frames);
             string line;
             while ((line = Console.ReadLine()) != null)
