@@ -82,9 +82,13 @@ namespace UnityEngine
         {
             Component own = FindOwn(type);
             if (own != null) return own;
-            // A placeholder's renderer is a sprite's, its 2D collider a box: the game's art is 2D sprites.
+            // A placeholder's renderer is a sprite's (showing a blank sprite), its 2D collider a box: the game's art is 2D sprites.
             if (placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface)
-                return AddComponent(type == typeof(Renderer) ? typeof(SpriteRenderer) : type == typeof(Collider2D) ? typeof(BoxCollider2D) : type);
+            {
+                Component made = AddComponent(type == typeof(Renderer) ? typeof(SpriteRenderer) : type == typeof(Collider2D) ? typeof(BoxCollider2D) : type);
+                if (made is SpriteRenderer r) r.sprite = Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), new Vector2(0.5f, 0.5f));
+                return made;
+            }
             return null;
         }
 
