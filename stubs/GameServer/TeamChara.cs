@@ -54,7 +54,7 @@ namespace GameServer
 		}
 
 		// HarfTimeEditManager.onGetPHPResponse: play_data_str is the match's JSON (score, player_ary of
-		// member_index / man_id); a starter's data is chara_data_ary[10 - member_index] (the rest null).
+		// member_index / man_id / owner, substitution order, stamina now and max); a starter's data is chara_data_ary[10 - member_index] (the rest null).
 		// Deck 1's starters play; no rental player.
 		[Web("web/deck/get_leage_harftime_data.php")]
 		JsonObject GetLeageHarftimeData(Dictionary<string, string> req)
@@ -73,7 +73,11 @@ namespace GameServer
 					continue;
 				}
 				int index = int.Parse(member.Key);
-				players[players.Count.ToString()] = new JsonObject { ["member_index"] = index, ["man_id"] = man_id };
+				players[players.Count.ToString()] = new JsonObject
+				{
+					["member_index"] = index, ["man_id"] = man_id, ["owner_user_id"] = (int)User["user"]["user_id"],
+					["exchange_order"] = players.Count, ["stamina"] = 40, ["stamina_max"] = 50,
+				};
 				charas[(10 - index).ToString()] = User["boot"]["chara_data"][man_id.ToString()].DeepClone();
 			}
 			JsonObject play_data = new JsonObject { ["score_1p"] = 1, ["score_2p"] = 0, ["player_ary"] = players };
