@@ -12,11 +12,16 @@ namespace GameServer
 		public Dictionary<string, string> LastDeckUpdate;
 
 		// TeamSelectManager.onGetPHPResponse: "team_edit_res" is tab-separated, field 1 the released
-		// formation ids ("1,4,7"); "team_btl_data" is optional.
+		// formation ids ("1,4,7"); "team_btl_data" (TeamBtlData: "i" the user's, "w" the world's rows, '|'-separated)
+		// is read on the way in (none running here).
 		[Web("web/deck/get_deck_data.php")]
 		JsonObject GetDeckData(Dictionary<string, string> req)
 		{
-			return new JsonObject { ["team_edit_res"] = "0\t1" };
+			return new JsonObject
+			{
+				["team_edit_res"] = "0\t1",
+				["team_btl_data"] = new JsonObject { ["i"] = "", ["w"] = "" },
+			};
 		}
 
 		// TeamSelectManager.MakeEndSceneQueryParam: deck_data_list is a JSON map index -> { deck_id,
@@ -54,7 +59,8 @@ namespace GameServer
 		}
 
 		// HarfTimeEditManager.onGetPHPResponse: play_data_str is the match's JSON (score, player_ary of
-		// member_index / man_id / owner, substitution order, stamina now and max); a starter's data is chara_data_ary[10 - member_index] (the rest null).
+		// member_index / man_id / owner, substitution order, stamina now and max); member_index is the deck slot
+		// mirrored (10 - slot) and a starter's data is chara_data_ary[slot] (the rest null).
 		// Deck 1's starters play; no rental player.
 		[Web("web/deck/get_leage_harftime_data.php")]
 		JsonObject GetLeageHarftimeData(Dictionary<string, string> req)
@@ -65,20 +71,20 @@ namespace GameServer
 			{
 				charas[i.ToString()] = null;
 			}
-			foreach (KeyValuePair<string, JsonNode> member in User["boot"]["deck_data"]["1"]["member_list"].AsObject())
+			JsonObject members = User["boot"]["deck_data"]["1"]["member_list"].AsObject();
+			for (int slot = 10; slot >= 0; slot--)
 			{
-				int man_id = (int)member.Value;
+				int man_id = (int)members[slot.ToString()];
 				if (man_id == 0)
 				{
 					continue;
 				}
-				int index = int.Parse(member.Key);
 				players[players.Count.ToString()] = new JsonObject
 				{
-					["member_index"] = index, ["man_id"] = man_id, ["owner_user_id"] = (int)User["user"]["user_id"],
+					["member_index"] = 10 - slot, ["man_id"] = man_id, ["owner_user_id"] = (int)User["user"]["user_id"],
 					["exchange_order"] = players.Count, ["stamina"] = 40, ["stamina_max"] = 50,
 				};
-				charas[(10 - index).ToString()] = User["boot"]["chara_data"][man_id.ToString()].DeepClone();
+				charas[slot.ToString()] = User["boot"]["chara_data"][man_id.ToString()].DeepClone();
 			}
 			JsonObject play_data = new JsonObject { ["score_1p"] = 1, ["score_2p"] = 0, ["player_ary"] = players };
 			return new JsonObject

@@ -1,8 +1,15 @@
-// Rules of the team edit and management screens: the editors' undo/redo history and the facility
-// upgrade levels, costs and times that StdManage reads from the manage data.
+// The team edit, half-time, management, treatment, expedition and skill mixer screens as the start joins them (the
+// boot once, then each screen through "_common" and the title), and the rules they rest on: a deck is saved on leave
+// only when it changed, and the facility upgrade levels, costs and times that StdManage reads from the manage data.
+using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using GameLib;
 using Manage;
+using Start;
 using Team;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -10,44 +17,178 @@ namespace Game.Tests
 	[Collection("engine")]
 	public class TeamCharaTests
 	{
-		// A deck edit as TeamSelectManager records it: Do applies, Undo restores.
-		class SetValue : ICommand
+		static GameServer.Server server;
+		static string root;
+
+		static bool RunUntil(Func<bool> done, int frames = 3000)
 		{
-			readonly List<int> _deck; readonly int _from; readonly int _to;
-			public SetValue(List<int> deck, int to) { _deck = deck; _from = deck[0]; _to = to; }
-			public void Do() { _deck[0] = _to; }
-			public void Undo() { _deck[0] = _from; }
-			public void Redo() { Do(); }
+			for (int i = 0; i < frames && !done(); i++) Engine.Run(1);
+			return done();
+		}
+
+		static void Tap(string path)
+		{
+			GameObject target = GameObject.Find(path);
+			Assert.True(target != null, "no active object " + path);
+			Input.Tap(target);
+			Engine.Run(10);
+		}
+
+		static T Field<T>(object o, string name)
+		{
+			return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
+		}
+
+		static bool Started()
+		{
+			CommonManager manager = CommonManager.Instance as CommonManager;
+			return manager != null && manager._isPreparaionEnd;
+		}
+
+		// The first time, the game boots from the splash as a new player (title, terms, download, caution) into a
+		// data folder of its own; then, and every later time, the screen is reached as the start reaches it:
+		// "_common" sets the game's systems up, goes on to the title, and the screen is loaded from there.
+		static T Open<T>(string scene, bool started = true) where T : CommonManager
+		{
+			if (server == null)
+			{
+				server = new GameServer.Server();
+				server.Start();
+				root = Path.Combine(Path.GetTempPath(), "team-chara-tests-" + Guid.NewGuid().ToString("N"));
+				Engine.Reset();
+				Application.dataRoot = root;
+				Common.DomainServerURL = server.Url;
+				SceneTable.Fill();
+				UserData.DeleteUserData();
+				Engine.Build(SceneTable.First);
+				Assert.True(RunUntil(() => GameObject.Find("Canvas_DefaultDisplayObj_v5(Clone)/notBG/btn_start") != null));
+				Tap("Canvas_DefaultDisplayObj_v5(Clone)/notBG/btn_start");
+				Tap("TitleManager2/_confirm_take_over_select/button_new");
+				Tap("TitleManager2/_windowConstitution/_approval_off");
+				Tap("TitleManager2/_windowConstitution/_ok_btn");
+				Tap("DialogLightSetting_no_close(Clone)/_confirmSetting/_btnOk");
+				Tap("DialogLightSetting_no_close(Clone)/_confirmChanged/_btnOk");
+				Assert.True(RunUntil(() => GameObject.Find("DownLoadSceneManager/_progrress_object/_comp_text") != null));
+				Tap("DownLoadSceneManager/_progrress_object/_comp_text");
+				Assert.True(RunUntil(() => Application.loadedLevelName == "caution" && GameObject.Find("CautionManager/_btnGotoNext") != null));
+				Engine.Run(60);
+				Tap("CautionManager/_btnGotoNext");
+				Assert.True(RunUntil(() => Application.loadedLevelName == "ownerroom"), "the boot reaches the owner room");
+			}
+			// Another test class may have run in between, with its own server and data folder.
+			Application.dataRoot = root;
+			Common.DomainServerURL = server.Url;
+			SceneTable.Fill();
+			Application.LoadLevel("_common");
+			Assert.True(RunUntil(() => Application.loadedLevelName == "title", 6000), "the title is reached");
+			Engine.Exceptions = 0;
+			string last = "";
+			Application.logMessageReceived += (c, st, t) => { if (t == LogType.Exception) last += c + "\n"; };
+			Application.LoadLevel(scene);
+			Assert.True(RunUntil(() => Application.loadedLevelName == scene && (Started() || !started && CommonManager.Instance is T), 6000), scene + " starts " + CommonManager.Instance + " " + Engine.Exceptions + " " + Application.loadedLevelName + last);
+			Engine.Run(120);
+			return (T)CommonManager.Instance;
+		}
+
+		// The test's own user fields a full team: the seed's three players repeated (each its own man id) in the
+		// eleven places of deck 1, three more on the bench.
+		static void FullSquad()
+		{
+			var charas = server.User["boot"]["chara_data"].AsObject();
+			for (int man_id = 4; man_id <= 14; man_id++)
+			{
+				if (charas.ContainsKey(man_id.ToString())) continue;
+				var row = charas[((man_id - 1) % 3 + 1).ToString()].DeepClone().AsObject();
+				row["man_id"] = man_id;
+				row["captain"] = 0;
+				charas[man_id.ToString()] = row;
+			}
+			var deck = server.User["boot"]["deck_data"]["1"];
+			for (int i = 0; i < 11; i++) deck["member_list"][i.ToString()] = i + 1;
+			for (int i = 0; i < 3; i++) deck["bench_list"][i.ToString()] = 12 + i;
+		}
+
+		static string Members(Deck2.DeckData deck)
+		{
+			return string.Join(",", deck._member_list);
 		}
 
 		[Fact]
-		public void UndoRedoRestoresEditsAndANewEditDropsTheRedoSide()
+		public void Team_edit_shows_the_decks_and_a_swap_of_two_starters_is_saved_on_leave()
 		{
-			var deck = new List<int> { 1 };
-			var history = new UndoRedoManager();
-			int undo_changes = 0, redo_changes = 0;
-			history.CanUndoChange += (s, e) => undo_changes++;
-			history.CanRedoChange += (s, e) => redo_changes++;
+			Open<ManageManager>("manage", false);
+			FullSquad();
+			TeamSelectManager team = Open<TeamSelectManager>("team_edit");
+			var decks = Field<Dictionary<int, Deck2.DeckData>>(team, "_userDeckDataList");
+			Assert.Equal("1,2,3,4,5,6,7,8,9,10,11", Members(decks[1]));
 
-			history.Do(new SetValue(deck, 2));
-			history.Do(new SetValue(deck, 3));
-			Assert.True(history.CanUndo);
-			Assert.Equal(1, undo_changes);		// only the first edit makes undo available
+			server.LastDeckUpdate = null;
+			team.SwapDeckChara(0, false, 1, false);
+			Assert.Equal("2,1,3,4,5,6,7,8,9,10,11", Members(decks[1]));
+			FadeManager.GetInstance().LoadLevel("ownerroom");
+			Assert.True(RunUntil(() => server.LastDeckUpdate != null, 600), "exe_update_deck is sent on leave");
 
-			history.Undo();
-			Assert.Equal(2, deck[0]);
-			Assert.True(history.CanRedo);
-			history.Undo();
-			Assert.Equal(1, deck[0]);
-			Assert.False(history.CanUndo);
+			// only deck 1 changed: one entry, index 0, deck_id 1
+			var sent = LitJson.JsonMapper.ToObject(server.LastDeckUpdate["deck_data_list"]);
+			Assert.Equal(1, sent.Count);
+			Assert.Equal("1", (string)sent["0"]["deck_id"]);
+			Assert.Equal("2,1,3,4,5,6,7,8,9,10,11", (string)sent["0"]["deck_man_id_ary"]);
+			Assert.True(RunUntil(() => Application.loadedLevelName == "ownerroom", 600));
+			Assert.Equal(0, Engine.Exceptions);
+		}
 
-			history.Redo();
-			Assert.Equal(2, deck[0]);
+		[Fact]
+		public void An_undone_swap_leaves_the_deck_as_it_was_and_nothing_is_sent_on_leave()
+		{
+			Open<ManageManager>("manage", false);
+			FullSquad();
+			TeamSelectManager team = Open<TeamSelectManager>("team_edit");
+			var decks = Field<Dictionary<int, Deck2.DeckData>>(team, "_userDeckDataList");
+			string before = Members(decks[1]);
 
-			history.Do(new SetValue(deck, 5));
-			Assert.False(history.CanRedo);
-			Assert.Equal(5, deck[0]);
-			Assert.Equal(2, redo_changes);		// made available by the first undo, dropped by the new edit
+			team.SwapDeckChara(0, false, 2, false);
+			Assert.NotEqual(before, Members(decks[1]));
+			team.btnClickUndo();
+			Assert.Equal(before, Members(decks[1]));
+			team.btnClickRedo();
+			Assert.NotEqual(before, Members(decks[1]));
+			team.btnClickUndo();
+
+			server.LastDeckUpdate = null;
+			FadeManager.GetInstance().LoadLevel("ownerroom");
+			Assert.True(RunUntil(() => Application.loadedLevelName == "ownerroom", 600));
+			Assert.Null(server.LastDeckUpdate);
+		}
+
+		[Fact]
+		public void Half_time_lists_the_starters_of_the_match()
+		{
+			Open<ManageManager>("manage", false);
+			FullSquad();
+			HarfTimeEditManager half = Open<HarfTimeEditManager>("league_game_halftime");
+			var starters = Field<List<StdChara.CharaDataEx>>(half, "_league_deck_data");
+			Assert.Equal(new[] { 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11 }, starters.ConvertAll(c => c._man_id));
+			Assert.Equal(0, Engine.Exceptions);
+		}
+
+		[Fact]
+		public void Manage_treatment_expedition_and_skill_mixer_show_their_servers_data()
+		{
+			Open<ManageManager>("manage");
+			Assert.Equal(new[] { 0, 1, 2 }, StdManage.getManageBuildDataList(0).ConvertAll(d => d._type));
+			Assert.Equal(0, Engine.Exceptions);
+
+			Open<Treatment.TreatmentManager>("treatment");
+			Assert.Equal(3, Treatment.StdTreatment.getAccountItemNum());
+			Assert.Equal(0, Engine.Exceptions);
+
+			Open<Expedition.ExpeditionManager>("expedition");
+			Assert.Equal(1, UserDataManager.GetInstance()._expeditionData._expeditionLv);
+			Assert.Equal(0, Engine.Exceptions);
+
+			Open<SkillMixer.SkillMixerManager>("skill_mixer");
+			Assert.Equal(10, UserDataManager.GetInstance()._skillMixerData._use_heart_num);
+			Assert.Equal(0, Engine.Exceptions);
 		}
 
 		// The manage data as get_manage_data answers it: each facility at a level, three master levels a facility.
