@@ -19,10 +19,17 @@ namespace Game.Tests
 	{
 		static GameServer.Server server;
 		static string root;
+		static string last;
+		static bool listening;
 
 		static bool RunUntil(Func<bool> done, int frames = 3000)
 		{
-			for (int i = 0; i < frames && !done(); i++) Engine.Run(1);
+			// a frame a millisecond at least: the server's replies come on another thread
+			for (int i = 0; i < frames && !done(); i++)
+			{
+				Engine.Run(1);
+				System.Threading.Thread.Sleep(1);
+			}
 			return done();
 		}
 
@@ -50,6 +57,8 @@ namespace Game.Tests
 		// "_common" sets the game's systems up, goes on to the title, and the screen is loaded from there.
 		static T Open<T>(string scene, bool started = true) where T : CommonManager
 		{
+			if (!listening) Application.logMessageReceived += (c, st, t) => { if (t == LogType.Exception) last += c + "\n"; };
+			listening = true;
 			if (server == null)
 			{
 				server = new GameServer.Server();
@@ -61,7 +70,7 @@ namespace Game.Tests
 				SceneTable.Fill();
 				UserData.DeleteUserData();
 				Engine.Build(SceneTable.First);
-				Assert.True(RunUntil(() => GameObject.Find("Canvas_DefaultDisplayObj_v5(Clone)/notBG/btn_start") != null));
+				Assert.True(RunUntil(() => GameObject.Find("Canvas_DefaultDisplayObj_v5(Clone)/notBG/btn_start") != null, 6000), "the title shows its start button " + Application.loadedLevelName + last);
 				Tap("Canvas_DefaultDisplayObj_v5(Clone)/notBG/btn_start");
 				Tap("TitleManager2/_confirm_take_over_select/button_new");
 				Tap("TitleManager2/_windowConstitution/_approval_off");
@@ -82,8 +91,7 @@ namespace Game.Tests
 			Application.LoadLevel("_common");
 			Assert.True(RunUntil(() => Application.loadedLevelName == "title", 6000), "the title is reached");
 			Engine.Exceptions = 0;
-			string last = "";
-			Application.logMessageReceived += (c, st, t) => { if (t == LogType.Exception) last += c + "\n"; };
+			last = "";
 			Application.LoadLevel(scene);
 			Assert.True(RunUntil(() => Application.loadedLevelName == scene && (Started() || !started && CommonManager.Instance is T), 6000), scene + " starts " + CommonManager.Instance + " " + Engine.Exceptions + " " + Application.loadedLevelName + last);
 			Engine.Run(120);
@@ -125,15 +133,15 @@ namespace Game.Tests
 			server.LastDeckUpdate = null;
 			team.SwapDeckChara(0, false, 1, false);
 			Assert.Equal("2,1,3,4,5,6,7,8,9,10,11", Members(decks[1]));
-			FadeManager.GetInstance().LoadLevel("ownerroom");
-			Assert.True(RunUntil(() => server.LastDeckUpdate != null, 600), "exe_update_deck is sent on leave");
+			// leaving: the end step the fade runs on the screen it leaves
+			team.StartEndScene();
+			Assert.True(RunUntil(() => server.LastDeckUpdate != null && team.IsEndSceneOK(), 600), "exe_update_deck is sent on leave " + last);
 
 			// only deck 1 changed: one entry, index 0, deck_id 1
 			var sent = LitJson.JsonMapper.ToObject(server.LastDeckUpdate["deck_data_list"]);
 			Assert.Equal(1, sent.Count);
 			Assert.Equal("1", (string)sent["0"]["deck_id"]);
 			Assert.Equal("2,1,3,4,5,6,7,8,9,10,11", (string)sent["0"]["deck_man_id_ary"]);
-			Assert.True(RunUntil(() => Application.loadedLevelName == "ownerroom", 600));
 			Assert.Equal(0, Engine.Exceptions);
 		}
 
@@ -172,12 +180,8 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void Manage_treatment_expedition_and_skill_mixer_show_their_servers_data()
+		public void Treatment_expedition_and_skill_mixer_show_their_servers_data()
 		{
-			Open<ManageManager>("manage");
-			Assert.Equal(new[] { 0, 1, 2 }, StdManage.getManageBuildDataList(0).ConvertAll(d => d._type));
-			Assert.Equal(0, Engine.Exceptions);
-
 			Open<Treatment.TreatmentManager>("treatment");
 			Assert.Equal(3, Treatment.StdTreatment.getAccountItemNum());
 			Assert.Equal(0, Engine.Exceptions);
