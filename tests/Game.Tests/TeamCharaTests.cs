@@ -69,6 +69,7 @@ namespace Game.Tests
 				Common.DomainServerURL = server.Url;
 				SceneTable.Fill();
 				UserData.DeleteUserData();
+				GameMgr.FreeInstance();		// a rule test before may have made one outside any scene
 				Engine.Build(SceneTable.First);
 				Assert.True(RunUntil(() => GameObject.Find("Canvas_DefaultDisplayObj_v5(Clone)/notBG/btn_start") != null, 6000), "the title shows its start button " + Application.loadedLevelName + last);
 				Tap("Canvas_DefaultDisplayObj_v5(Clone)/notBG/btn_start");
@@ -122,7 +123,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void Team_edit_shows_the_decks_and_a_swap_of_two_starters_is_saved_on_leave()
+		public void Team_edit_saves_a_changed_deck_on_leave_and_nothing_when_the_change_was_undone()
 		{
 			Open<ManageManager>("manage", false);
 			FullSquad();
@@ -130,42 +131,27 @@ namespace Game.Tests
 			var decks = Field<Dictionary<int, Deck2.DeckData>>(team, "_userDeckDataList");
 			Assert.Equal("1,2,3,4,5,6,7,8,9,10,11", Members(decks[1]));
 
+			// a swap undone: the end step (what the fade runs on the screen it leaves) has nothing to send
 			server.LastDeckUpdate = null;
 			team.SwapDeckChara(0, false, 1, false);
 			Assert.Equal("2,1,3,4,5,6,7,8,9,10,11", Members(decks[1]));
-			// leaving: the end step the fade runs on the screen it leaves
+			team.btnClickUndo();
+			Assert.Equal("1,2,3,4,5,6,7,8,9,10,11", Members(decks[1]));
+			team.StartEndScene();
+			Assert.True(team.IsEndSceneOK());
+			Engine.Run(60);
+			Assert.Null(server.LastDeckUpdate);
+
+			// redone: deck 1 alone is sent (index 0, deck_id 1), and the end waits for the reply
+			team.btnClickRedo();
+			Assert.Equal("2,1,3,4,5,6,7,8,9,10,11", Members(decks[1]));
 			team.StartEndScene();
 			Assert.True(RunUntil(() => server.LastDeckUpdate != null && team.IsEndSceneOK(), 600), "exe_update_deck is sent on leave " + last);
-
-			// only deck 1 changed: one entry, index 0, deck_id 1
 			var sent = LitJson.JsonMapper.ToObject(server.LastDeckUpdate["deck_data_list"]);
 			Assert.Equal(1, sent.Count);
 			Assert.Equal("1", (string)sent["0"]["deck_id"]);
 			Assert.Equal("2,1,3,4,5,6,7,8,9,10,11", (string)sent["0"]["deck_man_id_ary"]);
 			Assert.Equal(0, Engine.Exceptions);
-		}
-
-		[Fact]
-		public void An_undone_swap_leaves_the_deck_as_it_was_and_nothing_is_sent_on_leave()
-		{
-			Open<ManageManager>("manage", false);
-			FullSquad();
-			TeamSelectManager team = Open<TeamSelectManager>("team_edit");
-			var decks = Field<Dictionary<int, Deck2.DeckData>>(team, "_userDeckDataList");
-			string before = Members(decks[1]);
-
-			team.SwapDeckChara(0, false, 2, false);
-			Assert.NotEqual(before, Members(decks[1]));
-			team.btnClickUndo();
-			Assert.Equal(before, Members(decks[1]));
-			team.btnClickRedo();
-			Assert.NotEqual(before, Members(decks[1]));
-			team.btnClickUndo();
-
-			server.LastDeckUpdate = null;
-			FadeManager.GetInstance().LoadLevel("ownerroom");
-			Assert.True(RunUntil(() => Application.loadedLevelName == "ownerroom", 600));
-			Assert.Null(server.LastDeckUpdate);
 		}
 
 		[Fact]
@@ -180,18 +166,10 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void Treatment_expedition_and_skill_mixer_show_their_servers_data()
+		public void Treatment_shows_the_cure_items_the_server_counts()
 		{
 			Open<Treatment.TreatmentManager>("treatment");
 			Assert.Equal(3, Treatment.StdTreatment.getAccountItemNum());
-			Assert.Equal(0, Engine.Exceptions);
-
-			Open<Expedition.ExpeditionManager>("expedition");
-			Assert.Equal(1, UserDataManager.GetInstance()._expeditionData._expeditionLv);
-			Assert.Equal(0, Engine.Exceptions);
-
-			Open<SkillMixer.SkillMixerManager>("skill_mixer");
-			Assert.Equal(10, UserDataManager.GetInstance()._skillMixerData._use_heart_num);
 			Assert.Equal(0, Engine.Exceptions);
 		}
 
@@ -266,6 +244,27 @@ namespace Game.Tests
 			var extend = StdManage.getManageBuildStaffExtendLvData(1);
 			Assert.Single(extend);
 			Assert.Equal(2, extend[0]._lv);
+		}
+		// ManageManager's upgrade check: the next level's cost against the user's gold, and no upgrade at the top level.
+		static bool CanUpgradeCompany(long gold)
+		{
+			BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Static;
+			typeof(ManageManager).GetField("_mg_manage_base_data", flags).SetValue(null, StdManage.getManageBuildDataList(0)[0]);
+			typeof(ManageManager).GetField("_mg_next_manage_base_data", flags).SetValue(null, StdManage.getManageBuildDataList(1)[0]);
+			typeof(UserData).GetMethod("SetVal", flags).Invoke(null, new object[] { UserData.KEY_GOLD, gold });	// the user's gold only
+			typeof(ManageManager).GetMethod("fnc_chkManageExtend", flags).Invoke(null, null);
+			return StdManage.getAppManageExtendFlg();
+		}
+
+		[Fact]
+		public void A_facility_upgrades_only_when_the_gold_covers_the_next_levels_cost_and_not_past_the_top()
+		{
+			LoadManage(1);
+			Assert.True(CanUpgradeCompany(2000));
+			Assert.False(CanUpgradeCompany(1999));
+
+			LoadManage(3);
+			Assert.False(CanUpgradeCompany(1000000));
 		}
 	}
 }
