@@ -85,6 +85,7 @@ namespace Game.Tests
 				Tap("CautionManager/_btnGotoNext");
 				Assert.True(RunUntil(() => Application.loadedLevelName == "ownerroom"), "the boot reaches the owner room");
 			}
+			FullSquad();
 			// Another test class may have run in between, with its own server and data folder.
 			Application.dataRoot = root;
 			Common.DomainServerURL = server.Url;
@@ -99,8 +100,8 @@ namespace Game.Tests
 			return (T)CommonManager.Instance;
 		}
 
-		// The test's own user fields a full team: the seed's three players repeated (each its own man id) in the
-		// eleven places of deck 1, three more on the bench.
+		// After the boot the test's own user fields a full team: the seed's three players repeated (each its own man
+		// id) in the eleven places of deck 1, three more on the bench.
 		static void FullSquad()
 		{
 			var charas = server.User["boot"]["chara_data"].AsObject();
@@ -125,8 +126,6 @@ namespace Game.Tests
 		[Fact]
 		public void Team_edit_saves_a_changed_deck_on_leave_and_nothing_when_the_change_was_undone()
 		{
-			Open<ManageManager>("manage", false);
-			FullSquad();
 			TeamSelectManager team = Open<TeamSelectManager>("team_edit");
 			var decks = Field<Dictionary<int, Deck2.DeckData>>(team, "_userDeckDataList");
 			Assert.Equal("1,2,3,4,5,6,7,8,9,10,11", Members(decks[1]));
@@ -157,8 +156,6 @@ namespace Game.Tests
 		[Fact]
 		public void Half_time_lists_the_starters_of_the_match()
 		{
-			Open<ManageManager>("manage", false);
-			FullSquad();
 			HarfTimeEditManager half = Open<HarfTimeEditManager>("league_game_halftime");
 			var starters = Field<List<StdChara.CharaDataEx>>(half, "_league_deck_data");
 			Assert.Equal(new[] { 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11 }, starters.ConvertAll(c => c._man_id));
@@ -172,7 +169,13 @@ namespace Game.Tests
 			Assert.Equal(3, Treatment.StdTreatment.getAccountItemNum());
 			Assert.Equal(0, Engine.Exceptions);
 		}
+	}
 
+	// The rules the management screen rests on, from the manage data as StdManage reads it (a class of its own: its
+	// static data stays out of the screens' runs above).
+	[Collection("engine")]
+	public class TeamCharaRuleTests
+	{
 		// The manage data as get_manage_data answers it: each facility at a level, three master levels a facility.
 		static Dictionary<string, object> ManageReply(int company_lv)
 		{
