@@ -3,6 +3,9 @@ using Start;
 using UnityEngine;
 using Xunit;
 
+// The engine stand-in and the game keep static state (the scene, the clock, the user): one test at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Game.Tests
 {
     [Collection("engine")]
