@@ -59,24 +59,41 @@ namespace UnityEngine
                 if (value == null) f.SetValue(b, "");
                 return;
             }
+            // A scene's array or list of objects holds at least one (the code reads [0] of them): one placeholder.
             if (t.IsArray)
             {
-                if (value == null) f.SetValue(b, Array.CreateInstance(t.GetElementType(), 0));
+                if (value != null) return;
+                object one = Blank(b, t.GetElementType(), f.Name + "0");
+                Array array = Array.CreateInstance(t.GetElementType(), one == null ? 0 : 1);
+                if (one != null) array.SetValue(one, 0);
+                f.SetValue(b, array);
                 return;
             }
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
             {
-                if (value == null) f.SetValue(b, Activator.CreateInstance(t));
+                if (value != null) return;
+                IList list = (IList)Activator.CreateInstance(t);
+                object one = Blank(b, t.GetGenericArguments()[0], f.Name + "0");
+                if (one != null) list.Add(one);
+                f.SetValue(b, list);
                 return;
             }
-            if (!typeof(Object).IsAssignableFrom(t) || t.IsAbstract || (Object)value != null) return;
+            if (!typeof(Object).IsAssignableFrom(t) || (Object)value != null) return;
+            object blank = Blank(b, t, f.Name);
+            if (blank != null) f.SetValue(b, blank);
+        }
+
+        // A placeholder child object (with the component asked for) or a blank asset; null for what is no engine object.
+        static object Blank(MonoBehaviour b, Type t, string name)
+        {
+            if (!typeof(Object).IsAssignableFrom(t) || t.IsAbstract || t == typeof(Object)) return null;
             if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
             {
-                var g = new GameObject(f.Name) { placeholder = true };
+                var g = new GameObject(name) { placeholder = true };
                 g.transform.Attach(b.transform);
-                f.SetValue(b, t == typeof(GameObject) ? (object)g : g.GetComponent(t));
+                return t == typeof(GameObject) ? (object)g : g.GetComponent(t);
             }
-            else if (t != typeof(Object)) f.SetValue(b, Asset(t, f.Name));
+            return Asset(t, name);
         }
     }
 }
