@@ -8,6 +8,9 @@ using Start;
 using UnityEngine;
 using Xunit;
 
+// The engine stand-in and the game keep static state (the scene, the clock, the user): one test at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Game.Tests
 {
     // Skipped while the boot chain's classes are not in the build (they come in with the rest of the game).
