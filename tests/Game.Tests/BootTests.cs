@@ -43,8 +43,11 @@ namespace Game.Tests
             server.MainteMsg = null;
             server.BinVerMsg = null;
             Static("UserData", "DeleteUserData");
-            // Once the game has run in this process (CommonManagerPage's first run is done), it goes back to the top.
-            if (!(bool)GameType("CommonManagerPage").GetField("_isInit", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))
+            // Once the game has run in this process, it goes back to the top as the game does ("_common" resets its
+            // systems); a game never started starts at the splash.
+            bool started = (bool)GameType("CommonManagerPage").GetField("_isInit", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)
+                || GameType("GameLib.GameMgr").GetField("s_instance", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null) != null;
+            if (!started)
             {
                 Engine.Reset();
                 Engine.Build(SceneTable.First);
