@@ -36,16 +36,42 @@ namespace Game.Tests
             return GameObject.Find(path);
         }
 
-        // The boot as the game runs it: "_common" sets the game up and goes on to the title; from there the owner
-        // room loads as the title's start loads it.
-        static void ToOwnerRoom()
+        static void Tap(string path)
+        {
+            GameObject target = Part(path);
+            Assert.True(target != null, "no active object " + path);
+            Input.Tap(target);
+            Engine.Run(10);
+        }
+
+        // The boot as a new player goes through it: title (start), new game, terms, light setting, download, caution,
+        // then the owner room once its scene has started.
+        static GameServer.Server ToOwnerRoom()
         {
             Engine.Reset();
+            Application.dataRoot = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "room-tests-" + Guid.NewGuid().ToString("N"));
+            GameServer.Server server = StartServer();
             SceneTable.Fill();
-            Application.LoadLevel("_common");
-            Assert.True(RunUntil(() => Application.loadedLevelName == "title", 6000));
-            FadeManager.Instance.LoadLevel("ownerroom");
-            Assert.True(RunUntil(() => Application.loadedLevelName == "ownerroom" && Started(), 6000));
+            UserData.DeleteUserData();
+            Engine.Build(SceneTable.First);
+            Assert.True(RunUntil(() => Part("Canvas_DefaultDisplayObj_v5(Clone)/notBG/btn_start") != null, 3000));
+            Tap("Canvas_DefaultDisplayObj_v5(Clone)/notBG/btn_start");
+            if (Part("TitleManager2/_confirm_take_over_select/button_new") != null) Tap("TitleManager2/_confirm_take_over_select/button_new");
+            if (Part("TitleManager2/_windowConstitution/_approval_off") != null)
+            {
+                Tap("TitleManager2/_windowConstitution/_approval_off");
+                Tap("TitleManager2/_windowConstitution/_ok_btn");
+                Tap("DialogLightSetting_no_close(Clone)/_confirmSetting/_btnOk");
+                Tap("DialogLightSetting_no_close(Clone)/_confirmChanged/_btnOk");
+            }
+            Assert.True(RunUntil(() => Application.loadedLevelName == "caution"
+                || Application.loadedLevelName == "downloading" && Part("DownLoadSceneManager/_progrress_object/_comp_text") != null, 3000));
+            if (Application.loadedLevelName == "downloading") Tap("DownLoadSceneManager/_progrress_object/_comp_text");
+            Assert.True(RunUntil(() => Application.loadedLevelName == "caution", 3000));
+            Engine.Run(60);
+            Tap("CautionManager/_btnGotoNext");
+            Assert.True(RunUntil(() => Application.loadedLevelName == "ownerroom" && Started(), 3000));
+            return server;
         }
 
         static bool Started()
@@ -81,11 +107,9 @@ namespace Game.Tests
         [Fact]
         public void A_tap_on_the_story_badge_of_the_owner_room_opens_the_story_list()
         {
-            GameServer.Server server = StartServer();
+            GameServer.Server server = ToOwnerRoom();
             try
             {
-                ToOwnerRoom();
-
                 Input.Tap(Part("OwnerRoomManager/_onwerRoomBh/_scenarioNoticeIcon"));
 
                 Assert.True(RunUntil(() => Application.loadedLevelName == "scenario_select", 600));
@@ -99,10 +123,9 @@ namespace Game.Tests
         [Fact]
         public void A_story_shows_its_lines_takes_an_answer_and_returns_to_the_owner_room()
         {
-            GameServer.Server server = StartServer();
+            GameServer.Server server = ToOwnerRoom();
             try
             {
-                ToOwnerRoom();
                 ChoicePrefab();
                 StdAdv._next_scene = null;
                 StdAdv.LoadLevel("00200001", "ownerroom");
