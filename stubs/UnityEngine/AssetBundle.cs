@@ -18,7 +18,8 @@ namespace UnityEngine
 
         public Object[] LoadAllAssets(Type type) { return new Object[0]; }
 
-        public T[] LoadAllAssets<T>() where T : Object { return new T[0]; }
+        // A bundle of the game's 2D art holds at least its texture (DelaySprite takes the first one).
+        public T[] LoadAllAssets<T>() where T : Object { return typeof(T) == typeof(Texture2D) ? new[] { (T)Placeholders.Asset(typeof(T), name) } : new T[0]; }
 
         public Object LoadAsset(string name, Type type) { return Placeholders.Asset(type, name); }
 

@@ -14,12 +14,25 @@ using SCRIPT_COMMAND = Adv.StdAdv.SCRIPT_COMMAND;
 namespace Game.Tests
 {
     [Collection("engine")]
-    public class RoomMenuTests
+    public class RoomMenuTests : IDisposable
     {
+        // One server for these tests, as the game keeps talking to the address it was given; the address the
+        // game had before is given back after each test.
+        static GameServer.Server server;
+        readonly string _url_before = Common.DomainServerURL;
+
+        public void Dispose()
+        {
+            Common.DomainServerURL = _url_before;
+        }
+
         static GameServer.Server StartServer()
         {
-            GameServer.Server server = new GameServer.Server();
-            server.Start();
+            if (server == null)
+            {
+                server = new GameServer.Server();
+                server.Start();
+            }
             Common.DomainServerURL = server.Url;
             return server;
         }
@@ -44,34 +57,58 @@ namespace Game.Tests
             Engine.Run(10);
         }
 
-        // The boot as a new player goes through it: title (start), new game, terms, light setting, download, caution,
-        // then the owner room once its scene has started.
-        static GameServer.Server ToOwnerRoom()
+        // The boot as the player goes through it: title (start), then as they come up new game, terms, light setting,
+        // download and caution, until the owner room has started. The game starts from the splash once a process
+        // (until "_common" has set it up), as a new player in a data folder of its own; after that it goes back to the
+        // top through "_common", which resets its systems, with the same player.
+        static void ToOwnerRoom()
         {
-            Engine.Reset();
-            Application.dataRoot = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "room-tests-" + Guid.NewGuid().ToString("N"));
-            GameServer.Server server = StartServer();
+            bool booted = (bool)typeof(CommonManagerPage).GetField("_isInit", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            if (!booted)
+            {
+                Engine.Reset();
+                FreeGame();
+                Application.dataRoot = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "room-tests-" + Guid.NewGuid().ToString("N"));
+            }
+            StartServer();
             SceneTable.Fill();
-            UserData.DeleteUserData();
-            Engine.Build(SceneTable.First);
+            if (booted)
+            {
+                Application.LoadLevel("_common");
+            }
+            else
+            {
+                UserData.DeleteUserData();
+                Engine.Build(SceneTable.First);
+            }
             Assert.True(RunUntil(() => Part("Canvas_DefaultDisplayObj_v5(Clone)/notBG/btn_start") != null, 3000));
             Tap("Canvas_DefaultDisplayObj_v5(Clone)/notBG/btn_start");
-            if (Part("TitleManager2/_confirm_take_over_select/button_new") != null) Tap("TitleManager2/_confirm_take_over_select/button_new");
-            if (Part("TitleManager2/_windowConstitution/_approval_off") != null)
+            string[] steps =
             {
-                Tap("TitleManager2/_windowConstitution/_approval_off");
-                Tap("TitleManager2/_windowConstitution/_ok_btn");
-                Tap("DialogLightSetting_no_close(Clone)/_confirmSetting/_btnOk");
-                Tap("DialogLightSetting_no_close(Clone)/_confirmChanged/_btnOk");
+                "TitleManager2/_confirm_take_over_select/button_new",
+                "TitleManager2/_windowConstitution/_approval_off",
+                "TitleManager2/_windowConstitution/_ok_btn",
+                "DialogLightSetting_no_close(Clone)/_confirmSetting/_btnOk",
+                "DialogLightSetting_no_close(Clone)/_confirmChanged/_btnOk",
+                "DownLoadSceneManager/_progrress_object/_comp_text",
+                "CautionManager/_btnGotoNext",
+            };
+            for (int i = 0; i < 3000 && !(Application.loadedLevelName == "ownerroom" && Started()); i++)
+            {
+                foreach (string step in steps)
+                {
+                    if (Part(step) != null) Tap(step);
+                }
+                Engine.Run(1);
             }
-            Assert.True(RunUntil(() => Application.loadedLevelName == "caution"
-                || Application.loadedLevelName == "downloading" && Part("DownLoadSceneManager/_progrress_object/_comp_text") != null, 3000));
-            if (Application.loadedLevelName == "downloading") Tap("DownLoadSceneManager/_progrress_object/_comp_text");
-            Assert.True(RunUntil(() => Application.loadedLevelName == "caution", 3000));
-            Engine.Run(60);
-            Tap("CautionManager/_btnGotoNext");
-            Assert.True(RunUntil(() => Application.loadedLevelName == "ownerroom" && Started(), 3000));
-            return server;
+            Assert.True(Application.loadedLevelName == "ownerroom" && Started());
+        }
+
+        // The game's own release of its manager (GameLib.GameMgr, internal), whose system object a reset engine has
+        // destroyed: the next start makes a new one.
+        static void FreeGame()
+        {
+            Type.GetType("GameLib.GameMgr, Game").GetMethod("FreeInstance", BindingFlags.Static | BindingFlags.Public).Invoke(null, null);
         }
 
         static bool Started()
@@ -84,6 +121,24 @@ namespace Game.Tests
         static string Shown()
         {
             return Part("AdvManager/_message/_message/_text").GetComponent<TextUnit>()._text;
+        }
+
+        // The story scene's scroll as the scene holds it: one page, under which the story's characters are placed.
+        static void StoryScenePage()
+        {
+            Action build = Engine.Scenes["adv_scenario"];
+            Engine.Scenes["adv_scenario"] = () =>
+            {
+                build();
+                GameObject root = Part("AdvManager");
+                GameObject scroll_obj = new GameObject("_scroll", false) { placeholder = true };
+                scroll_obj.transform.SetParent(root.transform);
+                ScrollControl scroll = scroll_obj.AddComponent<ScrollControl>();
+                GameObject page = new GameObject("page", false) { placeholder = true };
+                page.transform.SetParent(scroll_obj.transform);
+                ((List<GameObject>)typeof(ScrollControl).GetField("_list", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(scroll)).Add(page);
+                typeof(AdvManager).GetField("_scroll", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(root.GetComponent<AdvManager>(), scroll);
+            };
         }
 
         // The choice dialog's prefab as the game holds it: ConfirmAdvSelect with its three answer units.
@@ -104,67 +159,49 @@ namespace Game.Tests
             units.SetValue(select, list);
         }
 
+        // One boot a run: the game goes through its boot once a process (a second boot stops in the download).
         [Fact]
-        public void A_tap_on_the_story_badge_of_the_owner_room_opens_the_story_list()
+        public void From_the_owner_room_a_story_plays_through_a_choice_back_to_the_room_and_the_story_badge_opens_the_list()
         {
-            GameServer.Server server = ToOwnerRoom();
-            try
+            ToOwnerRoom();
+            ChoicePrefab();
+            StoryScenePage();
+            StdAdv._next_scene = null;
+            StdAdv.LoadLevel("00200001", "ownerroom");
+            Assert.True(RunUntil(() => Application.loadedLevelName == "adv_scenario" && Started(), 3000));
+
+            // Each tap finishes the line being typed, or moves on; the effects (shake, fades) end by themselves.
+            List<string> shown = new List<string>();
+            Transform confirm_parent = Part("AdvManager/_script/_obj_confirm_parent").transform;
+            for (int i = 0; i < 40 && confirm_parent.childCount == 0; i++)
             {
-                Input.Tap(Part("OwnerRoomManager/_onwerRoomBh/_scenarioNoticeIcon"));
-
-                Assert.True(RunUntil(() => Application.loadedLevelName == "scenario_select", 600));
+                shown.Add(Shown());
+                ((AdvManager)CommonManager.Instance).Action();
+                Engine.Run(60);
             }
-            finally
+            Assert.Contains("ある日のこと。", shown);
+            Assert.Contains("どうする？", shown);
+
+            // The third SELECT row opened the choice; the second answer leads to 00200003, which ends with
+            // SCENE ownerroom.
+            Assert.Equal(1, confirm_parent.childCount);
+            ConfirmAdvSelect confirm = confirm_parent.GetChild(0).GetComponent<ConfirmAdvSelect>();
+            ConfirmAdvSelectUnit answer = confirm.transform.GetChild(1).GetComponent<ConfirmAdvSelectUnit>();
+            Input.Tap(answer.transform.Find("_button").gameObject);
+            Assert.True(RunUntil(() => StdAdv._adv_id == "00200003", 60));
+            Assert.True(RunUntil(() => Application.loadedLevelName == "adv_scenario" && Started(), 3000));
+
+            for (int i = 0; i < 10 && Application.loadedLevelName == "adv_scenario"; i++)
             {
-                server.Stop();
+                shown.Add(Shown());
+                ((AdvManager)CommonManager.Instance).Action();
+                Engine.Run(60);
             }
-        }
+            Assert.Contains("電話は鳴りやんだ。", shown);
+            Assert.True(RunUntil(() => Application.loadedLevelName == "ownerroom" && Started(), 3000));
 
-        [Fact]
-        public void A_story_shows_its_lines_takes_an_answer_and_returns_to_the_owner_room()
-        {
-            GameServer.Server server = ToOwnerRoom();
-            try
-            {
-                ChoicePrefab();
-                StdAdv._next_scene = null;
-                StdAdv.LoadLevel("00200001", "ownerroom");
-                Assert.True(RunUntil(() => Application.loadedLevelName == "adv_scenario" && Started(), 3000));
-
-                // Each tap finishes the line being typed, or moves on; the effects (shake, fades) end by themselves.
-                List<string> shown = new List<string>();
-                Transform confirm_parent = Part("AdvManager/_script/_obj_confirm_parent").transform;
-                for (int i = 0; i < 40 && confirm_parent.childCount == 0; i++)
-                {
-                    shown.Add(Shown());
-                    ((AdvManager)CommonManager.Instance).Action();
-                    Engine.Run(60);
-                }
-                Assert.Contains("ある日のこと。", shown);
-                Assert.Contains("どうする？", shown);
-
-                // The third SELECT row opened the choice; the second answer leads to 00200003, which ends with
-                // SCENE ownerroom.
-                Assert.Equal(1, confirm_parent.childCount);
-                ConfirmAdvSelect confirm = confirm_parent.GetChild(0).GetComponent<ConfirmAdvSelect>();
-                ConfirmAdvSelectUnit answer = confirm.transform.GetChild(1).GetComponent<ConfirmAdvSelectUnit>();
-                Input.Tap(answer.transform.Find("_button").gameObject);
-                Assert.True(RunUntil(() => StdAdv._adv_id == "00200003", 60));
-                Assert.True(RunUntil(() => Application.loadedLevelName == "adv_scenario" && Started(), 3000));
-
-                for (int i = 0; i < 10 && Application.loadedLevelName == "adv_scenario"; i++)
-                {
-                    shown.Add(Shown());
-                    ((AdvManager)CommonManager.Instance).Action();
-                    Engine.Run(60);
-                }
-                Assert.Contains("電話は鳴りやんだ。", shown);
-                Assert.True(RunUntil(() => Application.loadedLevelName == "ownerroom", 600));
-            }
-            finally
-            {
-                server.Stop();
-            }
+            Input.Tap(Part("OwnerRoomManager/_onwerRoomBh/_scenarioNoticeIcon"));
+            Assert.True(RunUntil(() => Application.loadedLevelName == "scenario_select", 600));
         }
 
         [Fact]
@@ -236,6 +273,8 @@ namespace Game.Tests
             script.Next(chara, "CHARA_DELETE", "", "");
             Assert.Equal(-1, chara.GetId());
             Assert.Equal(POS.NONE, chara.GetPos());
+            Engine.Reset();
+            FreeGame();
         }
 
         // The banner strip: a placeholder OwnerRoomBanner (as a scene would hold it) set up with banners whose targets
