@@ -180,21 +180,29 @@ namespace GameServer
 		[Web("web/league2/exe_matching_league_game.php")]
 		JsonObject ExeMatchingLeagueGame(Dictionary<string, string> req)
 		{
-			JsonObject charas = new JsonObject();
-			JsonObject nodes = new JsonObject();
+			List<JsonNode> players = new List<JsonNode>();
 			foreach (KeyValuePair<string, JsonNode> c in User["boot"]["chara_data"].AsObject())
 			{
-				JsonObject row = c.Value.DeepClone().AsObject();
+				players.Add(c.Value);
+			}
+			// A full team: 11 starters and 7 on the bench (Deck2.DeckData), the user's players repeated.
+			JsonObject charas = new JsonObject();
+			JsonObject nodes = new JsonObject();
+			for (int i = 0; i < 18; i++)
+			{
+				JsonObject row = players[i % players.Count].DeepClone().AsObject();
 				row["user_id"] = LeagueNpcId;
+				row["man_id"] = i + 1;
+				row["captain"] = i == 0 ? 1 : 0;
 				row["proper"] = LeagueProper();
-				charas[charas.Count.ToString()] = row;
-				nodes[nodes.Count.ToString()] = new JsonObject
+				charas[i.ToString()] = row;
+				nodes[i.ToString()] = new JsonObject
 				{
-					["deck_index"] = nodes.Count,
+					["deck_index"] = i,
 					["user_id"] = LeagueNpcId,
-					["chara_man_id"] = (int)row["man_id"],
+					["chara_man_id"] = i + 1,
 					["owner_user_id"] = LeagueNpcId,
-					["owner_id_type"] = 0,
+					["owner_id_type"] = 2,
 				};
 			}
 			return new JsonObject
