@@ -1,0 +1,237 @@
+// The league screens: league2_select (pick a league, division, rental player and deck, start the match) and
+// league2_result (the result the server sends, then back to select), run as the start runs them, against the
+// game's server stand-in.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Text.Json.Nodes;
+using League2Result;
+using League2Select;
+using Start;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    [Collection("engine")]
+    public class LeagueTests
+    {
+        static GameServer.Server _server;
+
+        // The server stand-in (one for the tests: the game keeps the domains it was given), the game's domains
+        // pointed at it, and the user as user.json seeds it.
+        static GameServer.Server Server()
+        {
+            if (_server == null)
+            {
+                _server = new GameServer.Server();
+                _server.Start();
+            }
+            _server.User = new GameServer.Server().User;
+            Common.DomainServerURL = _server.Url;
+            return _server;
+        }
+
+        // Runs frames until done() holds (the server answers on its own thread: at most a minute), then asserts it.
+        static void RunUntil(Func<bool> done)
+        {
+            DateTime end = DateTime.Now.AddSeconds(60);
+            while (!done() && DateTime.Now < end)
+            {
+                Engine.Run(1);
+            }
+            Assert.True(done(), "not reached (scene " + Application.loadedLevelName + ")");
+        }
+
+        static bool Started()
+        {
+            CommonManager manager = CommonManager.Instance as CommonManager;
+            return manager != null && manager._isPreparaionEnd;
+        }
+
+        // The sub-window the select screen shows.
+        static League2Select.SubWnd Active(Main_League2Select root)
+        {
+            return (League2Select.SubWnd)typeof(Main_League2Select).GetField("_active_sub_wnd", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(root);
+        }
+
+        static T Find<T>() where T : UnityEngine.Object
+        {
+            return (T)UnityEngine.Object.FindObjectOfType(typeof(T));
+        }
+
+        static bool _booted;
+
+        // The game from its start, once for these tests: the common scene (caches, GameMgr) leads to the title.
+        // Each test then starts from the seed user with a full team.
+        static GameServer.Server Boot()
+        {
+            GameServer.Server server = Server();
+            FullTeam(server);
+            if (!_booted)
+            {
+                Engine.Reset();
+                SceneTable.Fill();
+                Application.LoadLevel("_common");
+                RunUntil(() => Application.loadedLevelName == "title" && Started());
+                _booted = true;
+            }
+            return server;
+        }
+
+        // A league team is full: deck 1 holds 11 starters and 7 on the bench (Deck2.DeckData), the seed's
+        // three players repeated under their own man ids.
+        static void FullTeam(GameServer.Server server)
+        {
+            JsonObject charas = server.User["boot"]["chara_data"].AsObject();
+            List<JsonNode> seed = new List<JsonNode>();
+            foreach (KeyValuePair<string, JsonNode> c in charas) seed.Add(c.Value);
+            JsonObject members = new JsonObject();
+            JsonObject bench = new JsonObject();
+            for (int i = 0; i < 18; i++)
+            {
+                JsonObject row = seed[i % seed.Count].DeepClone().AsObject();
+                row["man_id"] = i + 1;
+                row["captain"] = i == 0 ? 1 : 0;
+                charas[(i + 1).ToString()] = row;
+                if (i < 11) members[i.ToString()] = i + 1;
+                else bench[(i - 11).ToString()] = i + 1;
+            }
+            server.User["boot"]["deck_data"]["1"]["member_list"] = members;
+            server.User["boot"]["deck_data"]["1"]["bench_list"] = bench;
+        }
+
+        static Main_League2Select LoadSelect()
+        {
+            Application.LoadLevel("league2_select");
+            Engine.Run(1);
+            RunUntil(() => Application.loadedLevelName == "league2_select" && Started());
+            return Find<Main_League2Select>();
+        }
+
+        // The job: league 1, its first division, the active deck, start.
+        [Fact]
+        public void PickLeagueDivisionAndDeckThenTheMatchStarts()
+        {
+            GameServer.Server server = Boot();
+            Main_League2Select root = LoadSelect();
+            League2DivisionDataM division = root.GetDivisionDataM(1, 1);
+
+            // No rental player on offer (a rental row's parts are blank placeholders): on from the rental window.
+            var rental = server.Handlers["web/league2/get_rental_data.php"];
+            server.Handlers["web/league2/get_rental_data.php"] = req => new System.Text.Json.Nodes.JsonObject();
+            root.GetSubWndClass<SubWnd_LeagueSelect>().SetSelectDivision(division);
+            RunUntil(() => Active(root) is SubWnd_DivisionConfirm);
+            root.GetSubWndClass<SubWnd_DivisionConfirm>().SetSelectOK();
+            RunUntil(() => Active(root) is SubWnd_RentalSelect);
+            server.Handlers["web/league2/get_rental_data.php"] = rental;
+            root.GetSubWndClass<SubWnd_RentalSelect>().MoveNextWnd();
+            RunUntil(() => Active(root) is SubWnd_TeamEdit);
+            root.GetSubWndClass<SubWnd_TeamEdit>().SetSelectOK();
+
+            // The line-up window is given both teams (its players' SSP figures come from bundles the
+            // engine stand-in leaves blank); the start goes through the select screen's submit.
+            RunUntil(() => root.GetSubWndClass<SubWnd_GameStarting>().GetEnemyUserData() != null);
+            root.StartCoroutine(root.Coroutine_LeaugeSubmit());
+
+            RunUntil(() => Application.loadedLevelName == "league_game2");
+            Assert.Equal(1, (int)server.User["league2"]["league_id"]);
+            Assert.Equal(1, (int)server.User["league2"]["division_id"]);
+        }
+
+        // What the select screen's row of a division offers: the one of its cases that shows.
+        static string Offered(League2DivisionDataM division)
+        {
+            foreach (League2DivisionOne row in UnityEngine.Object.FindObjectsOfType<League2DivisionOne>())
+            {
+                if (row.GetDivisionDataM() == division)
+                {
+                    List<string> shown = new List<string>();
+                    foreach (string c in new[] { "_case_challenge", "_case_retry", "_case_cannot_challenge" })
+                    {
+                        if (row.transform.Find(c).gameObject.activeSelf) shown.Add(c);
+                    }
+                    return string.Join(",", shown);
+                }
+            }
+            throw new Exception("no row for division " + division);
+        }
+
+        // A division with an unlock condition stays locked until the division it names is cleared; a cleared
+        // division is offered again as a retry.
+        [Fact]
+        public void SecondDivisionUnlocksOnceTheFirstIsCleared()
+        {
+            GameServer.Server server = Boot();
+            Main_League2Select root = LoadSelect();
+            Assert.Equal("_case_challenge", Offered(root.GetDivisionDataM(1, 1)));
+            Assert.Equal("_case_cannot_challenge", Offered(root.GetDivisionDataM(1, 2)));
+
+            server.User["league2"]["divisions"]["1-1"]["clear_flg"] = 1;
+            root = LoadSelect();
+            Assert.Equal("_case_retry", Offered(root.GetDivisionDataM(1, 1)));
+            Assert.Equal("_case_challenge", Offered(root.GetDivisionDataM(1, 2)));
+        }
+
+        // A won match: the result shows the score, the join and win rewards of the division, and the
+        // gold from before to after; the division's win points count the win. Back to select after.
+        [Fact]
+        public void ResultShowsTheRewardsOfAWinAndReturnsToSelect()
+        {
+            GameServer.Server server = Boot();
+            LoadSelect();
+            server.User["league2"]["counted"] = false;
+            server.User["league2_match"] = new System.Text.Json.Nodes.JsonObject
+            {
+                ["state"] = 5, ["score_1p"] = 2, ["score_2p"] = 1, ["result"] = "1", ["score"] = "2-1", ["rand_seed"] = 1, ["play_data_str"] = "",
+            };
+
+            Application.LoadLevel("league2_result");
+            Engine.Run(1);
+            RunUntil(() => Application.loadedLevelName == "league2_result" && Started());
+            Main_League2Result root = Find<Main_League2Result>();
+
+            League2ResultDataI result = root.GetLeagueResultData();
+            Assert.True(result.IsWinResult());
+            Assert.Equal(new[] { 2, 1 }, result.GetScoreValAry());
+            List<RewardNode> rewards = result.GetRewardItemAllList();
+            Assert.Equal(2, rewards.Count);
+            Assert.Equal(ObjectManager.OBJ_TYPE.ITEM, rewards[0]._type);     // join: rental point x1
+            Assert.Equal(13, rewards[0]._id);
+            Assert.Equal(ObjectManager.OBJ_TYPE.G, rewards[1]._type);        // win: 500 G
+            Assert.Equal(500, rewards[1]._num);
+            Assert.Equal(200, Common.GetCalcSum(result.GetRewardGoldAry()));  // reward_g_base 100, doubled on a win
+            long[] gold = result.GetUserGoldAry();
+            Assert.Equal(gold[0] + 200, gold[1]);
+            Assert.Equal(3, root.GetDivisionDataI()._now_win_point);
+
+            root.MoveNextScene("league2_select");
+            RunUntil(() => Application.loadedLevelName == "league2_select");
+        }
+
+        // A reply with an error code: the game's error panel opens with the server's message.
+        [Fact]
+        public void ErrorReplyOpensTheErrorPanel()
+        {
+            GameServer.Server server = Boot();
+            var handler = server.Handlers["web/league2/get_league_data.php"];
+            server.Handlers["web/league2/get_league_data.php"] = req => new System.Text.Json.Nodes.JsonObject
+            {
+                ["res_code"] = GameServer.Server.ERROR,
+                ["err_message"] = "league closed",
+            };
+            try
+            {
+                Application.LoadLevel("league2_select");
+                ErrorPanel panel = null;
+                RunUntil(() => (panel = Find<ErrorPanel>()) != null && panel.gameObject.activeInHierarchy);
+                TextUnit msg = (TextUnit)typeof(ErrorPanel).GetField("_msg", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(panel);
+                Assert.Equal("league closed", msg._text);
+            }
+            finally
+            {
+                server.Handlers["web/league2/get_league_data.php"] = handler;
+            }
+        }
+    }
+}
