@@ -165,9 +165,14 @@ namespace GameServer
 					return;
 				}
 			}
-			// The art is not here: an image answers empty (the client's textures are blank placeholders).
 			// GameMgr.GetCacheDateFileCoroutine: the characters' update dates (none: no cached character is out of date).
-			if (path.EndsWith(".png") || path.EndsWith("/chara_cache.txt"))
+			if (path.EndsWith("/chara_cache.txt"))
+			{
+				Send(ctx, new byte[0]);
+				return;
+			}
+			// The art is not here: an image answers empty (the client's textures are blank placeholders).
+			if (path.EndsWith(".png"))
 			{
 				Send(ctx, new byte[0]);
 				return;
@@ -260,12 +265,6 @@ namespace GameServer
 			names.Sort(StringComparer.Ordinal);
 			foreach (string res in names)
 			{
-				if (res.StartsWith("files/"))
-				{
-					// Served as they are (story scripts).
-					_files[res.Substring("files/".Length)] = Encoding.UTF8.GetBytes(ReadResource(res));
-					continue;
-				}
 				if (res.StartsWith("raw/"))
 				{
 					using (Stream s = asm.GetManifestResourceStream(res))
@@ -276,6 +275,12 @@ namespace GameServer
 						_files[raw] = m.ToArray();
 						list.Append(raw).Append(',').Append(Crypt.Md5(_files[raw])).Append('\n');
 					}
+					continue;
+				}
+				if (res.StartsWith("files/"))
+				{
+					// Served as they are (story scripts).
+					_files[res.Substring("files/".Length)] = Encoding.UTF8.GetBytes(ReadResource(res));
 					continue;
 				}
 				if (!res.StartsWith("data/"))
