@@ -72,6 +72,8 @@ namespace GameServer
 					["target_team_name"] = "CPU",
 					["play_data_str"] = (string)match["play_data_str"],
 				},
+				["my_formation_data"] = LeagueFormation(),
+				["target_formation_data"] = LeagueFormation(),
 				["my_deck_chara_data_ex_meta_ary"] = LeagueDeck((int)User["user"]["user_id"], 0),
 				["tgt_deck_chara_data_ex_meta_ary"] = LeagueDeck(0, 1000),
 				["league_info_data"] = new JsonObject
@@ -96,6 +98,24 @@ namespace GameServer
 			};
 		}
 
+		// LeagueGame2.GetFormationPosAry_Test: the eleven places of formation 1 (4-4-2, as in formation_data_m), "lpos1" the keeper.
+		static readonly string[] FormationPos = { "GK", "DF", "DF", "DF", "DF", "MF", "MF", "MF", "MF", "FW", "FW" };
+		static readonly int[] FormationX = { 50, 15, 38, 62, 85, 15, 38, 62, 85, 38, 62 };
+		static readonly int[] FormationY = { 5, 25, 22, 22, 25, 55, 50, 50, 55, 80, 80 };
+
+		static JsonObject LeagueFormation()
+		{
+			JsonObject formation = new JsonObject { ["formation_id"] = 1 };
+			for (int i = 0; i < 11; i++)
+			{
+				formation["lpos" + (i + 1)] = new JsonObject
+				{
+					["postion"] = FormationPos[i], ["x"] = FormationX[i], ["y"] = FormationY[i], ["position_index"] = i,
+				};
+			}
+			return formation;
+		}
+
 		// LeagueUtil.CreateLeagueManId: league type 00 (NORMAL), league 0001, division 01, count 01.
 		const string LeagueManId = "0000010101";
 
@@ -114,9 +134,18 @@ namespace GameServer
 				row["user_id"] = user_id;
 				row["man_id"] = man_id_base + i + 1;
 				row["captain"] = i == 0 ? 1 : 0;
+				row["proper"] = new JsonObject { ["total"] = Proper() };
 				deck[i.ToString()] = row;
 			}
 			return deck;
+		}
+
+		// StdChara.CharaDataEx "proper": each position's aptitude level (StdChara.GetPositionProperLv), 1 everywhere.
+		static JsonObject Proper()
+		{
+			JsonObject total = new JsonObject();
+			for (int i = 1; i <= 10; i++) total["position" + i] = 1;
+			return total;
 		}
 
 		// Fire-and-forget save of the match state (LeagueGame2.SendSaveData_forMetaObj).
