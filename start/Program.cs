@@ -26,10 +26,11 @@ namespace Start
             else
             {
                 // Another scene is reached as the game reaches it: "_common" sets the game up and goes on to the
-                // title, from where the named scene is loaded.
+                // title, from where the game's fade manager loads the named scene.
                 Engine.Build("_common");
                 for (int i = 0; i < 6000 && Application.loadedLevelName != "title"; i++) Engine.Run(1);
-                Application.LoadLevel(scene);
+                object fade = Type.GetType("FadeManager, Game").GetMethod("GetInstance").Invoke(null, null);
+                fade.GetType().GetMethod("LoadLevel").Invoke(fade, new object[] { scene, 0.2f, -0.2f });
             }
             Engine.Run(frames);
             string line;

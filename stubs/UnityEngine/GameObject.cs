@@ -84,7 +84,12 @@ namespace UnityEngine
             if (own != null) return own;
             // A placeholder's renderer is a sprite's: the game's art is 2D sprites.
             if (placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface)
-                return AddComponent(type == typeof(Renderer) ? typeof(SpriteRenderer) : type);
+            {
+                Component made = AddComponent(type == typeof(Renderer) ? typeof(SpriteRenderer) : type);
+                // and it shows a blank sprite, as a scene's sprite renderer shows its art.
+                if (made is SpriteRenderer) ((SpriteRenderer)made).sprite = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f));
+                return made;
+            }
             return null;
         }
 
