@@ -176,7 +176,7 @@ namespace GameServer
 			return new JsonObject();
 		}
 
-		// The end of the match: the result ("a-b" score, Def.RESULT_VAL_*) is kept, the match is over.
+		// The end of the match: the result ("a-b" score, Def.RESULT_VAL_*, the shoot-out's kicks) is kept, the match is over.
 		[Web("web/league2/exe_result_league_game.php")]
 		JsonObject ExeResultLeagueGame(Dictionary<string, string> req)
 		{
@@ -184,6 +184,7 @@ namespace GameServer
 			match["state"] = LeagueResult;
 			if (req.ContainsKey("result")) match["result"] = req["result"];
 			if (req.ContainsKey("score")) match["score"] = req["score"];
+			if (req.ContainsKey("pk_result")) match["pk_result"] = req["pk_result"];
 			return new JsonObject { ["result_success_flg"] = 1 };
 		}
 	}

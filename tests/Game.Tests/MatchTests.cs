@@ -1,12 +1,61 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
 using LeagueGame2;
+using Start;
 using UnityEngine;
 using Xunit;
 
 // The match's rules (src/LeagueGame2): the one-on-one checks of LeagueUtil, the AI's choice of a command
 // from what a panel offers, and stamina, each with the match's random seed fixed.
+[Collection("engine")]
 public class MatchTests
 {
+	static bool RunUntil(Func<bool> done, int frames)
+	{
+		for (int i = 0; i < frames && !done(); i++) Engine.Run(1);
+		return done();
+	}
+
+	// The match as the game reaches it: "_common" sets the game up and goes on to the title, the fade manager loads
+	// league_game2, whose start reply comes from the server stand-in; both halves play with every command chosen by
+	// the AI (semi-auto), and the end hands over to league2_result.
+	[Fact]
+	public void A_whole_match_plays_to_the_result_and_the_result_sent_is_the_goals_scored()
+	{
+		Engine.Reset();
+		Application.dataRoot = Path.Combine(Path.GetTempPath(), "match-tests-" + Guid.NewGuid().ToString("N"));
+		GameServer.Server server = new GameServer.Server();
+		server.Start();
+		Common.DomainServerURL = server.Url;
+		SceneTable.Fill();
+		Application.LoadLevel("_common");
+		Assert.True(RunUntil(() => Application.loadedLevelName == "title", 6000));
+		Engine.Exceptions = 0;
+		UnityEngine.Random.seed = 2026;
+		FadeManager.Instance.LoadLevel(LeagueGame2.LeagueGame2.GetSceneName());
+		Assert.True(RunUntil(() => Application.loadedLevelName == "league2_result", 60000), "the match reaches its result");
+		Assert.Equal(0, Engine.Exceptions);
+
+		// The score sent with the result is the one the goals left on the server (exe_goal_score).
+		JsonObject match = server.User["league2_match"].AsObject();
+		int score_1p = (int)match["score_1p"], score_2p = (int)match["score_2p"];
+		Assert.Equal(score_1p + "-" + score_2p, (string)match["score"]);
+		int result = int.Parse((string)match["result"]);
+		if (score_1p != score_2p)
+		{
+			Assert.Equal(score_1p > score_2p ? Def.RESULT_VAL_WIN : Def.RESULT_VAL_LOSE, result);
+			return;
+		}
+		// A draw goes to the shoot-out: "|is_enemy,kicker,keeper,is_goal|" per kick; the side with more goals wins.
+		string[][] kicks = ((string)match["pk_result"]).Split('|', StringSplitOptions.RemoveEmptyEntries).Select(k => k.Split(',')).ToArray();
+		int goals_1p = kicks.Count(k => k[0] == "0" && k[3] == "1"), goals_2p = kicks.Count(k => k[0] == "1" && k[3] == "1");
+		Assert.NotEqual(goals_1p, goals_2p);
+		Assert.Equal(goals_1p > goals_2p ? Def.RESULT_VAL_PK_WIN : Def.RESULT_VAL_PK_LOSE, result);
+	}
+
 	static LeagueGame2.LeagueGame2 NewLeague(int seed)
 	{
 		LeagueGame2.LeagueGame2 league = new GameObject("LeagueGame2").AddComponent<LeagueGame2.LeagueGame2>();
