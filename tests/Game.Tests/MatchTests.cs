@@ -34,7 +34,7 @@ public class MatchTests
 		Application.LoadLevel("_common");
 		Assert.True(RunUntil(() => Application.loadedLevelName == "title", 6000));
 		Engine.Exceptions = 0;
-		UnityEngine.Random.seed = 2026;
+		UnityEngine.Random.seed = 1;	// this seed: a goal each (1-1), then the shoot-out
 		FadeManager.Instance.LoadLevel(LeagueGame2.LeagueGame2.GetSceneName());
 		Assert.True(RunUntil(() => Application.loadedLevelName == "league2_result", 60000), "the match reaches its result");
 		Assert.Equal(0, Engine.Exceptions);
