@@ -223,4 +223,63 @@ public class MatchTests
 		Assert.Equal(10, player.GetStamina());
 		Assert.True(player.GetCmdNode().IsCmdType(CMD_TYPE.DRIBBLE));
 	}
+
+	// A side for the shoot-out: ten outfielders (shoot 10, 20, ... 100, technic 0) and a keeper with the given technic.
+	static LeagueGame2.Chara[] PKSide<T>(int man_id_base, int shoot, int keeper_technic) where T : LeagueGame2.Chara, new()
+	{
+		LeagueGame2.Chara[] side = new LeagueGame2.Chara[11];
+		for (int i = 0; i < 11; i++)
+		{
+			T chara = new T();
+			bool keeper = i == 10;
+			StdChara.CharaDataEx data = new StdChara.CharaDataEx { _man_id = man_id_base + i, _param = new Dictionary<int, int>(), _now_appearance_data = new StdChara.AppearanceData() };
+			for (int p = 0; p < 9; p++) data._param[p] = 50;
+			data._shoot = keeper ? 0 : shoot * (i + 1);
+			data._technic = keeper ? keeper_technic : 0;
+			chara.SetData(data);
+			chara._formation_data = new FormationData();
+			chara._formation_data.Set(0, 0, keeper ? POSITION_TYPE.GK : POSITION_TYPE.FW_CF, Vector2.zero, "position" + (keeper ? 10 : 1), i);
+			side[i] = chara;
+		}
+		return side;
+	}
+
+	// PKManager's shoot-out (its Battle, run by the match when the second half ends level) on the league's seeded random.
+	static PKManager ShootOut(LeagueGame2.LeagueGame2 league, LeagueGame2.Chara[] players, LeagueGame2.Chara[] enemies)
+	{
+		PKManager pk = new GameObject("DialogPK2").AddComponent<PKManager>();
+		typeof(PKManager).GetField("_league", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(pk, league);
+		typeof(PKManager).GetMethod("Battle", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(pk, new object[] { players, enemies, true });
+		return pk;
+	}
+
+	[Fact]
+	public void Shoot_out_takes_the_best_shooters_first_and_stops_once_the_trailing_side_cannot_catch_up()
+	{
+		LeagueGame2.LeagueGame2 league = NewLeague(11);
+		// The player's kicks always score (the enemy keeper brings 0); the enemy's never do (1..10 shoot against 75000).
+		PKManager pk = ShootOut(league, PKSide<Player>(1, 10, 100000), PKSide<Enemy>(100, 1, 0));
+		PKManager.ResultData[] kicks = pk.GetResultData();
+		Assert.Equal(new[] { 1, 0, 1, 0, 1, 0 }, kicks.Select(k => k._is_goal).ToArray());
+		Assert.Equal(new[] { 10, 9, 8 }, kicks.Where(k => k._is_enemy == 0).Select(k => k._kicker.GetManId()).ToArray());
+		Assert.Equal(0, pk.result);
+		Assert.Equal("|0,10,110,1||1,109,11,0|", pk.GetResultStr().Substring(0, 24));
+
+		// Two sides that always score: the fifth round's last kick is a miss, so the side kicking first wins 5-4.
+		pk = ShootOut(league, PKSide<Player>(1, 10, 0), PKSide<Enemy>(100, 10, 0));
+		kicks = pk.GetResultData();
+		Assert.Equal(10, kicks.Length);
+		Assert.Equal(9, kicks.Count(k => k._is_goal == 1));
+		Assert.Equal(0, kicks[9]._is_goal);
+		Assert.Equal(0, pk.result);
+
+		// Even sides: the same seed gives the same shoot-out, and it is always decided for the side with more goals.
+		string first = ShootOut(NewLeague(5), PKSide<Player>(1, 10, 60), PKSide<Enemy>(100, 10, 60)).GetResultStr();
+		pk = ShootOut(NewLeague(5), PKSide<Player>(1, 10, 60), PKSide<Enemy>(100, 10, 60));
+		Assert.Equal(first, pk.GetResultStr());
+		kicks = pk.GetResultData();
+		int goals_1p = kicks.Count(k => k._is_enemy == 0 && k._is_goal == 1), goals_2p = kicks.Count(k => k._is_enemy == 1 && k._is_goal == 1);
+		Assert.Equal(goals_1p > goals_2p ? 0 : 1, pk.result);
+		Assert.NotEqual(goals_1p, goals_2p);
+	}
 }
