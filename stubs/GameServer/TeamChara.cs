@@ -102,14 +102,6 @@ namespace GameServer
 			};
 		}
 
-		// NaviChara (the guide character's lines, asked for the ids not yet held): "serif_data" maps a chara id to
-		// its lines; none here.
-		[Web("web/chara/get_serif_data.php")]
-		JsonObject GetSerifData(Dictionary<string, string> req)
-		{
-			return new JsonObject { ["serif_data"] = new JsonObject() };
-		}
-
 		// StdManage.setManageDBData: the three facilities (type 0 company, 1 stadium, 2 clubhouse), the
 		// staff places, the characters that can be placed, and, as no local master file is installed,
 		// the build levels and the log lines in the reply.
