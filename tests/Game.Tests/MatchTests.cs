@@ -1,12 +1,61 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
 using LeagueGame2;
+using Start;
 using UnityEngine;
 using Xunit;
 
 // The match's rules (src/LeagueGame2): the one-on-one checks of LeagueUtil, the AI's choice of a command
 // from what a panel offers, and stamina, each with the match's random seed fixed.
+[Collection("engine")]
 public class MatchTests
 {
+	static bool RunUntil(Func<bool> done, int frames)
+	{
+		for (int i = 0; i < frames && !done(); i++) Engine.Run(1);
+		return done();
+	}
+
+	// The match as the game reaches it: "_common" sets the game up and goes on to the title, the fade manager loads
+	// league_game2, whose start reply comes from the server stand-in; both halves play with every command chosen by
+	// the AI (semi-auto), and the end hands over to league2_result.
+	[Fact]
+	public void A_whole_match_plays_to_the_result_and_the_result_sent_is_the_goals_scored()
+	{
+		Engine.Reset();
+		Application.dataRoot = Path.Combine(Path.GetTempPath(), "match-tests-" + Guid.NewGuid().ToString("N"));
+		GameServer.Server server = new GameServer.Server();
+		server.Start();
+		Common.DomainServerURL = server.Url;
+		SceneTable.Fill();
+		Application.LoadLevel("_common");
+		Assert.True(RunUntil(() => Application.loadedLevelName == "title", 6000));
+		Engine.Exceptions = 0;
+		UnityEngine.Random.seed = 1;	// this seed: a goal each (1-1), then the shoot-out
+		FadeManager.Instance.LoadLevel(LeagueGame2.LeagueGame2.GetSceneName());
+		Assert.True(RunUntil(() => Application.loadedLevelName == "league2_result", 60000), "the match reaches its result");
+		Assert.Equal(0, Engine.Exceptions);
+
+		// The score sent with the result is the one the goals left on the server (exe_goal_score).
+		JsonObject match = server.User["league2_match"].AsObject();
+		int score_1p = (int)match["score_1p"], score_2p = (int)match["score_2p"];
+		Assert.Equal(score_1p + "-" + score_2p, (string)match["score"]);
+		int result = int.Parse((string)match["result"]);
+		if (score_1p != score_2p)
+		{
+			Assert.Equal(score_1p > score_2p ? Def.RESULT_VAL_WIN : Def.RESULT_VAL_LOSE, result);
+			return;
+		}
+		// A draw goes to the shoot-out: "|is_enemy,kicker,keeper,is_goal|" per kick; the side with more goals wins.
+		string[][] kicks = ((string)match["pk_result"]).Split('|', StringSplitOptions.RemoveEmptyEntries).Select(k => k.Split(',')).ToArray();
+		int goals_1p = kicks.Count(k => k[0] == "0" && k[3] == "1"), goals_2p = kicks.Count(k => k[0] == "1" && k[3] == "1");
+		Assert.NotEqual(goals_1p, goals_2p);
+		Assert.Equal(goals_1p > goals_2p ? Def.RESULT_VAL_PK_WIN : Def.RESULT_VAL_PK_LOSE, result);
+	}
+
 	static LeagueGame2.LeagueGame2 NewLeague(int seed)
 	{
 		LeagueGame2.LeagueGame2 league = new GameObject("LeagueGame2").AddComponent<LeagueGame2.LeagueGame2>();
@@ -173,5 +222,64 @@ public class MatchTests
 		player.SetCmdNode_UseStamina(new CmdNode_Dribble("dribble_btl", "", 30), false);
 		Assert.Equal(10, player.GetStamina());
 		Assert.True(player.GetCmdNode().IsCmdType(CMD_TYPE.DRIBBLE));
+	}
+
+	// A side for the shoot-out: ten outfielders (shoot 10, 20, ... 100, technic 0) and a keeper with the given technic.
+	static LeagueGame2.Chara[] PKSide<T>(int man_id_base, int shoot, int keeper_technic) where T : LeagueGame2.Chara, new()
+	{
+		LeagueGame2.Chara[] side = new LeagueGame2.Chara[11];
+		for (int i = 0; i < 11; i++)
+		{
+			T chara = new T();
+			bool keeper = i == 10;
+			StdChara.CharaDataEx data = new StdChara.CharaDataEx { _man_id = man_id_base + i, _param = new Dictionary<int, int>(), _now_appearance_data = new StdChara.AppearanceData() };
+			for (int p = 0; p < 9; p++) data._param[p] = 50;
+			data._shoot = keeper ? 0 : shoot * (i + 1);
+			data._technic = keeper ? keeper_technic : 0;
+			chara.SetData(data);
+			chara._formation_data = new FormationData();
+			chara._formation_data.Set(0, 0, keeper ? POSITION_TYPE.GK : POSITION_TYPE.FW_CF, Vector2.zero, "position" + (keeper ? 10 : 1), i);
+			side[i] = chara;
+		}
+		return side;
+	}
+
+	// PKManager's shoot-out (its Battle, run by the match when the second half ends level) on the league's seeded random.
+	static PKManager ShootOut(LeagueGame2.LeagueGame2 league, LeagueGame2.Chara[] players, LeagueGame2.Chara[] enemies)
+	{
+		PKManager pk = new GameObject("DialogPK2").AddComponent<PKManager>();
+		typeof(PKManager).GetField("_league", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(pk, league);
+		typeof(PKManager).GetMethod("Battle", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(pk, new object[] { players, enemies, true });
+		return pk;
+	}
+
+	[Fact]
+	public void Shoot_out_takes_the_best_shooters_first_and_stops_once_the_trailing_side_cannot_catch_up()
+	{
+		LeagueGame2.LeagueGame2 league = NewLeague(11);
+		// The player's kicks always score (the enemy keeper brings 0); the enemy's never do (1..10 shoot against 75000).
+		PKManager pk = ShootOut(league, PKSide<Player>(1, 10, 100000), PKSide<Enemy>(100, 1, 0));
+		PKManager.ResultData[] kicks = pk.GetResultData();
+		Assert.Equal(new[] { 1, 0, 1, 0, 1, 0 }, kicks.Select(k => k._is_goal).ToArray());
+		Assert.Equal(new[] { 10, 9, 8 }, kicks.Where(k => k._is_enemy == 0).Select(k => k._kicker.GetManId()).ToArray());
+		Assert.Equal(0, pk.result);
+		Assert.Equal("|0,10,110,1||1,109,11,0|", pk.GetResultStr().Substring(0, 24));
+
+		// Two sides that always score: the fifth round's last kick is a miss, so the side kicking first wins 5-4.
+		pk = ShootOut(league, PKSide<Player>(1, 10, 0), PKSide<Enemy>(100, 10, 0));
+		kicks = pk.GetResultData();
+		Assert.Equal(10, kicks.Length);
+		Assert.Equal(9, kicks.Count(k => k._is_goal == 1));
+		Assert.Equal(0, kicks[9]._is_goal);
+		Assert.Equal(0, pk.result);
+
+		// Even sides: the same seed gives the same shoot-out, and it is always decided for the side with more goals.
+		string first = ShootOut(NewLeague(5), PKSide<Player>(1, 10, 60), PKSide<Enemy>(100, 10, 60)).GetResultStr();
+		pk = ShootOut(NewLeague(5), PKSide<Player>(1, 10, 60), PKSide<Enemy>(100, 10, 60));
+		Assert.Equal(first, pk.GetResultStr());
+		kicks = pk.GetResultData();
+		int goals_1p = kicks.Count(k => k._is_enemy == 0 && k._is_goal == 1), goals_2p = kicks.Count(k => k._is_enemy == 1 && k._is_goal == 1);
+		Assert.Equal(goals_1p > goals_2p ? 0 : 1, pk.result);
+		Assert.NotEqual(goals_1p, goals_2p);
 	}
 }
