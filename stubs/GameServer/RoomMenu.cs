@@ -361,11 +361,5 @@ namespace GameServer
 			reply["ranking_ids"] = new JsonObject { ["0"] = 1 };
 			return reply;
 		}
-		// NaviChara.LoadSerifData (the owner room's navigator): serif_data by chara id (no lines here).
-		[Web("web/chara/get_serif_data.php")]
-		JsonObject GetSerifData(Dictionary<string, string> req)
-		{
-			return new JsonObject { ["serif_data"] = new JsonObject() };
-		}
 	}
 }
