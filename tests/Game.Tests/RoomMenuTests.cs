@@ -57,30 +57,17 @@ namespace Game.Tests
             Engine.Run(10);
         }
 
-        // The boot as the player goes through it: title (start), then as they come up new game, terms, light setting,
-        // download and caution, until the owner room has started. The game starts from the splash once a process
-        // (until "_common" has set it up), as a new player in a data folder of its own; after that it goes back to the
-        // top through "_common", which resets its systems, with the same player.
+        // The boot as a new player goes through it, from the splash in a data folder of its own: title (start), then as
+        // they come up new game, terms, light setting, download and caution, until the owner room has started.
         static void ToOwnerRoom()
         {
-            bool booted = (bool)typeof(CommonManagerPage).GetField("_isInit", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-            if (!booted)
-            {
-                Engine.Reset();
-                FreeGame();
-                Application.dataRoot = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "room-tests-" + Guid.NewGuid().ToString("N"));
-            }
+            Engine.Reset();
+            FreeGame();
+            Application.dataRoot = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "room-tests-" + Guid.NewGuid().ToString("N"));
             StartServer();
             SceneTable.Fill();
-            if (booted)
-            {
-                Application.LoadLevel("_common");
-            }
-            else
-            {
-                UserData.DeleteUserData();
-                Engine.Build(SceneTable.First);
-            }
+            UserData.DeleteUserData();
+            Engine.Build(SceneTable.First);
             Assert.True(RunUntil(() => Part("Canvas_DefaultDisplayObj_v5(Clone)/notBG/btn_start") != null, 3000));
             Tap("Canvas_DefaultDisplayObj_v5(Clone)/notBG/btn_start");
             string[] steps =
