@@ -55,13 +55,12 @@ namespace Start
             FadeManager.GetInstance().LoadLevel(scene);
         }
 
-        // The game's server stand-in on 127.0.0.1; the game's domain-server setting (Common.DomainServerURL, named
-        // because Common may not be in the build yet) points at it.
+        // The game's server stand-in on 127.0.0.1; the game's domain-server setting points at it.
         static void StartServer()
         {
             var server = new GameServer.Server();
             server.Start();
-            Type.GetType("Common, Game")?.GetField("DomainServerURL")?.SetValue(null, server.Url);
+            Common.DomainServerURL = server.Url;
             Console.WriteLine("game server on " + server.Url);
         }
 

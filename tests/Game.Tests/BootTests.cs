@@ -1,5 +1,5 @@
 // The boot chain as the start joins it: scenes from the start's scene table, the player's taps, the game's server
-// stand-in on 127.0.0.1. The boot's classes are named (they come into the build with the rest of the game), and what
+// stand-in on 127.0.0.1. The boot's classes are named by reflection, and what
 // a screen shows is read as the start's "tree" reads it: the objects that are active and the text they show.
 using System;
 using System.IO;
@@ -13,15 +13,6 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Skipped while the boot chain's classes are not in the build (they come in with the rest of the game).
-    public class BootFactAttribute : FactAttribute
-    {
-        public BootFactAttribute()
-        {
-            if (Type.GetType("Title.TitleManager2, Game") == null) Skip = "the boot chain is not in this build yet";
-        }
-    }
-
     [Collection("engine")]
     public class BootTests
     {
@@ -133,7 +124,7 @@ namespace Game.Tests
             Assert.True(RunUntil(() => Application.loadedLevelName == "ownerroom"), "the owner room is reached");
         }
 
-        [BootFact]
+        [Fact]
         public void Boot_goes_from_the_splash_through_title_terms_download_caution_and_login_bonus_to_the_owner_room()
         {
             BootToOwnerRoom();
@@ -145,7 +136,7 @@ namespace Game.Tests
             Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "data/db/chara_data_m.dat")), "the master data was installed");
         }
 
-        [BootFact]
+        [Fact]
         public void Takeover_with_a_wrong_id_shows_the_wrong_id_or_password_message()
         {
             StartGame();
@@ -163,7 +154,7 @@ namespace Game.Tests
             Assert.False(Active("TitleManager2/_takeover_input_success"));
         }
 
-        [BootFact]
+        [Fact]
         public void Takeover_with_an_empty_password_is_refused_before_the_server()
         {
             StartGame();
@@ -179,7 +170,7 @@ namespace Game.Tests
             Assert.Equal(WrongIdOrPassword, Text("TitleManager2/_takeover_error_serihu"));
         }
 
-        [BootFact]
+        [Fact]
         public void Maintenance_reply_raises_the_maintenance_panel_with_the_servers_message()
         {
             StartGame();
@@ -195,7 +186,7 @@ namespace Game.Tests
             Assert.Equal("メンテナンス中です", Text("sys:GameMgr/ErrorPanelMainte(Clone)/_msg"));
         }
 
-        [BootFact]
+        [Fact]
         public void Bin_version_reply_raises_the_update_panel_with_the_servers_message()
         {
             StartGame();
@@ -212,7 +203,7 @@ namespace Game.Tests
             Assert.False(Active("TitleManager2/_takeover_input_success"));
         }
 
-        [BootFact]
+        [Fact]
         public void Name_change_refuses_an_empty_name()
         {
             BootToOwnerRoom();
@@ -234,7 +225,7 @@ namespace Game.Tests
             Assert.True(RunUntil(() => server.User["user"]["team_name"]?.ToString() == "NEWTEAM"), "a name is sent");
         }
 
-        [BootFact]
+        [Fact]
         public void Settings_screen_saves_the_volumes_when_it_ends()
         {
             BootToOwnerRoom();
