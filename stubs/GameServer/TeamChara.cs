@@ -102,8 +102,8 @@ namespace GameServer
 			};
 		}
 
-		// StdManage.setManageDBData: the three facilities (type 0 company, 1 stadium, 2 clubhouse), the
-		// staff places, the characters that can be placed, and, as no local master file is installed,
+		// StdManage.setManageDBData: the three facilities (type 0 company, 1 stadium, 2 clubhouse; none being
+		// built: no start time), the staff places, the characters that can be placed, and, as no local master file is installed,
 		// the build levels and the log lines in the reply.
 		[Web("web/manage/get_manage_data.php")]
 		JsonObject GetManageData(Dictionary<string, string> req)
@@ -116,7 +116,7 @@ namespace GameServer
 				build[type.ToString()] = new JsonObject
 				{
 					["type"] = type, ["lv"] = 1, ["staff_num"] = 1, ["release_lv"] = 1,
-					["build_start_time"] = "", ["update_time"] = "", ["rest_time"] = 0,
+					["build_start_time"] = null, ["update_time"] = null, ["rest_time"] = 0,
 				};
 				deck[type.ToString()] = new JsonObject { ["type"] = type, ["man_id"] = type + 1, ["chara_man_id"] = -1 };
 				for (int lv = 1; lv <= 3; lv++)
