@@ -128,7 +128,7 @@ IEnumerator GetDataCoroutine() {
 	{
 		int			error_id		= 0;
 		DateTime chk_date_time = TimeManager.GetNowDateTime();
-		Dictionary<string, object> data  = ObretiaFile.LoadLocalDBFile_toDicionary(Common.GetLocalInstallFilePath(VVB_MASTER_DATA), "YOUR_DB_KEY", out error_id);
+		Dictionary<string, object> data  = ObretiaFile.LoadLocalDBFile_toDicionary(Common.GetLocalInstallFilePath(VVB_MASTER_DATA), Common.ENCRYPT_KEY, out error_id);
 		foreach (string tmp_key in data.Keys) {
 			Dictionary<string, object>  dt			= (Dictionary<string, object>)data[tmp_key];
             ValsaTia.VVBMasterData     one_data	= new ValsaTia.VVBMasterData( dt );

@@ -15,7 +15,9 @@ namespace GameServer
 			{ "db/chara_grow_rarity_data_m.dat", "YOUR_DB_FILE_KEY" },      // CharaGrowRarityDataM
 			{ "db/training_menu_data_m.dat", "YOUR_LOCAL_DB_KEY" },         // TrainingMenuParamHolder
 			{ "db/deck_auto_edit_data_m.dat", "YOUR_DECK_AUTO_EDIT_DATA_KEY" },  // TeamSelectManager
-			{ "db/vvboard_data_m.dat", "YOUR_DB_KEY" },                     // ValsaTiaListManager (ValsaTiaManager reads it with another key)
+			{ "db/vvboard_data_m.dat", "YOUR_LOCAL_DB_KEY" },               // ValsaTiaManager, CharaScenario, ValsaTiaListManager
+			{ "db/svenus_cost_data_m.dat", "YOUR_LOCAL_DB_KEY" },           // ValsaTiaManager, CharaPresent
+			{ "db/item_category_data_m.dat", "YOUR_LOCAL_DB_KEY" },         // ValsaTiaManager
 			{ "league_dat/league_demo_list_league.dat", "CMD_DATA_KEY_PLACEHOLDER" },   // LeagueGame2 (match demos)
 			{ "league_dat/league_demo_list_skill.dat", "CMD_DATA_KEY_PLACEHOLDER" },
 			{ "league_dat/league_demo_list_pk.dat", "CMD_DATA_KEY_PLACEHOLDER" },
