@@ -1,7 +1,11 @@
 // Stand-in for Unity's asset bundles: AssetBundle, AssetBundleManifest, Hash128, Caching.
 // The bundles' art is not here: a bundle from a readable file or any bytes is a blank bundle whose assets are blank objects.
+// The data server's bundle files name their assets, a line each: "<UnityEngine type> <asset name>" (e.g. "Sprite icon_01").
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Text;
 
 namespace UnityEngine
 {
@@ -9,17 +13,33 @@ namespace UnityEngine
     {
         internal AssetBundle() { }
 
-        public static AssetBundle CreateFromFile(string path) { return File.Exists(path) ? new AssetBundle { name = Path.GetFileName(path) } : null; }
+        readonly List<Object> assets = new List<Object>();
 
-        public static AssetBundle CreateFromMemoryImmediate(byte[] binary) { return binary != null ? new AssetBundle() : null; }
+        // The bundle's blank assets, named by the lines of its file.
+        internal AssetBundle(byte[] binary)
+        {
+            foreach (string line in Encoding.UTF8.GetString(binary).Split('\n'))
+            {
+                string[] words = line.Trim().Split(new[] { ' ' }, 2);
+                Type type = words.Length == 2 ? typeof(Object).Assembly.GetType("UnityEngine." + words[0]) : null;
+                if (type != null) assets.Add(Placeholders.Asset(type, words[1]));
+            }
+        }
 
-        // The asset names are not known, so there is nothing to list.
-        public Object[] LoadAllAssets() { return new Object[0]; }
+        public static AssetBundle CreateFromFile(string path) { return File.Exists(path) ? new AssetBundle(File.ReadAllBytes(path)) { name = Path.GetFileName(path) } : null; }
 
-        public Object[] LoadAllAssets(Type type) { return new Object[0]; }
+        public static AssetBundle CreateFromMemoryImmediate(byte[] binary) { return binary != null ? new AssetBundle(binary) : null; }
+
+        public Object[] LoadAllAssets() { return assets.ToArray(); }
+
+        public Object[] LoadAllAssets(Type type) { return assets.Where(type.IsInstanceOfType).ToArray(); }
 
         // A bundle of the game's 2D art holds at least its texture (DelaySprite takes the first one).
-        public T[] LoadAllAssets<T>() where T : Object { return typeof(T) == typeof(Texture2D) ? new[] { (T)Placeholders.Asset(typeof(T), name) } : new T[0]; }
+        public T[] LoadAllAssets<T>() where T : Object
+        {
+            T[] named = assets.OfType<T>().ToArray();
+            return named.Length == 0 && typeof(T) == typeof(Texture2D) ? new[] { (T)Placeholders.Asset(typeof(T), name) } : named;
+        }
 
         public Object LoadAsset(string name, Type type) { return Placeholders.Asset(type, name); }
 

@@ -9,8 +9,6 @@ namespace UnityEngine
 {
     internal static class Placeholders
     {
-        static int depth;
-
         // What Unity serializes: public or [SerializeField] instance fields of serializable types.
         internal static bool Serialized(FieldInfo f)
         {
@@ -34,20 +32,35 @@ namespace UnityEngine
         }
 
         // Fills the empty serialized references of a game script with placeholders: a child object (with the component asked for),
-        // a blank asset, empty arrays and lists, "" strings.
+        // a blank asset, "" strings; a missing array or list of them gets its parts (an empty array too: a list may be the
+        // code's own, to fill), and a missing part is made.
         internal static void Fill(MonoBehaviour b)
         {
             if (b.GetType().Assembly == typeof(Object).Assembly) return;
-            depth++;
+            // Inside a script of its own kind only what makes no further script is filled, so that scripts referring to
+            // each other end.
+            bool deep = chain.Contains(b.GetType());
+            chain.Add(b.GetType());
             try
             {
-                // Past three levels only what makes no further script is filled (objects, assets), so that scripts
-                // referring to each other end.
                 for (Type t = b.GetType(); t.Assembly != typeof(Object).Assembly; t = t.BaseType)
                     foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        if (Serialized(f) && (depth <= 3 || !typeof(Component).IsAssignableFrom(f.FieldType))) FillField(b, f);
+                        if (Serialized(f) && (!deep || !MakesScript(f.FieldType))) FillField(b, f);
             }
-            finally { depth--; }
+            finally { chain.RemoveAt(chain.Count - 1); }
+        }
+
+        static readonly List<Type> chain = new List<Type>();
+
+        // The parts an array is given: a scene's arrays are sets of parts that the code reads by index (tabs, digits, rows);
+        // a list gets one (the code reads [0] of it).
+        const int ArrayParts = 4;
+
+        static bool MakesScript(Type t)
+        {
+            if (t.IsArray) t = t.GetElementType();
+            else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) t = t.GetGenericArguments()[0];
+            return typeof(Component).IsAssignableFrom(t);
         }
 
         static void FillField(MonoBehaviour b, FieldInfo f)
@@ -59,23 +72,22 @@ namespace UnityEngine
                 if (value == null) f.SetValue(b, "");
                 return;
             }
-            // A scene's array or list of objects holds at least one (the code reads [0] of them): one placeholder.
-            if (t.IsArray)
+            if (t.IsArray || (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)))
             {
-                if (value != null) return;
-                object one = Blank(b, t.GetElementType(), f.Name + "0");
-                Array array = Array.CreateInstance(t.GetElementType(), one == null ? 0 : 1);
-                if (one != null) array.SetValue(one, 0);
-                f.SetValue(b, array);
-                return;
-            }
-            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
-            {
-                if (value != null) return;
-                IList list = (IList)Activator.CreateInstance(t);
-                object one = Blank(b, t.GetGenericArguments()[0], f.Name + "0");
-                if (one != null) list.Add(one);
-                f.SetValue(b, list);
+                Type e = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
+                IList list = (IList)value;
+                if (list == null || (t.IsArray && list.Count == 0))
+                {
+                    int n = !Made(e) ? 0 : t.IsArray ? ArrayParts : 1;
+                    list = t.IsArray ? Array.CreateInstance(e, n) : (IList)Activator.CreateInstance(t);
+                    for (int i = 0; i < n; i++)
+                        if (t.IsArray) list[i] = Blank(b, e, f.Name + i); else list.Add(Blank(b, e, f.Name + i));
+                    f.SetValue(b, list);
+                    return;
+                }
+                if (typeof(Object).IsAssignableFrom(e))
+                    for (int i = 0; i < list.Count; i++)
+                        if ((Object)list[i] == null) list[i] = Blank(b, e, f.Name + i);
                 return;
             }
             if (!typeof(Object).IsAssignableFrom(t) || (Object)value != null) return;
@@ -83,10 +95,12 @@ namespace UnityEngine
             if (blank != null) f.SetValue(b, blank);
         }
 
+        static bool Made(Type t) { return typeof(Object).IsAssignableFrom(t) && !t.IsAbstract && t != typeof(Object); }
+
         // A placeholder child object (with the component asked for) or a blank asset; null for what is no engine object.
         static object Blank(MonoBehaviour b, Type t, string name)
         {
-            if (!typeof(Object).IsAssignableFrom(t) || t.IsAbstract || t == typeof(Object)) return null;
+            if (!Made(t)) return null;
             if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
             {
                 var g = new GameObject(name) { placeholder = true };

@@ -88,12 +88,12 @@ namespace UnityEngine
 
         public string text { get { return done && _bytes != null ? Encoding.UTF8.GetString(_bytes) : ""; } }
 
-        // A finished download without error gives a blank bundle (its assets are blank objects).
+        // A finished download without error gives a blank bundle (its assets are blank objects named by its lines).
         public AssetBundle assetBundle
         {
             get
             {
-                if (_assetBundle == null && done && _error == null && _bytes != null) _assetBundle = new AssetBundle();
+                if (_assetBundle == null && done && _error == null && _bytes != null) _assetBundle = new AssetBundle(_bytes);
                 return _assetBundle;
             }
         }
