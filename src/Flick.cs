@@ -75,19 +75,8 @@ public class Flick : ButtonAction
 
 	private bool ValidateFlickDeg(int ruleDeg, int deg)
 	{
-		// The window is checked a second time shifted by 360, so a rule at 0 also matches 350.
-		int minDeg = ruleDeg - _validity_flick_deg_range;
-		int maxDeg = ruleDeg + _validity_flick_deg_range;
-
-		if (minDeg < deg && deg < maxDeg)
-		{
-			return true;
-		}
-
-		minDeg += 360;
-		maxDeg += 360;
-
-		return (minDeg < deg && deg < maxDeg);
+		// The angle between the two, across 0/360: a rule at 0 also matches 350.
+		return Mathf.Abs((deg - ruleDeg + 540) % 360 - 180) < _validity_flick_deg_range;
 	}
 
 	private int getDeg(Vector3 pos1, Vector3 pos2)

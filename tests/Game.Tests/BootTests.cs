@@ -1,6 +1,6 @@
 // The boot chain as the start joins it: scenes from the start's scene table, the player's taps, the game's server
-// stand-in on 127.0.0.1. The boot's classes are named by reflection, and what
-// a screen shows is read as the start's "tree" reads it: the objects that are active and the text they show.
+// stand-in on 127.0.0.1. What a screen shows is read as the start's "tree" reads it: the objects that are active
+// and the text they show.
 using System;
 using System.IO;
 using System.Reflection;
@@ -31,16 +31,16 @@ namespace Game.Tests
                 Application.dataRoot = Path.Combine(Path.GetTempPath(), "boot-tests-" + Guid.NewGuid().ToString("N"));
                 server = new GameServer.Server();
                 server.Start();
-                GameType("Common").GetField("DomainServerURL").SetValue(null, server.Url);
+                Common.DomainServerURL = server.Url;
                 SceneTable.Fill();
             }
             server.MainteMsg = null;
             server.BinVerMsg = null;
-            Static("UserData", "DeleteUserData");
+            UserData.DeleteUserData();
             // Once the game has run in this process, it goes back to the top as the game does ("_common" resets its
             // systems); a game never started starts at the splash.
-            bool started = (bool)GameType("CommonManagerPage").GetField("_isInit", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)
-                || GameType("GameLib.GameMgr").GetField("s_instance", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null) != null;
+            bool started = (bool)typeof(CommonManagerPage).GetField("_isInit", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)
+                || typeof(GameLib.GameMgr).GetField("s_instance", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null) != null;
             if (!started)
             {
                 Engine.Reset();
@@ -85,22 +85,22 @@ namespace Game.Tests
             return null;
         }
 
-        static Type GameType(string name)
-        {
-            return Type.GetType(name + ", Game", true);
-        }
-
-        static object Static(string type, string method, params object[] args)
-        {
-            return GameType(type).GetMethod(method, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, args);
-        }
-
         static void LoadLevel(string scene)
         {
-            object fade = Static("FadeManager", "GetInstance");
-            fade.GetType().GetMethod("LoadLevel").Invoke(fade, new object[] { scene, 0.2f, -0.2f });
+            FadeManager.GetInstance().LoadLevel(scene);
             Assert.True(RunUntil(() => Application.loadedLevelName == scene), "scene " + scene + " loads");
             Engine.Run(60);
+        }
+
+        // From the title: takeover, type the id and password, send.
+        static void SendTakeover(string id, string password)
+        {
+            Tap("Canvas_DefaultDisplayObj_v5(Clone)/notBG/btn_start");
+            Tap("TitleManager2/_confirm_take_over_select/button_takeover");
+            GUI.typed.Enqueue(id);
+            GUI.typed.Enqueue(password);
+            Engine.Run(1);
+            Tap("TitleManager2/_takeover_send");
         }
 
         // Title (tap start) -> new game -> terms -> light setting -> download -> caution -> login bonus -> owner room.
@@ -131,8 +131,8 @@ namespace Game.Tests
 
             Assert.Equal(0, Engine.Exceptions);
             // create_user gave the account, kept by the game and saved in its local user DB.
-            Assert.NotEqual(-1, (int)Static("UserData", "GetUserId"));
-            Assert.True((bool)Static("UserData", "GetReadConstitutionFlag"));
+            Assert.NotEqual(-1, UserData.GetUserId());
+            Assert.True(UserData.GetReadConstitutionFlag());
             Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "data/db/chara_data_m.dat")), "the master data was installed");
         }
 
@@ -140,14 +140,7 @@ namespace Game.Tests
         public void Takeover_with_a_wrong_id_shows_the_wrong_id_or_password_message()
         {
             StartGame();
-            Tap("Canvas_DefaultDisplayObj_v5(Clone)/notBG/btn_start");
-            Tap("TitleManager2/_confirm_take_over_select/button_takeover");
-            Assert.True(Active("TitleManager2/_takeover_input"));
-
-            GUI.typed.Enqueue("NOSUCHID");
-            GUI.typed.Enqueue("password");
-            Engine.Run(1);
-            Tap("TitleManager2/_takeover_send");
+            SendTakeover("NOSUCHID", "password");
 
             Assert.True(RunUntil(() => Active("TitleManager2/_takeover_input_error")), "the takeover error window opens");
             Assert.Equal(WrongIdOrPassword, Text("TitleManager2/_takeover_error_serihu"));
@@ -158,12 +151,7 @@ namespace Game.Tests
         public void Takeover_with_an_empty_password_is_refused_before_the_server()
         {
             StartGame();
-            Tap("Canvas_DefaultDisplayObj_v5(Clone)/notBG/btn_start");
-            Tap("TitleManager2/_confirm_take_over_select/button_takeover");
-            GUI.typed.Enqueue("SOMEID");
-            GUI.typed.Enqueue("");
-            Engine.Run(1);
-            Tap("TitleManager2/_takeover_send");
+            SendTakeover("SOMEID", "");
 
             Assert.True(Active("TitleManager2/_takeover_input_error"));
             Assert.False(Active("TitleManager2/_takeover_input"));
@@ -175,12 +163,7 @@ namespace Game.Tests
         {
             StartGame();
             server.MainteMsg = "メンテナンス中です";
-            Tap("Canvas_DefaultDisplayObj_v5(Clone)/notBG/btn_start");
-            Tap("TitleManager2/_confirm_take_over_select/button_takeover");
-            GUI.typed.Enqueue("SOMEID");
-            GUI.typed.Enqueue("password");
-            Engine.Run(1);
-            Tap("TitleManager2/_takeover_send");
+            SendTakeover("SOMEID", "password");
 
             Assert.True(RunUntil(() => Active("sys:GameMgr/ErrorPanelMainte(Clone)")), "the maintenance panel opens");
             Assert.Equal("メンテナンス中です", Text("sys:GameMgr/ErrorPanelMainte(Clone)/_msg"));
@@ -191,12 +174,7 @@ namespace Game.Tests
         {
             StartGame();
             server.BinVerMsg = "新しいバージョンがあります";
-            Tap("Canvas_DefaultDisplayObj_v5(Clone)/notBG/btn_start");
-            Tap("TitleManager2/_confirm_take_over_select/button_takeover");
-            GUI.typed.Enqueue("SOMEID");
-            GUI.typed.Enqueue("password");
-            Engine.Run(1);
-            Tap("TitleManager2/_takeover_send");
+            SendTakeover("SOMEID", "password");
 
             Assert.True(RunUntil(() => Active("sys:GameMgr/ErrorPanelUpdate(Clone)")), "the update panel opens");
             Assert.Equal("新しいバージョンがあります", Text("sys:GameMgr/ErrorPanelUpdate(Clone)/_msg"));
@@ -230,17 +208,17 @@ namespace Game.Tests
         {
             BootToOwnerRoom();
             LoadLevel("setting");
-            Static("AudioManager", "SetBGM_Volume", 0.3f);
-            Static("AudioManager", "SetSE_Volume", 0.7f);
-            Static("AudioManager", "SetVOICE_Volume", 0.1f);
+            AudioManager.SetBGM_Volume(0.3f);
+            AudioManager.SetSE_Volume(0.7f);
+            AudioManager.SetVOICE_Volume(0.1f);
             LoadLevel("ownerroom");
 
             // The settings are read back from the local user data file the screen saved.
-            object saved = Activator.CreateInstance(GameType("GameLib.LocalData"), Static("Common", "GetLocalFilePath", "user_data.dat"));
-            saved.GetType().GetMethod("Load").Invoke(saved, null);
-            Assert.Equal(0.3f, (float)saved.GetType().GetField("_volume_bgm").GetValue(saved), 3);
-            Assert.Equal(0.7f, (float)saved.GetType().GetField("_volume_se").GetValue(saved), 3);
-            Assert.Equal(0.1f, (float)saved.GetType().GetField("_volume_voice").GetValue(saved), 3);
+            var saved = new GameLib.LocalData(Common.GetLocalFilePath("user_data.dat"));
+            saved.Load();
+            Assert.Equal(0.3f, saved._volume_bgm, 3);
+            Assert.Equal(0.7f, saved._volume_se, 3);
+            Assert.Equal(0.1f, saved._volume_voice, 3);
         }
     }
 }
