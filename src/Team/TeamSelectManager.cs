@@ -1741,7 +1741,7 @@ namespace Team
 			    (edit_id == (int)AUTO_EDIT_TYPE.LV) ||
 			    (edit_id == (int)AUTO_EDIT_TYPE.RARITY) ||
 			    (edit_id == (int)AUTO_EDIT_TYPE.RECOMMEND) ) {
-				// Each entry is a position group, and the enum values are reused as group numbers:
+				// Each entry is a position group number (RECOMMEND and FAVOR stand for 0 and 1):
 				// 0 = position1–3, 1 = position4–6, 2 = position7–9, 3 = position10. The array
 				// gives the order in which groups receive the best-ranked remaining candidates.
 				int[] chara_type_num_list = new int[]{ 0, 1, 2, 3, 3 };
@@ -1784,11 +1784,11 @@ namespace Team
 						formation_div[ count ] = paramList[ num].MAN_ID;
 						num++;
 					} else if( ( (position == "position7") || (position == "position8") || (position == "position9") ) &&
-					          chara_type_num_list[list_num] == (int)AUTO_EDIT_TYPE.LV ) {
+					          chara_type_num_list[list_num] == 2 ) {
 						formation_div[ count ] = paramList[ num].MAN_ID;
 						num++;
 					} else if( ( (position == "position10") ) &&
-					          chara_type_num_list[list_num] == (int)AUTO_EDIT_TYPE.RARITY ) {
+					          chara_type_num_list[list_num] == 3 ) {
 						formation_div[ count ] = paramList[ num].MAN_ID;
 						num++;
 					}
@@ -1865,11 +1865,11 @@ namespace Team
 						formation_div[ count ] = paramList[ num ].MAN_ID;
 						num++;
 					} else if( ( (position == "position7") || (position == "position8") || (position == "position9") ) &&
-					          formation_num_list[list_num] == (int)AUTO_EDIT_TYPE.LV ) {
+					          formation_num_list[list_num] == 2 ) {
 						formation_div[ count ] = paramList[ num ].MAN_ID;
 						num++;
 					} else if( ( (position == "position10") ) &&
-					          formation_num_list[list_num] == (int)AUTO_EDIT_TYPE.RARITY ) {
+					          formation_num_list[list_num] == 3 ) {
 						formation_div[ count ] = paramList[ num ].MAN_ID;
 						num++;
 					}
