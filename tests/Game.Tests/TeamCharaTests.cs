@@ -1,6 +1,6 @@
 // The team edit, half-time, management, treatment, expedition and skill mixer screens as the start joins them (the
 // boot once, then each screen through "_common" and the title), and the rules they rest on: a deck is saved on leave
-// only when it changed, and the facility upgrade levels, costs and times that StdManage reads from the manage data.
+// only when it changed, the auto line-up over the seeded squad, and the facility upgrade levels, costs and times that StdManage reads from the manage data.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -85,7 +85,7 @@ namespace Game.Tests
 				Tap("CautionManager/_btnGotoNext");
 				Assert.True(RunUntil(() => Application.loadedLevelName == "ownerroom"), "the boot reaches the owner room");
 			}
-			FullSquad();
+			SeedDeck();
 			// Another test class may have run in between, with its own server and data folder.
 			Application.dataRoot = root;
 			Common.DomainServerURL = server.Url;
@@ -100,19 +100,10 @@ namespace Game.Tests
 			return (T)CommonManager.Instance;
 		}
 
-		// After the boot the test's own user fields a full team: the seed's three players repeated (each its own man
-		// id) in the eleven places of deck 1, three more on the bench.
-		static void FullSquad()
+		// Deck 1 as the seed has it (a test before may have saved another): the first eleven players start, the next
+		// three sit on the bench.
+		static void SeedDeck()
 		{
-			var charas = server.User["boot"]["chara_data"].AsObject();
-			for (int man_id = 4; man_id <= 14; man_id++)
-			{
-				if (charas.ContainsKey(man_id.ToString())) continue;
-				var row = charas[((man_id - 1) % 3 + 1).ToString()].DeepClone().AsObject();
-				row["man_id"] = man_id;
-				row["captain"] = 0;
-				charas[man_id.ToString()] = row;
-			}
 			var deck = server.User["boot"]["deck_data"]["1"];
 			for (int i = 0; i < 11; i++) deck["member_list"][i.ToString()] = i + 1;
 			for (int i = 0; i < 3; i++) deck["bench_list"][i.ToString()] = 12 + i;
@@ -150,6 +141,24 @@ namespace Game.Tests
 			Assert.Equal(1, sent.Count);
 			Assert.Equal("1", (string)sent["0"]["deck_id"]);
 			Assert.Equal("2,1,3,4,5,6,7,8,9,10,11", (string)sent["0"]["deck_man_id_ary"]);
+			Assert.Equal(0, Engine.Exceptions);
+		}
+
+		// The game's auto line-up over the seeded squad: preset 2 sorts by shoot, fills the forward places first, then
+		// midfield, defence and goal (formation 1: GK, four DF, four MF, two FW), and the next three go to the bench.
+		[Fact]
+		public void Auto_line_up_by_shoot_fills_the_forwards_first_then_midfield_defence_goal_and_the_bench()
+		{
+			TeamSelectManager team = Open<TeamSelectManager>("team_edit");
+			var decks = Field<Dictionary<int, Deck2.DeckData>>(team, "_userDeckDataList");
+
+			team.AutoDeck(2);
+			// shoot: 1 (60), 4 (57), 7 (54), 10 (51), 13 (48), 2 (45), 5 (42), 3 (40), 8 (39), 6 (37), 11 (36), 9, 14, 12
+			Assert.Equal("11,5,3,8,6,7,10,13,2,1,4", Members(decks[1]));
+			Assert.Equal(new[] { 9, 14, 12 }, decks[1]._bench_list.GetRange(0, 3));
+
+			team.btnClickUndo();
+			Assert.Equal("1,2,3,4,5,6,7,8,9,10,11", Members(decks[1]));
 			Assert.Equal(0, Engine.Exceptions);
 		}
 
