@@ -329,26 +329,37 @@ namespace GameServer
 		}
 
 		// RankingTeamBtl: record_num, exhibition_ids, now_exhibition_ids_no, record_datas, my_data, total_record_num,
-		// date, jump_data (no team_data: the team names stay as they are).
+		// date, jump_data, team_data (the two teams' names; no point or is_win while the battle runs).
 		[Web("web/ranking_team_btl/get_ranking_team_btl.php")]
 		JsonObject GetRankingTeamBtl(Dictionary<string, string> req)
 		{
 			RankingRequests.Add(req);
+			// A row's owner rank and team are given once the battle has a result: none yet.
+			JsonObject rows = RankingRows(req, "point");
+			foreach (KeyValuePair<string, JsonNode> row in rows)
+			{
+				row.Value["rank"] = null;
+				row.Value["team_name"] = null;
+			}
 			return new JsonObject
 			{
 				["record_num"] = 20,
 				["exhibition_ids"] = new JsonObject { ["0"] = 1 },
 				["now_exhibition_ids_no"] = 0,
-				["record_datas"] = RankingRows(req, "point"),
+				["record_datas"] = rows,
 				["my_data"] = new JsonObject(),
 				["total_record_num"] = 120,
 				["date"] = Period(),
 				["jump_data"] = new JsonObject(),
+				["team_data"] = new JsonObject
+				{
+					["team1"] = new JsonObject { ["team_name"] = "赤組" }, ["team2"] = new JsonObject { ["team_name"] = "白組" },
+				},
 			};
 		}
 
 		// VoteAnnounceManager: announce_chara_data, ranking_id, start_time, end_time, is_main, is_draw, is_result,
-		// ranking_ids.
+		// ranking_ids, jump_html (the detail button's page).
 		[Web("web/ranking_vote/get_top_chara_ranking.php")]
 		JsonObject GetTopCharaRanking(Dictionary<string, string> req)
 		{
@@ -359,8 +370,20 @@ namespace GameServer
 			reply["is_draw"] = 0;
 			reply["is_result"] = 0;
 			reply["ranking_ids"] = new JsonObject { ["0"] = 1 };
+			reply["jump_html"] = "web/html/ranking_vote_detail.php";
 			return reply;
 		}
+		// ConditionManager (condition and chara_list) through StdCondition.setConditionCharaDBData: account_item_num,
+		// token_base_time (the seconds one cure item stands for), cara_data_list (the user's characters by man id).
+		[Web("web/treatment/get_condition_data.php")]
+		JsonObject GetConditionData(Dictionary<string, string> req)
+		{
+			return new JsonObject
+			{
+				["account_item_num"] = 3, ["token_base_time"] = 1800, ["cara_data_list"] = User["boot"]["chara_data"].DeepClone(),
+			};
+		}
+
 		// NaviChara.LoadSerifData (the navigator of the owner room and the screens): serif_data by chara id (no lines here).
 		[Web("web/chara/get_serif_data.php")]
 		JsonObject GetSerifData(Dictionary<string, string> req)
