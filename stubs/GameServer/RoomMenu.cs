@@ -158,8 +158,8 @@ namespace GameServer
 				["is_open_team_btl"] = false,
 			};
 		}
-		// RankingMonth.SuccessLoad / InitRanking: get_ranking's four lists (empty: no ranking this month yet),
-		// this_month, last_update_date, update_time.
+		// RankingMonth.SuccessLoad / InitRanking: get_ranking's four lists (this month's of all users: one character, whose
+		// row opens its owners' ranking; the others empty), this_month, last_update_date, update_time.
 		[Web("web/ranking/get_ranking_data.php")]
 		JsonObject GetRankingData(Dictionary<string, string> req)
 		{
@@ -167,7 +167,19 @@ namespace GameServer
 			{
 				["get_ranking"] = new JsonObject
 				{
-					["get_chara_ranking"] = new JsonObject(), ["get_chara_ranking_prev"] = new JsonObject(),
+					["get_chara_ranking"] = new JsonObject
+					{
+						["chara_ranking_data"] = new JsonObject
+						{
+							["0"] = new JsonObject
+							{
+								["chara_id"] = 1001, ["name"] = "キャラ", ["fan_point"] = 120, ["ranking_no"] = 1,
+								["ranking_no_yesterday"] = 0, ["user_ranking_no"] = 0,
+							},
+						},
+						["reward_data"] = new JsonObject(), ["date"] = Period(),
+					},
+					["get_chara_ranking_prev"] = new JsonObject(),
 					["get_my_chara_ranking"] = new JsonObject(), ["get_my_chara_ranking_prev"] = new JsonObject(),
 				},
 				["this_month"] = DateTime.Now.Month,
