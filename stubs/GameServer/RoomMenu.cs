@@ -396,6 +396,20 @@ namespace GameServer
 			};
 		}
 
+		// PlayersbookManager.GetDataCoroutine: chara_list (the ids of the characters the user has met: the seed's and player 3001,
+		// whom the user does not hold; the book lists only ids from StdChara's PLAYER_ID_START, 3001), bg_list (none).
+		[Web("web/chara/get_chara_list.php")]
+		JsonObject GetCharaList(Dictionary<string, string> req)
+		{
+			JsonObject ids = new JsonObject();
+			foreach (KeyValuePair<string, JsonNode> c in User["boot"]["chara_data"].AsObject())
+			{
+				ids[ids.Count.ToString()] = c.Value["chara_id"].DeepClone();
+			}
+			ids[ids.Count.ToString()] = 3001;
+			return new JsonObject { ["chara_list"] = ids, ["bg_list"] = new JsonObject() };
+		}
+
 		// NaviChara.LoadSerifData (the navigator of the owner room and the screens): serif_data by chara id (no lines here).
 		[Web("web/chara/get_serif_data.php")]
 		JsonObject GetSerifData(Dictionary<string, string> req)
