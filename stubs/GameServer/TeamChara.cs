@@ -192,12 +192,22 @@ namespace GameServer
 			};
 		}
 
-		// ValsaTiaListManager: "board_header_data" and "board_user_data" are optional; the list is the
-		// local master.
+		// ValsaTiaListManager: a board of the local master is listed when the server sends its header (node_num
+		// nodes, node_now released); "board_user_data" is optional.
 		[Web("web/valsatia/get_board_list.php")]
 		JsonObject GetBoardList(Dictionary<string, string> req)
 		{
-			return new JsonObject();
+			return new JsonObject
+			{
+				["board_header_data"] = new JsonObject
+				{
+					["0"] = new JsonObject
+					{
+						["chara_id"] = 1001, ["board_number"] = 1, ["item_num"] = 0, ["node_num"] = 1, ["node_now"] = 0,
+						["scenario_ids"] = "", ["chara_ids"] = "10010000",	// its icon: chara 1001, pose 0, costume 0
+					},
+				},
+			};
 		}
 
 		// ValsaTiaManager.onGetPHPResponse: one board with no node released yet, no charge, no point.
