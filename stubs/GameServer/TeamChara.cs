@@ -2,6 +2,7 @@
 // expedition, skill mixer, board and board list screens (06-team-chara-manage.md). Reply keys are the ones the
 // client's callers read.
 using System.Collections.Generic;
+using System.Text;
 using System.Text.Json.Nodes;
 
 namespace GameServer
@@ -197,6 +198,7 @@ namespace GameServer
 		[Web("web/valsatia/get_board_list.php")]
 		JsonObject GetBoardList(Dictionary<string, string> req)
 		{
+			AddBoardFiles();
 			return new JsonObject
 			{
 				["board_header_data"] = new JsonObject
@@ -210,6 +212,21 @@ namespace GameServer
 			};
 		}
 
+		// The board's files on the data server (cmn/valsatia/), encrypted with the key ValsaTiaManager and CharaGraph
+		// read them with, registered when the board list asks for its boards:
+		// - position.dat: the number of distances and of directions, then a "nodeX,nodeY,pathX,pathY" line each;
+		// - 1001_1.graphdat: a node a line, "id:root:need points,hearts:reward:children (index,direction,distance):unlock
+		//   conditions[:root position]": node 1 is the open root, node 2 below it needs 100 points;
+		// - condition_data.dat: an "id,text" line per unlock condition.
+		void AddBoardFiles()
+		{
+			_files["cmn/valsatia/position.dat"] = Encoding.UTF8.GetBytes(Crypt.EncryptText("1\n1\n0,-1,0,-0.5", BoardKey));
+			_files["cmn/valsatia/1001_1.graphdat"] = Encoding.UTF8.GetBytes(Crypt.EncryptText("1:1:::1,0,0::0,0\n2:0:100,0:::", BoardKey));
+			_files["cmn/valsatia/condition_data.dat"] = Encoding.UTF8.GetBytes(Crypt.EncryptText("1,-", BoardKey));
+		}
+
+		const string BoardKey = "YOUR_LOCAL_DB_KEY";	// Common.ENCRYPT_KEY
+
 		// ValsaTiaManager.onGetPHPResponse: one board with no node released yet, no charge, no point.
 		[Web("web/valsatia/get_chara_data.php")]
 		JsonObject GetValsaTiaCharaData(Dictionary<string, string> req)
@@ -221,7 +238,7 @@ namespace GameServer
 				["user_adv_info"] = new JsonObject(),
 				["vvb_user_data"] = new JsonObject { ["item_num"] = 0 },
 				["header"] = new JsonObject { ["scenario_ids"] = "", ["chara_ids"] = "", ["item_num"] = 0, ["node_num"] = 0 },
-				["bgid"] = 1,
+				["bgid"] = 2,
 				["condition_flags"] = new JsonObject(),
 				["vvvpt_dic"] = new JsonObject(),
 			};
