@@ -1,6 +1,7 @@
 // Stand-in for the game's server: the first steps of the team edit, character, management, treatment,
 // expedition, skill mixer, board and board list screens (06-team-chara-manage.md). Reply keys are the ones the
 // client's callers read.
+using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Text.Json.Nodes;
@@ -216,28 +217,54 @@ namespace GameServer
 		// read them with, registered when the board list asks for its boards:
 		// - position.dat: the number of distances and of directions, then a "nodeX,nodeY,pathX,pathY" line each;
 		// - 1001_1.graphdat: a node a line, "id:root:need points,hearts:reward:children (index,direction,distance):unlock
-		//   conditions[:root position]": node 1 is the open root, node 2 below it needs 100 points;
+		//   conditions[:root position]": node 1 is the open root, node 2 below it needs 100 points and gives training menu 1 (a reward drawn without the board's icon sheet);
 		// - condition_data.dat: an "id,text" line per unlock condition.
 		void AddBoardFiles()
 		{
 			_files["cmn/valsatia/position.dat"] = Encoding.UTF8.GetBytes(Crypt.EncryptText("1\n1\n0,-1,0,-0.5", BoardKey));
-			_files["cmn/valsatia/1001_1.graphdat"] = Encoding.UTF8.GetBytes(Crypt.EncryptText("1:1:::1,0,0::0,0\n2:0:100,0:::", BoardKey));
+			_files["cmn/valsatia/1001_1.graphdat"] = Encoding.UTF8.GetBytes(Crypt.EncryptText("1:1:::1,0,0::0,0\n2:0:100,0:4,1,1::", BoardKey));
 			_files["cmn/valsatia/condition_data.dat"] = Encoding.UTF8.GetBytes(Crypt.EncryptText("1,-", BoardKey));
 		}
 
 		const string BoardKey = "YOUR_LOCAL_DB_KEY";	// Common.ENCRYPT_KEY
 
-		// ValsaTiaManager.onGetPHPResponse: one board with no node released yet, no charge, no point.
+		// ValsaTiaManager.onGetPHPResponse: the board's released nodes (Flag: node n is bit n % 4 of hex digit 31 - n / 4
+		// of string n / 128), no charge, no point.
 		[Web("web/valsatia/get_chara_data.php")]
 		JsonObject GetValsaTiaCharaData(Dictionary<string, string> req)
 		{
+			return BoardData();
+		}
+
+		// The last exe_node_release that the board received (for the tests).
+		public Dictionary<string, string> LastNodeRelease;
+		string _board_flags = new string('0', 32);
+
+		// ValsaTiaManager.StartExeReleaseNodeCoroutine: the node is released (node 2: bit 2 of the last digit); the
+		// reply is the board's data, not expired, the reward not sent to the present box.
+		[Web("web/valsatia/exe_node_release.php")]
+		JsonObject ExeNodeRelease(Dictionary<string, string> req)
+		{
+			LastNodeRelease = req;
+			int node = int.Parse(req["node_id"]);
+			char[] digits = _board_flags.ToCharArray();
+			digits[31 - node / 4] = (Convert.ToInt32(digits[31 - node / 4].ToString(), 16) | 1 << node % 4).ToString("x")[0];
+			_board_flags = new string(digits);
+			JsonObject reply = BoardData();
+			reply["is_expired"] = 0;
+			reply["is_send_present"] = 0;
+			return reply;
+		}
+
+		JsonObject BoardData()
+		{
 			return new JsonObject
 			{
-				["chara_node_flags"] = new JsonObject(),
+				["chara_node_flags"] = new JsonObject { ["0"] = _board_flags },
 				["node_charge_data"] = new JsonObject(),
 				["user_adv_info"] = new JsonObject(),
 				["vvb_user_data"] = new JsonObject { ["item_num"] = 0 },
-				["header"] = new JsonObject { ["scenario_ids"] = "", ["chara_ids"] = "", ["item_num"] = 0, ["node_num"] = 0 },
+				["header"] = new JsonObject { ["scenario_ids"] = "", ["chara_ids"] = "", ["item_num"] = 0, ["node_num"] = 1 },
 				["bgid"] = 2,
 				["condition_flags"] = new JsonObject(),
 				["vvvpt_dic"] = new JsonObject(),
