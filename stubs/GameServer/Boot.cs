@@ -18,6 +18,7 @@ namespace GameServer
 			{ "db/vvboard_data_m.dat", "YOUR_LOCAL_DB_KEY" },               // ValsaTiaManager, CharaScenario, ValsaTiaListManager
 			{ "db/svenus_cost_data_m.dat", "YOUR_LOCAL_DB_KEY" },           // ValsaTiaManager, CharaPresent
 			{ "db/item_category_data_m.dat", "YOUR_LOCAL_DB_KEY" },         // ValsaTiaManager
+			{ "db/expedition_data_m.dat", "YOUR_DB_FILE_KEY" },             // ExpeditionDataM
 			{ "league_dat/league_demo_list_league.dat", "CMD_DATA_KEY_PLACEHOLDER" },   // LeagueGame2 (match demos)
 			{ "league_dat/league_demo_list_skill.dat", "CMD_DATA_KEY_PLACEHOLDER" },
 			{ "league_dat/league_demo_list_pk.dat", "CMD_DATA_KEY_PLACEHOLDER" },

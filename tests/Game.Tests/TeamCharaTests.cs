@@ -172,6 +172,56 @@ namespace Game.Tests
 			Assert.Equal(0, Engine.Exceptions);
 		}
 
+		// The board is reached from the board list (its row sets the board to open): a node is released when the points
+		// charged into it come to exactly its cost (100 for node 2), and only then is the release sent.
+		[Fact]
+		public void A_board_node_is_released_when_its_charge_reaches_its_cost()
+		{
+			Open<ValsaTiaList.ValsaTiaListManager>("valsatia_list");
+			Tap("ValsaTiaListManager/_scroll/_list0/_obj_parent/ValsaTiaUnit(Clone)/_button_board");
+			Assert.True(RunUntil(() => Application.loadedLevelName == "valsatia" && Started()), "the board opens " + last);
+			Engine.Run(60);
+			var board = (ValsaTia.ValsaTiaManager)CommonManager.Instance;
+			CharaGraph.NodeInfo node = Field<CharaGraph>(board, "_charaGraph").GetGraphNodeFromNodeID(2);
+			Assert.Equal(100, node.GetNeedKoukando(0));
+
+			server.LastNodeRelease = null;
+			board.StartExeReleaseNode(2, 60);
+			Engine.Run(60);
+			Assert.Null(server.LastNodeRelease);
+			Assert.False(node.IsReleased);
+
+			board.StartExeReleaseNode(2, 40);
+			Assert.True(RunUntil(() => server.LastNodeRelease != null && node.IsReleased, 600), "exe_node_release is sent " + last);
+			Assert.Equal("2", server.LastNodeRelease["node_id"]);
+			Assert.Equal(0, Engine.Exceptions);
+		}
+
+		[Fact]
+		public void Management_shows_each_facility_at_the_servers_level()
+		{
+			Open<ManageManager>("manage");
+			Assert.Equal(new[] { 1, 1, 1 }, StdManage.getManageBuildDataList(0).ConvertAll(d => d._lv));
+			Assert.Equal(0, Engine.Exceptions);
+		}
+
+		[Fact]
+		public void Expedition_opens_with_none_running()
+		{
+			Expedition.ExpeditionManager expedition = Open<Expedition.ExpeditionManager>("expedition");
+			Assert.Equal(1, Field<GameLib.ExpeditionData.ExditionUserData>(expedition, "_expeditionUserData")._expeditionLv);
+			Assert.Equal(0, Engine.Exceptions);
+		}
+
+		[Fact]
+		public void Skill_mixer_reads_the_chance_table_of_the_server()
+		{
+			SkillMixer.SkillMixerManager mixer = Open<SkillMixer.SkillMixerManager>("skill_mixer");
+			Assert.Equal(70, mixer._success_rate_dic[3]);
+			Assert.Equal(50, UserDataManager.GetInstance()._skillMixerData._success_rate_base);
+			Assert.Equal(0, Engine.Exceptions);
+		}
+
 		[Fact]
 		public void Treatment_shows_the_cure_items_the_server_counts()
 		{
