@@ -319,7 +319,7 @@ namespace GameServer
 		}
 		// RankingWinpoint.ChangeRankingLoad / RequestChangeRanking: record_num, ranking_ids, record_datas, my_data
 		// (ranking_data and the rental chara keys are read even when the user has no rank), total_record_num, date,
-		// jump_data, update_time.
+		// jump_data (the ranks its jump buttons show from), update_time.
 		[Web("web/ranking_winpoint/get_ranking_winpoint_init.php")]
 		JsonObject GetRankingWinpointInit(Dictionary<string, string> req)
 		{
@@ -335,7 +335,7 @@ namespace GameServer
 				},
 				["total_record_num"] = 120,
 				["date"] = Period(),
-				["jump_data"] = new JsonObject(),
+				["jump_data"] = new JsonObject { ["0"] = 50, ["1"] = 100 },
 				["update_time"] = 5,
 			};
 		}

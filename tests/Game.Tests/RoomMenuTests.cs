@@ -1,5 +1,5 @@
-// The owner room and the story player as the start joins them, and the rules they rest on: the story script's
-// commands, the banners' scene://name[,id] targets and the banner strip's paging.
+// The owner room, the story player, the menu and the rankings as the start joins them, and the rules they rest on: the
+// story script's commands, the banners' scene://name[,id] targets, the banner strip's and the ranking page's paging.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -26,7 +26,7 @@ namespace Game.Tests
             Common.DomainServerURL = _url_before;
         }
 
-        static GameServer.Server StartServer()
+        internal static GameServer.Server StartServer()
         {
             if (server == null)
             {
@@ -37,19 +37,19 @@ namespace Game.Tests
             return server;
         }
 
-        static bool RunUntil(Func<bool> done, int frames)
+        internal static bool RunUntil(Func<bool> done, int frames)
         {
             for (int i = 0; i < frames && !done(); i++) Engine.Run(1);
             return done();
         }
 
         // A child that a placeholder made for a serialized reference of the scene's manager.
-        static GameObject Part(string path)
+        internal static GameObject Part(string path)
         {
             return GameObject.Find(path);
         }
 
-        static void Tap(string path)
+        internal static void Tap(string path)
         {
             GameObject target = Part(path);
             Assert.True(target != null, "no active object " + path);
@@ -59,7 +59,7 @@ namespace Game.Tests
 
         // The boot as a new player goes through it, from the splash in a data folder of its own: title (start), then as
         // they come up new game, terms, light setting, download and caution, until the owner room has started.
-        static void ToOwnerRoom()
+        internal static void ToOwnerRoom()
         {
             Engine.Reset();
             FreeGame();
@@ -98,7 +98,7 @@ namespace Game.Tests
             Type.GetType("GameLib.GameMgr, Game").GetMethod("FreeInstance", BindingFlags.Static | BindingFlags.Public).Invoke(null, null);
         }
 
-        static bool Started()
+        internal static bool Started()
         {
             CommonManager manager = CommonManager.Instance as CommonManager;
             return manager != null && manager._isPreparaionEnd;
@@ -221,7 +221,10 @@ namespace Game.Tests
         [Fact]
         public void Script_effects_hold_the_story_until_they_end_and_a_deleted_character_frees_its_slot()
         {
+            // A new game manager: the scene waits for the game's start-up and so never fills its character slots,
+            // which leaves them to this test.
             Engine.Reset();
+            FreeGame();
             SceneTable.Fill();
             Engine.Build("adv_scenario");
             Engine.Run(1);
@@ -348,6 +351,104 @@ namespace Game.Tests
             Assert.Equal(3, paging.GetPage());
             paging.Prev();
             Assert.Equal(2, paging.GetPage());
+        }
+    }
+
+    // The menu and the rankings as the player reaches them. The game boots once a process (a second boot stops in the
+    // download), so these run in a class of their own: the first boots to the owner room, the others go back to the
+    // top as the game does ("_common") and on from the title.
+    [Collection("engine")]
+    public class RoomMenuScreenTests
+    {
+        static bool booted;
+        static GameServer.Server server;
+
+        static void Open(string scene)
+        {
+            if (!booted)
+            {
+                RoomMenuTests.ToOwnerRoom();
+                server = RoomMenuTests.StartServer();
+                booted = true;
+                if (scene == "ownerroom") return;
+            }
+            Application.LoadLevel("_common");
+            Assert.True(RoomMenuTests.RunUntil(() => Application.loadedLevelName == "title", 6000));
+            FadeManager.GetInstance().LoadLevel(scene);
+            Assert.True(RoomMenuTests.RunUntil(() => Application.loadedLevelName == scene && RoomMenuTests.Started(), 6000), scene + " starts");
+            Engine.Run(120);
+        }
+
+        [Fact]
+        public void From_the_owner_room_the_menu_window_opens_and_its_condition_button_opens_the_condition_list()
+        {
+            Open("ownerroom");
+            RoomMenuTests.Tap("OwnerRoomManager/_onwerRoomBh/_btnMenu");
+            RoomMenuTests.Tap("MenuPrefab(Clone)/_menu_condition");
+            Assert.True(RoomMenuTests.RunUntil(() => Application.loadedLevelName == "condition" && RoomMenuTests.Started(), 3000));
+        }
+
+        static void TurnPage(string arrow)
+        {
+            RoomMenuTests.Tap("RankingSelectManager/ScrollerObj/Scroll Camera/Interface/Csr/" + arrow + "/arrow");
+            Engine.Run(300);
+        }
+
+        // The ranking page on show: the page under PageList that is active.
+        static string ShownPage()
+        {
+            foreach (Transform page in RoomMenuTests.Part("RankingSelectManager/PageList").transform)
+            {
+                if (page.gameObject.activeInHierarchy) return page.name;
+            }
+            return null;
+        }
+
+        // The ranking's pages (monthly, team battle, event, win points) turn with its arrows, the team battle's left out
+        // while none is open, and go round from the last to the first and back.
+        [Fact]
+        public void The_ranking_page_turns_through_its_open_pages_and_goes_round_at_either_end()
+        {
+            Open("ranking");
+            Assert.Equal("Page0", ShownPage());
+            TurnPage("Csr_R");
+            Assert.Equal("Page2", ShownPage());
+            TurnPage("Csr_R");
+            Assert.Equal("Page3", ShownPage());
+            TurnPage("Csr_R");
+            Assert.Equal("Page0", ShownPage());
+            TurnPage("Csr_L");
+            Assert.Equal("Page3", ShownPage());
+        }
+
+        // The rank the win-point list's first row shows.
+        static string FirstRank()
+        {
+            return RoomMenuTests.Part("RankingWinpoint/_parent").transform.GetChild(0).Find("_ranking_no").GetComponent<TextUnit>()._text;
+        }
+
+        static Dictionary<string, string> LastRequest()
+        {
+            return server.RankingRequests[server.RankingRequests.Count - 1];
+        }
+
+        // The win-point ranking, reached from the ranking page's last page, shows a window of ranks from the top; its
+        // jump buttons show from the ranks the server names, asking for the window from there.
+        [Fact]
+        public void The_win_point_ranking_opens_from_the_top_and_a_jump_button_asks_for_the_ranks_from_its_own()
+        {
+            Open("ranking");
+            TurnPage("Csr_L");
+            RoomMenuTests.Tap("RankingSelectManager/PageList/Page3/_btn_winpoint");
+            Assert.True(RoomMenuTests.RunUntil(() => Application.loadedLevelName == "ranking_winpoint" && RoomMenuTests.Started(), 3000));
+            Engine.Run(60);
+            Assert.Equal("0", LastRequest()["record_offset"]);
+            Assert.Equal("1", FirstRank());
+
+            RoomMenuTests.Tap("RankingWinpoint/_btn_jump_rank1");
+            Assert.True(RoomMenuTests.RunUntil(() => LastRequest()["record_offset"] == "99", 120));
+            Engine.Run(30);
+            Assert.Equal("100", FirstRank());
         }
     }
 }
