@@ -225,7 +225,11 @@ namespace UnityEngine
                 copy = CloneTree(g, map);
                 copy.name = g.name + "(Clone)";
                 foreach (var pair in map.ToArray())
-                    if (pair.Key is Component && !(pair.Key is Transform)) CopyFields(pair.Key, pair.Value, map);
+                    if (pair.Key is Component && !(pair.Key is Transform))
+                    {
+                        CopyFields(pair.Key, pair.Value, map);
+                        Placeholders.KeepAsIn(pair.Key, pair.Value);
+                    }
                 if (parent != null) copy.transform.Attach(parent);
             }
             finally { suspend--; }

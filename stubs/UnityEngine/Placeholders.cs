@@ -45,12 +45,28 @@ namespace UnityEngine
             {
                 for (Type t = b.GetType(); t.Assembly != typeof(Object).Assembly; t = t.BaseType)
                     foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        if (Serialized(f) && (!deep || !MakesScript(f.FieldType))) FillField(b, f);
+                        if (Serialized(f) && (!deep || !MakesScript(f.FieldType)) && !Kept(b, f.Name)) FillField(b, f);
             }
             finally { chain.RemoveAt(chain.Count - 1); }
         }
 
         static readonly List<Type> chain = new List<Type>();
+
+        // The fields a scene or prefab sets itself (the start's values), which the fill leaves as they are; copies keep them.
+        static readonly Dictionary<Object, HashSet<string>> kept = new Dictionary<Object, HashSet<string>>(ReferenceEqualityComparer.Instance);
+
+        internal static void Keep(Object o, string field)
+        {
+            if (!kept.ContainsKey(o)) kept[o] = new HashSet<string>();
+            kept[o].Add(field);
+        }
+
+        internal static void KeepAsIn(Object original, Object copy)
+        {
+            if (kept.ContainsKey(original)) kept[copy] = kept[original];
+        }
+
+        static bool Kept(Object o, string field) { return kept.ContainsKey(o) && kept[o].Contains(field); }
 
         // The parts an array is given: a scene's arrays are sets of parts that the code reads by index (tabs, digits, rows);
         // a list gets one (the code reads [0] of it).

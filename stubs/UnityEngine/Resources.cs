@@ -10,13 +10,15 @@ namespace UnityEngine
 
         public static Object Load(string path) { return Load(path, typeof(Object)); }
 
+        // A prefab is one object whatever is asked of it (the object, or a component of it); other art is kept per type.
         public static Object Load(string path, Type systemTypeInstance)
         {
-            string key = systemTypeInstance.FullName + ":" + path;
+            bool prefab = systemTypeInstance == typeof(Object) || systemTypeInstance == typeof(GameObject) || typeof(Component).IsAssignableFrom(systemTypeInstance);
+            string key = prefab ? path : systemTypeInstance.FullName + ":" + path;
             Object asset;
             if (!loaded.TryGetValue(key, out asset) || asset == null)
-                loaded[key] = asset = Placeholders.Asset(systemTypeInstance, path.Substring(path.LastIndexOf('/') + 1));
-            return asset;
+                loaded[key] = asset = Placeholders.Asset(prefab ? typeof(GameObject) : systemTypeInstance, path.Substring(path.LastIndexOf('/') + 1));
+            return typeof(Component).IsAssignableFrom(systemTypeInstance) ? ((GameObject)asset).GetComponent(systemTypeInstance) : asset;
         }
 
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
