@@ -175,23 +175,26 @@ namespace GameServer
 			return new JsonObject { ["expedition_data"] = "1\t-1\t\t0" };
 		}
 
-		// SkillMixerManager: the flat form (free_num, success_rate_base, use_heart_num) and the chance by
-		// the target level.
+		// SkillMixerManager: the flat form (free mixes left today, success_rate_base, hearts a level of the materials),
+		// the rate table by the result's level (the chance is base x total level x 100 / rate), and the user's items
+		// (the skills held as items).
+		public int SkillMixerFreeNum = 1;
+
 		[Web("web/skill_mixer/get_skill_mixer_data.php")]
 		JsonObject GetSkillMixerData(Dictionary<string, string> req)
 		{
 			JsonObject rates = new JsonObject();
-			for (int lv = 1; lv <= 5; lv++)
+			for (int lv = 2; lv <= 6; lv++)
 			{
-				rates[(lv - 1).ToString()] = new JsonObject { ["target_lv"] = lv, ["rate"] = 100 - 15 * (lv - 1) };
+				rates[(lv - 2).ToString()] = new JsonObject { ["target_lv"] = lv, ["rate"] = 20 * (lv - 1) };
 			}
-			return new JsonObject
+			return WithItems(new JsonObject
 			{
-				["free_num"] = 1,
-				["success_rate_base"] = 50,
+				["free_num"] = SkillMixerFreeNum,
+				["success_rate_base"] = 2,
 				["use_heart_num"] = 10,
 				["success_rate_data_ary"] = rates,
-			};
+			});
 		}
 
 		// ValsaTiaListManager: a board of the local master is listed when the server sends its header (node_num

@@ -1,7 +1,7 @@
 // The team edit, half-time, management, treatment, expedition and skill mixer screens as the start joins them (the
 // boot once, then each screen through "_common" and the title), and the rules they rest on: a deck is saved on leave
 // only when it changed, the auto line-up over the seeded squad, the facility upgrade levels, costs and times that StdManage reads
-// from the manage data, and the skill mixer's mix.
+// from the manage data, the skill mixer's mix and its chance, and a board node's release cost.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -53,10 +53,29 @@ namespace Game.Tests
 			return manager != null && manager._isPreparaionEnd;
 		}
 
-		// The first time, the game boots from the splash as a new player (title, terms, download, caution) into a
-		// data folder of its own; then, and every later time, the screen is reached as the start reaches it:
-		// "_common" sets the game's systems up, goes on to the title, and the screen is loaded from there.
+		// The screen as the start reaches it (after the boot, the first time): "_common" sets the game's systems up,
+		// goes on to the title, and the screen is loaded from there.
 		static T Open<T>(string scene, bool started = true) where T : CommonManager
+		{
+			Boot();
+			SeedDeck();
+			// Another test class may have run in between, with its own server and data folder.
+			Application.dataRoot = root;
+			Common.DomainServerURL = server.Url;
+			SceneTable.Fill();
+			Application.LoadLevel("_common");
+			Assert.True(RunUntil(() => Application.loadedLevelName == "title", 6000), "the title is reached");
+			Engine.Exceptions = 0;
+			last = "";
+			Application.LoadLevel(scene);
+			Assert.True(RunUntil(() => Application.loadedLevelName == scene && (Started() || !started && CommonManager.Instance is T), 6000), scene + " starts " + CommonManager.Instance + " " + Engine.Exceptions + " " + Application.loadedLevelName + last);
+			Engine.Run(120);
+			return (T)CommonManager.Instance;
+		}
+
+		// The first time, the tests' server is made and the game boots from the splash as a new player (title, terms,
+		// download, caution) into a data folder of its own.
+		static void Boot()
 		{
 			if (!listening) Application.logMessageReceived += (c, st, t) => { if (t == LogType.Exception) last += c + "\n"; };
 			listening = true;
@@ -86,19 +105,6 @@ namespace Game.Tests
 				Tap("CautionManager/_btnGotoNext");
 				Assert.True(RunUntil(() => Application.loadedLevelName == "ownerroom"), "the boot reaches the owner room");
 			}
-			SeedDeck();
-			// Another test class may have run in between, with its own server and data folder.
-			Application.dataRoot = root;
-			Common.DomainServerURL = server.Url;
-			SceneTable.Fill();
-			Application.LoadLevel("_common");
-			Assert.True(RunUntil(() => Application.loadedLevelName == "title", 6000), "the title is reached");
-			Engine.Exceptions = 0;
-			last = "";
-			Application.LoadLevel(scene);
-			Assert.True(RunUntil(() => Application.loadedLevelName == scene && (Started() || !started && CommonManager.Instance is T), 6000), scene + " starts " + CommonManager.Instance + " " + Engine.Exceptions + " " + Application.loadedLevelName + last);
-			Engine.Run(120);
-			return (T)CommonManager.Instance;
 		}
 
 		// Deck 1 as the seed has it (a test before may have saved another): the first eleven players start, the next
@@ -213,13 +219,64 @@ namespace Game.Tests
 			Assert.Equal(0, Engine.Exceptions);
 		}
 
-		[Fact]
-		public void Skill_mixer_reads_the_chance_table_of_the_server()
+		// The skill mixer with two level-1 skills held, three of one and two of the other: all five chosen (a mix takes
+		// five materials; each "+" pressed), the mix dialog opened by the mix button.
+		static SkillMixerDialogComposition MixDialog()
 		{
+			server.SetItemNum("201", 3);
+			server.SetItemNum("202", 2);
 			SkillMixer.SkillMixerManager mixer = Open<SkillMixer.SkillMixerManager>("skill_mixer");
-			Assert.Equal(70, mixer._success_rate_dic[3]);
-			Assert.Equal(50, UserDataManager.GetInstance()._skillMixerData._success_rate_base);
+			foreach (GameObject row in Field<ScrollControlList>(mixer, "_scroll_list").GetObjectList())
+			{
+				SkillMixer.SkillCompositionUnit unit = row.GetComponent<SkillMixer.SkillCompositionUnit>();
+				for (int i = 0; i < (unit.GetSkillData()._skill_id == 101 ? 3 : 2); i++)
+				{
+					Input.Tap(Field<ButtonAction>(unit.GetPlusMinusBehaviour(), "_plusBtn").gameObject);
+					Engine.Run(10);
+				}
+			}
+			Input.Tap(Field<ButtonAction>(mixer, server.SkillMixerFreeNum > 0 ? "_mix_btn" : "_mix_btn_pay").gameObject);
+			Engine.Run(60);
+			Assert.True(Field<SkillMixerDialogComposition>(mixer, "_composition_dialog").gameObject.activeSelf, "the mix dialog opens " + last);
+			return Field<SkillMixerDialogComposition>(mixer, "_composition_dialog");
+		}
+
+		// The chance of a mix: base x the materials' total level x 100 / the rate of the result's level; five level-1
+		// skills (shoot and pass) make the level-2 shoot-and-pass skill: 2 x 5 x 100 / 20 = 50%. Today's free mix needs
+		// no hearts.
+		[Fact]
+		public void Skill_mixer_shows_the_chance_of_a_mix()
+		{
+			Boot();
+			server.SkillMixerFreeNum = 1;
+			SkillMixerDialogComposition dialog = MixDialog();
+			Assert.Equal("50.0%", Field<TextUnit>(dialog, "_success_rate_text")._text);
+			Assert.Equal("Shoot and pass up 2", Field<TextUnit>(dialog, "_get_skill_name_text")._text);
+			Assert.False(Field<ButtonAction>(dialog, "_use_mix_btn")._invalid_flg);
 			Assert.Equal(0, Engine.Exceptions);
+		}
+
+		// With no free mix left, a mix costs 10 hearts a level of the materials (50): with fewer hearts its button is
+		// disabled.
+		[Fact]
+		public void Skill_mixer_with_too_few_hearts_disables_the_mix()
+		{
+			Boot();
+			int hearts = server.ItemNum("1");
+			server.SkillMixerFreeNum = 0;
+			server.SetItemNum("1", 49);
+			try
+			{
+				SkillMixerDialogComposition dialog = MixDialog();
+				Assert.Equal("50.0%", Field<TextUnit>(dialog, "_success_rate_text")._text);
+				Assert.True(Field<ButtonAction>(dialog, "_use_mix_btn")._invalid_flg);
+				Assert.Equal(0, Engine.Exceptions);
+			}
+			finally
+			{
+				server.SkillMixerFreeNum = 1;
+				server.SetItemNum("1", hearts);
+			}
 		}
 
 		[Fact]
