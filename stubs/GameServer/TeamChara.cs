@@ -220,7 +220,8 @@ namespace GameServer
 		// read them with, registered when the board list asks for its boards:
 		// - position.dat: the number of distances and of directions, then a "nodeX,nodeY,pathX,pathY" line each;
 		// - 1001_1.graphdat: a node a line, "id:root:need points,hearts:reward:children (index,direction,distance):unlock
-		//   conditions[:root position]": node 1 is the open root, node 2 below it needs 100 points and gives training menu 1 (a reward drawn without the board's icon sheet);
+		//   conditions[:root position]": node 1 is the open root, node 2 below it needs 100 points and gives training
+		//   menu 1 (a reward drawn without the board's icon sheet);
 		// - condition_data.dat: an "id,text" line per unlock condition.
 		void AddBoardFiles()
 		{
