@@ -48,6 +48,17 @@ namespace GameServer
 			foreach (byte[] p in parts) s.Write(BitConverter.GetBytes(p.Length));
 			foreach (byte[] p in parts) s.Write(p);
 			files["db/adv_info_data.dat"] = s.ToArray();
+			// MenuMatchDataM reads db/menu_match_data_m.dat with a key of its own: the menu's match window shows the
+			// local league (no event) in its top-left slot.
+			JsonObject match = new JsonObject
+			{
+				["0"] = new JsonObject
+				{
+					["id"] = 1, ["position_id"] = 1, ["event_id"] = -1, ["img_path"] = "menu/match/1_league.png",
+					["text_title"] = "リーグ戦", ["text_detail"] = "", ["start_time"] = "20000101000000", ["end_time"] = "20991231235959",
+				},
+			};
+			files["db/menu_match_data_m.dat"] = Encoding.UTF8.GetBytes(Crypt.EncryptText(match.ToJsonString(), "YOUR_DB_PASSWORD"));
 		}
 
 		JsonObject ScenarioUser()
