@@ -379,6 +379,7 @@ namespace Game.Tests
             Engine.Run(120);
         }
 
+        // There the global menu (opened from the footer) opens its windows, whose buttons open their screens.
         [Fact]
         public void From_the_owner_room_the_menu_window_opens_and_its_condition_button_opens_the_condition_list()
         {
@@ -386,6 +387,12 @@ namespace Game.Tests
             RoomMenuTests.Tap("OwnerRoomManager/_onwerRoomBh/_btnMenu");
             RoomMenuTests.Tap("MenuPrefab(Clone)/_menu_condition");
             Assert.True(RoomMenuTests.RunUntil(() => Application.loadedLevelName == "condition" && RoomMenuTests.Started(), 3000));
+
+            const string menu = "MenuVer5Canvas(Clone)/MenuVer5(Clone)/";
+            RoomMenuTests.Tap("MenuVer5Canvas(Clone)/HiddenFooterCommon(Clone)/bar_black/footerButton_menu");
+            RoomMenuTests.Tap(menu + "MenuFooter/FooterMenu_bg/button_other");
+            RoomMenuTests.Tap(menu + "SubMenu/MenuWindowOther(Clone)/window/button_ranking");
+            Assert.True(RoomMenuTests.RunUntil(() => Application.loadedLevelName == "ranking" && RoomMenuTests.Started(), 3000));
         }
 
         static void TurnPage(string arrow)
