@@ -844,25 +844,16 @@ public static class Common
 	/// </summary>
 	public static bool updateCure(ref int a_val, int a_max, ref string a_time, int a_interval)
 	{
-		if( string.IsNullOrEmpty(a_time) ) {
-			return false;
-		}
-		DateTime now = TimeManager.GetNowDateTime();
-		DateTime next = TimeManager.String2DateTime(a_time);
-		bool changed = false;
-		while( a_val < a_max && next <= now ) {
-			a_val++;
-			next = next.AddSeconds(a_interval);
-			changed = true;
-		}
-		if( changed ) {
-			a_time = TimeManager.DateTime2String(next, "yyyy-MM-dd HH:mm:ss");
-		}
-		return changed;
+		return updateCureStep(ref a_val, a_max, ref a_time, a_interval, 1);
 	}
 
 	/// updateCure の逆(a_min まで減らす).
 	public static bool updateCureRev(ref int a_val, int a_min, ref string a_time, int a_interval)
+	{
+		return updateCureStep(ref a_val, a_min, ref a_time, a_interval, -1);
+	}
+
+	private static bool updateCureStep(ref int a_val, int a_limit, ref string a_time, int a_interval, int a_step)
 	{
 		if( string.IsNullOrEmpty(a_time) ) {
 			return false;
@@ -870,8 +861,8 @@ public static class Common
 		DateTime now = TimeManager.GetNowDateTime();
 		DateTime next = TimeManager.String2DateTime(a_time);
 		bool changed = false;
-		while( a_val > a_min && next <= now ) {
-			a_val--;
+		while( a_val * a_step < a_limit * a_step && next <= now ) {
+			a_val += a_step;
 			next = next.AddSeconds(a_interval);
 			changed = true;
 		}

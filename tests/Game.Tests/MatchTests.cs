@@ -85,9 +85,8 @@ public class MatchTests
 	{
 		LeagueGame2.LeagueGame2 league = NewLeague(777);
 		Player dribbler = NewChara<Player>(league, 1, 50, 120, 50, 50);
-		Enemy defender = NewChara<Enemy>(league, 2, 50, 60, 50, 60);
+		Enemy defender = NewDefender(league, 60);
 		dribbler.SetCmdNode(new CmdNode_Dribble("dribble_btl", "", 10));
-		defender.SetCmdNode(new CmdNode_Sliding("sliding", "", 10));
 
 		// 120 against 60*0.75 + 60*0.25 = 60: a gap of 60, 30 over the even band, gives 80% (799 in per-mille
 		// after the game's float truncation).
@@ -115,9 +114,8 @@ public class MatchTests
 	{
 		LeagueGame2.LeagueGame2 league = NewLeague(1);
 		Player dribbler = NewChara<Player>(league, 1, 50, 80, 50, 50);
-		Enemy defender = NewChara<Enemy>(league, 2, 50, 60, 50, 60);
+		Enemy defender = NewDefender(league, 60);
 		dribbler.SetCmdNode(new CmdNode_Dribble("dribble_btl", "", 10));
-		defender.SetCmdNode(new CmdNode_Sliding("sliding", "", 10));
 		LeagueUtil.ExeDribbleBtlCheck(league, dribbler, defender);
 		Assert.Equal(500, dribbler.GetCmdSuccessPer());
 
