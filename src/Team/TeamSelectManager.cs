@@ -1676,7 +1676,7 @@ namespace Team
 				Param[] ary = sort_list.ToArray();
 				// Each preset sorts by its main stat first, then by the listed tie-breakers.
 				// Character id is always the last key, which keeps the order stable between runs.
-				switch (edit_id) {
+				switch (edit_num) {
 					case 2: //シュート
 						ArrayExtensions.Sort<Param, float>(ary, cp => cp.SHOOT, true, cp => cp.RARITY, true, cp => cp.LV, true, cp => cp.ID, false);
 						foreach (var data in ary)
@@ -1737,17 +1737,15 @@ namespace Team
 			int deck_id = _deckMemberList.GetSelectDeckId();
 			GameLib.FormationMasterData.NODE formation_data =  GetFormationDataFromUserDeckDataList(deck_id);
 			// 全てのポジション配置の中から適正で選手アリスト*ポジションリストで並べる
-			if ((edit_id == (int)AUTO_EDIT_TYPE.FAVOR) || 
-			    (edit_id == (int)AUTO_EDIT_TYPE.LV) ||
-			    (edit_id == (int)AUTO_EDIT_TYPE.RARITY) ||
-			    (edit_id == (int)AUTO_EDIT_TYPE.RECOMMEND) ) {
+			if ((edit_num == (int)AUTO_EDIT_TYPE.FAVOR) || 
+			    (edit_num == (int)AUTO_EDIT_TYPE.LV) ||
+			    (edit_num == (int)AUTO_EDIT_TYPE.RARITY) ||
+			    (edit_num == (int)AUTO_EDIT_TYPE.RECOMMEND) ) {
 				// Each entry is a position group number (RECOMMEND and FAVOR stand for 0 and 1):
 				// 0 = position1–3, 1 = position4–6, 2 = position7–9, 3 = position10. The array
 				// gives the order in which groups receive the best-ranked remaining candidates.
 				int[] chara_type_num_list = new int[]{ 0, 1, 2, 3, 3 };
 
-				// The switch keys on edit_num (edit_id − 1), while the enclosing if tests edit_id
-				// itself.
 				switch( edit_num )
 				{
 				case (int)AUTO_EDIT_TYPE.FAVOR:
@@ -1815,10 +1813,10 @@ namespace Team
 					num++;
 				}
 
-			} else if (edit_id == (int)AUTO_EDIT_TYPE.SHOOT ||
-			           edit_id == (int)AUTO_EDIT_TYPE.DRIBBLE ||
-			           edit_id == (int)AUTO_EDIT_TYPE.PASS ||
-			           edit_id == (int)AUTO_EDIT_TYPE.TECHNIC) {
+			} else if (edit_num == (int)AUTO_EDIT_TYPE.SHOOT ||
+			           edit_num == (int)AUTO_EDIT_TYPE.DRIBBLE ||
+			           edit_num == (int)AUTO_EDIT_TYPE.PASS ||
+			           edit_num == (int)AUTO_EDIT_TYPE.TECHNIC) {
 				// おおまかに人をいれる
 				int catch_num = 0;
 				int catch_num2 = 0;	// 上にあるやつは取ったのでその分をずらす
@@ -1826,11 +1824,10 @@ namespace Team
 
 				int add_num = 0;
 
-				// Same group-order scheme as above, but for the single-stat presets. The order is
-				// chosen by edit_id directly.
+				// Same group-order scheme as above, but for the single-stat presets.
 				int[] formation_num_list = new int[] { 0, 1, 2, 3};
 
-				switch( edit_id )
+				switch( edit_num )
 				{
 				case (int)AUTO_EDIT_TYPE.SHOOT:
 					formation_num_list = new int[] { 0, 1, 2, 3};

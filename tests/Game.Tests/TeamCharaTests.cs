@@ -151,7 +151,7 @@ namespace Game.Tests
 			Assert.Equal(0, Engine.Exceptions);
 		}
 
-		// The game's auto line-up over the seeded squad: preset 2 sorts by shoot, fills the forward places first, then
+		// The game's auto line-up over the seeded squad: preset 3 (shoot in the auto line-up master) sorts by shoot, fills the forward places first, then
 		// midfield, defence and goal (formation 1: GK, four DF, four MF, two FW), and the next three go to the bench.
 		[Fact]
 		public void Auto_line_up_by_shoot_fills_the_forwards_first_then_midfield_defence_goal_and_the_bench()
@@ -159,7 +159,7 @@ namespace Game.Tests
 			TeamSelectManager team = Open<TeamSelectManager>("team_edit");
 			var decks = Field<Dictionary<int, Deck2.DeckData>>(team, "_userDeckDataList");
 
-			team.AutoDeck(2);
+			team.AutoDeck(3);
 			// shoot: 1 (60), 4 (57), 7 (54), 10 (51), 13 (48), 2 (45), 5 (42), 3 (40), 8 (39), 6 (37), 11 (36), 9, 14, 12
 			Assert.Equal("11,5,3,8,6,7,10,13,2,1,4", Members(decks[1]));
 			Assert.Equal(new[] { 9, 14, 12 }, decks[1]._bench_list.GetRange(0, 3));
