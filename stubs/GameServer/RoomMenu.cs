@@ -421,11 +421,14 @@ namespace GameServer
 			return new JsonObject { ["chara_list"] = ids, ["bg_list"] = new JsonObject() };
 		}
 
-		// NaviChara.LoadSerifData (the navigator of the owner room and the screens): serif_data by chara id (no lines here).
+		// NaviChara.LoadSerifData (the navigator of the owner room and the screens): serif_data by chara id, an entry
+		// (no lines here) for each id asked.
 		[Web("web/chara/get_serif_data.php")]
 		JsonObject GetSerifData(Dictionary<string, string> req)
 		{
-			return new JsonObject { ["serif_data"] = new JsonObject() };
+			JsonObject serif = new JsonObject();
+			foreach (string id in req["chara_id"].Split(',')) serif[id] = new JsonObject();
+			return new JsonObject { ["serif_data"] = serif };
 		}
 	}
 }

@@ -1,6 +1,7 @@
 // Stand-in for Unity's asset bundles: AssetBundle, AssetBundleManifest, Hash128, Caching.
 // The bundles' art is not here: a bundle from a readable file or any bytes is a blank bundle whose assets are blank objects.
-// The data server's bundle files name their assets, a line each: "<UnityEngine type> <asset name>" (e.g. "Sprite icon_01").
+// The data server's bundle files name their assets, a line each: "<UnityEngine type> <asset name>" (e.g. "Sprite icon_01");
+// "GameObject a/b" gives the object a a child b.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -22,7 +23,12 @@ namespace UnityEngine
             {
                 string[] words = line.Trim().Split(new[] { ' ' }, 2);
                 Type type = words.Length == 2 ? typeof(Object).Assembly.GetType("UnityEngine." + words[0]) : null;
-                if (type != null) assets.Add(Placeholders.Asset(type, words[1]));
+                if (type == null) continue;
+                // "GameObject a/b": the object a holds a child b.
+                string[] path = words[1].Split(new[] { '/' }, 2);
+                Object asset = assets.FirstOrDefault(a => a.name == path[0] && type.IsInstanceOfType(a));
+                if (asset == null) assets.Add(asset = Placeholders.Asset(type, path[0]));
+                if (path.Length == 2) ((GameObject)asset).transform.Find(path[1]);
             }
         }
 
