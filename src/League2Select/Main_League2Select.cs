@@ -525,11 +525,6 @@ namespace League2Select
 
             GameObject gameobj_root = this.gameObject;
 
-            if (IsExhibitionMode())
-            {
-                GameMgr.GetInstance().GetMenu().SetHelpUrl("web/html/help/help_league_exhibition.html");
-            }
-
             _items_obj = Common.GetFindGameObj_formPath(gameobj_root, "Items");
             _items_obj.SetActive(false);
 
@@ -1298,6 +1293,10 @@ namespace League2Select
             }
 
             rGameMgr.InitStartMenu();
+            if (IsExhibitionMode())
+            {
+                rGameMgr.GetMenu().SetHelpUrl("web/html/help/help_league_exhibition.html");
+            }
             rGameMgr.InitFooterManager(MenuHiddenFooterManager.FooterType.Common);
 
             // This runs after the menu is initialised and fills every list that step2 and
