@@ -44,9 +44,9 @@ namespace Start
             return 0;
         }
 
-        // The scenes of the boot; any other scene is reached as the game reaches it: "_common" sets the game's
+        // The scenes before the game's systems are up; any other scene is reached as the game reaches it: "_common" sets the game's
         // systems up and goes on to the title, from where the scene is loaded.
-        static readonly string[] BootScenes = { "splash", "_common", "title", "downloading", "caution", "login_bonus" };
+        static readonly string[] BootScenes = { "splash", "_common", "title" };
 
         static void ToScene(string scene)
         {
