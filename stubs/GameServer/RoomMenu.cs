@@ -421,13 +421,14 @@ namespace GameServer
 			return new JsonObject { ["chara_list"] = ids, ["bg_list"] = new JsonObject() };
 		}
 
-		// NaviChara.LoadSerifData (the navigator of the owner room and the screens): serif_data by chara id, an entry
-		// (no lines here) for each id asked.
+		// NaviChara.LoadSerifData (the navigator of the owner room and the screens): serif_data by chara id, for each id
+		// asked its one line (blank) of place 18, the captain's word before a match (SubWnd_GameStarting).
 		[Web("web/chara/get_serif_data.php")]
 		JsonObject GetSerifData(Dictionary<string, string> req)
 		{
 			JsonObject serif = new JsonObject();
-			foreach (string id in req["chara_id"].Split(',')) serif[id] = new JsonObject();
+			foreach (string id in req["chara_id"].Split(','))
+				serif[id] = new JsonObject { ["0"] = new JsonObject { ["serif_id"] = 1, ["chara_id"] = int.Parse(id), ["place"] = 18, ["rate"] = 1, ["serif"] = "" } };
 			return new JsonObject { ["serif_data"] = serif };
 		}
 	}
