@@ -107,21 +107,7 @@ namespace Game.Tests
         static void BootToOwnerRoom()
         {
             StartGame();
-            Tap("Canvas_DefaultDisplayObj_v5(Clone)/notBG/btn_start");
-            if (Active("TitleManager2/_confirm_take_over_select/button_new")) Tap("TitleManager2/_confirm_take_over_select/button_new");
-            if (Active("TitleManager2/_windowConstitution/_approval_off"))
-            {
-                Tap("TitleManager2/_windowConstitution/_approval_off");
-                Tap("TitleManager2/_windowConstitution/_ok_btn");
-                Tap("DialogLightSetting_no_close(Clone)/_confirmSetting/_btnOk");
-                Tap("DialogLightSetting_no_close(Clone)/_confirmChanged/_btnOk");
-            }
-            Assert.True(RunUntil(() => Application.loadedLevelName == "caution" || Active("DownLoadSceneManager/_progrress_object/_comp_text") && Application.loadedLevelName == "downloading"));
-            if (Application.loadedLevelName == "downloading") Tap("DownLoadSceneManager/_progrress_object/_comp_text");
-            Assert.True(RunUntil(() => Application.loadedLevelName == "caution"), "the caution screen is reached");
-            Engine.Run(60);
-            Tap("CautionManager/_btnGotoNext");
-            Assert.True(RunUntil(() => Application.loadedLevelName == "ownerroom"), "the owner room is reached");
+            Assert.True(NewPlayer.ToOwnerRoom(), "the owner room is reached");
         }
 
         [Fact]

@@ -57,8 +57,8 @@ namespace Game.Tests
             Engine.Run(10);
         }
 
-        // The boot as a new player goes through it, from the splash in a data folder of its own: title (start), then as
-        // they come up new game, terms, light setting, download and caution, until the owner room has started.
+        // The boot as a new player goes through it, from the splash in a data folder of its own, until the owner room
+        // has started.
         internal static void ToOwnerRoom()
         {
             Engine.Reset();
@@ -68,26 +68,7 @@ namespace Game.Tests
             SceneTable.Fill();
             UserData.DeleteUserData();
             Engine.Build(SceneTable.First);
-            Assert.True(RunUntil(() => Part("Canvas_DefaultDisplayObj_v5(Clone)/notBG/btn_start") != null, 3000));
-            Tap("Canvas_DefaultDisplayObj_v5(Clone)/notBG/btn_start");
-            string[] steps =
-            {
-                "TitleManager2/_confirm_take_over_select/button_new",
-                "TitleManager2/_windowConstitution/_approval_off",
-                "TitleManager2/_windowConstitution/_ok_btn",
-                "DialogLightSetting_no_close(Clone)/_confirmSetting/_btnOk",
-                "DialogLightSetting_no_close(Clone)/_confirmChanged/_btnOk",
-                "DownLoadSceneManager/_progrress_object/_comp_text",
-                "CautionManager/_btnGotoNext",
-            };
-            for (int i = 0; i < 3000 && !(Application.loadedLevelName == "ownerroom" && Started()); i++)
-            {
-                foreach (string step in steps)
-                {
-                    if (Part(step) != null) Tap(step);
-                }
-                Engine.Run(1);
-            }
+            Assert.True(NewPlayer.ToOwnerRoom(), "the owner room has started");
             Assert.True(Application.loadedLevelName == "ownerroom" && Started());
         }
 

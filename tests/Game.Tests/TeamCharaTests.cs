@@ -91,19 +91,7 @@ namespace Game.Tests
 				UserData.DeleteUserData();
 				GameMgr.FreeInstance();		// a rule test before may have made one outside any scene
 				Engine.Build(SceneTable.First);
-				Assert.True(RunUntil(() => GameObject.Find("Canvas_DefaultDisplayObj_v5(Clone)/notBG/btn_start") != null, 6000), "the title shows its start button " + Application.loadedLevelName + last);
-				Tap("Canvas_DefaultDisplayObj_v5(Clone)/notBG/btn_start");
-				Tap("TitleManager2/_confirm_take_over_select/button_new");
-				Tap("TitleManager2/_windowConstitution/_approval_off");
-				Tap("TitleManager2/_windowConstitution/_ok_btn");
-				Tap("DialogLightSetting_no_close(Clone)/_confirmSetting/_btnOk");
-				Tap("DialogLightSetting_no_close(Clone)/_confirmChanged/_btnOk");
-				Assert.True(RunUntil(() => GameObject.Find("DownLoadSceneManager/_progrress_object/_comp_text") != null));
-				Tap("DownLoadSceneManager/_progrress_object/_comp_text");
-				Assert.True(RunUntil(() => Application.loadedLevelName == "caution" && GameObject.Find("CautionManager/_btnGotoNext") != null));
-				Engine.Run(60);
-				Tap("CautionManager/_btnGotoNext");
-				Assert.True(RunUntil(() => Application.loadedLevelName == "ownerroom"), "the boot reaches the owner room");
+				Assert.True(NewPlayer.ToOwnerRoom(), "the boot reaches the owner room " + Application.loadedLevelName + last);
 			}
 		}
 

@@ -1,0 +1,56 @@
+// The new player's way from the title to the owner room, as the screen tests share it: the start button, new game,
+// the terms, the light setting, the first download and the caution, each tapped as it comes up.
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    internal static class NewPlayer
+    {
+        const string Start = "Canvas_DefaultDisplayObj_v5(Clone)/notBG/btn_start";
+
+        static readonly string[] Steps =
+        {
+            "TitleManager2/_confirm_take_over_select/button_new",
+            "TitleManager2/_windowConstitution/_approval_off",
+            "TitleManager2/_windowConstitution/_ok_btn",
+            "DialogLightSetting_no_close(Clone)/_confirmSetting/_btnOk",
+            "DialogLightSetting_no_close(Clone)/_confirmChanged/_btnOk",
+            "DownLoadSceneManager/_progrress_object/_comp_text",
+            "CautionManager/_btnGotoNext",
+        };
+
+        // True once the owner room has started.
+        internal static bool ToOwnerRoom(int frames = 6000)
+        {
+            for (int i = 0; i < frames && GameObject.Find(Start) == null; i++) Engine.Run(1);
+            Tap(Start);
+            for (int i = 0; i < frames && !InOwnerRoom(); i++)
+            {
+                // A screen's buttons are tapped once it has started, as a player sees them.
+                foreach (string step in Steps)
+                {
+                    if (Started() && GameObject.Find(step) != null) Tap(step);
+                }
+                Engine.Run(1);
+            }
+            return InOwnerRoom();
+        }
+
+        static bool InOwnerRoom() { return Application.loadedLevelName == "ownerroom" && Started(); }
+
+        static bool Started()
+        {
+            CommonManager manager = CommonManager.Instance as CommonManager;
+            return manager != null && manager._isPreparaionEnd;
+        }
+
+        static void Tap(string path)
+        {
+            GameObject target = GameObject.Find(path);
+            Assert.True(target != null, "no active object " + path);
+            Input.Tap(target);
+            Engine.Run(10);
+        }
+    }
+}
