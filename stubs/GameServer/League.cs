@@ -94,13 +94,22 @@ namespace GameServer
 			{
 				active[active.Count.ToString()] = ((int)m["league_id"]).ToString();
 			}
+			// The user's rows are those of the divisions open to them (the deepest is the one in play).
+			JsonObject reached = new JsonObject();
+			foreach (KeyValuePair<string, JsonNode> d in league2["divisions"].AsObject())
+			{
+				if ((int)d.Value["unlock_flg"] == 1)
+				{
+					reached[d.Key] = d.Value.DeepClone();
+				}
+			}
 			return new JsonObject
 			{
 				["active_league_data_id_ary"] = active,
 				["active_exhibition_data_m_id_ary"] = new JsonObject(),
 				["my_member_injury_man_id_ary"] = new JsonObject(),
 				["is_view_demote_point"] = 1,
-				["league_division_data_i_ary"] = league2["divisions"].DeepClone(),
+				["league_division_data_i_ary"] = reached,
 				["league_division_play_data_i_ary"] = new JsonObject(),
 				["adv_data_ary"] = new JsonObject(),
 				["game_first_win_flg"] = 0,

@@ -79,8 +79,8 @@ namespace Game.Tests
             return server;
         }
 
-        // A league team is full: deck 1 holds 11 starters and 7 on the bench (Deck2.DeckData), the seed's
-        // three players repeated under their own man ids.
+        // A league team: deck 1 holds 11 starters and 6 on the bench, the seed's three players repeated under their
+        // own man ids; the bench's last place (Deck2.DeckData has 7) is empty (-1), for a rental player.
         static void FullTeam(GameServer.Server server)
         {
             JsonObject charas = server.User["boot"]["chara_data"].AsObject();
@@ -88,7 +88,7 @@ namespace Game.Tests
             foreach (KeyValuePair<string, JsonNode> c in charas) seed.Add(c.Value);
             JsonObject members = new JsonObject();
             JsonObject bench = new JsonObject();
-            for (int i = 0; i < 18; i++)
+            for (int i = 0; i < 17; i++)
             {
                 JsonObject row = seed[i % seed.Count].DeepClone().AsObject();
                 row["man_id"] = i + 1;
@@ -97,6 +97,7 @@ namespace Game.Tests
                 if (i < 11) members[i.ToString()] = i + 1;
                 else bench[(i - 11).ToString()] = i + 1;
             }
+            bench["6"] = -1;
             server.User["boot"]["deck_data"]["1"]["member_list"] = members;
             server.User["boot"]["deck_data"]["1"]["bench_list"] = bench;
         }
@@ -109,34 +110,59 @@ namespace Game.Tests
             return Find<Main_League2Select>();
         }
 
-        // The job: league 1, its first division, the active deck, start.
+        // The shown object of that name under a screen part (the game's button on it).
+        static GameObject Shown(Transform under, string name)
+        {
+            foreach (Transform child in under)
+            {
+                if (!child.gameObject.activeInHierarchy) continue;
+                if (child.name == name) return child.gameObject;
+                GameObject found = Shown(child, name);
+                if (found != null) return found;
+            }
+            return null;
+        }
+
+        static void Tap(Component under, string name)
+        {
+            GameObject target = Shown(under.transform, name);
+            Assert.True(target != null, "no shown " + name + " under " + under.name);
+            Input.Tap(target);
+            Engine.Run(10);
+        }
+
+        // The job: league 1's first division, its start button, the first rental player, the active deck, the
+        // line-up's start: the match.
         [Fact]
         public void PickLeagueDivisionAndDeckThenTheMatchStarts()
         {
             GameServer.Server server = Boot();
             Main_League2Select root = LoadSelect();
             League2DivisionDataM division = root.GetDivisionDataM(1, 1);
+            Dictionary<string, string> sent = null;
+            var start = server.Handlers["web/league2/exe_start_league.php"];
+            server.Handlers["web/league2/exe_start_league.php"] = req => { sent = req; return start(req); };
 
-            // No rental player on offer (a rental row's parts are blank placeholders): on from the rental window.
-            var rental = server.Handlers["web/league2/get_rental_data.php"];
-            server.Handlers["web/league2/get_rental_data.php"] = req => new System.Text.Json.Nodes.JsonObject();
-            root.GetSubWndClass<SubWnd_LeagueSelect>().SetSelectDivision(division);
+            League2DivisionOne row = Array.Find(UnityEngine.Object.FindObjectsOfType<League2DivisionOne>(), r => r.GetDivisionDataM() == division);
+            Tap(row, "btn_challenge");
             RunUntil(() => Active(root) is SubWnd_DivisionConfirm);
-            root.GetSubWndClass<SubWnd_DivisionConfirm>().SetSelectOK();
-            RunUntil(() => Active(root) is SubWnd_RentalSelect);
-            server.Handlers["web/league2/get_rental_data.php"] = rental;
-            root.GetSubWndClass<SubWnd_RentalSelect>().MoveNextWnd();
+            Tap(root.GetSubWndClass<SubWnd_DivisionConfirm>(), "btn_game_start");
+            League2RentalOne rental = null;
+            RunUntil(() => Active(root) is SubWnd_RentalSelect && (rental = Find<League2RentalOne>()) != null);
+            Tap(rental, "btn_rental_submit");
             RunUntil(() => Active(root) is SubWnd_TeamEdit);
-            root.GetSubWndClass<SubWnd_TeamEdit>().SetSelectOK();
-
-            // The line-up window is given both teams (its players' SSP figures come from bundles the
-            // engine stand-in leaves blank); the start goes through the select screen's submit.
-            RunUntil(() => root.GetSubWndClass<SubWnd_GameStarting>().GetEnemyUserData() != null);
+            Tap(root.GetSubWndClass<SubWnd_TeamEdit>(), "btn_submit");
+            // The line-up window's players are SSP figures from bundles the engine stand-in leaves blank (its set-up
+            // stops there), so the start goes through the select screen's submit once both teams are in.
+            RunUntil(() => root.GetSubWndClass<SubWnd_GameStarting>().IsOKStartWnd());
             root.StartCoroutine(root.Coroutine_LeaugeSubmit());
 
             RunUntil(() => Application.loadedLevelName == "league_game2");
             Assert.Equal(1, (int)server.User["league2"]["league_id"]);
             Assert.Equal(1, (int)server.User["league2"]["division_id"]);
+            // The rental player is in the deck the match is played with (League2DeckNode.OWNER_ID_TYPE.RENTAL_USER).
+            JsonArray nodes = JsonNode.Parse(sent["deck_data_json"])["node_list"].AsArray();
+            Assert.Contains(nodes, n => (int)n["owner_id_type"] == (int)League2DeckNode.OWNER_ID_TYPE.RENTAL_USER);
         }
 
         // What the select screen's row of a division offers: the one of its cases that shows.
