@@ -1,6 +1,7 @@
 // The team edit, half-time, management, treatment, expedition and skill mixer screens as the start joins them (the
 // boot once, then each screen through "_common" and the title), and the rules they rest on: a deck is saved on leave
-// only when it changed, and the facility upgrade levels, costs and times that StdManage reads from the manage data.
+// only when it changed, the auto line-up over the seeded squad, the facility upgrade levels, costs and times that StdManage reads
+// from the manage data, and the skill mixer's mix.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -85,7 +86,7 @@ namespace Game.Tests
 				Tap("CautionManager/_btnGotoNext");
 				Assert.True(RunUntil(() => Application.loadedLevelName == "ownerroom"), "the boot reaches the owner room");
 			}
-			FullSquad();
+			SeedDeck();
 			// Another test class may have run in between, with its own server and data folder.
 			Application.dataRoot = root;
 			Common.DomainServerURL = server.Url;
@@ -100,19 +101,10 @@ namespace Game.Tests
 			return (T)CommonManager.Instance;
 		}
 
-		// After the boot the test's own user fields a full team: the seed's three players repeated (each its own man
-		// id) in the eleven places of deck 1, three more on the bench.
-		static void FullSquad()
+		// Deck 1 as the seed has it (a test before may have saved another): the first eleven players start, the next
+		// three sit on the bench.
+		static void SeedDeck()
 		{
-			var charas = server.User["boot"]["chara_data"].AsObject();
-			for (int man_id = 4; man_id <= 14; man_id++)
-			{
-				if (charas.ContainsKey(man_id.ToString())) continue;
-				var row = charas[((man_id - 1) % 3 + 1).ToString()].DeepClone().AsObject();
-				row["man_id"] = man_id;
-				row["captain"] = 0;
-				charas[man_id.ToString()] = row;
-			}
 			var deck = server.User["boot"]["deck_data"]["1"];
 			for (int i = 0; i < 11; i++) deck["member_list"][i.ToString()] = i + 1;
 			for (int i = 0; i < 3; i++) deck["bench_list"][i.ToString()] = 12 + i;
@@ -150,6 +142,24 @@ namespace Game.Tests
 			Assert.Equal(1, sent.Count);
 			Assert.Equal("1", (string)sent["0"]["deck_id"]);
 			Assert.Equal("2,1,3,4,5,6,7,8,9,10,11", (string)sent["0"]["deck_man_id_ary"]);
+			Assert.Equal(0, Engine.Exceptions);
+		}
+
+		// The game's auto line-up over the seeded squad: preset 2 sorts by shoot, fills the forward places first, then
+		// midfield, defence and goal (formation 1: GK, four DF, four MF, two FW), and the next three go to the bench.
+		[Fact]
+		public void Auto_line_up_by_shoot_fills_the_forwards_first_then_midfield_defence_goal_and_the_bench()
+		{
+			TeamSelectManager team = Open<TeamSelectManager>("team_edit");
+			var decks = Field<Dictionary<int, Deck2.DeckData>>(team, "_userDeckDataList");
+
+			team.AutoDeck(2);
+			// shoot: 1 (60), 4 (57), 7 (54), 10 (51), 13 (48), 2 (45), 5 (42), 3 (40), 8 (39), 6 (37), 11 (36), 9, 14, 12
+			Assert.Equal("11,5,3,8,6,7,10,13,2,1,4", Members(decks[1]));
+			Assert.Equal(new[] { 9, 14, 12 }, decks[1]._bench_list.GetRange(0, 3));
+
+			team.btnClickUndo();
+			Assert.Equal("1,2,3,4,5,6,7,8,9,10,11", Members(decks[1]));
 			Assert.Equal(0, Engine.Exceptions);
 		}
 
@@ -268,6 +278,40 @@ namespace Game.Tests
 
 			LoadManage(3);
 			Assert.False(CanUpgradeCompany(1000000));
+		}
+
+		// A passive skill as the server sends it: params shoot, dribble, pass, technic.
+		static void Skill(int id, int lv, int shoot, int dribble, int pass, int technic)
+		{
+			GameMgr.GetInstance().SetSkillData(new Dictionary<string, object>
+			{
+				{ id.ToString(), new Dictionary<string, object>
+					{
+						{ "skill_id", id }, { "skill_category", (int)SkillData.CATEGORY.PASSIVE }, { "skill_lv", lv }, { "skill_type", 0 },
+						{ "param_shoot", shoot }, { "param_dribble", dribble }, { "param_pass", pass }, { "param_technic", technic },
+					}
+				},
+			});
+		}
+
+		// The skill mixer's mix (ExeMixData), whose total level the chance and the heart cost scale with: the result is
+		// one level above the highest material and has the materials' two strongest params.
+		[Fact]
+		public void A_mix_gives_the_skill_one_level_up_with_the_two_strongest_params()
+		{
+			Skill(1, 1, 3, 0, 0, 0);
+			Skill(2, 2, 0, 0, 2, 0);
+			Skill(10, 3, 1, 0, 1, 0);	// shoot and pass, level 3: the result
+			Skill(11, 3, 1, 0, 0, 0);	// shoot alone
+			Skill(12, 2, 1, 0, 1, 0);	// shoot and pass, a level too low
+			var mix = new SkillMixer.ExeMixData();
+			mix.AddUseSkillId(GameMgr.GetInstance().GetSkillData(1));
+			mix.AddUseSkillId(GameMgr.GetInstance().GetSkillData(2));
+			mix.Mix();
+
+			Assert.Equal(3, mix.GetTotalSkillLevel());
+			Assert.Equal(3, mix._get_skill_lv);
+			Assert.Equal(new[] { 10 }, mix._get_skill_data_list.ConvertAll(s => s._skill_id));
 		}
 	}
 }
