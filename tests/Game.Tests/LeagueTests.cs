@@ -3,6 +3,7 @@
 // game's server stand-in.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Text.Json.Nodes;
 using League2Result;
@@ -63,11 +64,11 @@ namespace Game.Tests
         static bool _booted;
 
         // The game from its start, once for these tests: the common scene (caches, GameMgr) leads to the title.
-        // Each test then starts from the seed user with a full team.
+        // Each test then starts from the seed user with its deck ready for a league match.
         static GameServer.Server Boot()
         {
             GameServer.Server server = Server();
-            FullTeam(server);
+            LeagueDeck(server);
             if (!_booted)
             {
                 Engine.Reset();
@@ -79,27 +80,15 @@ namespace Game.Tests
             return server;
         }
 
-        // A league team: deck 1 holds 11 starters and 6 on the bench, the seed's three players repeated under their
-        // own man ids; the bench's last place (Deck2.DeckData has 7) is empty (-1), for a rental player.
-        static void FullTeam(GameServer.Server server)
+        // The seed's deck 1 (11 starters, 3 on the bench) with its empty bench places as the game marks them, -1
+        // (League2DeckNode.IsEmpty, TeamSelectManager); the seed writes 0. A rental player takes the first of them.
+        static void LeagueDeck(GameServer.Server server)
         {
-            JsonObject charas = server.User["boot"]["chara_data"].AsObject();
-            List<JsonNode> seed = new List<JsonNode>();
-            foreach (KeyValuePair<string, JsonNode> c in charas) seed.Add(c.Value);
-            JsonObject members = new JsonObject();
-            JsonObject bench = new JsonObject();
-            for (int i = 0; i < 17; i++)
+            JsonObject bench = server.User["boot"]["deck_data"]["1"]["bench_list"].AsObject();
+            foreach (string place in new List<string>(bench.Select(p => p.Key)))
             {
-                JsonObject row = seed[i % seed.Count].DeepClone().AsObject();
-                row["man_id"] = i + 1;
-                row["captain"] = i == 0 ? 1 : 0;
-                charas[(i + 1).ToString()] = row;
-                if (i < 11) members[i.ToString()] = i + 1;
-                else bench[(i - 11).ToString()] = i + 1;
+                if ((int)bench[place] == 0) bench[place] = -1;
             }
-            bench["6"] = -1;
-            server.User["boot"]["deck_data"]["1"]["member_list"] = members;
-            server.User["boot"]["deck_data"]["1"]["bench_list"] = bench;
         }
 
         static Main_League2Select LoadSelect()
@@ -152,8 +141,9 @@ namespace Game.Tests
             Tap(rental, "btn_rental_submit");
             RunUntil(() => Active(root) is SubWnd_TeamEdit);
             Tap(root.GetSubWndClass<SubWnd_TeamEdit>(), "btn_submit");
-            // The line-up window's players are SSP figures from bundles the engine stand-in leaves blank (its set-up
-            // stops there), so the start goes through the select screen's submit once both teams are in.
+            // The line-up window's set-up stops at its player figures (the engine stand-in makes a figure place for every
+            // deck place, and its SSP bundles are blank: ENGINE-NEEDS.txt), so the start goes through the select
+            // screen's submit once the window is set up.
             RunUntil(() => root.GetSubWndClass<SubWnd_GameStarting>().IsOKStartWnd());
             root.StartCoroutine(root.Coroutine_LeaugeSubmit());
 
