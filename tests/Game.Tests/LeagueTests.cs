@@ -120,6 +120,20 @@ namespace Game.Tests
             Engine.Run(10);
         }
 
+        // Taps the result screen where it takes a tap (which skips or ends an animation) until the page's button shows.
+        static GameObject TapThrough(Main_League2Result root, string page, string button)
+        {
+            GameObject shown = null;
+            RunUntil(() =>
+            {
+                if ((shown = Shown(root.transform.Find(page), button)) != null) return true;
+                GameObject screen = Shown(root.transform, "TouchScreen");
+                if (screen != null) Input.Tap(screen);
+                return false;
+            });
+            return shown;
+        }
+
         // The job: league 1's first division, its start button, the first rental player, the active deck, the
         // line-up's start: the match.
         [Fact]
@@ -147,7 +161,7 @@ namespace Game.Tests
             RunUntil(() => root.GetSubWndClass<SubWnd_GameStarting>().IsOKStartWnd());
             root.StartCoroutine(root.Coroutine_LeaugeSubmit());
 
-            RunUntil(() => Application.loadedLevelName == "league_game2");
+            RunUntil(() => Application.loadedLevelName == "league_game2" && Started());
             Assert.Equal(1, (int)server.User["league2"]["league_id"]);
             Assert.Equal(1, (int)server.User["league2"]["division_id"]);
             // The rental player is in the deck the match is played with (League2DeckNode.OWNER_ID_TYPE.RENTAL_USER).
@@ -221,7 +235,13 @@ namespace Game.Tests
             Assert.Equal(gold[0] + 200, gold[1]);
             Assert.Equal(3, root.GetDivisionDataI()._now_win_point);
 
-            root.MoveNextScene("league2_select");
+            // The pages (score and takings, the players' exp, the rewards, the rental owner), each tapped through to its
+            // button; the last one's goes back to select.
+            foreach (string page in new[] { "GameEndSet 1", "CharaConfirmSet", "RewardConfirmSet" })
+            {
+                Input.Tap(TapThrough(root, page, "btn_next"));
+            }
+            Input.Tap(TapThrough(root, "FriendRequestSet 2", "btn_go_league"));
             RunUntil(() => Application.loadedLevelName == "league2_select");
         }
 
