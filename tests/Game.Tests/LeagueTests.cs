@@ -155,8 +155,8 @@ namespace Game.Tests
             Tap(rental, "btn_rental_submit");
             RunUntil(() => Active(root) is SubWnd_TeamEdit);
             Tap(root.GetSubWndClass<SubWnd_TeamEdit>(), "btn_submit");
-            // The line-up window's set-up stops at its player figures (the engine stand-in makes a figure place for every
-            // deck place, and its SSP bundles are blank: ENGINE-NEEDS.txt), so the start goes through the select
+            // The line-up window's set-up stops at its enemy member list (an outfit skill the stand-in's master data
+            // does not hold: ENGINE-NEEDS.txt), before its start button is wired; so the start goes through the select
             // screen's submit once the window is set up.
             RunUntil(() => root.GetSubWndClass<SubWnd_GameStarting>().IsOKStartWnd());
             root.StartCoroutine(root.Coroutine_LeaugeSubmit());
