@@ -1,7 +1,9 @@
 // Stand-in for the game's server: the first steps of the team edit, character, management, treatment,
 // expedition, skill mixer, board and board list screens (06-team-chara-manage.md). Reply keys are the ones the
 // client's callers read.
+using System;
 using System.Collections.Generic;
+using System.Text;
 using System.Text.Json.Nodes;
 
 namespace GameServer
@@ -173,45 +175,101 @@ namespace GameServer
 			return new JsonObject { ["expedition_data"] = "1\t-1\t\t0" };
 		}
 
-		// SkillMixerManager: the flat form (free_num, success_rate_base, use_heart_num) and the chance by
-		// the target level.
+		// SkillMixerManager: the flat form (free mixes left today, success_rate_base, hearts a level of the materials),
+		// the rate table by the result's level (the chance is base x total level x 100 / rate), and the user's items
+		// (the skills held as items).
+		public int SkillMixerFreeNum = 1;
+
 		[Web("web/skill_mixer/get_skill_mixer_data.php")]
 		JsonObject GetSkillMixerData(Dictionary<string, string> req)
 		{
 			JsonObject rates = new JsonObject();
-			for (int lv = 1; lv <= 5; lv++)
+			for (int lv = 2; lv <= 6; lv++)
 			{
-				rates[(lv - 1).ToString()] = new JsonObject { ["target_lv"] = lv, ["rate"] = 100 - 15 * (lv - 1) };
+				rates[(lv - 2).ToString()] = new JsonObject { ["target_lv"] = lv, ["rate"] = 20 * (lv - 1) };
 			}
-			return new JsonObject
+			return WithItems(new JsonObject
 			{
-				["free_num"] = 1,
-				["success_rate_base"] = 50,
+				["free_num"] = SkillMixerFreeNum,
+				["success_rate_base"] = 2,
 				["use_heart_num"] = 10,
 				["success_rate_data_ary"] = rates,
-			};
+			});
 		}
 
-		// ValsaTiaListManager: "board_header_data" and "board_user_data" are optional; the list is the
-		// local master.
+		// ValsaTiaListManager: a board of the local master is listed when the server sends its header (node_num
+		// nodes, node_now released); "board_user_data" is optional.
 		[Web("web/valsatia/get_board_list.php")]
 		JsonObject GetBoardList(Dictionary<string, string> req)
 		{
-			return new JsonObject();
+			AddBoardFiles();
+			return new JsonObject
+			{
+				["board_header_data"] = new JsonObject
+				{
+					["0"] = new JsonObject
+					{
+						["chara_id"] = 1001, ["board_number"] = 1, ["item_num"] = 0, ["node_num"] = 1, ["node_now"] = 0,
+						["scenario_ids"] = "", ["chara_ids"] = "10010000",	// its icon: chara 1001, pose 0, costume 0
+					},
+				},
+			};
 		}
 
-		// ValsaTiaManager.onGetPHPResponse: one board with no node released yet, no charge, no point.
+		// The board's files on the data server (cmn/valsatia/), encrypted with the key ValsaTiaManager and CharaGraph
+		// read them with, registered when the board list asks for its boards:
+		// - position.dat: the number of distances and of directions, then a "nodeX,nodeY,pathX,pathY" line each;
+		// - 1001_1.graphdat: a node a line, "id:root:need points,hearts:reward:children (index,direction,distance):unlock
+		//   conditions[:root position]": node 1 is the open root, node 2 below it needs 100 points and gives training
+		//   menu 1 (a reward drawn without the board's icon sheet);
+		// - condition_data.dat: an "id,text" line per unlock condition.
+		void AddBoardFiles()
+		{
+			_files["cmn/valsatia/position.dat"] = Encoding.UTF8.GetBytes(Crypt.EncryptText("1\n1\n0,-1,0,-0.5", BoardKey));
+			_files["cmn/valsatia/1001_1.graphdat"] = Encoding.UTF8.GetBytes(Crypt.EncryptText("1:1:::1,0,0::0,0\n2:0:100,0:4,1,1::", BoardKey));
+			_files["cmn/valsatia/condition_data.dat"] = Encoding.UTF8.GetBytes(Crypt.EncryptText("1,-", BoardKey));
+		}
+
+		const string BoardKey = "YOUR_LOCAL_DB_KEY";	// Common.ENCRYPT_KEY
+
+		// ValsaTiaManager.onGetPHPResponse: the board's released nodes (Flag: node n is bit n % 4 of hex digit 31 - n / 4
+		// of string n / 128), no charge, no point.
 		[Web("web/valsatia/get_chara_data.php")]
 		JsonObject GetValsaTiaCharaData(Dictionary<string, string> req)
 		{
+			return BoardData();
+		}
+
+		// The last exe_node_release that the board received (for the tests).
+		public Dictionary<string, string> LastNodeRelease;
+		string _board_flags = new string('0', 32);
+
+		// ValsaTiaManager.StartExeReleaseNodeCoroutine: the node is released (node 2: bit 2 of the last digit); the
+		// reply is the board's data, not expired, the reward not sent to the present box.
+		[Web("web/valsatia/exe_node_release.php")]
+		JsonObject ExeNodeRelease(Dictionary<string, string> req)
+		{
+			LastNodeRelease = req;
+			int node = int.Parse(req["node_id"]);
+			char[] digits = _board_flags.ToCharArray();
+			digits[31 - node / 4] = (Convert.ToInt32(digits[31 - node / 4].ToString(), 16) | 1 << node % 4).ToString("x")[0];
+			_board_flags = new string(digits);
+			JsonObject reply = BoardData();
+			reply["is_expired"] = 0;
+			reply["is_send_present"] = 0;
+			return reply;
+		}
+
+		JsonObject BoardData()
+		{
 			return new JsonObject
 			{
-				["chara_node_flags"] = new JsonObject(),
+				["chara_node_flags"] = new JsonObject { ["0"] = _board_flags },
 				["node_charge_data"] = new JsonObject(),
 				["user_adv_info"] = new JsonObject(),
 				["vvb_user_data"] = new JsonObject { ["item_num"] = 0 },
-				["header"] = new JsonObject { ["scenario_ids"] = "", ["chara_ids"] = "", ["item_num"] = 0, ["node_num"] = 0 },
-				["bgid"] = 1,
+				["header"] = new JsonObject { ["scenario_ids"] = "", ["chara_ids"] = "", ["item_num"] = 0, ["node_num"] = 1 },
+				["bgid"] = 2,
 				["condition_flags"] = new JsonObject(),
 				["vvvpt_dic"] = new JsonObject(),
 			};
