@@ -155,13 +155,15 @@ namespace Game.Tests
             Tap(rental, "btn_rental_submit");
             RunUntil(() => Active(root) is SubWnd_TeamEdit);
             Tap(root.GetSubWndClass<SubWnd_TeamEdit>(), "btn_submit");
-            // The line-up window's set-up stops at its enemy member list (an outfit skill the stand-in's master data
-            // does not hold: ENGINE-NEEDS.txt), before its start button is wired; so the start goes through the select
-            // screen's submit once the window is set up.
-            RunUntil(() => root.GetSubWndClass<SubWnd_GameStarting>().IsOKStartWnd());
-            root.StartCoroutine(root.Coroutine_LeaugeSubmit());
+            RunUntil(() => Active(root) is SubWnd_GameStarting);
+            Tap(root.GetSubWndClass<SubWnd_GameStarting>(), "btn_gamestart");
+            // The captain's comment; its button sends the start.
+            GameObject captain = null;
+            RunUntil(() => (captain = Shown(root.GetSubWndClass<SubWnd_GameStarting>().transform, "CaptainComment")) != null);
+            Tap(captain.transform, "Button");
 
             RunUntil(() => Application.loadedLevelName == "league_game2" && Started());
+            server.Handlers["web/league2/exe_start_league.php"] = start;
             Assert.Equal(1, (int)server.User["league2"]["league_id"]);
             Assert.Equal(1, (int)server.User["league2"]["division_id"]);
             // The rental player is in the deck the match is played with (League2DeckNode.OWNER_ID_TYPE.RENTAL_USER).
