@@ -3,6 +3,7 @@
 // game's server stand-in.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Text.Json.Nodes;
 using League2Result;
@@ -63,11 +64,11 @@ namespace Game.Tests
         static bool _booted;
 
         // The game from its start, once for these tests: the common scene (caches, GameMgr) leads to the title.
-        // Each test then starts from the seed user with a full team.
+        // Each test then starts from the seed user with its deck ready for a league match.
         static GameServer.Server Boot()
         {
             GameServer.Server server = Server();
-            FullTeam(server);
+            LeagueDeck(server);
             if (!_booted)
             {
                 Engine.Reset();
@@ -79,26 +80,15 @@ namespace Game.Tests
             return server;
         }
 
-        // A league team is full: deck 1 holds 11 starters and 7 on the bench (Deck2.DeckData), the seed's
-        // three players repeated under their own man ids.
-        static void FullTeam(GameServer.Server server)
+        // The seed's deck 1 (11 starters, 3 on the bench) with its empty bench places as the game marks them, -1
+        // (League2DeckNode.IsEmpty, TeamSelectManager); the seed writes 0. A rental player takes the first of them.
+        static void LeagueDeck(GameServer.Server server)
         {
-            JsonObject charas = server.User["boot"]["chara_data"].AsObject();
-            List<JsonNode> seed = new List<JsonNode>();
-            foreach (KeyValuePair<string, JsonNode> c in charas) seed.Add(c.Value);
-            JsonObject members = new JsonObject();
-            JsonObject bench = new JsonObject();
-            for (int i = 0; i < 18; i++)
+            JsonObject bench = server.User["boot"]["deck_data"]["1"]["bench_list"].AsObject();
+            foreach (string place in new List<string>(bench.Select(p => p.Key)))
             {
-                JsonObject row = seed[i % seed.Count].DeepClone().AsObject();
-                row["man_id"] = i + 1;
-                row["captain"] = i == 0 ? 1 : 0;
-                charas[(i + 1).ToString()] = row;
-                if (i < 11) members[i.ToString()] = i + 1;
-                else bench[(i - 11).ToString()] = i + 1;
+                if ((int)bench[place] == 0) bench[place] = -1;
             }
-            server.User["boot"]["deck_data"]["1"]["member_list"] = members;
-            server.User["boot"]["deck_data"]["1"]["bench_list"] = bench;
         }
 
         static Main_League2Select LoadSelect()
@@ -109,34 +99,76 @@ namespace Game.Tests
             return Find<Main_League2Select>();
         }
 
-        // The job: league 1, its first division, the active deck, start.
+        // The shown object of that name under a screen part (the game's button on it).
+        static GameObject Shown(Transform under, string name)
+        {
+            foreach (Transform child in under)
+            {
+                if (!child.gameObject.activeInHierarchy) continue;
+                if (child.name == name) return child.gameObject;
+                GameObject found = Shown(child, name);
+                if (found != null) return found;
+            }
+            return null;
+        }
+
+        static void Tap(Component under, string name)
+        {
+            GameObject target = Shown(under.transform, name);
+            Assert.True(target != null, "no shown " + name + " under " + under.name);
+            Input.Tap(target);
+            Engine.Run(10);
+        }
+
+        // Taps the result screen where it takes a tap (which skips or ends an animation) until the page's button shows.
+        static GameObject TapThrough(Main_League2Result root, string page, string button)
+        {
+            GameObject shown = null;
+            RunUntil(() =>
+            {
+                if ((shown = Shown(root.transform.Find(page), button)) != null) return true;
+                GameObject screen = Shown(root.transform, "TouchScreen");
+                if (screen != null) Input.Tap(screen);
+                return false;
+            });
+            return shown;
+        }
+
+        // The job: league 1's first division, its start button, the first rental player, the active deck, the
+        // line-up's start: the match.
         [Fact]
         public void PickLeagueDivisionAndDeckThenTheMatchStarts()
         {
             GameServer.Server server = Boot();
             Main_League2Select root = LoadSelect();
             League2DivisionDataM division = root.GetDivisionDataM(1, 1);
+            Dictionary<string, string> sent = null;
+            var start = server.Handlers["web/league2/exe_start_league.php"];
+            server.Handlers["web/league2/exe_start_league.php"] = req => { sent = req; return start(req); };
 
-            // No rental player on offer (a rental row's parts are blank placeholders): on from the rental window.
-            var rental = server.Handlers["web/league2/get_rental_data.php"];
-            server.Handlers["web/league2/get_rental_data.php"] = req => new System.Text.Json.Nodes.JsonObject();
-            root.GetSubWndClass<SubWnd_LeagueSelect>().SetSelectDivision(division);
+            League2DivisionOne row = Array.Find(UnityEngine.Object.FindObjectsOfType<League2DivisionOne>(), r => r.GetDivisionDataM() == division);
+            Tap(row, "btn_challenge");
             RunUntil(() => Active(root) is SubWnd_DivisionConfirm);
-            root.GetSubWndClass<SubWnd_DivisionConfirm>().SetSelectOK();
-            RunUntil(() => Active(root) is SubWnd_RentalSelect);
-            server.Handlers["web/league2/get_rental_data.php"] = rental;
-            root.GetSubWndClass<SubWnd_RentalSelect>().MoveNextWnd();
+            Tap(root.GetSubWndClass<SubWnd_DivisionConfirm>(), "btn_game_start");
+            League2RentalOne rental = null;
+            RunUntil(() => Active(root) is SubWnd_RentalSelect && (rental = Find<League2RentalOne>()) != null);
+            Tap(rental, "btn_rental_submit");
             RunUntil(() => Active(root) is SubWnd_TeamEdit);
-            root.GetSubWndClass<SubWnd_TeamEdit>().SetSelectOK();
+            Tap(root.GetSubWndClass<SubWnd_TeamEdit>(), "btn_submit");
+            RunUntil(() => Active(root) is SubWnd_GameStarting);
+            Tap(root.GetSubWndClass<SubWnd_GameStarting>(), "btn_gamestart");
+            // The captain's comment; its button sends the start.
+            GameObject captain = null;
+            RunUntil(() => (captain = Shown(root.GetSubWndClass<SubWnd_GameStarting>().transform, "CaptainComment")) != null);
+            Tap(captain.transform, "Button");
 
-            // The line-up window is given both teams (its players' SSP figures come from bundles the
-            // engine stand-in leaves blank); the start goes through the select screen's submit.
-            RunUntil(() => root.GetSubWndClass<SubWnd_GameStarting>().GetEnemyUserData() != null);
-            root.StartCoroutine(root.Coroutine_LeaugeSubmit());
-
-            RunUntil(() => Application.loadedLevelName == "league_game2");
+            RunUntil(() => Application.loadedLevelName == "league_game2" && Started());
+            server.Handlers["web/league2/exe_start_league.php"] = start;
             Assert.Equal(1, (int)server.User["league2"]["league_id"]);
             Assert.Equal(1, (int)server.User["league2"]["division_id"]);
+            // The rental player is in the deck the match is played with (League2DeckNode.OWNER_ID_TYPE.RENTAL_USER).
+            JsonArray nodes = JsonNode.Parse(sent["deck_data_json"])["node_list"].AsArray();
+            Assert.Contains(nodes, n => (int)n["owner_id_type"] == (int)League2DeckNode.OWNER_ID_TYPE.RENTAL_USER);
         }
 
         // What the select screen's row of a division offers: the one of its cases that shows.
@@ -205,7 +237,13 @@ namespace Game.Tests
             Assert.Equal(gold[0] + 200, gold[1]);
             Assert.Equal(3, root.GetDivisionDataI()._now_win_point);
 
-            root.MoveNextScene("league2_select");
+            // The pages (score and takings, the players' exp, the rewards, the rental owner), each tapped through to its
+            // button; the last one's goes back to select.
+            foreach (string page in new[] { "GameEndSet 1", "CharaConfirmSet", "RewardConfirmSet" })
+            {
+                Input.Tap(TapThrough(root, page, "btn_next"));
+            }
+            Input.Tap(TapThrough(root, "FriendRequestSet 2", "btn_go_league"));
             RunUntil(() => Application.loadedLevelName == "league2_select");
         }
 
