@@ -64,11 +64,10 @@ namespace Game.Tests
         static bool _booted;
 
         // The game from its start, once for these tests: the common scene (caches, GameMgr) leads to the title.
-        // Each test then starts from the seed user with its deck ready for a league match.
+        // Each test then starts from the seed user.
         static GameServer.Server Boot()
         {
             GameServer.Server server = Server();
-            LeagueDeck(server);
             if (!_booted)
             {
                 Engine.Reset();
@@ -78,17 +77,6 @@ namespace Game.Tests
                 _booted = true;
             }
             return server;
-        }
-
-        // The seed's deck 1 (11 starters, 3 on the bench) with its empty bench places as the game marks them, -1
-        // (League2DeckNode.IsEmpty, TeamSelectManager); the seed writes 0. A rental player takes the first of them.
-        static void LeagueDeck(GameServer.Server server)
-        {
-            JsonObject bench = server.User["boot"]["deck_data"]["1"]["bench_list"].AsObject();
-            foreach (string place in new List<string>(bench.Select(p => p.Key)))
-            {
-                if ((int)bench[place] == 0) bench[place] = -1;
-            }
         }
 
         static Main_League2Select LoadSelect()
