@@ -220,13 +220,12 @@ namespace GameServer
 		// read them with, registered when the board list asks for its boards:
 		// - position.dat: the number of distances and of directions, then a "nodeX,nodeY,pathX,pathY" line each;
 		// - 1001_1.graphdat: a node a line, "id:root:need points,hearts:reward:children (index,direction,distance):unlock
-		//   conditions[:root position]": node 1 is the open root, node 2 below it needs 100 points and gives training
-		//   menu 1 (a reward drawn without the board's icon sheet);
+		//   conditions[:root position]": node 1 is the open root, node 2 below it needs 100 points and gives 500 G;
 		// - condition_data.dat: an "id,text" line per unlock condition.
 		void AddBoardFiles()
 		{
 			_files["cmn/valsatia/position.dat"] = Encoding.UTF8.GetBytes(Crypt.EncryptText("1\n1\n0,-1,0,-0.5", BoardKey));
-			_files["cmn/valsatia/1001_1.graphdat"] = Encoding.UTF8.GetBytes(Crypt.EncryptText("1:1:::1,0,0::0,0\n2:0:100,0:4,1,1::", BoardKey));
+			_files["cmn/valsatia/1001_1.graphdat"] = Encoding.UTF8.GetBytes(Crypt.EncryptText("1:1:::1,0,0::0,0\n2:0:100,0:3,0,500::", BoardKey));
 			_files["cmn/valsatia/condition_data.dat"] = Encoding.UTF8.GetBytes(Crypt.EncryptText("1,-", BoardKey));
 		}
 

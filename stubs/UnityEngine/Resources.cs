@@ -23,10 +23,18 @@ namespace UnityEngine
 
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 
-        // No art: an unknown folder gives an empty array.
-        public static Object[] LoadAll(string path, Type systemTypeInstance) { return new Object[0]; }
+        // The names of the blank assets a folder or sheet holds, as the start gives them (the art is not here).
+        internal static readonly Dictionary<string, string[]> Sheets = new Dictionary<string, string[]>();
 
-        public static T[] LoadAll<T>(string path) where T : Object { return new T[0]; }
+        // A folder or sheet the start names gives its blank assets; any other, an empty array.
+        public static Object[] LoadAll(string path, Type systemTypeInstance)
+        {
+            string[] names;
+            if (!Sheets.TryGetValue(path, out names)) return new Object[0];
+            return Array.ConvertAll(names, n => Load(path + "/" + n, systemTypeInstance));
+        }
+
+        public static T[] LoadAll<T>(string path) where T : Object { return Array.ConvertAll(LoadAll(path, typeof(T)), o => (T)o); }
 
         public static ResourceRequest LoadAsync(string path) { return new ResourceRequest(Load(path)); }
 
