@@ -46,13 +46,13 @@ namespace Start
 
         // The scenes before the game's systems are up; any other scene is reached as the game reaches it: "_common" sets the game's
         // systems up and goes on to the title, from where the scene is loaded.
-        static readonly string[] BootScenes = { "splash", "_common", "title" };
+        static readonly string[] BootScenes = { "splash", "_common" };
 
         static void ToScene(string scene)
         {
             Engine.Build("_common");
             for (int i = 0; i < 6000 && Application.loadedLevelName != "title"; i++) Engine.Run(1);
-            FadeManager.GetInstance().LoadLevel(scene);
+            if (scene != "title") FadeManager.GetInstance().LoadLevel(scene);
         }
 
         // The game's server stand-in on 127.0.0.1; the game's domain-server setting points at it.
