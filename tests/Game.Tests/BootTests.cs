@@ -7,6 +7,7 @@ using System.Reflection;
 using Start;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.NewPlayer;
 
 // The engine stand-in and the game keep static state (the scene, the clock, the user): one test at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -64,14 +65,6 @@ namespace Game.Tests
         static bool Active(string path)
         {
             return GameObject.Find(path) != null;
-        }
-
-        static void Tap(string path)
-        {
-            GameObject target = GameObject.Find(path);
-            Assert.True(target != null, "no active object " + path);
-            Input.Tap(target);
-            Engine.Run(10);
         }
 
         // The text a screen object shows (TextUnit and the UI texts have a "text").

@@ -1,4 +1,4 @@
-// The new player's way from the title to the owner room, as the screen tests share it: the start button, new game,
+// The new player's way from the title to the owner room, and a tap, as the screen tests share them: the start button, new game,
 // the terms, the light setting, the first download and the caution, each tapped as it comes up.
 using UnityEngine;
 using Xunit;
@@ -45,7 +45,8 @@ namespace Game.Tests
             return manager != null && manager._isPreparaionEnd;
         }
 
-        static void Tap(string path)
+        // Taps an active object and lets the game take it.
+        internal static void Tap(string path)
         {
             GameObject target = GameObject.Find(path);
             Assert.True(target != null, "no active object " + path);

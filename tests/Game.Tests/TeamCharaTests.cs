@@ -12,6 +12,7 @@ using Start;
 using Team;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.NewPlayer;
 
 namespace Game.Tests
 {
@@ -32,14 +33,6 @@ namespace Game.Tests
 				System.Threading.Thread.Sleep(1);
 			}
 			return done();
-		}
-
-		static void Tap(string path)
-		{
-			GameObject target = GameObject.Find(path);
-			Assert.True(target != null, "no active object " + path);
-			Input.Tap(target);
-			Engine.Run(10);
 		}
 
 		static T Field<T>(object o, string name)
