@@ -12,8 +12,6 @@ namespace UnityEngine
 {
     public class AssetBundle : Object
     {
-        internal AssetBundle() { }
-
         readonly List<Object> assets = new List<Object>();
 
         // The bundle's blank assets, named by the lines of its file.
