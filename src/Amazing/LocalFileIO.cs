@@ -347,9 +347,9 @@ namespace Amazing
 					byte[] buf				= readFileByteArray( path ) ;
 					
 					int index				= path.LastIndexOf( "/" ) + 1 ;
-					string name				= path.Substring( index , path.Length - index ) ; 
+					string fileName			= path.Substring( index , path.Length - index ) ; 
 					
-					ReadTextureData data 	= new ReadTextureData( name , buf , endCallBack , format , mipmap , linear ) ;
+					ReadTextureData data 	= new ReadTextureData( fileName , buf , endCallBack , format , mipmap , linear ) ;
 					
 					task.commonParam		= data ; 
 				} ;
@@ -419,9 +419,9 @@ namespace Amazing
 					byte[] buf				= readFileByteArray( path ) ;
 					
 					int index				= path.LastIndexOf( "/" ) + 1 ;
-					string name				= path.Substring( index , path.Length - index ) ; 
+					string fileName			= path.Substring( index , path.Length - index ) ; 
 					
-					ReadSpriteData data 	= new ReadSpriteData( name , buf , rect , pivot , endCallBack , format , mipmap , linear ) ;
+					ReadSpriteData data 	= new ReadSpriteData( fileName , buf , rect , pivot , endCallBack , format , mipmap , linear ) ;
 					
 					task.commonParam		= data ; 
 				} ;

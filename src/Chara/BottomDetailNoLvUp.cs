@@ -50,13 +50,13 @@ namespace Chara
 			{
 				_offenseNow.SetText(afterChara._offense.ToString());
 				_defenseNow.SetText(afterChara._defense.ToString());
-				// The tec row shows the pass stat, both for the current and the initial value.
+				// The tec row shows the pass stat: the current value, and below it its base value (_base_param[2]).
 				_tecNow.SetText(afterChara._pass.ToString());
 
-				// The second row shows the _init_ values, not the values before training.
+				// The second row shows the _init_ flags and the base pass, not the values before training.
 				_offece.SetText(afterChara._init_offense.ToString());
 				_defense.SetText(afterChara._init_defense.ToString());
-				_tec.SetText(afterChara._init_pass.ToString());
+				_tec.SetText(afterChara._base_param[2].ToString());
 			}
 			#endregion
 

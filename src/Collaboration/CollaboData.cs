@@ -178,7 +178,7 @@ namespace Collaboration
                 // index.
                 List<ObjectManager.ObjectData> reward = ObjectManager.DecodeObject(data["reward"].ToString());
                 var rew_data = reward[0];
-                if (rew_data._type == ((int)Resource.Type.CHARA))
+                if (rew_data._type == ((int)ObjectManager.OBJ_TYPE.CHARA))
                 {
                     // A character id is packed; CharaFormat splits it into id, costume and pose.
                     Dictionary<string, int> chara_data = StdChara.CharaFormat((int)rew_data._id);
@@ -186,11 +186,11 @@ namespace Collaboration
                     _obj_data._chara_costume = chara_data["costume"];
                     _obj_data._chara_pose = chara_data["pose"];
                 }
-                else if (rew_data._type == ((int)Resource.Type.DECO))
+                else if (rew_data._type == ((int)ObjectManager.OBJ_TYPE.ITEM))
                 {
                     _obj_data = new ObjectData(rew_data._type, (int)rew_data._id, null);
                 }
-                else if (rew_data._type == (int)Resource.Type.COIN)
+                else if (rew_data._type == (int)ObjectManager.OBJ_TYPE.G)
                 {
                     // Coins always use the fixed id 4, whatever id came in the data.
                     _obj_data = new ObjectData(rew_data._type, 4, null);
@@ -231,7 +231,7 @@ namespace Collaboration
         /// <returns></returns>
         public UnityEngine.Sprite GetIconSprite()
         {
-            if (_obj_data._type == ((int)Resource.Type.CHARA))
+            if (_obj_data._type == ((int)ObjectManager.OBJ_TYPE.CHARA))
             {
                 return SpriteManager.SetSprite_CharaIcon((int)_obj_data._id, _obj_data._chara_pose, _obj_data._chara_costume);
             }

@@ -26,15 +26,15 @@ namespace Collaboration
                 {
                     ObjectIcon icon = obj_icon.GetComponent<ObjectIcon>();
                     // Types other than chara, deco and coin leave the icon as it was.
-                    if (_reward_data._obj_data._type == ((int)Resource.Type.CHARA))
+                    if (_reward_data._obj_data._type == ((int)ObjectManager.OBJ_TYPE.CHARA))
                     {
                         icon.SetIcon(ObjectIcon.TYPE.CHARA_ICON, ObjectIcon.SIZE.SIZE_76, _reward_data._obj_data._id, _reward_data._obj_data._chara_pose, _reward_data._obj_data._chara_costume, ObjectIcon.FRAME.NOT_TOUCH);
                     }
-                    else if (_reward_data._obj_data._type == ((int)Resource.Type.DECO))
+                    else if (_reward_data._obj_data._type == ((int)ObjectManager.OBJ_TYPE.ITEM))
                     {
                         icon.SetIcon(ObjectIcon.TYPE.ITEM, ObjectIcon.SIZE.SIZE_76, _reward_data._obj_data._id, 0, 0, ObjectIcon.FRAME.NOT_TOUCH);
                     }
-                    else if (_reward_data._obj_data._type == (int)Resource.Type.COIN)
+                    else if (_reward_data._obj_data._type == (int)ObjectManager.OBJ_TYPE.G)
                     {
                         // Coins show item 4, the same fixed id RewardData gives them.
                         var itemData = ItemManager.GetItemData(4);

@@ -27,7 +27,7 @@ namespace LeagueGame2{
 		public static CharaAI CreateCharaAI( LeagueGame2 league , Chara chara )
 		{
 			CharaAI charaai = new CharaAI();
-			charaai.Startup( league , chara );
+			charaai.Startup( league , chara , 1.0f );
 			return charaai;
 		}
 	

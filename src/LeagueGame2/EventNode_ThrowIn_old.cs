@@ -33,7 +33,7 @@ namespace LeagueGame2
 
 			{	//パスパネル
 				CmdUIPanel_Pass ui_panel = cmd_ui_mgr.GetFindPanel_AndPreStart<CmdUIPanel_Pass>();
-				CmdUIPanel_Pass.AddSelectNodePassChara( cmd_ui_mgr ,_throwin_chara, pass_chara_list, false, CmdUIPanel_Pass.PASS_ACTION.NONE, false );
+				CmdUIPanel_Pass.AddSelectNodePassChara( cmd_ui_mgr ,_throwin_chara, pass_chara_list, false, 0, false );
 				ui_panel.SetStartParam_PassCharaList( pass_chara_list );
 				ui_panel.SetStartParam_SetBackBtn( false );
 				ui_panel.Start( _throwin_chara );

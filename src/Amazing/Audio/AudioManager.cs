@@ -1,7 +1,4 @@
-using Amazing.GameEvent;
 using Amazing.Unity;
-using Amazing.Utilities.Singleton;
-using Cute.ShareFramework.Scripts.Utilities;
 using System;
 using UnityEngine;
 
