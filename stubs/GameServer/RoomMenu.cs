@@ -14,28 +14,37 @@ namespace GameServer
 		// names (an adv id's first 4 characters) joined by " \r\n", then each block as encrypted JSON rows.
 		const string AdvInfoKey = "YOUR_JSON_DECRYPTION_KEY";
 
-		// The stories: 00200001 asks a choice whose answers lead to 00200002 or 00200003.
-		static readonly string[] AdvIds = { "00200001", "00200002", "00200003" };
+		// The stories: 00200001 asks a choice whose answers lead to 00200002 or 00200003 (each opened by the answer);
+		// 00300001 is a character's story. adv id -> type (StdAdv.TYPE: 0 team, 2 character), chara_id, head_title,
+		// title, premise_adv_id.
+		static readonly object[][] Advs =
+		{
+			new object[] { "00200001", 0, 1001, "第1話", "鳴りやまない電話", null },
+			new object[] { "00200002", 0, 1001, "第2話", "折り返しの電話", "00200001" },
+			new object[] { "00200003", 0, 1001, "第2話", "静かなオーナー室", "00200001" },
+			new object[] { "00300001", 2, 1002, "Beni", "はじめての練習", null },
+		};
 
-		static JsonObject AdvInfo(string adv_id)
+		// The main stories sit in category (1, -1), the sub category ScenarioSelectTab2 asks for.
+		static JsonObject AdvInfo(object[] adv)
 		{
 			return new JsonObject
 			{
-				["adv_id"] = adv_id, ["type"] = 0, ["category_main"] = 1, ["category_sub"] = 1,
-				["chara_id"] = 1001, ["pose"] = 1, ["costume"] = 1, ["head_title"] = "第1話", ["title"] = "はじまり",
+				["adv_id"] = (string)adv[0], ["type"] = (int)adv[1], ["category_main"] = 1, ["category_sub"] = -1,
+				["chara_id"] = (int)adv[2], ["pose"] = 1, ["costume"] = 1, ["head_title"] = (string)adv[3], ["title"] = (string)adv[4],
 				["reward"] = null, ["reward_skill"] = -1, ["condition0"] = null, ["condition1"] = null, ["condition2"] = null,
-				["premise_adv_id"] = null, ["best_adv_id"] = null, ["skill_up_flg"] = 0,
+				["premise_adv_id"] = (string)adv[5], ["best_adv_id"] = null, ["skill_up_flg"] = 0,
 			};
 		}
 
 		partial void AddDataFiles(Dictionary<string, byte[]> files)
 		{
 			Dictionary<string, JsonObject> blocks = new Dictionary<string, JsonObject>();
-			foreach (string adv_id in AdvIds)
+			foreach (object[] adv in Advs)
 			{
-				string name = adv_id.Substring(0, 4);
+				string name = ((string)adv[0]).Substring(0, 4);
 				if (!blocks.ContainsKey(name)) blocks[name] = new JsonObject();
-				blocks[name][blocks[name].Count.ToString()] = AdvInfo(adv_id);
+				blocks[name][blocks[name].Count.ToString()] = AdvInfo(adv);
 			}
 			List<byte[]> parts = new List<byte[]>();
 			parts.Add(Encoding.UTF8.GetBytes(string.Join(" \r\n", blocks.Keys) + " \r\n"));
@@ -61,14 +70,21 @@ namespace GameServer
 			files["db/menu_match_data_m.dat"] = Encoding.UTF8.GetBytes(Crypt.EncryptText(match.ToJsonString(), "YOUR_DB_PASSWORD"));
 		}
 
+		// The user's stories (boot's scenario_user, seeded from user.json): a row each story opened, read_flg once read.
 		JsonObject ScenarioUser()
 		{
-			JsonObject user = new JsonObject();
-			foreach (string adv_id in AdvIds)
+			return User["boot"]["scenario_user"].AsObject();
+		}
+
+		// The stories opened and not yet read (the owner room's and the menu's unread badge).
+		public int UnreadScenarioNum()
+		{
+			int num = 0;
+			foreach (KeyValuePair<string, JsonNode> row in ScenarioUser())
 			{
-				user[adv_id] = new JsonObject { ["adv_id"] = adv_id, ["select_state"] = 0, ["read_flg"] = 0 };
+				if ((int)row.Value["read_flg"] == 0) num++;
 			}
-			return user;
+			return num;
 		}
 
 		// OwnerRoomManager.onGetPHPResponse: banner_data rows (end_time, img_id, transition), event_banner_data rows
@@ -102,13 +118,26 @@ namespace GameServer
 		[Web("web/adv/get_scenario.php")]
 		JsonObject GetScenario(Dictionary<string, string> req)
 		{
-			return new JsonObject { ["scenario_user"] = ScenarioUser(), ["reward"] = 0 };
+			return new JsonObject { ["scenario_user"] = ScenarioUser().DeepClone(), ["reward"] = 0 };
 		}
 
-		// AdvManager.LoadLevelCoroutine: get_object (none here).
+		// AdvManager.LoadLevelCoroutine, on a choice's answer: the story is read and the answer marked in its
+		// select_state; the story the answer leads to is opened. get_object: none here.
 		[Web("web/adv/exe_comp.php")]
 		JsonObject ExeComp(Dictionary<string, string> req)
 		{
+			JsonObject user = ScenarioUser();
+			string adv_id = req["adv_id"];
+			if (user[adv_id] is JsonObject row)
+			{
+				row["read_flg"] = 1;
+				row["select_state"] = (int)row["select_state"] | (1 << int.Parse(req["select_index"]));
+			}
+			string next = req.ContainsKey("next_adv_id") ? req["next_adv_id"] : "";
+			if (next != "" && !user.ContainsKey(next))
+			{
+				user[next] = new JsonObject { ["adv_id"] = next, ["select_state"] = 0, ["read_flg"] = 0 };
+			}
 			return new JsonObject();
 		}
 
@@ -116,32 +145,48 @@ namespace GameServer
 		[Web("web/scenario/get_data.php")]
 		JsonObject GetScenarioData(Dictionary<string, string> req)
 		{
-			return new JsonObject { ["scenario_user"] = ScenarioUser() };
+			return new JsonObject { ["scenario_user"] = ScenarioUser().DeepClone() };
 		}
 
-		// StdRecord.LoadRecordDataCoroutine: user_record_data, record_data, pos_item_data, pos_skill_data.
+		// StdRecord.LoadRecordDataCoroutine: user_record_data, record_data (type 0 the league, 1 the exhibition; date -1
+		// the total, yyyyMM a month), pos_item_data, pos_skill_data. The league's rows count the user's matches, as
+		// League.cs records them (league_record); no exhibition is played here.
 		[Web("web/gamerecord/get_data.php")]
 		JsonObject GetGameRecord(Dictionary<string, string> req)
 		{
 			int user_id = (int)User["user"]["user_id"];
 			int month = int.Parse(DateTime.Now.ToString("yyyyMM"));
+			JsonArray matches = User["league_record"] as JsonArray ?? new JsonArray();
 			return new JsonObject
 			{
 				["user_record_data"] = new JsonObject { ["begin_time"] = "2026-01-01 00:00:00", ["now_friend"] = 0, ["next_exp"] = 100 },
 				["record_data"] = new JsonObject
 				{
-					["0"] = Record(user_id, 0, -1, 10, 6, 3, 1, 21, 12),
-					["1"] = Record(user_id, 0, month, 4, 2, 1, 1, 8, 5),
-					["2"] = Record(user_id, 1, -1, 2, 1, 1, 0, 4, 3),
-					["3"] = Record(user_id, 1, month, 1, 1, 0, 0, 2, 1),
+					["0"] = Record(user_id, 0, -1, matches),
+					["1"] = Record(user_id, 0, month, matches),
+					["2"] = Record(user_id, 1, -1, new JsonArray()),
+					["3"] = Record(user_id, 1, month, new JsonArray()),
 				},
 				["pos_item_data"] = new JsonObject(),
 				["pos_skill_data"] = new JsonObject(),
 			};
 		}
 
-		static JsonObject Record(int user_id, int type, int date, int game, int win, int lose, int draw, int point, int lost)
+		// One row of the records: the matches of that month (or all, date -1) counted.
+		static JsonObject Record(int user_id, int type, int date, JsonArray matches)
 		{
+			int game = 0, win = 0, lose = 0, draw = 0, point = 0, lost = 0;
+			foreach (JsonNode m in matches)
+			{
+				if (date != -1 && (int)m["date"] != date) continue;
+				game++;
+				string result = (string)m["result"];
+				if (result == "win") win++;
+				else if (result == "lose") lose++;
+				else draw++;
+				point += (int)m["point"];
+				lost += (int)m["lost"];
+			}
 			return new JsonObject
 			{
 				["user_id"] = user_id, ["type"] = type, ["date"] = date, ["game"] = game, ["win"] = win, ["lose"] = lose,
@@ -150,10 +195,12 @@ namespace GameServer
 		}
 
 		// RankingSelectManager.SuccessRecieveAll: event_banner_data{open,result,teaser}, this_month, is_announce_vote,
-		// vote_ranking_data, event_type, is_open_team_btl.
+		// vote_ranking_data, event_type, is_open_team_btl. A team battle runs; the vote round is announced (its interim
+		// ranking shown in place of the character ranking) once it has votes.
 		[Web("web/ranking_event/chk_ranking_event.php")]
 		JsonObject ChkRankingEvent(Dictionary<string, string> req)
 		{
+			bool announce = VoteUser()["votes"].AsObject().Count > 0;
 			return new JsonObject
 			{
 				["event_banner_data"] = new JsonObject
@@ -163,14 +210,63 @@ namespace GameServer
 					["teaser"] = new JsonObject(),
 				},
 				["this_month"] = DateTime.Now.Month,
-				["is_announce_vote"] = 0,
-				["vote_ranking_data"] = new JsonObject(),
+				["is_announce_vote"] = announce ? 1 : 0,
+				["vote_ranking_data"] = announce
+					? new JsonObject { ["ranking_id"] = VoteRankingId, ["is_main"] = 0, ["is_result"] = 0 } : new JsonObject(),
 				["event_type"] = 1,
-				["is_open_team_btl"] = false,
+				["is_open_team_btl"] = true,
 			};
 		}
-		// RankingMonth.SuccessLoad / InitRanking: get_ranking's four lists (this month's of all users: one character, whose
-		// row opens its owners' ranking; the others empty), this_month, last_update_date, update_time.
+
+		// The characters' fans: each character of the master (mine: each the user holds) with the fans of the user's
+		// copies, most first. The previous month's counts the characters the user had before this month.
+		List<JsonObject> CharaFans(bool mine, bool prev)
+		{
+			DateTime month_start = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1);
+			Dictionary<int, int> fans = new Dictionary<int, int>();
+			foreach (KeyValuePair<string, JsonNode> c in User["boot"]["chara_data"].AsObject())
+			{
+				if (prev && DateTime.Parse((string)c.Value["get_time"]) >= month_start) continue;
+				int id = (int)c.Value["chara_id"];
+				fans[id] = (fans.ContainsKey(id) ? fans[id] : 0) + (int)c.Value["fan"];
+			}
+			List<JsonObject> rows = new List<JsonObject>();
+			foreach (JsonObject m in MasterRows("db/chara_data_m.json"))
+			{
+				int id = (int)m["chara_id"];
+				if (mine && !fans.ContainsKey(id)) continue;
+				rows.Add(new JsonObject
+				{
+					["chara_id"] = id, ["name"] = (string)m["name"], ["fan_point"] = fans.ContainsKey(id) ? fans[id] : 0,
+					["user_ranking_no"] = fans.ContainsKey(id) && fans[id] > 0 ? 1 : 0,
+				});
+			}
+			rows.Sort((a, b) => (int)b["fan_point"] != (int)a["fan_point"] ? (int)b["fan_point"] - (int)a["fan_point"] : (int)a["chara_id"] - (int)b["chara_id"]);
+			for (int i = 0; i < rows.Count; i++)
+			{
+				rows[i]["ranking_no"] = i + 1;
+				rows[i]["ranking_no_yesterday"] = i + 1;
+			}
+			return rows;
+		}
+
+		JsonObject CharaRanking(bool mine, bool prev)
+		{
+			JsonObject rows = new JsonObject();
+			foreach (JsonObject row in CharaFans(mine, prev)) rows[rows.Count.ToString()] = row;
+			DateTime start = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1).AddMonths(prev ? -1 : 0);
+			return new JsonObject
+			{
+				["chara_ranking_data"] = rows, ["reward_data"] = new JsonObject(),
+				["date"] = new JsonObject
+				{
+					["start_time"] = start.ToString("yyyy-MM-dd HH:mm:ss"), ["end_time"] = start.AddMonths(1).AddSeconds(-1).ToString("yyyy-MM-dd HH:mm:ss"),
+				},
+			};
+		}
+
+		// RankingMonth.SuccessLoad / InitRanking: get_ranking's four lists (this month's and the previous month's, of all
+		// users and the user's own; a row opens its owners' ranking), this_month, last_update_date, update_time.
 		[Web("web/ranking/get_ranking_data.php")]
 		JsonObject GetRankingData(Dictionary<string, string> req)
 		{
@@ -178,20 +274,8 @@ namespace GameServer
 			{
 				["get_ranking"] = new JsonObject
 				{
-					["get_chara_ranking"] = new JsonObject
-					{
-						["chara_ranking_data"] = new JsonObject
-						{
-							["0"] = new JsonObject
-							{
-								["chara_id"] = 1001, ["name"] = "キャラ", ["fan_point"] = 120, ["ranking_no"] = 1,
-								["ranking_no_yesterday"] = 0, ["user_ranking_no"] = 0,
-							},
-						},
-						["reward_data"] = new JsonObject(), ["date"] = Period(),
-					},
-					["get_chara_ranking_prev"] = new JsonObject(),
-					["get_my_chara_ranking"] = new JsonObject(), ["get_my_chara_ranking_prev"] = new JsonObject(),
+					["get_chara_ranking"] = CharaRanking(false, false), ["get_chara_ranking_prev"] = CharaRanking(false, true),
+					["get_my_chara_ranking"] = CharaRanking(true, false), ["get_my_chara_ranking_prev"] = CharaRanking(true, true),
 				},
 				["this_month"] = DateTime.Now.Month,
 				["last_update_date"] = new JsonObject { ["month"] = DateTime.Now.Month, ["day"] = DateTime.Now.Day },
@@ -199,24 +283,30 @@ namespace GameServer
 			};
 		}
 
-		// RankingMonthlyUser.SuccessLoad / InitUI: user_ranking_data rows, chara_data, my_data, reward_data, date,
-		// update_time.
+		// RankingMonthlyUser.SuccessLoad / InitUI: user_ranking_data rows (the owners of the character: the user, if
+		// it holds it), chara_data (its row of the characters' ranking), my_data, reward_data, date, update_time.
 		[Web("web/ranking/get_user_ranking.php")]
 		JsonObject GetUserRanking(Dictionary<string, string> req)
 		{
+			return UserRanking(req, false);
+		}
+
+		JsonObject UserRanking(Dictionary<string, string> req, bool prev)
+		{
 			JsonObject user = User["user"].AsObject();
+			int chara_id = int.Parse(req["chara_id"]);
+			JsonObject chara = CharaFans(false, prev).Find(r => (int)r["chara_id"] == chara_id);
+			bool held = (int)chara["user_ranking_no"] == 1;
+			JsonObject owners = new JsonObject();
+			if (held)
+			{
+				owners["0"] = new JsonObject { ["ranking_no"] = 1, ["owner_name"] = user["owner_name"].DeepClone(), ["fan_point"] = chara["fan_point"].DeepClone() };
+			}
 			return new JsonObject
 			{
-				["user_ranking_data"] = new JsonObject
-				{
-					["0"] = new JsonObject { ["ranking_no"] = 1, ["owner_name"] = user["owner_name"].DeepClone(), ["fan_point"] = 120 },
-				},
-				["chara_data"] = new JsonObject
-				{
-					["chara_id"] = req.ContainsKey("chara_id") ? req["chara_id"] : "1001", ["name"] = "キャラ",
-					["fan_point"] = 120, ["ranking_no"] = 3, ["ranking_no_yesterday"] = 4,
-				},
-				["my_data"] = new JsonObject { ["owner_name"] = user["owner_name"].DeepClone(), ["fan_point"] = 120, ["ranking_no"] = 1 },
+				["user_ranking_data"] = owners,
+				["chara_data"] = chara,
+				["my_data"] = new JsonObject { ["owner_name"] = user["owner_name"].DeepClone(), ["fan_point"] = chara["fan_point"].DeepClone(), ["ranking_no"] = held ? 1 : 0 },
 				["reward_data"] = new JsonObject(),
 				["date"] = new JsonObject(),
 				["update_time"] = 5,
@@ -226,7 +316,7 @@ namespace GameServer
 		[Web("web/ranking/get_user_ranking_prev.php")]
 		JsonObject GetUserRankingPrev(Dictionary<string, string> req)
 		{
-			return GetUserRanking(req);
+			return UserRanking(req, true);
 		}
 
 		// The leaderboards' requests (record_num, record_offset, is_own, is_init...), newest last.
@@ -283,20 +373,131 @@ namespace GameServer
 			};
 		}
 
-		// RankingVote: voting closed (ranking_id 0), no tickets, no announcement.
+		// The vote round: its ids, the day's limit of votes and the one ticket, bought with fans, a vote each.
+		const int VoteRankingId = 1, VoteRoundId = 1, VoteDateMax = 10, VoteTicketId = 1, VoteTicketFan = 100;
+
+		// The user's votes (User["vote"]): tickets held, votes cast today, the last vote's time, votes by character.
+		JsonObject VoteUser()
+		{
+			if (!(User["vote"] is JsonObject))
+			{
+				User["vote"] = new JsonObject { ["tickets"] = 0, ["today_vote_num"] = 0, ["last_vote_time"] = "", ["votes"] = new JsonObject() };
+			}
+			return User["vote"].AsObject();
+		}
+
+		int FanPoint()
+		{
+			return int.Parse(User["user"]["fan_point"].ToString());
+		}
+
+		JsonObject UserTickets()
+		{
+			return new JsonObject { ["0"] = new JsonObject { ["0"] = VoteTicketId, ["1"] = (int)VoteUser()["tickets"] } };
+		}
+
+		static JsonObject VoteRow(int chara_id, int vote_num)
+		{
+			return new JsonObject { ["chara_id"] = chara_id, ["vote_num"] = vote_num };
+		}
+
+		// VoteManager.GetDataCoroutine: an open round (ranking_id, round_id, end_time, date_vote_max), its candidates (the
+		// master's player characters, from StdChara's PLAYER_ID_START 3001: those the user voted for and the others, with
+		// their votes), the user's fans, votes today and tickets, ticket 1, no past winners, the qualifying round.
 		[Web("web/ranking_vote/get_ranking_vote.php")]
 		JsonObject GetRankingVote(Dictionary<string, string> req)
 		{
+			JsonObject vote = VoteUser();
+			JsonObject votes = vote["votes"].AsObject();
+			JsonObject voted = new JsonObject(), others = new JsonObject();
+			foreach (JsonObject m in MasterRows("db/chara_data_m.json"))
+			{
+				int id = (int)m["chara_id"];
+				if (id < 3001) continue;
+				if (votes.ContainsKey(id.ToString())) voted[voted.Count.ToString()] = VoteRow(id, (int)votes[id.ToString()]);
+				else others[others.Count.ToString()] = VoteRow(id, 0);
+			}
 			return new JsonObject
 			{
-				["ranking_id"] = 0, ["round_id"] = 0, ["end_time"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"),
+				["ranking_id"] = VoteRankingId, ["round_id"] = VoteRoundId, ["end_time"] = Period()["end_time"].DeepClone(),
+				["date_vote_max"] = VoteDateMax,
+				["disp_chara_data"] = new JsonObject { ["user_vote_chara"] = voted, ["other_chara"] = others },
 				["user_vote_data"] = new JsonObject
 				{
-					["fan_point"] = 0, ["today_vote_num"] = 0, ["last_vote_time"] = "", ["ticket_data"] = new JsonObject(),
+					["fan_point"] = FanPoint(), ["today_vote_num"] = vote["today_vote_num"].DeepClone(),
+					["last_vote_time"] = vote["last_vote_time"].DeepClone(), ["ticket_data"] = UserTickets(),
 				},
-				["ticket_data"] = new JsonObject(), ["top_chara_data"] = new JsonObject(), ["is_main"] = 0,
+				["ticket_data"] = new JsonObject
+				{
+					["0"] = new JsonObject { ["ticket_id"] = VoteTicketId, ["use_fan"] = VoteTicketFan, ["vote_num"] = 1 },
+				},
+				["top_chara_data"] = new JsonObject(), ["is_main"] = 0,
 				["announce_data"] = new JsonObject(),
 			};
+		}
+
+		// VoteManager.WebVote: vote_chara_data_list "|chara_id,ticket_id,ticket_num|..." for the round; each ticket is a
+		// vote. Refused (is_success false, error_message) past the tickets held or the day's limit.
+		[Web("web/ranking_vote/exe_ranking_vote.php")]
+		JsonObject ExeRankingVote(Dictionary<string, string> req)
+		{
+			JsonObject vote = VoteUser();
+			List<int[]> list = new List<int[]>();
+			int used = 0;
+			foreach (string one in req["vote_chara_data_list"].Split('|', StringSplitOptions.RemoveEmptyEntries))
+			{
+				string[] f = one.Split(',');
+				list.Add(new[] { int.Parse(f[0]), int.Parse(f[2]) });
+				used += int.Parse(f[2]);
+			}
+			if (used <= 0 || used > (int)vote["tickets"] || (int)vote["today_vote_num"] + used > VoteDateMax)
+			{
+				return new JsonObject
+				{
+					["is_success"] = false,
+					["error_message"] = new JsonObject { ["title"] = "投票できません", ["message"] = "投票券が足りないか、本日の投票上限を超えています。" },
+				};
+			}
+			JsonObject votes = vote["votes"].AsObject();
+			JsonObject counted = new JsonObject();
+			foreach (int[] v in list)
+			{
+				string id = v[0].ToString();
+				votes[id] = (votes.ContainsKey(id) ? (int)votes[id] : 0) + v[1];
+				counted[counted.Count.ToString()] = VoteRow(v[0], (int)votes[id]);
+			}
+			vote["tickets"] = (int)vote["tickets"] - used;
+			vote["today_vote_num"] = (int)vote["today_vote_num"] + used;
+			vote["last_vote_time"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+			return new JsonObject
+			{
+				["is_success"] = true,
+				["user_base_data"] = new JsonObject
+				{
+					["today_vote_num"] = vote["today_vote_num"].DeepClone(), ["last_vote_time"] = vote["last_vote_time"].DeepClone(),
+					["ticket_data"] = UserTickets(),
+				},
+				["vote_chara_data"] = counted,
+			};
+		}
+
+		// VoteManager.WebBuyTicket: ticket_data "|ticket_id,num|": tickets bought with the user's fans; more than the fans
+		// pay for buys none. fan_point, user_ticket_data.
+		[Web("web/ranking_vote/exe_buy_vote_ticket.php")]
+		JsonObject ExeBuyVoteTicket(Dictionary<string, string> req)
+		{
+			JsonObject vote = VoteUser();
+			int num = 0;
+			foreach (string one in req["ticket_data"].Split('|', StringSplitOptions.RemoveEmptyEntries))
+			{
+				num += int.Parse(one.Split(',')[1]);
+			}
+			if (num > 0 && num * VoteTicketFan <= FanPoint())
+			{
+				User["user"]["fan_point"] = (FanPoint() - num * VoteTicketFan).ToString();
+				vote["tickets"] = (int)vote["tickets"] + num;
+			}
+			return new JsonObject { ["fan_point"] = FanPoint(), ["user_ticket_data"] = UserTickets() };
 		}
 
 		// HelpDetailManager through StdHelp: no sub-categories or details here.
@@ -381,18 +582,26 @@ namespace GameServer
 			};
 		}
 
-		// VoteAnnounceManager: announce_chara_data, ranking_id, start_time, end_time, is_main, is_draw, is_result,
-		// ranking_ids, jump_html (the detail button's page).
+		// VoteAnnounceManager: announce_chara_data (the round's votes counted, most first), ranking_id, start_time, end_time,
+		// is_main, is_draw (whether there are votes to rank), is_result (0: interim), ranking_ids, jump_html (the detail
+		// button's page).
 		[Web("web/ranking_vote/get_top_chara_ranking.php")]
 		JsonObject GetTopCharaRanking(Dictionary<string, string> req)
 		{
+			List<KeyValuePair<string, JsonNode>> votes = new List<KeyValuePair<string, JsonNode>>(VoteUser()["votes"].AsObject());
+			votes.Sort((a, b) => (int)b.Value - (int)a.Value);
+			JsonObject rows = new JsonObject();
+			foreach (KeyValuePair<string, JsonNode> v in votes)
+			{
+				rows[rows.Count.ToString()] = new JsonObject { ["chara_id"] = int.Parse(v.Key), ["rank"] = rows.Count + 1, ["vote_num"] = (int)v.Value };
+			}
 			JsonObject reply = Period();
-			reply["announce_chara_data"] = new JsonObject();
-			reply["ranking_id"] = 1;
+			reply["announce_chara_data"] = rows;
+			reply["ranking_id"] = VoteRankingId;
 			reply["is_main"] = 0;
-			reply["is_draw"] = 0;
+			reply["is_draw"] = rows.Count > 0 ? 1 : 0;
 			reply["is_result"] = 0;
-			reply["ranking_ids"] = new JsonObject { ["0"] = 1 };
+			reply["ranking_ids"] = new JsonObject { ["0"] = VoteRankingId };
 			reply["jump_html"] = "web/html/ranking_vote_detail.php";
 			return reply;
 		}
