@@ -1,8 +1,14 @@
 // The start: stands in for the Unity player. Starts the game's server stand-in (stubs/GameServer), fills the scene table, loads the first
 // scene (or the named one), runs the player loop, then takes lines from standard input:
-//   tap <object path>   clicks that object      run <n>   runs n frames
+//   tap <object path>   clicks that object; a segment "name#n" is the n-th active object of that name among its
+//                       siblings (plain "name": the first under which the rest of the path is found); a path that is
+//                       not there gives "no active object", and no placeholder makes it
+//   type <text>         queues the text the next GUI text field drawn takes (GUI.typed); "type" alone types ""
+//   press <label>       clicks inside the rect of the immediate-mode GUI button drawn with that label ("label#n": the n-th)
+//   run <n>             runs n frames
 //   tree                prints the active objects and the text they show       quit
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -34,14 +40,54 @@ namespace Start
                 else if (words[0] == "tree") Tree();
                 else if (words[0] == "tap")
                 {
-                    GameObject target = GameObject.Find(words[1]);
+                    GameObject target = Active(words[1]);
                     if (target == null) Console.WriteLine("no active object " + words[1]);
                     else Input.Tap(target);
                 }
-                else if (words[0] != "") Console.WriteLine("commands: tap <object path>, run <n>, tree, quit");
+                else if (words[0] == "type") GUI.typed.Enqueue(words.Length > 1 ? words[1] : "");
+                else if (words[0] == "press")
+                {
+                    int n;
+                    string label = Numbered(words[1], out n);
+                    var drawn = GUI.buttons.Where(b => b.Key == label).ToArray();
+                    if (drawn.Length < n) Console.WriteLine("no button " + words[1]);
+                    else Input.Click(new Vector3(drawn[n - 1].Value.center.x, Screen.height - drawn[n - 1].Value.center.y, 0f));
+                }
+                else if (words[0] != "") Console.WriteLine("commands: tap <object path>, type <text>, press <label>, run <n>, tree, quit");
             }
             Console.WriteLine("scene " + Application.loadedLevelName + ", frame " + Time.frameCount + ", exceptions in game callbacks: " + Engine.Exceptions);
             return 0;
+        }
+
+        // The active object at a path of names from a root; "name#n" is the n-th active one of that name among its siblings,
+        // a plain name any one of them, the first that holds the rest of the path. Only objects that are there count.
+        public static GameObject Active(string path)
+        {
+            return Active(Engine.Roots(), path.TrimStart('/').Split('/'), 0);
+        }
+
+        static GameObject Active(IEnumerable<GameObject> siblings, string[] names, int i)
+        {
+            int n;
+            string name = Numbered(names[i], out n);
+            var named = siblings.Where(g => g.name == name && g.activeSelf && !g.destroyed).ToArray();
+            if (names[i].Length != name.Length) named = named.Skip(n - 1).Take(1).ToArray();
+            foreach (GameObject g in named)
+            {
+                if (i == names.Length - 1) return g;
+                GameObject found = Active(g.transform.children.Select(t => t.gameObject), names, i + 1);
+                if (found != null) return found;
+            }
+            return null;
+        }
+
+        // "name#n" gives name and n; a plain name gives itself and 1.
+        static string Numbered(string text, out int n)
+        {
+            int hash = text.LastIndexOf('#');
+            if (hash > 0 && int.TryParse(text.Substring(hash + 1), out n) && n > 0) return text.Substring(0, hash);
+            n = 1;
+            return text;
         }
 
         // The scenes before the game's systems are up; any other scene is reached as the game reaches it: "_common" sets the game's

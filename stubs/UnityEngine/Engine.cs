@@ -383,6 +383,7 @@ namespace UnityEngine
             StepCoroutines(false);
             foreach (MonoBehaviour b in all)
                 if (Runs(b) && b.started) Send(b, "LateUpdate");
+            GUI.buttons.Clear();
             foreach (MonoBehaviour b in all)
                 if (Runs(b) && b.started) Send(b, "OnGUI");
             StepCoroutines(true);

@@ -1,6 +1,7 @@
 // Stand-in for Unity's immediate-mode GUI (GUI, GUIStyle, GUIStyleState, GUISkin, GUIText), drawn in OnGUI.
 // Nothing is drawn: a text field keeps and returns its text; a button answers true in the frame the pointer is
-// released inside its rect (GUI rects count y from the top of the screen).
+// released inside its rect (GUI rects count y from the top of the screen), and each frame's buttons are listed with
+// their labels and rects, so the start can press one by its label.
 namespace UnityEngine
 {
     public static class GUI
@@ -17,9 +18,21 @@ namespace UnityEngine
             return position.Contains(new Vector2(m.x, Screen.height - m.y));
         }
 
-        public static bool Button(Rect position, string text) { return Input.GetMouseButtonUp(0) && PointerIn(position); }
+        // The buttons drawn in this frame's OnGUI (the engine empties it before OnGUI), as label and rect.
+        internal static readonly System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, Rect>> buttons =
+            new System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, Rect>>();
 
-        public static bool RepeatButton(Rect position, string text) { return Input.GetMouseButton(0) && PointerIn(position); }
+        public static bool Button(Rect position, string text)
+        {
+            buttons.Add(new System.Collections.Generic.KeyValuePair<string, Rect>(text, position));
+            return Input.GetMouseButtonUp(0) && PointerIn(position);
+        }
+
+        public static bool RepeatButton(Rect position, string text)
+        {
+            buttons.Add(new System.Collections.Generic.KeyValuePair<string, Rect>(text, position));
+            return Input.GetMouseButton(0) && PointerIn(position);
+        }
 
         public static bool Toggle(Rect position, bool value, string text) { return Button(position, text) ? !value : value; }
 

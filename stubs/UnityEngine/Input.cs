@@ -62,6 +62,15 @@ namespace UnityEngine
             Engine.Frame();
         }
 
+        // A click at a screen point on no object (the immediate-mode GUI's buttons read the pointer).
+        internal static void Click(Vector3 point)
+        {
+            Press(point, null);
+            Engine.Frame();
+            Release(null);
+            Engine.Frame();
+        }
+
         static GameObject pendingDown, pendingUp, pendingUpOver;
 
         // Unity sends the mouse messages before Update.
