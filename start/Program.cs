@@ -3,6 +3,8 @@
 //   tap <object path>   clicks that object; a segment "name#n" is the n-th active object of that name among its
 //                       siblings (plain "name": the first under which the rest of the path is found); a path that is
 //                       not there gives "no active object", and no placeholder makes it
+//   point <path> [<f> <path2>]  the next tap's pointer is at that object's place on screen, or f (0 to 1) of the way
+//                       from it to path2's (a press at a point of a control: tap a volume bar's handle between its ends)
 //   type <text>         queues the text the next GUI text field drawn takes (GUI.typed); "type" alone types ""
 //   press <label>       clicks inside the rect of the immediate-mode GUI button drawn with that label ("label#n": the n-th)
 //   run <n>             runs n frames
@@ -32,6 +34,7 @@ namespace Start
             else ToScene(scene);
             Engine.Run(frames);
             string line;
+            Vector3? pointer = null;
             while ((line = Console.ReadLine()) != null)
             {
                 string[] words = line.Trim().Split(new[] { ' ' }, 2);
@@ -42,8 +45,11 @@ namespace Start
                 {
                     GameObject target = Active(words[1]);
                     if (target == null) Console.WriteLine("no active object " + words[1]);
+                    else if (pointer != null) Input.Tap(target, pointer.Value);
                     else Input.Tap(target);
+                    pointer = null;
                 }
+                else if (words[0] == "point") pointer = Point(words[1]);
                 else if (words[0] == "type") GUI.typed.Enqueue(words.Length > 1 ? words[1] : "");
                 else if (words[0] == "press")
                 {
@@ -53,7 +59,7 @@ namespace Start
                     if (drawn.Length < n) Console.WriteLine("no button " + words[1]);
                     else Input.Click(new Vector3(drawn[n - 1].Value.center.x, Screen.height - drawn[n - 1].Value.center.y, 0f));
                 }
-                else if (words[0] != "") Console.WriteLine("commands: tap <object path>, type <text>, press <label>, run <n>, tree, quit");
+                else if (words[0] != "") Console.WriteLine("commands: tap <object path>, point <path> [<f> <path>], type <text>, press <label>, run <n>, tree, quit");
             }
             Console.WriteLine("scene " + Application.loadedLevelName + ", frame " + Time.frameCount + ", exceptions in game callbacks: " + Engine.Exceptions);
             return 0;
@@ -79,6 +85,22 @@ namespace Start
                 if (found != null) return found;
             }
             return null;
+        }
+
+        // "<path>" or "<path> <f> <path2>": the object's place on screen, or f of the way from it to the second one's.
+        static Vector3? Point(string text)
+        {
+            string[] words = text.Split(' ');
+            float f = 0f;
+            int at = Array.FindIndex(words, w => float.TryParse(w, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out f));
+            GameObject from = Active(at < 0 ? text : string.Join(" ", words.Take(at)));
+            GameObject to = at < 0 ? from : Active(string.Join(" ", words.Skip(at + 1)));
+            if (from == null || to == null)
+            {
+                Console.WriteLine("no active object " + text);
+                return null;
+            }
+            return Vector3.Lerp(Camera.main.WorldToScreenPoint(from.transform.position), Camera.main.WorldToScreenPoint(to.transform.position), f);
         }
 
         // "name#n" gives name and n; a plain name gives itself and 1.

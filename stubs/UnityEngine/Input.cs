@@ -56,7 +56,13 @@ namespace UnityEngine
         internal static void Tap(GameObject on)
         {
             Camera cam = Camera.main;
-            Press(cam != null ? cam.WorldToScreenPoint(on.transform.position) : Vector3.zero, on);
+            Tap(on, cam != null ? cam.WorldToScreenPoint(on.transform.position) : Vector3.zero);
+        }
+
+        // A click on an object with the pointer at a screen point (a bar reads where along it the press lands).
+        internal static void Tap(GameObject on, Vector3 point)
+        {
+            Press(point, on);
             Engine.Frame();
             Release(on);
             Engine.Frame();
