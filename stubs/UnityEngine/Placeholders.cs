@@ -113,14 +113,25 @@ namespace UnityEngine
 
         static bool Made(Type t) { return typeof(Object).IsAssignableFrom(t) && !t.IsAbstract && t != typeof(Object); }
 
-        // A placeholder child object (with the component asked for) or a blank asset; null for what is no engine object.
+        // The component types a scene keeps each in a frame object of its own (the start names them: a list's scroll bar,
+        // which shows and hides its parent).
+        internal static readonly HashSet<Type> Framed = new HashSet<Type>();
+
+        // A placeholder child object (with the component asked for; one of a framed type inside "<name>_frame") or a blank
+        // asset; null for what is no engine object.
         static object Blank(MonoBehaviour b, Type t, string name)
         {
             if (!Made(t)) return null;
             if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
             {
                 var g = new GameObject(name) { placeholder = true };
-                g.transform.Attach(b.transform);
+                Transform under = b.transform;
+                if (Framed.Contains(t))
+                {
+                    under = new GameObject(name + "_frame") { placeholder = true }.transform;
+                    under.Attach(b.transform);
+                }
+                g.transform.Attach(under);
                 return t == typeof(GameObject) ? (object)g : g.GetComponent(t);
             }
             return Asset(t, name);
