@@ -31,7 +31,7 @@ namespace GameServer
 			return new JsonObject
 			{
 				["adv_id"] = (string)adv[0], ["type"] = (int)adv[1], ["category_main"] = 1, ["category_sub"] = -1,
-				["chara_id"] = (int)adv[2], ["pose"] = 1, ["costume"] = 1, ["head_title"] = (string)adv[3], ["title"] = (string)adv[4],
+				["chara_id"] = (int)adv[2], ["pose"] = 0, ["costume"] = 0, ["head_title"] = (string)adv[3], ["title"] = (string)adv[4],
 				["reward"] = null, ["reward_skill"] = -1, ["condition0"] = null, ["condition1"] = null, ["condition2"] = null,
 				["premise_adv_id"] = (string)adv[5], ["best_adv_id"] = null, ["skill_up_flg"] = 0,
 			};
@@ -74,17 +74,6 @@ namespace GameServer
 		JsonObject ScenarioUser()
 		{
 			return User["boot"]["scenario_user"].AsObject();
-		}
-
-		// The stories opened and not yet read (the owner room's and the menu's unread badge).
-		public int UnreadScenarioNum()
-		{
-			int num = 0;
-			foreach (KeyValuePair<string, JsonNode> row in ScenarioUser())
-			{
-				if ((int)row.Value["read_flg"] == 0) num++;
-			}
-			return num;
 		}
 
 		// OwnerRoomManager.onGetPHPResponse: banner_data rows (end_time, img_id, transition), event_banner_data rows

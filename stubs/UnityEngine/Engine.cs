@@ -77,10 +77,12 @@ namespace UnityEngine
             catch (TargetInvocationException e) { Report(e.InnerException); }
         }
 
+        // The mouse messages: as in Unity, a disabled behaviour of an active object gets them too (a long-press button
+        // disables itself until pressed).
         internal static void SendAll(GameObject g, string message)
         {
             foreach (MonoBehaviour b in Behaviours(g))
-                if (Runs(b)) Send(b, message);
+                if (!b.destroyed && b.gameObject.activeInHierarchy) Send(b, message);
         }
 
         internal static void Report(Exception e)

@@ -169,7 +169,14 @@ namespace Game.Tests
             Assert.True(RunUntil(() => Application.loadedLevelName == "ownerroom" && Started(), 3000));
 
             Input.Tap(Part("OwnerRoomManager/_onwerRoomBh/_scenarioNoticeIcon"));
-            Assert.True(RunUntil(() => Application.loadedLevelName == "scenario_select", 600));
+            Assert.True(RunUntil(() => Application.loadedLevelName == "scenario_select" && Started(), 3000));
+
+            // The answer marked the story read and opened the one it leads to, which the main stories now list; the
+            // character's story is on the other tab.
+            Assert.Equal(1, (int)server.User["boot"]["scenario_user"]["00200001"]["read_flg"]);
+            Scenario.ScenarioSelectManager list = (Scenario.ScenarioSelectManager)CommonManager.Instance;
+            Assert.Equal(new[] { "00200001", "00200003" }, list.GetMainScenario(false).ConvertAll(info => info._adv_id));
+            Assert.Equal("00300001", list.GetCharaScenario()[0]._adv_id);
         }
 
         [Fact]
@@ -240,6 +247,12 @@ namespace Game.Tests
             Assert.False(script.IsScriptRunning());
             Assert.Equal(SCRIPT_COMMAND.SET_RIGHT, script.GetCommand());
             Assert.Equal(POS.RIGHT, chara.GetPos());
+
+            // A jump rises and falls on the character's own object, whose tween's end lets the story go on.
+            script.Next(chara, "CHARA_JUMP", "", "");
+            Assert.True(script.IsScriptRunning());
+            Engine.Run(30);
+            Assert.False(script.IsScriptRunning());
 
             script.Next(chara, "CHARA_DELETE", "", "");
             Assert.Equal(-1, chara.GetId());
@@ -360,6 +373,13 @@ namespace Game.Tests
             Engine.Run(120);
         }
 
+        // The server, once the first test has booted to the owner room.
+        static GameServer.Server Booted()
+        {
+            if (!booted) Open("ownerroom");
+            return server;
+        }
+
         // There the global menu (opened from the footer) opens its windows, whose buttons open their screens.
         [Fact]
         public void From_the_owner_room_the_menu_window_opens_and_its_condition_button_opens_the_condition_list()
@@ -392,21 +412,129 @@ namespace Game.Tests
             return null;
         }
 
-        // The ranking's pages (monthly, team battle, event, win points) turn with its arrows, the team battle's left out
-        // while none is open, and go round from the last to the first and back.
+        // The ranking's pages (monthly, team battle, event, win points) turn with its arrows, the team battle's shown
+        // while one is open (here), and go round from the last to the first and back; the team battle's button lists
+        // its ranking.
         [Fact]
         public void The_ranking_page_turns_through_its_open_pages_and_goes_round_at_either_end()
         {
             Open("ranking");
             Assert.Equal("Page0", ShownPage());
-            TurnPage("Csr_R");
-            Assert.Equal("Page2", ShownPage());
-            TurnPage("Csr_R");
+            TurnPage("Csr_L");
             Assert.Equal("Page3", ShownPage());
             TurnPage("Csr_R");
             Assert.Equal("Page0", ShownPage());
-            TurnPage("Csr_L");
-            Assert.Equal("Page3", ShownPage());
+            TurnPage("Csr_R");
+            Assert.Equal("Page1", ShownPage());
+
+            int asked = server.RankingRequests.Count;
+            RoomMenuTests.Tap("RankingSelectManager/PageList/Page1/_btn_team_btl");
+            Assert.True(RoomMenuTests.RunUntil(() => Application.loadedLevelName == "ranking_team_btl" && RoomMenuTests.Started(), 3000));
+            Assert.Equal(asked + 1, server.RankingRequests.Count);
+        }
+
+        static string Text(string path)
+        {
+            return RoomMenuTests.Part(path).GetComponent<TextUnit>()._text;
+        }
+
+        // The character ranking opens on this month's of all users; its tab shows the user's own characters, its month
+        // button the previous month's (from the server's lists), and the pressed buttons give way to their pairs.
+        [Fact]
+        public void The_character_ranking_tabs_switch_to_the_users_own_and_the_previous_month()
+        {
+            Open("ranking_chara");
+            Assert.Contains("全ユーザー", Text("RankingSceneManager/_navi/_text"));
+
+            RoomMenuTests.Tap("RankingSceneManager/_ranking_button_personal");
+            Assert.Contains("あなた個人", Text("RankingSceneManager/_navi/_text"));
+            Assert.Null(RoomMenuTests.Part("RankingSceneManager/_ranking_button_personal"));
+            Assert.NotNull(RoomMenuTests.Part("RankingSceneManager/_ranking_button_all_user"));
+
+            RoomMenuTests.Tap("RankingSceneManager/_prev_month_btn/_button");
+            Assert.StartsWith(DateTime.Now.AddMonths(-1).Month + "月1日から", Text("RankingSceneManager/_navi/_text"));
+            // This month's button is pressable again, the previous month's no more.
+            Assert.NotNull(RoomMenuTests.Part("RankingSceneManager/_this_month_btn/_show"));
+            Assert.NotNull(RoomMenuTests.Part("RankingSceneManager/_prev_month_btn/_hide"));
+        }
+
+        const string Vote = "VoteManager/";
+
+        static void TapPlus(string dialog, int times)
+        {
+            for (int i = 0; i < times; i++) RoomMenuTests.Tap(Vote + dialog + "/_plus_minus/_plus/_longTouchCb");
+        }
+
+        // Fans buy two tickets, one of which is a vote for the first candidate; the ranking page then shows the vote
+        // ranking in place of the character ranking, listing the counted votes.
+        [Fact]
+        public void Fans_buy_vote_tickets_a_vote_is_counted_and_the_vote_ranking_lists_it()
+        {
+            Booted().User.Remove("vote");
+            server.User["user"]["fan_point"] = "300";
+            Open("vote");
+            Assert.Equal("300", Text(Vote + "_fan_text"));
+
+            RoomMenuTests.Tap(Vote + "_button_buy_ticket");
+            TapPlus("_dialog_change_vote", 2);
+            RoomMenuTests.Tap(Vote + "_dialog_change_vote/_btn_change");
+            Assert.True(RoomMenuTests.RunUntil(() => Text(Vote + "_ticket_text") == "2", 120));
+            Assert.Equal("100", Text(Vote + "_fan_text"));
+
+            RoomMenuTests.Tap(Vote + "_list/_obj_parent/voteCharaUnit(Clone)");
+            Engine.Run(60);
+            TapPlus("_dialog_vote", 1);
+            RoomMenuTests.Tap(Vote + "_dialog_vote/_btn_vote");
+            Assert.True(RoomMenuTests.RunUntil(() => Text(Vote + "_ticket_text") == "1", 120));
+            Assert.Equal(1, (int)server.User["vote"]["votes"]["3001"]);
+
+            Open("ranking");
+            Assert.Null(RoomMenuTests.Part("RankingSelectManager/_btn_chara_ranking"));
+            RoomMenuTests.Tap("RankingSelectManager/_btn_vote_ranking");
+            Assert.True(RoomMenuTests.RunUntil(() => Application.loadedLevelName == "ranking_vote" && RoomMenuTests.Started(), 3000));
+            Engine.Run(60);
+            Assert.Equal("Dana", Text("VoteAnnounceManager/_scroll_list/_obj_parent/announceRecord(Clone)/_name_text"));
+        }
+
+        // Without tickets the vote dialog's count stays at 0 and its button refuses; without the fans a ticket costs, so
+        // does the exchange's.
+        [Fact]
+        public void A_vote_without_tickets_and_an_exchange_without_fans_are_refused()
+        {
+            Booted().User.Remove("vote");
+            server.User["user"]["fan_point"] = "50";
+            Open("vote");
+
+            RoomMenuTests.Tap(Vote + "_list/_obj_parent/voteCharaUnit(Clone)");
+            Engine.Run(60);
+            TapPlus("_dialog_vote", 1);
+            Assert.Equal("0", Text(Vote + "_dialog_vote/_use_ticket_num_text"));
+            Assert.True(RoomMenuTests.Part(Vote + "_dialog_vote/_btn_vote").GetComponent<ButtonAction>()._invalid_flg);
+            RoomMenuTests.Tap(Vote + "_dialog_vote/_button_close");
+
+            RoomMenuTests.Tap(Vote + "_button_buy_ticket");
+            TapPlus("_dialog_change_vote", 1);
+            Assert.Equal("50", Text(Vote + "_dialog_change_vote/_after_fan_text"));
+            Assert.True(RoomMenuTests.Part(Vote + "_dialog_change_vote/_btn_change").GetComponent<ButtonAction>()._invalid_flg);
+            Assert.Equal(0, server.User["vote"]["votes"].AsObject().Count);
+        }
+
+        // The records count the league matches the server recorded: this month's and all.
+        [Fact]
+        public void The_records_count_the_recorded_league_matches()
+        {
+            int month = int.Parse(DateTime.Now.ToString("yyyyMM"));
+            Booted().User["league_record"] = new System.Text.Json.Nodes.JsonArray
+            {
+                new System.Text.Json.Nodes.JsonObject { ["date"] = month, ["result"] = "win", ["point"] = 3, ["lost"] = 1 },
+                new System.Text.Json.Nodes.JsonObject { ["date"] = month, ["result"] = "lose", ["point"] = 0, ["lost"] = 2 },
+            };
+            Open("game_record");
+            const string league = "GameRecordManager/_scroll_list/_record_league/";
+            Assert.Equal("2", Text(league + "_total_game0"));
+            Assert.Equal("1", Text(league + "_total_win0"));
+            Assert.Equal("50%", Text(league + "_winning_rate0"));
+            Assert.Equal("3", Text(league + "_total_get_point1"));
         }
 
         // The rank the win-point list's first row shows.
