@@ -72,6 +72,10 @@ namespace UnityEngine
         // a list gets one (the code reads [0] of it).
         const int ArrayParts = 4;
 
+        // The types whose arrays hold another number of parts in every scene (the start names them: a rarity emblem's
+        // mark and gauge for each of seven rarities).
+        internal static readonly Dictionary<Type, int> Parts = new Dictionary<Type, int>();
+
         static bool MakesScript(Type t)
         {
             if (t.IsArray) t = t.GetElementType();
@@ -94,7 +98,7 @@ namespace UnityEngine
                 IList list = (IList)value;
                 if (list == null || (t.IsArray && list.Count == 0))
                 {
-                    int n = !Made(e) ? 0 : t.IsArray ? ArrayParts : 1;
+                    int n = !Made(e) ? 0 : !t.IsArray ? 1 : Parts.ContainsKey(b.GetType()) ? Parts[b.GetType()] : ArrayParts;
                     list = t.IsArray ? Array.CreateInstance(e, n) : (IList)Activator.CreateInstance(t);
                     for (int i = 0; i < n; i++)
                         if (t.IsArray) list[i] = Blank(b, e, f.Name + i); else list.Add(Blank(b, e, f.Name + i));
