@@ -1,5 +1,6 @@
 // Stand-in for Unity's Animator: the clips are not here, so each state played runs for one second of game time
-// (normalizedTime goes 0 to 1 and on, scaled by speed); parameters are kept.
+// (normalizedTime goes 0 to 1 and on, scaled by speed); parameters are kept. A clip's event at its end, the game's
+// onAnimationFinish (AnimationCallback), is sent to the object's scripts when a played state reaches its end.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -26,6 +27,24 @@ namespace UnityEngine
         {
             state = stateName;
             startTime = Time.time - normalizedTime * StateLength / (speed != 0f ? speed : 1f);
+            if (!playing.Contains(this)) playing.Add(this);
+        }
+
+        // The animators whose state has not yet reached its end.
+        static readonly List<Animator> playing = new List<Animator>();
+
+        // Unity's animation pass, after Update: a state that has reached its end raises its clip's end event.
+        internal static void Step()
+        {
+            foreach (Animator a in playing.ToArray())
+            {
+                if (a.destroyed) playing.Remove(a);
+                else if (a.enabled && a.gameObject.activeInHierarchy && a.GetCurrentAnimatorStateInfo(0).normalizedTime >= 1f)
+                {
+                    playing.Remove(a);
+                    Engine.SendAll(a.gameObject, "onAnimationFinish");
+                }
+            }
         }
 
         public void StopPlayback() { }

@@ -381,6 +381,7 @@ namespace UnityEngine
             foreach (MonoBehaviour b in all)
                 if (Runs(b) && b.started) Send(b, "Update");
             StepCoroutines(false);
+            Animator.Step();
             foreach (MonoBehaviour b in all)
                 if (Runs(b) && b.started) Send(b, "LateUpdate");
             GUI.buttons.Clear();
