@@ -232,6 +232,8 @@ namespace GameServer
 		// res_multi_mode 0 makes the client turn the whole JSON tree into dictionaries.
 		byte[] EncodeReply(JsonObject reply)
 		{
+			// GameMgr.UpdateSystemRespons reads the user_info of every reply: a JSON text (UserInfo.cs).
+			reply["user_info"] = UserInfo().ToJsonString();
 			if (BinVerMsg != null)
 			{
 				reply = new JsonObject { ["res_code"] = BIN_VERSION, ["bin_ver_msg"] = BinVerMsg };
