@@ -267,7 +267,11 @@ namespace GameServer
 				// The user's matches as the records count them (RoomMenu.cs, gamerecord): month, result, goals for and against.
 				if (!(User["league_record"] is JsonArray)) User["league_record"] = new JsonArray();
 				string[] goals = score.Split('-');
-				User["league_record"].AsArray().Add(new JsonObject { ["date"] = int.Parse(DateTime.Now.ToString("yyyyMM")), ["result"] = total.Substring(6), ["point"] = int.Parse(goals[0]), ["lost"] = int.Parse(goals[1]) });
+				User["league_record"].AsArray().Add(new JsonObject
+				{
+					["date"] = int.Parse(DateTime.Now.ToString("yyyyMM")), ["result"] = total.Substring(6),
+					["point"] = int.Parse(goals[0]), ["lost"] = int.Parse(goals[1]),
+				});
 				if ((int)row["now_win_point"] >= (int)div_m["promote_point"])
 				{
 					row["clear_flg"] = 1;

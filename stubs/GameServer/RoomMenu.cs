@@ -230,7 +230,8 @@ namespace GameServer
 					["user_ranking_no"] = fans.ContainsKey(id) && fans[id] > 0 ? 1 : 0,
 				});
 			}
-			rows.Sort((a, b) => (int)b["fan_point"] != (int)a["fan_point"] ? (int)b["fan_point"] - (int)a["fan_point"] : (int)a["chara_id"] - (int)b["chara_id"]);
+			rows.Sort((a, b) => (int)b["fan_point"] != (int)a["fan_point"]
+				? (int)b["fan_point"] - (int)a["fan_point"] : (int)a["chara_id"] - (int)b["chara_id"]);
 			for (int i = 0; i < rows.Count; i++)
 			{
 				rows[i]["ranking_no"] = i + 1;
@@ -249,7 +250,8 @@ namespace GameServer
 				["chara_ranking_data"] = rows, ["reward_data"] = new JsonObject(),
 				["date"] = new JsonObject
 				{
-					["start_time"] = start.ToString("yyyy-MM-dd HH:mm:ss"), ["end_time"] = start.AddMonths(1).AddSeconds(-1).ToString("yyyy-MM-dd HH:mm:ss"),
+					["start_time"] = start.ToString("yyyy-MM-dd HH:mm:ss"),
+					["end_time"] = start.AddMonths(1).AddSeconds(-1).ToString("yyyy-MM-dd HH:mm:ss"),
 				},
 			};
 		}
@@ -289,13 +291,19 @@ namespace GameServer
 			JsonObject owners = new JsonObject();
 			if (held)
 			{
-				owners["0"] = new JsonObject { ["ranking_no"] = 1, ["owner_name"] = user["owner_name"].DeepClone(), ["fan_point"] = chara["fan_point"].DeepClone() };
+				owners["0"] = new JsonObject
+				{
+					["ranking_no"] = 1, ["owner_name"] = user["owner_name"].DeepClone(), ["fan_point"] = chara["fan_point"].DeepClone(),
+				};
 			}
 			return new JsonObject
 			{
 				["user_ranking_data"] = owners,
 				["chara_data"] = chara,
-				["my_data"] = new JsonObject { ["owner_name"] = user["owner_name"].DeepClone(), ["fan_point"] = chara["fan_point"].DeepClone(), ["ranking_no"] = held ? 1 : 0 },
+				["my_data"] = new JsonObject
+				{
+					["owner_name"] = user["owner_name"].DeepClone(), ["fan_point"] = chara["fan_point"].DeepClone(), ["ranking_no"] = held ? 1 : 0,
+				},
 				["reward_data"] = new JsonObject(),
 				["date"] = new JsonObject(),
 				["update_time"] = 5,
@@ -444,7 +452,10 @@ namespace GameServer
 				return new JsonObject
 				{
 					["is_success"] = false,
-					["error_message"] = new JsonObject { ["title"] = "投票できません", ["message"] = "投票券が足りないか、本日の投票上限を超えています。" },
+					["error_message"] = new JsonObject
+					{
+						["title"] = "投票できません", ["message"] = "投票券が足りないか、本日の投票上限を超えています。",
+					},
 				};
 			}
 			JsonObject votes = vote["votes"].AsObject();
