@@ -1,8 +1,16 @@
 // The start: stands in for the Unity player. Starts the game's server stand-in (stubs/GameServer), fills the scene table, loads the first
 // scene (or the named one), runs the player loop, then takes lines from standard input:
-//   tap <object path>   clicks that object      run <n>   runs n frames
+//   tap <object path>   clicks that object; a segment "name#n" is the n-th active object of that name among its
+//                       siblings (plain "name": the first under which the rest of the path is found); a path that is
+//                       not there gives "no active object", and no placeholder makes it
+//   point <path> [<f> <path2>]  the next tap's pointer is at that object's place on screen, or f (0 to 1) of the way
+//                       from it to path2's (a press at a point of a control: tap a volume bar's handle between its ends)
+//   type <text>         queues the text the next GUI text field drawn takes (GUI.typed); "type" alone types ""
+//   press <label>       clicks inside the rect of the immediate-mode GUI button drawn with that label ("label#n": the n-th)
+//   run <n>             runs n frames
 //   tree                prints the active objects and the text they show       quit
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -26,6 +34,7 @@ namespace Start
             else ToScene(scene);
             Engine.Run(frames);
             string line;
+            Vector3? pointer = null;
             while ((line = Console.ReadLine()) != null)
             {
                 string[] words = line.Trim().Split(new[] { ' ' }, 2);
@@ -34,14 +43,73 @@ namespace Start
                 else if (words[0] == "tree") Tree();
                 else if (words[0] == "tap")
                 {
-                    GameObject target = GameObject.Find(words[1]);
+                    GameObject target = Active(words[1]);
                     if (target == null) Console.WriteLine("no active object " + words[1]);
+                    else if (pointer != null) Input.Tap(target, pointer.Value);
                     else Input.Tap(target);
+                    pointer = null;
                 }
-                else if (words[0] != "") Console.WriteLine("commands: tap <object path>, run <n>, tree, quit");
+                else if (words[0] == "point") pointer = Point(words[1]);
+                else if (words[0] == "type") GUI.typed.Enqueue(words.Length > 1 ? words[1] : "");
+                else if (words[0] == "press")
+                {
+                    int n;
+                    string label = Numbered(words[1], out n);
+                    var drawn = GUI.buttons.Where(b => b.Key == label).ToArray();
+                    if (drawn.Length < n) Console.WriteLine("no button " + words[1]);
+                    else Input.Click(new Vector3(drawn[n - 1].Value.center.x, Screen.height - drawn[n - 1].Value.center.y, 0f));
+                }
+                else if (words[0] != "") Console.WriteLine("commands: tap <object path>, point <path> [<f> <path>], type <text>, press <label>, run <n>, tree, quit");
             }
             Console.WriteLine("scene " + Application.loadedLevelName + ", frame " + Time.frameCount + ", exceptions in game callbacks: " + Engine.Exceptions);
             return 0;
+        }
+
+        // The active object at a path of names from a root; "name#n" is the n-th active one of that name among its siblings,
+        // a plain name any one of them, the first that holds the rest of the path. Only objects that are there count.
+        public static GameObject Active(string path)
+        {
+            return Active(Engine.Roots(), path.TrimStart('/').Split('/'), 0);
+        }
+
+        static GameObject Active(IEnumerable<GameObject> siblings, string[] names, int i)
+        {
+            int n;
+            string name = Numbered(names[i], out n);
+            var named = siblings.Where(g => g.name == name && g.activeSelf && !g.destroyed).ToArray();
+            if (names[i].Length != name.Length) named = named.Skip(n - 1).Take(1).ToArray();
+            foreach (GameObject g in named)
+            {
+                if (i == names.Length - 1) return g;
+                GameObject found = Active(g.transform.children.Select(t => t.gameObject), names, i + 1);
+                if (found != null) return found;
+            }
+            return null;
+        }
+
+        // "<path>" or "<path> <f> <path2>": the object's place on screen, or f of the way from it to the second one's.
+        static Vector3? Point(string text)
+        {
+            string[] words = text.Split(' ');
+            float f = 0f;
+            int at = Array.FindIndex(words, w => float.TryParse(w, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out f));
+            GameObject from = Active(at < 0 ? text : string.Join(" ", words.Take(at)));
+            GameObject to = at < 0 ? from : Active(string.Join(" ", words.Skip(at + 1)));
+            if (from == null || to == null)
+            {
+                Console.WriteLine("no active object " + text);
+                return null;
+            }
+            return Vector3.Lerp(Camera.main.WorldToScreenPoint(from.transform.position), Camera.main.WorldToScreenPoint(to.transform.position), f);
+        }
+
+        // "name#n" gives name and n; a plain name gives itself and 1.
+        static string Numbered(string text, out int n)
+        {
+            int hash = text.LastIndexOf('#');
+            if (hash > 0 && int.TryParse(text.Substring(hash + 1), out n) && n > 0) return text.Substring(0, hash);
+            n = 1;
+            return text;
         }
 
         // The scenes before the game's systems are up; any other scene is reached as the game reaches it: "_common" sets the game's

@@ -72,6 +72,10 @@ namespace UnityEngine
         // a list gets one (the code reads [0] of it).
         const int ArrayParts = 4;
 
+        // The types whose arrays hold another number of parts in every scene (the start names them: a rarity emblem's
+        // mark and gauge for each of seven rarities).
+        internal static readonly Dictionary<Type, int> Parts = new Dictionary<Type, int>();
+
         static bool MakesScript(Type t)
         {
             if (t.IsArray) t = t.GetElementType();
@@ -94,7 +98,7 @@ namespace UnityEngine
                 IList list = (IList)value;
                 if (list == null || (t.IsArray && list.Count == 0))
                 {
-                    int n = !Made(e) ? 0 : t.IsArray ? ArrayParts : 1;
+                    int n = !Made(e) ? 0 : !t.IsArray ? 1 : Parts.ContainsKey(b.GetType()) ? Parts[b.GetType()] : ArrayParts;
                     list = t.IsArray ? Array.CreateInstance(e, n) : (IList)Activator.CreateInstance(t);
                     for (int i = 0; i < n; i++)
                         if (t.IsArray) list[i] = Blank(b, e, f.Name + i); else list.Add(Blank(b, e, f.Name + i));
@@ -113,14 +117,25 @@ namespace UnityEngine
 
         static bool Made(Type t) { return typeof(Object).IsAssignableFrom(t) && !t.IsAbstract && t != typeof(Object); }
 
-        // A placeholder child object (with the component asked for) or a blank asset; null for what is no engine object.
+        // The component types a scene keeps each in a frame object of its own (the start names them: a list's scroll bar,
+        // which shows and hides its parent).
+        internal static readonly HashSet<Type> Framed = new HashSet<Type>();
+
+        // A placeholder child object (with the component asked for; one of a framed type inside "<name>_frame") or a blank
+        // asset; null for what is no engine object.
         static object Blank(MonoBehaviour b, Type t, string name)
         {
             if (!Made(t)) return null;
             if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
             {
                 var g = new GameObject(name) { placeholder = true };
-                g.transform.Attach(b.transform);
+                Transform under = b.transform;
+                if (Framed.Contains(t))
+                {
+                    under = new GameObject(name + "_frame") { placeholder = true }.transform;
+                    under.Attach(b.transform);
+                }
+                g.transform.Attach(under);
                 return t == typeof(GameObject) ? (object)g : g.GetComponent(t);
             }
             return Asset(t, name);
