@@ -65,11 +65,12 @@ namespace Start
             return 0;
         }
 
-        // The active object at a path of names from a root; "name#n" is the n-th active one of that name among its siblings,
-        // a plain name any one of them, the first that holds the rest of the path. Only objects that are there count.
+        // The active object at a path of names from a root (a lone name: anywhere, as GameObject.Find looks); "name#n" is the
+        // n-th active one of that name among its siblings, a plain name any one of them, the first that holds the rest of
+        // the path. Only objects that are there count.
         public static GameObject Active(string path)
         {
-            return Active(Engine.Roots(), path.TrimStart('/').Split('/'), 0);
+            return Active(path.Contains('/') ? Engine.Roots() : Engine.Live().Where(g => g.activeInHierarchy), path.TrimStart('/').Split('/'), 0);
         }
 
         static GameObject Active(IEnumerable<GameObject> siblings, string[] names, int i)
