@@ -89,9 +89,13 @@ namespace GameServer
 			return reply;
 		}
 
-		static string NextLoginBonusTime()
+		// The server's day; a test may move it on to a later day.
+		public int DaysLater;
+		DateTime Today { get { return DateTime.Now.Date.AddDays(DaysLater); } }
+
+		string NextLoginBonusTime()
 		{
-			return DateTime.Now.Date.AddDays(1).ToString("yyyy-MM-dd HH:mm:ss");
+			return Today.AddDays(1).ToString("yyyy-MM-dd HH:mm:ss");
 		}
 
 		// InstallMgr.tmp_load_func_step10.
@@ -115,22 +119,81 @@ namespace GameServer
 			};
 		}
 
-		// Login.LoginManager reads login_bonus_data.{next_login_bonus_time, is_receive, login_data};
-		// Login.LoginBonusManager reads login_bonus_data.reward_data_ary. Today's bonus is taken once.
+		// Login.LoginManager reads login_bonus_data.{next_login_bonus_time, is_receive, login_data, all_reward_data,
+		// received}; Login.LoginBonusManager reads login_bonus_data.reward_data_ary (keys "0".., each with end_date_flg
+		// and reward_data.{reward_count, today_data, tomorrow_data, special_data}). The day's bonus of
+		// db/login_bonus_data_m is given once a day: the user's count goes on a day each login day, and after the
+		// last day starts again; the reward is credited to the user's items.
 		[Web("web/login/exe_login_bonus.php")]
 		JsonObject ExeLoginBonus(Dictionary<string, string> req)
 		{
 			User["is_login_bonus"] = false;
-			return new JsonObject
+			List<JsonObject> rows = new List<JsonObject>(MasterRows("db/login_bonus_data_m.json"));
+			rows.Sort((a, b) => (int)a["login_num_count"] - (int)b["login_num_count"]);
+			JsonObject state = User["login_bonus"] as JsonObject;
+			string today = Today.ToString("yyyy-MM-dd");
+			JsonObject reply = new JsonObject
 			{
-				["login_bonus_data"] = new JsonObject
+				["next_login_bonus_time"] = NextLoginBonusTime(),
+				["is_receive"] = false,
+				["login_data"] = new JsonObject(),
+				["all_reward_data"] = new JsonObject(),
+				["received"] = new JsonObject(),
+				["reward_data_ary"] = new JsonObject(),
+			};
+			if (rows.Count == 0 || (state != null && (string)state["date"] == today))
+			{
+				return WithItems(new JsonObject { ["login_bonus_data"] = reply });
+			}
+			int count = state == null ? 1 : (int)state["count"] % rows.Count + 1;
+			User["login_bonus"] = new JsonObject { ["count"] = count, ["date"] = today };
+			JsonObject row = rows[count - 1];
+			string item = ((int)row["object_id"]).ToString();
+			SetItemNum(item, ItemNum(item) + (int)row["object_num"]);
+
+			int id = (int)row["login_bonus_id"];
+			reply["is_receive"] = true;
+			reply["login_data"][id.ToString()] = new JsonObject
+			{
+				["login_bonus_id"] = id, ["login_bonus_name"] = row["login_bonus_name"].DeepClone(),
+				["start_date"] = "2015-01-01 00:00:00", ["end_date"] = "2037-12-31 23:59:59",
+			};
+			for (int i = 0; i < rows.Count; i++)
+			{
+				reply["all_reward_data"][i.ToString()] = rows[i].DeepClone();
+			}
+			reply["received"][id.ToString()] = count;
+			reply["reward_data_ary"]["0"] = new JsonObject
+			{
+				["end_date_flg"] = false,
+				["reward_data"] = new JsonObject
 				{
-					["next_login_bonus_time"] = NextLoginBonusTime(),
-					["is_receive"] = false,
-					["login_data"] = new JsonObject(),
-					["reward_data_ary"] = new JsonObject(),
+					["reward_count"] = rows.Count,
+					["today_data"] = LoginBonusReward(row, Today),
+					["tomorrow_data"] = LoginBonusReward(rows[count % rows.Count], Today.AddDays(1)),
+					["special_data"] = new JsonObject(),
 				},
 			};
+			AddImages(string.Format("login_title/{0:d4}.png", id));
+			return WithItems(new JsonObject { ["login_bonus_data"] = reply });
+		}
+
+		// A day's reward as the screen shows it: the master row, the item's name, the day it falls on.
+		JsonObject LoginBonusReward(JsonObject row, DateTime day)
+		{
+			JsonObject reward = row.DeepClone().AsObject();
+			foreach (JsonObject item in MasterRows("db/item_data_m.json"))
+			{
+				if ((int)item["item_id"] == (int)row["object_id"])
+				{
+					reward["object_name"] = item["item_name"].DeepClone();
+				}
+			}
+			reward["object_pose"] = 0;
+			reward["object_costume"] = 0;
+			reward["img_id"] = null;
+			reward["login_date"] = day.ToString("yyyy-MM-dd");
+			return reward;
 		}
 
 		// Caution.CautionManager: the opening tutorial is skipped (OpeningTutorialStep.Skip).

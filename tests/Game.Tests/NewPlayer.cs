@@ -1,5 +1,5 @@
 // The new player's way from the title to the owner room, and a tap, as the screen tests share them: the start button, new game,
-// the terms, the light setting, the first download and the caution, each tapped as it comes up.
+// the terms, the light setting, the first download, the caution and the day's login bonus, each tapped as it comes up.
 using UnityEngine;
 using Xunit;
 
@@ -18,6 +18,8 @@ namespace Game.Tests
             "DialogLightSetting_no_close(Clone)/_confirmChanged/_btnOk",
             "DownLoadSceneManager/_progrress_object/_comp_text",
             "CautionManager/_btnGotoNext",
+            "LoginBonusManager/_skipBtn",
+            "LoginBonusManager/_endBtn",
         };
 
         // True once the owner room has started.
