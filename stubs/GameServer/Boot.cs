@@ -284,6 +284,27 @@ namespace GameServer
 			return new JsonObject { ["is_update"] = 1 };
 		}
 
+		// DebugFncBaseButton (a GET: user_id, dbg_type, dbg_param): the debug screen's change of the user; type 1 sets the
+		// owner's level.
+		[Web("web/test/user_param_change.php")]
+		JsonObject UserParamChange(Dictionary<string, string> req)
+		{
+			if (req["dbg_type"] == "1")
+			{
+				User["user"]["owner_lv"] = int.Parse(req["dbg_param"]);
+			}
+			return new JsonObject();
+		}
+
+		// DebugInputFixedUserId: the user's data by id (target_id), saved as the device's; an id that is not the one
+		// user's gives no data.
+		[Web("web/test/get_user_core_data.php")]
+		JsonObject GetUserCoreData(Dictionary<string, string> req)
+		{
+			bool found = req["target_id"] == User["user"]["user_id"].ToString();
+			return new JsonObject { ["user_data"] = found ? User["user"].DeepClone() : new JsonObject() };
+		}
+
 		// CrashReport: the client's unhandled exception, shown on the console.
 		[Web("web/common/local_exception.php")]
 		JsonObject LocalException(Dictionary<string, string> req)

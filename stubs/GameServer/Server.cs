@@ -142,6 +142,11 @@ namespace GameServer
 				{
 					string key = h.Key == "web/common/local_exception.php" ? ExceptionKey : RequestKey;
 					Dictionary<string, string> req = ReadRequest(body, key);
+					// A plain GET (HttpSimple with no data) sends its fields in the query.
+					foreach (string q in ctx.Request.QueryString.AllKeys)
+					{
+						if (q != null) req[q] = ctx.Request.QueryString[q];
+					}
 					// HttpRequest2 sends the opening-tutorial step when it changes.
 					if (req.ContainsKey("req_openingStep"))
 					{
