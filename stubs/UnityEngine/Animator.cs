@@ -16,7 +16,7 @@ namespace UnityEngine
         public float speed { get; set; } = 1f;
 
         // The state its controller (art, not here) enters by itself, where the code waits for one: the start's scene table names it.
-        internal string enteredState { set { Play(value, 0, 0f); } }
+        internal string enteredState { set { state = value; startTime = Time.time; } }
 
         public void Play(string stateName) { Play(stateName, -1, 0f); }
 
