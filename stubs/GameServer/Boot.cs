@@ -83,7 +83,7 @@ namespace GameServer
 		JsonObject BootData()
 		{
 			JsonObject reply = User["boot"].DeepClone().AsObject();
-			reply["is_login_bonus"] = User["is_login_bonus"].DeepClone();
+			reply["is_login_bonus"] = !(User["login_bonus"] is JsonObject taken && (string)taken["date"] == Today.ToString("yyyy-MM-dd"));
 			reply["next_login_bonus_time"] = NextLoginBonusTime();
 			reply["league_state"] = User["league_state"].DeepClone();
 			return reply;
@@ -127,7 +127,6 @@ namespace GameServer
 		[Web("web/login/exe_login_bonus.php")]
 		JsonObject ExeLoginBonus(Dictionary<string, string> req)
 		{
-			User["is_login_bonus"] = false;
 			List<JsonObject> rows = new List<JsonObject>(MasterRows("db/login_bonus_data_m.json"));
 			rows.Sort((a, b) => (int)a["login_num_count"] - (int)b["login_num_count"]);
 			JsonObject state = User["login_bonus"] as JsonObject;

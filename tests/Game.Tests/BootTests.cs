@@ -37,6 +37,7 @@ namespace Game.Tests
             }
             server.MainteMsg = null;
             server.BinVerMsg = null;
+            server.DaysLater = 0;
             UserData.DeleteUserData();
             // Once the game has run in this process, it goes back to the top as the game does ("_common" resets its
             // systems); a game never started starts at the splash.
@@ -96,11 +97,33 @@ namespace Game.Tests
             Tap("TitleManager2/_takeover_send");
         }
 
+        // Presses the immediate-mode GUI button drawn last frame with that label (the debug screens' buttons).
+        static void Press(string label)
+        {
+            Assert.True(RunUntil(() => GUI.buttons.Exists(b => b.Key == label)), "no button " + label);
+            Rect r = GUI.buttons.Find(b => b.Key == label).Value;
+            Input.Click(new Vector3(r.center.x, Screen.height - r.center.y, 0f));
+            Engine.Run(10);
+        }
+
+        // Owner room -> menu -> other -> the settings window.
+        static void OpenSettingWindow()
+        {
+            foreach (string step in new[] { "OwnerRoomManager/_onwerRoomBh/_btnMenu", "MenuPrefab(Clone)/_menu_condition",
+                "MenuVer5Canvas(Clone)/HiddenFooterCommon(Clone)/bar_black/footerButton_menu",
+                "MenuVer5Canvas(Clone)/MenuVer5(Clone)/MenuFooter/FooterMenu_bg/button_other",
+                "MenuVer5Canvas(Clone)/MenuVer5(Clone)/SubMenu/MenuWindowOther(Clone)/window/button_setting" })
+            {
+                Assert.True(RunUntil(() => Active(step)), step);
+                Tap(step);
+            }
+        }
+
         // Title (tap start) -> new game -> terms -> light setting -> download -> caution -> login bonus -> owner room.
         static void BootToOwnerRoom()
         {
             StartGame();
-            Assert.True(NewPlayer.ToOwnerRoom(), "the owner room is reached");
+            Assert.True(NewPlayer.ToOwnerRoom(), "the owner room is reached (stopped at " + Application.loadedLevelName + ")");
         }
 
         [Fact]
@@ -161,6 +184,136 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Login_bonus_shows_todays_and_tomorrows_reward_and_credits_todays()
+        {
+            BootToOwnerRoom();
+            // A later day, for a user who has had no bonus yet: day 1 of db/login_bonus_data_m.
+            server.User.Remove("login_bonus");
+            server.DaysLater = 1;
+            int points = server.ItemNum("13");
+            LoadLevel("login_bonus");
+
+            Assert.True(RunUntil(() => Active("LoginBonusManager/_skipBtn")), "the bonus screen starts");
+            Assert.Equal("Rental point×10", Text("LoginBonusManager/_todayRewardObj/_nameText"));
+            Assert.Equal("Exchange medal×5", Text("LoginBonusManager/_tomorrowRewardObj/_nameText"));
+            Assert.Equal(points + 10, server.ItemNum("13"));
+            // Skip stops today's panel, then passes it; tomorrow's follows once it has left (a second).
+            Tap("LoginBonusManager/_skipBtn");
+            Tap("LoginBonusManager/_skipBtn");
+            Engine.Run(120);
+            Tap("LoginBonusManager/_skipBtn");
+            Assert.True(RunUntil(() => Active("LoginBonusManager/_endBtn")), "tomorrow's panel ends with the end button");
+            Tap("LoginBonusManager/_endBtn");
+            Assert.True(RunUntil(() => Application.loadedLevelName == "ownerroom"));
+            Assert.Equal(0, Engine.Exceptions);
+        }
+
+        [Fact]
+        public void Login_bonus_is_given_once_a_day_a_later_day_gives_the_next_and_the_last_day_starts_again()
+        {
+            BootToOwnerRoom();
+            int medals = server.ItemNum("24");
+
+            // The same day again: nothing is given and the screen goes on to the owner room.
+            LoadLevel("login_bonus");
+            Assert.True(RunUntil(() => Application.loadedLevelName == "ownerroom"), "no bonus twice a day");
+            Assert.Equal(medals, server.ItemNum("24"));
+
+            server.User["login_bonus"]["count"] = 1;
+            server.DaysLater++;
+            LoadLevel("login_bonus");
+            Assert.True(RunUntil(() => Active("LoginBonusManager/_skipBtn")));
+            Assert.Equal("Exchange medal×5", Text("LoginBonusManager/_todayRewardObj/_nameText"));
+            Assert.Equal(medals + 5, server.ItemNum("24"));
+
+            // After the last of the five days, day 1 again.
+            server.User["login_bonus"]["count"] = 5;
+            server.DaysLater++;
+            LoadLevel("login_bonus");
+            Assert.True(RunUntil(() => Active("LoginBonusManager/_skipBtn")));
+            Assert.Equal("Rental point×10", Text("LoginBonusManager/_todayRewardObj/_nameText"));
+            Assert.Equal(1, (int)server.User["login_bonus"]["count"]);
+        }
+
+        [Fact]
+        public void Cache_clear_from_the_title_menu_deletes_the_install_and_shows_the_after_clear_state()
+        {
+            BootToOwnerRoom();
+            StartGame();
+            string installed = Path.Combine(Application.persistentDataPath, "data/db/chara_data_m.dat");
+            Assert.True(File.Exists(installed));
+
+            Tap("Canvas_DefaultDisplayObj_v5(Clone)/notBG/btn_menu");
+            Tap("Canvas_DefaultDisplayObj_v5(Clone)/notBG/title_menu/btn_cash_clear");
+            Assert.True(Active("TitleManager2/_windowEndCacheDelete/_before_clear"));
+            Tap("TitleManager2/_windowEndCacheDelete/_btnOK");
+
+            Assert.True(RunUntil(() => Active("TitleManager2/_windowEndCacheDelete/_after_clear")), "the after-clear state shows");
+            Assert.False(File.Exists(installed));
+            Tap("TitleManager2/_windowEndCacheDelete/_btnStart");
+            Assert.False(Active("TitleManager2/_windowEndCacheDelete"));
+            // The start downloads again.
+            Assert.True(NewPlayer.ToOwnerRoom(), "the game starts again");
+            Assert.True(File.Exists(installed));
+            Assert.Equal(0, Engine.Exceptions);
+        }
+
+        [Fact]
+        public void Debug_screen_commands_change_the_owners_level_and_fetch_the_user_again()
+        {
+            BootToOwnerRoom();
+            LoadLevel("debug");
+
+            Press("go");
+            Assert.True(RunUntil(() => (int)server.User["user"]["owner_lv"] == 10), "page 01 sets the level");
+            Press("02");
+            // Nothing typed: refused, the user is not fetched.
+            GUI.typed.Enqueue("");
+            Engine.Run(1);
+            Press("go");
+            Assert.NotEqual(10, UserData.GetOwnerLv());
+            GUI.typed.Enqueue(server.User["user"]["user_id"].ToString());
+            Engine.Run(1);
+            Press("go");
+            Assert.True(RunUntil(() => UserData.GetOwnerLv() == 10), "page 02 fetches the user's data");
+            server.User["user"]["owner_lv"] = 1;
+        }
+
+        [Fact]
+        public void Debug_screens_chara_button_opens_the_character_check()
+        {
+            BootToOwnerRoom();
+            LoadLevel("debug");
+            Press("CHARA");
+
+            Assert.True(RunUntil(() => Application.loadedLevelName == "debug_chara" && Active("DebugCharaManager/_sd_chara_list0")), "debug_chara starts");
+            Engine.Run(60);
+            Assert.Equal(0, Engine.Exceptions);
+        }
+
+        [Fact]
+        public void Takeover_set_in_the_menu_takes_a_device_over_from_the_title()
+        {
+            BootToOwnerRoom();
+            OpenSettingWindow();
+            Tap("MenuVer5Canvas(Clone)/MenuVer5(Clone)/SubMenu/MenuWindowSetting(Clone)/window/button_takeover");
+            Assert.True(RunUntil(() => Active("Takeover(Clone)/_send_button")));
+            GUI.typed.Enqueue("Pass1234");
+            GUI.typed.Enqueue("Pass1234");
+            Engine.Run(1);
+            Tap("Takeover(Clone)/_send_button");
+            Assert.True(RunUntil(() => server.User["takeover"] != null), "exe_takeover.php sets it");
+            string id = Text("Takeover(Clone)/_takeover_id_text");
+
+            // Another device, with no account, takes the user over with that id and password.
+            StartGame();
+            SendTakeover(id, "Pass1234");
+            Assert.True(RunUntil(() => Active("TitleManager2/_takeover_input_success")), "the takeover succeeds");
+            Assert.Equal("引き継ぎが完了しました｡", Text("TitleManager2/_takeover_input_success_serihu"));
+            Assert.Equal((int)server.User["user"]["user_id"], UserData.GetUserId());
+        }
+
+        [Fact]
         public void Name_change_refuses_an_empty_name()
         {
             BootToOwnerRoom();
@@ -180,24 +333,29 @@ namespace Game.Tests
             Engine.Run(1);
             Tap("NameChangeManager/_change_button");
             Assert.True(RunUntil(() => server.User["user"]["team_name"]?.ToString() == "NEWTEAM"), "a name is sent");
+            Assert.Equal("NEWTEAM", UserData.GetTeamName());
         }
 
         [Fact]
-        public void Settings_screen_saves_the_volumes_when_it_ends()
+        public void Settings_screen_sets_the_bar_pressed_and_mutes_by_its_icon_and_keeps_both()
         {
             BootToOwnerRoom();
             LoadLevel("setting");
-            AudioManager.SetBGM_Volume(0.3f);
-            AudioManager.SetSE_Volume(0.7f);
-            AudioManager.SetVOICE_Volume(0.1f);
+            // The music bar pressed at 30 % of its length; the sound effects' "on" icon (its "off" icon shows in its place).
+            Vector3 min = Camera.main.WorldToScreenPoint(GameObject.Find("SettingManager/Bgm/_min").transform.position);
+            Vector3 max = Camera.main.WorldToScreenPoint(GameObject.Find("SettingManager/Bgm/_max").transform.position);
+            Input.Tap(GameObject.Find("SettingManager/_control_icon_list0"), Vector3.Lerp(min, max, 0.3f));
+            Tap("SettingManager/_control_icon_list1/_sound_icon_on");
+            Assert.Equal("3", Text("SettingManager/_control_icon_list0/_volume_level_text"));
+            Assert.True(Active("SettingManager/_control_icon_list1/_sound_icon_off"));
             LoadLevel("ownerroom");
 
             // The settings are read back from the local user data file the screen saved.
             var saved = new GameLib.LocalData(Common.GetLocalFilePath("user_data.dat"));
             saved.Load();
             Assert.Equal(0.3f, saved._volume_bgm, 3);
-            Assert.Equal(0.7f, saved._volume_se, 3);
-            Assert.Equal(0.1f, saved._volume_voice, 3);
+            Assert.True(saved._mute_se);
+            Assert.False(saved._mute_bgm);
         }
     }
 }
