@@ -84,6 +84,7 @@ namespace Game.Tests
         public void The_limited_draw_is_sent_once_its_opening_animation_has_ended()
         {
             To("ownerroom");
+            _server.ShopState()["first_scout"] = false;   // the beginner draw taken (until then the list holds only it)
             Tap("OwnerRoomManager/_onwerRoomBh/_btnScout");
             Engine.Run(300);
             Tap("GachaManager/_button_next");
