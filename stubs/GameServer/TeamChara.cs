@@ -14,14 +14,23 @@ namespace GameServer
 		public Dictionary<string, string> LastDeckUpdate;
 
 		// TeamSelectManager.onGetPHPResponse: "team_edit_res" is tab-separated, field 1 the released
-		// formation ids ("1,4,7"); "team_btl_data" (TeamBtlData: "i" the user's, "w" the world's rows, '|'-separated)
+		// formation ids ("1,4,7"): those of the release master whose owner level the user has reached;
+		// "team_btl_data" (TeamBtlData: "i" the user's, "w" the world's rows, '|'-separated)
 		// is read on the way in (none running here).
 		[Web("web/deck/get_deck_data.php")]
 		JsonObject GetDeckData(Dictionary<string, string> req)
 		{
+			List<string> released = new List<string>();
+			foreach (JsonObject m in MasterRows("db/formation_release_data_m.json"))
+			{
+				if ((int)m["owner_lv"] <= (int)User["user"]["owner_lv"])
+				{
+					released.Add(m["formation_id"].ToString());
+				}
+			}
 			return new JsonObject
 			{
-				["team_edit_res"] = "0\t1",
+				["team_edit_res"] = "0\t" + string.Join(",", released),
 				["team_btl_data"] = new JsonObject { ["i"] = "", ["w"] = "" },
 			};
 		}
