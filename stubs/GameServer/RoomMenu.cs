@@ -14,8 +14,9 @@ namespace GameServer
 		// names (an adv id's first 4 characters) joined by " \r\n", then each block as encrypted JSON rows.
 		const string AdvInfoKey = "YOUR_JSON_DECRYPTION_KEY";
 
-		// The stories: 00200001 asks a choice whose answers lead to 00200002 or 00200003.
-		static readonly string[] AdvIds = { "00200001", "00200002", "00200003" };
+		// The stories: 00200001 asks a choice whose answers lead to 00200002 or 00200003; 90010004 is the
+		// players' screen's introduction (StdChara), played before its first visit.
+		static readonly string[] AdvIds = { "00200001", "00200002", "00200003", "90010004" };
 
 		static JsonObject AdvInfo(string adv_id)
 		{
@@ -407,8 +408,9 @@ namespace GameServer
 			};
 		}
 
-		// PlayersbookManager.GetDataCoroutine: chara_list (the ids of the characters the user has met: the seed's and player 3001,
-		// whom the user does not hold; the book lists only ids from StdChara's PLAYER_ID_START, 3001), bg_list (none).
+		// PlayersbookManager.GetDataCoroutine: chara_list (the ids of the characters the user has met: the seed's, with players
+		// 3001 and 3002, and player 3003, whom the user does not hold; the book lists only ids from StdChara's PLAYER_ID_START,
+		// 3001), bg_list (none).
 		[Web("web/chara/get_chara_list.php")]
 		JsonObject GetCharaList(Dictionary<string, string> req)
 		{
@@ -417,7 +419,7 @@ namespace GameServer
 			{
 				ids[ids.Count.ToString()] = c.Value["chara_id"].DeepClone();
 			}
-			ids[ids.Count.ToString()] = 3001;
+			ids[ids.Count.ToString()] = 3003;
 			return new JsonObject { ["chara_list"] = ids, ["bg_list"] = new JsonObject() };
 		}
 
