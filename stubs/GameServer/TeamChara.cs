@@ -155,11 +155,14 @@ namespace GameServer
 			};
 		}
 
-		// CharaManager: "extend_data" and "is_use_rarity_fragment" are both optional.
+		// CharaManager: "extend_data" and "is_use_rarity_fragment" are both optional. A rarity fragment (item 14) may be
+		// given to the player asked for (man_id) while its rarity is below the top (7); the user's items (the present and
+		// skill lists read them).
 		[Web("web/chara/get_chara.php")]
 		JsonObject GetChara(Dictionary<string, string> req)
 		{
-			return new JsonObject();
+			JsonNode chara = User["boot"]["chara_data"][req["man_id"]];
+			return WithItems(new JsonObject { ["is_use_rarity_fragment"] = chara != null && (int)chara["rarity"] < 7 ? 1 : 0 });
 		}
 
 		// StdTreatment.setTreatmentDBData: the user holds 3 cure items; the lists are maps "0", "1", ...; no own character is injured
