@@ -67,7 +67,7 @@ namespace GameServer
 			JsonObject user = new JsonObject();
 			foreach (string adv_id in AdvIds)
 			{
-				user[adv_id] = new JsonObject { ["adv_id"] = adv_id, ["select_state"] = 0, ["read_flg"] = 0 };
+				user[adv_id] = new JsonObject { ["adv_id"] = adv_id, ["select_state"] = 0, ["read_flg"] = User["adv_read"]?[adv_id] != null ? 1 : 0 };
 			}
 			return user;
 		}
@@ -99,10 +99,13 @@ namespace GameServer
 			};
 		}
 
-		// AdvManager.LoadDataCoroutine: scenario_user, reward, replace_word_map.
+		// AdvManager.LoadDataCoroutine: scenario_user, reward, replace_word_map. A story opened counts as read (the
+		// players' screen plays its introduction before the first visit only).
 		[Web("web/adv/get_scenario.php")]
 		JsonObject GetScenario(Dictionary<string, string> req)
 		{
+			if (User["adv_read"] == null) User["adv_read"] = new JsonObject();
+			User["adv_read"][req["adv_id"]] = 1;
 			return new JsonObject { ["scenario_user"] = ScenarioUser(), ["reward"] = 0 };
 		}
 

@@ -83,6 +83,14 @@ namespace UnityEngine
                 if (Runs(b)) Send(b, message);
         }
 
+        // The mouse messages go to the scripts of an active object even while a script is disabled (as in Unity, where
+        // disabling stops only Start, Update and the like: a hold button enables itself on OnMouseDown).
+        internal static void SendMouse(GameObject g, string message)
+        {
+            foreach (MonoBehaviour b in Behaviours(g))
+                if (!b.destroyed && b.gameObject.activeInHierarchy) Send(b, message);
+        }
+
         internal static void Report(Exception e)
         {
             Exceptions++;
