@@ -60,7 +60,8 @@ namespace Game.Tests
 			Assert.True(RunUntil(() => Application.loadedLevelName == "title", 6000), "the title is reached");
 			Engine.Exceptions = 0;
 			last = "";
-			Application.LoadLevel(scene);
+			// as the start loads it (the fade makes it the game's active screen)
+			FadeManager.GetInstance().LoadLevel(scene);
 			Assert.True(RunUntil(() => Application.loadedLevelName == scene && (Started() || !started && CommonManager.Instance is T), 6000), scene + " starts " + CommonManager.Instance + " " + Engine.Exceptions + " " + Application.loadedLevelName + last);
 			Engine.Run(120);
 			return (T)CommonManager.Instance;
@@ -102,51 +103,161 @@ namespace Game.Tests
 			return string.Join(",", deck._member_list);
 		}
 
+		// A tap as the start gives it: "name#n" is the n-th active object of that name among its siblings.
+		static void TapNth(string path)
+		{
+			GameObject target = Program.Active(path);
+			Assert.True(target != null, "no active object " + path + last);
+			Input.Tap(target);
+			RunUntil(() => false, 30);
+		}
+
+		const string Pitch = "TeamSelectManager/_teamSelector/edit_change/_teamSelectList0/";
+		const string LeaveByFooter = "MenuVer5Canvas(Clone)/HiddenFooterCommon(Clone)/bar_black/footerButton_ownerroom";
+
+		// The team edit by its buttons: the first starter and the second bench player swapped in position change mode
+		// (a second tap on the chosen player swaps nothing), undone and redone; the auto line-up by shoot (preset 3:
+		// the forward places first, then midfield, defence, goal and the bench, over the squad with the two players
+		// outside the decks) and the 4-3-3 formation; leaving by the footer sends deck 1 alone.
 		[Fact]
-		public void Team_edit_saves_a_changed_deck_on_leave_and_nothing_when_the_change_was_undone()
+		public void Team_edit_by_its_buttons_swaps_undoes_lines_up_by_shoot_and_saves_the_formation_on_leave()
 		{
 			TeamSelectManager team = Open<TeamSelectManager>("team_edit");
 			var decks = Field<Dictionary<int, Deck2.DeckData>>(team, "_userDeckDataList");
-			Assert.Equal("1,2,3,4,5,6,7,8,9,10,11", Members(decks[1]));
-
-			// a swap undone: the end step (what the fade runs on the screen it leaves) has nothing to send
 			server.LastDeckUpdate = null;
-			team.SwapDeckChara(0, false, 1, false);
-			Assert.Equal("2,1,3,4,5,6,7,8,9,10,11", Members(decks[1]));
-			team.btnClickUndo();
+			TapNth(Pitch + "_formationPosRoot/TeamCharaUnit(Clone)#1");
+			TapNth("TeamSelectManager/_btnPosChange");
+			TapNth(Pitch + "_formationPosRoot/TeamCharaUnit(Clone)#1");
 			Assert.Equal("1,2,3,4,5,6,7,8,9,10,11", Members(decks[1]));
-			team.StartEndScene();
-			Assert.True(team.IsEndSceneOK());
-			Engine.Run(60);
-			Assert.Null(server.LastDeckUpdate);
+			TapNth(Pitch + "_benchCharaObj/member1");
+			Assert.Equal("13,2,3,4,5,6,7,8,9,10,11", Members(decks[1]));
+			TapNth("TeamSelectManager/_btnUndo");
+			Assert.Equal("1,2,3,4,5,6,7,8,9,10,11", Members(decks[1]));
+			TapNth("TeamSelectManager/_btnRedo");
+			Assert.Equal(new[] { 12, 1, 14 }, decks[1]._bench_list.GetRange(0, 3));
+			TapNth("TeamSelectManager/_btnPosChangeEnd");
 
-			// redone: deck 1 alone is sent (index 0, deck_id 1), and the end waits for the reply
-			team.btnClickRedo();
-			Assert.Equal("2,1,3,4,5,6,7,8,9,10,11", Members(decks[1]));
-			team.StartEndScene();
-			Assert.True(RunUntil(() => server.LastDeckUpdate != null && team.IsEndSceneOK(), 600), "exe_update_deck is sent on leave " + last);
+			// shoot: 1 (60), 4 (57), 7 (54), 10 (51), 3001 (50, more once levelled up), 13 (48), 2 (45), 3002 (44), 5 (42),
+			// 3 (40), 8 (39), 6 (37), 11 (36), 9 ...: the two best shooters up front, the eleventh in goal
+			TapNth("TeamSelectManager/_listAutoEdit/_obj_parent/AutoEditOne(Clone)#3/_btnEdit");
+			Assert.Equal(new[] { 1, 4 }, decks[1]._member_list.GetRange(9, 2));
+			Assert.Equal(8, decks[1]._member_list[0]);
+			Assert.Equal(new[] { 6, 11, 9 }, decks[1]._bench_list.GetRange(0, 3));
+			string lined_up = Members(decks[1]);
+			TapNth("TeamSelectManager/_listFormation/_obj_parent/FormationOne(Clone)#2/_btnSelect");
+			Assert.Equal(2, decks[1]._formation_id);
+
+			TapNth(LeaveByFooter);
+			Assert.True(RunUntil(() => server.LastDeckUpdate != null && Application.loadedLevelName == "ownerroom", 3000), "exe_update_deck is sent on leave " + last);
 			var sent = LitJson.JsonMapper.ToObject(server.LastDeckUpdate["deck_data_list"]);
 			Assert.Equal(1, sent.Count);
 			Assert.Equal("1", (string)sent["0"]["deck_id"]);
-			Assert.Equal("2,1,3,4,5,6,7,8,9,10,11", (string)sent["0"]["deck_man_id_ary"]);
+			Assert.Equal("2", (string)sent["0"]["formation_id"]);
+			Assert.Equal(lined_up, (string)sent["0"]["deck_man_id_ary"]);
+			Assert.Equal(2, (int)server.User["boot"]["deck_data"]["1"]["formation_id"]);
 			Assert.Equal(0, Engine.Exceptions);
 		}
 
-		// The game's auto line-up over the seeded squad: preset 3 (shoot in the auto line-up master) sorts by shoot, fills the forward places first, then
-		// midfield, defence and goal (formation 1: GK, four DF, four MF, two FW), and the next three go to the bench.
+		// A swap undone leaves the deck as it was: leaving sends nothing.
 		[Fact]
-		public void Auto_line_up_by_shoot_fills_the_forwards_first_then_midfield_defence_goal_and_the_bench()
+		public void Team_edit_sends_nothing_on_leave_when_the_swap_was_undone()
 		{
-			TeamSelectManager team = Open<TeamSelectManager>("team_edit");
-			var decks = Field<Dictionary<int, Deck2.DeckData>>(team, "_userDeckDataList");
+			Open<TeamSelectManager>("team_edit");
+			server.LastDeckUpdate = null;
+			TapNth(Pitch + "_formationPosRoot/TeamCharaUnit(Clone)#1");
+			TapNth("TeamSelectManager/_btnPosChange");
+			TapNth(Pitch + "_formationPosRoot/TeamCharaUnit(Clone)#2");
+			TapNth("TeamSelectManager/_btnUndo");
+			TapNth(LeaveByFooter);
+			Assert.True(RunUntil(() => Application.loadedLevelName == "ownerroom" && Started(), 3000), "the owner room is reached " + last);
+			Assert.Null(server.LastDeckUpdate);
+			Assert.Equal(0, Engine.Exceptions);
+		}
 
-			team.AutoDeck(3);
-			// shoot: 1 (60), 4 (57), 7 (54), 10 (51), 13 (48), 2 (45), 5 (42), 3 (40), 8 (39), 6 (37), 11 (36), 9, 14, 12
-			Assert.Equal("11,5,3,8,6,7,10,13,2,1,4", Members(decks[1]));
-			Assert.Equal(new[] { 9, 14, 12 }, decks[1]._bench_list.GetRange(0, 3));
+		// A player's screen from the players' list: the first visit plays the introduction; the player is levelled up
+		// by two exp balls (the count's plus stops at the two held) and takes a skill in its empty slot; the other
+		// player, with no exp ball left, is offered none.
+		[Fact]
+		public void A_players_screen_levels_the_player_up_by_exp_items_and_equips_a_skill()
+		{
+			Boot();
+			server.SetItemNum("301", 2);
+			server.SetItemNum("201", 1);
+			Open<ConditionManager>("chara_list");
+			TapNth("ConditionManager/_list/_obj_parent/use_icon_obj(Clone)#15");
+			Assert.False(Program.Active("ConditionManager/_sort_panel") != null, "the detail hides the sort button's panel");
+			Assert.NotNull(Program.Active("ConditionManager/_detail"));
+			TapNth("ConditionManager/_detail/_button_chara");
+			// the introduction, a line a tap
+			for (int i = 0; i < 50 && !(Application.loadedLevelName == "chara" && Started()); i++)
+			{
+				if (Program.Active("AdvManager/_message") != null && Started()) Input.Tap(Program.Active("AdvManager/_message"));
+				RunUntil(() => false, 60);
+			}
+			Assert.True(Application.loadedLevelName == "chara" && Started(), "the players' screen is reached " + Application.loadedLevelName + " " + Started() + last);
+			Assert.True(server.User["adv_read"]["90010004"] != null, "the introduction was played");
+			Assert.Equal(3001, GameMgr.GetInstance().GetCharaData(StdChara._man_id)._chara_id);
 
-			team.btnClickUndo();
-			Assert.Equal("1,2,3,4,5,6,7,8,9,10,11", Members(decks[1]));
+			const string footer = "MenuVer5Canvas(Clone)/HiddenFooter_chara(Clone)/bar_black/buttons/";
+			TapNth(footer + "footerButton_present/button_content");
+			Engine.Run(120);
+			TapNth("CharaManager/_chara_present/_list/_obj_parent/CharaItemUnit(Clone)/_button_use");
+			TapNth("DialogCharaPresent(Clone)/_plus_minus/_plus_minus/_plus/_longTouchCb");
+			TapNth("DialogCharaPresent(Clone)/_plus_minus/_plus_minus/_plus/_longTouchCb");
+			TapNth("DialogCharaPresent(Clone)/_button_present_multi");
+			Assert.True(RunUntil(() => Program.Active("DialogCharaResult(Clone)") != null, 600), "the result shows " + last);
+			Assert.Equal(3, GameMgr.GetInstance().GetCharaData(21)._lv);
+			Assert.Equal(53, (int)server.User["boot"]["chara_data"]["21"]["shoot"]);
+			Assert.Equal(0, server.ItemNum("301"));
+			TapNth("DialogCharaResult(Clone)/_button_close");
+			TapNth("MenuVer5Canvas(Clone)/HiddenFooterCommon(Clone)/bar_black/footerButton_back");
+
+			TapNth(footer + "footerButton_skill/button_content");
+			TapNth("CharaManager/_chara_skill/_skill_status/_skill_frame1/_button_equip");
+			TapNth("CharaManager/_chara_skill/_skill_equip/_list/_obj_parent/CharaSkillEquipUnit(Clone)#1/_button0");
+			TapNth("DialogCharaSkillEquip(Clone)/_button_equip_after");
+			Assert.True(RunUntil(() => GameMgr.GetInstance().GetCharaData(21)._lern_skill[0]._skill_id == 101, 600), "the skill is equipped " + last);
+			Assert.Equal("Shoot up 1", Program.Active("CharaManager/_chara_skill/_skill_status/_skill_frame1/_text_skill_name").GetComponent<TextUnit>()._text);
+
+			// the other player: no exp ball to give
+			var present = Field<Chara.CharaPresent>(CommonManager.Instance, "_chara_present");
+			present.UpdateItemList(22);
+			Assert.Empty(Field<List<ItemManager.ItemData>>(present, "_item_list"));
+			Assert.Equal(0, Engine.Exceptions);
+		}
+
+		// How many exp balls (100 exp each) a player may take: no more than are held, none without one, and no more
+		// than the exp to the top level (lv 30: 2900 exp) needs.
+		[Fact]
+		public void Exp_items_are_usable_up_to_those_held_and_the_exp_to_the_top_level()
+		{
+			Boot();
+			ItemManager.ItemData ball = ItemManager.GetItemData(301);
+			StdChara.CharaDataEx player = new StdChara.CharaDataEx { _max_lv = 30, _exp = 0 };
+			Assert.Equal(2, ItemManager.GetUseNum(ball, player, 2));
+			Assert.Equal(0, ItemManager.GetUseNum(ball, player, 0));
+			player._exp = 2850;
+			Assert.Equal(1, ItemManager.GetUseNum(ball, player, 2));
+			player._exp = 2900;
+			Assert.Equal(0, ItemManager.GetUseNum(ball, player, 2));
+		}
+
+		// The players' book lists the players met, the two held with their names; a player not held opens no detail,
+		// a held one opens hers and the next button goes on to the other.
+		[Fact]
+		public void The_players_book_lists_the_players_held_and_opens_their_detail()
+		{
+			PlayersbookManager book = Open<PlayersbookManager>("players_book");
+			Assert.Equal("(登録選手 2/3)", Field<TextUnit>(book, "_text_num")._text);
+			TapNth("PlayersbookManager/_list/_obj_parent/PlayersbookUnit(Clone)#3");
+			Engine.Run(60);
+			Assert.Null(Program.Active("MenuVer5Canvas(Clone)/HiddenFooter_playersbook(Clone)"));
+			TapNth("PlayersbookManager/_list/_obj_parent/PlayersbookUnit(Clone)#1");
+			Engine.Run(120);
+			Assert.Equal("Dana", Program.Active("PlayersbookManager/_detail/_text_nickname").GetComponent<TextUnit>()._text);
+			TapNth("PlayersbookManager/_detail/_button_status_chara_next");
+			Engine.Run(120);
+			Assert.Equal("Emma", Program.Active("PlayersbookManager/_detail/_text_nickname").GetComponent<TextUnit>()._text);
 			Assert.Equal(0, Engine.Exceptions);
 		}
 
