@@ -15,14 +15,16 @@ namespace GameServer
 		const string AdvInfoKey = "YOUR_JSON_DECRYPTION_KEY";
 
 		// The stories: 00200001 asks a choice whose answers lead to 00200002 or 00200003 (each opened by the answer);
-		// 00300001 is a character's story. adv id -> type (StdAdv.TYPE: 0 team, 2 character), chara_id, head_title,
-		// title, premise_adv_id.
+		// 00300001 is a character's story; 90010004 is the players' screen's introduction (StdChara), played before its
+		// first visit and not listed (HIDE). adv id -> type (StdAdv.TYPE: 0 team, 2 character, 127 hidden), chara_id,
+		// head_title, title, premise_adv_id.
 		static readonly object[][] Advs =
 		{
 			new object[] { "00200001", 0, 1001, "第1話", "鳴りやまない電話", null },
 			new object[] { "00200002", 0, 1001, "第2話", "折り返しの電話", "00200001" },
 			new object[] { "00200003", 0, 1001, "第2話", "静かなオーナー室", "00200001" },
 			new object[] { "00300001", 2, 1002, "Beni", "はじめての練習", null },
+			new object[] { "90010004", 127, 1001, "", "はじまり", null },
 		};
 
 		// The main stories sit in category (1, -1), the sub category ScenarioSelectTab2 asks for.
@@ -103,11 +105,16 @@ namespace GameServer
 			};
 		}
 
-		// AdvManager.LoadDataCoroutine: scenario_user, reward, replace_word_map.
+		// AdvManager.LoadDataCoroutine: scenario_user, reward, replace_word_map. A story opened counts as read (the
+		// players' screen plays its introduction before the first visit only).
 		[Web("web/adv/get_scenario.php")]
 		JsonObject GetScenario(Dictionary<string, string> req)
 		{
-			return new JsonObject { ["scenario_user"] = ScenarioUser().DeepClone(), ["reward"] = 0 };
+			JsonObject user = ScenarioUser();
+			string adv_id = req["adv_id"];
+			if (user[adv_id] == null) user[adv_id] = new JsonObject { ["adv_id"] = adv_id, ["select_state"] = 0 };
+			user[adv_id]["read_flg"] = 1;
+			return new JsonObject { ["scenario_user"] = user.DeepClone(), ["reward"] = 0 };
 		}
 
 		// AdvManager.LoadLevelCoroutine, on a choice's answer: the story is read and the answer marked in its
@@ -616,8 +623,9 @@ namespace GameServer
 			};
 		}
 
-		// PlayersbookManager.GetDataCoroutine: chara_list (the ids of the characters the user has met: the seed's and player 3001,
-		// whom the user does not hold; the book lists only ids from StdChara's PLAYER_ID_START, 3001), bg_list (none).
+		// PlayersbookManager.GetDataCoroutine: chara_list (the ids of the characters the user has met: the seed's, with players
+		// 3001 and 3002, and player 3003, whom the user does not hold; the book lists only ids from StdChara's PLAYER_ID_START,
+		// 3001), bg_list (none).
 		[Web("web/chara/get_chara_list.php")]
 		JsonObject GetCharaList(Dictionary<string, string> req)
 		{
@@ -626,18 +634,23 @@ namespace GameServer
 			{
 				ids[ids.Count.ToString()] = c.Value["chara_id"].DeepClone();
 			}
-			ids[ids.Count.ToString()] = 3001;
+			ids[ids.Count.ToString()] = 3003;
 			return new JsonObject { ["chara_list"] = ids, ["bg_list"] = new JsonObject() };
 		}
 
 		// NaviChara.LoadSerifData (the navigator of the owner room and the screens): serif_data by chara id, for each id
-		// asked its one line (blank) of place 18, the captain's word before a match (SubWnd_GameStarting).
+		// asked its lines (blank) of place 18, the captain's word before a match (SubWnd_GameStarting), and of place 7,
+		// the player's reaction to an item given on the players' screen (ConfirmCharaResult).
 		[Web("web/chara/get_serif_data.php")]
 		JsonObject GetSerifData(Dictionary<string, string> req)
 		{
 			JsonObject serif = new JsonObject();
 			foreach (string id in req["chara_id"].Split(','))
-				serif[id] = new JsonObject { ["0"] = new JsonObject { ["serif_id"] = 1, ["chara_id"] = int.Parse(id), ["place"] = 18, ["rate"] = 1, ["serif"] = "" } };
+				serif[id] = new JsonObject
+				{
+					["0"] = new JsonObject { ["serif_id"] = 1, ["chara_id"] = int.Parse(id), ["place"] = 18, ["rate"] = 1, ["serif"] = "" },
+					["1"] = new JsonObject { ["serif_id"] = 2, ["chara_id"] = int.Parse(id), ["place"] = 7, ["rate"] = 1, ["serif"] = "" },
+				};
 			return new JsonObject { ["serif_data"] = serif };
 		}
 	}

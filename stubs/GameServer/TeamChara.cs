@@ -14,14 +14,23 @@ namespace GameServer
 		public Dictionary<string, string> LastDeckUpdate;
 
 		// TeamSelectManager.onGetPHPResponse: "team_edit_res" is tab-separated, field 1 the released
-		// formation ids ("1,4,7"); "team_btl_data" (TeamBtlData: "i" the user's, "w" the world's rows, '|'-separated)
+		// formation ids ("1,4,7"): those of the release master whose owner level the user has reached;
+		// "team_btl_data" (TeamBtlData: "i" the user's, "w" the world's rows, '|'-separated)
 		// is read on the way in (none running here).
 		[Web("web/deck/get_deck_data.php")]
 		JsonObject GetDeckData(Dictionary<string, string> req)
 		{
+			List<string> released = new List<string>();
+			foreach (JsonObject m in MasterRows("db/formation_release_data_m.json"))
+			{
+				if ((int)m["owner_lv"] <= (int)User["user"]["owner_lv"])
+				{
+					released.Add(m["formation_id"].ToString());
+				}
+			}
 			return new JsonObject
 			{
-				["team_edit_res"] = "0\t1",
+				["team_edit_res"] = "0\t" + string.Join(",", released),
 				["team_btl_data"] = new JsonObject { ["i"] = "", ["w"] = "" },
 			};
 		}
@@ -146,11 +155,14 @@ namespace GameServer
 			};
 		}
 
-		// CharaManager: "extend_data" and "is_use_rarity_fragment" are both optional.
+		// CharaManager: "extend_data" and "is_use_rarity_fragment" are both optional. A rarity fragment (item 14) may be
+		// given to the player asked for (man_id) while its rarity is below the top (7); the user's items (the present and
+		// skill lists read them).
 		[Web("web/chara/get_chara.php")]
 		JsonObject GetChara(Dictionary<string, string> req)
 		{
-			return new JsonObject();
+			JsonNode chara = User["boot"]["chara_data"][req["man_id"]];
+			return WithItems(new JsonObject { ["is_use_rarity_fragment"] = chara != null && (int)chara["rarity"] < 7 ? 1 : 0 });
 		}
 
 		// StdTreatment.setTreatmentDBData: the user holds 3 cure items; the lists are maps "0", "1", ...; no own character is injured
