@@ -104,43 +104,29 @@ namespace GameServer
 			};
 		}
 
-		// StdManage.setManageDBData: the three facilities (type 0 company, 1 stadium, 2 clubhouse; none being
-		// built: no start time), the staff places, the characters that can be placed, and, as no local master file is installed,
-		// the build levels and the log lines in the reply.
+		// StdManage.setManageDBData: the three facilities (type 0 company, 1 stadium, 2 clubhouse) and their staff places
+		// as the user has them (Facilities.cs), the characters that can be placed, and, as no local master file is
+		// installed, the build levels and the log lines in the reply.
 		[Web("web/manage/get_manage_data.php")]
 		JsonObject GetManageData(Dictionary<string, string> req)
 		{
-			JsonObject build = new JsonObject();
-			JsonObject deck = new JsonObject();
 			JsonObject base_data = new JsonObject();
 			for (int type = 0; type < 3; type++)
 			{
-				build[type.ToString()] = new JsonObject
+				for (int lv = 1; lv <= ManageMaxLv; lv++)
 				{
-					["type"] = type, ["lv"] = 1, ["staff_num"] = 1, ["release_lv"] = 1,
-					["build_start_time"] = null, ["update_time"] = null, ["rest_time"] = 0,
-				};
-				deck[type.ToString()] = new JsonObject { ["type"] = type, ["man_id"] = type + 1, ["chara_man_id"] = -1 };
-				for (int lv = 1; lv <= 3; lv++)
-				{
-					base_data[(type * 3 + lv - 1).ToString()] = new JsonObject
+					base_data[(type * ManageMaxLv + lv - 1).ToString()] = new JsonObject
 					{
-						["type"] = type, ["lv"] = lv, ["need_gold"] = 1000 * lv, ["img"] = "manage_" + type + "_" + lv,
-						["base_val"] = lv, ["extend_flg"] = lv == 1 ? 1 : 0, ["build_time"] = 600 * lv, ["speed_use_num"] = lv,
+						["type"] = type, ["lv"] = lv, ["need_gold"] = ManageNeedGold(lv), ["img"] = "manage_" + type + "_" + lv,
+						["base_val"] = lv, ["extend_flg"] = lv == 1 ? 1 : 0, ["build_time"] = ManageBuildTime(lv), ["speed_use_num"] = ManageSpeedUseNum(lv),
 					};
 				}
 			}
-			JsonObject charas = new JsonObject();
-			int i = 0;
-			foreach (KeyValuePair<string, JsonNode> chara in User["boot"]["chara_data"].AsObject())
-			{
-				charas[(i++).ToString()] = new JsonObject { ["man_id"] = chara.Value["man_id"].DeepClone() };
-			}
 			return new JsonObject
 			{
-				["manage_build_user_data"] = build,
-				["manage_deck_data"] = deck,
-				["user_chara_data"] = charas,
+				["manage_build_user_data"] = ManageBuild(),
+				["manage_deck_data"] = User["manage"]["deck"].DeepClone(),
+				["user_chara_data"] = ManageCharas(),
 				["manage_build_base_data"] = base_data,
 				["log_act_base_data"] = new JsonObject(),
 			};

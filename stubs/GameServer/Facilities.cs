@@ -1,0 +1,145 @@
+// Stand-in for the game's server: the actions of the management, treatment, expedition, skill mixer and board
+// screens (upgrading a facility and placing its staff, curing an injured player, sending players on an expedition
+// and collecting its reward, mixing skills, charging a board's points), on the user's state ("manage",
+// "treatment", "expedition" and the items, seeded from user.json).
+using System;
+using System.Collections.Generic;
+using System.Text.Json.Nodes;
+
+namespace GameServer
+{
+	public partial class Server
+	{
+		const string TimeFormat = "yyyy-MM-dd HH:mm:ss";
+
+		//------------------------------------------------------------------ management
+		// User["manage"]: "build" a row a facility (type, lv, staff_num, release_lv, and while a level is being built
+		// its start and end time), "deck" the staff places (type, man_id of the place, chara_man_id or -1).
+		// The master: three levels a facility, level n costs 2000 x n G and takes 600 x n s to build.
+		const int ManageMaxLv = 3;
+
+		static int ManageNeedGold(int lv) { return 2000 * lv; }
+		static int ManageBuildTime(int lv) { return 600 * lv; }
+		static int ManageSpeedUseNum(int lv) { return lv; }
+
+		// A level whose build time has passed is done: the facility goes up to it.
+		JsonObject ManageBuild()
+		{
+			JsonObject build = new JsonObject();
+			foreach (KeyValuePair<string, JsonNode> row in User["manage"]["build"].AsObject())
+			{
+				JsonNode end = row.Value["build_end_time"];
+				int rest = 0;
+				if (end != null)
+				{
+					rest = (int)Math.Ceiling((DateTime.Parse(end.ToString()) - DateTime.Now).TotalSeconds);
+					if (rest <= 0)
+					{
+						row.Value["lv"] = (int)row.Value["lv"] + 1;
+						row.Value["build_start_time"] = null;
+						row.Value["build_end_time"] = null;
+						rest = 0;
+					}
+				}
+				build[row.Key] = new JsonObject
+				{
+					["type"] = row.Value["type"].DeepClone(), ["lv"] = row.Value["lv"].DeepClone(),
+					["staff_num"] = row.Value["staff_num"].DeepClone(), ["release_lv"] = row.Value["release_lv"].DeepClone(),
+					["build_start_time"] = row.Value["build_start_time"]?.DeepClone(),
+					["update_time"] = rest > 0 ? DateTime.Now.ToString(TimeFormat) : null, ["rest_time"] = rest,
+				};
+			}
+			return build;
+		}
+
+		JsonObject ManageCharas()
+		{
+			JsonObject charas = new JsonObject();
+			int i = 0;
+			foreach (KeyValuePair<string, JsonNode> chara in User["boot"]["chara_data"].AsObject())
+			{
+				charas[(i++).ToString()] = new JsonObject { ["man_id"] = chara.Value["man_id"].DeepClone() };
+			}
+			return charas;
+		}
+
+		// ManageManager.CheakUpdateManageData: {update_type, type, lv}; the facilities now, and the staff's log lines
+		// (none kept).
+		[Web("web/manage/exe_chk_manage_data.php")]
+		JsonObject ExeChkManageData(Dictionary<string, string> req)
+		{
+			return new JsonObject { ["manage_build_user_data"] = ManageBuild(), ["log_user_data"] = new JsonObject() };
+		}
+
+		// The last exe_manage_extend that the server refused (for the tests).
+		public string ManageRefused;
+
+		// ManageManager.UpdateManageExtendData: {update_type (0 upgrade, 1 finish now), type, use_item_num, deck lists}.
+		// An upgrade takes the next level's gold and starts its build; finishing now takes the next level's hearts
+		// (item 1) and ends the build. Too little gold or hearts, a build already running, or the top level: refused,
+		// the facility stays as it is.
+		[Web("web/manage/exe_manage_extend.php")]
+		JsonObject ExeManageExtend(Dictionary<string, string> req)
+		{
+			ManageRefused = null;
+			JsonNode row = User["manage"]["build"][req["type"]];
+			int next = (int)row["lv"] + 1;
+			bool building = row["build_end_time"] != null;
+			if (req["update_type"] == "0")
+			{
+				long gold = long.Parse(User["user"]["gold"].ToString());
+				if (building || next > ManageMaxLv || gold < ManageNeedGold(next))
+				{
+					ManageRefused = "extend";
+				}
+				else
+				{
+					User["user"]["gold"] = (int)(gold - ManageNeedGold(next));
+					row["build_start_time"] = DateTime.Now.ToString(TimeFormat);
+					row["build_end_time"] = DateTime.Now.AddSeconds(ManageBuildTime(next)).ToString(TimeFormat);
+				}
+			}
+			else
+			{
+				if (!building || ItemNum("1") < ManageSpeedUseNum(next))
+				{
+					ManageRefused = "short";
+				}
+				else
+				{
+					SetItemNum("1", ItemNum("1") - ManageSpeedUseNum(next));
+					row["build_end_time"] = DateTime.Now.AddSeconds(-1).ToString(TimeFormat);
+				}
+			}
+			JsonObject reply = WithItems(new JsonObject
+			{
+				["manage_build_user_data"] = ManageBuild(),
+				["manage_deck_data"] = User["manage"]["deck"].DeepClone(),
+			});
+			reply["user_data2"] = UserDataStr();
+			return reply;
+		}
+
+		// ManageManager.UpdateChangeStaffData: {type, deck_man_id, chara_man_id}, comma lists a place each; a character
+		// that is no owned one leaves the place empty (-1).
+		[Web("web/manage/exe_change_staff.php")]
+		JsonObject ExeChangeStaff(Dictionary<string, string> req)
+		{
+			string[] types = req["type"].Split(',');
+			string[] places = req["deck_man_id"].Split(',');
+			string[] charas = req["chara_man_id"].Split(',');
+			JsonObject deck = new JsonObject();
+			for (int i = 0; i < places.Length; i++)
+			{
+				int chara = int.Parse(charas[i]);
+				if (User["boot"]["chara_data"][chara.ToString()] == null)
+				{
+					chara = -1;
+				}
+				deck[i.ToString()] = new JsonObject { ["type"] = int.Parse(types[i]), ["man_id"] = int.Parse(places[i]), ["chara_man_id"] = chara };
+			}
+			User["manage"]["deck"] = deck;
+			return new JsonObject { ["manage_deck_data"] = deck.DeepClone(), ["user_chara_data"] = ManageCharas() };
+		}
+	}
+}
