@@ -141,5 +141,83 @@ namespace GameServer
 			User["manage"]["deck"] = deck;
 			return new JsonObject { ["manage_deck_data"] = deck.DeepClone(), ["user_chara_data"] = ManageCharas() };
 		}
+
+		//------------------------------------------------------------------ treatment
+		// An injured character ("injury" above 0) heals at its injury_time; one seeded without a time was hurt just
+		// before the server started and heals "injury" hours later (StdChara.GetInjuryTimeSec: an hour a step).
+		// Curing it now costs a heart (item 1) an hour left or part of one (TREATMENT_TOKEN_BASE_TIME, 3600 s).
+		JsonObject InjuredCharas()
+		{
+			JsonObject list = new JsonObject();
+			foreach (KeyValuePair<string, JsonNode> entry in User["boot"]["chara_data"].AsObject())
+			{
+				JsonNode chara = entry.Value;
+				if ((int)chara["injury"] == 0)
+				{
+					continue;
+				}
+				if (chara["injury_time"] == null)
+				{
+					chara["injury_time"] = DateTime.Now.AddHours((int)chara["injury"]).ToString(TimeFormat);
+				}
+				if (CureCost(chara) == 0)
+				{
+					chara["injury"] = 0;
+					chara["injury_time"] = null;
+					continue;
+				}
+				JsonObject row = new JsonObject { ["use_account_num"] = CureCost(chara), ["owner_name"] = User["user"]["owner_name"].DeepClone() };
+				foreach (string key in new[] { "man_id", "chara_id", "pose", "costume", "lv", "max_lv", "exp", "rarity", "rank", "injury", "injury_time", "rank_exp", "rank_exp_start" })
+				{
+					row[key] = chara[key].DeepClone();
+				}
+				list[list.Count.ToString()] = row;
+			}
+			return list;
+		}
+
+		static int CureCost(JsonNode chara)
+		{
+			double rest = (DateTime.Parse(chara["injury_time"].ToString()) - DateTime.Now).TotalSeconds;
+			return rest <= 0 ? 0 : (int)Math.Ceiling(Math.Floor(rest) / 3600);
+		}
+
+		// StdTreatment.setTreatmentDBData: the hearts held, the user's injured characters; no friend is listed and an
+		// empty treatment_data is skipped.
+		JsonObject TreatmentData(int exe_result)
+		{
+			JsonObject reply = new JsonObject
+			{
+				["user_injury_list"] = InjuredCharas(),
+				["account_item_num"] = ItemNum("1"),
+				["exe_result"] = exe_result,
+				["fellow_injury_list"] = new JsonObject(),
+				["treatment_data"] = new JsonObject(),
+			};
+			if (exe_result == 1)
+			{
+				reply["reward_item_num"] = 0;
+				reply["reward_item_data"] = "";
+			}
+			return WithItems(reply);
+		}
+
+		// TreatmentManager.ExeTreatment: {user_id, man_id, use_item_num}; the server takes its own price of the cure from
+		// the hearts and the character is healed (exe_result 1); an unknown or fit character, or too few hearts: refused
+		// (exe_result 0), nothing taken.
+		[Web("web/treatment/exe_treatment.php")]
+		JsonObject ExeTreatment(Dictionary<string, string> req)
+		{
+			InjuredCharas();
+			JsonNode chara = User["boot"]["chara_data"][req["man_id"]];
+			if (chara == null || (int)chara["injury"] == 0 || ItemNum("1") < CureCost(chara))
+			{
+				return TreatmentData(0);
+			}
+			SetItemNum("1", ItemNum("1") - CureCost(chara));
+			chara["injury"] = 0;
+			chara["injury_time"] = null;
+			return TreatmentData(1);
+		}
 	}
 }

@@ -139,19 +139,11 @@ namespace GameServer
 			return new JsonObject();
 		}
 
-		// StdTreatment.setTreatmentDBData: the user holds 3 cure items; the lists are maps "0", "1", ...; no own character is injured
-		// in the seed and no friend is listed; an empty treatment_data is skipped.
+		// StdTreatment.setTreatmentDBData: the hearts and the injured characters the user has (Facilities.cs).
 		[Web("web/treatment/get_treatment_data.php")]
 		JsonObject GetTreatmentData(Dictionary<string, string> req)
 		{
-			return new JsonObject
-			{
-				["account_item_num"] = 3,
-				["exe_result"] = 0,
-				["user_injury_list"] = new JsonObject(),
-				["fellow_injury_list"] = new JsonObject(),
-				["treatment_data"] = new JsonObject(),
-			};
+			return TreatmentData(0);
 		}
 
 		// ExditionUserData: "lv \t end time (-1: none running) \t member man ids \t ended now".
