@@ -219,5 +219,99 @@ namespace GameServer
 			chara["injury_time"] = null;
 			return TreatmentData(1);
 		}
+
+		//------------------------------------------------------------------ expedition
+		// The user's expedition is the boot's expedition_data (ExditionUserData): "lv \t end time in unix seconds (-1: none
+		// running) \t member man ids (-1 an empty place) \t ended now".
+		string[] Expedition()
+		{
+			return User["boot"]["expedition_data"].ToString().Split('\t');
+		}
+
+		void SetExpedition(string lv, long end, string members)
+		{
+			User["boot"]["expedition_data"] = lv + "\t" + end + "\t" + members + "\t0";
+		}
+
+		JsonObject ExpeditionMaster(int lv)
+		{
+			foreach (JsonObject m in MasterRows("db/expedition_data_m.json"))
+			{
+				if ((int)m["expedition_lv"] == lv)
+				{
+					return m;
+				}
+			}
+			return null;
+		}
+
+		// The last expedition request the server refused (for the tests).
+		public string ExpeditionRefused;
+
+		// ExpeditionManager.UpdateChangeMemberData / StartExpedition: {deck_man_id (places 1, 2, ...), chara_man_id (-1
+		// an empty place)}. A member must be the user's, fit and in no deck; while one is running the members stay.
+		// Refused: the expedition as it was.
+		bool SetExpeditionMembers(Dictionary<string, string> req, bool start)
+		{
+			ExpeditionRefused = null;
+			string[] exp = Expedition();
+			int count = 0;
+			foreach (string man_id in req["chara_man_id"].Split(','))
+			{
+				if (man_id == "-1")
+				{
+					continue;
+				}
+				JsonNode chara = User["boot"]["chara_data"][man_id];
+				if (chara == null || (int)chara["injury"] != 0 || InDeck(int.Parse(man_id)))
+				{
+					ExpeditionRefused = man_id;
+				}
+				count++;
+			}
+			if (long.Parse(exp[1]) >= 0 || start && count == 0)
+			{
+				ExpeditionRefused = "running or empty";
+			}
+			if (ExpeditionRefused != null)
+			{
+				return false;
+			}
+			long end = start ? DateTimeOffset.Now.ToUnixTimeSeconds() + (int)ExpeditionMaster(int.Parse(exp[0]))["need_time"] : -1;
+			SetExpedition(exp[0], end, req["chara_man_id"]);
+			return true;
+		}
+
+		bool InDeck(int man_id)
+		{
+			foreach (KeyValuePair<string, JsonNode> deck in User["boot"]["deck_data"].AsObject())
+			{
+				foreach (string list in new[] { "member_list", "bench_list" })
+				{
+					foreach (KeyValuePair<string, JsonNode> place in deck.Value[list].AsObject())
+					{
+						if ((int)place.Value == man_id)
+						{
+							return true;
+						}
+					}
+				}
+			}
+			return false;
+		}
+
+		[Web("web/expedition/exe_change_member.php")]
+		JsonObject ExeChangeMember(Dictionary<string, string> req)
+		{
+			SetExpeditionMembers(req, false);
+			return new JsonObject { ["expedition_data"] = User["boot"]["expedition_data"].ToString() };
+		}
+
+		[Web("web/expedition/exe_start_expedition.php")]
+		JsonObject ExeStartExpedition(Dictionary<string, string> req)
+		{
+			SetExpeditionMembers(req, true);
+			return new JsonObject { ["expedition_data"] = User["boot"]["expedition_data"].ToString() };
+		}
 	}
 }

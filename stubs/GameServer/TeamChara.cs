@@ -146,11 +146,51 @@ namespace GameServer
 			return TreatmentData(0);
 		}
 
-		// ExditionUserData: "lv \t end time (-1: none running) \t member man ids \t ended now".
+		// ExpeditionManager.getExpeditionData: the expedition as it stands; one whose time (the master's need_time)
+		// has passed is collected now: each member gains the master's reward_exp, the user its reward_item rows
+		// ("type,id,num": type 3 gold, 2 an item), and the reply says it ended now (the screen shows the result)
+		// with the members' new data.
 		[Web("web/expedition/get_expedition.php")]
 		JsonObject GetExpedition(Dictionary<string, string> req)
 		{
-			return new JsonObject { ["expedition_data"] = "1\t-1\t\t0" };
+			string[] exp = Expedition();
+			long end = long.Parse(exp[1]);
+			if (end < 0 || DateTimeOffset.FromUnixTimeSeconds(end) > DateTimeOffset.Now)
+			{
+				return new JsonObject { ["expedition_data"] = User["boot"]["expedition_data"].ToString() };
+			}
+			JsonObject master = ExpeditionMaster(int.Parse(exp[0]));
+			JsonObject charas = new JsonObject();
+			foreach (string man_id in exp[2].Split(','))
+			{
+				JsonNode chara = User["boot"]["chara_data"][man_id];
+				if (chara != null)
+				{
+					chara["exp"] = (int)chara["exp"] + (int)master["reward_exp"];
+					charas[man_id] = chara.DeepClone();
+				}
+			}
+			foreach (string reward in master["reward_item"].ToString().Split('|'))
+			{
+				string[] r = reward.Split(',');
+				if (r[0] == "3")
+				{
+					User["user"]["gold"] = int.Parse(User["user"]["gold"].ToString()) + int.Parse(r[2]);
+				}
+				else if (r[0] == "2")
+				{
+					SetItemNum(r[1], ItemNum(r[1]) + int.Parse(r[2]));
+				}
+			}
+			SetExpedition(exp[0], -1, exp[2]);
+			JsonObject reply = WithItems(new JsonObject
+			{
+				["expedition_data"] = exp[0] + "\t" + end + "\t" + exp[2] + "\t1",
+				["req_update_chara"] = 1,
+				["user_chara"] = charas,
+			});
+			reply["user_data2"] = UserDataStr();
+			return reply;
 		}
 
 		// SkillMixerManager: the flat form (free mixes left today, success_rate_base, hearts a level of the materials),
