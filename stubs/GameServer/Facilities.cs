@@ -313,5 +313,120 @@ namespace GameServer
 			SetExpeditionMembers(req, true);
 			return new JsonObject { ["expedition_data"] = User["boot"]["expedition_data"].ToString() };
 		}
+
+		//------------------------------------------------------------------ skill mixer
+		// The mix's roll: seeded, so that a run gives the same mixes each time (the tests may set another).
+		public Random MixRandom = new Random(1);
+
+		// SkillMixerManager.GetMixResultDataCoroutine: {item_list "|201,201,202,...|"}, five skills held as items. As the
+		// client works it out (ExeMixData): the result is one level above the highest material, with the materials'
+		// strongest param (and the second strongest) of their sum; its chance is base (2) x the materials' total level
+		// x 100 / the rate of the result's level (20 a level above 1). The materials are used either way, today's free
+		// mix or else 10 hearts a level; on success the result's item is given (result_type 1), else none (0). Not five
+		// held materials, no such result or too few hearts: refused, nothing used (no result_type).
+		[Web("web/skill_mixer/exe_skill_mixer.php")]
+		JsonObject ExeSkillMixer(Dictionary<string, string> req)
+		{
+			string[] items = req["item_list"].Trim('|').Split(',');
+			Dictionary<string, int> use = new Dictionary<string, int>();
+			int[] param = new int[4];
+			int lv = 0, total = 0;
+			foreach (string item in items)
+			{
+				use[item] = (use.ContainsKey(item) ? use[item] : 0) + 1;
+				JsonObject skill = PassiveSkill(m => m["skill_item_id"].ToString() == item);
+				if (skill == null)
+				{
+					return WithItems(new JsonObject { ["free_num"] = SkillMixerFreeNum });
+				}
+				int skill_lv = (int)skill["skill_lv"];
+				total += skill_lv;
+				lv = Math.Max(lv, skill_lv + 1);
+				string[] names = { "param_shoot", "param_dribble", "param_pass", "param_technic" };
+				for (int i = 0; i < 4; i++)
+				{
+					param[i] += (int)skill[names[i]];
+				}
+			}
+			JsonObject result = PassiveSkill(m => (int)m["skill_lv"] == lv && SameParams(m, Strongest(param)));
+			int hearts = SkillMixerFreeNum > 0 ? 0 : 10 * total;
+			bool held = items.Length == 5 && ItemNum("1") >= hearts;
+			foreach (KeyValuePair<string, int> u in use)
+			{
+				held &= ItemNum(u.Key) >= u.Value;
+			}
+			if (!held || result == null)
+			{
+				return WithItems(new JsonObject { ["free_num"] = SkillMixerFreeNum });
+			}
+			foreach (KeyValuePair<string, int> u in use)
+			{
+				SetItemNum(u.Key, ItemNum(u.Key) - u.Value);
+			}
+			SetItemNum("1", ItemNum("1") - hearts);
+			if (SkillMixerFreeNum > 0)
+			{
+				SkillMixerFreeNum--;
+			}
+			bool success = MixRandom.Next(100) < 2 * total * 100 / (20 * (lv - 1));
+			string result_item = result["skill_item_id"].ToString();
+			if (success)
+			{
+				SetItemNum(result_item, ItemNum(result_item) + 1);
+			}
+			return WithItems(new JsonObject
+			{
+				["result_type"] = success ? 1 : 0,
+				["result_skill_item_id"] = success ? int.Parse(result_item) : 0,
+				["free_num"] = SkillMixerFreeNum,
+			});
+		}
+
+		JsonObject PassiveSkill(Func<JsonObject, bool> match)
+		{
+			foreach (JsonObject m in MasterRows("db/skill_passive_data_m.json"))
+			{
+				if (match(m))
+				{
+					return m;
+				}
+			}
+			return null;
+		}
+
+		// The params a mix keeps: the strongest, with the second strongest unless the strongest is shared.
+		static bool[] Strongest(int[] param)
+		{
+			int first = 0, second = 0;
+			foreach (int p in param)
+			{
+				if (p > first) { second = first; first = p; }
+				else if (p > second) { second = p; }
+			}
+			int firsts = 0;
+			foreach (int p in param)
+			{
+				if (p == first) firsts++;
+			}
+			bool[] keep = new bool[4];
+			for (int i = 0; i < 4; i++)
+			{
+				keep[i] = first != 0 && param[i] == first || firsts == 1 && second != 0 && param[i] == second;
+			}
+			return keep;
+		}
+
+		static bool SameParams(JsonObject skill, bool[] keep)
+		{
+			string[] names = { "param_shoot", "param_dribble", "param_pass", "param_technic" };
+			for (int i = 0; i < 4; i++)
+			{
+				if ((int)skill[names[i]] > 0 != keep[i])
+				{
+					return false;
+				}
+			}
+			return true;
+		}
 	}
 }
