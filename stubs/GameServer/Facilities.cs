@@ -428,5 +428,93 @@ namespace GameServer
 			}
 			return true;
 		}
+
+		//------------------------------------------------------------------ boards
+		// The points each of the board's nodes needs (1001_1.graphdat), and the points charged into them so far.
+		static readonly Dictionary<int, int> BoardNodeNeed = new Dictionary<int, int> { { 2, 3 }, { 3, 10 } };
+		readonly Dictionary<int, int> _board_charge = new Dictionary<int, int>();
+
+		// The user's vivid points (UserData's vvv_pt).
+		long VividPoints()
+		{
+			return long.Parse(User["user"]["vvv_pt"].ToString());
+		}
+
+		void SetVividPoints(long points)
+		{
+			User["user"]["vvv_pt"] = points;
+		}
+
+		JsonObject BoardCharges()
+		{
+			JsonObject charges = new JsonObject();
+			foreach (KeyValuePair<int, int> c in _board_charge)
+			{
+				charges[c.Key.ToString()] = c.Value;
+			}
+			return charges;
+		}
+
+		// charge_info "|chara,board,node:points,node:points|...": each charge is taken from the vivid points into its
+		// node while the points last (an unknown node or one that would pass its cost takes none).
+		void ChargeNodes(string info)
+		{
+			foreach (string row in info.Split(new[] { '|' }, StringSplitOptions.RemoveEmptyEntries))
+			{
+				string[] cols = row.Split(',');
+				for (int i = 2; i < cols.Length; i++)
+				{
+					string[] charge = cols[i].Split(':');
+					int node = int.Parse(charge[0]), points = int.Parse(charge[1]);
+					int charged = _board_charge.ContainsKey(node) ? _board_charge[node] : 0;
+					if (BoardNodeNeed.ContainsKey(node) && charged + points <= BoardNodeNeed[node] && points <= VividPoints())
+					{
+						SetVividPoints(VividPoints() - points);
+						_board_charge[node] = charged + points;
+					}
+				}
+			}
+		}
+
+		// ValsaTiaManager.ExeConvVVVPtFromFavor and the board's end: {chara_id, board_number, charge_info, and for a
+		// conversion is_chara_favor 1 with chara_favor_str "|chara,amount|"}. The charges are taken; the character's
+		// favour (base_appearance_favor) becomes as many vivid points, as far as it goes (more than it has: none). The
+		// items' conversion (is_chara_favor 0) converts nothing here. The reply: the points now and gained, the
+		// character's new data.
+		[Web("web/valsatia/exe_add_vividpoint.php")]
+		JsonObject ExeAddVividpoint(Dictionary<string, string> req)
+		{
+			ChargeNodes(req["charge_info"]);
+			int got = 0;
+			JsonObject charas = new JsonObject();
+			if (req.ContainsKey("is_chara_favor") && req["is_chara_favor"] == "1")
+			{
+				string[] favor = req["chara_favor_str"].Trim('|').Split(',');
+				foreach (KeyValuePair<string, JsonNode> entry in User["boot"]["chara_data"].AsObject())
+				{
+					JsonNode chara = entry.Value;
+					int has = chara["base_appearance_favor"] == null ? 0 : (int)chara["base_appearance_favor"];
+					int amount = int.Parse(favor[1]);
+					if (chara["chara_id"].ToString() == favor[0] && amount > 0 && amount <= has)
+					{
+						chara["base_appearance_favor"] = has - amount;
+						SetVividPoints(VividPoints() + amount);
+						got = amount;
+						charas[entry.Key] = chara.DeepClone();
+						break;
+					}
+				}
+			}
+			JsonObject reply = new JsonObject
+			{
+				["is_expired"] = 0,
+				["vvvpt"] = VividPoints(),
+				["get_vvvpt"] = got,
+				["req_update_chara"] = 1,
+				["user_chara"] = charas,
+			};
+			reply["user_data2"] = UserDataStr();
+			return reply;
+		}
 	}
 }

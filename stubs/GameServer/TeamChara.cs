@@ -227,7 +227,7 @@ namespace GameServer
 				{
 					["0"] = new JsonObject
 					{
-						["chara_id"] = 1001, ["board_number"] = 1, ["item_num"] = 0, ["node_num"] = 1, ["node_now"] = 0,
+						["chara_id"] = 1001, ["board_number"] = 1, ["item_num"] = 0, ["node_num"] = 2, ["node_now"] = 0,
 						["scenario_ids"] = "", ["chara_ids"] = "10010000",	// its icon: chara 1001, pose 0, costume 0
 					},
 				},
@@ -237,20 +237,21 @@ namespace GameServer
 		// The board's files on the data server (cmn/valsatia/), encrypted with the key ValsaTiaManager and CharaGraph
 		// read them with, registered when the board list asks for its boards:
 		// - position.dat: the number of distances and of directions, then a "nodeX,nodeY,pathX,pathY" line each;
-		// - 1001_1.graphdat: a node a line, "id:root:need points,hearts:reward:children (index,direction,distance):unlock
-		//   conditions[:root position]": node 1 is the open root, node 2 below it needs 100 points and gives 500 G;
+		// - 1001_1.graphdat: a node a line, "id:root:need points,hearts:reward:children (index,direction,distance, "||"
+		//   between them):unlock conditions[:root position]": node 1 is the open root, node 2 below it needs 3 points
+		//   and gives 500 G, node 3 beside it needs 10 points and gives 1,000 G (BoardNodeNeed);
 		// - condition_data.dat: an "id,text" line per unlock condition.
 		void AddBoardFiles()
 		{
-			_files["cmn/valsatia/position.dat"] = Encoding.UTF8.GetBytes(Crypt.EncryptText("1\n1\n0,-1,0,-0.5", BoardKey));
-			_files["cmn/valsatia/1001_1.graphdat"] = Encoding.UTF8.GetBytes(Crypt.EncryptText("1:1:::1,0,0::0,0\n2:0:100,0:3,0,500::", BoardKey));
+			_files["cmn/valsatia/position.dat"] = Encoding.UTF8.GetBytes(Crypt.EncryptText("1\n2\n0,-1,0,-0.5\n1,0,0.5,0", BoardKey));
+			_files["cmn/valsatia/1001_1.graphdat"] = Encoding.UTF8.GetBytes(Crypt.EncryptText("1:1:::1,0,0||2,1,0::0,0\n2:0:3,0:3,0,500::\n3:0:10,0:3,0,1000::", BoardKey));
 			_files["cmn/valsatia/condition_data.dat"] = Encoding.UTF8.GetBytes(Crypt.EncryptText("1,-", BoardKey));
 		}
 
 		const string BoardKey = "YOUR_LOCAL_DB_KEY";	// Common.ENCRYPT_KEY
 
 		// ValsaTiaManager.onGetPHPResponse: the board's released nodes (Flag: node n is bit n % 4 of hex digit 31 - n / 4
-		// of string n / 128), no charge, no point.
+		// of string n / 128), the points charged into its nodes, the user's vivid points (point 1, the board's).
 		[Web("web/valsatia/get_chara_data.php")]
 		JsonObject GetValsaTiaCharaData(Dictionary<string, string> req)
 		{
@@ -261,13 +262,26 @@ namespace GameServer
 		public Dictionary<string, string> LastNodeRelease;
 		string _board_flags = new string('0', 32);
 
-		// ValsaTiaManager.StartExeReleaseNodeCoroutine: the node is released (node 2: bit 2 of the last digit); the
-		// reply is the board's data, not expired, the reward not sent to the present box.
+		// ValsaTiaManager.StartExeReleaseNodeCoroutine: the other nodes' charges are taken (Facilities.cs), then the node is
+		// released (node 2: bit 2 of the last digit) for what its cost still lacks after its charge, from the user's
+		// vivid points; too few points: refused, nothing taken. The reply is the board's data, not expired, the reward
+		// not sent to the present box.
 		[Web("web/valsatia/exe_node_release.php")]
 		JsonObject ExeNodeRelease(Dictionary<string, string> req)
 		{
 			LastNodeRelease = req;
 			int node = int.Parse(req["node_id"]);
+			ChargeNodes(req["charge_info"]);
+			int charged = _board_charge.ContainsKey(node) ? _board_charge[node] : 0;
+			if (!BoardNodeNeed.ContainsKey(node) || VividPoints() < BoardNodeNeed[node] - charged)
+			{
+				JsonObject refused = BoardData();
+				refused["is_expired"] = 0;
+				refused["is_send_present"] = 0;
+				return refused;
+			}
+			SetVividPoints(VividPoints() - (BoardNodeNeed[node] - charged));
+			_board_charge.Remove(node);
 			char[] digits = _board_flags.ToCharArray();
 			digits[31 - node / 4] = (Convert.ToInt32(digits[31 - node / 4].ToString(), 16) | 1 << node % 4).ToString("x")[0];
 			_board_flags = new string(digits);
@@ -282,13 +296,13 @@ namespace GameServer
 			return new JsonObject
 			{
 				["chara_node_flags"] = new JsonObject { ["0"] = _board_flags },
-				["node_charge_data"] = new JsonObject(),
+				["node_charge_data"] = BoardCharges(),
 				["user_adv_info"] = new JsonObject(),
 				["vvb_user_data"] = new JsonObject { ["item_num"] = 0 },
-				["header"] = new JsonObject { ["scenario_ids"] = "", ["chara_ids"] = "", ["item_num"] = 0, ["node_num"] = 1 },
+				["header"] = new JsonObject { ["scenario_ids"] = "", ["chara_ids"] = "", ["item_num"] = 0, ["node_num"] = 2 },
 				["bgid"] = 2,
 				["condition_flags"] = new JsonObject(),
-				["vvvpt_dic"] = new JsonObject(),
+				["vvvpt_dic"] = new JsonObject { ["1"] = VividPoints() },
 			};
 		}
 	}

@@ -83,6 +83,13 @@ namespace UnityEngine
                 if (Runs(b)) Send(b, message);
         }
 
+        // The OnMouse messages reach a disabled script too (its enabled box stops only Start, Update and the like).
+        internal static void SendMouse(GameObject g, string message)
+        {
+            foreach (MonoBehaviour b in Behaviours(g))
+                if (!b.destroyed && b.gameObject.activeInHierarchy) Send(b, message);
+        }
+
         internal static void Report(Exception e)
         {
             Exceptions++;

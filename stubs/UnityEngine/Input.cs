@@ -86,16 +86,16 @@ namespace UnityEngine
             pendingDown = pendingUp = pendingUpOver = null;
             if (down != null)
             {
-                if (HasCollider(down)) Engine.SendAll(down, "OnMouseDown");
+                if (HasCollider(down)) Engine.SendMouse(down, "OnMouseDown");
                 PointerDown?.Invoke(down);
             }
             if (up != null)
             {
-                if (HasCollider(up)) Engine.SendAll(up, "OnMouseUp");
+                if (HasCollider(up)) Engine.SendMouse(up, "OnMouseUp");
                 PointerUp?.Invoke(up);
                 if (up == over)
                 {
-                    if (HasCollider(up)) Engine.SendAll(up, "OnMouseUpAsButton");
+                    if (HasCollider(up)) Engine.SendMouse(up, "OnMouseUpAsButton");
                     PointerClick?.Invoke(up);
                 }
             }
