@@ -147,7 +147,8 @@ namespace GameServer
 		}
 
 		// ExpeditionManager.getExpeditionData: the expedition as it stands; one whose time (the master's need_time)
-		// has passed is collected now: each member gains the master's reward_exp, the user its reward_item rows
+		// has passed is collected now: each member gains the master's reward_exp (what it was kept as back_param), the
+		// user its reward_item rows
 		// ("type,id,num": type 3 gold, 2 an item), and the reply says it ended now (the screen shows the result)
 		// with the members' new data.
 		[Web("web/expedition/get_expedition.php")]
@@ -166,6 +167,13 @@ namespace GameServer
 				JsonNode chara = User["boot"]["chara_data"][man_id];
 				if (chara != null)
 				{
+					// StdChara.BackParam: the character before the reward, which the result's gauges start from.
+					List<string> back = new List<string>();
+					foreach (string key in new[] { "lv", "exp", "rarity", "rank", "rank_exp", "type", "shoot", "dribble", "pass", "technic", "stamina", "recovery", "company", "stadium", "clubhouse", "fan" })
+					{
+						back.Add(chara[key].ToString());
+					}
+					chara["back_param"] = string.Join("|", back);
 					chara["exp"] = (int)chara["exp"] + (int)master["reward_exp"];
 					charas[man_id] = chara.DeepClone();
 				}

@@ -1,7 +1,7 @@
-// The team edit, half-time, management, treatment, expedition and skill mixer screens as the start joins them (the
+// The team edit, half-time and skill mixer screens as the start joins them (the
 // boot once, then each screen through "_common" and the title), and the rules they rest on: a deck is saved on leave
 // only when it changed, the auto line-up over the seeded squad, the facility upgrade levels, costs and times that StdManage reads
-// from the manage data, the skill mixer's mix and its chance, and a board node's release cost.
+// from the manage data, the skill mixer's mix and its chance (the facilities' actions and the boards: FacilityTests).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -159,47 +159,6 @@ namespace Game.Tests
 			Assert.Equal(0, Engine.Exceptions);
 		}
 
-		// The board is reached from the board list (its row sets the board to open): a node is released when the points
-		// charged into it come to exactly its cost (100 for node 2), and only then is the release sent.
-		[Fact]
-		public void A_board_node_is_released_when_its_charge_reaches_its_cost()
-		{
-			Open<ValsaTiaList.ValsaTiaListManager>("valsatia_list");
-			Tap("ValsaTiaListManager/_scroll/_list0/_obj_parent/ValsaTiaUnit(Clone)/_button_board");
-			Assert.True(RunUntil(() => Application.loadedLevelName == "valsatia" && Started()), "the board opens " + last);
-			Engine.Run(60);
-			var board = (ValsaTia.ValsaTiaManager)CommonManager.Instance;
-			CharaGraph.NodeInfo node = Field<CharaGraph>(board, "_charaGraph").GetGraphNodeFromNodeID(2);
-			Assert.Equal(100, node.GetNeedKoukando(0));
-
-			server.LastNodeRelease = null;
-			board.StartExeReleaseNode(2, 60);
-			Engine.Run(60);
-			Assert.Null(server.LastNodeRelease);
-			Assert.False(node.IsReleased);
-
-			board.StartExeReleaseNode(2, 40);
-			Assert.True(RunUntil(() => server.LastNodeRelease != null && node.IsReleased, 600), "exe_node_release is sent " + last);
-			Assert.Equal("2", server.LastNodeRelease["node_id"]);
-			Assert.Equal(0, Engine.Exceptions);
-		}
-
-		[Fact]
-		public void Management_shows_each_facility_at_the_servers_level()
-		{
-			Open<ManageManager>("manage");
-			Assert.Equal(new[] { 1, 1, 1 }, StdManage.getManageBuildDataList(0).ConvertAll(d => d._lv));
-			Assert.Equal(0, Engine.Exceptions);
-		}
-
-		[Fact]
-		public void Expedition_opens_with_none_running()
-		{
-			Expedition.ExpeditionManager expedition = Open<Expedition.ExpeditionManager>("expedition");
-			Assert.Equal(1, Field<GameLib.ExpeditionData.ExditionUserData>(expedition, "_expeditionUserData")._expeditionLv);
-			Assert.Equal(0, Engine.Exceptions);
-		}
-
 		// The skill mixer with two level-1 skills held, three of one and two of the other: all five chosen (a mix takes
 		// five materials; each "+" pressed), the mix dialog opened by the mix button.
 		static SkillMixerDialogComposition MixDialog()
@@ -260,13 +219,6 @@ namespace Game.Tests
 			}
 		}
 
-		[Fact]
-		public void Treatment_shows_the_cure_items_the_server_counts()
-		{
-			Open<Treatment.TreatmentManager>("treatment");
-			Assert.Equal(3, Treatment.StdTreatment.getAccountItemNum());
-			Assert.Equal(0, Engine.Exceptions);
-		}
 	}
 
 	// The rules the management screen rests on, from the manage data as StdManage reads it (a class of its own: its

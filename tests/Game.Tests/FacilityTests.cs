@@ -1,0 +1,303 @@
+// The management, treatment, expedition, skill mixer and board screens' actions as the start joins them (the boot once,
+// then each screen through "_common" and the title, then the screen's own taps), with what the server keeps of them,
+// and the checks they rest on: an upgrade the gold does not cover, a cure without the hearts, a mix short of
+// materials, a node costing more than the points held.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Text.Json.Nodes;
+using GameLib;
+using Start;
+using UnityEngine;
+using Xunit;
+using static Game.Tests.NewPlayer;
+
+namespace Game.Tests
+{
+	[Collection("engine")]
+	public class FacilityTests
+	{
+		static GameServer.Server server;
+		static string root;
+		static string last;
+
+		static bool RunUntil(Func<bool> done, int frames = 3000)
+		{
+			// a frame a millisecond at least: the server's replies come on another thread
+			for (int i = 0; i < frames && !done(); i++)
+			{
+				Engine.Run(1);
+				System.Threading.Thread.Sleep(1);
+			}
+			return done();
+		}
+
+		static T Field<T>(object o, string name)
+		{
+			return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
+		}
+
+		static bool Started()
+		{
+			CommonManager manager = CommonManager.Instance as CommonManager;
+			return manager != null && manager._isPreparaionEnd;
+		}
+
+		// The first time, the tests' server is made and the game boots from the splash as a new player into a data folder
+		// of its own.
+		static void Boot()
+		{
+			if (server != null) return;
+			Application.logMessageReceived += (c, st, t) => { if (t == LogType.Exception) last += c + "\n"; };
+			server = new GameServer.Server();
+			server.Start();
+			root = Path.Combine(Path.GetTempPath(), "facility-tests-" + Guid.NewGuid().ToString("N"));
+			Engine.Reset();
+			Application.dataRoot = root;
+			Common.DomainServerURL = server.Url;
+			SceneTable.Fill();
+			UserData.DeleteUserData();
+			GameMgr.FreeInstance();
+			Engine.Build(SceneTable.First);
+			Assert.True(ToOwnerRoom(), "the boot reaches the owner room " + Application.loadedLevelName + last);
+		}
+
+		// The screen as the start reaches it: "_common" sets the game's systems up, goes on to the title, and the screen
+		// is loaded from there.
+		static T Open<T>(string scene) where T : CommonManager
+		{
+			Application.dataRoot = root;
+			Common.DomainServerURL = server.Url;
+			SceneTable.Fill();
+			Application.LoadLevel("_common");
+			Assert.True(RunUntil(() => Application.loadedLevelName == "title", 6000), "the title is reached");
+			Engine.Exceptions = 0;
+			last = "";
+			Application.LoadLevel(scene);
+			Assert.True(RunUntil(() => Application.loadedLevelName == scene && Started(), 6000), scene + " starts " + last);
+			Engine.Run(120);
+			return (T)CommonManager.Instance;
+		}
+
+		// The n-th active child (from 0), as the start's "name#n" picks a row.
+		static GameObject Child(string path, int n)
+		{
+			foreach (Transform child in GameObject.Find(path).transform)
+			{
+				if (child.gameObject.activeSelf && n-- == 0) return child.gameObject;
+			}
+			return null;
+		}
+
+		static string Text(string path)
+		{
+			return GameObject.Find(path).GetComponent<TextUnit>()._text;
+		}
+
+		static int Gold() { return int.Parse(server.User["user"]["gold"].ToString()); }
+
+		const string Left = "ManageManager/_left_area/";
+
+		// Every facility at level 1, none being built, and the user's gold.
+		static void Manage(int gold)
+		{
+			Boot();
+			foreach (KeyValuePair<string, JsonNode> row in server.User["manage"]["build"].AsObject())
+			{
+				row.Value["lv"] = 1;
+				row.Value["build_start_time"] = null;
+				row.Value["build_end_time"] = null;
+			}
+			server.User["user"]["gold"] = gold;
+			Open<Manage.ManageManager>("manage");
+			Tap("ManageManager/_manage_select/Company");
+			Engine.Run(120);
+		}
+
+		// Level 2 costs 4,000 G and takes 1,200 s: the gold is taken and the company is being built.
+		[Fact]
+		public void Management_upgrades_a_facility_for_the_next_levels_gold_and_time()
+		{
+			Manage(10000);
+			Tap(Left + "btn_extent(お金が足りてて工事中でない)");
+			Tap("ManageManager/_manage_view_dialog/Dialog/manage_btn");
+			Assert.True(RunUntil(() => server.User["manage"]["build"]["0"]["build_end_time"] != null, 600), "exe_manage_extend " + last);
+			Assert.Equal(6000, Gold());
+			Assert.True(RunUntil(() => GameObject.Find(Left + "manage_type(３つから１つを選択)/company/underconstruction") != null, 300), "under construction");
+			Assert.True(RunUntil(() => Text(Left + "manage_type(３つから１つを選択)/company/underconstruction/_dytext_underconstruction_time") == "0:20", 300), "20 minutes to build");
+			Assert.Equal("6,000", Text("ManageManager/_right_area/_dytext_gold"));
+			Assert.Equal(0, Engine.Exceptions);
+		}
+
+		[Fact]
+		public void Management_offers_no_upgrade_the_gold_does_not_cover()
+		{
+			Manage(3999);
+			Assert.Null(GameObject.Find(Left + "btn_extent(お金が足りてて工事中でない)"));
+			Assert.Equal("4,000G", Text(Left + "cannnot_extent(お金が足りない)/_dytext_cost"));
+			Assert.Null(server.User["manage"]["build"]["0"]["build_end_time"]);
+			Assert.Equal(0, Engine.Exceptions);
+		}
+
+		// Player 23 (two hours left: two hearts) is the list's first row.
+		static Treatment.TreatmentManager Treatment(int hearts)
+		{
+			Boot();
+			server.User["boot"]["chara_data"]["23"]["injury"] = 2;
+			server.User["boot"]["chara_data"]["23"]["injury_time"] = null;
+			server.SetItemNum("1", hearts);
+			Treatment.TreatmentManager treatment = Open<Treatment.TreatmentManager>("treatment");
+			Input.Tap(Child("TreatmentManager/_treatment_injury_list", 0).transform.Find("Btn").gameObject);
+			Engine.Run(60);
+			return treatment;
+		}
+
+		[Fact]
+		public void Treatment_cures_a_player_for_the_hearts_its_time_left_costs()
+		{
+			Treatment(3000);
+			Tap("TreatmentManager/_dialog_obj/_case_enough_hearts/btn_reselect");
+			Assert.True(RunUntil(() => (int)server.User["boot"]["chara_data"]["23"]["injury"] == 0, 600), "exe_treatment " + last);
+			Assert.Equal(2998, server.ItemNum("1"));
+			Assert.True(RunUntil(() => GameObject.Find("TreatmentManager/_treatment_injury_list").transform.childCount == 1, 300), "one injured player left");
+			Assert.Equal(0, Engine.Exceptions);
+		}
+
+		[Fact]
+		public void Treatment_without_the_hearts_offers_the_shop_instead()
+		{
+			Treatment(1);
+			Assert.NotNull(GameObject.Find("TreatmentManager/_dialog_obj/_case_lack_hearts"));
+			Assert.Null(GameObject.Find("TreatmentManager/_dialog_obj/_case_enough_hearts"));
+			Assert.Equal(2, (int)server.User["boot"]["chara_data"]["23"]["injury"]);
+			server.SetItemNum("1", 3000);
+			Assert.Equal(0, Engine.Exceptions);
+		}
+
+		// Expedition level 2 (three places): the first two rows (the fit free players 21, 22, the newest) are sent; once
+		// its time (7,200 s) has passed, the next visit collects it: 20 exp each and 200 G.
+		[Fact]
+		public void Expedition_sends_its_members_and_collects_the_reward_once_its_time_has_passed()
+		{
+			Boot();
+			server.User["boot"]["expedition_data"] = "2\t-1\t-1,-1,-1,-1,-1,-1,-1,-1,-1,-1,-1\t0";
+			Singleton<UserDataManager>.GetInstance()._expeditionData = null;
+			Open<Expedition.ExpeditionManager>("expedition");
+			for (int i = 0; i < 2; i++)
+			{
+				Input.Tap(Child("ExpeditionManager/_expedition_member_list_obj", i));
+				Engine.Run(30);
+				Input.Tap(Child("ExpeditionManager/_chara_list_rows", i).transform.Find("_btn_change").gameObject);
+				Engine.Run(30);
+			}
+			Tap("ExpeditionManager/_expedition_start_btn_obj");
+			Assert.True(RunUntil(() => server.User["boot"]["expedition_data"].ToString().Split('\t')[1] != "-1", 600), "exe_start_expedition " + last);
+			Assert.StartsWith("21,22,-1", server.User["boot"]["expedition_data"].ToString().Split('\t')[2]);
+
+			// The time passes (the server's end moved back) and the app starts again (no expedition kept).
+			string[] exp = server.User["boot"]["expedition_data"].ToString().Split('\t');
+			server.User["boot"]["expedition_data"] = exp[0] + "\t" + (DateTimeOffset.Now.ToUnixTimeSeconds() - 10) + "\t" + exp[2] + "\t0";
+			Singleton<UserDataManager>.GetInstance()._expeditionData = null;
+			int gold = Gold(), exp21 = (int)server.User["boot"]["chara_data"]["21"]["exp"];
+			Open<Expedition.ExpeditionManager>("expedition");
+			Assert.Equal(exp21 + 20, (int)server.User["boot"]["chara_data"]["21"]["exp"]);
+			Assert.Equal(gold + 200, Gold());
+			Assert.Equal(exp21 + 20, GameMgr.GetInstance().GetCharaData(21)._exp);
+			Assert.True(Engine.Exceptions == 0, last);
+		}
+
+		// The skill mixer with three "shoot up 1" and two "pass up 1" held; n materials chosen with the rows' "+".
+		static SkillMixer.SkillMixerManager Mixer(int n)
+		{
+			Boot();
+			server.SetItemNum("201", 3);
+			server.SetItemNum("202", 2);
+			server.SkillMixerFreeNum = 1;
+			server.MixRandom = new System.Random(1);	// its first roll (24) is under the mix's 50% chance
+			SkillMixer.SkillMixerManager mixer = Open<SkillMixer.SkillMixerManager>("skill_mixer");
+			foreach (GameObject row in Field<ScrollControlList>(mixer, "_scroll_list").GetObjectList())
+			{
+				SkillMixer.SkillCompositionUnit unit = row.GetComponent<SkillMixer.SkillCompositionUnit>();
+				for (int i = 0; i < (unit.GetSkillData()._skill_id == 101 ? 3 : 2) && n-- > 0; i++)
+				{
+					Input.Tap(Field<ButtonAction>(unit.GetPlusMinusBehaviour(), "_plusBtn").gameObject);
+					Engine.Run(10);
+				}
+			}
+			return mixer;
+		}
+
+		// The five mix into the level-2 "shoot and pass up 2" (today's free mix): the materials are used, the result given.
+		[Fact]
+		public void Skill_mixer_mixes_five_materials_into_the_skill_it_shows()
+		{
+			SkillMixer.SkillMixerManager mixer = Mixer(5);
+			Tap("SkillMixerManager/_mix_btn");
+			Engine.Run(60);
+			Assert.Equal("Shoot and pass up 2", Text("SkillMixerManager/_composition_dialog/_get_skill_name_text"));
+			Input.Tap(Field<ButtonAction>(Field<SkillMixerDialogComposition>(mixer, "_composition_dialog"), "_use_mix_btn").gameObject);
+			Assert.True(RunUntil(() => server.ItemNum("203") == 1, 600), "exe_skill_mixer " + last);
+			Assert.Equal(0, server.ItemNum("201"));
+			Assert.Equal(0, server.ItemNum("202"));
+			Assert.Equal(0, server.SkillMixerFreeNum);
+			Assert.Equal(0, Engine.Exceptions);
+		}
+
+		[Fact]
+		public void Skill_mixer_does_not_mix_four_materials()
+		{
+			Mixer(4);
+			Tap("SkillMixerManager/_mix_btn");
+			Engine.Run(60);
+			Assert.Null(GameObject.Find("SkillMixerManager/_composition_dialog/_get_skill_name_text"));
+			Assert.Equal(3, server.ItemNum("201"));
+			Assert.Equal(0, Engine.Exceptions);
+		}
+
+		// The board (from the board list) with five vivid points; each tap on a node's charge control charges a point.
+		static ValsaTia.ValsaTiaManager Board(int node, int taps)
+		{
+			Boot();
+			server.User["user"]["vvv_pt"] = 5;
+			Open<ValsaTiaList.ValsaTiaListManager>("valsatia_list");
+			Tap("ValsaTiaListManager/_scroll/_list0/_obj_parent/ValsaTiaUnit(Clone)/_button_board");
+			Assert.True(RunUntil(() => Application.loadedLevelName == "valsatia" && Started()), "the board opens " + last);
+			Engine.Run(60);
+			Input.Tap(Child("ValsaTiaManager/_pinch/_obj_child/New Game Object", node - 1));
+			Engine.Run(60);
+			server.LastNodeRelease = null;
+			for (int i = 0; i < taps; i++)
+			{
+				Tap("ValsaTiaManager/_nodeWindow/" + (node == 2 ? "_right" : "_left") + "/_unlock/_longTouch");
+				Engine.Run(20);
+			}
+			return (ValsaTia.ValsaTiaManager)CommonManager.Instance;
+		}
+
+		// Node 2 costs 3 points: three charges release it, the points taken by the server.
+		[Fact]
+		public void A_board_node_is_released_for_its_cost_in_vivid_points()
+		{
+			ValsaTia.ValsaTiaManager board = Board(2, 3);
+			CharaGraph.NodeInfo node = Field<CharaGraph>(board, "_charaGraph").GetGraphNodeFromNodeID(2);
+			Assert.True(RunUntil(() => node.IsReleased, 600), "exe_node_release " + last);
+			Assert.Equal("2", server.LastNodeRelease["node_id"]);
+			Assert.Equal(2L, long.Parse(server.User["user"]["vvv_pt"].ToString()));
+			Assert.Equal(0, Engine.Exceptions);
+		}
+
+		// Node 3 costs 10: the five points run out first (the control locks), and no release is sent.
+		[Fact]
+		public void A_board_node_costing_more_than_the_points_is_not_released()
+		{
+			ValsaTia.ValsaTiaManager board = Board(3, 6);
+			Engine.Run(120);
+			Assert.NotNull(GameObject.Find("ValsaTiaManager/_nodeWindow/_left/_unlock/_noVividPt"));
+			Assert.False(Field<CharaGraph>(board, "_charaGraph").GetGraphNodeFromNodeID(3).IsReleased);
+			Assert.Null(server.LastNodeRelease);
+			Assert.Equal("残り　5", Text("ValsaTiaManager/_nodeWindow/_left/_unlock/_leftVVVPt"));
+			Assert.Equal(0, Engine.Exceptions);
+		}
+	}
+}
