@@ -624,7 +624,7 @@ namespace GameServer
 		}
 
 		// PlayersbookManager.GetDataCoroutine: chara_list (the ids of the characters the user has met: the seed's, with players
-		// 3001 and 3002, and player 3003, whom the user does not hold; the book lists only ids from StdChara's PLAYER_ID_START,
+		// 3001, 3002, 3017 and 3018, and player 3003, whom the user does not hold; the book lists only ids from StdChara's PLAYER_ID_START,
 		// 3001), bg_list (none).
 		[Web("web/chara/get_chara_list.php")]
 		JsonObject GetCharaList(Dictionary<string, string> req)

@@ -113,43 +113,29 @@ namespace GameServer
 			};
 		}
 
-		// StdManage.setManageDBData: the three facilities (type 0 company, 1 stadium, 2 clubhouse; none being
-		// built: no start time), the staff places, the characters that can be placed, and, as no local master file is installed,
-		// the build levels and the log lines in the reply.
+		// StdManage.setManageDBData: the three facilities (type 0 company, 1 stadium, 2 clubhouse) and their staff places
+		// as the user has them (Facilities.cs), the characters that can be placed, and, as no local master file is
+		// installed, the build levels and the log lines in the reply.
 		[Web("web/manage/get_manage_data.php")]
 		JsonObject GetManageData(Dictionary<string, string> req)
 		{
-			JsonObject build = new JsonObject();
-			JsonObject deck = new JsonObject();
 			JsonObject base_data = new JsonObject();
 			for (int type = 0; type < 3; type++)
 			{
-				build[type.ToString()] = new JsonObject
+				for (int lv = 1; lv <= ManageMaxLv; lv++)
 				{
-					["type"] = type, ["lv"] = 1, ["staff_num"] = 1, ["release_lv"] = 1,
-					["build_start_time"] = null, ["update_time"] = null, ["rest_time"] = 0,
-				};
-				deck[type.ToString()] = new JsonObject { ["type"] = type, ["man_id"] = type + 1, ["chara_man_id"] = -1 };
-				for (int lv = 1; lv <= 3; lv++)
-				{
-					base_data[(type * 3 + lv - 1).ToString()] = new JsonObject
+					base_data[(type * ManageMaxLv + lv - 1).ToString()] = new JsonObject
 					{
-						["type"] = type, ["lv"] = lv, ["need_gold"] = 1000 * lv, ["img"] = "manage_" + type + "_" + lv,
-						["base_val"] = lv, ["extend_flg"] = lv == 1 ? 1 : 0, ["build_time"] = 600 * lv, ["speed_use_num"] = lv,
+						["type"] = type, ["lv"] = lv, ["need_gold"] = ManageNeedGold(lv), ["img"] = "manage_" + type + "_" + lv,
+						["base_val"] = lv, ["extend_flg"] = lv == 1 ? 1 : 0, ["build_time"] = ManageBuildTime(lv), ["speed_use_num"] = ManageSpeedUseNum(lv),
 					};
 				}
 			}
-			JsonObject charas = new JsonObject();
-			int i = 0;
-			foreach (KeyValuePair<string, JsonNode> chara in User["boot"]["chara_data"].AsObject())
-			{
-				charas[(i++).ToString()] = new JsonObject { ["man_id"] = chara.Value["man_id"].DeepClone() };
-			}
 			return new JsonObject
 			{
-				["manage_build_user_data"] = build,
-				["manage_deck_data"] = deck,
-				["user_chara_data"] = charas,
+				["manage_build_user_data"] = ManageBuild(),
+				["manage_deck_data"] = User["manage"]["deck"].DeepClone(),
+				["user_chara_data"] = ManageCharas(),
 				["manage_build_base_data"] = base_data,
 				["log_act_base_data"] = new JsonObject(),
 			};
@@ -165,26 +151,66 @@ namespace GameServer
 			return WithItems(new JsonObject { ["is_use_rarity_fragment"] = chara != null && (int)chara["rarity"] < 7 ? 1 : 0 });
 		}
 
-		// StdTreatment.setTreatmentDBData: the user holds 3 cure items; the lists are maps "0", "1", ...; no own character is injured
-		// in the seed and no friend is listed; an empty treatment_data is skipped.
+		// StdTreatment.setTreatmentDBData: the hearts and the injured characters the user has (Facilities.cs).
 		[Web("web/treatment/get_treatment_data.php")]
 		JsonObject GetTreatmentData(Dictionary<string, string> req)
 		{
-			return new JsonObject
-			{
-				["account_item_num"] = 3,
-				["exe_result"] = 0,
-				["user_injury_list"] = new JsonObject(),
-				["fellow_injury_list"] = new JsonObject(),
-				["treatment_data"] = new JsonObject(),
-			};
+			return TreatmentData(0);
 		}
 
-		// ExditionUserData: "lv \t end time (-1: none running) \t member man ids \t ended now".
+		// ExpeditionManager.getExpeditionData: the expedition as it stands; one whose time (the master's need_time)
+		// has passed is collected now: each member gains the master's reward_exp (what it was kept as back_param), the
+		// user its reward_item rows
+		// ("type,id,num": type 3 gold, 2 an item), and the reply says it ended now (the screen shows the result)
+		// with the members' new data.
 		[Web("web/expedition/get_expedition.php")]
 		JsonObject GetExpedition(Dictionary<string, string> req)
 		{
-			return new JsonObject { ["expedition_data"] = "1\t-1\t\t0" };
+			string[] exp = Expedition();
+			long end = long.Parse(exp[1]);
+			if (end < 0 || DateTimeOffset.FromUnixTimeSeconds(end) > DateTimeOffset.Now)
+			{
+				return new JsonObject { ["expedition_data"] = User["boot"]["expedition_data"].ToString() };
+			}
+			JsonObject master = ExpeditionMaster(int.Parse(exp[0]));
+			JsonObject charas = new JsonObject();
+			foreach (string man_id in exp[2].Split(','))
+			{
+				JsonNode chara = User["boot"]["chara_data"][man_id];
+				if (chara != null)
+				{
+					// StdChara.BackParam: the character before the reward, which the result's gauges start from.
+					List<string> back = new List<string>();
+					foreach (string key in new[] { "lv", "exp", "rarity", "rank", "rank_exp", "type", "shoot", "dribble", "pass", "technic", "stamina", "recovery", "company", "stadium", "clubhouse", "fan" })
+					{
+						back.Add(chara[key].ToString());
+					}
+					chara["back_param"] = string.Join("|", back);
+					chara["exp"] = (int)chara["exp"] + (int)master["reward_exp"];
+					charas[man_id] = chara.DeepClone();
+				}
+			}
+			foreach (string reward in master["reward_item"].ToString().Split('|'))
+			{
+				string[] r = reward.Split(',');
+				if (r[0] == "3")
+				{
+					User["user"]["gold"] = int.Parse(User["user"]["gold"].ToString()) + int.Parse(r[2]);
+				}
+				else if (r[0] == "2")
+				{
+					SetItemNum(r[1], ItemNum(r[1]) + int.Parse(r[2]));
+				}
+			}
+			SetExpedition(exp[0], -1, exp[2]);
+			JsonObject reply = WithItems(new JsonObject
+			{
+				["expedition_data"] = exp[0] + "\t" + end + "\t" + exp[2] + "\t1",
+				["req_update_chara"] = 1,
+				["user_chara"] = charas,
+			});
+			reply["user_data2"] = UserDataStr();
+			return reply;
 		}
 
 		// SkillMixerManager: the flat form (free mixes left today, success_rate_base, hearts a level of the materials),
@@ -221,7 +247,7 @@ namespace GameServer
 				{
 					["0"] = new JsonObject
 					{
-						["chara_id"] = 1001, ["board_number"] = 1, ["item_num"] = 0, ["node_num"] = 1, ["node_now"] = 0,
+						["chara_id"] = 1001, ["board_number"] = 1, ["item_num"] = 0, ["node_num"] = 2, ["node_now"] = 0,
 						["scenario_ids"] = "", ["chara_ids"] = "10010000",	// its icon: chara 1001, pose 0, costume 0
 					},
 				},
@@ -231,20 +257,21 @@ namespace GameServer
 		// The board's files on the data server (cmn/valsatia/), encrypted with the key ValsaTiaManager and CharaGraph
 		// read them with, registered when the board list asks for its boards:
 		// - position.dat: the number of distances and of directions, then a "nodeX,nodeY,pathX,pathY" line each;
-		// - 1001_1.graphdat: a node a line, "id:root:need points,hearts:reward:children (index,direction,distance):unlock
-		//   conditions[:root position]": node 1 is the open root, node 2 below it needs 100 points and gives 500 G;
+		// - 1001_1.graphdat: a node a line, "id:root:need points,hearts:reward:children (index,direction,distance, "||"
+		//   between them):unlock conditions[:root position]": node 1 is the open root, node 2 below it needs 3 points
+		//   and gives 500 G, node 3 beside it needs 10 points and gives 1,000 G (BoardNodeNeed);
 		// - condition_data.dat: an "id,text" line per unlock condition.
 		void AddBoardFiles()
 		{
-			_files["cmn/valsatia/position.dat"] = Encoding.UTF8.GetBytes(Crypt.EncryptText("1\n1\n0,-1,0,-0.5", BoardKey));
-			_files["cmn/valsatia/1001_1.graphdat"] = Encoding.UTF8.GetBytes(Crypt.EncryptText("1:1:::1,0,0::0,0\n2:0:100,0:3,0,500::", BoardKey));
+			_files["cmn/valsatia/position.dat"] = Encoding.UTF8.GetBytes(Crypt.EncryptText("1\n2\n0,-1,0,-0.5\n1,0,0.5,0", BoardKey));
+			_files["cmn/valsatia/1001_1.graphdat"] = Encoding.UTF8.GetBytes(Crypt.EncryptText("1:1:::1,0,0||2,1,0::0,0\n2:0:3,0:3,0,500::\n3:0:10,0:3,0,1000::", BoardKey));
 			_files["cmn/valsatia/condition_data.dat"] = Encoding.UTF8.GetBytes(Crypt.EncryptText("1,-", BoardKey));
 		}
 
 		const string BoardKey = "YOUR_LOCAL_DB_KEY";	// Common.ENCRYPT_KEY
 
 		// ValsaTiaManager.onGetPHPResponse: the board's released nodes (Flag: node n is bit n % 4 of hex digit 31 - n / 4
-		// of string n / 128), no charge, no point.
+		// of string n / 128), the points charged into its nodes, the user's vivid points (point 1, the board's).
 		[Web("web/valsatia/get_chara_data.php")]
 		JsonObject GetValsaTiaCharaData(Dictionary<string, string> req)
 		{
@@ -255,13 +282,26 @@ namespace GameServer
 		public Dictionary<string, string> LastNodeRelease;
 		string _board_flags = new string('0', 32);
 
-		// ValsaTiaManager.StartExeReleaseNodeCoroutine: the node is released (node 2: bit 2 of the last digit); the
-		// reply is the board's data, not expired, the reward not sent to the present box.
+		// ValsaTiaManager.StartExeReleaseNodeCoroutine: the other nodes' charges are taken (Facilities.cs), then the node is
+		// released (node 2: bit 2 of the last digit) for what its cost still lacks after its charge, from the user's
+		// vivid points; too few points: refused, nothing taken. The reply is the board's data, not expired, the reward
+		// not sent to the present box.
 		[Web("web/valsatia/exe_node_release.php")]
 		JsonObject ExeNodeRelease(Dictionary<string, string> req)
 		{
 			LastNodeRelease = req;
 			int node = int.Parse(req["node_id"]);
+			ChargeNodes(req["charge_info"]);
+			int charged = _board_charge.ContainsKey(node) ? _board_charge[node] : 0;
+			if (!BoardNodeNeed.ContainsKey(node) || VividPoints() < BoardNodeNeed[node] - charged)
+			{
+				JsonObject refused = BoardData();
+				refused["is_expired"] = 0;
+				refused["is_send_present"] = 0;
+				return refused;
+			}
+			SetVividPoints(VividPoints() - (BoardNodeNeed[node] - charged));
+			_board_charge.Remove(node);
 			char[] digits = _board_flags.ToCharArray();
 			digits[31 - node / 4] = (Convert.ToInt32(digits[31 - node / 4].ToString(), 16) | 1 << node % 4).ToString("x")[0];
 			_board_flags = new string(digits);
@@ -276,13 +316,13 @@ namespace GameServer
 			return new JsonObject
 			{
 				["chara_node_flags"] = new JsonObject { ["0"] = _board_flags },
-				["node_charge_data"] = new JsonObject(),
+				["node_charge_data"] = BoardCharges(),
 				["user_adv_info"] = new JsonObject(),
 				["vvb_user_data"] = new JsonObject { ["item_num"] = 0 },
-				["header"] = new JsonObject { ["scenario_ids"] = "", ["chara_ids"] = "", ["item_num"] = 0, ["node_num"] = 1 },
+				["header"] = new JsonObject { ["scenario_ids"] = "", ["chara_ids"] = "", ["item_num"] = 0, ["node_num"] = 2 },
 				["bgid"] = 2,
 				["condition_flags"] = new JsonObject(),
-				["vvvpt_dic"] = new JsonObject(),
+				["vvvpt_dic"] = new JsonObject { ["1"] = VividPoints() },
 			};
 		}
 	}

@@ -1,7 +1,7 @@
-// The team edit, half-time, management, treatment, expedition and skill mixer screens as the start joins them (the
+// The team edit, half-time and skill mixer screens as the start joins them (the
 // boot once, then each screen through "_common" and the title), and the rules they rest on: a deck is saved on leave
 // only when it changed, the auto line-up over the seeded squad, the facility upgrade levels, costs and times that StdManage reads
-// from the manage data, the skill mixer's mix and its chance, and a board node's release cost.
+// from the manage data, the skill mixer's mix and its chance (the facilities' actions and the boards: FacilityTests).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -242,13 +242,13 @@ namespace Game.Tests
 			Assert.Equal(0, ItemManager.GetUseNum(ball, player, 2));
 		}
 
-		// The players' book lists the players met, the two held with their names; a player not held opens no detail,
+		// The players' book lists the players met, the four held with their names; a player not held opens no detail,
 		// a held one opens hers and the next button goes on to the other.
 		[Fact]
 		public void The_players_book_lists_the_players_held_and_opens_their_detail()
 		{
 			PlayersbookManager book = Open<PlayersbookManager>("players_book");
-			Assert.Equal("(登録選手 2/3)", Field<TextUnit>(book, "_text_num")._text);
+			Assert.Equal("(登録選手 4/5)", Field<TextUnit>(book, "_text_num")._text);
 			TapNth("PlayersbookManager/_list/_obj_parent/PlayersbookUnit(Clone)#3");
 			Engine.Run(60);
 			Assert.Null(Program.Active("MenuVer5Canvas(Clone)/HiddenFooter_playersbook(Clone)"));
@@ -267,47 +267,6 @@ namespace Game.Tests
 			HarfTimeEditManager half = Open<HarfTimeEditManager>("league_game_halftime");
 			var starters = Field<List<StdChara.CharaDataEx>>(half, "_league_deck_data");
 			Assert.Equal(new[] { 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11 }, starters.ConvertAll(c => c._man_id));
-			Assert.Equal(0, Engine.Exceptions);
-		}
-
-		// The board is reached from the board list (its row sets the board to open): a node is released when the points
-		// charged into it come to exactly its cost (100 for node 2), and only then is the release sent.
-		[Fact]
-		public void A_board_node_is_released_when_its_charge_reaches_its_cost()
-		{
-			Open<ValsaTiaList.ValsaTiaListManager>("valsatia_list");
-			Tap("ValsaTiaListManager/_scroll/_list0/_obj_parent/ValsaTiaUnit(Clone)/_button_board");
-			Assert.True(RunUntil(() => Application.loadedLevelName == "valsatia" && Started()), "the board opens " + last);
-			Engine.Run(60);
-			var board = (ValsaTia.ValsaTiaManager)CommonManager.Instance;
-			CharaGraph.NodeInfo node = Field<CharaGraph>(board, "_charaGraph").GetGraphNodeFromNodeID(2);
-			Assert.Equal(100, node.GetNeedKoukando(0));
-
-			server.LastNodeRelease = null;
-			board.StartExeReleaseNode(2, 60);
-			Engine.Run(60);
-			Assert.Null(server.LastNodeRelease);
-			Assert.False(node.IsReleased);
-
-			board.StartExeReleaseNode(2, 40);
-			Assert.True(RunUntil(() => server.LastNodeRelease != null && node.IsReleased, 600), "exe_node_release is sent " + last);
-			Assert.Equal("2", server.LastNodeRelease["node_id"]);
-			Assert.Equal(0, Engine.Exceptions);
-		}
-
-		[Fact]
-		public void Management_shows_each_facility_at_the_servers_level()
-		{
-			Open<ManageManager>("manage");
-			Assert.Equal(new[] { 1, 1, 1 }, StdManage.getManageBuildDataList(0).ConvertAll(d => d._lv));
-			Assert.Equal(0, Engine.Exceptions);
-		}
-
-		[Fact]
-		public void Expedition_opens_with_none_running()
-		{
-			Expedition.ExpeditionManager expedition = Open<Expedition.ExpeditionManager>("expedition");
-			Assert.Equal(1, Field<GameLib.ExpeditionData.ExditionUserData>(expedition, "_expeditionUserData")._expeditionLv);
 			Assert.Equal(0, Engine.Exceptions);
 		}
 
@@ -371,13 +330,6 @@ namespace Game.Tests
 			}
 		}
 
-		[Fact]
-		public void Treatment_shows_the_cure_items_the_server_counts()
-		{
-			Open<Treatment.TreatmentManager>("treatment");
-			Assert.Equal(3, Treatment.StdTreatment.getAccountItemNum());
-			Assert.Equal(0, Engine.Exceptions);
-		}
 	}
 
 	// The rules the management screen rests on, from the manage data as StdManage reads it (a class of its own: its
