@@ -121,6 +121,18 @@ namespace GameServer
 		JsonObject GetRentalData(Dictionary<string, string> req)
 		{
 			JsonObject owner = RentalOwner();
+			return new JsonObject
+			{
+				["friend_user_id_ary"] = new JsonObject(),
+				["rental_user_data_ary"] = new JsonObject { ["0"] = owner },
+				["rental_user_id_deepest_division_id_map"] = new JsonObject(),
+				["rental_chara_data_ary"] = new JsonObject { ["0"] = RentalChara() },
+			};
+		}
+
+		// The rental player on offer: the user's first player, lent by LeagueRentalId.
+		JsonObject RentalChara()
+		{
 			JsonObject chara = null;
 			foreach (KeyValuePair<string, JsonNode> c in User["boot"]["chara_data"].AsObject())
 			{
@@ -130,13 +142,7 @@ namespace GameServer
 			chara["captain"] = 0;
 			chara["rental"] = 1;
 			chara["proper"] = LeagueProper();
-			return new JsonObject
-			{
-				["friend_user_id_ary"] = new JsonObject(),
-				["rental_user_data_ary"] = new JsonObject { ["0"] = owner },
-				["rental_user_id_deepest_division_id_map"] = new JsonObject(),
-				["rental_chara_data_ary"] = new JsonObject { ["0"] = chara },
-			};
+			return chara;
 		}
 
 		// League2UserInfoData of the user (captain from the boot data) or of the NPC.
@@ -224,16 +230,44 @@ namespace GameServer
 
 		// Main_League2Select.Coroutine_LeaugeSubmit: a new match in the picked division, started as the
 		// match scene's reply (League2Match.cs) that LeagueGame2 reads.
+		// The line-up sent (deck_data_json's nodes, captain, play mode, formation) is kept in league2["start"] for
+		// the match's replies; the division's use_act (none for its last game, twice for a double try) is taken from
+		// the user's stamina (motivation), and the new stamina sent back (user_data2).
 		[Web("web/league2/exe_start_league.php")]
 		JsonObject ExeStartLeague(Dictionary<string, string> req)
 		{
 			JsonObject league2 = League2();
-			league2["league_id"] = int.Parse(req["league_id"]);
-			league2["division_id"] = int.Parse(req["division_id"]);
+			int league_id = int.Parse(req["league_id"]);
+			int division_id = int.Parse(req["division_id"]);
+			JsonObject div_m = MasterRow("db/league2_division_data_m.json", league_id, division_id);
+			JsonObject row = league2["divisions"][league_id + "-" + division_id].AsObject();
+			int use_act = (int)row["now_division_cnt"] >= (int)div_m["max_games"] - 1 ? 0 : (int)div_m["use_act"];
+			if (req.ContainsKey("is_double_try") && req["is_double_try"] == "1")
+			{
+				use_act *= 2;
+			}
+			int motivation = (int)User["user"]["motivation"];
+			if (motivation < use_act)
+			{
+				return new JsonObject { ["res_code"] = ERROR, ["err_message"] = "not enough stamina" };
+			}
+			User["user"]["motivation"] = motivation - use_act;
+			league2["league_id"] = league_id;
+			league2["division_id"] = division_id;
 			league2["counted"] = false;
+			JsonObject start = new JsonObject { ["play_mode"] = int.Parse(req["play_mode"]) };
+			if (req.ContainsKey("deck_data_json"))
+			{
+				start["node_list"] = JsonNode.Parse(req["deck_data_json"])["node_list"].DeepClone();
+				start["captain_man_id"] = int.Parse(req["captain_man_id"]);
+				start["formation_id"] = int.Parse(req["formation_id"]);
+			}
+			league2["start"] = start;
 			User.Remove("league2_match");
 			User["league_state"] = 1;
-			return StartLeagueReply();
+			JsonObject reply = StartLeagueReply();
+			reply["user_data2"] = UserDataStr();
+			return reply;
 		}
 
 		// Main_League2Result.tmp_pre_startup: the last match's result, counted into its division once:
@@ -341,6 +375,37 @@ namespace GameServer
 			User.Remove("league2_match");
 			User["league_state"] = -1;
 			return new JsonObject { ["is_go_review"] = 0 };
+		}
+
+		// LeagueSettingDialog: the uniform colours (UNIFORM_COLOR_TYPE 0-6, all open here) and the user's pick,
+		// kept in User["league_setting"]; LeagueUserSettingDataI's string is "user_id<TAB>colour".
+		[Web("web/league2/get_league_setting.php")]
+		JsonObject GetLeagueSetting(Dictionary<string, string> req)
+		{
+			JsonObject colours = new JsonObject();
+			for (int i = 0; i < 7; i++)
+			{
+				colours[i.ToString()] = new JsonObject { ["is_unlock"] = 1, ["uniform_color_type"] = i, ["msg"] = "" };
+			}
+			return new JsonObject
+			{
+				["uniform_unlock_data_ary"] = colours,
+				["league_user_setting_data_i"] = LeagueUserSetting(),
+				["enable_uniform_select"] = 1,
+			};
+		}
+
+		[Web("web/league2/exe_set_league_setting.php")]
+		JsonObject ExeSetLeagueSetting(Dictionary<string, string> req)
+		{
+			User["league_setting"] = new JsonObject { ["uniform_color_type"] = int.Parse(req["select_league_uniform_color_type"]) };
+			return new JsonObject { ["league_user_setting_data_i"] = LeagueUserSetting() };
+		}
+
+		string LeagueUserSetting()
+		{
+			int colour = User["league_setting"] == null ? 0 : (int)User["league_setting"]["uniform_color_type"];
+			return (int)User["user"]["user_id"] + "\t" + colour;
 		}
 	}
 }

@@ -55,6 +55,11 @@ namespace GameServer
 				state = LeagueSecondHalf;
 				match["state"] = state;
 			}
+			// The line-up exe_start_league kept (the tutorial's match has none: the user's players).
+			JsonObject start = User["league2"] == null ? null : User["league2"]["start"] as JsonObject;
+			int play_mode = start == null ? 1 : (int)start["play_mode"];
+			int formation_id = start == null || !start.ContainsKey("formation_id") ? 1 : (int)start["formation_id"];
+			JsonObject my_deck = start == null || !start.ContainsKey("node_list") ? LeagueDeck((int)User["user"]["user_id"], 0) : LineUp(start);
 			return new JsonObject
 			{
 				// League2GameData fields (Common.SetMemberValue_fromMetaObj); play_mode 1 = SEMIAUTO.
@@ -64,17 +69,17 @@ namespace GameServer
 					["league_man_id"] = LeagueManId,
 					["league_key_id"] = 1,
 					["state"] = state,
-					["play_mode"] = 1,
+					["play_mode"] = play_mode,
 					["select_deck_id"] = 1,
-					["select_formation_id"] = 1,
+					["select_formation_id"] = formation_id,
 					["select_target_formation_id"] = 1,
 					["target_uniform_color_type"] = 2,
 					["target_team_name"] = "CPU",
 					["play_data_str"] = (string)match["play_data_str"],
 				},
-				["my_formation_data"] = LeagueFormation(),
-				["target_formation_data"] = LeagueFormation(),
-				["my_deck_chara_data_ex_meta_ary"] = LeagueDeck((int)User["user"]["user_id"], 0),
+				["my_formation_data"] = LeagueFormation(formation_id),
+				["target_formation_data"] = LeagueFormation(1),
+				["my_deck_chara_data_ex_meta_ary"] = my_deck,
 				["tgt_deck_chara_data_ex_meta_ary"] = LeagueDeck(0, 1000),
 				["league_info_data"] = new JsonObject
 				{
@@ -84,7 +89,7 @@ namespace GameServer
 					["league_bg_id"] = 1,
 				},
 				["league_man_id"] = LeagueManId,
-				["game_play_mode"] = 1,	// LeagueGame2.LEAGUE_PLAY_MODE.SEMI_AUTO: every command is chosen by the AI
+				["game_play_mode"] = play_mode,	// LeagueGame2.LEAGUE_PLAY_MODE: 0 manual, 1 semi-auto (the AI picks every command)
 				["league_ai_lv"] = 1,
 				["league_ai_skill_use_per"] = 10,
 				["stamina_rate_1p"] = 100,
@@ -98,22 +103,59 @@ namespace GameServer
 			};
 		}
 
-		// LeagueGame2.GetFormationPosAry_Test: the eleven places of formation 1 (4-4-2, as in formation_data_m), "lpos1" the keeper.
-		static readonly string[] FormationPos = { "GK", "DF", "DF", "DF", "DF", "MF", "MF", "MF", "MF", "FW", "FW" };
-		static readonly int[] FormationX = { 50, 15, 38, 62, 85, 15, 38, 62, 85, 38, 62 };
-		static readonly int[] FormationY = { 5, 25, 22, 22, 25, 55, 50, 50, 55, 80, 80 };
-
-		static JsonObject LeagueFormation()
+		// LeagueGame2.GetFormationPosAry_Test: the eleven places of the formation (formation_data_m's lposN, posN_x,
+		// posN_y), "lpos1" the keeper.
+		JsonObject LeagueFormation(int formation_id)
 		{
-			JsonObject formation = new JsonObject { ["formation_id"] = 1 };
-			for (int i = 0; i < 11; i++)
+			JsonObject formation = new JsonObject { ["formation_id"] = formation_id };
+			foreach (JsonObject m in MasterRows("db/formation_data_m.json"))
 			{
-				formation["lpos" + (i + 1)] = new JsonObject
+				if ((int)m["formation_id"] != formation_id) continue;
+				for (int i = 0; i < 11; i++)
 				{
-					["postion"] = FormationPos[i], ["x"] = FormationX[i], ["y"] = FormationY[i], ["position_index"] = i,
-				};
+					formation["lpos" + (i + 1)] = new JsonObject
+					{
+						["postion"] = (string)m["lpos" + (i + 1)], ["x"] = (int)m["pos" + (i + 1) + "_x"], ["y"] = (int)m["pos" + (i + 1) + "_y"], ["position_index"] = i,
+					};
+				}
 			}
 			return formation;
+		}
+
+		// The match's players from the nodes sent: the starters from the last place to the first (the match's
+		// player i stands at lpos(11 - i)), then the bench in order; empty places (man id -1) left out. The user's
+		// own players from the boot data, the rental player (owner_id_type 1) under its owner's id; the captain
+		// is the one sent.
+		JsonObject LineUp(JsonObject start)
+		{
+			List<JsonNode> nodes = new List<JsonNode>(start["node_list"].AsArray());
+			nodes.Sort((a, b) => LineUpOrder((int)a["deck_index"]) - LineUpOrder((int)b["deck_index"]));
+			JsonObject deck = new JsonObject();
+			foreach (JsonNode n in nodes)
+			{
+				int man_id = (int)n["chara_man_id"];
+				if (man_id <= 0) continue;
+				JsonObject row;
+				if ((int)n["owner_id_type"] == 1)
+				{
+					row = RentalChara();
+					row["user_id"] = (int)n["owner_user_id"];
+				}
+				else
+				{
+					row = User["boot"]["chara_data"][man_id.ToString()].DeepClone().AsObject();
+					row["captain"] = man_id == (int)start["captain_man_id"] ? 1 : 0;
+					row["proper"] = new JsonObject { ["total"] = Proper() };
+				}
+				row["man_id"] = man_id;
+				deck[deck.Count.ToString()] = row;
+			}
+			return deck;
+		}
+
+		static int LineUpOrder(int deck_index)
+		{
+			return deck_index <= 10 ? 10 - deck_index : deck_index;
 		}
 
 		// LeagueUtil.CreateLeagueManId: league type 00 (NORMAL), league 0001, division 01, count 01.
