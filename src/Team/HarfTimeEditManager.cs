@@ -1727,9 +1727,7 @@ namespace Team
             GameObject go = _starting_member[0] as GameObject;
             TeamStartingMember sm = go.GetComponent<TeamStartingMember>();
             sm.SetMemberDetailHarfTime(chara_data, change_deck_num);
-            // The bench member component is taken from _bench_chara_info here, not from
-            // _bench_chara_icon.
-            HarfTimeBenchMember bcm = _bench_chara_info.GetComponent<HarfTimeBenchMember>();
+            HarfTimeBenchMember bcm = _bench_chara_icon.GetComponent<HarfTimeBenchMember>();
             bcm.SetMemberDetail(_league_deck_data[change_deck_num], bench_deck_num, false);
 
             // マスタデータも書き換えておく

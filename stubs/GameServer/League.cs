@@ -246,12 +246,16 @@ namespace GameServer
 			{
 				use_act *= 2;
 			}
-			int motivation = (int)User["user"]["motivation"];
+			int motivation = Motivation();
 			if (motivation < use_act)
 			{
 				return new JsonObject { ["res_code"] = ERROR, ["err_message"] = "not enough stamina" };
 			}
 			User["user"]["motivation"] = motivation - use_act;
+			if (User["user"]["motivation_time"] == null && motivation - use_act < (int)User["user"]["motivation_max"])
+			{
+				User["user"]["motivation_time"] = DateTime.Now.AddSeconds(RecActInterval).ToString("yyyy-MM-dd HH:mm:ss");
+			}
 			league2["league_id"] = league_id;
 			league2["division_id"] = division_id;
 			league2["counted"] = false;
@@ -268,6 +272,26 @@ namespace GameServer
 			JsonObject reply = StartLeagueReply();
 			reply["user_data2"] = UserDataStr();
 			return reply;
+		}
+
+		// Def.REC_ACT_TIME_INTERVAL: the seconds a point of stamina takes to come back.
+		const int RecActInterval = 300;
+
+		// The user's stamina now: a point back each RecActInterval from motivation_time (the next point's time),
+		// as UserData.UpdateMotivation counts it.
+		int Motivation()
+		{
+			JsonObject user = User["user"].AsObject();
+			int now = (int)user["motivation"];
+			while (user["motivation_time"] != null && now < (int)user["motivation_max"])
+			{
+				DateTime next = DateTime.Parse((string)user["motivation_time"]);
+				if (next > DateTime.Now) break;
+				now++;
+				user["motivation_time"] = now < (int)user["motivation_max"] ? next.AddSeconds(RecActInterval).ToString("yyyy-MM-dd HH:mm:ss") : null;
+			}
+			user["motivation"] = now;
+			return now;
 		}
 
 		// Main_League2Result.tmp_pre_startup: the last match's result, counted into its division once:

@@ -122,14 +122,14 @@ namespace GameServer
 			return formation;
 		}
 
-		// The match's players from the nodes sent: the starters from the last place to the first (the match's
-		// player i stands at lpos(11 - i)), then the bench in order; empty places (man id -1) left out. The user's
+		// The match's players from the nodes sent, by deck place (the match puts the k-th starter at lpos(k + 1)),
+		// the bench after them; empty places (man id -1) left out. The user's
 		// own players from the boot data, the rental player (owner_id_type 1) under its owner's id; the captain
 		// is the one sent.
 		JsonObject LineUp(JsonObject start)
 		{
 			List<JsonNode> nodes = new List<JsonNode>(start["node_list"].AsArray());
-			nodes.Sort((a, b) => LineUpOrder((int)a["deck_index"]) - LineUpOrder((int)b["deck_index"]));
+			nodes.Sort((a, b) => (int)a["deck_index"] - (int)b["deck_index"]);
 			JsonObject deck = new JsonObject();
 			foreach (JsonNode n in nodes)
 			{
@@ -151,11 +151,6 @@ namespace GameServer
 				deck[deck.Count.ToString()] = row;
 			}
 			return deck;
-		}
-
-		static int LineUpOrder(int deck_index)
-		{
-			return deck_index <= 10 ? 10 - deck_index : deck_index;
 		}
 
 		// LeagueUtil.CreateLeagueManId: league type 00 (NORMAL), league 0001, division 01, count 01.
@@ -188,6 +183,25 @@ namespace GameServer
 			JsonObject total = new JsonObject();
 			for (int i = 1; i <= 10; i++) total["position" + i] = 1;
 			return total;
+		}
+
+		// HarfTimeEditManager.UpdateDeckData: the line-up for the second half as global man ids ("owner-man"), the
+		// starters by deck place, then the bench; the kept line-up's places are set from it.
+		[Web("web/deck/exe_update_deck_harftime.php")]
+		JsonObject ExeUpdateDeckHarftime(Dictionary<string, string> req)
+		{
+			JsonObject start = User["league2"]["start"].AsObject();
+			List<string> starters = new List<string>(req["deck_man_id_ary"].Split(','));
+			List<string> bench = new List<string>(req["bench_man_id_ary"].Split(','));
+			int empty = starters.Count + bench.Count;
+			foreach (JsonNode n in start["node_list"].AsArray())
+			{
+				string id = (int)n["owner_user_id"] + "-" + (int)n["chara_man_id"];
+				if ((int)n["chara_man_id"] <= 0) n["deck_index"] = empty++;
+				else if (starters.Contains(id)) n["deck_index"] = starters.IndexOf(id);
+				else if (bench.Contains(id)) n["deck_index"] = 11 + bench.IndexOf(id);
+			}
+			return new JsonObject();
 		}
 
 		// Fire-and-forget save of the match state (LeagueGame2.SendSaveData_forMetaObj).

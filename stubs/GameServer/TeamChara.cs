@@ -62,46 +62,71 @@ namespace GameServer
 
 		// HarfTimeEditManager.onGetPHPResponse: play_data_str is the match's JSON (score, player_ary of
 		// member_index / man_id / owner, substitution order, stamina now and max); member_index is the deck slot
-		// mirrored (10 - slot) and a starter's data is chara_data_ary[slot] (the rest null).
-		// Deck 1's starters play; no rental player.
+		// mirrored (10 - slot) and a starter's data is chara_data_ary[slot], a bench player's chara_data_ary[member_index].
+		// Built from the match: the line-up it is played with (League2Match.cs), the score the server keeps, and each
+		// player's stamina and substitutions as the client saved them at the end of the first half.
 		[Web("web/deck/get_leage_harftime_data.php")]
 		JsonObject GetLeageHarftimeData(Dictionary<string, string> req)
 		{
-			JsonObject players = new JsonObject();
-			JsonObject charas = new JsonObject();
-			for (int i = 0; i <= 10; i++)
+			JsonObject match = LeagueMatch();
+			JsonObject start = User["league2"] == null ? null : User["league2"]["start"] as JsonObject;
+			JsonObject line_up = start == null || !start.ContainsKey("node_list") ? LeagueDeck((int)User["user"]["user_id"], 0) : LineUp(start);
+			Dictionary<string, JsonObject> saved = new Dictionary<string, JsonObject>();
+			string play_data_str = (string)match["play_data_str"];
+			if (!string.IsNullOrEmpty(play_data_str))
 			{
-				charas[i.ToString()] = null;
-			}
-			JsonObject members = User["boot"]["deck_data"]["1"]["member_list"].AsObject();
-			for (int slot = 10; slot >= 0; slot--)
-			{
-				int man_id = (int)members[slot.ToString()];
-				if (man_id == 0)
+				foreach (JsonNode p in JsonNode.Parse(play_data_str)["player_ary"].AsArray())
 				{
-					continue;
+					if (p != null) saved[(string)p["global_man_id"]] = p.AsObject();
 				}
-				players[players.Count.ToString()] = new JsonObject
-				{
-					["member_index"] = 10 - slot, ["man_id"] = man_id, ["owner_user_id"] = (int)User["user"]["user_id"],
-					["exchange_order"] = players.Count, ["stamina"] = 40, ["stamina_max"] = 50,
-				};
-				charas[slot.ToString()] = User["boot"]["chara_data"][man_id.ToString()].DeepClone();
 			}
-			JsonObject play_data = new JsonObject { ["score_1p"] = 1, ["score_2p"] = 0, ["player_ary"] = players };
+			SortedDictionary<int, JsonObject> by_index = new SortedDictionary<int, JsonObject>();
+			JsonObject charas = new JsonObject();
+			foreach (KeyValuePair<string, JsonNode> c in line_up)
+			{
+				int slot = int.Parse(c.Key);
+				int member_index = slot <= 10 ? 10 - slot : slot;
+				JsonObject chara = c.Value.AsObject();
+				int owner = (int)chara["user_id"];
+				int man_id = (int)chara["man_id"];
+				JsonObject s;
+				saved.TryGetValue(owner + "-" + man_id, out s);
+				by_index[member_index] = new JsonObject
+				{
+					["member_index"] = member_index, ["man_id"] = man_id, ["owner_user_id"] = owner,
+					["exchange_order"] = SavedInt(s, "exchange_order", -1), ["exchange_field"] = SavedInt(s, "exchange_field", -1),
+					["exchange_bench"] = SavedInt(s, "exchange_bench", -1),
+					["exchange_chara_man_id"] = s == null ? "" : (string)s["exchange_chara_man_id"],
+					["stamina"] = SavedInt(s, "stamina", (int)chara["stamina"]), ["stamina_max"] = SavedInt(s, "stamina_max", (int)chara["stamina"]),
+				};
+				charas[c.Key] = chara.DeepClone();
+			}
+			// player_ary in member_index order, as the client saves it.
+			JsonObject players = new JsonObject();
+			foreach (KeyValuePair<int, JsonObject> p in by_index)
+			{
+				players[players.Count.ToString()] = p.Value;
+			}
+			JsonObject play_data = new JsonObject { ["score_1p"] = (int)match["score_1p"], ["score_2p"] = (int)match["score_2p"], ["player_ary"] = players };
 			return new JsonObject
 			{
 				["league_game_data"] = new JsonObject
 				{
 					["user_id"] = (int)User["user"]["user_id"],
-					["league_man_id"] = "0000010101",	// LeagueManIdStruct: type 00 (normal), league 0001, division 01, count 01
+					["league_man_id"] = LeagueManId,
 					["select_deck_id"] = 1,
-					["select_formation_id"] = 1,
+					["select_formation_id"] = start == null || !start.ContainsKey("formation_id") ? 1 : (int)start["formation_id"],
 					["play_data_str"] = play_data.ToJsonString(),
 				},
 				["chara_data_ary"] = charas,
 				["rental_data"] = new JsonObject(),
 			};
+		}
+
+		// The client saves numbers as it holds them (stamina as text).
+		static int SavedInt(JsonObject saved, string key, int none)
+		{
+			return saved == null || saved[key] == null ? none : int.Parse(saved[key].ToString());
 		}
 
 		// StdManage.setManageDBData: the three facilities (type 0 company, 1 stadium, 2 clubhouse; none being
