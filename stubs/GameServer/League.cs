@@ -103,17 +103,18 @@ namespace GameServer
 					reached[d.Key] = d.Value.DeepClone();
 				}
 			}
-			return new JsonObject
+			// The user's items with it: the skip dialog counts its tickets.
+			return WithItems(new JsonObject
 			{
 				["active_league_data_id_ary"] = active,
 				["active_exhibition_data_m_id_ary"] = new JsonObject(),
 				["my_member_injury_man_id_ary"] = new JsonObject(),
 				["is_view_demote_point"] = 1,
 				["league_division_data_i_ary"] = reached,
-				["league_division_play_data_i_ary"] = new JsonObject(),
+				["league_division_play_data_i_ary"] = league2["plays"] is JsonObject ? league2["plays"].DeepClone() : new JsonObject(),
 				["adv_data_ary"] = new JsonObject(),
 				["game_first_win_flg"] = 0,
-			};
+			});
 		}
 
 		// SubWnd_RentalSelect: one rental player on offer, the user's first player lent by another owner.
@@ -251,6 +252,13 @@ namespace GameServer
 			{
 				return new JsonObject { ["res_code"] = ERROR, ["err_message"] = "not enough stamina" };
 			}
+			// A skipped match (play mode 2, League2GameSkipConfirm) takes a skip ticket.
+			bool skip = int.Parse(req["play_mode"]) == PlayModeSkip;
+			if (skip && ItemNum(SkipTicketId) < 1)
+			{
+				return new JsonObject { ["res_code"] = ERROR, ["err_message"] = "no skip ticket" };
+			}
+			if (skip) SetItemNum(SkipTicketId, ItemNum(SkipTicketId) - 1);
 			User["user"]["motivation"] = motivation - use_act;
 			if (User["user"]["motivation_time"] == null && motivation - use_act < (int)User["user"]["motivation_max"])
 			{
@@ -271,8 +279,12 @@ namespace GameServer
 			User["league_state"] = 1;
 			JsonObject reply = StartLeagueReply();
 			reply["user_data2"] = UserDataStr();
-			return reply;
+			return WithItems(reply);
 		}
+
+		// LEAGUE_PLAY_MODE.SKIP; the skip ticket's item id (League2GameSkipConfirm).
+		const int PlayModeSkip = 2;
+		const string SkipTicketId = "6";
 
 		// Def.REC_ACT_TIME_INTERVAL: the seconds a point of stamina takes to come back.
 		const int RecActInterval = 300;
@@ -294,9 +306,18 @@ namespace GameServer
 			return now;
 		}
 
-		// Main_League2Result.tmp_pre_startup: the last match's result, counted into its division once:
-		// win points from the division master (a division is cleared at promote_point), rewards from the
-		// reward master (join always, win on a win), gold added to the user.
+		// League2ResultDataI.RESULT
+		const int ResultLose = 0, ResultWin = 1, ResultDraw = 2, ResultPkLose = 3, ResultPkWin = 4;
+
+		// The rental points a match played with a rental player brings (SubWnd4's gauge).
+		const int RentalPointPerMatch = 10;
+
+		// Main_League2Result.tmp_pre_startup: the last match's result, counted into its division once: win points
+		// from the division master (a shoot-out win the draw's, as SubWnd1 shows it; a division is cleared at
+		// promote_point), the match added to the division's count and plays, gold from the reward base (doubled on a
+		// full win), the owner's and the players' exp (reward_owner_exp_base, reward_chara_exp_base, levels from
+		// the grow masters), the MVP (most goals, then fans), rental points when a rental player played; rewards from
+		// the reward master (join always, win on a win, the play mode's).
 		[Web("web/league2/get_league_result_data.php")]
 		JsonObject GetLeagueResultData(Dictionary<string, string> req)
 		{
@@ -307,66 +328,85 @@ namespace GameServer
 			JsonObject div_m = MasterRow("db/league2_division_data_m.json", league_id, division_id);
 			JsonObject reward_m = MasterRow("db/league2_reward_data_m.json", league_id, division_id);
 			JsonObject row = league2["divisions"][league_id + "-" + division_id].AsObject();
+			JsonObject start = league2["start"] as JsonObject;
+			int play_mode = start == null ? 1 : (int)start["play_mode"];
 
-			int result = match.ContainsKey("result") ? int.Parse((string)match["result"]) : 0;
+			int result = match.ContainsKey("result") ? int.Parse((string)match["result"]) : ResultLose;
 			string score = match.ContainsKey("score") ? (string)match["score"] : (int)match["score_1p"] + "-" + (int)match["score_2p"];
-			bool win = result == 1 || result == 4;
-			bool draw = result == 2;
-			int gold = (int)div_m["reward_g_base"] * (win ? 2 : 1);
+			bool win = result == ResultWin || result == ResultPkWin;
+			int point = (int)div_m[result == ResultWin ? "point_win" : result == ResultDraw || result == ResultPkWin ? "point_draw" : "point_lose"];
+			int gold = (int)div_m["reward_g_base"] * (result == ResultWin ? 2 : 1);
 			long gold_before = (long)User["user"]["gold"];
 			if (!(bool)league2["counted"])
 			{
 				league2["counted"] = true;
-				row["now_win_point"] = (int)row["now_win_point"] + (int)div_m[win ? "point_win" : draw ? "point_draw" : "point_lose"];
+				row["now_win_point"] = (int)row["now_win_point"] + point;
 				row["best_win_point"] = Math.Max((int)row["best_win_point"], (int)row["now_win_point"]);
 				row["total_games"] = (int)row["total_games"] + 1;
-				string total = win ? "total_win" : draw ? "total_draw" : "total_lose";
+				string total = win ? "total_win" : result == ResultDraw ? "total_draw" : "total_lose";
 				row[total] = (int)row[total] + 1;
 				if ((int)row["now_win_point"] >= (int)div_m["promote_point"])
 				{
 					row["clear_flg"] = 1;
 				}
+				row["now_division_cnt"] = (int)row["now_division_cnt"] + 1;
+				if (!(league2["plays"] is JsonObject)) league2["plays"] = new JsonObject();
+				JsonObject plays = league2["plays"].AsObject();
+				plays[plays.Count.ToString()] = new JsonObject
+				{
+					["user_id"] = (int)User["user"]["user_id"],
+					["league_man_id"] = League2ManId(league_id, division_id, (int)row["now_division_cnt"]),
+					["result"] = result,
+					["result_score_str"] = score,
+					["win_point_get"] = point,
+				};
 				User["user"]["gold"] = gold_before + gold;
+				league2["last_result"] = CountResultExp(match, div_m);
 			}
 			else
 			{
 				gold_before -= gold;
 			}
-			return new JsonObject
+			JsonObject last = league2["last_result"].AsObject();
+			JsonObject result_data = new JsonObject
 			{
 				// League2ResultDataI; reward strings are "type,id,num" joined by '|' (RewardNode).
-				["league_result_data"] = new JsonObject
-				{
-					["user_id"] = (int)User["user"]["user_id"],
-					["league_man_id"] = League2ManId(league_id, division_id, (int)row["total_games"]),
-					["target_id"] = LeagueNpcId,
-					["target_type"] = 1,
-					["target_name"] = "CPU",
-					["target_lv"] = 1,
-					["result"] = result,
-					["score"] = score,
-					["pk_score"] = "",
-					["skill"] = "",
-					["reward_gold"] = gold + ",0,0",
-					["reward_fan"] = (int)div_m["reward_fan_base"] + ",0,0",
-					["reward_chara_exp"] = (int)div_m["reward_chara_exp_base"] + ",0,0",
-					["reward_favor"] = "",
-					["reward_join"] = (string)reward_m["reward_join"],
-					["reward_win"] = win ? (string)reward_m["reward_win"] : "",
-					["reward_championship"] = "",
-					["reward_event_join"] = "",
-					["reward_event_win"] = "",
-					["reward_event_championship"] = "",
-					["reward_event_special"] = "",
-					["reward_play_mode"] = "",
-					["boost_team_flg"] = 0,
-					["user_gold_str"] = gold_before + "," + (gold_before + gold),
-					["day_first_win_flg"] = 0,
-					["select_formation_id"] = 1,
-					["select_deck_id"] = 1,
-					["select_target_formation_id"] = 1,
-					["play_mode"] = 1,
-				},
+				["user_id"] = (int)User["user"]["user_id"],
+				["league_man_id"] = League2ManId(league_id, division_id, (int)row["now_division_cnt"]),
+				["target_id"] = LeagueNpcId,
+				["target_type"] = 1,
+				["target_name"] = "CPU",
+				["target_lv"] = 1,
+				["result"] = result,
+				["score"] = score,
+				["pk_score"] = PkScore(match),
+				["skill"] = "",
+				["reward_gold"] = gold + ",0,0",
+				["reward_fan"] = (int)div_m["reward_fan_base"] + ",0,0",
+				["reward_chara_exp"] = (int)div_m["reward_chara_exp_base"] + ",0,0",
+				["reward_favor"] = "",
+				["reward_join"] = (string)reward_m["reward_join"],
+				["reward_win"] = win ? (string)reward_m["reward_win"] : "",
+				["reward_championship"] = "",
+				["reward_event_join"] = "",
+				["reward_event_win"] = "",
+				["reward_event_championship"] = "",
+				["reward_event_special"] = "",
+				["reward_play_mode"] = play_mode == 0 ? (string)reward_m["reward_manual"] : play_mode == 1 ? (string)reward_m["reward_semi_auto"] : "",
+				["boost_team_flg"] = 0,
+				["user_gold_str"] = gold_before + "," + (gold_before + gold),
+				["day_first_win_flg"] = 0,
+				["select_formation_id"] = start == null || !start.ContainsKey("formation_id") ? 1 : (int)start["formation_id"],
+				["select_deck_id"] = 1,
+				["select_target_formation_id"] = 1,
+				["play_mode"] = play_mode,
+				["result_chara_info_str"] = last["chara_info_str"].DeepClone(),
+				["result_etc_data_json_str"] = last["etc_str"].DeepClone(),
+			};
+			JsonObject rental_point = RentalPoints();
+			return new JsonObject
+			{
+				["league_result_data"] = result_data,
 				["my_user_info_data"] = League2UserInfo(false),
 				["target_user_info_data"] = League2UserInfo(true),
 				["division_data_i"] = row.DeepClone(),
@@ -376,9 +416,9 @@ namespace GameServer
 				["rental_point_data"] = new JsonObject
 				{
 					["user_id"] = (int)User["user"]["user_id"],
-					["rental_point"] = 10,
-					["before_rental_point"] = 0,
-					["after_rental_point"] = 10,
+					["rental_point"] = (int)rental_point["after"],
+					["before_rental_point"] = (int)last["rental_before"],
+					["after_rental_point"] = (int)last["rental_after"],
 					["reward_last_id"] = 1,
 					["reward_last_time"] = "2015-01-01 00:00:00",
 					["reward_get_flg"] = 0,
@@ -389,7 +429,101 @@ namespace GameServer
 					["0"] = new JsonObject { ["reward_id"] = 1, ["reward_next_id"] = 1, ["reward_list"] = "2,13,1", ["max_rental_point"] = 100 },
 				},
 				["friend_data"] = new JsonObject { ["friend_num"] = (int)User["friend_num"], ["friend_max"] = 50, ["is_friend"] = 0 },
+				["user_data2"] = UserDataStr(),
 			};
+		}
+
+		// The user's rental points, kept in league2["rental_point"].
+		JsonObject RentalPoints()
+		{
+			if (!(User["league2"]["rental_point"] is JsonObject)) User["league2"]["rental_point"] = new JsonObject { ["after"] = 0 };
+			return User["league2"]["rental_point"].AsObject();
+		}
+
+		// PKManager.GetResultStr: "|is_enemy,kicker,keeper,is_goal|" a kick; the goals of each side, "ours-theirs".
+		static string PkScore(JsonObject match)
+		{
+			if (!match.ContainsKey("pk_result") || string.IsNullOrEmpty((string)match["pk_result"])) return "";
+			int[] goals = new int[2];
+			foreach (string kick in ((string)match["pk_result"]).Split(new[] { '|' }, StringSplitOptions.RemoveEmptyEntries))
+			{
+				string[] f = kick.Split(',');
+				if (f[3] == "1") goals[f[0] == "1" ? 1 : 0]++;
+			}
+			return goals[0] + "-" + goals[1];
+		}
+
+		// The players' and the owner's exp of the match the client reported (its play data's player_ary: who played,
+		// goals, fans), added to the user's state; League2ResultCharaInfoData's and League2ResultEtcData's strings.
+		JsonObject CountResultExp(JsonObject match, JsonObject div_m)
+		{
+			List<JsonObject> played = new List<JsonObject>();
+			string play_data_str = match.ContainsKey("play_data_str") ? (string)match["play_data_str"] : "";
+			if (!string.IsNullOrEmpty(play_data_str))
+			{
+				foreach (JsonNode p in JsonNode.Parse(play_data_str)["player_ary"].AsArray())
+				{
+					if (p != null && int.Parse(p["is_play_game"].ToString()) != 0) played.Add(p.AsObject());
+				}
+			}
+			JsonObject mvp = null;
+			foreach (JsonObject p in played)
+			{
+				if (mvp == null || MvpOrder(p) > MvpOrder(mvp)) mvp = p;
+			}
+			JsonObject nodes = new JsonObject();
+			bool rental_played = false;
+			foreach (JsonObject p in played)
+			{
+				bool rental = int.Parse(p["is_rental"].ToString()) != 0;
+				rental_played |= rental;
+				JsonObject chara = rental ? RentalChara() : User["boot"]["chara_data"][p["man_id"].ToString()].AsObject();
+				int before = (int)chara["exp"];
+				int after = rental ? before : before + (int)div_m["reward_chara_exp_base"];
+				if (!rental)
+				{
+					chara["exp"] = after;
+					chara["lv"] = Math.Min((int)chara["max_lv"], GrowLv("db/chara_grow_data_m.json", after));
+				}
+				nodes[nodes.Count.ToString()] = string.Join(",", (string)p["global_man_id"], (int)chara["chara_id"], (int)chara["pose"], (int)chara["costume"],
+					(int)chara["max_lv"], rental ? 1 : 0, p == mvp ? 1 : 0, 0, before, after, int.Parse(p["fan"].ToString()));
+			}
+			JsonObject user = User["user"].AsObject();
+			int exp_before = (int)user["exp"], lv_before = (int)user["owner_lv"];
+			user["exp"] = exp_before + (int)div_m["reward_owner_exp_base"];
+			user["owner_lv"] = GrowLv("db/user_grow_data_m.json", (int)user["exp"]);
+			JsonObject etc = new JsonObject
+			{
+				["ver"] = 1, ["before_lv"] = lv_before, ["after_lv"] = (int)user["owner_lv"],
+				["before_friend"] = (int)User["friend_num"], ["after_friend"] = (int)User["friend_num"],
+				["before_exp"] = exp_before, ["after_exp"] = (int)user["exp"],
+			};
+			JsonObject points = RentalPoints();
+			int rental_before = (int)points["after"];
+			points["after"] = rental_before + (rental_played ? RentalPointPerMatch : 0);
+			return new JsonObject
+			{
+				["chara_info_str"] = new JsonObject { ["n"] = nodes }.ToJsonString(),
+				["etc_str"] = etc.ToJsonString(),
+				["rental_before"] = rental_before,
+				["rental_after"] = (int)points["after"],
+			};
+		}
+
+		static long MvpOrder(JsonObject p)
+		{
+			return int.Parse(p["shoot_success_cnt"].ToString()) * 100000L + int.Parse(p["fan"].ToString());
+		}
+
+		// The level an exp total reaches in a grow master (rows of lv and the exp it starts at).
+		int GrowLv(string path, int exp)
+		{
+			int lv = 1;
+			foreach (JsonObject m in MasterRows(path))
+			{
+				if ((int)m["exp"] <= exp) lv = Math.Max(lv, (int)m["lv"]);
+			}
+			return lv;
 		}
 
 		// Main_League2Result.tmp_end_scene: the result has been seen; the league is free again.

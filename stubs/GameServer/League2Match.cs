@@ -233,14 +233,24 @@ namespace GameServer
 		}
 
 		// The end of the match: the result ("a-b" score, Def.RESULT_VAL_*, the shoot-out's kicks) is kept, the match is over.
+		// A skipped match (SubWnd_DivisionConfirm.ExeSkipSub) sends nothing: its goals are drawn from the match's
+		// seed, 0 to 3 a side, and a level score is a draw.
 		[Web("web/league2/exe_result_league_game.php")]
 		JsonObject ExeResultLeagueGame(Dictionary<string, string> req)
 		{
 			JsonObject match = LeagueMatch();
 			match["state"] = LeagueResult;
+			if (!req.ContainsKey("result"))
+			{
+				Random rand = new Random((int)match["rand_seed"] + (int)User["league2"]["divisions"][User["league2"]["league_id"] + "-" + User["league2"]["division_id"]]["total_games"]);
+				int ours = rand.Next(4), theirs = rand.Next(4);
+				match["result"] = (ours > theirs ? 1 : ours == theirs ? 2 : 0).ToString();
+				match["score"] = ours + "-" + theirs;
+			}
 			if (req.ContainsKey("result")) match["result"] = req["result"];
 			if (req.ContainsKey("score")) match["score"] = req["score"];
 			if (req.ContainsKey("pk_result")) match["pk_result"] = req["pk_result"];
+			if (req.ContainsKey("play_data_str")) match["play_data_str"] = req["play_data_str"];
 			return new JsonObject { ["result_success_flg"] = 1 };
 		}
 	}
