@@ -535,15 +535,21 @@ namespace GameServer
 			return new JsonObject { ["is_go_review"] = 0 };
 		}
 
-		// LeagueSettingDialog: the uniform colours (UNIFORM_COLOR_TYPE 0-6, all open here) and the user's pick,
-		// kept in User["league_setting"]; LeagueUserSettingDataI's string is "user_id<TAB>colour".
+		// LeagueSettingDialog: the uniform colours (UNIFORM_COLOR_TYPE 0-6: the first two open, one more for each
+		// division cleared) and the user's pick, kept in User["league_setting"]; LeagueUserSettingDataI's string is
+		// "user_id<TAB>colour".
 		[Web("web/league2/get_league_setting.php")]
 		JsonObject GetLeagueSetting(Dictionary<string, string> req)
 		{
+			int open = 2;
+			foreach (KeyValuePair<string, JsonNode> d in League2()["divisions"].AsObject())
+			{
+				open += (int)d.Value["clear_flg"];
+			}
 			JsonObject colours = new JsonObject();
 			for (int i = 0; i < 7; i++)
 			{
-				colours[i.ToString()] = new JsonObject { ["is_unlock"] = 1, ["uniform_color_type"] = i, ["msg"] = "" };
+				colours[i.ToString()] = new JsonObject { ["is_unlock"] = i < open ? 1 : 0, ["uniform_color_type"] = i, ["msg"] = i < open ? "" : "Clear a division" };
 			}
 			return new JsonObject
 			{

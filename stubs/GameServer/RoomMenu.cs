@@ -422,13 +422,18 @@ namespace GameServer
 		}
 
 		// NaviChara.LoadSerifData (the navigator of the owner room and the screens): serif_data by chara id, for each id
-		// asked its one line (blank) of place 18, the captain's word before a match (SubWnd_GameStarting).
+		// asked its one line (blank) of place 18, the captain's word before a match (SubWnd_GameStarting), and of place 11,
+		// the MVP's word after it (League2Result.SubWnd2).
 		[Web("web/chara/get_serif_data.php")]
 		JsonObject GetSerifData(Dictionary<string, string> req)
 		{
 			JsonObject serif = new JsonObject();
 			foreach (string id in req["chara_id"].Split(','))
-				serif[id] = new JsonObject { ["0"] = new JsonObject { ["serif_id"] = 1, ["chara_id"] = int.Parse(id), ["place"] = 18, ["rate"] = 1, ["serif"] = "" } };
+				serif[id] = new JsonObject
+				{
+					["0"] = new JsonObject { ["serif_id"] = 1, ["chara_id"] = int.Parse(id), ["place"] = 18, ["rate"] = 1, ["serif"] = "" },
+					["1"] = new JsonObject { ["serif_id"] = 2, ["chara_id"] = int.Parse(id), ["place"] = 11, ["rate"] = 1, ["serif"] = "" },
+				};
 			return new JsonObject { ["serif_data"] = serif };
 		}
 	}

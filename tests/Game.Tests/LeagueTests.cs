@@ -115,7 +115,8 @@ namespace Game.Tests
             RunUntil(() =>
             {
                 if ((shown = Shown(root.transform.Find(page), button)) != null) return true;
-                GameObject screen = Shown(root.transform, "TouchScreen");
+                // The MVP's word (LeagueCharaEffect) takes its taps on its own button.
+                GameObject screen = Shown(root.transform, "_button") ?? Shown(root.transform, "TouchScreen");
                 if (screen != null) Input.Tap(screen);
                 return false;
             });
@@ -157,6 +158,126 @@ namespace Game.Tests
             // The rental player is in the deck the match is played with (League2DeckNode.OWNER_ID_TYPE.RENTAL_USER).
             JsonArray nodes = JsonNode.Parse(sent["deck_data_json"])["node_list"].AsArray();
             Assert.Contains(nodes, n => (int)n["owner_id_type"] == (int)League2DeckNode.OWNER_ID_TYPE.RENTAL_USER);
+            // The match plays what was sent: the players in deck order (the rental one under its owner), the captain,
+            // the mode (manual, not picked otherwise); the start took the division's stamina.
+            List<StdChara.CharaDataEx> played = (List<StdChara.CharaDataEx>)typeof(LeagueGame2.LeagueGame2)
+                .GetField("_load_my_deck_chara_data_list", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Find<LeagueGame2.LeagueGame2>());
+            Assert.Equal(nodes.Where(n => (int)n["chara_man_id"] > 0).OrderBy(n => (int)n["deck_index"]).Select(n => (int)n["owner_user_id"] + "-" + (int)n["chara_man_id"]),
+                played.Select(c => c.GetGlobalManId()));
+            Assert.Equal(sent["captain_man_id"], played.Single(c => c._captain == 1)._man_id.ToString());
+            Assert.False(Find<LeagueGame2.LeagueGame2>().IsPlayMode_SemiAuto());
+            Assert.Equal(5 - division._use_act, UserData.GetMotivationNow(false));
+        }
+
+        // With less stamina than the division takes, its confirm offers the stamina window instead of the start.
+        [Fact]
+        public void NotEnoughStaminaOffersTheStaminaWindowAndStartsNothing()
+        {
+            GameServer.Server server = Boot();
+            Main_League2Select root = LoadSelect();
+            UserData.UpdSetUserData(new Dictionary<string, object> { { "motivation", 0 }, { "motivation_time", DateTime.Now.AddHours(1).ToString("yyyy-MM-dd HH:mm:ss") } });
+            try
+            {
+                League2DivisionOne row = Array.Find(UnityEngine.Object.FindObjectsOfType<League2DivisionOne>(), r => r.GetDivisionDataM() == root.GetDivisionDataM(1, 1));
+                Tap(row, "btn_challenge");
+                SubWnd_DivisionConfirm confirm = root.GetSubWndClass<SubWnd_DivisionConfirm>();
+                GameObject lack = null;
+                RunUntil(() => (lack = Shown(confirm.transform, "_case_lack_actionP")) != null);
+                Assert.Null(Shown(confirm.transform, "_case_can_play"));
+                Tap(lack.transform, "btn_game_start");
+                Assert.True(Find<MotivationManager>().gameObject.activeInHierarchy);
+                Assert.Null(server.User["league2"]["start"]);
+            }
+            finally
+            {
+                UserData.UpdSetUserData(new Dictionary<string, object> { { "motivation", 5 }, { "motivation_time", null } });
+            }
+        }
+
+        // The skip: once the division has a match played, its confirm offers the skip; the dialog spends a ticket and the
+        // skipped match's result opens with its animation.
+        [Fact]
+        public void SkipTicketSkipsTheMatchToItsResult()
+        {
+            GameServer.Server server = Boot();
+            LoadSelect();
+            server.User["league2"]["plays"] = new JsonObject
+            {
+                ["0"] = new JsonObject { ["user_id"] = 1001, ["league_man_id"] = "0000010101", ["result"] = 1, ["result_score_str"] = "1-0", ["win_point_get"] = 3 },
+            };
+            Main_League2Select root = LoadSelect();
+            League2DivisionOne row = Array.Find(UnityEngine.Object.FindObjectsOfType<League2DivisionOne>(), r => r.GetDivisionDataM() == root.GetDivisionDataM(1, 1));
+            Tap(row, "btn_challenge");
+            SubWnd_DivisionConfirm confirm = root.GetSubWndClass<SubWnd_DivisionConfirm>();
+            GameObject skip = null;
+            RunUntil(() => (skip = Shown(confirm.transform, "_case_can_skip")) != null);
+            Tap(skip.transform, "btn_gameskip");
+            GameObject dialog = null;
+            RunUntil(() => (dialog = Shown(confirm.transform, "DialogGameSkip")) != null);
+            Tap(dialog.transform, "btn_gameskip");
+
+            RunUntil(() => Application.loadedLevelName == "league2_result" && Started());
+            Assert.True(Find<Main_League2Result>().GetLeagueResultData().IsUseGameSkipTicket());
+            Assert.Equal(1, server.ItemNum("6"));
+            RunUntil(() => Find<SubWnd_GameSkipSSP>() != null && Find<SubWnd_GameSkipSSP>().gameObject.activeInHierarchy);
+        }
+
+        // Half time: the screen shows the first half the client saved; the auto fill sends the bench on, and the
+        // second half is played with it.
+        [Fact]
+        public void HalfTimeAutoFillPlaysTheBenchInTheSecondHalf()
+        {
+            GameServer.Server server = Boot();
+            LoadSelect();
+            JsonArray nodes = new JsonArray();
+            for (int i = 0; i < 14; i++)
+            {
+                nodes.Add(new JsonObject { ["deck_index"] = i, ["user_id"] = 1001, ["chara_man_id"] = i + 1, ["owner_user_id"] = 1001, ["owner_id_type"] = 0 });
+            }
+            server.User["league2"]["start"] = new JsonObject { ["play_mode"] = 1, ["captain_man_id"] = 1, ["formation_id"] = 1, ["node_list"] = nodes };
+            JsonObject tired = new JsonObject { ["global_man_id"] = "1001-1", ["stamina"] = "12", ["stamina_max"] = "50", ["exchange_order"] = -1, ["exchange_chara_man_id"] = "" };
+            server.User["league2_match"] = new JsonObject
+            {
+                ["state"] = 2, ["score_1p"] = 2, ["score_2p"] = 1, ["rand_seed"] = 1,
+                ["play_data_str"] = new JsonObject { ["player_ary"] = new JsonArray(tired) }.ToJsonString(),
+            };
+            FadeManager.Instance.LoadLevel("league_game_halftime");
+            Engine.Run(1);
+            RunUntil(() => Application.loadedLevelName == "league_game_halftime" && Started());
+            Team.HarfTimeEditManager halftime = Find<Team.HarfTimeEditManager>();
+            Assert.Equal("2", Shown(halftime.transform, "_dytext_player_score").GetComponent<TextUnit>()._text);
+
+            Engine.Exceptions = 0;
+            Engine.Run(300);
+            Tap(halftime, "_btn_auto");
+            Tap(halftime, "_btn_next");
+            RunUntil(() => Find<LeagueGame2.LeagueGame2>() != null && Started());
+            Assert.Equal(0, Engine.Exceptions);
+            Assert.True((int)nodes.Single(n => (int)n["chara_man_id"] == 12)["deck_index"] <= 10);
+            List<StdChara.CharaDataEx> played = (List<StdChara.CharaDataEx>)typeof(LeagueGame2.LeagueGame2)
+                .GetField("_load_my_deck_chara_data_list", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Find<LeagueGame2.LeagueGame2>());
+            Assert.Contains("1001-12", played.Take(11).Select(c => c.GetGlobalManId()));
+        }
+
+        // The league setting (the global menu's settings window): a locked uniform says why; the picked one is saved.
+        [Fact]
+        public void LeagueSettingSavesThePickedUniform()
+        {
+            GameServer.Server server = Boot();
+            LoadSelect();
+            const string menu = "MenuVer5Canvas(Clone)/MenuVer5(Clone)/";
+            const string uniforms = menu + "SubMenu/MenuWindowSetting(Clone)/LeagueSettingDialog(Clone)/Window/Dialog_setting/Dialog0/Dialog/";
+            foreach (string button in new[] { "MenuVer5Canvas(Clone)/HiddenFooterCommon(Clone)/bar_black/footerButton_menu", menu + "MenuFooter/FooterMenu_bg/button_other",
+                menu + "SubMenu/MenuWindowOther(Clone)/window/button_setting", menu + "SubMenu/MenuWindowSetting(Clone)/window/button_leagueSetting", uniforms + "setting_uniform/buttons/uniform_04" })
+            {
+                RunUntil(() => GameObject.Find(button) != null);
+                NewPlayer.Tap(button);
+            }
+            Assert.Equal("Clear a division", GameObject.Find(uniforms + "setting_uniform/buttons/uniform_04/lock_tips/text").GetComponent<TextUnit>()._text);
+            NewPlayer.Tap(uniforms + "setting_uniform/buttons/uniform_01");
+            NewPlayer.Tap(uniforms + "btn_submit");
+            RunUntil(() => server.User["league_setting"] != null);
+            Assert.Equal(1, (int)server.User["league_setting"]["uniform_color_type"]);
         }
 
         // What the select screen's row of a division offers: the one of its cases that shows.
@@ -203,7 +324,9 @@ namespace Game.Tests
             server.User["league2"]["counted"] = false;
             server.User["league2_match"] = new System.Text.Json.Nodes.JsonObject
             {
-                ["state"] = 5, ["score_1p"] = 2, ["score_2p"] = 1, ["result"] = "1", ["score"] = "2-1", ["rand_seed"] = 1, ["play_data_str"] = "",
+                ["state"] = 5, ["score_1p"] = 2, ["score_2p"] = 1, ["result"] = "1", ["score"] = "2-1", ["rand_seed"] = 1,
+                // Who played (the client's player_ary): man 1 with both goals, man 2 with more fans, the rental player.
+                ["play_data_str"] = new JsonObject { ["player_ary"] = new JsonArray(Played("1001-1", 1, 0, 2, 30), Played("1001-2", 2, 0, 0, 50), Played("9002-1", 1, 1, 0, 10)) }.ToJsonString(),
             };
 
             Application.LoadLevel("league2_result");
@@ -224,6 +347,12 @@ namespace Game.Tests
             long[] gold = result.GetUserGoldAry();
             Assert.Equal(gold[0] + 200, gold[1]);
             Assert.Equal(3, root.GetDivisionDataI()._now_win_point);
+            // The players' exp page and the MVP (the goals first), the owner's exp (the division's reward bases).
+            List<League2ResultCharaInfoData.Node> charas = root.GetLeagueResultCharaInfoNodeList();
+            Assert.Equal(new[] { "1001-1", "1001-2", "9002-1" }, charas.Select(c => c.GetGlobalManId()));
+            Assert.Equal("1001-1", charas.Single(c => c.IsMvp()).GetGlobalManId());
+            Assert.Equal(10, charas[1].GetAfterExp() - charas[1].GetBeforExp());
+            Assert.Equal(10, root.GetLeagueResultEtcData().GetAfterOwnerExp() - root.GetLeagueResultEtcData().GetBeforeOwnerExp());
 
             // The pages (score and takings, the players' exp, the rewards, the rental owner), each tapped through to its
             // button; the last one's goes back to select.
@@ -233,6 +362,39 @@ namespace Game.Tests
             }
             Input.Tap(TapThrough(root, "FriendRequestSet 2", "btn_go_league"));
             RunUntil(() => Application.loadedLevelName == "league2_select");
+        }
+
+        static JsonObject Played(string global_man_id, int man_id, int is_rental, int goals, int fan)
+        {
+            return new JsonObject
+            {
+                ["global_man_id"] = global_man_id, ["man_id"] = man_id, ["is_rental"] = is_rental, ["is_play_game"] = 3,
+                ["shoot_success_cnt"] = goals, ["fan"] = fan,
+            };
+        }
+
+        // A shoot-out win: the result shows the shoot-out's goals, and it is counted as the screen counts it (SubWnd1:
+        // 1 win point, the draw's), with the gold not doubled.
+        [Fact]
+        public void ShootOutWinCountsTheDrawsPointAndGold()
+        {
+            GameServer.Server server = Boot();
+            LoadSelect();
+            server.User["league2"]["counted"] = false;
+            server.User["league2_match"] = new JsonObject
+            {
+                ["state"] = 5, ["score_1p"] = 1, ["score_2p"] = 1, ["result"] = "4", ["score"] = "1-1", ["rand_seed"] = 1, ["play_data_str"] = "",
+                ["pk_result"] = "|0,1,1001,1||1,1001,1,0||0,2,1001,1||1,1002,1,1|",
+            };
+            Application.LoadLevel("league2_result");
+            Engine.Run(1);
+            RunUntil(() => Application.loadedLevelName == "league2_result" && Started());
+            Main_League2Result root = Find<Main_League2Result>();
+            League2ResultDataI result = root.GetLeagueResultData();
+            Assert.True(result.IsPKResult() && result.IsWinResult());
+            Assert.Equal(new[] { 2, 1 }, result.GetPKScoreValAry());
+            Assert.Equal(1, root.GetDivisionDataI()._now_win_point);
+            Assert.Equal(100, Common.GetCalcSum(result.GetRewardGoldAry()));
         }
 
         // A reply with an error code: the game's error panel opens with the server's message.

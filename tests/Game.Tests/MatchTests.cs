@@ -56,6 +56,31 @@ public class MatchTests
 		Assert.Equal(goals_1p > goals_2p ? Def.RESULT_VAL_PK_WIN : Def.RESULT_VAL_PK_LOSE, result);
 	}
 
+	// The substitution window (a touch on the field map) opens on the players and the bench, with nothing picked.
+	[Fact]
+	public void The_substitution_window_opens_on_the_players_and_the_bench()
+	{
+		Engine.Reset();
+		Application.dataRoot = Path.Combine(Path.GetTempPath(), "match-tests-" + Guid.NewGuid().ToString("N"));
+		GameServer.Server server = new GameServer.Server();
+		server.Start();
+		Common.DomainServerURL = server.Url;
+		SceneTable.Fill();
+		Application.LoadLevel("_common");
+		Assert.True(RunUntil(() => Application.loadedLevelName == "title", 6000));
+		FadeManager.Instance.LoadLevel(LeagueGame2.LeagueGame2.GetSceneName());
+		Assert.True(RunUntil(() => GameObject.Find("LeagueGame2/_main_ui/Footer/FieldMap/touchArea_left") != null, 6000));
+		Engine.Exceptions = 0;
+		Assert.True(RunUntil(() =>
+		{
+			Input.Tap(GameObject.Find("LeagueGame2/_main_ui/Footer/FieldMap/touchArea_left"));
+			return GameObject.Find("ConfirmMemberChange(Clone)/Bench/0") != null;
+		}, 3000));
+		Engine.Run(60);
+		Assert.Equal(0, Engine.Exceptions);
+		Assert.Null(((MemberChange)UnityEngine.Object.FindObjectOfType(typeof(MemberChange))).select_field);
+	}
+
 	static LeagueGame2.LeagueGame2 NewLeague(int seed)
 	{
 		LeagueGame2.LeagueGame2 league = new GameObject("LeagueGame2").AddComponent<LeagueGame2.LeagueGame2>();
