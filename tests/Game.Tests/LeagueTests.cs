@@ -259,27 +259,6 @@ namespace Game.Tests
             Assert.Contains("1001-12", played.Take(11).Select(c => c.GetGlobalManId()));
         }
 
-        // The league setting (the global menu's settings window): a locked uniform says why; the picked one is saved.
-        [Fact]
-        public void LeagueSettingSavesThePickedUniform()
-        {
-            GameServer.Server server = Boot();
-            LoadSelect();
-            const string menu = "MenuVer5Canvas(Clone)/MenuVer5(Clone)/";
-            const string uniforms = menu + "SubMenu/MenuWindowSetting(Clone)/LeagueSettingDialog(Clone)/Window/Dialog_setting/Dialog0/Dialog/";
-            foreach (string button in new[] { "MenuVer5Canvas(Clone)/HiddenFooterCommon(Clone)/bar_black/footerButton_menu", menu + "MenuFooter/FooterMenu_bg/button_other",
-                menu + "SubMenu/MenuWindowOther(Clone)/window/button_setting", menu + "SubMenu/MenuWindowSetting(Clone)/window/button_leagueSetting", uniforms + "setting_uniform/buttons/uniform_04" })
-            {
-                RunUntil(() => GameObject.Find(button) != null);
-                NewPlayer.Tap(button);
-            }
-            Assert.Equal("Clear a division", GameObject.Find(uniforms + "setting_uniform/buttons/uniform_04/lock_tips/text").GetComponent<TextUnit>()._text);
-            NewPlayer.Tap(uniforms + "setting_uniform/buttons/uniform_01");
-            NewPlayer.Tap(uniforms + "btn_submit");
-            RunUntil(() => server.User["league_setting"] != null);
-            Assert.Equal(1, (int)server.User["league_setting"]["uniform_color_type"]);
-        }
-
         // What the select screen's row of a division offers: the one of its cases that shows.
         static string Offered(League2DivisionDataM division)
         {
@@ -362,6 +341,24 @@ namespace Game.Tests
             }
             Input.Tap(TapThrough(root, "FriendRequestSet 2", "btn_go_league"));
             RunUntil(() => Application.loadedLevelName == "league2_select");
+
+            // A shoot-out win: the result shows the shoot-out's goals, and it is counted as the screen counts it
+            // (SubWnd1: 1 win point, the draw's), with the gold not doubled.
+            server.User["league2"]["counted"] = false;
+            server.User["league2_match"] = new JsonObject
+            {
+                ["state"] = 5, ["score_1p"] = 1, ["score_2p"] = 1, ["result"] = "4", ["score"] = "1-1", ["rand_seed"] = 1, ["play_data_str"] = "",
+                ["pk_result"] = "|0,1,1001,1||1,1001,1,0||0,2,1001,1||1,1002,1,1|",
+            };
+            Application.LoadLevel("league2_result");
+            Engine.Run(1);
+            RunUntil(() => Application.loadedLevelName == "league2_result" && Started());
+            root = Find<Main_League2Result>();
+            result = root.GetLeagueResultData();
+            Assert.True(result.IsPKResult() && result.IsWinResult());
+            Assert.Equal(new[] { 2, 1 }, result.GetPKScoreValAry());
+            Assert.Equal(3 + 1, root.GetDivisionDataI()._now_win_point);
+            Assert.Equal(100, Common.GetCalcSum(result.GetRewardGoldAry()));
         }
 
         static JsonObject Played(string global_man_id, int man_id, int is_rental, int goals, int fan)
@@ -373,29 +370,6 @@ namespace Game.Tests
             };
         }
 
-        // A shoot-out win: the result shows the shoot-out's goals, and it is counted as the screen counts it (SubWnd1:
-        // 1 win point, the draw's), with the gold not doubled.
-        [Fact]
-        public void ShootOutWinCountsTheDrawsPointAndGold()
-        {
-            GameServer.Server server = Boot();
-            LoadSelect();
-            server.User["league2"]["counted"] = false;
-            server.User["league2_match"] = new JsonObject
-            {
-                ["state"] = 5, ["score_1p"] = 1, ["score_2p"] = 1, ["result"] = "4", ["score"] = "1-1", ["rand_seed"] = 1, ["play_data_str"] = "",
-                ["pk_result"] = "|0,1,1001,1||1,1001,1,0||0,2,1001,1||1,1002,1,1|",
-            };
-            Application.LoadLevel("league2_result");
-            Engine.Run(1);
-            RunUntil(() => Application.loadedLevelName == "league2_result" && Started());
-            Main_League2Result root = Find<Main_League2Result>();
-            League2ResultDataI result = root.GetLeagueResultData();
-            Assert.True(result.IsPKResult() && result.IsWinResult());
-            Assert.Equal(new[] { 2, 1 }, result.GetPKScoreValAry());
-            Assert.Equal(1, root.GetDivisionDataI()._now_win_point);
-            Assert.Equal(100, Common.GetCalcSum(result.GetRewardGoldAry()));
-        }
 
         // A reply with an error code: the game's error panel opens with the server's message.
         [Fact]

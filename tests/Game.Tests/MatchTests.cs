@@ -21,7 +21,8 @@ public class MatchTests
 
 	// The match as the game reaches it: "_common" sets the game up and goes on to the title, the fade manager loads
 	// league_game2, whose start reply comes from the server stand-in; both halves play with every command chosen by
-	// the AI (semi-auto), and the end hands over to league2_result.
+	// the AI (semi-auto), and the end hands over to league2_result. On the way, the substitution window (a touch on
+	// the field map) opens on the players and the bench with nothing picked, and closes again.
 	[Fact]
 	public void A_whole_match_plays_to_the_result_and_the_result_sent_is_the_goals_scored()
 	{
@@ -36,6 +37,15 @@ public class MatchTests
 		Engine.Exceptions = 0;
 		UnityEngine.Random.seed = 1;	// this seed: a goal each (1-1), then the shoot-out
 		FadeManager.Instance.LoadLevel(LeagueGame2.LeagueGame2.GetSceneName());
+		Assert.True(RunUntil(() =>
+		{
+			GameObject field = GameObject.Find("LeagueGame2/_main_ui/Footer/FieldMap/touchArea_left");
+			if (field != null) Input.Tap(field);
+			return GameObject.Find("ConfirmMemberChange(Clone)/Bench/0") != null;
+		}, 6000));
+		Engine.Run(60);
+		Assert.Null(((MemberChange)UnityEngine.Object.FindObjectOfType(typeof(MemberChange))).select_field);
+		Input.Tap(GameObject.Find("ConfirmMemberChange(Clone)/Close"));
 		Assert.True(RunUntil(() => Application.loadedLevelName == "league2_result", 60000), "the match reaches its result");
 		Assert.Equal(0, Engine.Exceptions);
 
@@ -54,31 +64,6 @@ public class MatchTests
 		int goals_1p = kicks.Count(k => k[0] == "0" && k[3] == "1"), goals_2p = kicks.Count(k => k[0] == "1" && k[3] == "1");
 		Assert.NotEqual(goals_1p, goals_2p);
 		Assert.Equal(goals_1p > goals_2p ? Def.RESULT_VAL_PK_WIN : Def.RESULT_VAL_PK_LOSE, result);
-	}
-
-	// The substitution window (a touch on the field map) opens on the players and the bench, with nothing picked.
-	[Fact]
-	public void The_substitution_window_opens_on_the_players_and_the_bench()
-	{
-		Engine.Reset();
-		Application.dataRoot = Path.Combine(Path.GetTempPath(), "match-tests-" + Guid.NewGuid().ToString("N"));
-		GameServer.Server server = new GameServer.Server();
-		server.Start();
-		Common.DomainServerURL = server.Url;
-		SceneTable.Fill();
-		Application.LoadLevel("_common");
-		Assert.True(RunUntil(() => Application.loadedLevelName == "title", 6000));
-		FadeManager.Instance.LoadLevel(LeagueGame2.LeagueGame2.GetSceneName());
-		Assert.True(RunUntil(() => GameObject.Find("LeagueGame2/_main_ui/Footer/FieldMap/touchArea_left") != null, 6000));
-		Engine.Exceptions = 0;
-		Assert.True(RunUntil(() =>
-		{
-			Input.Tap(GameObject.Find("LeagueGame2/_main_ui/Footer/FieldMap/touchArea_left"));
-			return GameObject.Find("ConfirmMemberChange(Clone)/Bench/0") != null;
-		}, 3000));
-		Engine.Run(60);
-		Assert.Equal(0, Engine.Exceptions);
-		Assert.Null(((MemberChange)UnityEngine.Object.FindObjectOfType(typeof(MemberChange))).select_field);
 	}
 
 	static LeagueGame2.LeagueGame2 NewLeague(int seed)
