@@ -381,8 +381,10 @@ namespace UnityEngine
             foreach (MonoBehaviour b in all)
                 if (Runs(b) && b.started) Send(b, "Update");
             StepCoroutines(false);
+            Animator.Step();
             foreach (MonoBehaviour b in all)
                 if (Runs(b) && b.started) Send(b, "LateUpdate");
+            GUI.buttons.Clear();
             foreach (MonoBehaviour b in all)
                 if (Runs(b) && b.started) Send(b, "OnGUI");
             StepCoroutines(true);
