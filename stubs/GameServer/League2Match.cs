@@ -55,6 +55,11 @@ namespace GameServer
 				state = LeagueSecondHalf;
 				match["state"] = state;
 			}
+			// The line-up exe_start_league kept (the tutorial's match has none: the user's players).
+			JsonObject start = User["league2"] == null ? null : User["league2"]["start"] as JsonObject;
+			int play_mode = start == null ? 1 : (int)start["play_mode"];
+			int formation_id = start == null || !start.ContainsKey("formation_id") ? 1 : (int)start["formation_id"];
+			JsonObject my_deck = start == null || !start.ContainsKey("node_list") ? LeagueDeck((int)User["user"]["user_id"], 0) : LineUp(start);
 			return new JsonObject
 			{
 				// League2GameData fields (Common.SetMemberValue_fromMetaObj); play_mode 1 = SEMIAUTO.
@@ -64,17 +69,17 @@ namespace GameServer
 					["league_man_id"] = LeagueManId,
 					["league_key_id"] = 1,
 					["state"] = state,
-					["play_mode"] = 1,
+					["play_mode"] = play_mode,
 					["select_deck_id"] = 1,
-					["select_formation_id"] = 1,
+					["select_formation_id"] = formation_id,
 					["select_target_formation_id"] = 1,
 					["target_uniform_color_type"] = 2,
 					["target_team_name"] = "CPU",
 					["play_data_str"] = (string)match["play_data_str"],
 				},
-				["my_formation_data"] = LeagueFormation(),
-				["target_formation_data"] = LeagueFormation(),
-				["my_deck_chara_data_ex_meta_ary"] = LeagueDeck((int)User["user"]["user_id"], 0),
+				["my_formation_data"] = LeagueFormation(formation_id),
+				["target_formation_data"] = LeagueFormation(1),
+				["my_deck_chara_data_ex_meta_ary"] = my_deck,
 				["tgt_deck_chara_data_ex_meta_ary"] = LeagueDeck(0, 1000),
 				["league_info_data"] = new JsonObject
 				{
@@ -84,7 +89,7 @@ namespace GameServer
 					["league_bg_id"] = 1,
 				},
 				["league_man_id"] = LeagueManId,
-				["game_play_mode"] = 1,	// LeagueGame2.LEAGUE_PLAY_MODE.SEMI_AUTO: every command is chosen by the AI
+				["game_play_mode"] = play_mode,	// LeagueGame2.LEAGUE_PLAY_MODE: 0 manual, 1 semi-auto (the AI picks every command)
 				["league_ai_lv"] = 1,
 				["league_ai_skill_use_per"] = 10,
 				["stamina_rate_1p"] = 100,
@@ -98,22 +103,54 @@ namespace GameServer
 			};
 		}
 
-		// LeagueGame2.GetFormationPosAry_Test: the eleven places of formation 1 (4-4-2, as in formation_data_m), "lpos1" the keeper.
-		static readonly string[] FormationPos = { "GK", "DF", "DF", "DF", "DF", "MF", "MF", "MF", "MF", "FW", "FW" };
-		static readonly int[] FormationX = { 50, 15, 38, 62, 85, 15, 38, 62, 85, 38, 62 };
-		static readonly int[] FormationY = { 5, 25, 22, 22, 25, 55, 50, 50, 55, 80, 80 };
-
-		static JsonObject LeagueFormation()
+		// LeagueGame2.GetFormationPosAry_Test: the eleven places of the formation (formation_data_m's lposN, posN_x,
+		// posN_y), "lpos1" the keeper.
+		JsonObject LeagueFormation(int formation_id)
 		{
-			JsonObject formation = new JsonObject { ["formation_id"] = 1 };
-			for (int i = 0; i < 11; i++)
+			JsonObject formation = new JsonObject { ["formation_id"] = formation_id };
+			foreach (JsonObject m in MasterRows("db/formation_data_m.json"))
 			{
-				formation["lpos" + (i + 1)] = new JsonObject
+				if ((int)m["formation_id"] != formation_id) continue;
+				for (int i = 0; i < 11; i++)
 				{
-					["postion"] = FormationPos[i], ["x"] = FormationX[i], ["y"] = FormationY[i], ["position_index"] = i,
-				};
+					formation["lpos" + (i + 1)] = new JsonObject
+					{
+						["postion"] = (string)m["lpos" + (i + 1)], ["x"] = (int)m["pos" + (i + 1) + "_x"], ["y"] = (int)m["pos" + (i + 1) + "_y"], ["position_index"] = i,
+					};
+				}
 			}
 			return formation;
+		}
+
+		// The match's players from the nodes sent, by deck place (the match puts the k-th starter at lpos(k + 1)),
+		// the bench after them; empty places (man id -1) left out. The user's
+		// own players from the boot data, the rental player (owner_id_type 1) under its owner's id; the captain
+		// is the one sent.
+		JsonObject LineUp(JsonObject start)
+		{
+			List<JsonNode> nodes = new List<JsonNode>(start["node_list"].AsArray());
+			nodes.Sort((a, b) => (int)a["deck_index"] - (int)b["deck_index"]);
+			JsonObject deck = new JsonObject();
+			foreach (JsonNode n in nodes)
+			{
+				int man_id = (int)n["chara_man_id"];
+				if (man_id <= 0) continue;
+				JsonObject row;
+				if ((int)n["owner_id_type"] == 1)
+				{
+					row = RentalChara();
+					row["user_id"] = (int)n["owner_user_id"];
+				}
+				else
+				{
+					row = User["boot"]["chara_data"][man_id.ToString()].DeepClone().AsObject();
+					row["captain"] = man_id == (int)start["captain_man_id"] ? 1 : 0;
+					row["proper"] = new JsonObject { ["total"] = Proper() };
+				}
+				row["man_id"] = man_id;
+				deck[deck.Count.ToString()] = row;
+			}
+			return deck;
 		}
 
 		// LeagueUtil.CreateLeagueManId: league type 00 (NORMAL), league 0001, division 01, count 01.
@@ -148,6 +185,25 @@ namespace GameServer
 			return total;
 		}
 
+		// HarfTimeEditManager.UpdateDeckData: the line-up for the second half as global man ids ("owner-man"), the
+		// starters by deck place, then the bench; the kept line-up's places are set from it.
+		[Web("web/deck/exe_update_deck_harftime.php")]
+		JsonObject ExeUpdateDeckHarftime(Dictionary<string, string> req)
+		{
+			JsonObject start = User["league2"]["start"].AsObject();
+			List<string> starters = new List<string>(req["deck_man_id_ary"].Split(','));
+			List<string> bench = new List<string>(req["bench_man_id_ary"].Split(','));
+			int empty = starters.Count + bench.Count;
+			foreach (JsonNode n in start["node_list"].AsArray())
+			{
+				string id = (int)n["owner_user_id"] + "-" + (int)n["chara_man_id"];
+				if ((int)n["chara_man_id"] <= 0) n["deck_index"] = empty++;
+				else if (starters.Contains(id)) n["deck_index"] = starters.IndexOf(id);
+				else if (bench.Contains(id)) n["deck_index"] = 11 + bench.IndexOf(id);
+			}
+			return new JsonObject();
+		}
+
 		// Fire-and-forget save of the match state (LeagueGame2.SendSaveData_forMetaObj).
 		[Web("web/league2/exe_save_league.php")]
 		JsonObject ExeSaveLeague(Dictionary<string, string> req)
@@ -177,14 +233,24 @@ namespace GameServer
 		}
 
 		// The end of the match: the result ("a-b" score, Def.RESULT_VAL_*, the shoot-out's kicks) is kept, the match is over.
+		// A skipped match (SubWnd_DivisionConfirm.ExeSkipSub) sends nothing: its goals are drawn from the match's
+		// seed, 0 to 3 a side, and a level score is a draw.
 		[Web("web/league2/exe_result_league_game.php")]
 		JsonObject ExeResultLeagueGame(Dictionary<string, string> req)
 		{
 			JsonObject match = LeagueMatch();
 			match["state"] = LeagueResult;
+			if (!req.ContainsKey("result"))
+			{
+				Random rand = new Random((int)match["rand_seed"] + (int)User["league2"]["divisions"][User["league2"]["league_id"] + "-" + User["league2"]["division_id"]]["total_games"]);
+				int ours = rand.Next(4), theirs = rand.Next(4);
+				match["result"] = (ours > theirs ? 1 : ours == theirs ? 2 : 0).ToString();
+				match["score"] = ours + "-" + theirs;
+			}
 			if (req.ContainsKey("result")) match["result"] = req["result"];
 			if (req.ContainsKey("score")) match["score"] = req["score"];
 			if (req.ContainsKey("pk_result")) match["pk_result"] = req["pk_result"];
+			if (req.ContainsKey("play_data_str")) match["play_data_str"] = req["play_data_str"];
 			return new JsonObject { ["result_success_flg"] = 1 };
 		}
 	}

@@ -21,7 +21,8 @@ public class MatchTests
 
 	// The match as the game reaches it: "_common" sets the game up and goes on to the title, the fade manager loads
 	// league_game2, whose start reply comes from the server stand-in; both halves play with every command chosen by
-	// the AI (semi-auto), and the end hands over to league2_result.
+	// the AI (semi-auto), and the end hands over to league2_result. On the way, the substitution window (a touch on
+	// the field map) opens on the players and the bench with nothing picked, and closes again.
 	[Fact]
 	public void A_whole_match_plays_to_the_result_and_the_result_sent_is_the_goals_scored()
 	{
@@ -36,6 +37,15 @@ public class MatchTests
 		Engine.Exceptions = 0;
 		UnityEngine.Random.seed = 1;	// this seed: a goal each (1-1), then the shoot-out
 		FadeManager.Instance.LoadLevel(LeagueGame2.LeagueGame2.GetSceneName());
+		Assert.True(RunUntil(() =>
+		{
+			GameObject field = GameObject.Find("LeagueGame2/_main_ui/Footer/FieldMap/touchArea_left");
+			if (field != null) Input.Tap(field);
+			return GameObject.Find("ConfirmMemberChange(Clone)/Bench/0") != null;
+		}, 6000));
+		Engine.Run(60);
+		Assert.Null(((MemberChange)UnityEngine.Object.FindObjectOfType(typeof(MemberChange))).select_field);
+		Input.Tap(GameObject.Find("ConfirmMemberChange(Clone)/Close"));
 		Assert.True(RunUntil(() => Application.loadedLevelName == "league2_result", 60000), "the match reaches its result");
 		Assert.Equal(0, Engine.Exceptions);
 
