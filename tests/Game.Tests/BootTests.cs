@@ -65,13 +65,13 @@ namespace Game.Tests
 
         static bool Active(string path)
         {
-            return GameObject.Find(path) != null;
+            return global::Start.Program.Active(path) != null;
         }
 
         // The text a screen object shows (TextUnit and the UI texts have a "text").
         static string Text(string path)
         {
-            foreach (Component c in GameObject.Find(path).GetComponents<Component>())
+            foreach (Component c in global::Start.Program.Active(path).GetComponents<Component>())
             {
                 PropertyInfo text = c.GetType().GetProperty("text", typeof(string));
                 if (text != null) return (string)text.GetValue(c);
@@ -342,9 +342,9 @@ namespace Game.Tests
             BootToOwnerRoom();
             LoadLevel("setting");
             // The music bar pressed at 30 % of its length; the sound effects' "on" icon (its "off" icon shows in its place).
-            Vector3 min = Camera.main.WorldToScreenPoint(GameObject.Find("SettingManager/Bgm/_min").transform.position);
-            Vector3 max = Camera.main.WorldToScreenPoint(GameObject.Find("SettingManager/Bgm/_max").transform.position);
-            Input.Tap(GameObject.Find("SettingManager/_control_icon_list0"), Vector3.Lerp(min, max, 0.3f));
+            Vector3 min = Camera.main.WorldToScreenPoint(global::Start.Program.Active("SettingManager/Bgm/_min").transform.position);
+            Vector3 max = Camera.main.WorldToScreenPoint(global::Start.Program.Active("SettingManager/Bgm/_max").transform.position);
+            Input.Tap(global::Start.Program.Active("SettingManager/_control_icon_list0"), Vector3.Lerp(min, max, 0.3f));
             Tap("SettingManager/_control_icon_list1/_sound_icon_on");
             Assert.Equal("3", Text("SettingManager/_control_icon_list0/_volume_level_text"));
             Assert.True(Active("SettingManager/_control_icon_list1/_sound_icon_off"));

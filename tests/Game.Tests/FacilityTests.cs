@@ -83,7 +83,7 @@ namespace Game.Tests
 		// The n-th active child (from 0), as the start's "name#n" picks a row.
 		static GameObject Child(string path, int n)
 		{
-			foreach (Transform child in GameObject.Find(path).transform)
+			foreach (Transform child in global::Start.Program.Active(path).transform)
 			{
 				if (child.gameObject.activeSelf && n-- == 0) return child.gameObject;
 			}
@@ -92,7 +92,7 @@ namespace Game.Tests
 
 		static string Text(string path)
 		{
-			return GameObject.Find(path).GetComponent<TextUnit>()._text;
+			return global::Start.Program.Active(path).GetComponent<TextUnit>()._text;
 		}
 
 		static int Gold() { return int.Parse(server.User["user"]["gold"].ToString()); }
@@ -124,7 +124,7 @@ namespace Game.Tests
 			Tap("ManageManager/_manage_view_dialog/Dialog/manage_btn");
 			Assert.True(RunUntil(() => server.User["manage"]["build"]["0"]["build_end_time"] != null, 600), "exe_manage_extend " + last);
 			Assert.Equal(6000, Gold());
-			Assert.True(RunUntil(() => GameObject.Find(Left + "manage_type(３つから１つを選択)/company/underconstruction") != null, 300), "under construction");
+			Assert.True(RunUntil(() => global::Start.Program.Active(Left + "manage_type(３つから１つを選択)/company/underconstruction") != null, 300), "under construction");
 			Assert.True(RunUntil(() => Text(Left + "manage_type(３つから１つを選択)/company/underconstruction/_dytext_underconstruction_time") == "0:20", 300), "20 minutes to build");
 			Assert.Equal("6,000", Text("ManageManager/_right_area/_dytext_gold"));
 			Assert.Equal(0, Engine.Exceptions);
@@ -134,7 +134,7 @@ namespace Game.Tests
 		public void Management_offers_no_upgrade_the_gold_does_not_cover()
 		{
 			Manage(3999);
-			Assert.Null(GameObject.Find(Left + "btn_extent(お金が足りてて工事中でない)"));
+			Assert.Null(global::Start.Program.Active(Left + "btn_extent(お金が足りてて工事中でない)"));
 			Assert.Equal("4,000G", Text(Left + "cannnot_extent(お金が足りない)/_dytext_cost"));
 			Assert.Null(server.User["manage"]["build"]["0"]["build_end_time"]);
 			Assert.Equal(0, Engine.Exceptions);
@@ -160,7 +160,7 @@ namespace Game.Tests
 			Tap("TreatmentManager/_dialog_obj/_case_enough_hearts/btn_reselect");
 			Assert.True(RunUntil(() => (int)server.User["boot"]["chara_data"]["25"]["injury"] == 0, 600), "exe_treatment " + last);
 			Assert.Equal(2998, server.ItemNum("1"));
-			Assert.True(RunUntil(() => GameObject.Find("TreatmentManager/_treatment_injury_list").transform.childCount == 1, 300), "one injured player left");
+			Assert.True(RunUntil(() => global::Start.Program.Active("TreatmentManager/_treatment_injury_list").transform.childCount == 1, 300), "one injured player left");
 			Assert.Equal(0, Engine.Exceptions);
 		}
 
@@ -168,8 +168,8 @@ namespace Game.Tests
 		public void Treatment_without_the_hearts_offers_the_shop_instead()
 		{
 			Treatment(1);
-			Assert.NotNull(GameObject.Find("TreatmentManager/_dialog_obj/_case_lack_hearts"));
-			Assert.Null(GameObject.Find("TreatmentManager/_dialog_obj/_case_enough_hearts"));
+			Assert.NotNull(global::Start.Program.Active("TreatmentManager/_dialog_obj/_case_lack_hearts"));
+			Assert.Null(global::Start.Program.Active("TreatmentManager/_dialog_obj/_case_enough_hearts"));
 			Assert.Equal(2, (int)server.User["boot"]["chara_data"]["25"]["injury"]);
 			server.SetItemNum("1", 3000);
 			Assert.Equal(0, Engine.Exceptions);
@@ -250,7 +250,7 @@ namespace Game.Tests
 			Mixer(4);
 			Tap("SkillMixerManager/_mix_btn");
 			Engine.Run(60);
-			Assert.Null(GameObject.Find("SkillMixerManager/_composition_dialog/_get_skill_name_text"));
+			Assert.Null(global::Start.Program.Active("SkillMixerManager/_composition_dialog/_get_skill_name_text"));
 			Assert.Equal(3, server.ItemNum("201"));
 			Assert.Equal(0, Engine.Exceptions);
 		}
@@ -293,7 +293,7 @@ namespace Game.Tests
 		{
 			ValsaTia.ValsaTiaManager board = Board(3, 6);
 			Engine.Run(120);
-			Assert.NotNull(GameObject.Find("ValsaTiaManager/_nodeWindow/_left/_unlock/_noVividPt"));
+			Assert.NotNull(global::Start.Program.Active("ValsaTiaManager/_nodeWindow/_left/_unlock/_noVividPt"));
 			Assert.False(Field<CharaGraph>(board, "_charaGraph").GetGraphNodeFromNodeID(3).IsReleased);
 			Assert.Null(server.LastNodeRelease);
 			Assert.Equal("残り　5", Text("ValsaTiaManager/_nodeWindow/_left/_unlock/_leftVVVPt"));

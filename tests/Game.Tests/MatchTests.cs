@@ -39,13 +39,13 @@ public class MatchTests
 		FadeManager.Instance.LoadLevel(LeagueGame2.LeagueGame2.GetSceneName());
 		Assert.True(RunUntil(() =>
 		{
-			GameObject field = GameObject.Find("LeagueGame2/_main_ui/Footer/FieldMap/touchArea_left");
+			GameObject field = global::Start.Program.Active("LeagueGame2/_main_ui/Footer/FieldMap/touchArea_left");
 			if (field != null) Input.Tap(field);
-			return GameObject.Find("ConfirmMemberChange(Clone)/Bench/0") != null;
+			return global::Start.Program.Active("ConfirmMemberChange(Clone)/Bench/0") != null;
 		}, 6000));
 		Engine.Run(60);
 		Assert.Null(((MemberChange)UnityEngine.Object.FindObjectOfType(typeof(MemberChange))).select_field);
-		Input.Tap(GameObject.Find("ConfirmMemberChange(Clone)/Close"));
+		Input.Tap(global::Start.Program.Active("ConfirmMemberChange(Clone)/Close"));
 		Assert.True(RunUntil(() => Application.loadedLevelName == "league2_result", 60000), "the match reaches its result");
 		Assert.Equal(0, Engine.Exceptions);
 

@@ -25,14 +25,14 @@ namespace Game.Tests
         // True once the owner room has started.
         internal static bool ToOwnerRoom(int frames = 6000)
         {
-            for (int i = 0; i < frames && GameObject.Find(Start) == null; i++) Engine.Run(1);
+            for (int i = 0; i < frames && global::Start.Program.Active(Start) == null; i++) Engine.Run(1);
             Tap(Start);
             for (int i = 0; i < frames && !InOwnerRoom(); i++)
             {
                 // A screen's buttons are tapped once it has started, as a player sees them.
                 foreach (string step in Steps)
                 {
-                    if (Started() && GameObject.Find(step) != null) Tap(step);
+                    if (Started() && global::Start.Program.Active(step) != null) Tap(step);
                 }
                 Engine.Run(1);
             }
@@ -50,7 +50,7 @@ namespace Game.Tests
         // Taps an active object and lets the game take it.
         internal static void Tap(string path)
         {
-            GameObject target = GameObject.Find(path);
+            GameObject target = global::Start.Program.Active(path);
             Assert.True(target != null, "no active object " + path);
             Input.Tap(target);
             Engine.Run(10);

@@ -46,7 +46,7 @@ namespace Game.Tests
         // A child that a placeholder made for a serialized reference of the scene's manager.
         internal static GameObject Part(string path)
         {
-            return GameObject.Find(path);
+            return global::Start.Program.Active(path);
         }
 
         internal static void Tap(string path)
