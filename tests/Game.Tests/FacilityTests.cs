@@ -13,6 +13,8 @@ using UnityEngine;
 using Xunit;
 using static Game.Tests.NewPlayer;
 
+using static Game.Tests.NewPlayer;
+
 namespace Game.Tests
 {
 	[Collection("engine")]
@@ -21,28 +23,6 @@ namespace Game.Tests
 		static GameServer.Server server;
 		static string root;
 		static string last;
-
-		static bool RunUntil(Func<bool> done, int frames = 3000)
-		{
-			// a frame a millisecond at least: the server's replies come on another thread
-			for (int i = 0; i < frames && !done(); i++)
-			{
-				Engine.Run(1);
-				System.Threading.Thread.Sleep(1);
-			}
-			return done();
-		}
-
-		static T Field<T>(object o, string name)
-		{
-			return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
-		}
-
-		static bool Started()
-		{
-			CommonManager manager = CommonManager.Instance as CommonManager;
-			return manager != null && manager._isPreparaionEnd;
-		}
 
 		// The first time, the tests' server is made and the game boots from the splash as a new player into a data folder
 		// of its own.

@@ -41,10 +41,28 @@ namespace Game.Tests
 
         static bool InOwnerRoom() { return Application.loadedLevelName == "ownerroom" && Started(); }
 
-        static bool Started()
+        internal static bool Started()
         {
             CommonManager manager = CommonManager.Instance as CommonManager;
             return manager != null && manager._isPreparaionEnd;
+        }
+
+        // Runs frames until done, a frame a millisecond at least: the server's replies come on another thread.
+        internal static bool RunUntil(System.Func<bool> done, int frames = 3000)
+        {
+            for (int i = 0; i < frames && !done(); i++)
+            {
+                Engine.Run(1);
+                System.Threading.Thread.Sleep(1);
+            }
+            return done();
+        }
+
+        // A field of a screen's object, as the scene wires it.
+        internal static T Field<T>(object o, string name)
+        {
+            var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public;
+            return (T)o.GetType().GetField(name, flags).GetValue(o);
         }
 
         // Taps an active object and lets the game take it.

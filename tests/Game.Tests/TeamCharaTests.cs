@@ -14,6 +14,8 @@ using UnityEngine;
 using Xunit;
 using static Game.Tests.NewPlayer;
 
+using static Game.Tests.NewPlayer;
+
 namespace Game.Tests
 {
 	[Collection("engine")]
@@ -23,28 +25,6 @@ namespace Game.Tests
 		static string root;
 		static string last;
 		static bool listening;
-
-		static bool RunUntil(Func<bool> done, int frames = 3000)
-		{
-			// a frame a millisecond at least: the server's replies come on another thread
-			for (int i = 0; i < frames && !done(); i++)
-			{
-				Engine.Run(1);
-				System.Threading.Thread.Sleep(1);
-			}
-			return done();
-		}
-
-		static T Field<T>(object o, string name)
-		{
-			return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
-		}
-
-		static bool Started()
-		{
-			CommonManager manager = CommonManager.Instance as CommonManager;
-			return manager != null && manager._isPreparaionEnd;
-		}
 
 		// The screen as the start reaches it (after the boot, the first time): "_common" sets the game's systems up,
 		// goes on to the title, and the screen is loaded from there.
