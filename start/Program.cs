@@ -3,6 +3,8 @@
 //   tap <object path>   clicks that object; a segment "name#n" is the n-th active object of that name among its
 //                       siblings (plain "name": the first under which the rest of the path is found); a path that is
 //                       not there gives "no active object", and no placeholder makes it
+//   hold <path> <n>     presses that object, holds the press n frames (a tap holds one), then releases it: a
+//                       hold-to-charge control charges as long as it is held
 //   point <path> [<f> <path2>]  the next tap's pointer is at that object's place on screen, or f (0 to 1) of the way
 //                       from it to path2's (a press at a point of a control: tap a volume bar's handle between its ends)
 //   type <text>         queues the text the next GUI text field drawn takes (GUI.typed); "type" alone types ""
@@ -41,12 +43,19 @@ namespace Start
                 if (words[0] == "quit") break;
                 if (words[0] == "run") Engine.Run(int.Parse(words[1]));
                 else if (words[0] == "tree") Tree();
-                else if (words[0] == "tap")
+                else if (words[0] == "tap" || words[0] == "hold")
                 {
-                    GameObject target = Active(words[1]);
-                    if (target == null) Console.WriteLine("no active object " + words[1]);
-                    else if (pointer != null) Input.Tap(target, pointer.Value);
-                    else Input.Tap(target);
+                    string path = words[1];
+                    int held = 1;
+                    if (words[0] == "hold")
+                    {
+                        held = int.Parse(path.Substring(path.LastIndexOf(' ') + 1));
+                        path = path.Substring(0, path.LastIndexOf(' '));
+                    }
+                    GameObject target = Active(path);
+                    if (target == null) Console.WriteLine("no active object " + path);
+                    else if (pointer != null) Input.Hold(target, pointer.Value, held);
+                    else Input.Hold(target, held);
                     pointer = null;
                 }
                 else if (words[0] == "point") pointer = Point(words[1]);
@@ -59,7 +68,7 @@ namespace Start
                     if (drawn.Length < n) Console.WriteLine("no button " + words[1]);
                     else Input.Click(new Vector3(drawn[n - 1].Value.center.x, Screen.height - drawn[n - 1].Value.center.y, 0f));
                 }
-                else if (words[0] != "") Console.WriteLine("commands: tap <object path>, point <path> [<f> <path>], type <text>, press <label>, run <n>, tree, quit");
+                else if (words[0] != "") Console.WriteLine("commands: tap <object path>, hold <path> <n>, point <path> [<f> <path>], type <text>, press <label>, run <n>, tree, quit");
             }
             Console.WriteLine("scene " + Application.loadedLevelName + ", frame " + Time.frameCount + ", exceptions in game callbacks: " + Engine.Exceptions);
             return 0;

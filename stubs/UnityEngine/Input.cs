@@ -1,5 +1,5 @@
-// Stand-in for Unity's Input: one pointer (mouse button 0, touch 0), pressed and released by the start's tap and by tests;
-// no keyboard on the phone, so no key is ever down.
+// Stand-in for Unity's Input: one pointer (mouse button 0, touch 0), pressed and released by the start's tap and hold and
+// by tests; no keyboard on the phone, so no key is ever down.
 using System;
 using System.Linq;
 
@@ -55,15 +55,27 @@ namespace UnityEngine
         // A click on an object: press, one frame, release, one frame.
         internal static void Tap(GameObject on)
         {
+            Hold(on, 1);
+        }
+
+        // A press on an object held n frames, then released over it, one frame (a hold-to-charge control charges as
+        // long as it is held).
+        internal static void Hold(GameObject on, int frames)
+        {
             Camera cam = Camera.main;
-            Tap(on, cam != null ? cam.WorldToScreenPoint(on.transform.position) : Vector3.zero);
+            Hold(on, cam != null ? cam.WorldToScreenPoint(on.transform.position) : Vector3.zero, frames);
         }
 
         // A click on an object with the pointer at a screen point (a bar reads where along it the press lands).
         internal static void Tap(GameObject on, Vector3 point)
         {
+            Hold(on, point, 1);
+        }
+
+        internal static void Hold(GameObject on, Vector3 point, int frames)
+        {
             Press(point, on);
-            Engine.Frame();
+            Engine.Run(frames);
             Release(on);
             Engine.Frame();
         }

@@ -1,6 +1,7 @@
 // The start's taps and the engine stand-in's rules that let a player use the screens (issue 16): "name#n" taps the n-th
 // of same-named rows and a path not there taps and makes nothing; a list's scroll bar hides its own frame, not the list;
-// a rarity emblem holds seven marks; a played animation's end event lets the limited draw start.
+// a rarity emblem holds seven marks; a played animation's end event lets the limited draw start; a held press charges a
+// hold-to-charge control for as long as it is held.
 using System.Reflection;
 using Start;
 using UnityEngine;
@@ -92,6 +93,21 @@ namespace Game.Tests
             Tap("GachaManager/_obj_parent/GachaUnitShiratori(Clone)/right/offset/button_type1/btn_1");
             Tap("GachaManager/_confirm_gacha/_button_buy");
             Assert.True(RoomMenuTests.RunUntil(() => (int?)_server.ShopState()["shiratori_count"] == 1, 3000), "the limited draw was sent");
+        }
+
+        // The board's favour-to-points "+" reaches its 150 (the favour above 500) in 100 frames held, eased: 31 frames make 5.
+        [Fact]
+        public void A_press_held_on_the_boards_plus_converts_as_much_favour_as_it_was_held_for()
+        {
+            To("valsatia_list");
+            Tap("ValsaTiaListManager/_scroll/_list0/_obj_parent/ValsaTiaUnit(Clone)/_button_board");
+            Assert.True(RoomMenuTests.RunUntil(() => Application.loadedLevelName == "valsatia" && RoomMenuTests.Started(), 3000), "the board");
+            Engine.Run(60);
+            long points = long.Parse(_server.User["user"]["vvv_pt"].ToString());
+            Tap("ValsaTiaManager/_playerInfo/_btn");
+            Input.Hold(Program.Active("ValsaTiaManager/_confirmConvVVVpt/_FavorToVVVPtObj/_plusMinusBh/_plus/_longTouchCb"), 31);
+            Tap("ValsaTiaManager/_confirmConvVVVpt/_FavorToVVVPtObj/_exeBtn");
+            Assert.True(RoomMenuTests.RunUntil(() => long.Parse(_server.User["user"]["vvv_pt"].ToString()) == points + 5, 300), "5 points");
         }
     }
 }
