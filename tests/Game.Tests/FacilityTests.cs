@@ -72,7 +72,7 @@ namespace Game.Tests
 
 		static string Text(string path)
 		{
-			return global::Start.Program.Active(path).GetComponent<TextUnit>()._text;
+			return global::Start.Program.Active(path)?.GetComponent<TextUnit>()._text;
 		}
 
 		static int Gold() { return int.Parse(server.User["user"]["gold"].ToString()); }
@@ -140,7 +140,7 @@ namespace Game.Tests
 			Tap("TreatmentManager/_dialog_obj/_case_enough_hearts/btn_reselect");
 			Assert.True(RunUntil(() => (int)server.User["boot"]["chara_data"]["25"]["injury"] == 0, 600), "exe_treatment " + last);
 			Assert.Equal(2998, server.ItemNum("1"));
-			Assert.True(RunUntil(() => global::Start.Program.Active("TreatmentManager/_treatment_injury_list").transform.childCount == 1, 300), "one injured player left");
+			Assert.True(RunUntil(() => global::Start.Program.Active("TreatmentManager/_treatment_injury_list")?.transform.childCount == 1, 300), "one injured player left");
 			Assert.Equal(0, Engine.Exceptions);
 		}
 

@@ -435,7 +435,7 @@ namespace Game.Tests
 
         static string Text(string path)
         {
-            return RoomMenuTests.Part(path).GetComponent<TextUnit>()._text;
+            return RoomMenuTests.Part(path)?.GetComponent<TextUnit>()._text;
         }
 
         // The character ranking opens on this month's of all users; its tab shows the user's own characters, its month
