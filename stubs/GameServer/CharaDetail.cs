@@ -22,7 +22,7 @@ namespace GameServer
 		{
 			JsonObject chara = User["boot"]["chara_data"][req["man_id"]].AsObject();
 			int num = int.Parse(req["num"]);
-			JsonObject item = MasterItem(int.Parse(req["item_id"]));
+			JsonObject item = MasterRowOf("db/item_data_m.json", "item_id", int.Parse(req["item_id"]));
 			if (num > 0 && ItemNum(req["item_id"]) >= num && (int)item["item_category"] == CategoryCharaExp)
 			{
 				SetItemNum(req["item_id"], ItemNum(req["item_id"]) - num);
@@ -61,20 +61,11 @@ namespace GameServer
 					if (slot.Value["man_id"].ToString() == req["skill_man_id"] && ItemNum(req["item_id"]) > 0)
 					{
 						SetItemNum(req["item_id"], ItemNum(req["item_id"]) - 1);
-						slot.Value["skill_id"] = (int)MasterItem(int.Parse(req["item_id"]))["effect"];
+						slot.Value["skill_id"] = (int)MasterRowOf("db/item_data_m.json", "item_id", int.Parse(req["item_id"]))["effect"];
 					}
 				}
 			}
 			return WithCharas(new JsonObject());
-		}
-
-		JsonObject MasterItem(int item_id)
-		{
-			foreach (JsonObject m in MasterRows("db/item_data_m.json"))
-			{
-				if ((int)m["item_id"] == item_id) return m;
-			}
-			return null;
 		}
 
 		// GameMgr.UpdateSystemRespons: "req_update_chara" with user_chara (the players by man id) replaces them; the

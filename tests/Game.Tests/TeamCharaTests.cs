@@ -14,8 +14,6 @@ using UnityEngine;
 using Xunit;
 using static Game.Tests.NewPlayer;
 
-using static Game.Tests.NewPlayer;
-
 namespace Game.Tests
 {
 	[Collection("engine")]
