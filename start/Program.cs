@@ -133,10 +133,12 @@ namespace Start
             if (scene != "title") FadeManager.GetInstance().LoadLevel(scene);
         }
 
-        // The game's server stand-in on 127.0.0.1; the game's domain-server setting points at it.
+        // The game's server stand-in on 127.0.0.1; the game's domain-server setting points at it. It keeps the user's state in the
+        // data folder, so a second start on the folder meets it.
         static void StartServer()
         {
             var server = new GameServer.Server();
+            server.KeepIn(System.IO.Path.Combine(Application.dataRoot, "server", "user.json"));
             server.Start();
             Common.DomainServerURL = server.Url;
             Console.WriteLine("game server on " + server.Url);

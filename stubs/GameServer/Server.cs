@@ -2,6 +2,7 @@
 //
 // API, for the start and the tests:
 //   var server = new GameServer.Server();  // one user, seeded from user.json (embedded from stubs/GameServer/)
+//   server.KeepIn(file);                   // the user's state kept in that file (read back if an earlier start kept it)
 //   server.Start();                        // HttpListener on 127.0.0.1, a free port
 //   server.Url    "http://127.0.0.1:<port>/": the game's domain-server setting (Common.DomainServerURL)
 //                 points here; this path answers the domain reply (plain JSON), web/... and data/... the rest
@@ -51,8 +52,9 @@ namespace GameServer
 		public readonly Dictionary<string, Func<Dictionary<string, string>, JsonObject>> Handlers =
 			new Dictionary<string, Func<Dictionary<string, string>, JsonObject>>();
 
-		// The one user's state.
+		// The one user's state; kept in _keep after each request, when the start names a file (KeepIn).
 		public JsonObject User;
+		string _keep;
 		public string MainteMsg;
 		public string BinVerMsg;
 
@@ -78,6 +80,17 @@ namespace GameServer
 				{
 					Handlers[web.Path] = (Func<Dictionary<string, string>, JsonObject>)m.CreateDelegate(typeof(Func<Dictionary<string, string>, JsonObject>), this);
 				}
+			}
+		}
+
+		// The user's state as the game's server keeps it for the account: read back from the file if a start kept it there,
+		// written there after each request from now on.
+		public void KeepIn(string file)
+		{
+			_keep = file;
+			if (File.Exists(file))
+			{
+				User = JsonNode.Parse(File.ReadAllText(file)).AsObject();
 			}
 		}
 
@@ -153,6 +166,13 @@ namespace GameServer
 						User["user"]["opening_step"] = int.Parse(req["req_openingStep"]);
 					}
 					JsonObject reply = h.Value(req);
+					if (_keep != null)
+					{
+						// Written aside and moved over, so a start stopped mid-write leaves the last whole state.
+						Directory.CreateDirectory(Path.GetDirectoryName(_keep));
+						File.WriteAllText(_keep + ".new", User.ToJsonString());
+						File.Move(_keep + ".new", _keep, true);
+					}
 					Send(ctx, EncodeReply(reply));
 					return;
 				}

@@ -337,6 +337,52 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void A_second_start_on_the_same_data_folder_meets_the_name_changed_and_the_days_bonus_taken()
+        {
+            StartGame();
+            string kept = Path.Combine(Application.dataRoot, "server", "user.json");
+            // A start: a server keeping the user's state in the folder, and the game back at its top against it.
+            GameServer.Server StartOn()
+            {
+                var s = new GameServer.Server();
+                s.KeepIn(kept);
+                s.Start();
+                Common.DomainServerURL = s.Url;
+                Application.LoadLevel("_common");
+                Engine.Run(1);
+                Assert.True(RunUntil(() => Application.loadedLevelName == "title" && Active("Canvas_DefaultDisplayObj_v5(Clone)/notBG/btn_start")));
+                return s;
+            }
+            try
+            {
+                GameServer.Server first = StartOn();
+                Assert.True(NewPlayer.ToOwnerRoom(), "the first start reaches the owner room");
+                LoadLevel("namechange");
+                GUI.typed.Enqueue("KEPTTEAM");
+                Engine.Run(1);
+                Tap("NameChangeManager/_change_button");
+                Assert.True(RunUntil(() => UserData.GetTeamName() == "KEPTTEAM"), "the name is changed");
+                first.Stop();
+
+                // The next start on the same folder; the device keeps its account.
+                GameServer.Server second = StartOn();
+                Tap("Canvas_DefaultDisplayObj_v5(Clone)/notBG/btn_start");
+                Assert.True(RunUntil(() => Active("CautionManager/_btnGotoNext") && NewPlayer.Started(), 6000), "the caution shows");
+                Tap("CautionManager/_btnGotoNext");
+                // The day's bonus was taken in the first start: the caution goes on to the owner room.
+                Assert.True(NewPlayer.RunUntil(() => Application.loadedLevelName != "caution" && NewPlayer.Started(), 6000), "stopped at " + Application.loadedLevelName);
+                Assert.Equal("ownerroom", Application.loadedLevelName);
+                Tap("OwnerRoomManager/_onwerRoomBh/_onwerInfoBtn");
+                Assert.Equal("KEPTTEAM", Text("OwnerRoomManager/_onwerRoomBh/_onwerInfoDisp/_txtTeamName"));
+                second.Stop();
+            }
+            finally
+            {
+                Common.DomainServerURL = server.Url;
+            }
+        }
+
+        [Fact]
         public void Settings_screen_sets_the_bar_pressed_and_mutes_by_its_icon_and_keeps_both()
         {
             BootToOwnerRoom();
