@@ -15,7 +15,7 @@ public class CriAudioAssetManager
     private MonoBehaviour _belong;
 
     /// オーディオ管理class
-    private Amazing.Audio.AudioManager _audioManager;
+    private AudioManager _audioManager;
 
     /// アセットマネージャ
     private Amazing.Unity.AssetManager _assetManager;
@@ -116,7 +116,7 @@ public class CriAudioAssetManager
         CriAudioWrapper audioWrapper = new CriAudioWrapper ();
         audioWrapper.SetDirectoryPath (path);
         audioWrapper.EntryAcf (acfName);
-        _audioManager = Amazing.Singleton<Amazing.Audio.AudioManager>.CreateInstance ();
+        _audioManager = Amazing.Singleton<AudioManager>.CreateInstance ();
         _audioManager.SetAudioWrapper (audioWrapper, true);
     }
 

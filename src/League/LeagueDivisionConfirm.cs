@@ -91,7 +91,7 @@ namespace League
         private int _now_reward_idx = -1;
         private int _before_reward_idx = -1;
 
-        private Dictionary<int, GameLib.ObjectData> _need_reward_data = new Dictionary<int, GameLib.ObjectData>();
+        private Dictionary<int, GameLib.ObjectData2> _need_reward_data = new Dictionary<int, GameLib.ObjectData2>();
         private Dictionary<int, Dictionary<string, string>> _need_reward_sub_data = new Dictionary<int, Dictionary<string, string>>();
 
         [SerializeField] GameObject _normal_case_set;
@@ -737,10 +737,10 @@ namespace League
             // The list stays hidden until GetLeagueRewardImgData finishes loading and fills the
             // slots. Both maps are replaced with new ones rather than cleared.
             _reward_list.SetActive(false);
-            _need_reward_data = new Dictionary<int, GameLib.ObjectData>();
+            _need_reward_data = new Dictionary<int, GameLib.ObjectData2>();
             _need_reward_sub_data = new Dictionary<int, Dictionary<string, string>>();
 
-            Dictionary<string, List<GameLib.ObjectData>> tmp_reward_list = a_division_data._reward_list;
+            Dictionary<string, List<GameLib.ObjectData2>> tmp_reward_list = a_division_data._reward_list;
             Debug.Log("tmp_reward_list:" + tmp_reward_list.Count);
 
             ///////////////////優勝報酬
@@ -756,7 +756,7 @@ namespace League
                     // running into the next, since Add would throw on a duplicate key.
                     for (int i = 0; i < tmp_reward_list["reward_championship_since"].Count && i < 1; ++i)
                     {
-                        GameLib.ObjectData tmp_data = tmp_reward_list["reward_championship_since"][i];
+                        GameLib.ObjectData2 tmp_data = tmp_reward_list["reward_championship_since"][i];
                         Debug.Log("2 tmp_data:id:" + tmp_data._id + ",type:" + tmp_data._type + ",num:" + tmp_data._num);
                         _need_reward_data.Add((int)(REWARD_TYPE_INFO[0]["start_index"]) + i, tmp_data);
                         Dictionary<string, string> tmp_data_sub = new Dictionary<string, string>();
@@ -772,7 +772,7 @@ namespace League
 
                     for (int i = 0; i < tmp_reward_list["reward_championship_first"].Count && i < 1; ++i)
                     {
-                        GameLib.ObjectData tmp_data = tmp_reward_list["reward_championship_first"][i];
+                        GameLib.ObjectData2 tmp_data = tmp_reward_list["reward_championship_first"][i];
                         Debug.Log("1 tmp_data:id:" + tmp_data._id + ",type:" + tmp_data._type + ",num:" + tmp_data._num);
                         _need_reward_data.Add((int)(REWARD_TYPE_INFO[0]["start_index"]) + i, tmp_data);
                         Dictionary<string, string> tmp_data_sub = new Dictionary<string, string>();
@@ -787,7 +787,7 @@ namespace League
             {
                 for (int i = 0; i < tmp_reward_list["reward_win"].Count && i < 2; ++i)
                 {
-                    GameLib.ObjectData tmp_data = tmp_reward_list["reward_win"][i];
+                    GameLib.ObjectData2 tmp_data = tmp_reward_list["reward_win"][i];
                     Debug.Log("win tmp_data:id:" + tmp_data._id + ",type:" + tmp_data._type + ",num:" + tmp_data._num);
                     _need_reward_data.Add((int)(REWARD_TYPE_INFO[1]["start_index"]) + i, tmp_data);
                     Dictionary<string, string> tmp_data_sub = new Dictionary<string, string>();
@@ -801,7 +801,7 @@ namespace League
             {
                 for (int i = 0; i < tmp_reward_list["reward_join"].Count && i < 2; ++i)
                 {
-                    GameLib.ObjectData tmp_data = tmp_reward_list["reward_join"][i];
+                    GameLib.ObjectData2 tmp_data = tmp_reward_list["reward_join"][i];
                     Debug.Log("join tmp_data:id:" + tmp_data._id + ",type:" + tmp_data._type + ",num:" + tmp_data._num);
                     _need_reward_data.Add((int)(REWARD_TYPE_INFO[2]["start_index"]) + i, tmp_data);
                     Dictionary<string, string> tmp_data_sub = new Dictionary<string, string>();
@@ -816,7 +816,7 @@ namespace League
                 // as empty.
                 for (int i = 0; i < tmp_reward_list["reward_manual"].Count && i < 1; ++i)
                 {
-                    GameLib.ObjectData tmp_data = tmp_reward_list["reward_manual"][i];
+                    GameLib.ObjectData2 tmp_data = tmp_reward_list["reward_manual"][i];
                     Debug.Log("manual tmp_data:id:" + tmp_data._id + ",type:" + tmp_data._type + ",num:" + tmp_data._num);
                     _need_reward_data.Add((int)(REWARD_TYPE_INFO[3]["start_index"]) + i, tmp_data);
                     Dictionary<string, string> tmp_data_sub = new Dictionary<string, string>();
@@ -834,7 +834,7 @@ namespace League
         }
 
 
-        private Dictionary<string, int> SetRewardDataParam(GameLib.ObjectData a_reward_data)
+        private Dictionary<string, int> SetRewardDataParam(GameLib.ObjectData2 a_reward_data)
         {
             Dictionary<string, int> tmp_ret_data = new Dictionary<string,int>();
 
@@ -1146,7 +1146,7 @@ namespace League
                     tmp_icon_obj = Common.GetFindGameObj(tmp_element, "Icon");
                     ObjectIcon tmp_icon_cls = tmp_icon_obj.GetComponent<ObjectIcon>();
                     
-                    GameLib.ObjectData tmp_set_icon_data = new GameLib.ObjectData();
+                    GameLib.ObjectData2 tmp_set_icon_data = new GameLib.ObjectData2();
                     tmp_set_icon_data = _need_reward_data[i];
 
                     Dictionary<string, int> icon_set_data = SetRewardDataParam(tmp_set_icon_data);

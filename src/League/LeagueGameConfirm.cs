@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using static Deck2;
+using Deck2;
 using GameLib;
 using System;
 

@@ -35,7 +35,7 @@ namespace League
 		{
 			ItemManager.ItemData item_data = ItemManager.GetItemData(ItemManager.ItemId.SP_LEAGUE_TICKET);
 			int num = Singleton<UserItemHolder>.GetInstance ().GetItemNum (((int)ItemManager.ItemId.SP_LEAGUE_TICKET).ToString ());
-			Dictionary<string, List<GameLib.ObjectData>> reward_list = a_division_data._reward_list;
+			Dictionary<string, List<GameLib.ObjectData2>> reward_list = a_division_data._reward_list;
 			GameObject obj_reward = Common.GetFindGameObj (gameObject, "reward");
 			// The reward block starts hidden and is shown only if a guaranteed reward is found, so
 			// an absent or null "reward_join" leaves it hidden.
@@ -51,7 +51,7 @@ namespace League
 				// the second one's texts overwrite the first.
 				for(int i=0;i<reward_list["reward_join"].Count && i<2;++i)
 				{
-					GameLib.ObjectData reward = reward_list["reward_join"][i];
+					GameLib.ObjectData2 reward = reward_list["reward_join"][i];
 					// Only rewards with probability 10000 are shown as the icon, but the name and
 					// explanation texts are written for every entry examined.
 					if(reward._probability == 10000)

@@ -249,7 +249,7 @@ namespace League {
           
           // 報酬の詳細画面を開く(選択中のアイテムがあれば)
           if (LeagueResultSetReward.getConformViewFlg() == true) {
-            GameLib.ObjectData a_object_data = LeagueResultSetReward.GetSelectItemObjectData();
+            ObjectData2 a_object_data = LeagueResultSetReward.GetSelectItemObjectData();
             if (a_object_data != null){
               _reward_detail.GetComponent<ConfirmRewardDetail>().Open(a_object_data, string.Empty, ()=>{});
             }
@@ -608,7 +608,7 @@ namespace League {
         league_result_data._reward_play_mode,
         league_result_data._reward_vip
       );
-      Dictionary<int,GameLib.ObjectData> tmp_reward_data = (league_result_matching_data._exhibition_id == -1) ? LeagueResultSetReward.getRewardData(1,2,2,1,1): LeagueResultSetReward.getRewardData(0,2,2,1,0);
+      Dictionary<int,ObjectData2> tmp_reward_data = (league_result_matching_data._exhibition_id == -1) ? LeagueResultSetReward.getRewardData(1,2,2,1,1): LeagueResultSetReward.getRewardData(0,2,2,1,0);
 
       // プレイモード報酬は別途読み込みする
       if (league_result_data._game_play_mode == int.Parse(Def.GetConstData(Def.GAME_PLAY_MODE_AUTO))) {

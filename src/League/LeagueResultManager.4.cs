@@ -138,7 +138,7 @@ namespace League
                 // rewards below load without that check.
                 if (result_data._rental_point_log_id >= 0)
                 {
-                    foreach (GameLib.ObjectData rental_now_reward in result_data._rental_reward_now)
+                    foreach (GameLib.ObjectData2 rental_now_reward in result_data._rental_reward_now)
                     {
                         // Type 1 loads a character icon with pose and costume, type 2 loads the
                         // item named by _id; any other type loads nothing.
@@ -164,7 +164,7 @@ namespace League
                         }
                     }
                 }
-                foreach (GameLib.ObjectData rental_next_reward in result_data._rental_reward_next)
+                foreach (GameLib.ObjectData2 rental_next_reward in result_data._rental_reward_next)
                 {
                     switch (rental_next_reward._type)
                     {

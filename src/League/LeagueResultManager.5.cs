@@ -4,7 +4,91 @@ using System;
 
 namespace League
 {
-	public partial class LeagueResultManager : CommonManager {
+	public class LeagueResultManager : CommonManager {
+		[SerializeField]
+		private Footer _footer_bar;
+		[SerializeField]
+		private GameObject _game_end_board_set;
+		[SerializeField]
+		private GameObject _game_end_fan_set;
+		[SerializeField]
+		private GameObject _game_end_sale_set;
+		[SerializeField]
+		private GameObject _game_end_exp_set;
+		[SerializeField]
+		private GameObject _game_end_header;
+		[SerializeField]
+		private TextUnit _game_end_fan_game_add_value;
+		[SerializeField]
+		private TextUnit _game_end_fan_stadium_lv;
+		[SerializeField]
+		private TextUnit _game_end_fan_stadium_add_value;
+		[SerializeField]
+		private TextUnit _game_end_fan_staff_add_value;
+		[SerializeField]
+		private TextUnit _game_end_fan_amount_add_value;
+		[SerializeField]
+		private TextUnit _game_end_sale_game_add_value;
+		[SerializeField]
+		private TextUnit _game_end_sale_company_lv;
+		[SerializeField]
+		private TextUnit _game_end_sale_company_add_value;
+		[SerializeField]
+		private TextUnit _game_end_sale_staff_add_value;
+		[SerializeField]
+		private TextUnit _game_end_sale_amount_add_value;
+		[SerializeField]
+		private GameObject _game_end_sale_amount_set;
+		[SerializeField]
+		private TextUnit _game_end_sale_amount_value;
+		[SerializeField]
+		private TextUnit _game_end_exp_game_add_value;
+		[SerializeField]
+		private TextUnit _game_end_exp_clubhouse_lv;
+		[SerializeField]
+		private TextUnit _game_end_exp_clubhouse_add_value;
+		[SerializeField]
+		private TextUnit _game_end_exp_staff_add_value;
+		[SerializeField]
+		private TextUnit _game_end_exp_amount_add_value;
+		[SerializeField]
+		private GameObject _game_end_first_win_bonus_effect;
+		[SerializeField]
+		private ButtonAction _game_end_touch_screen_button;
+		[SerializeField]
+		private ButtonAction _game_end_next_button;
+
+		[SerializeField]
+		private GameObject _game_skip_end_set;
+		[SerializeField]
+		private GameObject _game_skip_end_item_set;
+		[SerializeField]
+		private GameObject _game_skip_end_reward_set;
+
+		[SerializeField]
+		private GameObject[] _chara_confirm_icon_is_play_list;
+
+		[SerializeField]
+		private ButtonAction _friend_request_ownerroom_button;
+
+		// 合計ファン増加量.
+		int _get_fan_count_total = 0;
+		// 合計経験値増加量.
+		int _get_exp_count_total = 0;
+
+		// 画面状態2.
+		private StdLeagueResult.SCENE_STATE2 _scene_state2;
+
+		// カウントGタイマー.
+		private float _count_g_time = 0;
+
+		// シーン終了ボタン.
+		private ButtonAction _end_scene_button;
+
+		private long _before_g;
+		private long _after_g;
+		private float _count_comp_frame_g = 2;
+		private float _add_g;
 
 		/**
 		 * 試合結果 試合終了 ウィンドウ設定する.
@@ -462,7 +546,7 @@ namespace League
 
 			// A league match (exhibition id -1) and a friendly request rewards with different
 			// first and last arguments. Exhibition ids of 0 or more take the friendly branch.
-			Dictionary<int, GameLib.ObjectData> tmp_reward_data = matching_data._exhibition_id == -1 ? 
+			Dictionary<int, GameLib.ObjectData2> tmp_reward_data = matching_data._exhibition_id == -1 ? 
 				LeagueResultSetReward.getRewardData(1, 2, 2, 1, 1)
 			: LeagueResultSetReward.getRewardData(0, 2, 2, 1, 0);
 

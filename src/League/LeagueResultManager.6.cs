@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 using GameLib;
+using DG.Tweening;
 using SpriteUtil;
 
 namespace League
@@ -464,10 +465,10 @@ public partial class LeagueResultManager : CommonManager
 				if(league_result_deck_matching._exhibition_id == -1 &&
 				   league_result_deck_matching._event_flg == true)
 				{
-					List<GameLib.ObjectData>		item_obj_list = LeagueResultSetReward.getRewardBaseData(3);
-					List<GameLib.ObjectData>		gacha_ticket_list = LeagueResultSetReward.getRewardBaseData(4);
-					List<GameLib.ObjectData>		event_play_buff_factor_paper_list = LeagueResultSetReward.getRewardBaseData(5);
-					List<GameLib.ObjectData>		event_buff_factor_paper_list = LeagueResultSetReward.getRewardBaseData(6);
+					List<ObjectData2>		item_obj_list = LeagueResultSetReward.getRewardBaseData(3);
+					List<ObjectData2>		gacha_ticket_list = LeagueResultSetReward.getRewardBaseData(4);
+					List<ObjectData2>		event_play_buff_factor_paper_list = LeagueResultSetReward.getRewardBaseData(5);
+					List<ObjectData2>		event_buff_factor_paper_list = LeagueResultSetReward.getRewardBaseData(6);
 					if(item_obj_list.Count + gacha_ticket_list.Count +
 					   event_play_buff_factor_paper_list.Count + event_buff_factor_paper_list.Count >= 1)
 					{

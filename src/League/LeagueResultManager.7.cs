@@ -29,7 +29,7 @@ namespace League
 			// A match whose _exhibition_id is -1 is treated as a league match everywhere in this
 			// method; any other value is a friendly (exhibition) match. The returned dictionary is
 			// keyed by slot index (0 to 5), and a missing key means that slot earned nothing.
-			Dictionary< int, GameLib.ObjectData > tmp_reward_data = ( wk_l_matching_data._exhibition_id == -1 ) ? LeagueResultSetReward.getRewardData( (int)LeagueResultSetReward.COTENTS_TYPE.LEAGUE, 
+			Dictionary< int, GameLib.ObjectData2 > tmp_reward_data = ( wk_l_matching_data._exhibition_id == -1 ) ? LeagueResultSetReward.getRewardData( (int)LeagueResultSetReward.COTENTS_TYPE.LEAGUE, 
 					2, 2, 1, (int)Player.PLAY_MODE.LEAGUE )
 					: LeagueResultSetReward.getRewardData( (int)LeagueResultSetReward.COTENTS_TYPE.EXHIBITION, 2, 2, 1, 0 );
 			
@@ -61,7 +61,7 @@ namespace League
 						item_obj_name	= item_obj_name + ( ( wk_l_matching_data._exhibition_id == -1 ) ? wk_obj_num.ToString() : ( wk_obj_num + 1 ).ToString() );
 
 						GameObject		reward_root_obj			= Common.GetFindGameObj( reward_item_obj, item_obj_name );
-						List< GameLib.ObjectData >	tmp_reward_data_list	= LeagueResultSetReward.getRewardBaseData( (int)LeagueResultSetReward.INDEX.CLASS );
+						List< GameLib.ObjectData2 >	tmp_reward_data_list	= LeagueResultSetReward.getRewardBaseData( (int)LeagueResultSetReward.INDEX.CLASS );
 
 						if( tmp_reward_data_list.Count >= 1 )
 						{
@@ -174,18 +174,18 @@ namespace League
 								int					tmp_pose		= 0;
 								int					tmp_costume		= 0;
 								// アイコン実態状態格納用
-								if( tmp_reward_data[i]._type == (int)GameLib.ObjectData.eMissionType.CHARACTER )
+								if( tmp_reward_data[i]._type == (int)GameLib.ObjectData2.eMissionType.CHARACTER )
 								{
 									number_obj.SetActive( false );
 									w_type		= ObjectIcon.TYPE.CHARA;					// タイプ＝キャラ
 									tmp_pose		= tmp_reward_data[i]._chara_pose;			// ポーズ
 									tmp_costume		= tmp_reward_data[i]._chara_costume;	// コスチューム
 								}
-								else if( tmp_reward_data[i]._type == (int)GameLib.ObjectData.eMissionType.ITEM )
+								else if( tmp_reward_data[i]._type == (int)GameLib.ObjectData2.eMissionType.ITEM )
 								{
 									w_type		= ObjectIcon.TYPE.ITEM;					// タイプ＝アイテム
 								}
-								else if( tmp_reward_data[i]._type == (int)GameLib.ObjectData.eMissionType.GP )
+								else if( tmp_reward_data[i]._type == (int)GameLib.ObjectData2.eMissionType.GP )
 								{
 									w_type		= ObjectIcon.TYPE.G;					// タイプ＝G
 								}
@@ -305,10 +305,10 @@ namespace League
 				{
 					// 連勝・上級さんポイント・昇格戦勝利ポイント1・昇格戦勝利ポイント2
 
-					List<GameLib.ObjectData>	cs_reward_data			= LeagueResultSetReward.getRewardBaseData( (int)LeagueResultSetReward.INDEX.CS );
-					List<GameLib.ObjectData>	jang_reward_data		= LeagueResultSetReward.getRewardBaseData( (int)LeagueResultSetReward.INDEX.JANG );
-					List<GameLib.ObjectData>	tream_takot_reward_data	= LeagueResultSetReward.getRewardBaseData( (int)LeagueResultSetReward.INDEX.TREAM_TAKOT );
-					List<GameLib.ObjectData>	take_club_reward_data	= LeagueResultSetReward.getRewardBaseData( (int)LeagueResultSetReward.INDEX.TAKE_CUP );
+					List<GameLib.ObjectData2>	cs_reward_data			= LeagueResultSetReward.getRewardBaseData( (int)LeagueResultSetReward.INDEX.CS );
+					List<GameLib.ObjectData2>	jang_reward_data		= LeagueResultSetReward.getRewardBaseData( (int)LeagueResultSetReward.INDEX.JANG );
+					List<GameLib.ObjectData2>	tream_takot_reward_data	= LeagueResultSetReward.getRewardBaseData( (int)LeagueResultSetReward.INDEX.TREAM_TAKOT );
+					List<GameLib.ObjectData2>	take_club_reward_data	= LeagueResultSetReward.getRewardBaseData( (int)LeagueResultSetReward.INDEX.TAKE_CUP );
 
 					if( cs_reward_data.Count + jang_reward_data.Count + tream_takot_reward_data.Count + take_club_reward_data.Count >= 1 )
 					{
@@ -320,22 +320,22 @@ namespace League
 						// figure, and TAKE_CUP feeds the point-up figure. For example, base
 						// entries 100+50+30 and point-up 20 give base 180, point-up 20 and a shown
 						// total of 200.
-						foreach( GameLib.ObjectData data in cs_reward_data )
+						foreach( GameLib.ObjectData2 data in cs_reward_data )
 						{
 							point_num += data._num;
 							base_point_num += data._num;
 						}
-						foreach( GameLib.ObjectData data in jang_reward_data )
+						foreach( GameLib.ObjectData2 data in jang_reward_data )
 						{
 							point_num += data._num;
 							base_point_num += data._num;
 						}
-						foreach( GameLib.ObjectData data in tream_takot_reward_data )
+						foreach( GameLib.ObjectData2 data in tream_takot_reward_data )
 						{
 							point_num += data._num;
 							base_point_num += data._num;
 						}
-						foreach( GameLib.ObjectData data in take_club_reward_data )
+						foreach( GameLib.ObjectData2 data in take_club_reward_data )
 						{
 							point_num += data._num;
 							point_raising_num += data._num;
@@ -437,7 +437,7 @@ namespace League
 		/// 報酬ポイント数値画像を設定します。
 		/// </summary>
 		/// <param name="a_number_obj">画像オブジェクト.</param>
-		void SetRewardNumerImage( GameObject a_number_obj, GameLib.ObjectData a_object_data )
+		void SetRewardNumerImage( GameObject a_number_obj, GameLib.ObjectData2 a_object_data )
 		{
 			// 背景
 			SpriteRenderer	num4		= Common.GetFindGameObj( a_number_obj, "num 4" ).GetComponent<SpriteRenderer>();
@@ -588,16 +588,16 @@ namespace League
 									case StdLeagueResult.SCENE_STATE2.REWARD_CONFIRM_PHASE2:
 									{
 										// 昇格戦勝利数データ1
-										List<GameLib.ObjectData>	cs_reward_data			= LeagueResultSetReward.getRewardBaseData( (int)LeagueResultSetReward.INDEX.CS );
+										List<GameLib.ObjectData2>	cs_reward_data			= LeagueResultSetReward.getRewardBaseData( (int)LeagueResultSetReward.INDEX.CS );
 										
 										// 昇格戦勝利数データ2
-										List<GameLib.ObjectData>	jang_reward_data		= LeagueResultSetReward.getRewardBaseData( (int)LeagueResultSetReward.INDEX.JANG );
+										List<GameLib.ObjectData2>	jang_reward_data		= LeagueResultSetReward.getRewardBaseData( (int)LeagueResultSetReward.INDEX.JANG );
 										
 										// 昇格戦勝利数データ3
-										List<GameLib.ObjectData>	tream_takot_reward_data	= LeagueResultSetReward.getRewardBaseData( (int)LeagueResultSetReward.INDEX.TREAM_TAKOT );
+										List<GameLib.ObjectData2>	tream_takot_reward_data	= LeagueResultSetReward.getRewardBaseData( (int)LeagueResultSetReward.INDEX.TREAM_TAKOT );
 										
 										// 昇格戦勝利数データ4
-										List<GameLib.ObjectData>	take_club_reward_data	= LeagueResultSetReward.getRewardBaseData( (int)LeagueResultSetReward.INDEX.TAKE_CUP );
+										List<GameLib.ObjectData2>	take_club_reward_data	= LeagueResultSetReward.getRewardBaseData( (int)LeagueResultSetReward.INDEX.TAKE_CUP );
 										
 										// イベント確認
 										// リーグ戦イベント報酬データが入っているかを確認する
@@ -638,16 +638,16 @@ namespace League
 					else if( _scene_state2 == StdLeagueResult.SCENE_STATE2.REWARD_CONFIRM_PHASE2 )
 					{
 						// 昇格戦勝利数データ1
-						List<GameLib.ObjectData>	cs_reward_data			= LeagueResultSetReward.getRewardBaseData( (int)LeagueResultSetReward.INDEX.CS );
+						List<GameLib.ObjectData2>	cs_reward_data			= LeagueResultSetReward.getRewardBaseData( (int)LeagueResultSetReward.INDEX.CS );
 												
 						// 昇格戦勝利数データ2
-						List<GameLib.ObjectData>	jang_reward_data		= LeagueResultSetReward.getRewardBaseData( (int)LeagueResultSetReward.INDEX.JANG );
+						List<GameLib.ObjectData2>	jang_reward_data		= LeagueResultSetReward.getRewardBaseData( (int)LeagueResultSetReward.INDEX.JANG );
 												
 						// 昇格戦勝利数データ3
-						List<GameLib.ObjectData>	tream_takot_reward_data	= LeagueResultSetReward.getRewardBaseData( (int)LeagueResultSetReward.INDEX.TREAM_TAKOT );
+						List<GameLib.ObjectData2>	tream_takot_reward_data	= LeagueResultSetReward.getRewardBaseData( (int)LeagueResultSetReward.INDEX.TREAM_TAKOT );
 						
 						// 昇格戦勝利数データ4
-						List<GameLib.ObjectData>	take_club_reward_data	= LeagueResultSetReward.getRewardBaseData( (int)LeagueResultSetReward.INDEX.TAKE_CUP );
+						List<GameLib.ObjectData2>	take_club_reward_data	= LeagueResultSetReward.getRewardBaseData( (int)LeagueResultSetReward.INDEX.TAKE_CUP );
 						
 						// In a friendly match with event points, the Next button is shown instead
 						// of the return button, and it leads to phase 3-1.

@@ -1,6 +1,11 @@
 #region Preamble
 using System.Collections.Generic;
+using MarchingBytes;
 using UnityEngine;
+using DeviceKit;
+using UnitResource;
+using legacy;
+using master;
 
 #endregion
 #region LeagueResultManager

@@ -717,7 +717,7 @@ namespace LeagueExhibition
                     // 報酬OBJデータ順に格納
                     for( int i=0; i<league_data._reward_list[reward_key].Count; i++ )
                     {
-                        GameLib.ObjectData data = league_data._reward_list[reward_key][i];
+                        GameLib.ObjectData2 data = league_data._reward_list[reward_key][i];
                         switch( data._type ) {
                         // チャラあり
                         case 1:

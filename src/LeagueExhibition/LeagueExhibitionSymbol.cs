@@ -101,7 +101,7 @@ namespace LeagueExhibition {
 		/// SetRewardViewList replaces both dictionaries together, and every key in one also appears
 		/// in the other.
 		/// </summary>
-		private Dictionary<int, GameLib.ObjectData>						_need_reward_data		=	new	Dictionary<int, GameLib.ObjectData>();
+		private Dictionary<int, GameLib.ObjectData2>						_need_reward_data		=	new	Dictionary<int, GameLib.ObjectData2>();
 		private	Dictionary<int,	Dictionary<string,	string>>				_need_reward_sub_data	=	new	Dictionary<int,	Dictionary<string,string>>();
 		/// <summary>
 		/// _now_reward_idx is the slot the player last tapped, or -1. Update opens the detail
@@ -251,7 +251,7 @@ namespace LeagueExhibition {
 														reward_img		=	Common.GetFindGameObj(_reward_list_detail[idx],		"Icon");
 
 														ObjectIcon			tmp_icon			=	reward_img.GetComponent<ObjectIcon>();
-														GameLib.ObjectData	tmp_data			=	new GameLib.ObjectData();	
+														GameLib.ObjectData2	tmp_data			=	new GameLib.ObjectData2();	
 														tmp_data								=	_need_reward_data[idx];
 
 														Dictionary<string,int>	param			=	SetRewardDataParam(tmp_data);
@@ -525,17 +525,17 @@ namespace LeagueExhibition {
 												_reward_list.SetActive(false);			// 画像郡の非表示化
 												// New dictionaries are used instead of cleared ones,
 												// so every slot from the previous data is dropped.
-												_need_reward_data						=new Dictionary<int,		GameLib.ObjectData>();
+												_need_reward_data						=new Dictionary<int,		GameLib.ObjectData2>();
 												_need_reward_sub_data					=new Dictionary<int,		Dictionary<string,	string>>();
 
 												//仮データ作成
-												Dictionary<string,	List<GameLib.ObjectData>>			reward_tmp			=	a_league_data._reward_list;
+												Dictionary<string,	List<GameLib.ObjectData2>>			reward_tmp			=	a_league_data._reward_list;
 												if(reward_tmp["reward_win"] != null)
 												{
 													//賞品表示の制限（2枠）
 													for(int	i = 0; i < reward_tmp["reward_win"].Count && i < 2; i++)
 													{
-														GameLib.ObjectData	tmp_data																						=	reward_tmp["reward_win"][i];
+														GameLib.ObjectData2	tmp_data																						=	reward_tmp["reward_win"][i];
 														Debug.Log("win tmp_data:id:"+tmp_data._id+",type:"+tmp_data._type+",num:"+tmp_data._num);
 														Dictionary<string,string>	sub_dic																			=	new Dictionary<string, string>();
 
@@ -549,7 +549,7 @@ namespace LeagueExhibition {
 													//賞品表示の制限（2枠）
 													for(int	i = 0; i < reward_tmp["reward_join"].Count && i < 2; i++)
 													{
-														GameLib.ObjectData	tmp_data																						=	reward_tmp["reward_join"][i];
+														GameLib.ObjectData2	tmp_data																						=	reward_tmp["reward_join"][i];
 														Debug.Log("join tmp_data:id:"+tmp_data._id+",type:"+tmp_data._type+",num:"+tmp_data._num);
 														Dictionary<string,string>	sub_dic																			=	new Dictionary<string, string>();
 
@@ -565,7 +565,7 @@ namespace LeagueExhibition {
 													// index.
 													for(int	i = 0; i < reward_tmp["reward_manual"].Count && i < 1; i++)
 													{
-														GameLib.ObjectData	tmp_data																						=	reward_tmp["reward_manual"][i];
+														GameLib.ObjectData2	tmp_data																						=	reward_tmp["reward_manual"][i];
 														Debug.Log("join tmp_data:id:"+tmp_data._id+",type:"+tmp_data._type+",num:"+tmp_data._num);
 														Dictionary<string,string>	sub_dic																			=	new Dictionary<string, string>();
 
@@ -579,7 +579,7 @@ namespace LeagueExhibition {
 		/// Packs the values that ObjectIcon.SetIcon needs. The pose and costume are filled in only
 		/// for characters and stay 0 for every other type.
 		/// </summary>
-		private		Dictionary<string,int>	SetRewardDataParam(	GameLib.ObjectData	a_reward_data)
+		private		Dictionary<string,int>	SetRewardDataParam(	GameLib.ObjectData2	a_reward_data)
 											{
 												Dictionary<string,int>	tmp_rtn		=	new Dictionary<string, int>();
 												int						reward_type	=	a_reward_data._type;

@@ -275,7 +275,7 @@ namespace Scout
             data._scout_id = scout_id;
             data._useItemId = needItemId;
 
-            GameLib.GameMgr.GetInstance().ScoutPlayData = data;
+            ((GameLib.GameMgr)Singleton<GameLib.GameMgr>.GetInstance()).ScoutPlayData = data;
 
             //	cacheを消しとくw
             string url = GET_DATA_URL;
@@ -283,11 +283,11 @@ namespace Scout
 
             if (isFirst)
             {
-                FadeManager.Instance.LoadLevel("scout_first", 0.2f, -0.2f);
+                SingletonMonoBehaviour2<FadeManager>.Instance.LoadLevel("scout_first", 0.2f, -0.2f);
             }
             else
             {
-                FadeManager.Instance.LoadLevel("scout_production", 0.2f, -0.2f);
+                SingletonMonoBehaviour2<FadeManager>.Instance.LoadLevel("scout_production", 0.2f, -0.2f);
             }
         }
 

@@ -1,5 +1,5 @@
 using UnityEngine;
-using static StdChara;
+using StdChara;
 using ScoutResult;
 
 namespace ScoutResultWorld {

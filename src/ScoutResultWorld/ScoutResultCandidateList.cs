@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using static StdChara;
+using StdChara;
 using GameLib;
 
 namespace ScoutResultWorld {

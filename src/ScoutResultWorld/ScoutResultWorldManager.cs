@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using static StdChara;
+using StdChara;
 using GameLib;
 
 namespace ScoutResultWorld {
@@ -235,7 +235,7 @@ public class ScoutResultWorldManager : CommonManager
     // 次のシーンへ遷移
     public void gotoNextScene() 
     {
-        FadeManager.GetInstance().LoadLevel("scout", 0.2f, -0.2f);
+        SingletonMonoBehaviour2<FadeManager>.GetInstance().LoadLevel("scout", 0.2f, -0.2f);
     }
 
     // 日本スカウト？   2014/04/16  グローバル版であればfalse
@@ -335,7 +335,7 @@ public class ScoutResultWorldManager : CommonManager
             // scene load runs only once.
             if ((date - this._showResultDate).TotalSeconds >= 3f && this._isEndDecide) {
                 this._isEndDecide = false;
-                FadeManager.GetInstance().LoadLevel("scout", 0.2f, -0.2f);
+                SingletonMonoBehaviour2<FadeManager>.GetInstance().LoadLevel("scout", 0.2f, -0.2f);
             }
         }
     }

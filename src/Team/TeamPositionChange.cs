@@ -1,4 +1,5 @@
 using UnityEngine;
+using Uniject;
 
 namespace Team
 {
