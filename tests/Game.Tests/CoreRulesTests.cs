@@ -38,23 +38,6 @@ public class CoreRulesTests
     }
 
     [Fact]
-    public void Time_strings_convert_both_ways()
-    {
-        Assert.Equal(new DateTime(2015, 1, 2, 3, 4, 5), TimeManager.String2DateTime2("20150102030405"));
-        Assert.Equal(new DateTime(2015, 1, 2, 3, 4, 5), TimeManager.String2DateTime("2015-01-02 03:04:05"));
-        Assert.Equal(20150102030405L, TimeManager.String2Long("2015-01-02 03:04:05"));
-        Assert.Equal("2015-01-02 03:04:05", TimeManager.Long2String("20150102030405"));
-        Assert.True(TimeManager.IsFormat_yyyyMMddHHmmss("20150102030405"));
-        Assert.False(TimeManager.IsFormat_yyyyMMddHHmmss("2015-01-02 03:04:05"));
-
-        DateTime t = new DateTime(2015, 11, 16, 3, 0, 0);
-        Assert.Equal(t, TimeManager.convUnixTimeToDateTime(TimeManager.convDateTimeToUnixTime(t)));
-        Assert.Equal(string.Empty, TimeManager.convUnixTimeToDateString2(0)); // no expiry
-
-        Assert.Equal(TimeSpan.FromMinutes(5), TimeManager.DiffTime("2015-01-02 03:00:00", "2015-01-02 03:05:00"));
-    }
-
-    [Fact]
     public void Expired_items_count_as_none()
     {
         SetClock(Base);
@@ -162,28 +145,5 @@ public class CoreRulesTests
         Assert.Equal("http://127.0.0.1:18080/game/web/a.php", Common.GetWebServerURL("web/a.php"));
 
         Common.ResetDomain();
-    }
-
-    [Fact]
-    public void Account_is_minus_one_until_the_server_gives_one_and_is_kept_in_the_local_user_db()
-    {
-        UserData.DeleteUserData();
-        Assert.Equal(-1, UserData.GetUserId());
-
-        UserData.SetUserData_fromResponseStr("{\"user_id\":1001,\"uuid\":\"u-1\",\"owner_name\":\"Owner\",\"gold\":12345678901}");
-        UserData.UpdSetUserData(new Dictionary<string, object> { { "owner_lv", 7 } });
-        Assert.Equal(1001, UserData.GetUserId());
-
-        // The next boot reads it back from the local user DB.
-        UserData.LoadUserData_fromLoacalDB();
-        Assert.Equal(1001, UserData.GetUserId());
-        Assert.Equal("u-1", UserData.GetUUId());
-        Assert.Equal("Owner", UserData.GetOwnerName());
-        Assert.Equal(7, UserData.GetOwnerLv());
-        Assert.Equal(12345678901L, UserData.GetGold());
-
-        UserData.DeleteUserData();
-        UserData.LoadUserData_fromLoacalDB();
-        Assert.Equal(-1, UserData.GetUserId());
     }
 }

@@ -1,7 +1,7 @@
 // The management, treatment, expedition, skill mixer and board screens' actions as the start joins them (the boot once,
 // then each screen through "_common" and the title, then the screen's own taps), with what the server keeps of them,
-// and the checks they rest on: an upgrade the gold does not cover, a cure without the hearts, a mix short of
-// materials, a node costing more than the points held.
+// and the checks they rest on: a cure without the hearts, a mix short of materials, a node costing more than
+// the points held (the upgrade the gold does not cover: TeamCharaRuleTests).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -105,16 +105,6 @@ namespace Game.Tests
 			Assert.True(RunUntil(() => global::Start.Program.Active(Left + "manage_type(３つから１つを選択)/company/underconstruction") != null, 300), "under construction");
 			Assert.True(RunUntil(() => Text(Left + "manage_type(３つから１つを選択)/company/underconstruction/_dytext_underconstruction_time") == "0:20", 300), "20 minutes to build");
 			Assert.Equal("6,000", Text("ManageManager/_right_area/_dytext_gold"));
-			Assert.Equal(0, Engine.Exceptions);
-		}
-
-		[Fact]
-		public void Management_offers_no_upgrade_the_gold_does_not_cover()
-		{
-			Manage(3999);
-			Assert.Null(global::Start.Program.Active(Left + "btn_extent(お金が足りてて工事中でない)"));
-			Assert.Equal("4,000G", Text(Left + "cannnot_extent(お金が足りない)/_dytext_cost"));
-			Assert.Null(server.User["manage"]["build"]["0"]["build_end_time"]);
 			Assert.Equal(0, Engine.Exceptions);
 		}
 

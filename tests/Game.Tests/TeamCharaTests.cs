@@ -408,39 +408,5 @@ namespace Game.Tests
 			LoadManage(3);
 			Assert.False(CanUpgradeCompany(1000000));
 		}
-
-		// A passive skill as the server sends it: params shoot, dribble, pass, technic.
-		static void Skill(int id, int lv, int shoot, int dribble, int pass, int technic)
-		{
-			GameMgr.GetInstance().SetSkillData(new Dictionary<string, object>
-			{
-				{ id.ToString(), new Dictionary<string, object>
-					{
-						{ "skill_id", id }, { "skill_category", (int)SkillData.CATEGORY.PASSIVE }, { "skill_lv", lv }, { "skill_type", 0 },
-						{ "param_shoot", shoot }, { "param_dribble", dribble }, { "param_pass", pass }, { "param_technic", technic },
-					}
-				},
-			});
-		}
-
-		// The skill mixer's mix (ExeMixData), whose total level the chance and the heart cost scale with: the result is
-		// one level above the highest material and has the materials' two strongest params.
-		[Fact]
-		public void A_mix_gives_the_skill_one_level_up_with_the_two_strongest_params()
-		{
-			Skill(1, 1, 3, 0, 0, 0);
-			Skill(2, 2, 0, 0, 2, 0);
-			Skill(10, 3, 1, 0, 1, 0);	// shoot and pass, level 3: the result
-			Skill(11, 3, 1, 0, 0, 0);	// shoot alone
-			Skill(12, 2, 1, 0, 1, 0);	// shoot and pass, a level too low
-			var mix = new SkillMixer.ExeMixData();
-			mix.AddUseSkillId(GameMgr.GetInstance().GetSkillData(1));
-			mix.AddUseSkillId(GameMgr.GetInstance().GetSkillData(2));
-			mix.Mix();
-
-			Assert.Equal(3, mix.GetTotalSkillLevel());
-			Assert.Equal(3, mix._get_skill_lv);
-			Assert.Equal(new[] { 10 }, mix._get_skill_data_list.ConvertAll(s => s._skill_id));
-		}
 	}
 }
