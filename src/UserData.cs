@@ -290,18 +290,6 @@ public static class UserData
 		return GetStr(KEY_MOTIVATION_TIME, null);
 	}
 
-	/// "now", "max" の辞書.
-	public static Dictionary<string, int> GetMotivation(bool a_is_update, bool a_is_save)
-	{
-		if( a_is_update ) {
-			UpdateMotivation(a_is_save);
-		}
-		Dictionary<string, int> ret = new Dictionary<string, int>();
-		ret["now"] = GetInt(KEY_MOTIVATION, 0);
-		ret["max"] = GetInt(KEY_MOTIVATION_MAX, 0);
-		return ret;
-	}
-
 	//==============================================================
 	// 起動ステップ.
 	//==============================================================

@@ -29,9 +29,7 @@ public class UserInfo : Singleton<UserInfo>
 	public int challengeNum = 0;
 	public int BingoNum = 0;
 	public int FriendOffsetNum = 0;
-	public int FriendMaxNum = 0;
 	public int notYetReadScenarioNum = 0;
-	public int ReleaseScenarioNum = 0;
 
 	// フラグ.
 	public int ReviewFlg = 0;

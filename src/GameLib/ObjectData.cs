@@ -13,16 +13,7 @@ namespace GameLib
         // オブジェクトの種類 (_type の値, ObjectManager.OBJ_TYPE と同じ番号)
         public enum ObjectType
         {
-            CHARA_ID = 1,
-            ITEM_ID,
-            GENE,
-            ADVICE,
-            BOND_ITEM,
-            SCENARIO,
-            LIMIT_ITEM,
-            OMAKE,
-            OMAKE_COSTUME,
-            POINT,
+            OMAKE_COSTUME = 9,
         }
 
         /// <summary>

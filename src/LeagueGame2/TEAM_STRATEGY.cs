@@ -12,6 +12,5 @@ namespace LeagueGame2
 		/// </summary>
 		MAX,				// 戦略の種類max=3.
 		CENTER_BREAK = CENTRAL_BREAK_THROUGH,	// 旧名.
-		PASS = CENTRAL_BREAK_THROUGH,			// 旧版の初期値（LocalData）.
 	}
 }

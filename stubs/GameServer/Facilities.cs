@@ -71,9 +71,6 @@ namespace GameServer
 			return new JsonObject { ["manage_build_user_data"] = ManageBuild(), ["log_user_data"] = new JsonObject() };
 		}
 
-		// The last exe_manage_extend that the server refused (for the tests).
-		public string ManageRefused;
-
 		// ManageManager.UpdateManageExtendData: {update_type (0 upgrade, 1 finish now), type, use_item_num, deck lists}.
 		// An upgrade takes the next level's gold and starts its build; finishing now takes the next level's hearts
 		// (item 1) and ends the build. Too little gold or hearts, a build already running, or the top level: refused,
@@ -81,18 +78,13 @@ namespace GameServer
 		[Web("web/manage/exe_manage_extend.php")]
 		JsonObject ExeManageExtend(Dictionary<string, string> req)
 		{
-			ManageRefused = null;
 			JsonNode row = User["manage"]["build"][req["type"]];
 			int next = (int)row["lv"] + 1;
 			bool building = row["build_end_time"] != null;
 			if (req["update_type"] == "0")
 			{
 				long gold = long.Parse(User["user"]["gold"].ToString());
-				if (building || next > ManageMaxLv || gold < ManageNeedGold(next))
-				{
-					ManageRefused = "extend";
-				}
-				else
+				if (!building && next <= ManageMaxLv && gold >= ManageNeedGold(next))
 				{
 					User["user"]["gold"] = (int)(gold - ManageNeedGold(next));
 					row["build_start_time"] = DateTime.Now.ToString(TimeFormat);
@@ -101,11 +93,7 @@ namespace GameServer
 			}
 			else
 			{
-				if (!building || ItemNum("1") < ManageSpeedUseNum(next))
-				{
-					ManageRefused = "short";
-				}
-				else
+				if (building && ItemNum("1") >= ManageSpeedUseNum(next))
 				{
 					SetItemNum("1", ItemNum("1") - ManageSpeedUseNum(next));
 					row["build_end_time"] = DateTime.Now.AddSeconds(-1).ToString(TimeFormat);

@@ -4,10 +4,6 @@ namespace NoahUnity
 {
     public class Noah
     {
-        public enum BannerSize { AUTO }
-
-        public enum BannerEffect { NORMAL }
-
         public enum Orientation { PORTRAIT }
 
         public enum ResultState { SUCCESS, FAILURE, UNCONNECTED, CLOSE, SHOW, USED, SHORTAGE, OVER, CLICK }
@@ -36,24 +32,10 @@ namespace NoahUnity
 
         public void SetGUID(string guid, object arg) { }
 
-        public string GetNoahID()
-        {
-            return string.Empty;
-        }
-
-        public bool GetBannerFlag()
-        {
-            return false;
-        }
-
         public bool GetOfferFlag()
         {
             return false;
         }
-
-        public void ShowBannerView(BannerSize size, int x, int y) { }
-
-        public void SetBannerEffect(BannerEffect effect) { }
 
         public void CloseBanner() { }
 
