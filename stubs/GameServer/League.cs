@@ -345,13 +345,13 @@ namespace GameServer
 				row["total_games"] = (int)row["total_games"] + 1;
 				string total = win ? "total_win" : result == ResultDraw ? "total_draw" : "total_lose";
 				row[total] = (int)row[total] + 1;
-				// The user's matches as the records count them (RoomMenu.cs, gamerecord): month, result, goals for and against.
+				// The user's matches as the records count them (RoomMenu.cs, gamerecord): month, result, goals for and against, time.
 				if (!(User["league_record"] is JsonArray)) User["league_record"] = new JsonArray();
 				string[] goals = score.Split('-');
 				User["league_record"].AsArray().Add(new JsonObject
 				{
 					["date"] = int.Parse(DateTime.Now.ToString("yyyyMM")), ["result"] = total.Substring(6),
-					["point"] = int.Parse(goals[0]), ["lost"] = int.Parse(goals[1]),
+					["point"] = int.Parse(goals[0]), ["lost"] = int.Parse(goals[1]), ["time"] = DateTime.Now.ToString("yyyyMMddHHmmss"),
 				});
 				if ((int)row["now_win_point"] >= (int)div_m["promote_point"])
 				{

@@ -326,22 +326,68 @@ namespace GameServer
 		// The leaderboards' requests (record_num, record_offset, is_own, is_init...), newest last.
 		public readonly List<Dictionary<string, string>> RankingRequests = new List<Dictionary<string, string>>();
 
-		// One page of a leaderboard: rows ranked from record_offset + 1, record_num of them, out of 120.
-		static JsonObject RankingRows(Dictionary<string, string> req, string point_key)
+		// One page of a leaderboard: the other owners' rows (120, from 1,000 points down) and, when the user has a record
+		// (own, null when none), the user's row ranked among them by its points (after the others with as many); rows
+		// from record_offset + 1, record_num of them, or with is_own the page that holds the user's row.
+		static JsonObject RankingRows(Dictionary<string, string> req, string point_key, JsonObject own)
 		{
 			int offset = req.ContainsKey("record_offset") ? int.Parse(req["record_offset"]) : 0;
 			int num = req.ContainsKey("record_num") ? int.Parse(req["record_num"]) : 20;
+			int own_rank = RankingOwnRank(own, point_key);
+			if (own_rank > 0 && req.ContainsKey("is_own") && req["is_own"] == "1") offset = (own_rank - 1) / num * num;
 			JsonObject rows = new JsonObject();
-			for (int i = 0; i < num && offset + i < 120; i++)
+			for (int i = 0; i < num && offset + i < RankingTotal(own); i++)
 			{
-				rows[i.ToString()] = new JsonObject
+				int rank = offset + i + 1;
+				int k = own_rank > 0 && rank > own_rank ? rank - 2 : rank - 1;
+				JsonObject row = rank == own_rank ? own.DeepClone().AsObject() : new JsonObject
 				{
-					["user_id"] = 2000 + offset + i, ["ranking_no"] = offset + i + 1, [point_key] = 1000 - offset - i,
-					["owner_name"] = "Owner" + (offset + i + 1), ["owner_level"] = 10, ["rental_chara_id"] = 0,
+					["user_id"] = 2000 + k, [point_key] = 1000 - k,
+					["owner_name"] = "Owner" + (k + 1), ["owner_level"] = 10, ["rental_chara_id"] = 0,
 					["rental_chara_pose"] = null, ["rental_chara_costume"] = null,
 				};
+				row["ranking_no"] = rank;
+				rows[i.ToString()] = row;
 			}
 			return rows;
+		}
+
+		static int RankingOwnRank(JsonObject own, string point_key)
+		{
+			return own == null ? 0 : 1 + Math.Max(0, Math.Min(120, 1001 - (int)own[point_key]));
+		}
+
+		static int RankingTotal(JsonObject own)
+		{
+			return own == null ? 120 : 121;
+		}
+
+		// The user's row on the win-point board, once it has played a league match: its win points (the divisions'
+		// now_win_point, League.cs) and the player it lends out (its first with rental 1).
+		JsonObject OwnWinpointRow()
+		{
+			int point = 0, games = 0;
+			foreach (KeyValuePair<string, JsonNode> d in League2()["divisions"].AsObject())
+			{
+				point += (int)d.Value["now_win_point"];
+				games += (int)d.Value["total_games"];
+			}
+			if (games == 0) return null;
+			JsonObject user = User["user"].AsObject();
+			JsonObject row = new JsonObject
+			{
+				["user_id"] = user["user_id"].DeepClone(), ["win_point"] = point, ["owner_name"] = user["owner_name"].DeepClone(),
+				["owner_level"] = user["owner_lv"].DeepClone(), ["rental_chara_id"] = 0, ["rental_chara_pose"] = null, ["rental_chara_costume"] = null,
+			};
+			foreach (KeyValuePair<string, JsonNode> c in User["boot"]["chara_data"].AsObject())
+			{
+				if ((int)c.Value["rental"] != 1) continue;
+				row["rental_chara_id"] = c.Value["chara_id"].DeepClone();
+				row["rental_chara_pose"] = c.Value["pose"].DeepClone();
+				row["rental_chara_costume"] = c.Value["costume"].DeepClone();
+				break;
+			}
+			return row;
 		}
 
 		static JsonObject Period()
@@ -364,7 +410,7 @@ namespace GameServer
 				["record_num"] = 20,
 				["event_ids"] = new JsonObject { ["0"] = 1 },
 				["now_event_ids_no"] = 0,
-				["record_datas"] = RankingRows(req, "point"),
+				["record_datas"] = RankingRows(req, "point", null),
 				["my_data"] = new JsonObject(),
 				["total_record_num"] = 120,
 				["event_banner_data"] = new JsonObject
@@ -543,16 +589,23 @@ namespace GameServer
 		JsonObject GetRankingWinpointInit(Dictionary<string, string> req)
 		{
 			RankingRequests.Add(req);
+			JsonObject own = OwnWinpointRow();
+			JsonObject my_data = new JsonObject
+			{
+				["ranking_data"] = new JsonObject(), ["rental_chara_id"] = 0, ["rental_chara_pose"] = null, ["rental_chara_costume"] = null,
+			};
+			if (own != null)
+			{
+				my_data = own.DeepClone().AsObject();
+				my_data["ranking_data"] = new JsonObject { ["ranking_no"] = RankingOwnRank(own, "win_point"), ["win_point"] = own["win_point"].DeepClone() };
+			}
 			return new JsonObject
 			{
 				["record_num"] = 20,
 				["ranking_ids"] = new JsonObject { ["0"] = 1 },
-				["record_datas"] = RankingRows(req, "win_point"),
-				["my_data"] = new JsonObject
-				{
-					["ranking_data"] = new JsonObject(), ["rental_chara_id"] = 0, ["rental_chara_pose"] = null, ["rental_chara_costume"] = null,
-				},
-				["total_record_num"] = 120,
+				["record_datas"] = RankingRows(req, "win_point", own),
+				["my_data"] = my_data,
+				["total_record_num"] = RankingTotal(own),
 				["date"] = Period(),
 				["jump_data"] = new JsonObject { ["0"] = 50, ["1"] = 100 },
 				["update_time"] = 5,
@@ -566,7 +619,7 @@ namespace GameServer
 		{
 			RankingRequests.Add(req);
 			// A row's owner rank and team are given once the battle has a result: none yet.
-			JsonObject rows = RankingRows(req, "point");
+			JsonObject rows = RankingRows(req, "point", null);
 			foreach (KeyValuePair<string, JsonNode> row in rows)
 			{
 				row.Value["rank"] = null;

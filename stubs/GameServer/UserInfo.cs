@@ -20,8 +20,7 @@ namespace GameServer
 			int challenges = 0;
 			foreach (KeyValuePair<string, JsonNode> p in ChallengeUser())
 			{
-				int stage = (int)p.Value["now_stage"];
-				if (stage <= ChallengeStages.Length && (int)p.Value["value"] >= ChallengeStages[stage - 1][0]) challenges++;
+				if (ChallengeReached(p.Key, p.Value) != null) challenges++;
 			}
 			int unread = 0;
 			foreach (KeyValuePair<string, JsonNode> p in ScenarioUser())

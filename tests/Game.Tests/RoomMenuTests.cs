@@ -548,23 +548,42 @@ namespace Game.Tests
             return server.RankingRequests[server.RankingRequests.Count - 1];
         }
 
-        // The win-point ranking, reached from the ranking page's last page, shows a window of ranks from the top; its
-        // jump buttons show from the ranks the server names, asking for the window from there.
-        [Fact]
-        public void The_win_point_ranking_opens_from_the_top_and_a_jump_button_asks_for_the_ranks_from_its_own()
+        static void OpenWinpoint()
         {
             Open("ranking");
             TurnPage("Csr_L");
             RoomMenuTests.Tap("RankingSelectManager/PageList/Page3/_btn_winpoint");
             Assert.True(RoomMenuTests.RunUntil(() => Application.loadedLevelName == "ranking_winpoint" && RoomMenuTests.Started(), 3000));
             Engine.Run(60);
+        }
+
+        // The win-point ranking, reached from the ranking page's last page, shows a window of ranks from the top; its
+        // jump buttons show from the ranks the server names, asking for the window from there. The user's own row shows
+        // once it has played a league match: its win points (4, two games) ranked below the others' (rank 121), and its
+        // jump asks for the window that holds it.
+        [Fact]
+        public void The_win_point_ranking_opens_from_the_top_and_a_jump_button_asks_for_the_ranks_from_its_own()
+        {
+            OpenWinpoint();
             Assert.Equal("0", LastRequest()["record_offset"]);
             Assert.Equal("1", FirstRank());
+            Assert.NotNull(RoomMenuTests.Part("RankingWinpoint/_no_my_data_text"));
+            Assert.Null(RoomMenuTests.Part("RankingWinpoint/_btn_jump_own"));
 
             RoomMenuTests.Tap("RankingWinpoint/_btn_jump_rank1");
             Assert.True(RoomMenuTests.RunUntil(() => LastRequest()["record_offset"] == "99", 120));
             Engine.Run(30);
             Assert.Equal("100", FirstRank());
+
+            server.User["league2"]["divisions"]["1-1"]["now_win_point"] = 4;
+            server.User["league2"]["divisions"]["1-1"]["total_games"] = 2;
+            OpenWinpoint();
+            Assert.Equal("121", Text("RankingWinpoint/_my_data/WinpointRow(Clone)/_ranking_no"));
+            Assert.Equal("4", Text("RankingWinpoint/_my_data/WinpointRow(Clone)/_win_point"));
+            RoomMenuTests.Tap("RankingWinpoint/_btn_jump_own");
+            Assert.True(RoomMenuTests.RunUntil(() => LastRequest()["is_own"] == "1", 120));
+            Engine.Run(30);
+            Assert.Equal("121", FirstRank());
         }
     }
 }
