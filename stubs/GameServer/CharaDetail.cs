@@ -49,7 +49,8 @@ namespace GameServer
 		}
 
 		// ConfirmCharaSkillEquip: chara_id, skill_man_id (the slot), item_id. The slot of that player takes the item's
-		// skill (the item's effect) and the item is used; without the item nothing changes.
+		// skill (the item's effect) and the item is used; without the item nothing changes. The player's skill params
+		// (StdChara's skill_*) are the sums of its equipped passive skills' params, and its params hold them.
 		[Web("web/chara/exe_chara_skill_equip.php")]
 		JsonObject ExeCharaSkillEquip(Dictionary<string, string> req)
 		{
@@ -63,6 +64,17 @@ namespace GameServer
 						SetItemNum(req["item_id"], ItemNum(req["item_id"]) - 1);
 						slot.Value["skill_id"] = (int)MasterRowOf("db/item_data_m.json", "item_id", int.Parse(req["item_id"]))["effect"];
 					}
+				}
+				foreach (string param in new[] { "shoot", "dribble", "pass", "technic" })
+				{
+					int sum = 0;
+					foreach (KeyValuePair<string, JsonNode> slot in c.Value["lern_skill"].AsObject())
+					{
+						JsonObject skill = MasterRowOf("db/skill_passive_data_m.json", "skill_id", (int)slot.Value["skill_id"]);
+						if (skill != null) sum += (int)skill["param_" + param];
+					}
+					c.Value[param] = (int)c.Value[param] + sum - (int)c.Value["skill_" + param];
+					c.Value["skill_" + param] = sum;
 				}
 			}
 			return WithCharas(new JsonObject());

@@ -430,9 +430,14 @@ namespace GameServer
 		}
 
 		//------------------------------------------------------------------ boards
-		// The points each of the board's nodes needs (1001_1.graphdat), and the points charged into them so far.
+		// The points each of the board's nodes needs (1001_1.graphdat), and the points charged into them so far (the
+		// user's "board": node id -> points).
 		static readonly Dictionary<int, int> BoardNodeNeed = new Dictionary<int, int> { { 2, 3 }, { 3, 10 } };
-		readonly Dictionary<int, int> _board_charge = new Dictionary<int, int>();
+
+		JsonObject BoardCharge()
+		{
+			return User["board"]["node_charge_data"].AsObject();
+		}
 
 		// The user's vivid points (UserData's vvv_pt).
 		long VividPoints()
@@ -447,12 +452,7 @@ namespace GameServer
 
 		JsonObject BoardCharges()
 		{
-			JsonObject charges = new JsonObject();
-			foreach (KeyValuePair<int, int> c in _board_charge)
-			{
-				charges[c.Key.ToString()] = c.Value;
-			}
-			return charges;
+			return BoardCharge().DeepClone().AsObject();
 		}
 
 		// charge_info "|chara,board,node:points,node:points|...": each charge is taken from the vivid points into its
@@ -466,11 +466,11 @@ namespace GameServer
 				{
 					string[] charge = cols[i].Split(':');
 					int node = int.Parse(charge[0]), points = int.Parse(charge[1]);
-					int charged = _board_charge.ContainsKey(node) ? _board_charge[node] : 0;
+					int charged = (int?)BoardCharge()[node.ToString()] ?? 0;
 					if (BoardNodeNeed.ContainsKey(node) && charged + points <= BoardNodeNeed[node] && points <= VividPoints())
 					{
 						SetVividPoints(VividPoints() - points);
-						_board_charge[node] = charged + points;
+						BoardCharge()[node.ToString()] = charged + points;
 					}
 				}
 			}

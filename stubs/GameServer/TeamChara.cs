@@ -3,6 +3,7 @@
 // client's callers read.
 using System;
 using System.Collections.Generic;
+using System.Numerics;
 using System.Text;
 using System.Text.Json.Nodes;
 
@@ -261,18 +262,23 @@ namespace GameServer
 		}
 
 		// ValsaTiaListManager: a board of the local master is listed when the server sends its header (node_num
-		// nodes, node_now released); "board_user_data" is optional.
+		// nodes, node_now released: the flags set in the user's board); "board_user_data" is optional.
 		[Web("web/valsatia/get_board_list.php")]
 		JsonObject GetBoardList(Dictionary<string, string> req)
 		{
 			AddBoardFiles();
+			int released = 0;
+			foreach (char digit in (string)User["board"]["chara_node_flags"])
+			{
+				released += BitOperations.PopCount((uint)Convert.ToInt32(digit.ToString(), 16));
+			}
 			return new JsonObject
 			{
 				["board_header_data"] = new JsonObject
 				{
 					["0"] = new JsonObject
 					{
-						["chara_id"] = 1001, ["board_number"] = 1, ["item_num"] = 0, ["node_num"] = 2, ["node_now"] = 0,
+						["chara_id"] = 1001, ["board_number"] = 1, ["item_num"] = 0, ["node_num"] = 2, ["node_now"] = released,
 						["scenario_ids"] = "", ["chara_ids"] = "10010000",	// its icon: chara 1001, pose 0, costume 0
 					},
 				},
@@ -289,35 +295,38 @@ namespace GameServer
 		void AddBoardFiles()
 		{
 			_files["cmn/valsatia/position.dat"] = Encoding.UTF8.GetBytes(Crypt.EncryptText("1\n2\n0,-1,0,-0.5\n1,0,0.5,0", BoardKey));
-			_files["cmn/valsatia/1001_1.graphdat"] = Encoding.UTF8.GetBytes(Crypt.EncryptText("1:1:::1,0,0||2,1,0::0,0\n2:0:3,0:3,0,500::\n3:0:10,0:3,0,1000::", BoardKey));
+			_files["cmn/valsatia/1001_1.graphdat"] = Encoding.UTF8.GetBytes(Crypt.EncryptText(BoardGraph, BoardKey));
 			_files["cmn/valsatia/condition_data.dat"] = Encoding.UTF8.GetBytes(Crypt.EncryptText("1,-", BoardKey));
 		}
 
 		const string BoardKey = "YOUR_LOCAL_DB_KEY";	// Common.ENCRYPT_KEY
+		const string BoardGraph = "1:1:::1,0,0||2,1,0::0,0\n2:0:3,0:3,0,500::\n3:0:10,0:3,0,1000::";
 
-		// ValsaTiaManager.onGetPHPResponse: the board's released nodes (Flag: node n is bit n % 4 of hex digit 31 - n / 4
-		// of string n / 128), the points charged into its nodes, the user's vivid points (point 1, the board's).
+		// ValsaTiaManager.onGetPHPResponse: the charges the client sends (charge_info) are taken (Facilities.cs); the
+		// board's released nodes (Flag: node n is bit n % 4 of hex digit 31 - n / 4 of string n / 128), the points
+		// charged into its nodes, the user's vivid points (point 1, the board's).
 		[Web("web/valsatia/get_chara_data.php")]
 		JsonObject GetValsaTiaCharaData(Dictionary<string, string> req)
 		{
+			ChargeNodes(req["charge_info"]);
 			return BoardData();
 		}
 
 		// The last exe_node_release that the board received (for the tests).
 		public Dictionary<string, string> LastNodeRelease;
-		string _board_flags = new string('0', 32);
 
 		// ValsaTiaManager.StartExeReleaseNodeCoroutine: the other nodes' charges are taken (Facilities.cs), then the node is
-		// released (node 2: bit 2 of the last digit) for what its cost still lacks after its charge, from the user's
-		// vivid points; too few points: refused, nothing taken. The reply is the board's data, not expired, the reward
-		// not sent to the present box.
+		// released (node 2: bit 2 of the last digit, kept in the user's board) for what its cost still lacks after its
+		// charge, from the user's vivid points; too few points: refused, nothing taken. The node's reward (its graph
+		// line's fourth field, "type,id,num") is given at once: the reply is the board's data, not expired, the reward
+		// not sent to the present box, and the user's data.
 		[Web("web/valsatia/exe_node_release.php")]
 		JsonObject ExeNodeRelease(Dictionary<string, string> req)
 		{
 			LastNodeRelease = req;
 			int node = int.Parse(req["node_id"]);
 			ChargeNodes(req["charge_info"]);
-			int charged = _board_charge.ContainsKey(node) ? _board_charge[node] : 0;
+			int charged = (int?)BoardCharge()[node.ToString()] ?? 0;
 			if (!BoardNodeNeed.ContainsKey(node) || VividPoints() < BoardNodeNeed[node] - charged)
 			{
 				JsonObject refused = BoardData();
@@ -326,13 +335,19 @@ namespace GameServer
 				return refused;
 			}
 			SetVividPoints(VividPoints() - (BoardNodeNeed[node] - charged));
-			_board_charge.Remove(node);
-			char[] digits = _board_flags.ToCharArray();
+			BoardCharge().Remove(node.ToString());
+			char[] digits = ((string)User["board"]["chara_node_flags"]).ToCharArray();
 			digits[31 - node / 4] = (Convert.ToInt32(digits[31 - node / 4].ToString(), 16) | 1 << node % 4).ToString("x")[0];
-			_board_flags = new string(digits);
+			User["board"]["chara_node_flags"] = new string(digits);
+			foreach (string line in BoardGraph.Split('\n'))
+			{
+				string[] cols = line.Split(':');
+				if (cols[0] == node.ToString()) GiveObject(cols[3]);
+			}
 			JsonObject reply = BoardData();
 			reply["is_expired"] = 0;
 			reply["is_send_present"] = 0;
+			reply["user_data2"] = UserDataStr();
 			return reply;
 		}
 
@@ -340,7 +355,7 @@ namespace GameServer
 		{
 			return new JsonObject
 			{
-				["chara_node_flags"] = new JsonObject { ["0"] = _board_flags },
+				["chara_node_flags"] = new JsonObject { ["0"] = User["board"]["chara_node_flags"].DeepClone() },
 				["node_charge_data"] = BoardCharges(),
 				["user_adv_info"] = new JsonObject(),
 				["vvb_user_data"] = new JsonObject { ["item_num"] = 0 },

@@ -43,7 +43,8 @@ namespace GameServer
 			};
 		}
 
-		// The bingo squares and lines cleared and not yet seen (clear_state 1).
+		// The bingo squares and lines cleared and not yet seen (clear_state 1); a line's position (line_pos_data_ary)
+		// repeats its line and is not counted again.
 		static int NewMarks(JsonNode node)
 		{
 			int n = 0;
@@ -52,7 +53,7 @@ namespace GameServer
 				foreach (KeyValuePair<string, JsonNode> p in o)
 				{
 					if (p.Key == "clear_state" && (int)p.Value == 1) n++;
-					else n += NewMarks(p.Value);
+					else if (p.Key != "line_pos_data_ary") n += NewMarks(p.Value);
 				}
 			}
 			return n;

@@ -253,15 +253,22 @@ namespace Game.Tests
 			return (ValsaTia.ValsaTiaManager)CommonManager.Instance;
 		}
 
-		// Node 2 costs 3 points: three charges release it, the points taken by the server.
+		// Node 2 costs 3 points: three charges release it, the points taken by the server and its reward (500 G) given;
+		// back on the board list, the board counts the node released and the points left.
 		[Fact]
 		public void A_board_node_is_released_for_its_cost_in_vivid_points()
 		{
+			int gold = Gold();
 			ValsaTia.ValsaTiaManager board = Board(2, 3);
 			CharaGraph.NodeInfo node = Field<CharaGraph>(board, "_charaGraph").GetGraphNodeFromNodeID(2);
 			Assert.True(RunUntil(() => node.IsReleased, 600), "exe_node_release " + last);
 			Assert.Equal("2", server.LastNodeRelease["node_id"]);
 			Assert.Equal(2L, long.Parse(server.User["user"]["vvv_pt"].ToString()));
+			Assert.Equal(gold + 500, UserData.GetGold());
+			Tap("MenuVer5Canvas(Clone)/HiddenFooterCommon(Clone)/bar_black/footerButton_back");
+			Assert.True(RunUntil(() => Application.loadedLevelName == "valsatia_list" && Started()), "the list again " + last);
+			Assert.Equal("1/2", Text("ValsaTiaListManager/_scroll/_list0/_obj_parent/ValsaTiaUnit(Clone)/_text_release"));
+			Assert.Equal("2", Text("ValsaTiaListManager/_text_vivid_point"));
 			Assert.Equal(0, Engine.Exceptions);
 		}
 

@@ -153,7 +153,8 @@ namespace Game.Tests
 		}
 
 		// A player's screen from the players' list: the first visit plays the introduction; the player is levelled up
-		// by two exp balls (the count's plus stops at the two held) and takes a skill in its empty slot; the other
+		// by two exp balls (the count's plus stops at the two held) and takes a skill in its empty slot, whose param
+		// bonus the status then shows; the other
 		// player, with no exp ball left, is offered none.
 		[Fact]
 		public void A_players_screen_levels_the_player_up_by_exp_items_and_equips_a_skill()
@@ -196,6 +197,10 @@ namespace Game.Tests
 			TapNth("DialogCharaSkillEquip(Clone)/_button_equip_after");
 			Assert.True(RunUntil(() => GameMgr.GetInstance().GetCharaData(21)._lern_skill[0]._skill_id == 101, 600), "the skill is equipped " + last);
 			Assert.Equal("Shoot up 1", Program.Active("CharaManager/_chara_skill/_skill_status/_skill_frame1/_text_skill_name").GetComponent<TextUnit>()._text);
+			// back on the status tab: the skill's shoot +3 (its master) shows, in the total too
+			TapNth("MenuVer5Canvas(Clone)/HiddenFooterCommon(Clone)/bar_black/footerButton_back");
+			Assert.Equal("+3", Program.Active("CharaManager/_chara_status/_status_info/_param/_text_param_skill0").GetComponent<TextUnit>()._text);
+			Assert.Equal("56", Program.Active("CharaManager/_chara_status/_status_info/_param/_text_param_total0").GetComponent<TextUnit>()._text);
 
 			// the other player: no exp ball to give
 			var present = Field<Chara.CharaPresent>(CommonManager.Instance, "_chara_present");
