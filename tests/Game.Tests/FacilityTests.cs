@@ -93,12 +93,15 @@ namespace Game.Tests
 			Engine.Run(120);
 		}
 
-		// Level 2 costs 4,000 G and takes 1,200 s: the gold is taken and the company is being built.
+		// Level 2 costs 4,000 G and takes 1,200 s: the dialog shows the company's symbols of levels 1 and 2 (its sprite
+		// sheet's first two), the gold is taken and the company is being built.
 		[Fact]
 		public void Management_upgrades_a_facility_for_the_next_levels_gold_and_time()
 		{
 			Manage(10000);
 			Tap(Left + "btn_extent(お金が足りてて工事中でない)");
+			Assert.Equal("0001", global::Start.Program.Active("ManageManager/_manage_view_dialog/Dialog/before/Symbol").GetComponent<SpriteRenderer>().sprite?.name);
+			Assert.Equal("0002", global::Start.Program.Active("ManageManager/_manage_view_dialog/Dialog/after/Symbol").GetComponent<SpriteRenderer>().sprite?.name);
 			Tap("ManageManager/_manage_view_dialog/Dialog/manage_btn");
 			Assert.True(RunUntil(() => server.User["manage"]["build"]["0"]["build_end_time"] != null, 600), "exe_manage_extend " + last);
 			Assert.Equal(6000, Gold());
