@@ -93,12 +93,15 @@ namespace Game.Tests
 			Engine.Run(120);
 		}
 
-		// Level 2 costs 4,000 G and takes 1,200 s: the gold is taken and the company is being built.
+		// Level 2 costs 4,000 G and takes 1,200 s: the dialog shows the company's symbols of levels 1 and 2 (its sprite
+		// sheet's first two), the gold is taken and the company is being built.
 		[Fact]
 		public void Management_upgrades_a_facility_for_the_next_levels_gold_and_time()
 		{
 			Manage(10000);
 			Tap(Left + "btn_extent(お金が足りてて工事中でない)");
+			Assert.Equal("0001", global::Start.Program.Active("ManageManager/_manage_view_dialog/Dialog/before/Symbol").GetComponent<SpriteRenderer>().sprite?.name);
+			Assert.Equal("0002", global::Start.Program.Active("ManageManager/_manage_view_dialog/Dialog/after/Symbol").GetComponent<SpriteRenderer>().sprite?.name);
 			Tap("ManageManager/_manage_view_dialog/Dialog/manage_btn");
 			Assert.True(RunUntil(() => server.User["manage"]["build"]["0"]["build_end_time"] != null, 600), "exe_manage_extend " + last);
 			Assert.Equal(6000, Gold());
@@ -243,15 +246,22 @@ namespace Game.Tests
 			return (ValsaTia.ValsaTiaManager)CommonManager.Instance;
 		}
 
-		// Node 2 costs 3 points: three charges release it, the points taken by the server.
+		// Node 2 costs 3 points: three charges release it, the points taken by the server and its reward (500 G) given;
+		// back on the board list, the board counts the node released and the points left.
 		[Fact]
 		public void A_board_node_is_released_for_its_cost_in_vivid_points()
 		{
+			int gold = Gold();
 			ValsaTia.ValsaTiaManager board = Board(2, 3);
 			CharaGraph.NodeInfo node = Field<CharaGraph>(board, "_charaGraph").GetGraphNodeFromNodeID(2);
 			Assert.True(RunUntil(() => node.IsReleased, 600), "exe_node_release " + last);
 			Assert.Equal("2", server.LastNodeRelease["node_id"]);
 			Assert.Equal(2L, long.Parse(server.User["user"]["vvv_pt"].ToString()));
+			Assert.Equal(gold + 500, UserData.GetGold());
+			Tap("MenuVer5Canvas(Clone)/HiddenFooterCommon(Clone)/bar_black/footerButton_back");
+			Assert.True(RunUntil(() => Application.loadedLevelName == "valsatia_list" && Started()), "the list again " + last);
+			Assert.Equal("1/2", Text("ValsaTiaListManager/_scroll/_list0/_obj_parent/ValsaTiaUnit(Clone)/_text_release"));
+			Assert.Equal("2", Text("ValsaTiaListManager/_text_vivid_point"));
 			Assert.Equal(0, Engine.Exceptions);
 		}
 
