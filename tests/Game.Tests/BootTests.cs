@@ -139,6 +139,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Terms_closed_with_NG_or_X_bring_back_the_new_or_takeover_choice_and_leave_the_terms_unread()
+        {
+            StartGame();
+            Tap("Canvas_DefaultDisplayObj_v5(Clone)/notBG/btn_start");
+            Tap("TitleManager2/_confirm_take_over_select/button_new");
+            Tap("TitleManager2/_windowConstitution/_ng_btn");
+
+            Assert.False(Active("TitleManager2/_windowConstitution"));
+            Tap("TitleManager2/_confirm_take_over_select/button_new");
+            Tap("TitleManager2/_windowConstitution/_approval_off");
+            Tap("TitleManager2/_windowConstitution/_close_btn");
+
+            Assert.False(UserData.GetReadConstitutionFlag());
+            Tap("TitleManager2/_confirm_take_over_select/button_takeover");
+            Assert.True(Active("TitleManager2/_takeover_input"), "the takeover window opens");
+        }
+
+        [Fact]
         public void Takeover_with_a_wrong_id_shows_the_wrong_id_or_password_message()
         {
             StartGame();
