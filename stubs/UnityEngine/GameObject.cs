@@ -14,6 +14,8 @@ namespace UnityEngine
         // An asset (a loaded prefab): not in the scene, gets no messages; Instantiate puts a copy in the scene.
         internal bool asset;
         bool _activeSelf = true;
+        // When it was made or last set active.
+        float activatedAt = Time.time;
 
         public GameObject() : this("New Game Object") { }
 
@@ -52,11 +54,21 @@ namespace UnityEngine
             if (_activeSelf == value) return;
             bool was = activeInHierarchy;
             _activeSelf = value;
+            if (value) activatedAt = Time.time;
             bool now = activeInHierarchy;
             if (was != now) Engine.ActiveChanged(this, now);
         }
 
         internal void SetActiveQuiet(bool value) { _activeSelf = value; }
+
+        // When it last became active in the hierarchy (it or a parent set active).
+        internal float ActiveSince()
+        {
+            float since = activatedAt;
+            for (Transform t = transform.parent; t != null; t = t.parent)
+                if (t.gameObject.activatedAt > since) since = t.gameObject.activatedAt;
+            return since;
+        }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
