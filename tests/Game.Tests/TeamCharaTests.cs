@@ -192,6 +192,9 @@ namespace Game.Tests
 			TapNth("MenuVer5Canvas(Clone)/HiddenFooterCommon(Clone)/bar_black/footerButton_back");
 
 			TapNth(footer + "footerButton_skill/button_content");
+			// the skill screen's counters: the gold and hearts held
+			Assert.Equal(((int)server.User["user"]["gold"]).ToString("#,0"), Program.Active("CharaManager/_chara_skill/_num_g/_textUnit").GetComponent<TextUnit>()._text);
+			Assert.Equal(server.ItemNum("1").ToString("#,0"), Program.Active("CharaManager/_chara_skill/_skill_status/_token/_textUnit").GetComponent<TextUnit>()._text);
 			TapNth("CharaManager/_chara_skill/_skill_status/_skill_frame1/_button_equip");
 			TapNth("CharaManager/_chara_skill/_skill_equip/_list/_obj_parent/CharaSkillEquipUnit(Clone)#1/_button0");
 			TapNth("DialogCharaSkillEquip(Clone)/_button_equip_after");
