@@ -238,11 +238,13 @@ namespace GameServer
 		JsonObject ExeStartLeague(Dictionary<string, string> req)
 		{
 			JsonObject league2 = League2();
-			int league_id = int.Parse(req["league_id"]);
-			int division_id = int.Parse(req["division_id"]);
-			JsonObject div_m = MasterRow("db/league2_division_data_m.json", league_id, division_id);
+			// An exhibition's match (league_type 1) takes its use_act from the exhibition's master row.
+			bool exhibition = req["league_type"] == "1";
+			int league_id = exhibition ? (int)league2["league_id"] : int.Parse(req["league_id"]);
+			int division_id = exhibition ? (int)league2["division_id"] : int.Parse(req["division_id"]);
+			JsonObject div_m = exhibition ? ExhibitionRow("db/exhibition_data_m.json", int.Parse(req["exhibition_id"])) : MasterRow("db/league2_division_data_m.json", league_id, division_id);
 			JsonObject row = league2["divisions"][league_id + "-" + division_id].AsObject();
-			int use_act = (int)row["now_division_cnt"] >= (int)div_m["max_games"] - 1 ? 0 : (int)div_m["use_act"];
+			int use_act = !exhibition && (int)row["now_division_cnt"] >= (int)div_m["max_games"] - 1 ? 0 : (int)div_m["use_act"];
 			if (req.ContainsKey("is_double_try") && req["is_double_try"] == "1")
 			{
 				use_act *= 2;
@@ -258,6 +260,15 @@ namespace GameServer
 			{
 				return new JsonObject { ["res_code"] = ERROR, ["err_message"] = "no skip ticket" };
 			}
+			// A cheer (cheer_flag 1, SubWnd_GameStarting's dialog) takes its price in hearts (item 1, the const
+			// USE_TOKEN_BOOST_TYPE_TEAM the boot's const_data sends) and makes the team tire less (StartLeagueReply).
+			bool cheer = req.ContainsKey("cheer_flag") && req["cheer_flag"] == "1";
+			int cheer_price = int.Parse((string)User["boot"]["const_data"]["USE_TOKEN_BOOST_TYPE_TEAM"]);
+			if (cheer && ItemNum("1") < cheer_price)
+			{
+				return new JsonObject { ["res_code"] = ERROR, ["err_message"] = "not enough hearts" };
+			}
+			if (cheer) SetItemNum("1", ItemNum("1") - cheer_price);
 			if (skip) SetItemNum(SkipTicketId, ItemNum(SkipTicketId) - 1);
 			User["user"]["motivation"] = motivation - use_act;
 			if (User["user"]["motivation_time"] == null && motivation - use_act < (int)User["user"]["motivation_max"])
@@ -266,8 +277,10 @@ namespace GameServer
 			}
 			league2["league_id"] = league_id;
 			league2["division_id"] = division_id;
+			league2["exhibition_id"] = exhibition ? int.Parse(req["exhibition_id"]) : (int?)null;
+			league2["target_id"] = int.Parse(req["target_id"]);
 			league2["counted"] = false;
-			JsonObject start = new JsonObject { ["play_mode"] = int.Parse(req["play_mode"]) };
+			JsonObject start = new JsonObject { ["play_mode"] = int.Parse(req["play_mode"]), ["cheer"] = cheer ? 1 : 0 };
 			if (req.ContainsKey("deck_data_json"))
 			{
 				start["node_list"] = JsonNode.Parse(req["deck_data_json"])["node_list"].DeepClone();
@@ -306,6 +319,21 @@ namespace GameServer
 			return now;
 		}
 
+		// MotivationManager.ExeCure (the owner room's and league select's refill): the stamina missing, COST_ACT_CURE
+		// hearts (item 1) a point (the boot's const_data); hearts short of the whole cure buy the points they can.
+		// The new stamina (user_data2) and hearts go back.
+		[Web("web/common/exe_cure.php")]
+		JsonObject ExeCure(Dictionary<string, string> req)
+		{
+			JsonObject user = User["user"].AsObject();
+			int cost = int.Parse((string)User["boot"]["const_data"]["COST_ACT_CURE"]);
+			int points = Math.Min((int)user["motivation_max"] - Motivation(), ItemNum("1") / cost);
+			SetItemNum("1", ItemNum("1") - points * cost);
+			user["motivation"] = (int)user["motivation"] + points;
+			if ((int)user["motivation"] >= (int)user["motivation_max"]) user["motivation_time"] = null;
+			return WithItems(new JsonObject { ["user_data2"] = UserDataStr() });
+		}
+
 		// League2ResultDataI.RESULT
 		const int ResultLose = 0, ResultWin = 1, ResultDraw = 2, ResultPkLose = 3, ResultPkWin = 4;
 
@@ -325,9 +353,16 @@ namespace GameServer
 			JsonObject match = LeagueMatch();
 			int league_id = (int)league2["league_id"];
 			int division_id = (int)league2["division_id"];
-			JsonObject div_m = MasterRow("db/league2_division_data_m.json", league_id, division_id);
-			JsonObject reward_m = MasterRow("db/league2_reward_data_m.json", league_id, division_id);
-			JsonObject row = league2["divisions"][league_id + "-" + division_id].AsObject();
+			// An exhibition's result: points, gold, exp and rewards from the exhibition's master rows, counted into
+			// the user's row of that exhibition (Exhibition.cs).
+			int exhibition_id = league2["exhibition_id"] == null ? 0 : (int)league2["exhibition_id"];
+			bool exhibition = exhibition_id != 0;
+			JsonObject div_m = exhibition ? ExhibitionRow("db/exhibition_data_m.json", exhibition_id) : MasterRow("db/league2_division_data_m.json", league_id, division_id);
+			JsonObject reward_m = exhibition ? ExhibitionRow("db/exhibition_reward_data_m.json", exhibition_id) : MasterRow("db/league2_reward_data_m.json", league_id, division_id);
+			JsonObject row = exhibition ? ExhibitionDivision(exhibition_id) : league2["divisions"][league_id + "-" + division_id].AsObject();
+			string man_id = exhibition ? string.Format("01{0:D4}0000", exhibition_id) : null;
+			int target_id = league2["target_id"] == null ? LeagueNpcId : (int)league2["target_id"];
+			JsonObject target = exhibition ? ExhibitionTarget(exhibition_id, target_id % 10) : League2UserInfo(true);
 			JsonObject start = league2["start"] as JsonObject;
 			int play_mode = start == null ? 1 : (int)start["play_mode"];
 
@@ -345,29 +380,32 @@ namespace GameServer
 				row["total_games"] = (int)row["total_games"] + 1;
 				string total = win ? "total_win" : result == ResultDraw ? "total_draw" : "total_lose";
 				row[total] = (int)row[total] + 1;
-				// The user's matches as the records count them (RoomMenu.cs, gamerecord): month, result, goals for and against.
-				if (!(User["league_record"] is JsonArray)) User["league_record"] = new JsonArray();
-				string[] goals = score.Split('-');
-				User["league_record"].AsArray().Add(new JsonObject
-				{
-					["date"] = int.Parse(DateTime.Now.ToString("yyyyMM")), ["result"] = total.Substring(6),
-					["point"] = int.Parse(goals[0]), ["lost"] = int.Parse(goals[1]),
-				});
-				if ((int)row["now_win_point"] >= (int)div_m["promote_point"])
-				{
-					row["clear_flg"] = 1;
-				}
 				row["now_division_cnt"] = (int)row["now_division_cnt"] + 1;
-				if (!(league2["plays"] is JsonObject)) league2["plays"] = new JsonObject();
-				JsonObject plays = league2["plays"].AsObject();
-				plays[plays.Count.ToString()] = new JsonObject
+				if (!exhibition)
 				{
-					["user_id"] = (int)User["user"]["user_id"],
-					["league_man_id"] = League2ManId(league_id, division_id, (int)row["now_division_cnt"]),
-					["result"] = result,
-					["result_score_str"] = score,
-					["win_point_get"] = point,
-				};
+					// The user's matches as the records count them (RoomMenu.cs, gamerecord): month, result, goals for and against.
+					if (!(User["league_record"] is JsonArray)) User["league_record"] = new JsonArray();
+					string[] goals = score.Split('-');
+					User["league_record"].AsArray().Add(new JsonObject
+					{
+						["date"] = int.Parse(DateTime.Now.ToString("yyyyMM")), ["result"] = total.Substring(6),
+						["point"] = int.Parse(goals[0]), ["lost"] = int.Parse(goals[1]),
+					});
+					if ((int)row["now_win_point"] >= (int)div_m["promote_point"])
+					{
+						row["clear_flg"] = 1;
+					}
+					if (!(league2["plays"] is JsonObject)) league2["plays"] = new JsonObject();
+					JsonObject plays = league2["plays"].AsObject();
+					plays[plays.Count.ToString()] = new JsonObject
+					{
+						["user_id"] = (int)User["user"]["user_id"],
+						["league_man_id"] = League2ManId(league_id, division_id, (int)row["now_division_cnt"]),
+						["result"] = result,
+						["result_score_str"] = score,
+						["win_point_get"] = point,
+					};
+				}
 				User["user"]["gold"] = gold_before + gold;
 				league2["last_result"] = CountResultExp(match, div_m);
 			}
@@ -380,11 +418,11 @@ namespace GameServer
 			{
 				// League2ResultDataI; reward strings are "type,id,num" joined by '|' (RewardNode).
 				["user_id"] = (int)User["user"]["user_id"],
-				["league_man_id"] = League2ManId(league_id, division_id, (int)row["now_division_cnt"]),
-				["target_id"] = LeagueNpcId,
+				["league_man_id"] = man_id ?? League2ManId(league_id, division_id, (int)row["now_division_cnt"]),
+				["target_id"] = (int)target["owner_user_id"],
 				["target_type"] = 1,
-				["target_name"] = "CPU",
-				["target_lv"] = 1,
+				["target_name"] = (string)target["owner_name"],
+				["target_lv"] = (int)target["owner_lv"],
 				["result"] = result,
 				["score"] = score,
 				["pk_score"] = PkScore(match),
@@ -401,7 +439,7 @@ namespace GameServer
 				["reward_event_championship"] = "",
 				["reward_event_special"] = "",
 				["reward_play_mode"] = play_mode == 0 ? (string)reward_m["reward_manual"] : play_mode == 1 ? (string)reward_m["reward_semi_auto"] : "",
-				["boost_team_flg"] = 0,
+				["boost_team_flg"] = start == null || !start.ContainsKey("cheer") ? 0 : (int)start["cheer"],
 				["user_gold_str"] = gold_before + "," + (gold_before + gold),
 				["day_first_win_flg"] = 0,
 				["select_formation_id"] = start == null || !start.ContainsKey("formation_id") ? 1 : (int)start["formation_id"],
@@ -412,11 +450,11 @@ namespace GameServer
 				["result_etc_data_json_str"] = last["etc_str"].DeepClone(),
 			};
 			JsonObject rental_point = RentalPoints();
-			return new JsonObject
+			JsonObject reply = new JsonObject
 			{
 				["league_result_data"] = result_data,
 				["my_user_info_data"] = League2UserInfo(false),
-				["target_user_info_data"] = League2UserInfo(true),
+				["target_user_info_data"] = target,
 				["division_data_i"] = row.DeepClone(),
 				// The rental player's owner (get_rental_data), the user's rental points and their reward chain,
 				// and the friend counts (SubWnd4, SubWnd6).
@@ -439,6 +477,8 @@ namespace GameServer
 				["friend_data"] = new JsonObject { ["friend_num"] = (int)User["friend_num"], ["friend_max"] = 50, ["is_friend"] = 0 },
 				["user_data2"] = UserDataStr(),
 			};
+			if (exhibition) reply["exhibition_data"] = div_m.DeepClone();
+			return reply;
 		}
 
 		// The user's rental points, kept in league2["rental_point"].

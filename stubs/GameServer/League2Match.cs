@@ -60,13 +60,20 @@ namespace GameServer
 			int play_mode = start == null ? 1 : (int)start["play_mode"];
 			int formation_id = start == null || !start.ContainsKey("formation_id") ? 1 : (int)start["formation_id"];
 			JsonObject my_deck = start == null || !start.ContainsKey("node_list") ? LeagueDeck((int)User["user"]["user_id"], 0) : LineUp(start);
+			// An exhibition's match: its man id (type 01), AI, stamina rates, commentators and ground from its master row.
+			JsonObject ex_m = User["league2"] == null || User["league2"]["exhibition_id"] == null ? null
+				: ExhibitionRow("db/exhibition_data_m.json", (int)User["league2"]["exhibition_id"]);
+			string man_id = ex_m == null ? LeagueManId : string.Format("01{0:D4}0000", (int)ex_m["exhibition_id"]);
+			// A cheered team (exe_start_league's cheer_flag) spends CheerStaminaRate % of the stamina it would.
+			int stamina_rate_1p = ex_m == null ? 100 : (int)ex_m["stamina_rate_1p"];
+			if (start != null && start.ContainsKey("cheer") && (int)start["cheer"] == 1) stamina_rate_1p = stamina_rate_1p * CheerStaminaRate / 100;
 			return new JsonObject
 			{
 				// League2GameData fields (Common.SetMemberValue_fromMetaObj); play_mode 1 = SEMIAUTO.
 				["league_game_data"] = new JsonObject
 				{
 					["user_id"] = (int)User["user"]["user_id"],
-					["league_man_id"] = LeagueManId,
+					["league_man_id"] = man_id,
 					["league_key_id"] = 1,
 					["state"] = state,
 					["play_mode"] = play_mode,
@@ -83,17 +90,17 @@ namespace GameServer
 				["tgt_deck_chara_data_ex_meta_ary"] = LeagueDeck(0, 1000),
 				["league_info_data"] = new JsonObject
 				{
-					["cmt_left_chara_id"] = 1001,
-					["cmt_right_chara_id"] = 1002,
-					["cmt_type"] = 1,
-					["league_bg_id"] = 1,
+					["cmt_left_chara_id"] = ex_m == null ? 1001 : (int)ex_m["cmt_left_chara_id"],
+					["cmt_right_chara_id"] = ex_m == null ? 1002 : (int)ex_m["cmt_right_chara_id"],
+					["cmt_type"] = ex_m == null ? 1 : (int)ex_m["cmt_type"],
+					["league_bg_id"] = ex_m == null ? 1 : (int)ex_m["bg_id"],
 				},
-				["league_man_id"] = LeagueManId,
+				["league_man_id"] = man_id,
 				["game_play_mode"] = play_mode,	// LeagueGame2.LEAGUE_PLAY_MODE: 0 manual, 1 semi-auto (the AI picks every command)
-				["league_ai_lv"] = 1,
-				["league_ai_skill_use_per"] = 10,
-				["stamina_rate_1p"] = 100,
-				["stamina_rate_2p"] = 100,
+				["league_ai_lv"] = ex_m == null ? 1 : (int)ex_m["league_ai_lv"],
+				["league_ai_skill_use_per"] = ex_m == null ? 10 : (int)ex_m["league_ai_skill_use_per"],
+				["stamina_rate_1p"] = stamina_rate_1p,
+				["stamina_rate_2p"] = ex_m == null ? 100 : (int)ex_m["stamina_rate_2p"],
 				["league_key_id"] = 1,
 				["league_rand_seed"] = (int)match["rand_seed"],
 				["league_game_mode"] = 0,
@@ -152,6 +159,9 @@ namespace GameServer
 			}
 			return deck;
 		}
+
+		// The cheered team's stamina spent, in % of the uncheered.
+		const int CheerStaminaRate = 80;
 
 		// LeagueUtil.CreateLeagueManId: league type 00 (NORMAL), league 0001, division 01, count 01.
 		const string LeagueManId = "0000010101";
@@ -240,6 +250,9 @@ namespace GameServer
 		{
 			JsonObject match = LeagueMatch();
 			match["state"] = LeagueResult;
+			// The match's result is to be counted (get_league_result_data), also for a match not started here (the
+			// start's league_game2).
+			League2()["counted"] = false;
 			if (!req.ContainsKey("result"))
 			{
 				Random rand = new Random((int)match["rand_seed"] + (int)User["league2"]["divisions"][User["league2"]["league_id"] + "-" + User["league2"]["division_id"]]["total_games"]);
