@@ -278,7 +278,7 @@ namespace GameServer
 			league2["league_id"] = league_id;
 			league2["division_id"] = division_id;
 			league2["exhibition_id"] = exhibition ? int.Parse(req["exhibition_id"]) : (int?)null;
-			league2["target_id"] = int.Parse(req["target_id"]);
+			league2["target_id"] = req.ContainsKey("target_id") ? int.Parse(req["target_id"]) : LeagueNpcId;
 			league2["counted"] = false;
 			JsonObject start = new JsonObject { ["play_mode"] = int.Parse(req["play_mode"]), ["cheer"] = cheer ? 1 : 0 };
 			if (req.ContainsKey("deck_data_json"))

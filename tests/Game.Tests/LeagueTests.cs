@@ -34,7 +34,7 @@ namespace Game.Tests
         }
 
         // Runs frames until done() holds (the server answers on its own thread: at most a minute), then asserts it.
-        static void RunUntil(Func<bool> done)
+        internal static void RunUntil(Func<bool> done)
         {
             DateTime end = DateTime.Now.AddSeconds(60);
             while (!done() && DateTime.Now < end)
@@ -51,12 +51,12 @@ namespace Game.Tests
         }
 
         // The sub-window the select screen shows.
-        static League2Select.SubWnd Active(Main_League2Select root)
+        internal static League2Select.SubWnd Active(Main_League2Select root)
         {
             return (League2Select.SubWnd)typeof(Main_League2Select).GetField("_active_sub_wnd", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(root);
         }
 
-        static T Find<T>() where T : UnityEngine.Object
+        internal static T Find<T>() where T : UnityEngine.Object
         {
             return (T)UnityEngine.Object.FindObjectOfType(typeof(T));
         }
@@ -65,7 +65,7 @@ namespace Game.Tests
 
         // The game from its start, once for these tests: the common scene (caches, GameMgr) leads to the title.
         // Each test then starts from the seed user.
-        static GameServer.Server Boot()
+        internal static GameServer.Server Boot()
         {
             GameServer.Server server = Server();
             if (!_booted)
@@ -79,7 +79,7 @@ namespace Game.Tests
             return server;
         }
 
-        static Main_League2Select LoadSelect()
+        internal static Main_League2Select LoadSelect()
         {
             Application.LoadLevel("league2_select");
             Engine.Run(1);
@@ -88,7 +88,7 @@ namespace Game.Tests
         }
 
         // The shown object of that name under a screen part (the game's button on it).
-        static GameObject Shown(Transform under, string name)
+        internal static GameObject Shown(Transform under, string name)
         {
             foreach (Transform child in under)
             {
@@ -100,7 +100,7 @@ namespace Game.Tests
             return null;
         }
 
-        static void Tap(Component under, string name)
+        internal static void Tap(Component under, string name)
         {
             GameObject target = Shown(under.transform, name);
             Assert.True(target != null, "no shown " + name + " under " + under.name);

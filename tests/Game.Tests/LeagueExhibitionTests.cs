@@ -1,0 +1,143 @@
+// The league's exhibition, the stamina refill, the cheer and the start's whole match (issue 25), as LeagueTests runs
+// the league screens (its boot and taps). A class of its own: LeagueTests' error panel sends the game back to its title.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using League2Result;
+using League2Select;
+using UnityEngine;
+using Xunit;
+using static Game.Tests.LeagueTests;
+
+namespace Game.Tests
+{
+    [Collection("engine")]
+    public class LeagueExhibitionTests
+    {
+        // From a division's row to the line-up screen: its challenge, the confirm's start, the first rental player, the deck.
+        static SubWnd_GameStarting ToGameStarting(Main_League2Select root)
+        {
+            Tap(Array.Find(UnityEngine.Object.FindObjectsOfType<League2DivisionOne>(), r => r.GetDivisionDataM() == root.GetDivisionDataM(1, 1)), "btn_challenge");
+            RunUntil(() => Active(root) is SubWnd_DivisionConfirm);
+            Tap(root.GetSubWndClass<SubWnd_DivisionConfirm>(), "btn_game_start");
+            League2RentalOne rental = null;
+            RunUntil(() => Active(root) is SubWnd_RentalSelect && (rental = Find<League2RentalOne>()) != null);
+            Tap(rental, "btn_rental_submit");
+            RunUntil(() => Active(root) is SubWnd_TeamEdit);
+            Tap(root.GetSubWndClass<SubWnd_TeamEdit>(), "btn_submit");
+            RunUntil(() => Active(root) is SubWnd_GameStarting);
+            return root.GetSubWndClass<SubWnd_GameStarting>();
+        }
+
+        // The captain's comment, whose button sends the start; the match scene.
+        static LeagueGame2.LeagueGame2 CaptainStarts(SubWnd_GameStarting starting)
+        {
+            GameObject captain = null;
+            RunUntil(() => (captain = Shown(starting.transform, "CaptainComment")) != null);
+            Tap(captain.transform, "Button");
+            RunUntil(() => Application.loadedLevelName == "league_game2" && NewPlayer.Started());
+            return Find<LeagueGame2.LeagueGame2>();
+        }
+
+        // The exhibition (league2_select%1, the owner room's button): the first exhibition of the master, an opponent, the
+        // deck, the start: its match (the exhibition's stamina taken), then its result from the exhibition's masters.
+        [Fact]
+        public void PickExhibitionAndOpponentThenItsMatchAndResult()
+        {
+            GameServer.Server server = Boot();
+            LoadSelect();
+            FadeManager.Instance.LoadLevel("league2_select%1");
+            Engine.Run(1);
+            RunUntil(() => Application.loadedLevelName == "league2_select" && NewPlayer.Started() && Find<Exhibition2SymbolOne>() != null);
+            Main_League2Select root = Find<Main_League2Select>();
+            Assert.Equal(new[] { 1001, 1002 }, root.GetExhibitionDataMList().Select(m => m._exhibition_id));
+            Tap(Find<Exhibition2SymbolOne>(), "league_symbol");
+            Exhibition2One opponent = null;
+            RunUntil(() => Active(root) is SubWnd_ExhibitionTop && (opponent = Find<Exhibition2One>()) != null);
+            string name = Shown(opponent.transform, "_dytext_owner_name").GetComponent<TextUnit>()._text;
+            Tap(opponent, "btn_exivision_submit");
+            RunUntil(() => Active(root) is SubWnd_TeamEdit);
+            Tap(root.GetSubWndClass<SubWnd_TeamEdit>(), "btn_submit");
+            RunUntil(() => Active(root) is SubWnd_GameStarting);
+            Tap(root.GetSubWndClass<SubWnd_GameStarting>(), "btn_gamestart");
+            LeagueGame2.LeagueGame2 match = CaptainStarts(root.GetSubWndClass<SubWnd_GameStarting>());
+            Exhibition2DataM exhibition = root.GetExhibitionDataM(1001);
+            Assert.Equal("0110010000", match.GetLeagueManId());
+            Assert.Equal(5 - exhibition._use_act, UserData.GetMotivationNow(false));
+
+            server.User["league2_match"]["result"] = "1";
+            server.User["league2_match"]["score"] = "2-0";
+            Application.LoadLevel("league2_result");
+            Engine.Run(1);
+            RunUntil(() => Application.loadedLevelName == "league2_result" && NewPlayer.Started());
+            League2ResultDataI result = Find<Main_League2Result>().GetLeagueResultData();
+            Assert.True(result.IsExhibition() && result.IsWinResult());
+            Assert.Equal(name, Find<Main_League2Result>().GetTargetUserData().GetOwnerName());
+            Assert.Equal(exhibition._reward_g_base * 2, Common.GetCalcSum(result.GetRewardGoldAry()));
+            Assert.Contains(result.GetRewardItemAllList(), r => r._type == ObjectManager.OBJ_TYPE.G && r._num == 300);   // the win's reward
+            Assert.Equal(1, Find<Main_League2Result>().GetDivisionDataI()._total_win);
+        }
+
+        // The refill window of league select: it shows the hearts held, and its OK buys the missing stamina at the
+        // cure's price a point; at full stamina its button takes no tap.
+        [Fact]
+        public void RefillBuysTheMissingStaminaWithHearts()
+        {
+            GameServer.Server server = Boot();
+            string later = DateTime.Now.AddHours(1).ToString("yyyy-MM-dd HH:mm:ss");
+            server.User["user"]["motivation"] = 2;
+            server.User["user"]["motivation_time"] = later;
+            UserData.UpdSetUserData(new Dictionary<string, object> { { "motivation", 2 }, { "motivation_time", later } });
+            LoadSelect();
+            MotivationManager refill = Find<MotivationManager>();
+            Tap(refill, "_button");
+            GameObject confirm = NewPlayer.Field<GameObject>(refill, "_obj_confirm");
+            Assert.Equal("3,000", Shown(confirm.transform, "_dytext_heart_before").GetComponent<TextUnit>()._text);
+            Assert.Equal("2,994", Shown(confirm.transform, "_dytext_heart_after").GetComponent<TextUnit>()._text);
+            Tap(refill, "_button_ok");
+            RunUntil(() => UserData.GetMotivationNow(false) == 5);
+            Assert.Equal(2994, server.ItemNum("1"));
+            Assert.Equal(2994, GameLib.GameMgr.GetInstance().GetVirtualCurrancySum());
+            Assert.True(NewPlayer.Field<ButtonAction>(refill, "_button")._invalid_flg);
+        }
+
+        // The cheer: its dialog shows the hearts it takes; taken, the match's team tires less. With too few hearts the
+        // dialog offers no cheer.
+        [Fact]
+        public void CheerTakesItsHeartsAndTheTeamTiresLess()
+        {
+            GameServer.Server server = Boot();
+            SubWnd_GameStarting starting = ToGameStarting(LoadSelect());
+            Tap(starting, "btn_team_cheer");
+            GameObject dialog = Shown(starting.transform, "DialogCheering");
+            Assert.Equal("30", Shown(dialog.transform, "_dytext_need_harts").GetComponent<TextUnit>()._text);
+            Tap(dialog.transform, "btn_reselect");
+            LeagueGame2.LeagueGame2 match = CaptainStarts(starting);
+            Assert.Equal(2970, server.ItemNum("1"));
+            Assert.Equal(0.8f, match.GetStaminaRate1P(), 3);
+
+            server.User = new GameServer.Server().User;
+            server.SetItemNum("1", 29);
+            starting = ToGameStarting(LoadSelect());
+            Tap(starting, "btn_team_cheer");
+            dialog = Shown(starting.transform, "DialogCheering");
+            Assert.NotNull(Shown(dialog.transform, "_case_lack_hearts"));
+            Assert.Null(Shown(dialog.transform, "_case_enough_hearts"));
+        }
+
+        // The start's whole match (league_game2 from the title, the AI picking every command): its result is counted
+        // and shown.
+        [Fact]
+        public void WholeMatchFromTheStartShowsItsResult()
+        {
+            GameServer.Server server = Boot();
+            Application.LoadLevel("league_game2");
+            Engine.Run(1);
+            RunUntil(() => Application.loadedLevelName == "league2_result" && NewPlayer.Started());
+            Main_League2Result root = Find<Main_League2Result>();
+            Assert.Equal(1, root.GetDivisionDataI()._total_games);
+            Assert.Equal((string)server.User["league2_match"]["score"], root.GetLeagueResultData().GetScoreValAry()[0] + "-" + root.GetLeagueResultData().GetScoreValAry()[1]);
+            Assert.False(Find<ErrorPanel>() != null && Find<ErrorPanel>().gameObject.activeInHierarchy);
+        }
+    }
+}
