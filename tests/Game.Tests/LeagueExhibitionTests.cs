@@ -39,6 +39,26 @@ namespace Game.Tests
             return Find<LeagueGame2.LeagueGame2>();
         }
 
+        // The league setting's second open colour (menu, other, setting, league setting): the line-up screen opens
+        // dressed in it (its uniform's install files load).
+        [Fact]
+        public void ChosenUniformColourOpensTheLineUp()
+        {
+            Boot();
+            Main_League2Select root = LoadSelect();
+            const string menu = "MenuVer5Canvas(Clone)/MenuVer5(Clone)/";
+            const string dialog = menu + "SubMenu/MenuWindowSetting(Clone)/LeagueSettingDialog(Clone)/Window/Dialog_setting/Dialog0/Dialog/";
+            foreach (string step in new[] { "MenuVer5Canvas(Clone)/HiddenFooterCommon(Clone)/bar_black/footerButton_menu", menu + "MenuFooter/FooterMenu_bg/button_other",
+                menu + "SubMenu/MenuWindowOther(Clone)/window/button_setting", menu + "SubMenu/MenuWindowSetting(Clone)/window/button_leagueSetting",
+                dialog + "setting_uniform/buttons/uniform_01", dialog + "btn_submit" })
+            {
+                RunUntil(() => Start.Program.Active(step) != null);
+                NewPlayer.Tap(step);
+            }
+            RunUntil(() => UserData.GetLeagueSelectUnifromColorType() == UNIFORM_COLOR_TYPE.TYPE_1 && Start.Program.Active(dialog) == null);
+            Assert.NotNull(ToGameStarting(root));
+        }
+
         // The exhibition (league2_select%1, the owner room's button): the first exhibition of the master, an opponent, the
         // deck, the start: its match (the exhibition's stamina taken), then its result from the exhibition's masters.
         [Fact]
