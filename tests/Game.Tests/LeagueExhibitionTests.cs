@@ -1,5 +1,5 @@
-// The league's exhibition, the stamina refill, the cheer and the start's whole match (issue 25), as LeagueTests runs
-// the league screens (its boot and taps). A class of its own: LeagueTests' error panel sends the game back to its title.
+// The league's exhibition, the stamina refill, the cheer, the start's whole match and a chosen uniform colour (issue 25), as
+// LeagueTests runs the league screens (its boot and taps). A class of its own: LeagueTests' error panel sends the game back to its title.
 using System;
 using System.Collections.Generic;
 using System.Linq;
