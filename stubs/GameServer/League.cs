@@ -381,16 +381,17 @@ namespace GameServer
 				string total = win ? "total_win" : result == ResultDraw ? "total_draw" : "total_lose";
 				row[total] = (int)row[total] + 1;
 				row["now_division_cnt"] = (int)row["now_division_cnt"] + 1;
+				// The user's matches as the records count them (RoomMenu.cs, gamerecord): month, result, goals for and against, time.
+				string record = exhibition ? "exhibition_record" : "league_record";
+				if (!(User[record] is JsonArray)) User[record] = new JsonArray();
+				string[] goals = score.Split('-');
+				User[record].AsArray().Add(new JsonObject
+				{
+					["date"] = int.Parse(DateTime.Now.ToString("yyyyMM")), ["result"] = total.Substring(6),
+					["point"] = int.Parse(goals[0]), ["lost"] = int.Parse(goals[1]), ["time"] = DateTime.Now.ToString("yyyyMMddHHmmss"),
+				});
 				if (!exhibition)
 				{
-					// The user's matches as the records count them (RoomMenu.cs, gamerecord): month, result, goals for and against, time.
-					if (!(User["league_record"] is JsonArray)) User["league_record"] = new JsonArray();
-					string[] goals = score.Split('-');
-					User["league_record"].AsArray().Add(new JsonObject
-					{
-						["date"] = int.Parse(DateTime.Now.ToString("yyyyMM")), ["result"] = total.Substring(6),
-						["point"] = int.Parse(goals[0]), ["lost"] = int.Parse(goals[1]), ["time"] = DateTime.Now.ToString("yyyyMMddHHmmss"),
-					});
 					if ((int)row["now_win_point"] >= (int)div_m["promote_point"])
 					{
 						row["clear_flg"] = 1;

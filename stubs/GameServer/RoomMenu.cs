@@ -145,14 +145,15 @@ namespace GameServer
 		}
 
 		// StdRecord.LoadRecordDataCoroutine: user_record_data, record_data (type 0 the league, 1 the exhibition; date -1
-		// the total, yyyyMM a month), pos_item_data, pos_skill_data. The league's rows count the user's matches, as
-		// League.cs records them (league_record); no exhibition is played here.
+		// the total, yyyyMM a month), pos_item_data, pos_skill_data. The rows count the user's league and exhibition
+		// matches, as League.cs records them (league_record, exhibition_record).
 		[Web("web/gamerecord/get_data.php")]
 		JsonObject GetGameRecord(Dictionary<string, string> req)
 		{
 			int user_id = (int)User["user"]["user_id"];
 			int month = int.Parse(DateTime.Now.ToString("yyyyMM"));
 			JsonArray matches = User["league_record"] as JsonArray ?? new JsonArray();
+			JsonArray exhibitions = User["exhibition_record"] as JsonArray ?? new JsonArray();
 			return new JsonObject
 			{
 				["user_record_data"] = new JsonObject { ["begin_time"] = "2026-01-01 00:00:00", ["now_friend"] = 0, ["next_exp"] = 100 },
@@ -160,8 +161,8 @@ namespace GameServer
 				{
 					["0"] = Record(user_id, 0, -1, matches),
 					["1"] = Record(user_id, 0, month, matches),
-					["2"] = Record(user_id, 1, -1, new JsonArray()),
-					["3"] = Record(user_id, 1, month, new JsonArray()),
+					["2"] = Record(user_id, 1, -1, exhibitions),
+					["3"] = Record(user_id, 1, month, exhibitions),
 				},
 				["pos_item_data"] = new JsonObject(),
 				["pos_skill_data"] = new JsonObject(),

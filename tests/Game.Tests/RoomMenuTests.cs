@@ -519,7 +519,7 @@ namespace Game.Tests
             Assert.Equal(0, server.User["vote"]["votes"].AsObject().Count);
         }
 
-        // The records count the league matches the server recorded: this month's and all.
+        // The records count the league and exhibition matches the server recorded: this month's and all.
         [Fact]
         public void The_records_count_the_recorded_league_matches()
         {
@@ -529,12 +529,17 @@ namespace Game.Tests
                 new System.Text.Json.Nodes.JsonObject { ["date"] = month, ["result"] = "win", ["point"] = 3, ["lost"] = 1 },
                 new System.Text.Json.Nodes.JsonObject { ["date"] = month, ["result"] = "lose", ["point"] = 0, ["lost"] = 2 },
             };
+            server.User["exhibition_record"] = new System.Text.Json.Nodes.JsonArray
+            {
+                new System.Text.Json.Nodes.JsonObject { ["date"] = month, ["result"] = "draw", ["point"] = 1, ["lost"] = 1 },
+            };
             Open("game_record");
             const string league = "GameRecordManager/_scroll_list/_record_league/";
             Assert.Equal("2", Text(league + "_total_game0"));
             Assert.Equal("1", Text(league + "_total_win0"));
             Assert.Equal("50%", Text(league + "_winning_rate0"));
             Assert.Equal("3", Text(league + "_total_get_point1"));
+            Assert.Equal("1", Text(league + "_ex_total_game1"));
         }
 
         // The rank the win-point list's first row shows.
