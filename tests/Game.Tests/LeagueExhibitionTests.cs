@@ -14,31 +14,6 @@ namespace Game.Tests
     [Collection("engine")]
     public class LeagueExhibitionTests
     {
-        // From a division's row to the line-up screen: its challenge, the confirm's start, the first rental player, the deck.
-        static SubWnd_GameStarting ToGameStarting(Main_League2Select root)
-        {
-            Tap(Array.Find(UnityEngine.Object.FindObjectsOfType<League2DivisionOne>(), r => r.GetDivisionDataM() == root.GetDivisionDataM(1, 1)), "btn_challenge");
-            RunUntil(() => Active(root) is SubWnd_DivisionConfirm);
-            Tap(root.GetSubWndClass<SubWnd_DivisionConfirm>(), "btn_game_start");
-            League2RentalOne rental = null;
-            RunUntil(() => Active(root) is SubWnd_RentalSelect && (rental = Find<League2RentalOne>()) != null);
-            Tap(rental, "btn_rental_submit");
-            RunUntil(() => Active(root) is SubWnd_TeamEdit);
-            Tap(root.GetSubWndClass<SubWnd_TeamEdit>(), "btn_submit");
-            RunUntil(() => Active(root) is SubWnd_GameStarting);
-            return root.GetSubWndClass<SubWnd_GameStarting>();
-        }
-
-        // The captain's comment, whose button sends the start; the match scene.
-        static LeagueGame2.LeagueGame2 CaptainStarts(SubWnd_GameStarting starting)
-        {
-            GameObject captain = null;
-            RunUntil(() => (captain = Shown(starting.transform, "CaptainComment")) != null);
-            Tap(captain.transform, "Button");
-            RunUntil(() => Application.loadedLevelName == "league_game2" && NewPlayer.Started());
-            return Find<LeagueGame2.LeagueGame2>();
-        }
-
         // The league setting's second open colour (menu, other, setting, league setting): the line-up screen opens
         // dressed in it (its uniform's install files load).
         [Fact]

@@ -123,6 +123,31 @@ namespace Game.Tests
             return shown;
         }
 
+        // From a division's row to the line-up screen: its challenge, the confirm's start, the first rental player, the deck.
+        internal static SubWnd_GameStarting ToGameStarting(Main_League2Select root)
+        {
+            Tap(Array.Find(UnityEngine.Object.FindObjectsOfType<League2DivisionOne>(), r => r.GetDivisionDataM() == root.GetDivisionDataM(1, 1)), "btn_challenge");
+            RunUntil(() => Active(root) is SubWnd_DivisionConfirm);
+            Tap(root.GetSubWndClass<SubWnd_DivisionConfirm>(), "btn_game_start");
+            League2RentalOne rental = null;
+            RunUntil(() => Active(root) is SubWnd_RentalSelect && (rental = Find<League2RentalOne>()) != null);
+            Tap(rental, "btn_rental_submit");
+            RunUntil(() => Active(root) is SubWnd_TeamEdit);
+            Tap(root.GetSubWndClass<SubWnd_TeamEdit>(), "btn_submit");
+            RunUntil(() => Active(root) is SubWnd_GameStarting);
+            return root.GetSubWndClass<SubWnd_GameStarting>();
+        }
+
+        // The captain's comment, whose button sends the start; the match scene.
+        internal static LeagueGame2.LeagueGame2 CaptainStarts(SubWnd_GameStarting starting)
+        {
+            GameObject captain = null;
+            RunUntil(() => (captain = Shown(starting.transform, "CaptainComment")) != null);
+            Tap(captain.transform, "Button");
+            RunUntil(() => Application.loadedLevelName == "league_game2" && NewPlayer.Started());
+            return Find<LeagueGame2.LeagueGame2>();
+        }
+
         // The job: league 1's first division, its start button, the first rental player, the active deck, the
         // line-up's start: the match.
         [Fact]
@@ -135,23 +160,8 @@ namespace Game.Tests
             var start = server.Handlers["web/league2/exe_start_league.php"];
             server.Handlers["web/league2/exe_start_league.php"] = req => { sent = req; return start(req); };
 
-            League2DivisionOne row = Array.Find(UnityEngine.Object.FindObjectsOfType<League2DivisionOne>(), r => r.GetDivisionDataM() == division);
-            Tap(row, "btn_challenge");
-            RunUntil(() => Active(root) is SubWnd_DivisionConfirm);
-            Tap(root.GetSubWndClass<SubWnd_DivisionConfirm>(), "btn_game_start");
-            League2RentalOne rental = null;
-            RunUntil(() => Active(root) is SubWnd_RentalSelect && (rental = Find<League2RentalOne>()) != null);
-            Tap(rental, "btn_rental_submit");
-            RunUntil(() => Active(root) is SubWnd_TeamEdit);
-            Tap(root.GetSubWndClass<SubWnd_TeamEdit>(), "btn_submit");
-            RunUntil(() => Active(root) is SubWnd_GameStarting);
-            Tap(root.GetSubWndClass<SubWnd_GameStarting>(), "btn_gamestart");
-            // The captain's comment; its button sends the start.
-            GameObject captain = null;
-            RunUntil(() => (captain = Shown(root.GetSubWndClass<SubWnd_GameStarting>().transform, "CaptainComment")) != null);
-            Tap(captain.transform, "Button");
-
-            RunUntil(() => Application.loadedLevelName == "league_game2" && Started());
+            Tap(ToGameStarting(root), "btn_gamestart");
+            CaptainStarts(root.GetSubWndClass<SubWnd_GameStarting>());
             server.Handlers["web/league2/exe_start_league.php"] = start;
             Assert.Equal(1, (int)server.User["league2"]["league_id"]);
             Assert.Equal(1, (int)server.User["league2"]["division_id"]);
