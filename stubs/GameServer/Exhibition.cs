@@ -28,15 +28,6 @@ namespace GameServer
 			return reply;
 		}
 
-		JsonObject ExhibitionRow(string path, int exhibition_id)
-		{
-			foreach (JsonObject m in MasterRows(path))
-			{
-				if ((int)m["exhibition_id"] == exhibition_id) return m;
-			}
-			return null;
-		}
-
 		// SubWnd_ExhibitionTop (and the team battle's and dragon league's matching): the exhibition's NPC opponents
 		// (League2UserInfoData); their deepest division is the master's first ("league:division").
 		[Web("web/league2/exe_matching_exhibition_game.php")]
@@ -64,7 +55,7 @@ namespace GameServer
 		// AI level + n - 1, led by the user's n-th player.
 		JsonObject ExhibitionTarget(int exhibition_id, int n)
 		{
-			JsonObject ex_m = ExhibitionRow("db/exhibition_data_m.json", exhibition_id);
+			JsonObject ex_m = MasterRowOf("db/exhibition_data_m.json", "exhibition_id", exhibition_id);
 			List<JsonObject> charas = new List<JsonObject>();
 			foreach (KeyValuePair<string, JsonNode> c in User["boot"]["chara_data"].AsObject())
 			{

@@ -242,7 +242,7 @@ namespace GameServer
 			bool exhibition = req["league_type"] == "1";
 			int league_id = exhibition ? (int)league2["league_id"] : int.Parse(req["league_id"]);
 			int division_id = exhibition ? (int)league2["division_id"] : int.Parse(req["division_id"]);
-			JsonObject div_m = exhibition ? ExhibitionRow("db/exhibition_data_m.json", int.Parse(req["exhibition_id"])) : MasterRow("db/league2_division_data_m.json", league_id, division_id);
+			JsonObject div_m = exhibition ? MasterRowOf("db/exhibition_data_m.json", "exhibition_id", int.Parse(req["exhibition_id"])) : MasterRow("db/league2_division_data_m.json", league_id, division_id);
 			JsonObject row = league2["divisions"][league_id + "-" + division_id].AsObject();
 			int use_act = !exhibition && (int)row["now_division_cnt"] >= (int)div_m["max_games"] - 1 ? 0 : (int)div_m["use_act"];
 			if (req.ContainsKey("is_double_try") && req["is_double_try"] == "1")
@@ -357,8 +357,8 @@ namespace GameServer
 			// the user's row of that exhibition (Exhibition.cs).
 			int exhibition_id = league2["exhibition_id"] == null ? 0 : (int)league2["exhibition_id"];
 			bool exhibition = exhibition_id != 0;
-			JsonObject div_m = exhibition ? ExhibitionRow("db/exhibition_data_m.json", exhibition_id) : MasterRow("db/league2_division_data_m.json", league_id, division_id);
-			JsonObject reward_m = exhibition ? ExhibitionRow("db/exhibition_reward_data_m.json", exhibition_id) : MasterRow("db/league2_reward_data_m.json", league_id, division_id);
+			JsonObject div_m = exhibition ? MasterRowOf("db/exhibition_data_m.json", "exhibition_id", exhibition_id) : MasterRow("db/league2_division_data_m.json", league_id, division_id);
+			JsonObject reward_m = exhibition ? MasterRowOf("db/exhibition_reward_data_m.json", "exhibition_id", exhibition_id) : MasterRow("db/league2_reward_data_m.json", league_id, division_id);
 			JsonObject row = exhibition ? ExhibitionDivision(exhibition_id) : league2["divisions"][league_id + "-" + division_id].AsObject();
 			string man_id = exhibition ? string.Format("01{0:D4}0000", exhibition_id) : null;
 			int target_id = league2["target_id"] == null ? LeagueNpcId : (int)league2["target_id"];

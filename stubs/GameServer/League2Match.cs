@@ -62,7 +62,7 @@ namespace GameServer
 			JsonObject my_deck = start == null || !start.ContainsKey("node_list") ? LeagueDeck((int)User["user"]["user_id"], 0) : LineUp(start);
 			// An exhibition's match: its man id (type 01), AI, stamina rates, commentators and ground from its master row.
 			JsonObject ex_m = User["league2"] == null || User["league2"]["exhibition_id"] == null ? null
-				: ExhibitionRow("db/exhibition_data_m.json", (int)User["league2"]["exhibition_id"]);
+				: MasterRowOf("db/exhibition_data_m.json", "exhibition_id", (int)User["league2"]["exhibition_id"]);
 			string man_id = ex_m == null ? LeagueManId : string.Format("01{0:D4}0000", (int)ex_m["exhibition_id"]);
 			// A cheered team (exe_start_league's cheer_flag) spends CheerStaminaRate % of the stamina it would.
 			int stamina_rate_1p = ex_m == null ? 100 : (int)ex_m["stamina_rate_1p"];
