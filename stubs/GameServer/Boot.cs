@@ -67,11 +67,12 @@ namespace GameServer
 			return reply;
 		}
 
-		// GameMgr.subfunc_login (existing user) then responseBootData.
+		// GameMgr.subfunc_login (existing user) then responseBootData; the items held come back with it
+		// (GameMgr.UpdateSystemRespons), as a returning player may see no login bonus that day.
 		[Web("web/user/get_user_data.php")]
 		JsonObject GetUserData(Dictionary<string, string> req)
 		{
-			JsonObject reply = BootData();
+			JsonObject reply = WithItems(BootData());
 			reply["user_data"] = UserDataStr();
 			reply["friend_num"] = User["friend_num"].DeepClone();
 			reply["minigameHeart"] = User["minigameHeart"].DeepClone();

@@ -168,10 +168,8 @@ namespace GameServer
 					JsonObject reply = h.Value(req);
 					if (_keep != null)
 					{
-						// Written aside and moved over, so a start stopped mid-write leaves the last whole state.
 						Directory.CreateDirectory(Path.GetDirectoryName(_keep));
-						File.WriteAllText(_keep + ".new", User.ToJsonString());
-						File.Move(_keep + ".new", _keep, true);
+						File.WriteAllText(_keep, User.ToJsonString());
 					}
 					Send(ctx, EncodeReply(reply));
 					return;

@@ -380,6 +380,7 @@ namespace Game.Tests
             {
                 GameServer.Server first = StartOn();
                 Assert.True(NewPlayer.ToOwnerRoom(), "the first start reaches the owner room");
+                string hearts = Text("OwnerRoomManager/_onwerRoomBh/_VHeartText");
                 LoadLevel("namechange");
                 GUI.typed.Enqueue("KEPTTEAM");
                 Engine.Run(1);
@@ -397,6 +398,8 @@ namespace Game.Tests
                 Assert.Equal("ownerroom", Application.loadedLevelName);
                 Tap("OwnerRoomManager/_onwerRoomBh/_onwerInfoBtn");
                 Assert.Equal("KEPTTEAM", Text("OwnerRoomManager/_onwerRoomBh/_onwerInfoDisp/_txtTeamName"));
+                // The items held come back with the user, with no bonus that day.
+                Assert.Equal(hearts, Text("OwnerRoomManager/_onwerRoomBh/_VHeartText"));
                 second.Stop();
             }
             finally
