@@ -240,11 +240,9 @@ namespace GameServer
 			JsonObject league2 = League2();
 			// An exhibition's match (league_type 1) takes its use_act from the exhibition's master row.
 			bool exhibition = req["league_type"] == "1";
-			int league_id = exhibition ? (int)league2["league_id"] : int.Parse(req["league_id"]);
-			int division_id = exhibition ? (int)league2["division_id"] : int.Parse(req["division_id"]);
-			JsonObject div_m = exhibition ? MasterRowOf("db/exhibition_data_m.json", "exhibition_id", int.Parse(req["exhibition_id"])) : MasterRow("db/league2_division_data_m.json", league_id, division_id);
-			JsonObject row = league2["divisions"][league_id + "-" + division_id].AsObject();
-			int use_act = !exhibition && (int)row["now_division_cnt"] >= (int)div_m["max_games"] - 1 ? 0 : (int)div_m["use_act"];
+			JsonObject div_m = exhibition ? MasterRowOf("db/exhibition_data_m.json", "exhibition_id", int.Parse(req["exhibition_id"]))
+				: MasterRow("db/league2_division_data_m.json", int.Parse(req["league_id"]), int.Parse(req["division_id"]));
+			int use_act = !exhibition && (int)league2["divisions"][(int)div_m["league_id"] + "-" + (int)div_m["division_id"]]["now_division_cnt"] >= (int)div_m["max_games"] - 1 ? 0 : (int)div_m["use_act"];
 			if (req.ContainsKey("is_double_try") && req["is_double_try"] == "1")
 			{
 				use_act *= 2;
@@ -275,8 +273,11 @@ namespace GameServer
 			{
 				User["user"]["motivation_time"] = DateTime.Now.AddSeconds(RecActInterval).ToString("yyyy-MM-dd HH:mm:ss");
 			}
-			league2["league_id"] = league_id;
-			league2["division_id"] = division_id;
+			if (!exhibition)
+			{
+				league2["league_id"] = (int)div_m["league_id"];
+				league2["division_id"] = (int)div_m["division_id"];
+			}
 			league2["exhibition_id"] = exhibition ? int.Parse(req["exhibition_id"]) : (int?)null;
 			league2["target_id"] = req.ContainsKey("target_id") ? int.Parse(req["target_id"]) : LeagueNpcId;
 			league2["counted"] = false;

@@ -64,6 +64,8 @@ namespace GameServer
 			JsonObject ex_m = User["league2"] == null || User["league2"]["exhibition_id"] == null ? null
 				: MasterRowOf("db/exhibition_data_m.json", "exhibition_id", (int)User["league2"]["exhibition_id"]);
 			string man_id = ex_m == null ? LeagueManId : string.Format("01{0:D4}0000", (int)ex_m["exhibition_id"]);
+			// Its opponent: the NPC, or the exhibition's opponent exe_start_league kept (target_id), as the result names it.
+			JsonObject target = ex_m == null ? League2UserInfo(true) : ExhibitionTarget((int)ex_m["exhibition_id"], (int)User["league2"]["target_id"] % 10);
 			// A cheered team (exe_start_league's cheer_flag) spends CheerStaminaRate % of the stamina it would.
 			int stamina_rate_1p = ex_m == null ? 100 : (int)ex_m["stamina_rate_1p"];
 			if (start != null && start.ContainsKey("cheer") && (int)start["cheer"] == 1) stamina_rate_1p = stamina_rate_1p * CheerStaminaRate / 100;
@@ -81,7 +83,7 @@ namespace GameServer
 					["select_formation_id"] = formation_id,
 					["select_target_formation_id"] = 1,
 					["target_uniform_color_type"] = 2,
-					["target_team_name"] = "CPU",
+					["target_team_name"] = (string)target["owner_team_name"],
 					["play_data_str"] = (string)match["play_data_str"],
 				},
 				["my_formation_data"] = LeagueFormation(formation_id),
@@ -97,7 +99,7 @@ namespace GameServer
 				},
 				["league_man_id"] = man_id,
 				["game_play_mode"] = play_mode,	// LeagueGame2.LEAGUE_PLAY_MODE: 0 manual, 1 semi-auto (the AI picks every command)
-				["league_ai_lv"] = ex_m == null ? 1 : (int)ex_m["league_ai_lv"],
+				["league_ai_lv"] = (int)target["owner_lv"],
 				["league_ai_skill_use_per"] = ex_m == null ? 10 : (int)ex_m["league_ai_skill_use_per"],
 				["stamina_rate_1p"] = stamina_rate_1p,
 				["stamina_rate_2p"] = ex_m == null ? 100 : (int)ex_m["stamina_rate_2p"],
@@ -249,6 +251,8 @@ namespace GameServer
 		JsonObject ExeResultLeagueGame(Dictionary<string, string> req)
 		{
 			JsonObject match = LeagueMatch();
+			// A match already at its result (a returning player's replay of it) has been counted: it stays as it is.
+			if ((int)match["state"] == LeagueResult) return new JsonObject { ["result_success_flg"] = 1 };
 			match["state"] = LeagueResult;
 			// The match's result is to be counted (get_league_result_data), also for a match not started here (the
 			// start's league_game2).
