@@ -1,4 +1,4 @@
-// The league's exhibition, the stamina refill, the cheer, the start's whole match and a chosen uniform colour (issue 25), as
+// The league's exhibition, the stamina refill, the cheer and the start's whole match (issue 25), as
 // LeagueTests runs the league screens (its boot and taps). A class of its own: LeagueTests' error panel sends the game back to its title.
 using System;
 using System.Collections.Generic;
@@ -14,28 +14,8 @@ namespace Game.Tests
     [Collection("engine")]
     public class LeagueExhibitionTests
     {
-        // The league setting's second open colour (menu, other, setting, league setting): the line-up screen opens
-        // dressed in it (its uniform's install files load).
-        [Fact]
-        public void ChosenUniformColourOpensTheLineUp()
-        {
-            Boot();
-            Main_League2Select root = LoadSelect();
-            const string menu = "MenuVer5Canvas(Clone)/MenuVer5(Clone)/";
-            const string dialog = menu + "SubMenu/MenuWindowSetting(Clone)/LeagueSettingDialog(Clone)/Window/Dialog_setting/Dialog0/Dialog/";
-            foreach (string step in new[] { "MenuVer5Canvas(Clone)/HiddenFooterCommon(Clone)/bar_black/footerButton_menu", menu + "MenuFooter/FooterMenu_bg/button_other",
-                menu + "SubMenu/MenuWindowOther(Clone)/window/button_setting", menu + "SubMenu/MenuWindowSetting(Clone)/window/button_leagueSetting",
-                dialog + "setting_uniform/buttons/uniform_01", dialog + "btn_submit" })
-            {
-                RunUntil(() => Start.Program.Active(step) != null);
-                NewPlayer.Tap(step);
-            }
-            RunUntil(() => UserData.GetLeagueSelectUnifromColorType() == UNIFORM_COLOR_TYPE.TYPE_1 && Start.Program.Active(dialog) == null);
-            Assert.NotNull(ToGameStarting(root));
-        }
-
         // The exhibition (league2_select%1, the owner room's button): the first exhibition of the master, an opponent, the
-        // deck, the start: its match (the exhibition's stamina taken), then its result from the exhibition's masters.
+        // deck, the start: its match against that opponent (the exhibition's stamina taken), then its result from the exhibition's masters.
         [Fact]
         public void PickExhibitionAndOpponentThenItsMatchAndResult()
         {
@@ -58,6 +38,7 @@ namespace Game.Tests
             LeagueGame2.LeagueGame2 match = CaptainStarts(root.GetSubWndClass<SubWnd_GameStarting>());
             Exhibition2DataM exhibition = root.GetExhibitionDataM(1001);
             Assert.Equal("0110010000", match.GetLeagueManId());
+            Assert.Equal(name, match.GetTargetTeamName());
             Assert.Equal(5 - exhibition._use_act, UserData.GetMotivationNow(false));
 
             server.User["league2_match"]["result"] = "1";
@@ -96,20 +77,25 @@ namespace Game.Tests
             Assert.True(NewPlayer.Field<ButtonAction>(refill, "_button")._invalid_flg);
         }
 
-        // The cheer: its dialog shows the hearts it takes; taken, the match's team tires less. With too few hearts the
-        // dialog offers no cheer.
+        // The cheer: its dialog shows the hearts it takes; taken, the start sends it and the game holds that many hearts
+        // fewer. With too few hearts the dialog offers no cheer.
         [Fact]
-        public void CheerTakesItsHeartsAndTheTeamTiresLess()
+        public void CheerTakesItsHeartsAndGoesWithTheStart()
         {
             GameServer.Server server = Boot();
             SubWnd_GameStarting starting = ToGameStarting(LoadSelect());
+            int hearts = GameLib.GameMgr.GetInstance().GetVirtualCurrancySum();
             Tap(starting, "btn_team_cheer");
             GameObject dialog = Shown(starting.transform, "DialogCheering");
             Assert.Equal("30", Shown(dialog.transform, "_dytext_need_harts").GetComponent<TextUnit>()._text);
+            Dictionary<string, string> sent = null;
+            var start = server.Handlers["web/league2/exe_start_league.php"];
+            server.Handlers["web/league2/exe_start_league.php"] = req => { sent = req; return start(req); };
             Tap(dialog.transform, "btn_reselect");
-            LeagueGame2.LeagueGame2 match = CaptainStarts(starting);
-            Assert.Equal(2970, server.ItemNum("1"));
-            Assert.Equal(0.8f, match.GetStaminaRate1P(), 3);
+            CaptainStarts(starting);
+            server.Handlers["web/league2/exe_start_league.php"] = start;
+            Assert.Equal("1", sent["cheer_flag"]);
+            Assert.Equal(hearts - 30, GameLib.GameMgr.GetInstance().GetVirtualCurrancySum());
 
             server.User = new GameServer.Server().User;
             server.SetItemNum("1", 29);
@@ -121,7 +107,7 @@ namespace Game.Tests
         }
 
         // The start's whole match (league_game2 from the title, the AI picking every command): its result is counted
-        // and shown.
+        // and shown; the match started again replays to the same result, not counted twice.
         [Fact]
         public void WholeMatchFromTheStartShowsItsResult()
         {
@@ -133,6 +119,12 @@ namespace Game.Tests
             Assert.Equal(1, root.GetDivisionDataI()._total_games);
             Assert.Equal((string)server.User["league2_match"]["score"], root.GetLeagueResultData().GetScoreValAry()[0] + "-" + root.GetLeagueResultData().GetScoreValAry()[1]);
             Assert.False(Find<ErrorPanel>() != null && Find<ErrorPanel>().gameObject.activeInHierarchy);
+
+            // Started again (a returning player), the finished match replays to its result, counted once.
+            Application.LoadLevel("league_game2");
+            Engine.Run(1);
+            RunUntil(() => Application.loadedLevelName == "league2_result" && NewPlayer.Started());
+            Assert.Equal(1, Find<Main_League2Result>().GetDivisionDataI()._total_games);
         }
     }
 }

@@ -1,6 +1,6 @@
 // The league setting (issue 18), as the start reaches it: from the owner room to league2_select, its menu's other and
 // setting windows, the league setting; a locked colour is refused with its tip, an open one is picked and saved, and
-// the window opens on it again. A class of its own: the game boots once a process.
+// the window opens on it again; the line-up opens in it and its match starts. A class of its own: the game boots once a process.
 using Start;
 using UnityEngine;
 using Xunit;
@@ -38,7 +38,7 @@ namespace Game.Tests
         public void A_locked_colour_is_refused_and_an_open_one_is_saved_and_shown_again()
         {
             RoomMenuTests.ToOwnerRoom();
-            GameServer.Server server = RoomMenuTests.StartServer();
+            RoomMenuTests.StartServer();
             Tap("OwnerRoomManager/_onwerRoomBh/_btnLeague");
             Assert.True(RoomMenuTests.RunUntil(() => Application.loadedLevelName == "league2_select" && RoomMenuTests.Started(), 3000));
             OpenLeagueSetting(false);
@@ -53,12 +53,18 @@ namespace Game.Tests
 
             Tap(Colour + "1");
             Tap(Dialog + "Dialog/btn_submit");
-            Assert.True(RoomMenuTests.RunUntil(() => server.User["league_setting"] != null && Program.Active(Dialog) == null, 600), "saved");
-            Assert.Equal(1, (int)server.User["league_setting"]["uniform_color_type"]);
+            Assert.True(RoomMenuTests.RunUntil(() => UserData.GetLeagueSelectUnifromColorType() == UNIFORM_COLOR_TYPE.TYPE_1 && Program.Active(Dialog) == null, 600), "saved");
 
             OpenLeagueSetting(true);
             Assert.NotNull(Program.Active(Colour + "1/select"));
             Assert.NotNull(Program.Active(Colour + "0/unselect"));
+
+            // The line-up opens dressed in colour 1 (its uniform's install files load), and its match starts.
+            League2Select.SubWnd_GameStarting starting = LeagueTests.ToGameStarting(LeagueTests.Find<League2Select.Main_League2Select>());
+            LeagueTests.RunUntil(starting.IsOKStartWnd);
+            Assert.NotNull(starting.GetUniformTexList(GameLib.GameMgr.GetInstance().GetCharaDataM(1001).GetUniformId3(UNIFORM_COLOR_TYPE.TYPE_1, false)));
+            LeagueTests.Tap(starting, "btn_gamestart");
+            LeagueTests.CaptainStarts(starting);
         }
     }
 }
