@@ -677,9 +677,8 @@ namespace GameServer
 			};
 		}
 
-		// PlayersbookManager.GetDataCoroutine: chara_list (the ids of the characters the user has met: the seed's, with players
-		// 3001, 3002, 3017 and 3018, and player 3003, whom the user does not hold; the book lists only ids from StdChara's PLAYER_ID_START,
-		// 3001), bg_list (none).
+		// PlayersbookManager.GetDataCoroutine: chara_list (the ids of the characters the user has met: those held, and those
+		// met but not held, user.json's chara_met; the book lists only ids from StdChara's PLAYER_ID_START, 3001), bg_list (none).
 		[Web("web/chara/get_chara_list.php")]
 		JsonObject GetCharaList(Dictionary<string, string> req)
 		{
@@ -688,7 +687,10 @@ namespace GameServer
 			{
 				ids[ids.Count.ToString()] = c.Value["chara_id"].DeepClone();
 			}
-			ids[ids.Count.ToString()] = 3003;
+			foreach (JsonNode met in User["chara_met"].AsArray())
+			{
+				ids[ids.Count.ToString()] = met.DeepClone();
+			}
 			return new JsonObject { ["chara_list"] = ids, ["bg_list"] = new JsonObject() };
 		}
 
