@@ -5,6 +5,8 @@
 //                       not there gives "no active object", and no placeholder makes it
 //   hold <path> <n>     presses that object, holds the press n frames (a tap holds one), then releases it: a
 //                       hold-to-charge control charges as long as it is held
+//   drag <path> <path2> presses that object, moves the held pointer onto the second one (OnMouseExit, OnMouseEnter),
+//                       then releases it there: a card dragged onto another
 //   point <path> [<f> <path2>]  the next tap's pointer is at that object's place on screen, or f (0 to 1) of the way
 //                       from it to path2's (a press at a point of a control: tap a volume bar's handle between its ends)
 //   type <text>         queues the text the next GUI text field drawn takes (GUI.typed); "type" alone types ""
@@ -58,6 +60,13 @@ namespace Start
                     else Input.Hold(target, held);
                     pointer = null;
                 }
+                else if (words[0] == "drag")
+                {
+                    GameObject[] pair = Pair(words[1]);
+                    if (pair == null) Console.WriteLine("no active object " + words[1]);
+                    else Input.Drag(pair[0], pair[1]);
+                    pointer = null;
+                }
                 else if (words[0] == "point") pointer = Point(words[1]);
                 else if (words[0] == "type") GUI.typed.Enqueue(words.Length > 1 ? words[1] : "");
                 else if (words[0] == "press")
@@ -68,7 +77,7 @@ namespace Start
                     if (drawn.Length < n) Console.WriteLine("no button " + words[1]);
                     else Input.Click(new Vector3(drawn[n - 1].Value.center.x, Screen.height - drawn[n - 1].Value.center.y, 0f));
                 }
-                else if (words[0] != "") Console.WriteLine("commands: tap <object path>, hold <path> <n>, point <path> [<f> <path>], type <text>, press <label>, run <n>, tree, quit");
+                else if (words[0] != "") Console.WriteLine("commands: tap <object path>, hold <path> <n>, drag <path> <path>, point <path> [<f> <path>], type <text>, press <label>, run <n>, tree, quit");
             }
             Console.WriteLine("scene " + Application.loadedLevelName + ", frame " + Time.frameCount + ", exceptions in game callbacks: " + Engine.Exceptions);
             return 0;
@@ -111,6 +120,18 @@ namespace Start
                 return null;
             }
             return Vector3.Lerp(Camera.main.WorldToScreenPoint(from.transform.position), Camera.main.WorldToScreenPoint(to.transform.position), f);
+        }
+
+        // "<path> <path2>": the two objects, split at the first space where both paths are there (a name may hold a space).
+        static GameObject[] Pair(string text)
+        {
+            string[] words = text.Split(' ');
+            for (int i = 1; i < words.Length; i++)
+            {
+                GameObject from = Active(string.Join(" ", words.Take(i))), to = Active(string.Join(" ", words.Skip(i)));
+                if (from != null && to != null) return new[] { from, to };
+            }
+            return null;
         }
 
         // "name#n" gives name and n; a plain name gives itself and 1.

@@ -1,5 +1,5 @@
-// Stand-in for Unity's Input: one pointer (mouse button 0, touch 0), pressed and released by the start's tap and hold and
-// by tests; no keyboard on the phone, so no key is ever down.
+// Stand-in for Unity's Input: one pointer (mouse button 0, touch 0), pressed, moved and released by the start's tap, hold
+// and drag and by tests; no keyboard on the phone, so no key is ever down.
 using System;
 using System.Linq;
 
@@ -9,7 +9,7 @@ namespace UnityEngine
     {
         static bool held;
         static int downFrame = -1, upFrame = -1;
-        static GameObject pressedOn;
+        static GameObject pressedOn, downHit;
 
         // For UnityEngine.EventSystems: a press and a release on an object, and a click (release on the pressed object).
         internal static event Action<GameObject> PointerDown;
@@ -42,7 +42,7 @@ namespace UnityEngine
             pendingDown = on;
         }
 
-        // Releases during the next frame: OnMouseUp on the pressed object, OnMouseUpAsButton when released over it.
+        // Releases during the next frame: OnMouseUpAsButton on the pressed object when released over it, OnMouseUp.
         internal static void Release(GameObject over)
         {
             held = false;
@@ -62,8 +62,26 @@ namespace UnityEngine
         // long as it is held).
         internal static void Hold(GameObject on, int frames)
         {
+            Hold(on, ScreenPoint(on), frames);
+        }
+
+        // A press on an object, the held pointer moved onto a second object the next frame, released over it the frame
+        // after: no click (released over another object).
+        internal static void Drag(GameObject on, GameObject onto)
+        {
+            Press(ScreenPoint(on), on);
+            Engine.Frame();
+            mousePosition = ScreenPoint(onto);
+            pendingOnto = onto;
+            Engine.Frame();
+            Release(onto);
+            Engine.Frame();
+        }
+
+        static Vector3 ScreenPoint(GameObject on)
+        {
             Camera cam = Camera.main;
-            Hold(on, cam != null ? cam.WorldToScreenPoint(on.transform.position) : Vector3.zero, frames);
+            return cam != null ? cam.WorldToScreenPoint(on.transform.position) : Vector3.zero;
         }
 
         // A click on an object with the pointer at a screen point (a bar reads where along it the press lands).
@@ -89,26 +107,40 @@ namespace UnityEngine
             Engine.Frame();
         }
 
-        static GameObject pendingDown, pendingUp, pendingUpOver;
+        static GameObject pendingDown, pendingUp, pendingUpOver, pendingOnto;
 
-        // Unity sends the mouse messages before Update.
+        // Unity sends the mouse messages before Update: the press's to the object it hit (OnMouseDrag while held, the
+        // release's whatever its collider is by then), then, when the pointer has moved, OnMouseExit on the object it
+        // was over and OnMouseEnter and OnMouseOver on the one it is over now.
         internal static void BeginFrame()
         {
-            GameObject down = pendingDown, up = pendingUp, over = pendingUpOver;
-            pendingDown = pendingUp = pendingUpOver = null;
+            GameObject down = pendingDown, up = pendingUp, over = pendingUpOver, onto = pendingOnto;
+            pendingDown = pendingUp = pendingUpOver = pendingOnto = null;
             if (down != null)
             {
-                if (HasCollider(down)) Engine.SendMouse(down, "OnMouseDown");
+                if (HasCollider(down))
+                {
+                    downHit = down;
+                    Engine.SendMouse(down, "OnMouseDown");
+                }
                 PointerDown?.Invoke(down);
             }
             if (up != null)
             {
-                if (HasCollider(up)) Engine.SendMouse(up, "OnMouseUp");
+                if (up == downHit && up == over) Engine.SendMouse(up, "OnMouseUpAsButton");
+                if (up == downHit) Engine.SendMouse(up, "OnMouseUp");
+                downHit = null;
                 PointerUp?.Invoke(up);
-                if (up == over)
+                if (up == over) PointerClick?.Invoke(up);
+            }
+            else if (held && downHit != null && down == null) Engine.SendMouse(downHit, "OnMouseDrag");
+            if (onto != null && onto != downHit)
+            {
+                if (downHit != null) Engine.SendMouse(downHit, "OnMouseExit");
+                if (HasCollider(onto))
                 {
-                    if (HasCollider(up)) Engine.SendMouse(up, "OnMouseUpAsButton");
-                    PointerClick?.Invoke(up);
+                    Engine.SendMouse(onto, "OnMouseEnter");
+                    Engine.SendMouse(onto, "OnMouseOver");
                 }
             }
         }
@@ -125,7 +157,7 @@ namespace UnityEngine
         {
             held = false;
             downFrame = upFrame = -1;
-            pressedOn = pendingDown = pendingUp = pendingUpOver = null;
+            pressedOn = downHit = pendingDown = pendingUp = pendingUpOver = pendingOnto = null;
             mousePosition = Vector3.zero;
         }
     }

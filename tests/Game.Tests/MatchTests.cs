@@ -22,7 +22,8 @@ public class MatchTests
 	// The match as the game reaches it: "_common" sets the game up and goes on to the title, the fade manager loads
 	// league_game2, whose start reply comes from the server stand-in; both halves play with every command chosen by
 	// the AI (semi-auto), and the end hands over to league2_result. On the way, the substitution window (a touch on
-	// the field map) opens on the players and the bench with nothing picked, and closes again.
+	// the field map) opens on the players and the bench with nothing picked; a bench card dragged onto a field card
+	// reserves the change, which the match makes at its next stop.
 	[Fact]
 	public void A_whole_match_plays_to_the_result_and_the_result_sent_is_the_goals_scored()
 	{
@@ -35,7 +36,7 @@ public class MatchTests
 		Application.LoadLevel("_common");
 		Assert.True(RunUntil(() => Application.loadedLevelName == "title", 6000));
 		Engine.Exceptions = 0;
-		UnityEngine.Random.seed = 1;	// this seed: a goal each (1-1), then the shoot-out
+		UnityEngine.Random.seed = 1;	// this seed, with the substitution below: no goal (0-0), then the shoot-out
 		FadeManager.Instance.LoadLevel(LeagueGame2.LeagueGame2.GetSceneName());
 		Assert.True(RunUntil(() =>
 		{
@@ -45,12 +46,19 @@ public class MatchTests
 		}, 6000));
 		Engine.Run(60);
 		Assert.Null(((MemberChange)UnityEngine.Object.FindObjectOfType(typeof(MemberChange))).select_field);
+		Input.Drag(global::Start.Program.Active("ConfirmMemberChange(Clone)/Bench/0"), global::Start.Program.Active("ConfirmMemberChange(Clone)/Field/3"));
 		Input.Tap(global::Start.Program.Active("ConfirmMemberChange(Clone)/Close"));
 		Assert.True(RunUntil(() => Application.loadedLevelName == "league2_result", 60000), "the match reaches its result");
 		Assert.Equal(0, Engine.Exceptions);
 
-		// The score sent with the result is the one the goals left on the server (exe_goal_score).
+		// The last save sent (exe_save_league) has the first bench player on for the fourth field player.
 		JsonObject match = server.User["league2_match"].AsObject();
+		JsonArray players = JsonNode.Parse((string)match["play_data_str"])["player_ary"].AsArray();
+		JsonNode off = players.Single(p => (int)p["exchange_order"] == 0);
+		Assert.Equal(new[] { 3, 0 }, new[] { (int)off["exchange_field"], (int)off["exchange_bench"] });
+		Assert.Equal(3, (int)players.Single(p => (string)p["global_man_id"] == (string)off["exchange_chara_man_id"])["member_index"]);
+
+		// The score sent with the result is the one the goals left on the server (exe_goal_score).
 		int score_1p = (int)match["score_1p"], score_2p = (int)match["score_2p"];
 		Assert.Equal(score_1p + "-" + score_2p, (string)match["score"]);
 		int result = int.Parse((string)match["result"]);
