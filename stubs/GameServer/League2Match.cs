@@ -213,6 +213,16 @@ namespace GameServer
 				else if (starters.Contains(id)) n["deck_index"] = starters.IndexOf(id);
 				else if (bench.Contains(id)) n["deck_index"] = 11 + bench.IndexOf(id);
 			}
+			// The deck sent holds the first half's substitutions (the screen applied them): the saved change log
+			// is no longer replayed on it (Load_SaveData replays exchange_order 0 and up).
+			JsonObject match = LeagueMatch();
+			if (string.IsNullOrEmpty((string)match["play_data_str"])) return new JsonObject();
+			JsonNode play_data = JsonNode.Parse((string)match["play_data_str"]);
+			foreach (JsonNode p in play_data["player_ary"].AsArray())
+			{
+				if (p != null) p["exchange_order"] = -1;
+			}
+			match["play_data_str"] = play_data.ToJsonString();
 			return new JsonObject();
 		}
 

@@ -71,8 +71,9 @@ namespace GameServer
 		}
 
 		// HarfTimeEditManager.onGetPHPResponse: play_data_str is the match's JSON (score, player_ary of
-		// member_index / man_id / owner, substitution order, stamina now and max); member_index is the deck slot
-		// mirrored (10 - slot) and a starter's data is chara_data_ary[slot], a bench player's chara_data_ary[member_index].
+		// member_index / man_id / owner, substitution order, stamina now and max); chara_data_ary is the line-up by deck
+		// slot, a starter's slot mirrored (10 - slot), and member_index is where the player ended the first half (a
+		// substituted starter's is a bench place), from which the screen takes the substitutions (CreateLeagueDeckData).
 		// Built from the match: the line-up it is played with (League2Match.cs), the score the server keeps, and each
 		// player's stamina and substitutions as the client saved them at the end of the first half.
 		[Web("web/deck/get_leage_harftime_data.php")]
@@ -101,6 +102,7 @@ namespace GameServer
 				int man_id = (int)chara["man_id"];
 				JsonObject s;
 				saved.TryGetValue(owner + "-" + man_id, out s);
+				member_index = SavedInt(s, "member_index", member_index);
 				by_index[member_index] = new JsonObject
 				{
 					["member_index"] = member_index, ["man_id"] = man_id, ["owner_user_id"] = owner,
