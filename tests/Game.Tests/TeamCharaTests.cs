@@ -316,6 +316,29 @@ namespace Game.Tests
 			}
 		}
 
+		// The team edit's list by its sort dialog: shoot, lowest first (a second press turns the button's order), puts
+		// the players outside the decks by shoot (the four at 20 by their order, then 44 and 50); a sort picked, then
+		// the dialog closed by its close button, leaves the list so.
+		[Fact]
+		public void The_sort_dialog_orders_the_team_edits_list_by_the_sort_picked()
+		{
+			TeamSelectManager team = Open<TeamSelectManager>("team_edit");
+			Func<string> names = () => string.Join(",", Field<List<object>>(Field<ScrollControlList>(team, "_list"), "_object_list").ConvertAll(o => Field<StdChara.CharaDataEx>(o, "_chara_data")._name));
+			TapNth(Pitch + "_formationPosRoot/TeamCharaUnit(Clone)#1");
+			TapNth("TeamSelectManager/_btnTeamEdit");
+			Assert.Equal("Olga,Pia,Quin,Rei,Dana,Eri", names());
+			TapNth("TeamSelectManager/_button_sort");
+			TapNth("DialogSort(Clone)/_obj_type_team_edit/_team_sort_list4");
+			TapNth("DialogSort(Clone)/_obj_type_team_edit/_team_sort_list4");
+			TapNth("DialogSort(Clone)/_team_button");
+			Assert.Equal("Quin,Rei,Olga,Pia,Eri,Dana", names());
+			TapNth("TeamSelectManager/_button_sort");
+			TapNth("DialogSort(Clone)/_obj_type_team_edit/_team_sort_list1");
+			TapNth("DialogSort(Clone)/_button_close");
+			Assert.Equal("Quin,Rei,Olga,Pia,Eri,Dana", names());
+			Assert.Equal(0, Engine.Exceptions);
+		}
+
 	}
 
 	// The rules the management screen rests on, from the manage data as StdManage reads it (a class of its own: its
