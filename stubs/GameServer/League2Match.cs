@@ -98,6 +98,7 @@ namespace GameServer
 					["league_bg_id"] = ex_m == null ? 1 : (int)ex_m["bg_id"],
 				},
 				["league_man_id"] = man_id,
+				["team_name"] = (string)User["user"]["team_name"],	// LeagueGame2.GetMyTeamName: the scoreboard's own team, as the name change kept it
 				["game_play_mode"] = play_mode,	// LeagueGame2.LEAGUE_PLAY_MODE: 0 manual, 1 semi-auto (the AI picks every command)
 				["league_ai_lv"] = (int)target["owner_lv"],
 				["league_ai_skill_use_per"] = ex_m == null ? 10 : (int)ex_m["league_ai_skill_use_per"],

@@ -39,6 +39,8 @@ namespace Game.Tests
             Exhibition2DataM exhibition = root.GetExhibitionDataM(1001);
             Assert.Equal("0110010000", match.GetLeagueManId());
             Assert.Equal(name, match.GetTargetTeamName());
+            // The scoreboard names our side as the owner room does (its first three letters: LeagueGame2.Update_ScoreBoard).
+            Assert.Equal(UserData.GetTeamName().Substring(0, 3), match.transform.Find("_main_ui/Footer/Scoreboard/left/text_teamName").GetComponent<TextUnit>()._text);
             Assert.Equal(5 - exhibition._use_act, UserData.GetMotivationNow(false));
 
             server.User["league2_match"]["result"] = "1";
