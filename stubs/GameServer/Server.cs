@@ -257,6 +257,8 @@ namespace GameServer
 		{
 			// GameMgr.UpdateSystemRespons reads the user_info of every reply: a JSON text (UserInfo.cs).
 			reply["user_info"] = UserInfo().ToJsonString();
+			// Its bingo count pays a square just reached (GetBingoData): the items sent are those held after it.
+			if (reply.ContainsKey("user_item")) AddUserItems(reply);
 			if (BinVerMsg != null)
 			{
 				reply = new JsonObject { ["res_code"] = BIN_VERSION, ["bin_ver_msg"] = BinVerMsg };
