@@ -318,7 +318,7 @@ namespace Game.Tests
 
 		// The team edit's list by its sort dialog: shoot, lowest first (a second press turns the button's order), puts
 		// the players outside the decks by shoot (the four at 20 by their order, then 44 and 50); a sort picked, then
-		// the dialog closed by its close button, leaves the list so.
+		// the dialog closed by its close button, leaves the list so; the filter FW keeps the forwards alone (Olga, Dana).
 		[Fact]
 		public void The_sort_dialog_orders_the_team_edits_list_by_the_sort_picked()
 		{
@@ -336,6 +336,10 @@ namespace Game.Tests
 			TapNth("DialogSort(Clone)/_obj_type_team_edit/_team_sort_list1");
 			TapNth("DialogSort(Clone)/_button_close");
 			Assert.Equal("Quin,Rei,Olga,Pia,Eri,Dana", names());
+			TapNth("TeamSelectManager/_button_sort");
+			TapNth("DialogSort(Clone)/_obj_type_team_edit/_team_filter_list1");
+			TapNth("DialogSort(Clone)/_team_button");
+			Assert.Equal("Olga,Dana", names());
 			Assert.Equal(0, Engine.Exceptions);
 		}
 
