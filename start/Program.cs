@@ -6,8 +6,9 @@
 //   hold <path> <n>     presses that object, holds the press n frames (a tap holds one), then releases it: a
 //                       hold-to-charge control charges as long as it is held
 //   drag <path> <path2> presses that object, moves the held pointer onto the second one (OnMouseExit, OnMouseEnter),
-//                       then releases it there: a card dragged onto another
-//   point <path> [<f> <path2>]  the next tap's pointer is at that object's place on screen, or f (0 to 1) of the way
+//                       then releases it there: a card dragged onto another; after point, the press is at its point (a
+//                       list's scroll camera pressed at a row's place, the list moved by the way to the second object's)
+//   point <path> [<f> <path2>]  the next tap's or drag's pointer is at that object's place on screen, or f (0 to 1) of the way
 //                       from it to path2's (a press at a point of a control: tap a volume bar's handle between its ends)
 //   type <text>         queues the text the next GUI text field drawn takes (GUI.typed); "type" alone types ""
 //   press <label>       clicks inside the rect of the immediate-mode GUI button drawn with that label ("label#n": the n-th)
@@ -64,7 +65,7 @@ namespace Start
                 {
                     GameObject[] pair = Pair(words[1]);
                     if (pair == null) Console.WriteLine("no active object " + words[1]);
-                    else Input.Drag(pair[0], pair[1]);
+                    else Input.Drag(pair[0], pair[1], pointer);
                     pointer = null;
                 }
                 else if (words[0] == "point") pointer = Point(words[1]);

@@ -65,11 +65,11 @@ namespace UnityEngine
             Hold(on, ScreenPoint(on), frames);
         }
 
-        // A press on an object, the held pointer moved onto a second object the next frame, released over it the frame
-        // after: no click (released over another object).
-        internal static void Drag(GameObject on, GameObject onto)
+        // A press on an object (at its place, or at a point given), the held pointer moved onto a second object's place the
+        // next frame, released over it the frame after: no click (released over another object).
+        internal static void Drag(GameObject on, GameObject onto, Vector3? at = null)
         {
-            Press(ScreenPoint(on), on);
+            Press(at ?? ScreenPoint(on), on);
             Engine.Frame();
             mousePosition = ScreenPoint(onto);
             pendingOnto = onto;
