@@ -96,7 +96,10 @@ namespace Game.Tests
 		// The team edit by its buttons: the first starter and the second bench player swapped in position change mode
 		// (a second tap on the chosen player swaps nothing), undone and redone; the auto line-up by shoot (preset 3:
 		// the forward places first, then midfield, defence, goal and the bench, over the squad with the two players
-		// outside the decks) and the 4-3-3 formation; leaving by the footer sends deck 1 alone.
+		// outside the decks) and the 4-3-3 formation; leaving by the footer sends deck 1 alone. Then, with a player drawn
+		// new (the squad's six players outside the deck fill the list's first six rows), the list dragged on its camera
+		// from its sixth row's place onto its first's (held at its end) shows the new player in its seventh row, which
+		// takes the first starter's place and is sent on leave.
 		[Fact]
 		public void Team_edit_by_its_buttons_swaps_undoes_lines_up_by_shoot_and_saves_the_formation_on_leave()
 		{
@@ -134,6 +137,55 @@ namespace Game.Tests
 			Assert.Equal(lined_up, (string)sent["0"]["deck_man_id_ary"]);
 			Assert.Equal(2, (int)server.User["boot"]["deck_data"]["1"]["formation_id"]);
 			Assert.Equal(0, Engine.Exceptions);
+
+			RunUntil(() => Started());
+			var held = new List<int>(GameMgr.GetInstance().GetCharaDataArray().Keys);
+			DrawUntilNew(held.Count);
+			decks = Field<Dictionary<int, Deck2.DeckData>>(Open<TeamSelectManager>("team_edit"), "_userDeckDataList");
+			server.LastDeckUpdate = null;
+			TapNth(Pitch + "_formationPosRoot/TeamCharaUnit(Clone)#1");
+			TapNth("TeamSelectManager/_btnTeamEdit");
+			const string Row = "TeamSelectManager/_list/_obj_parent/ListOne2(Clone)(Clone)#";
+			Input.Drag(Program.Active("TeamSelectManager/_listCamera"), Program.Active(Row + 1), Camera.main.WorldToScreenPoint(Program.Active(Row + 6).transform.position));
+			TapNth(Row + "1/_btn_change");
+			int placed = decks[1]._member_list[0];
+			Assert.DoesNotContain(placed, held);
+			TapNth("MenuVer5Canvas(Clone)/HiddenFooterCommon(Clone)/bar_black/footerButton_back");
+			TapNth(LeaveByFooter);
+			Assert.True(RunUntil(() => server.LastDeckUpdate != null, 3000), "exe_update_deck is sent on leave " + last);
+			Assert.StartsWith(placed + ",", (string)LitJson.JsonMapper.ToObject(server.LastDeckUpdate["deck_data_list"])["0"]["deck_man_id_ary"]);
+			Assert.Equal(0, Engine.Exceptions);
+			// The players drawn leave again: the class's other screens show the seed's squad.
+			foreach (int drawn in new List<int>(GameMgr.GetInstance().GetCharaDataArray().Keys))
+			{
+				if (held.Contains(drawn)) continue;
+				GameMgr.GetInstance().GetCharaDataArray().Remove(drawn);
+				server.User["boot"]["chara_data"].AsObject().Remove(drawn.ToString());
+			}
+		}
+
+		// The scout's draws, from the owner room, until one brings a player the user did not hold: the beginner draw (a
+		// new user has only it listed), then ten-draws, each result closed.
+		static void DrawUntilNew(int held)
+		{
+			TapNth("OwnerRoomManager/_onwerRoomBh/_btnScout");
+			RunUntil(() => Application.loadedLevelName == "scout" && Started());
+			TapNth("GachaManager/_obj_parent/GachaUnitHina(Clone)/right/offset/button_type1/btn_1");
+			TapNth("GachaManager/_confirm_gacha/_button_buy");
+			RunUntil(() => Application.loadedLevelName == "scout_first" && Started());
+			foreach (string button in new[] { "_buttonStart", "_buttonOK", "_buttonFade" })
+			{
+				RunUntil(() => Program.Active("ScoutFirstProduction/" + button) != null);
+				TapNth("ScoutFirstProduction/" + button);
+			}
+			for (int i = 0; i < 6 && GameMgr.GetInstance().GetCharaDataArray().Count == held; i++)
+			{
+				RunUntil(() => Application.loadedLevelName == "scout_result_0505" && Started());
+				TapNth("ScoutResultManager/_compList/_closeBtn");
+				RunUntil(() => Application.loadedLevelName == "scout" && Started());
+				TapNth("GachaManager/_obj_parent/GachaUnitNormal(Clone)/right/offset/button_type2/btn_10");
+				TapNth("GachaManager/_confirm_gacha/_button_buy");
+			}
 		}
 
 		// A swap undone leaves the deck as it was: leaving sends nothing.
