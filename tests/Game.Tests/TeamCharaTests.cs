@@ -98,7 +98,8 @@ namespace Game.Tests
 		// the forward places first, then midfield, defence, goal and the bench, over the squad with the two players
 		// outside the decks) and the 4-3-3 formation; leaving by the footer sends deck 1 alone. Then, with a player drawn
 		// new (seven players outside the deck), the list dragged on its camera from its sixth row's place onto its first's
-		// (held at its end) shows its seventh row, whose player takes the first starter's place and is sent on leave.
+		// (held at its end) shows its seventh row, whose player (none of the six shown before) takes the first starter's
+		// place and is sent on leave.
 		[Fact]
 		public void Team_edit_by_its_buttons_swaps_undoes_lines_up_by_shoot_and_saves_the_formation_on_leave()
 		{
@@ -145,6 +146,7 @@ namespace Game.Tests
 			TapNth(Pitch + "_formationPosRoot/TeamCharaUnit(Clone)#1");
 			TapNth("TeamSelectManager/_btnTeamEdit");
 			const string Row = "TeamSelectManager/_list/_obj_parent/ListOne2(Clone)(Clone)#";
+			var shown = Array.ConvertAll(new[] { 1, 2, 3, 4, 5, 6 }, n => Field<StdChara.CharaDataEx>(Program.Active(Row + n).GetComponent<TeamCharaListDetail>(), "_chara_data")._man_id);
 			Input.Drag(Program.Active("TeamSelectManager/_listCamera"), Program.Active(Row + 1), Camera.main.WorldToScreenPoint(Program.Active(Row + 6).transform.position));
 			var in_deck = new List<int>(decks[1]._member_list);
 			in_deck.AddRange(decks[1]._bench_list);
@@ -152,6 +154,7 @@ namespace Game.Tests
 			TapNth(Row + seventh + "/_btn_change");
 			int placed = decks[1]._member_list[0];
 			Assert.DoesNotContain(placed, in_deck);
+			Assert.DoesNotContain(placed, shown);
 			TapNth("MenuVer5Canvas(Clone)/HiddenFooterCommon(Clone)/bar_black/footerButton_back");
 			TapNth(LeaveByFooter);
 			Assert.True(RunUntil(() => server.LastDeckUpdate != null, 3000), "exe_update_deck is sent on leave " + last);
