@@ -412,20 +412,34 @@ namespace Game.Tests
             return null;
         }
 
+        // The dot lit under the ranking's pages: the one drawn with the dots' sheet's sprite for the page shown.
+        static int LitDot()
+        {
+            Transform dots = RoomMenuTests.Part("RankingSelectManager/ScrollerObj/Scroll Camera/_pos_parent").transform;
+            for (int i = 0; i < dots.childCount; i++)
+            {
+                if (dots.GetChild(i).GetComponent<SpriteRenderer>().sprite?.name == "on") return i;
+            }
+            return -1;
+        }
+
         // The ranking's pages (monthly, team battle, event, win points) turn with its arrows, the team battle's shown
         // while one is open (here), and go round from the last to the first and back; the team battle's button lists
-        // its ranking.
+        // its ranking. The dot of the page shown is lit.
         [Fact]
         public void The_ranking_page_turns_through_its_open_pages_and_goes_round_at_either_end()
         {
             Open("ranking");
             Assert.Equal("Page0", ShownPage());
+            Assert.Equal(0, LitDot());
             TurnPage("Csr_L");
             Assert.Equal("Page3", ShownPage());
+            Assert.Equal(3, LitDot());
             TurnPage("Csr_R");
             Assert.Equal("Page0", ShownPage());
             TurnPage("Csr_R");
             Assert.Equal("Page1", ShownPage());
+            Assert.Equal(1, LitDot());
 
             int asked = server.RankingRequests.Count;
             RoomMenuTests.Tap("RankingSelectManager/PageList/Page1/_btn_team_btl");
