@@ -127,13 +127,6 @@ public class ConditionManager : CommonManager {
 			}
 		}
 
-		var chara_list = GameMgr.GetInstance().GetCharaDataArray();
-		// Filter values are computed once per scene start so later sorts and filters can reuse
-		// them.
-		foreach (var chara_data in chara_list.Values) {
-			chara_data.PrecomputeFilter();
-		}
-
 		// 初期化.
 		scene_obj.SetActive(true);
 		result_effect_obj.SetActive(false);
@@ -497,6 +490,12 @@ public class ConditionManager : CommonManager {
 		ScrollControlListBar bar = _list.GetBar();
 		if (bar != null) {
 			bar.SetScale();
+		}
+
+		// Filter values are computed on the characters the condition reply stored (the scene
+		// start's and the cure's), so later sorts and filters can reuse them.
+		foreach (var chara_data in GameLib.GameMgr.GetInstance().GetCharaDataArray().Values) {
+			chara_data.PrecomputeFilter();
 		}
 
 		// 再構築.

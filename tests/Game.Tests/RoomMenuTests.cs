@@ -380,7 +380,8 @@ namespace Game.Tests
             return server;
         }
 
-        // There the global menu (opened from the footer) opens its windows, whose buttons open their screens.
+        // There the global menu (opened from the footer) opens its windows, whose buttons open their screens; the condition
+        // list filters its players by the position picked in its sort dialog.
         [Fact]
         public void From_the_owner_room_the_menu_window_opens_and_its_condition_button_opens_the_condition_list()
         {
@@ -388,12 +389,41 @@ namespace Game.Tests
             RoomMenuTests.Tap("OwnerRoomManager/_onwerRoomBh/_btnMenu");
             RoomMenuTests.Tap("MenuPrefab(Clone)/_menu_condition");
             Assert.True(RoomMenuTests.RunUntil(() => Application.loadedLevelName == "condition" && RoomMenuTests.Started(), 3000));
+            // The sort dialog's filters: the forwards, the keepers (a filter picked, then the dialog closed by its close
+            // button, leaves them), then all the players again.
+            string all = Listed();
+            Assert.Equal(GameLib.GameMgr.GetInstance().GetCharaDataArray().Count, all.Split(',').Length);
+            Filter("_chara_filter_list1", "_chara_button");
+            Assert.Equal("Dana,Jun,Kei,Luna,Nao,Olga", Listed());
+            Filter("_chara_filter_list4", "_chara_button");
+            Assert.Equal("Aoi,Mio,Rei", Listed());
+            Filter("_chara_filter_list1", "_button_close");
+            Assert.Equal("Aoi,Mio,Rei", Listed());
+            Filter("_chara_filter_list0", "_chara_button");
+            Assert.Equal(all, Listed());
 
             const string menu = "MenuVer5Canvas(Clone)/MenuVer5(Clone)/";
             RoomMenuTests.Tap("MenuVer5Canvas(Clone)/HiddenFooterCommon(Clone)/bar_black/footerButton_menu");
             RoomMenuTests.Tap(menu + "MenuFooter/FooterMenu_bg/button_other");
             RoomMenuTests.Tap(menu + "SubMenu/MenuWindowOther(Clone)/window/button_ranking");
             Assert.True(RoomMenuTests.RunUntil(() => Application.loadedLevelName == "ranking" && RoomMenuTests.Started(), 3000));
+        }
+
+        // The condition list's rows as shown, by the names of their players in name order.
+        static string Listed()
+        {
+            var rows = NewPlayer.Field<List<GameObject>>(RoomMenuTests.Part("ConditionManager/_list").GetComponent<ScrollControlList>(), "_obj_list") ?? new List<GameObject>();
+            List<string> names = rows.ConvertAll(row => GameLib.GameMgr.GetInstance().GetCharaData((int)row.GetComponent<ConditionCharaUnit>().GetUserParamObj())._name);
+            names.Sort(StringComparer.Ordinal);
+            return string.Join(",", names);
+        }
+
+        // The sort dialog from the list's sort button: a filter picked, then the dialog closed by the button given.
+        static void Filter(string filter, string button)
+        {
+            RoomMenuTests.Tap("ConditionManager/_sort_panel/_button_sort");
+            RoomMenuTests.Tap("DialogSort(Clone)/_obj_type_chara_list/" + filter);
+            RoomMenuTests.Tap("DialogSort(Clone)/" + button);
         }
 
         static void TurnPage(string arrow)
