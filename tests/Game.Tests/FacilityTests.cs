@@ -52,7 +52,7 @@ namespace Game.Tests
 			Assert.True(RunUntil(() => Application.loadedLevelName == "title", 6000), "the title is reached");
 			Engine.Exceptions = 0;
 			last = "";
-			Application.LoadLevel(scene);
+			FadeManager.GetInstance().LoadLevel(scene);	// as the start loads it: the game's active screen, ended by the fade
 			Assert.True(RunUntil(() => Application.loadedLevelName == scene && Started(), 6000), scene + " starts " + last);
 			Engine.Run(120);
 			return (T)CommonManager.Instance;
@@ -111,6 +111,36 @@ namespace Game.Tests
 			Assert.Equal(0, Engine.Exceptions);
 		}
 
+		// Expedition level 2, none running (the app starts again: no expedition kept).
+		static void NoExpedition()
+		{
+			Boot();
+			server.User["boot"]["expedition_data"] = "2\t-1\t-1,-1,-1,-1,-1,-1,-1,-1,-1,-1,-1\t0";
+			Singleton<UserDataManager>.GetInstance()._expeditionData = null;
+		}
+
+		// The stadium's staff list (no one away on an expedition): its first row (Olga, 23) takes the stadium's one place
+		// (1/1 back on its screen), and leaving the screen sends it; the server keeps her there.
+		[Fact]
+		public void Management_places_a_player_in_the_stadium()
+		{
+			NoExpedition();
+			Open<Manage.ManageManager>("manage");
+			Tap("ManageManager/_manage_select/Stadium");
+			Engine.Run(120);
+			Tap(Left + "btn_addstuff");
+			Engine.Run(120);
+			Input.Tap(Child("ManageManager/_staff_list_rows", 0).transform.Find("Icon").gameObject);
+			Engine.Run(60);
+			Tap("MenuVer5Canvas(Clone)/HiddenFooterCommon(Clone)/bar_black/footerButton_back");
+			Assert.True(RunUntil(() => Text(Left + "btn_addstuff/_dytext_staff_count") == "1/1", 300), "the stadium's place taken " + last);
+			Tap("MenuVer5Canvas(Clone)/HiddenFooterCommon(Clone)/bar_black/footerButton_back");
+			Engine.Run(120);
+			Tap("MenuVer5Canvas(Clone)/HiddenFooterCommon(Clone)/bar_black/footerButton_ownerroom");
+			Assert.True(RunUntil(() => (int)server.User["manage"]["deck"]["1"]["chara_man_id"] == 23, 600), "exe_change_staff " + last);
+			Assert.Equal(0, Engine.Exceptions);
+		}
+
 		// Player 25 (two hours left: two hearts) is the list's first row.
 		static Treatment.TreatmentManager Treatment(int hearts)
 		{
@@ -151,9 +181,7 @@ namespace Game.Tests
 		[Fact]
 		public void Expedition_sends_its_members_and_collects_the_reward_once_its_time_has_passed()
 		{
-			Boot();
-			server.User["boot"]["expedition_data"] = "2\t-1\t-1,-1,-1,-1,-1,-1,-1,-1,-1,-1,-1\t0";
-			Singleton<UserDataManager>.GetInstance()._expeditionData = null;
+			NoExpedition();
 			Open<Expedition.ExpeditionManager>("expedition");
 			for (int i = 0; i < 2; i++)
 			{

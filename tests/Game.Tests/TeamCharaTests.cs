@@ -420,7 +420,7 @@ namespace Game.Tests
 					{ "type", type }, { "lv", type == 0 ? company_lv : 1 }, { "staff_num", 1 }, { "release_lv", 1 },
 					{ "build_start_time", "" }, { "update_time", "" }, { "rest_time", 0 },
 				};
-				deck[type.ToString()] = new Dictionary<string, object> { { "type", type }, { "man_id", type + 1 }, { "chara_man_id", -1 } };
+				deck[type.ToString()] = new Dictionary<string, object> { { "type", type }, { "man_id", 1 }, { "chara_man_id", -1 } };
 				for (int lv = 1; lv <= 3; lv++)
 				{
 					base_data[(type * 3 + lv - 1).ToString()] = new Dictionary<string, object>
