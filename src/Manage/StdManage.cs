@@ -181,7 +181,7 @@ public class StdManage
 	public struct ManageDeckUserData
 	{
 		public int _type; //社長室(0)、練習場(1)、クラブハウス(2).
-		public int _man_id; //管理要員id（社長室1,練習場2,クラブハウス3）.
+		public int _man_id; //管理要員id（施設ごとの配置番号、1から）.
 		public int _chara_id; //装備選手id.
 	}
 
