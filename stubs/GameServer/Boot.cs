@@ -23,7 +23,7 @@ namespace GameServer
 			{ "league_dat/league_demo_list_league.dat", "CMD_DATA_KEY_PLACEHOLDER" },   // LeagueGame2 (match demos)
 			{ "league_dat/league_demo_list_skill.dat", "CMD_DATA_KEY_PLACEHOLDER" },
 			{ "league_dat/league_demo_list_pk.dat", "CMD_DATA_KEY_PLACEHOLDER" },
-			{ "league_dat/league_cmd_data_1_1001_1002_1.dat", "CMD_DATA_KEY_PLACEHOLDER" },
+			{ "league_dat/league_cmd_data_1_3101_3102_1.dat", "CMD_DATA_KEY_PLACEHOLDER" },
 			{ "db/league2_se_data_m.dat", "YOUR_DB_FILE_KEY" },                 // LeagueGame2 (match sounds)
 			{ "league_dat/league_cmd_data_2.dat", "CMD_DATA_KEY_PLACEHOLDER" },
 			{ "league_dat/league_cmd_data_3.dat", "CMD_DATA_KEY_PLACEHOLDER" },

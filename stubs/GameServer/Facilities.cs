@@ -418,7 +418,7 @@ namespace GameServer
 		}
 
 		//------------------------------------------------------------------ boards
-		// The points each of the board's nodes needs (1001_1.graphdat), and the points charged into them so far (the
+		// The points each of the board's nodes needs (3101_1.graphdat), and the points charged into them so far (the
 		// user's "board": node id -> points).
 		static readonly Dictionary<int, int> BoardNodeNeed = new Dictionary<int, int> { { 2, 3 }, { 3, 10 } };
 

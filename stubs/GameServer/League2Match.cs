@@ -92,8 +92,8 @@ namespace GameServer
 				["tgt_deck_chara_data_ex_meta_ary"] = LeagueDeck(0, 1000),
 				["league_info_data"] = new JsonObject
 				{
-					["cmt_left_chara_id"] = ex_m == null ? 1001 : (int)ex_m["cmt_left_chara_id"],
-					["cmt_right_chara_id"] = ex_m == null ? 1002 : (int)ex_m["cmt_right_chara_id"],
+					["cmt_left_chara_id"] = ex_m == null ? 3101 : (int)ex_m["cmt_left_chara_id"],
+					["cmt_right_chara_id"] = ex_m == null ? 3102 : (int)ex_m["cmt_right_chara_id"],
 					["cmt_type"] = ex_m == null ? 1 : (int)ex_m["cmt_type"],
 					["league_bg_id"] = ex_m == null ? 1 : (int)ex_m["bg_id"],
 				},

@@ -20,11 +20,11 @@ namespace GameServer
 		// head_title, title, premise_adv_id.
 		static readonly object[][] Advs =
 		{
-			new object[] { "00200001", 0, 1001, "第1話", "鳴りやまない電話", null },
-			new object[] { "00200002", 0, 1001, "第2話", "折り返しの電話", "00200001" },
-			new object[] { "00200003", 0, 1001, "第2話", "静かなオーナー室", "00200001" },
-			new object[] { "00300001", 2, 1002, "Beni", "はじめての練習", null },
-			new object[] { "90010004", 127, 1001, "", "はじまり", null },
+			new object[] { "00200001", 0, 3101, "第1話", "鳴りやまない電話", null },
+			new object[] { "00200002", 0, 3101, "第2話", "折り返しの電話", "00200001" },
+			new object[] { "00200003", 0, 3101, "第2話", "静かなオーナー室", "00200001" },
+			new object[] { "00300001", 2, 3102, "Beni", "はじめての練習", null },
+			new object[] { "90010004", 127, 3101, "", "はじまり", null },
 		};
 
 		// The main stories sit in category (1, -1), the sub category ScenarioSelectTab2 asks for.

@@ -280,8 +280,8 @@ namespace GameServer
 				{
 					["0"] = new JsonObject
 					{
-						["chara_id"] = 1001, ["board_number"] = 1, ["item_num"] = 0, ["node_num"] = 2, ["node_now"] = released,
-						["scenario_ids"] = "", ["chara_ids"] = "10010000",	// its icon: chara 1001, pose 0, costume 0
+						["chara_id"] = 3101, ["board_number"] = 1, ["item_num"] = 0, ["node_num"] = 2, ["node_now"] = released,
+						["scenario_ids"] = "", ["chara_ids"] = "31010000",	// its icon: chara 3101, pose 0, costume 0
 					},
 				},
 			};
@@ -290,14 +290,14 @@ namespace GameServer
 		// The board's files on the data server (cmn/valsatia/), encrypted with the key ValsaTiaManager and CharaGraph
 		// read them with, registered when the board list asks for its boards:
 		// - position.dat: the number of distances and of directions, then a "nodeX,nodeY,pathX,pathY" line each;
-		// - 1001_1.graphdat: a node a line, "id:root:need points,hearts:reward:children (index,direction,distance, "||"
+		// - 3101_1.graphdat: a node a line, "id:root:need points,hearts:reward:children (index,direction,distance, "||"
 		//   between them):unlock conditions[:root position]": node 1 is the open root, node 2 below it needs 3 points
 		//   and gives 500 G, node 3 beside it needs 10 points and gives 1,000 G (BoardNodeNeed);
 		// - condition_data.dat: an "id,text" line per unlock condition.
 		void AddBoardFiles()
 		{
 			_files["cmn/valsatia/position.dat"] = Encoding.UTF8.GetBytes(Crypt.EncryptText("1\n2\n0,-1,0,-0.5\n1,0,0.5,0", BoardKey));
-			_files["cmn/valsatia/1001_1.graphdat"] = Encoding.UTF8.GetBytes(Crypt.EncryptText(BoardGraph, BoardKey));
+			_files["cmn/valsatia/3101_1.graphdat"] = Encoding.UTF8.GetBytes(Crypt.EncryptText(BoardGraph, BoardKey));
 			_files["cmn/valsatia/condition_data.dat"] = Encoding.UTF8.GetBytes(Crypt.EncryptText("1,-", BoardKey));
 		}
 

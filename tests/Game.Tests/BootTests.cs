@@ -306,8 +306,8 @@ namespace Game.Tests
 
             Assert.True(RunUntil(() => Application.loadedLevelName == "debug_chara" && Active("DebugCharaManager/_sd_chara_list0")), "debug_chara starts");
             Engine.Run(60);
-            // character 1001's files, its light ones too, all load ("なし": no load error)
-            GUI.typed.Enqueue("1001");
+            // character 3101's files, its light ones too, all load ("なし": no load error)
+            GUI.typed.Enqueue("3101");
             Engine.Run(1);
             Tap("DebugCharaManager/_chara_num_btn_p1");
             Assert.True(RunUntil(() => Text("DebugCharaManager/_page5ErrorText") == "なし"), "loaded: " + Text("DebugCharaManager/_page5ErrorText"));

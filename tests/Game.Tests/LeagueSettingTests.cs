@@ -62,7 +62,7 @@ namespace Game.Tests
             // The line-up opens dressed in colour 1 (its uniform's install files load), and its match starts.
             League2Select.SubWnd_GameStarting starting = LeagueTests.ToGameStarting(LeagueTests.Find<League2Select.Main_League2Select>());
             LeagueTests.RunUntil(starting.IsOKStartWnd);
-            Assert.NotNull(starting.GetUniformTexList(GameLib.GameMgr.GetInstance().GetCharaDataM(1001).GetUniformId3(UNIFORM_COLOR_TYPE.TYPE_1, false)));
+            Assert.NotNull(starting.GetUniformTexList(GameLib.GameMgr.GetInstance().GetCharaDataM(3101).GetUniformId3(UNIFORM_COLOR_TYPE.TYPE_1, false)));
             LeagueTests.Tap(starting, "btn_gamestart");
             LeagueTests.CaptainStarts(starting);
         }

@@ -234,8 +234,8 @@ namespace Game.Tests
 
             // A character placed in the centre moves from there to the left; skipping a move lands it at once.
             AdvChara chara = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/Adv/AdvChara"))).GetComponent<AdvChara>();
-            chara.Init(AdvChara.TYPE.CHARA, 10010101, 1);
-            Assert.Equal(1001, chara.GetId());
+            chara.Init(AdvChara.TYPE.CHARA, 31010101, 1);
+            Assert.Equal(3101, chara.GetId());
             script.Next(chara, "SET_CENTER", "", "");
             Assert.Equal(POS.CENTER, chara.GetPos());
             script.Next(chara, "MOVE_LEFT_CENTER", "0.3", "");
@@ -486,14 +486,14 @@ namespace Game.Tests
             TapPlus("_dialog_vote", 1);
             RoomMenuTests.Tap(Vote + "_dialog_vote/_btn_vote");
             Assert.True(RoomMenuTests.RunUntil(() => Text(Vote + "_ticket_text") == "1", 120));
-            Assert.Equal(1, (int)server.User["vote"]["votes"]["3001"]);
+            Assert.Equal(1, (int)server.User["vote"]["votes"]["3101"]);
 
             Open("ranking");
             Assert.Null(RoomMenuTests.Part("RankingSelectManager/_btn_chara_ranking"));
             RoomMenuTests.Tap("RankingSelectManager/_btn_vote_ranking");
             Assert.True(RoomMenuTests.RunUntil(() => Application.loadedLevelName == "ranking_vote" && RoomMenuTests.Started(), 3000));
             Engine.Run(60);
-            Assert.Equal("Dana", Text("VoteAnnounceManager/_scroll_list/_obj_parent/announceRecord(Clone)/_name_text"));
+            Assert.Equal("Aoi", Text("VoteAnnounceManager/_scroll_list/_obj_parent/announceRecord(Clone)/_name_text"));
         }
 
         // Without tickets the vote dialog's count stays at 0 and its button refuses; without the fans a ticket costs, so

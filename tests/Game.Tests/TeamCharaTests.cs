@@ -285,22 +285,22 @@ namespace Game.Tests
 			Assert.Equal(0, ItemManager.GetUseNum(ball, player, 2));
 		}
 
-		// The players' book lists the players met, the four held with their names; a player not held opens no detail,
-		// a held one opens hers and the next button goes on to the other.
+		// The players' book lists the players met, the twenty held with their names, by name; a player not held (Fay)
+		// opens no detail, a held one opens hers and the next button goes on to the next.
 		[Fact]
 		public void The_players_book_lists_the_players_held_and_opens_their_detail()
 		{
 			PlayersbookManager book = Open<PlayersbookManager>("players_book");
-			Assert.Equal("(登録選手 4/5)", Field<TextUnit>(book, "_text_num")._text);
-			TapNth("PlayersbookManager/_list/_obj_parent/PlayersbookUnit(Clone)#3");
+			Assert.Equal("(登録選手 20/21)", Field<TextUnit>(book, "_text_num")._text);
+			TapNth("PlayersbookManager/_list/_obj_parent/PlayersbookUnit(Clone)#8");
 			Engine.Run(60);
 			Assert.Null(Program.Active("MenuVer5Canvas(Clone)/HiddenFooter_playersbook(Clone)"));
 			TapNth("PlayersbookManager/_list/_obj_parent/PlayersbookUnit(Clone)#1");
 			Engine.Run(120);
-			Assert.Equal("Dana", Program.Active("PlayersbookManager/_detail/_text_nickname").GetComponent<TextUnit>()._text);
+			Assert.Equal("Aoi", Program.Active("PlayersbookManager/_detail/_text_nickname").GetComponent<TextUnit>()._text);
 			TapNth("PlayersbookManager/_detail/_button_status_chara_next");
 			Engine.Run(120);
-			Assert.Equal("Eri", Program.Active("PlayersbookManager/_detail/_text_nickname").GetComponent<TextUnit>()._text);
+			Assert.Equal("Beni", Program.Active("PlayersbookManager/_detail/_text_nickname").GetComponent<TextUnit>()._text);
 			Assert.Equal(0, Engine.Exceptions);
 		}
 
