@@ -80,6 +80,30 @@ namespace GameServer
 			return WithCharas(new JsonObject());
 		}
 
+		// CharaStatus.StartEndScene: man_id, favorite (the mark the status screen was left with) is kept.
+		[Web("web/chara/exe_chara_favorite.php")]
+		JsonObject ExeCharaFavorite(Dictionary<string, string> req)
+		{
+			JsonNode chara = User["boot"]["chara_data"][req["man_id"]];
+			if (chara != null) chara["favorite"] = int.Parse(req["favorite"]);
+			return WithCharas(new JsonObject());
+		}
+
+		// CharaStatus.ExeRental: man_id becomes the player the user lends out (rental 1), the others none
+		// (GameMgr.GetCharaData_fromRental takes one).
+		[Web("web/chara/exe_chara_rental.php")]
+		JsonObject ExeCharaRental(Dictionary<string, string> req)
+		{
+			if (User["boot"]["chara_data"][req["man_id"]] != null)
+			{
+				foreach (KeyValuePair<string, JsonNode> c in User["boot"]["chara_data"].AsObject())
+				{
+					c.Value["rental"] = c.Key == req["man_id"] ? 1 : 0;
+				}
+			}
+			return WithCharas(new JsonObject());
+		}
+
 		// GameMgr.UpdateSystemRespons: "req_update_chara" with user_chara (the players by man id) replaces them; the
 		// user's items with them.
 		JsonObject WithCharas(JsonObject reply)
