@@ -677,6 +677,24 @@ namespace GameServer
 			};
 		}
 
+		// ConditionManager.StartEndScene: favorite_id / favorite_val and house_id / house_val, comma lists of the players
+		// whose favourite mark or house changed in the list, and their new values (StdChara's "house"), are kept.
+		[Web("web/chara/exe_chara_data.php")]
+		JsonObject ExeCharaData(Dictionary<string, string> req)
+		{
+			foreach (string[] key in new[] { new[] { "favorite_id", "favorite_val", "favorite" }, new[] { "house_id", "house_val", "house" } })
+			{
+				if (!req.ContainsKey(key[0])) continue;
+				string[] ids = req[key[0]].Split(','), vals = req[key[1]].Split(',');
+				for (int i = 0; i < ids.Length; i++)
+				{
+					JsonNode chara = User["boot"]["chara_data"][ids[i]];
+					if (chara != null) chara[key[2]] = int.Parse(vals[i]);
+				}
+			}
+			return new JsonObject();
+		}
+
 		// PlayersbookManager.GetDataCoroutine: chara_list (the ids of the characters the user has met: those held, and those
 		// met but not held, user.json's chara_met; the book lists only ids from StdChara's PLAYER_ID_START, 3001), bg_list (none).
 		[Web("web/chara/get_chara_list.php")]
