@@ -666,15 +666,53 @@ namespace GameServer
 			reply["jump_html"] = "web/html/ranking_vote_detail.php";
 			return reply;
 		}
-		// ConditionManager (condition and chara_list) through StdCondition.setConditionCharaDBData: account_item_num,
-		// token_base_time (the seconds one cure item stands for), cara_data_list (the user's characters by man id).
+		// ConditionManager (condition and chara_list) through StdCondition.setConditionCharaDBData: account_item_num (the
+		// hearts held, item 1), token_base_time (the seconds one heart stands for), cara_data_list (the user's characters
+		// by man id, their injury times set as the treatment's list sets them), and the user's items.
 		[Web("web/treatment/get_condition_data.php")]
 		JsonObject GetConditionData(Dictionary<string, string> req)
 		{
-			return new JsonObject
+			InjuredCharas();
+			foreach (KeyValuePair<string, JsonNode> c in User["boot"]["chara_data"].AsObject())
 			{
-				["account_item_num"] = 3, ["token_base_time"] = 1800, ["cara_data_list"] = User["boot"]["chara_data"].DeepClone(),
-			};
+				// A condition under the time max recovers a point an interval (StdChara.UpdateCondition); one seeded
+				// without a time gets its next point's time when the server first meets it.
+				if ((int)c.Value["condition"] < MaxConditionTime && c.Value["condition_time"] == null)
+				{
+					c.Value["condition_time"] = DateTime.Now.AddSeconds(ConditionInterval).ToString(TimeFormat);
+				}
+			}
+			return WithItems(new JsonObject
+			{
+				["account_item_num"] = ItemNum("1"), ["token_base_time"] = ConditionTokenTime,
+				["cara_data_list"] = User["boot"]["chara_data"].DeepClone(),
+			});
+		}
+
+		// Def's MAX_CHARA_CONDITION_TIME and REC_CHARA_CONDITION_INTERVAL (seconds), the seconds a heart stands for.
+		const int MaxConditionTime = 65, ConditionInterval = 60, ConditionTokenTime = 1800;
+
+		// ConditionManager.CureConditionData: man_id, use_item_num. The server takes its own price, as
+		// StdCondition.getUseAccountItemNum works it out: the seconds until the condition reaches the time max (its next
+		// point's time and an interval a point after it) over token_base_time, rounded up, in hearts; the condition is
+		// set to that max and its time cleared. Too few hearts: refused, nothing taken. The reply is get_condition_data's.
+		[Web("web/treatment/exe_condition.php")]
+		JsonObject ExeCondition(Dictionary<string, string> req)
+		{
+			GetConditionData(req);
+			JsonNode chara = User["boot"]["chara_data"][req["man_id"]];
+			if (chara != null && (int)chara["condition"] < MaxConditionTime)
+			{
+				DateTime end = DateTime.Parse(chara["condition_time"].ToString()).AddSeconds((MaxConditionTime - (int)chara["condition"] - 1) * ConditionInterval);
+				int price = (int)Math.Ceiling(Math.Max(0, Math.Floor((end - DateTime.Now).TotalSeconds)) / ConditionTokenTime);
+				if (ItemNum("1") >= price)
+				{
+					SetItemNum("1", ItemNum("1") - price);
+					chara["condition"] = MaxConditionTime;
+					chara["condition_time"] = null;
+				}
+			}
+			return GetConditionData(req);
 		}
 
 		// ConditionManager.StartEndScene: favorite_id / favorite_val and house_id / house_val, comma lists of the players
