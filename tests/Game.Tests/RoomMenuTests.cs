@@ -409,6 +409,37 @@ namespace Game.Tests
             Assert.True(RoomMenuTests.RunUntil(() => Application.loadedLevelName == "ranking" && RoomMenuTests.Started(), 3000));
         }
 
+        // The condition list's cure: Beni (condition 0, red) with a heart fewer than the cost shown is refused, nothing
+        // taken; with more, the cost shown is taken and her condition is at the time max (normal), with no time left.
+        [Fact]
+        public void The_condition_cure_takes_the_hearts_shown_and_is_refused_for_want_of_hearts()
+        {
+            GameServer.Server server = Booted();
+            int hearts = server.ItemNum("1");
+            Open("condition");
+            RoomMenuTests.Tap("ConditionManager/_list/_obj_parent/use_icon_obj(Clone)#2");
+            Assert.True(RoomMenuTests.RunUntil(() => RoomMenuTests.Part("ConditionManager/_detail/_preset_condition/_obj_condition0") != null, 300), "Beni's detail, red");
+            int cost = int.Parse(Text("ConditionManager/_detail/_text_need_cost_ok"));
+            Assert.True(cost > 0);
+            try
+            {
+                server.SetItemNum("1", cost - 1);
+                RoomMenuTests.Tap("ConditionManager/_detail/_button_condition");
+                Assert.True(RoomMenuTests.RunUntil(() => RoomMenuTests.Part("ConditionManager/_detail/_obj_token_ng") != null, 300), "the reply shows the hearts short");
+                Assert.NotNull(RoomMenuTests.Part("ConditionManager/_detail/_preset_condition/_obj_condition0"));
+                Assert.Equal(cost - 1, server.ItemNum("1"));
+                server.SetItemNum("1", cost + 10);
+                RoomMenuTests.Tap("ConditionManager/_detail/_button_condition");
+                Assert.True(RoomMenuTests.RunUntil(() => RoomMenuTests.Part("ConditionManager/_detail/_preset_condition/_obj_condition3") != null, 300), "cured");
+                Assert.Equal(10, server.ItemNum("1"));
+                Assert.Equal("0:00", Text("ConditionManager/_detail/_text_condition_time"));
+            }
+            finally
+            {
+                server.SetItemNum("1", hearts);
+            }
+        }
+
         // The condition list's rows as shown, by the names of their players in name order.
         static string Listed()
         {

@@ -223,14 +223,7 @@ namespace Game.Tests
 			TapNth("ConditionManager/_list/_obj_parent/use_icon_obj(Clone)#15");
 			Assert.False(Program.Active("ConditionManager/_sort_panel") != null, "the detail hides the sort button's panel");
 			Assert.NotNull(Program.Active("ConditionManager/_detail"));
-			TapNth("ConditionManager/_detail/_button_chara");
-			// the introduction, a line a tap
-			for (int i = 0; i < 50 && !(Application.loadedLevelName == "chara" && Started()); i++)
-			{
-				if (Program.Active("AdvManager/_message") != null && Started()) Input.Tap(Program.Active("AdvManager/_message"));
-				RunUntil(() => false, 60);
-			}
-			Assert.True(Application.loadedLevelName == "chara" && Started(), "the players' screen is reached " + Application.loadedLevelName + " " + Started() + last);
+			ToPlayersScreen();
 			Assert.True((int)server.User["boot"]["scenario_user"]["90010004"]["read_flg"] == 1, "the introduction was played");
 			Assert.Equal(3001, GameMgr.GetInstance().GetCharaData(StdChara._man_id)._chara_id);
 
@@ -266,6 +259,64 @@ namespace Game.Tests
 			var present = Field<Chara.CharaPresent>(CommonManager.Instance, "_chara_present");
 			present.UpdateItemList(22);
 			Assert.Empty(Field<List<ItemManager.ItemData>>(present, "_item_list"));
+			Assert.Equal(0, Engine.Exceptions);
+		}
+
+		// The player's screen from the detail open in the players' list (the first visit plays the introduction, a line a tap).
+		static void ToPlayersScreen()
+		{
+			TapNth("ConditionManager/_detail/_button_chara");
+			for (int i = 0; i < 50 && !(Application.loadedLevelName == "chara" && Started()); i++)
+			{
+				if (Program.Active("AdvManager/_message") != null && Started()) Input.Tap(Program.Active("AdvManager/_message"));
+				RunUntil(() => false, 60);
+			}
+			Assert.True(Application.loadedLevelName == "chara" && Started(), "the players' screen is reached " + Application.loadedLevelName + " " + Started() + last);
+		}
+
+		static int Kept(int man_id, string key)
+		{
+			return (int)server.User["boot"]["chara_data"][man_id.ToString()][key];
+		}
+
+		// A favourite mark is kept when its screen is left: Aoi's, turned on her status screen (exe_chara_favorite), and
+		// Beni's, turned in the players' list's detail (exe_chara_data); a mark turned round to where it was sends nothing.
+		[Fact]
+		public void Favourite_marks_turned_on_the_players_screen_and_in_the_players_list_are_kept_when_they_are_left()
+		{
+			Open<ConditionManager>("chara_list");
+			int aoi = (Kept(1, "favorite") + 1) % 4, beni = (Kept(2, "favorite") + 1) % 4, chika = Kept(3, "favorite");
+			TapNth("ConditionManager/_list/_obj_parent/use_icon_obj(Clone)#1");
+			ToPlayersScreen();
+			TapNth("CharaManager/_chara_status/_button_status_favorite");
+			TapNth("MenuVer5Canvas(Clone)/HiddenFooter_chara(Clone)/bar_black/footerButton_charas");
+			Assert.True(RunUntil(() => Application.loadedLevelName == "chara_list" && Started(), 3000), "the list is reached " + last);
+			Assert.Equal(aoi, Kept(1, "favorite"));
+			TapNth("ConditionManager/_list/_obj_parent/use_icon_obj(Clone)#2");
+			TapNth("ConditionManager/_detail/_favorite");
+			TapNth("ConditionManager/_detail/_button_close");
+			TapNth("ConditionManager/_list/_obj_parent/use_icon_obj(Clone)#3");
+			for (int i = 0; i < 4; i++) TapNth("ConditionManager/_detail/_favorite");
+			TapNth("ConditionManager/_detail/_button_close");
+			TapNth(LeaveByFooter);
+			Assert.True(RunUntil(() => Application.loadedLevelName == "ownerroom" && Started(), 3000), "the owner room is reached " + last);
+			Assert.Equal(beni, Kept(2, "favorite"));
+			Assert.Equal(chika, Kept(3, "favorite"));
+			Assert.Equal(0, Engine.Exceptions);
+		}
+
+		// The rental button lends out the player on the screen (its mark replaces the button) and no other.
+		[Fact]
+		public void The_rental_button_lends_out_the_player_on_the_screen_and_no_other()
+		{
+			Open<ConditionManager>("chara_list");
+			TapNth("ConditionManager/_list/_obj_parent/use_icon_obj(Clone)#2");
+			ToPlayersScreen();
+			TapNth("CharaManager/_chara_status/_button_rental");
+			Assert.True(RunUntil(() => Program.Active("CharaManager/_chara_status/_obj_rental") != null, 300), "Beni is lent out " + last);
+			Assert.Null(Program.Active("CharaManager/_chara_status/_button_rental"));
+			Assert.Equal(2, GameMgr.GetInstance().GetCharaData_fromRental()._man_id);
+			foreach (var c in server.User["boot"]["chara_data"].AsObject()) Assert.Equal(c.Key == "2" ? 1 : 0, (int)c.Value["rental"]);
 			Assert.Equal(0, Engine.Exceptions);
 		}
 
