@@ -504,5 +504,92 @@ namespace GameServer
 			reply["user_data2"] = UserDataStr();
 			return reply;
 		}
+
+		// The characters' own items (the user's "chara_item": chara id -> item id -> count), as GameMgr.UpdateSystemRespons
+		// takes them into CharaItemHolder: rows "chara:item:count:" (no expiry).
+		JsonObject CharaItems()
+		{
+			JsonObject rows = new JsonObject();
+			foreach (KeyValuePair<string, JsonNode> chara in User["chara_item"].AsObject())
+			{
+				foreach (KeyValuePair<string, JsonNode> item in chara.Value.AsObject())
+				{
+					rows[rows.Count.ToString()] = chara.Key + ":" + item.Key + ":" + (int)item.Value + ":";
+				}
+			}
+			return rows;
+		}
+
+		int CharaItemNum(string chara_id, string item_id)
+		{
+			return (int?)User["chara_item"][chara_id]?[item_id] ?? 0;
+		}
+
+		// A board's special item's reply: the character, its items and the user's (the items held, gold: user_data2).
+		JsonObject SpecialItemReply(string man_id)
+		{
+			JsonObject reply = WithItems(new JsonObject
+			{
+				["req_update_chara"] = 1,
+				["user_chara"] = new JsonObject { [man_id] = User["boot"]["chara_data"][man_id].DeepClone() },
+				["res_update_chara_item"] = 1,
+				["chara_item"] = CharaItems(),
+			});
+			reply["user_data2"] = UserDataStr();
+			return reply;
+		}
+
+		// ValsaTiaManager.ExeUseCharaItemCoroutine (VVBoardItemInfo's use button, ConfirmSpecialItemUse): {chara_id,
+		// board_number, charge_info, item_id, man_id, num}. The charges are taken; each of the num items held raises the
+		// character's rarity a step for the gold db/svenus_cost_data_m asks at her rarity. Too few items, a rarity with no
+		// cost (below 7, the top) or too little gold: refused, nothing taken.
+		[Web("web/valsatia/exe_use_special_item.php")]
+		JsonObject ExeUseSpecialItem(Dictionary<string, string> req)
+		{
+			ChargeNodes(req["charge_info"]);
+			JsonNode chara = User["boot"]["chara_data"][req["man_id"]];
+			int num = int.Parse(req["num"]), rarity = (int)chara["rarity"];
+			bool usable = CharaItemNum(req["chara_id"], req["item_id"]) >= num;
+			long cost = 0;
+			for (int i = 0; i < num; i++)
+			{
+				JsonObject row = MasterRowOf("db/svenus_cost_data_m.json", "rarity", rarity + i);
+				usable &= row != null;
+				cost += row == null ? 0 : (long)row["cost"];
+			}
+			long gold = long.Parse(User["user"]["gold"].ToString());
+			if (!usable || gold < cost)
+			{
+				return new JsonObject { ["res_code"] = ERROR, ["err_message"] = "This special item can not be used now." };
+			}
+			User["chara_item"][req["chara_id"]][req["item_id"]] = CharaItemNum(req["chara_id"], req["item_id"]) - num;
+			User["user"]["gold"] = gold - cost;
+			chara["rarity"] = rarity + num;
+			return SpecialItemReply(req["man_id"]);
+		}
+
+		// ValsaTiaManager.ExeCnvCharaItemCoroutine (the convert button of a character at the top rarity,
+		// ConfirmSpecialItemCnv): {chara_id, board_number, charge_info, item_id, man_id, num}. The charges are taken; all the
+		// character holds of the item becomes as many of the board's special_item_id_2 (db/vvboard_data_m), a user item (num,
+		// the user's own count of the character's item, is not what is converted). None held: refused.
+		[Web("web/valsatia/exe_cnv_special_item.php")]
+		JsonObject ExeCnvSpecialItem(Dictionary<string, string> req)
+		{
+			ChargeNodes(req["charge_info"]);
+			int held = CharaItemNum(req["chara_id"], req["item_id"]);
+			JsonObject board = null;
+			foreach (JsonObject m in MasterRows("db/vvboard_data_m.json"))
+			{
+				if (m["chara_id"].ToString() == req["chara_id"] && m["board_number"].ToString() == req["board_number"]) board = m;
+			}
+			if (held == 0 || board == null)
+			{
+				return new JsonObject { ["res_code"] = ERROR, ["err_message"] = "There is nothing to convert." };
+			}
+			User["chara_item"][req["chara_id"]][req["item_id"]] = 0;
+			string to = board["special_item_id_2"].ToString();
+			SetItemNum(to, ItemNum(to) + held);
+			return SpecialItemReply(req["man_id"]);
+		}
 	}
 }

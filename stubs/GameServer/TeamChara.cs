@@ -306,7 +306,8 @@ namespace GameServer
 
 		// ValsaTiaManager.onGetPHPResponse: the charges the client sends (charge_info) are taken (Facilities.cs); the
 		// board's released nodes (Flag: node n is bit n % 4 of hex digit 31 - n / 4 of string n / 128), the points
-		// charged into its nodes, the user's vivid points (point 1, the board's).
+		// charged into its nodes, the user's vivid points (point 1, the board's), the characters' own items (the board's
+		// special item).
 		[Web("web/valsatia/get_chara_data.php")]
 		JsonObject GetValsaTiaCharaData(Dictionary<string, string> req)
 		{
@@ -365,6 +366,8 @@ namespace GameServer
 				["bgid"] = 2,
 				["condition_flags"] = new JsonObject(),
 				["vvvpt_dic"] = new JsonObject { ["1"] = VividPoints() },
+				["res_update_chara_item"] = 1,
+				["chara_item"] = CharaItems(),
 			};
 		}
 	}

@@ -254,8 +254,8 @@ namespace Game.Tests
 			Assert.Equal(0, Engine.Exceptions);
 		}
 
-		// The board (from the board list) with five vivid points; each tap on a node's charge control charges a point.
-		static ValsaTia.ValsaTiaManager Board(int node, int taps)
+		// The board (from the board list) with five vivid points.
+		static void OpenBoard()
 		{
 			Boot();
 			server.User["user"]["vvv_pt"] = 5;
@@ -263,6 +263,12 @@ namespace Game.Tests
 			Tap("ValsaTiaListManager/_scroll/_list0/_obj_parent/ValsaTiaUnit(Clone)/_button_board");
 			Assert.True(RunUntil(() => Application.loadedLevelName == "valsatia" && Started()), "the board opens " + last);
 			Engine.Run(60);
+		}
+
+		// Each tap on a node's charge control charges a point.
+		static ValsaTia.ValsaTiaManager Board(int node, int taps)
+		{
+			OpenBoard();
 			Input.Tap(Child("ValsaTiaManager/_pinch/_obj_child/New Game Object", node - 1));
 			Engine.Run(60);
 			server.LastNodeRelease = null;
@@ -290,6 +296,31 @@ namespace Game.Tests
 			Assert.True(RunUntil(() => Application.loadedLevelName == "valsatia_list" && Started()), "the list again " + last);
 			Assert.Equal("1/2", Text("ValsaTiaListManager/_scroll/_list0/_obj_parent/ValsaTiaUnit(Clone)/_text_release"));
 			Assert.Equal("2", Text("ValsaTiaListManager/_text_vivid_point"));
+			Assert.Equal(0, Engine.Exceptions);
+		}
+
+		// Aoi at rarity 13 with two of her board's special item (401): its use button and its confirm take the 6,500 G
+		// db/svenus_cost_data_m asks at 13 and raise her to 14, the top; the item's button is then the convert's, which
+		// turns the one left into the board's special_item_id_2 (23), a user item.
+		[Fact]
+		public void A_boards_special_item_raises_the_rarity_for_gold_and_at_the_top_the_rest_is_converted()
+		{
+			Boot();
+			server.User["boot"]["chara_data"]["1"]["rarity"] = 13;
+			server.User["chara_item"]["3101"]["401"] = 2;
+			server.User["user"]["gold"] = 10000;
+			int stars = server.ItemNum("23");
+			OpenBoard();
+			Tap("ValsaTiaManager/_itemInfo/_useItemBtn");
+			Assert.Equal("6,500Ｇ", Text("ValsaTiaManager/_confirmUseItem/_cost"));
+			Tap("ValsaTiaManager/_confirmUseItem/_useItemBtn");
+			Assert.True(RunUntil(() => global::Start.Program.Active("ValsaTiaManager/_itemInfo/_cnvItemBtn") != null, 600), "exe_use_special_item " + last);
+			Assert.Equal(3500, Gold());
+			Assert.Equal(14, (int)server.User["boot"]["chara_data"]["1"]["rarity"]);
+			Tap("ValsaTiaManager/_itemInfo/_cnvItemBtn");
+			Tap("ValsaTiaManager/_confirmCnvItem/_useItemBtn");
+			Assert.True(RunUntil(() => server.ItemNum("23") == stars + 1, 600), "exe_cnv_special_item " + last);
+			Assert.True(RunUntil(() => global::Start.Program.Active("ValsaTiaManager/_itemInfo/_cnvItemBtn") == null, 300), "none left");
 			Assert.Equal(0, Engine.Exceptions);
 		}
 
