@@ -164,14 +164,89 @@ namespace GameServer
 			return list;
 		}
 
-		static int CureCost(JsonNode chara)
+		static int CureCost(JsonNode chara, int step = 3600)
 		{
 			double rest = (DateTime.Parse(chara["injury_time"].ToString()) - DateTime.Now).TotalSeconds;
-			return rest <= 0 ? 0 : (int)Math.Ceiling(Math.Floor(rest) / 3600);
+			return rest <= 0 ? 0 : (int)Math.Ceiling(Math.Floor(rest) / step);
 		}
 
-		// StdTreatment.setTreatmentDBData: the hearts held, the user's injured characters; no friend is listed and an
-		// empty treatment_data is skipped.
+		// The other users of the treatment screen (User["treatment"], seeded from user.json): "owners" by user id (name,
+		// level, team, the player they lend, their deepest division, whether a friend), "injured" their injured players,
+		// who heal as the user's do, and "log" a row each time one of them cured a player of the user's. A friend's
+		// injured player is cured for the user's stamina (motivation): a point a half hour left or part of one
+		// (TREATMENT_TOKEN_BASE_POWER, 1800 s).
+		JsonObject FellowInjured()
+		{
+			JsonObject list = new JsonObject();
+			foreach (KeyValuePair<string, JsonNode> entry in User["treatment"]["injured"].AsObject())
+			{
+				JsonNode chara = entry.Value;
+				JsonNode owner = User["treatment"]["owners"][chara["user_id"].ToString()];
+				if ((int)chara["injury"] == 0 || (int)owner["friend"] != 1)
+				{
+					continue;
+				}
+				if (chara["injury_time"] == null)
+				{
+					chara["injury_time"] = DateTime.Now.AddHours((int)chara["injury"]).ToString(TimeFormat);
+				}
+				if (CureCost(chara) == 0)
+				{
+					chara["injury"] = 0;
+					chara["injury_time"] = null;
+					continue;
+				}
+				JsonObject row = chara.DeepClone().AsObject();
+				row["use_account_num"] = CureCost(chara, 1800);
+				row["user_name"] = owner["owner_name"].DeepClone();
+				list[list.Count.ToString()] = row;
+			}
+			return list;
+		}
+
+		// The friend state of another user as the log shows it: 1 a friend, 2 asked by the user (User["friend_request"],
+		// their ids), else 0.
+		int FriendState(int user_id)
+		{
+			JsonNode owner = User["treatment"]["owners"][user_id.ToString()];
+			if (owner != null && (int)owner["friend"] == 1)
+			{
+				return 1;
+			}
+			foreach (JsonNode asked in User["friend_request"] as JsonArray ?? new JsonArray())
+			{
+				if ((int)asked == user_id) return 2;
+			}
+			return 0;
+		}
+
+		// The log's rows (the user's player each cured, treatment_chara_id) and their users (treatment_user_data).
+		JsonObject TreatmentLogUsers()
+		{
+			JsonObject users = new JsonObject();
+			foreach (KeyValuePair<string, JsonNode> log in User["treatment"]["log"].AsObject())
+			{
+				int user_id = (int)log.Value["user_id"];
+				JsonObject user = User["treatment"]["owners"][user_id.ToString()].DeepClone().AsObject();
+				user["user_id"] = user_id;
+				user["friend_state"] = FriendState(user_id);
+				users[log.Key] = user;
+			}
+			return users;
+		}
+
+		JsonObject TreatmentLog()
+		{
+			JsonObject rows = User["treatment"]["log"].DeepClone().AsObject();
+			foreach (KeyValuePair<string, JsonNode> row in rows)
+			{
+				row.Value["treatment_user_id"] = User["user"]["user_id"].DeepClone();
+			}
+			return rows;
+		}
+
+		// StdTreatment.setTreatmentDBData: the hearts held, the user's injured characters and the friends'; an empty
+		// treatment_data is skipped. (The log, which it adds to what it holds, comes with the screen's first data only.)
 		JsonObject TreatmentData(int exe_result)
 		{
 			JsonObject reply = new JsonObject
@@ -179,7 +254,7 @@ namespace GameServer
 				["user_injury_list"] = InjuredCharas(),
 				["account_item_num"] = ItemNum("1"),
 				["exe_result"] = exe_result,
-				["fellow_injury_list"] = new JsonObject(),
+				["fellow_injury_list"] = FellowInjured(),
 				["treatment_data"] = new JsonObject(),
 			};
 			if (exe_result == 1)
@@ -192,10 +267,34 @@ namespace GameServer
 
 		// TreatmentManager.ExeTreatment: {user_id, man_id, use_item_num}; the server takes its own price of the cure from
 		// the hearts and the character is healed (exe_result 1); an unknown or fit character, or too few hearts: refused
-		// (exe_result 0), nothing taken.
+		// (exe_result 0), nothing taken. A friend's player (user_id the friend's) is cured for the stamina (user_data2).
 		[Web("web/treatment/exe_treatment.php")]
 		JsonObject ExeTreatment(Dictionary<string, string> req)
 		{
+			if (req["user_id"] != User["user"]["user_id"].ToString())
+			{
+				FellowInjured();
+				JsonNode fellow = null;
+				foreach (KeyValuePair<string, JsonNode> entry in User["treatment"]["injured"].AsObject())
+				{
+					if (entry.Value["user_id"].ToString() == req["user_id"] && entry.Value["man_id"].ToString() == req["man_id"]) fellow = entry.Value;
+				}
+				int motivation = Motivation();
+				if (fellow == null || (int)fellow["injury"] == 0 || FriendState((int)fellow["user_id"]) != 1 || motivation < CureCost(fellow, 1800))
+				{
+					return TreatmentData(0);
+				}
+				User["user"]["motivation"] = motivation - CureCost(fellow, 1800);
+				if (User["user"]["motivation_time"] == null)
+				{
+					User["user"]["motivation_time"] = DateTime.Now.AddSeconds(RecActInterval).ToString(TimeFormat);
+				}
+				fellow["injury"] = 0;
+				fellow["injury_time"] = null;
+				JsonObject cured = TreatmentData(1);
+				cured["user_data2"] = UserDataStr();
+				return cured;
+			}
 			InjuredCharas();
 			JsonNode chara = User["boot"]["chara_data"][req["man_id"]];
 			if (chara == null || (int)chara["injury"] == 0 || ItemNum("1") < CureCost(chara))
@@ -206,6 +305,23 @@ namespace GameServer
 			chara["injury"] = 0;
 			chara["injury_time"] = null;
 			return TreatmentData(1);
+		}
+
+		// TreatmentManager.FriendApplicateCoroutine (a log row's friend button, then its dialog's apply): {target_user_id,
+		// scene}. The request is kept in the user's list of the owners asked (User["friend_request"]); to a friend, or an
+		// owner asked before, it is refused. message, and update_state the row's state now.
+		[Web("web/treatment/exe_friend_applicate.php")]
+		JsonObject ExeTreatmentFriendApplicate(Dictionary<string, string> req)
+		{
+			int user_id = int.Parse(req["target_user_id"]);
+			int state = FriendState(user_id);
+			if (state == 0)
+			{
+				if (!(User["friend_request"] is JsonArray)) User["friend_request"] = new JsonArray();
+				User["friend_request"].AsArray().Add(user_id);
+			}
+			string message = state == 0 ? "Friend request sent." : state == 1 ? "You are friends already." : "You asked this owner before.";
+			return new JsonObject { ["message"] = message, ["update_state"] = FriendState(user_id) };
 		}
 
 		//------------------------------------------------------------------ expedition

@@ -179,11 +179,15 @@ namespace GameServer
 			return WithItems(new JsonObject { ["is_use_rarity_fragment"] = chara != null && (int)chara["rarity"] < 7 ? 1 : 0 });
 		}
 
-		// StdTreatment.setTreatmentDBData: the hearts and the injured characters the user has (Facilities.cs).
+		// StdTreatment.setTreatmentDBData: the hearts and the injured characters the user has, the friends' and the log
+		// (Facilities.cs).
 		[Web("web/treatment/get_treatment_data.php")]
 		JsonObject GetTreatmentData(Dictionary<string, string> req)
 		{
-			return TreatmentData(0);
+			JsonObject reply = TreatmentData(0);
+			reply["treatment_log_data"] = TreatmentLog();
+			reply["treatment_user_data"] = TreatmentLogUsers();
+			return reply;
 		}
 
 		// ExpeditionManager.getExpeditionData: the expedition as it stands; one whose time (the master's need_time)

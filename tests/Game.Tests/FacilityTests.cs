@@ -149,7 +149,7 @@ namespace Game.Tests
 			server.User["boot"]["chara_data"]["25"]["injury_time"] = null;
 			server.SetItemNum("1", hearts);
 			Treatment.TreatmentManager treatment = Open<Treatment.TreatmentManager>("treatment");
-			Input.Tap(Child("TreatmentManager/_treatment_injury_list", 0).transform.Find("Btn").gameObject);
+			Input.Tap(Child("TreatmentManager/_user_injury_obj/_treatment_injury_list", 0).transform.Find("Btn").gameObject);
 			Engine.Run(60);
 			return treatment;
 		}
@@ -161,7 +161,7 @@ namespace Game.Tests
 			Tap("TreatmentManager/_dialog_obj/_case_enough_hearts/btn_reselect");
 			Assert.True(RunUntil(() => (int)server.User["boot"]["chara_data"]["25"]["injury"] == 0, 600), "exe_treatment " + last);
 			Assert.Equal(2998, server.ItemNum("1"));
-			Assert.True(RunUntil(() => global::Start.Program.Active("TreatmentManager/_treatment_injury_list")?.transform.childCount == 1, 300), "one injured player left");
+			Assert.True(RunUntil(() => global::Start.Program.Active("TreatmentManager/_user_injury_obj/_treatment_injury_list")?.transform.childCount == 1, 300), "one injured player left");
 			Assert.Equal(0, Engine.Exceptions);
 		}
 
@@ -173,6 +173,45 @@ namespace Game.Tests
 			Assert.Null(global::Start.Program.Active("TreatmentManager/_dialog_obj/_case_enough_hearts"));
 			Assert.Equal(2, (int)server.User["boot"]["chara_data"]["25"]["injury"]);
 			server.SetItemNum("1", 3000);
+			Assert.Equal(0, Engine.Exceptions);
+		}
+
+		// The treatment's tabs: the friends' injured players (Kana's two, the stamina their hour or two left costs) and the
+		// log (who cured the user's players, a friend or not). A friend's player is cured for 2 of the 5 stamina
+		// (exe_treatment, her owner's user id); the log's other owner, Riku, is asked to be a friend (exe_friend_applicate),
+		// and her row then says so.
+		[Fact]
+		public void The_treatment_tabs_cure_a_friends_player_and_ask_the_logs_owner_to_be_a_friend()
+		{
+			Boot();
+			server.User["treatment"]["injured"]["0"]["injury"] = 1;
+			server.User["treatment"]["injured"]["0"]["injury_time"] = null;
+			server.User["user"]["motivation"] = 5;
+			server.User["user"]["motivation_time"] = null;
+			server.User.Remove("friend_request");
+			Open<Treatment.TreatmentManager>("treatment");
+			Tap("TreatmentManager/_tab_list_obj/Tab2");
+			Engine.Run(60);
+			GameObject row = Child("TreatmentManager/_fellow_injury_obj/_treatment_felllow_injury_list", 0);
+			Assert.Equal("Kana", row.transform.Find("_dytext_ownername").GetComponent<TextUnit>()._text);
+			Assert.Equal("2", row.transform.Find("Btn/text_need_hearts").GetComponent<TextUnit>()._text);
+			Input.Tap(row.transform.Find("Btn").gameObject);
+			Engine.Run(60);
+			Tap("TreatmentManager/_other_dialog_obj/_case_enough_actionP/btn_reselect");
+			Assert.True(RunUntil(() => (int)server.User["treatment"]["injured"]["0"]["injury"] == 0, 600), "exe_treatment " + last);
+			Assert.Equal(3, (int)server.User["user"]["motivation"]);
+			Assert.True(RunUntil(() => global::Start.Program.Active("TreatmentManager/_other_result_obj") == null, 300), "the cure's result ends");
+
+			Tap("TreatmentManager/_tab_list_obj/Tab3");
+			Engine.Run(60);
+			Assert.Null(global::Start.Program.Active("TreatmentManager/_fellow_injury_obj"));
+			GameObject log = Child("TreatmentManager/_log_injury_obj/_treatment_log_injury_list", 1);
+			Assert.Equal("Riku", log.transform.Find("_text_name").GetComponent<TextUnit>()._text);
+			Input.Tap(log.transform.Find("_button_friend").gameObject);
+			Engine.Run(30);
+			Tap("TreatmentManager/_confirm_applicate/Dialog/button_applicate");
+			Assert.True(RunUntil(() => log.transform.Find("_text_state").GetComponent<TextUnit>()._text == "既に申請中です", 300), "exe_friend_applicate " + last);
+			Assert.Equal(9012, (int)server.User["friend_request"][0]);
 			Assert.Equal(0, Engine.Exceptions);
 		}
 
