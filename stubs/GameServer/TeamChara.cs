@@ -179,11 +179,15 @@ namespace GameServer
 			return WithItems(new JsonObject { ["is_use_rarity_fragment"] = chara != null && (int)chara["rarity"] < 7 ? 1 : 0 });
 		}
 
-		// StdTreatment.setTreatmentDBData: the hearts and the injured characters the user has (Facilities.cs).
+		// StdTreatment.setTreatmentDBData: the hearts and the injured characters the user has, the friends' and the log
+		// (Facilities.cs).
 		[Web("web/treatment/get_treatment_data.php")]
 		JsonObject GetTreatmentData(Dictionary<string, string> req)
 		{
-			return TreatmentData(0);
+			JsonObject reply = TreatmentData(0);
+			reply["treatment_log_data"] = TreatmentLog();
+			reply["treatment_user_data"] = TreatmentLogUsers();
+			return reply;
 		}
 
 		// ExpeditionManager.getExpeditionData: the expedition as it stands; one whose time (the master's need_time)
@@ -306,7 +310,8 @@ namespace GameServer
 
 		// ValsaTiaManager.onGetPHPResponse: the charges the client sends (charge_info) are taken (Facilities.cs); the
 		// board's released nodes (Flag: node n is bit n % 4 of hex digit 31 - n / 4 of string n / 128), the points
-		// charged into its nodes, the user's vivid points (point 1, the board's).
+		// charged into its nodes, the user's vivid points (point 1, the board's), the characters' own items (the board's
+		// special item).
 		[Web("web/valsatia/get_chara_data.php")]
 		JsonObject GetValsaTiaCharaData(Dictionary<string, string> req)
 		{
@@ -365,6 +370,8 @@ namespace GameServer
 				["bgid"] = 2,
 				["condition_flags"] = new JsonObject(),
 				["vvvpt_dic"] = new JsonObject { ["1"] = VividPoints() },
+				["res_update_chara_item"] = 1,
+				["chara_item"] = CharaItems(),
 			};
 		}
 	}
