@@ -81,7 +81,7 @@ namespace GameServer
 		{
 			int encount_id = int.Parse(req["encount_id"]);
 			JsonObject reply = ExeMatchingLeagueGame(req);
-			JsonObject target = ExhibitionTarget(encount_id / 10, encount_id % 10);
+			JsonObject target = ExhibitionOpponent(int.Parse(req["exhibition_id"]), encount_id);
 			foreach (KeyValuePair<string, JsonNode> c in reply["enemy_chara_data"].AsObject())
 			{
 				c.Value["user_id"] = encount_id;

@@ -363,7 +363,7 @@ namespace GameServer
 			JsonObject row = exhibition ? ExhibitionDivision(exhibition_id) : league2["divisions"][league_id + "-" + division_id].AsObject();
 			string man_id = exhibition ? string.Format("01{0:D4}0000", exhibition_id) : null;
 			int target_id = league2["target_id"] == null ? LeagueNpcId : (int)league2["target_id"];
-			JsonObject target = exhibition ? ExhibitionTarget(exhibition_id, target_id % 10) : League2UserInfo(true);
+			JsonObject target = exhibition ? ExhibitionOpponent(exhibition_id, target_id) : League2UserInfo(true);
 			JsonObject start = league2["start"] as JsonObject;
 			int play_mode = start == null ? 1 : (int)start["play_mode"];
 
@@ -410,6 +410,7 @@ namespace GameServer
 				}
 				User["user"]["gold"] = gold_before + gold;
 				league2["last_result"] = CountResultExp(match, div_m);
+				if (exhibition_id == FriendMatchId) FriendMatchCount(target, score, PkScore(match));
 			}
 			else
 			{

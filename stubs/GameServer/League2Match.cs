@@ -65,7 +65,7 @@ namespace GameServer
 				: MasterRowOf("db/exhibition_data_m.json", "exhibition_id", (int)User["league2"]["exhibition_id"]);
 			string man_id = ex_m == null ? LeagueManId : string.Format("01{0:D4}0000", (int)ex_m["exhibition_id"]);
 			// Its opponent: the NPC, or the exhibition's opponent exe_start_league kept (target_id), as the result names it.
-			JsonObject target = ex_m == null ? League2UserInfo(true) : ExhibitionTarget((int)ex_m["exhibition_id"], (int)User["league2"]["target_id"] % 10);
+			JsonObject target = ex_m == null ? League2UserInfo(true) : ExhibitionOpponent((int)ex_m["exhibition_id"], (int)User["league2"]["target_id"]);
 			// A cheered team (exe_start_league's cheer_flag) spends CheerStaminaRate % of the stamina it would.
 			int stamina_rate_1p = ex_m == null ? 100 : (int)ex_m["stamina_rate_1p"];
 			if (start != null && start.ContainsKey("cheer") && (int)start["cheer"] == 1) stamina_rate_1p = stamina_rate_1p * CheerStaminaRate / 100;

@@ -25,7 +25,7 @@ namespace Game.Tests
             Engine.Run(1);
             RunUntil(() => Application.loadedLevelName == "league2_select" && NewPlayer.Started() && Find<Exhibition2SymbolOne>() != null);
             Main_League2Select root = Find<Main_League2Select>();
-            Assert.Equal(new[] { 1001, 1002 }, root.GetExhibitionDataMList().Select(m => m._exhibition_id));
+            Assert.Equal(new[] { 1001, 1002, 5001 }, root.GetExhibitionDataMList().Select(m => m._exhibition_id));
             Tap(Find<Exhibition2SymbolOne>(), "league_symbol");
             Exhibition2One opponent = null;
             RunUntil(() => Active(root) is SubWnd_ExhibitionTop && (opponent = Find<Exhibition2One>()) != null);
@@ -54,6 +54,84 @@ namespace Game.Tests
             Assert.Equal(exhibition._reward_g_base * 2, Common.GetCalcSum(result.GetRewardGoldAry()));
             Assert.Contains(result.GetRewardItemAllList(), r => r._type == ObjectManager.OBJ_TYPE.G && r._num == 300);   // the win's reward
             Assert.Equal(1, Find<Main_League2Result>().GetDivisionDataI()._total_win);
+        }
+
+        // The exhibition select (league2_select%1), its symbols shown.
+        static Main_League2Select LoadExhibitions()
+        {
+            FadeManager.Instance.LoadLevel("league2_select%1");
+            Engine.Run(1);
+            RunUntil(() => Application.loadedLevelName == "league2_select" && NewPlayer.Started() && Find<Exhibition2SymbolOne>() != null);
+            return Find<Main_League2Select>();
+        }
+
+        // The symbol of an exhibition, tapped once the list's right arrow has brought it to the front.
+        static void TapSymbol(Main_League2Select root, int exhibition_id)
+        {
+            Exhibition2SymbolOne symbol = null;
+            RunUntil(() =>
+            {
+                symbol = UnityEngine.Object.FindObjectsOfType<Exhibition2SymbolOne>().FirstOrDefault(s => s.GetExhibitionDataM()._exhibition_id == exhibition_id);
+                Transform csr = root.transform.Find("Exhivition Select/SymbolList/Symbol Camera/Interface/Csr/Csr_R");
+                if (symbol == null && Shown(csr, "arrow") != null) Tap(csr, "arrow");
+                return symbol != null;
+            });
+            Tap(symbol, "league_symbol");
+        }
+
+        static string Text(Transform under, string name)
+        {
+            return Shown(under, name).GetComponent<TextUnit>()._text;
+        }
+
+        // The friend match (5001): its ID list refuses an ID no owner has, with the reply's message; the owner of a known
+        // ID, added, is played from its row; the match is in the history the friends' list opens.
+        [Fact]
+        public void FriendMatchAddsAnOwnerByIdThenPlaysItAndShowsItInTheHistory()
+        {
+            GameServer.Server server = Boot();
+            LoadSelect();
+            Main_League2Select root = LoadExhibitions();
+            TapSymbol(root, 5001);
+            RunUntil(() => Active(root) is SubWnd_FriendMatchTop);
+            Tap(root.GetSubWndClass<SubWnd_FriendMatchTop>(), "btn_symbol_ID");
+            SubWnd_FriendMatchRegist regist = root.GetSubWndClass<SubWnd_FriendMatchRegist>();
+            RunUntil(() => Active(root) is SubWnd_FriendMatchRegist);
+            GameObject dialog = null;
+            foreach (string id in new[] { "12345", "2003" })
+            {
+                GUI.typed.Enqueue(id);
+                Engine.Run(2);
+                Tap(regist, "btn_input");
+                RunUntil(() => (dialog = Shown(root.transform, "Dialog_disable_Add_IDpartner") ?? Shown(root.transform, "Dialog_Add_IDpartner")) != null);
+                if (id == "12345") Assert.Equal("No owner has the ID 12345.", Text(dialog.transform, "text_confirm_disable_Add"));
+                Tap(dialog.transform, id == "12345" ? "ButtonClose" : "btn_yes");
+            }
+            RunUntil(() => Shown(regist.transform, "btn_partner_decision") != null);
+            Assert.Equal("Owner4", Text(regist.transform, "_dytext_owner_name"));
+            Tap(regist, "btn_partner_decision");
+            RunUntil(() => Active(root) is SubWnd_TeamEdit);
+            Tap(root.GetSubWndClass<SubWnd_TeamEdit>(), "btn_submit");
+            RunUntil(() => Active(root) is SubWnd_GameStarting);
+            Tap(root.GetSubWndClass<SubWnd_GameStarting>(), "btn_gamestart");
+            Assert.Equal("Owner4", CaptainStarts(root.GetSubWndClass<SubWnd_GameStarting>()).GetTargetTeamName());
+
+            server.User["league2_match"]["result"] = "1";
+            server.User["league2_match"]["score"] = "2-1";
+            Application.LoadLevel("league2_result");
+            Engine.Run(1);
+            RunUntil(() => Application.loadedLevelName == "league2_result" && NewPlayer.Started());
+            root = LoadExhibitions();
+            TapSymbol(root, 5001);
+            RunUntil(() => Active(root) is SubWnd_FriendMatchTop);
+            Tap(root.GetSubWndClass<SubWnd_FriendMatchTop>(), "btn_symbol_friend");
+            RunUntil(() => Active(root) is SubWnd_FriendMatchFriend);
+            Tap(root.GetSubWndClass<SubWnd_FriendMatchFriend>(), "btn_to_history");
+            RunUntil(() => Active(root) is SubWnd_FriendMatchResult);
+            Transform history = Shown(root.GetSubWndClass<SubWnd_FriendMatchResult>().transform, "history1").transform;
+            Assert.Equal("Owner4", Text(history, "_dytext_owner_name"));
+            Assert.Equal("2", Text(Shown(history, "score_game").transform, "_dytext_score_one"));
+            Assert.NotNull(Shown(history, "win"));
         }
 
         // The refill window of league select: it shows the hearts held, and its OK buys the missing stamina at the
