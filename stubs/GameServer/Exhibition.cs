@@ -23,6 +23,7 @@ namespace GameServer
 			foreach (JsonObject m in MasterRows("db/exhibition_data_m.json"))
 			{
 				active[active.Count.ToString()] = ((int)m["exhibition_id"]).ToString();
+				if (IsDragonLeague((int)m["exhibition_id"])) reply["dragon_league_data"] = DragonLeagueData(m);
 			}
 			reply["active_exhibition_data_m_id_ary"] = active;
 			return reply;

@@ -411,6 +411,7 @@ namespace GameServer
 				User["user"]["gold"] = gold_before + gold;
 				league2["last_result"] = CountResultExp(match, div_m);
 				if (exhibition_id == FriendMatchId) FriendMatchCount(target, score, PkScore(match));
+				if (IsDragonLeague(exhibition_id)) DragonLeagueCount(point);
 			}
 			else
 			{
@@ -481,6 +482,7 @@ namespace GameServer
 				["user_data2"] = UserDataStr(),
 			};
 			if (exhibition) reply["exhibition_data"] = div_m.DeepClone();
+			if (IsDragonLeague(exhibition_id)) reply["dragon_league_result_data"] = DragonLeagueResult();
 			return reply;
 		}
 

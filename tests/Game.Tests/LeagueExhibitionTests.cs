@@ -25,7 +25,7 @@ namespace Game.Tests
             Engine.Run(1);
             RunUntil(() => Application.loadedLevelName == "league2_select" && NewPlayer.Started() && Find<Exhibition2SymbolOne>() != null);
             Main_League2Select root = Find<Main_League2Select>();
-            Assert.Equal(new[] { 1001, 1002, 5001 }, root.GetExhibitionDataMList().Select(m => m._exhibition_id));
+            Assert.Equal(new[] { 1001, 1002, 5001, 4001 }, root.GetExhibitionDataMList().Select(m => m._exhibition_id));
             Tap(Find<Exhibition2SymbolOne>(), "league_symbol");
             Exhibition2One opponent = null;
             RunUntil(() => Active(root) is SubWnd_ExhibitionTop && (opponent = Find<Exhibition2One>()) != null);
@@ -132,6 +132,40 @@ namespace Game.Tests
             Assert.Equal("Owner4", Text(history, "_dytext_owner_name"));
             Assert.Equal("2", Text(Shown(history, "score_game").transform, "_dytext_score_one"));
             Assert.NotNull(Shown(history, "win"));
+        }
+
+        // The dragon league (4001): its window, then its match; the result scores the exhibition's win points, which the
+        // window then counts among its last matches.
+        [Fact]
+        public void DragonLeagueMatchScoresItsPointsInItsWindow()
+        {
+            GameServer.Server server = Boot();
+            LoadSelect();
+            Main_League2Select root = LoadExhibitions();
+            TapSymbol(root, 4001);
+            RunUntil(() => Active(root) is SubWnd_DragonLeagueTop);
+            SubWnd_DragonLeagueTop dragon = root.GetSubWndClass<SubWnd_DragonLeagueTop>();
+            Assert.NotNull(Shown(dragon.transform, "_if_not_join"));
+            Tap(dragon, "btn_game_start");
+            RunUntil(() => Active(root) is SubWnd_TeamEdit);
+            Tap(root.GetSubWndClass<SubWnd_TeamEdit>(), "btn_submit");
+            RunUntil(() => Active(root) is SubWnd_GameStarting);
+            Tap(root.GetSubWndClass<SubWnd_GameStarting>(), "btn_gamestart");
+            CaptainStarts(root.GetSubWndClass<SubWnd_GameStarting>());
+
+            server.User["league2_match"]["result"] = "1";
+            server.User["league2_match"]["score"] = "1-0";
+            Application.LoadLevel("league2_result");
+            Engine.Run(1);
+            RunUntil(() => Application.loadedLevelName == "league2_result" && NewPlayer.Started());
+            Assert.Equal(3, Find<Main_League2Result>().GetDragonLeagueResultData().GetLatestPoint());
+            root = LoadExhibitions();
+            TapSymbol(root, 4001);
+            RunUntil(() => Active(root) is SubWnd_DragonLeagueTop);
+            dragon = root.GetSubWndClass<SubWnd_DragonLeagueTop>();
+            Assert.Equal("3", Text(Shown(dragon.transform, "past1").transform, "_dytext_point"));
+            Assert.Equal("3", Text(Shown(dragon.transform, "past_total").transform, "_dytext_point"));
+            Assert.Null(Shown(dragon.transform, "_if_not_join"));
         }
 
         // The refill window of league select: it shows the hearts held, and its OK buys the missing stamina at the
