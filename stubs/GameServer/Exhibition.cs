@@ -23,6 +23,7 @@ namespace GameServer
 			foreach (JsonObject m in MasterRows("db/exhibition_data_m.json"))
 			{
 				active[active.Count.ToString()] = ((int)m["exhibition_id"]).ToString();
+				if (IsDragonLeague((int)m["exhibition_id"])) reply["dragon_league_data"] = DragonLeagueData(m);
 			}
 			reply["active_exhibition_data_m_id_ary"] = active;
 			return reply;
@@ -81,7 +82,7 @@ namespace GameServer
 		{
 			int encount_id = int.Parse(req["encount_id"]);
 			JsonObject reply = ExeMatchingLeagueGame(req);
-			JsonObject target = ExhibitionTarget(encount_id / 10, encount_id % 10);
+			JsonObject target = ExhibitionOpponent(int.Parse(req["exhibition_id"]), encount_id);
 			foreach (KeyValuePair<string, JsonNode> c in reply["enemy_chara_data"].AsObject())
 			{
 				c.Value["user_id"] = encount_id;
