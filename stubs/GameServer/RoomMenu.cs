@@ -697,7 +697,8 @@ namespace GameServer
 		// NaviChara.LoadSerifData (the navigator of the owner room and the screens): serif_data by chara id, for each id
 		// asked its lines (blank) of place 18, the captain's word before a match (SubWnd_GameStarting), of place 7,
 		// the player's reaction to an item given on the players' screen (ConfirmCharaResult), and of place 11, the MVP's
-		// word after a match (League2Result.SubWnd2).
+		// word after a match (League2Result.SubWnd2), and of place 6, the player's word after a training that succeeded
+		// (ConfirmCharaTrainingResult).
 		[Web("web/chara/get_serif_data.php")]
 		JsonObject GetSerifData(Dictionary<string, string> req)
 		{
@@ -708,6 +709,7 @@ namespace GameServer
 					["0"] = new JsonObject { ["serif_id"] = 1, ["chara_id"] = int.Parse(id), ["place"] = 18, ["rate"] = 1, ["serif"] = "" },
 					["1"] = new JsonObject { ["serif_id"] = 2, ["chara_id"] = int.Parse(id), ["place"] = 7, ["rate"] = 1, ["serif"] = "" },
 					["2"] = new JsonObject { ["serif_id"] = 3, ["chara_id"] = int.Parse(id), ["place"] = 11, ["rate"] = 1, ["serif"] = "" },
+					["3"] = new JsonObject { ["serif_id"] = 4, ["chara_id"] = int.Parse(id), ["place"] = 6, ["rate"] = 1, ["serif"] = "" },
 				};
 			return new JsonObject { ["serif_data"] = serif };
 		}

@@ -121,6 +121,10 @@ namespace UnityEngine
         // which shows and hides its parent).
         internal static readonly HashSet<Type> Framed = new HashSet<Type>();
 
+        // The fields whose objects a type holds inside another of its parts (the start names them: a row's or a frame's
+        // buttons inside the part that shows them): type -> field (an array's: each part) -> the part's field.
+        internal static readonly Dictionary<Type, Dictionary<string, string>> Inside = new Dictionary<Type, Dictionary<string, string>>();
+
         // A placeholder child object (with the component asked for; one of a framed type inside "<name>_frame") or a blank
         // asset; null for what is no engine object.
         static object Blank(MonoBehaviour b, Type t, string name)
@@ -130,6 +134,16 @@ namespace UnityEngine
             {
                 var g = new GameObject(name) { placeholder = true };
                 Transform under = b.transform;
+                // An array's part (name and index) goes inside the part of the same index when that is an array too.
+                string field = name.TrimEnd("0123456789".ToCharArray());
+                if (Inside.TryGetValue(b.GetType(), out var parts) && (parts.TryGetValue(name, out string part) || parts.TryGetValue(field, out part)))
+                {
+                    FieldInfo p = b.GetType().GetField(part, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                    FillField(b, p);
+                    object o = p.GetValue(b);
+                    if (o is IList list) o = list[int.Parse(name.Substring(field.Length))];
+                    under = ((GameObject)o).transform;
+                }
                 if (Framed.Contains(t))
                 {
                     under = new GameObject(name + "_frame") { placeholder = true }.transform;

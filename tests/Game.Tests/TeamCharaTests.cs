@@ -252,7 +252,7 @@ namespace Game.Tests
 			// the skill screen's counters: the gold and hearts held
 			Assert.Equal(((int)server.User["user"]["gold"]).ToString("#,0"), Program.Active("CharaManager/_chara_skill/_num_g/_textUnit").GetComponent<TextUnit>()._text);
 			Assert.Equal(server.ItemNum("1").ToString("#,0"), Program.Active("CharaManager/_chara_skill/_skill_status/_token/_textUnit").GetComponent<TextUnit>()._text);
-			TapNth("CharaManager/_chara_skill/_skill_status/_skill_frame1/_button_equip");
+			TapNth("CharaManager/_chara_skill/_skill_status/_skill_frame1/_obj_empty/_button_equip");
 			TapNth("CharaManager/_chara_skill/_skill_equip/_list/_obj_parent/CharaSkillEquipUnit(Clone)#1/_button0");
 			TapNth("DialogCharaSkillEquip(Clone)/_button_equip_after");
 			Assert.True(RunUntil(() => GameMgr.GetInstance().GetCharaData(21)._lern_skill[0]._skill_id == 101, 600), "the skill is equipped " + last);
