@@ -1,6 +1,7 @@
 // Stand-in for the game's server: the tabs of a player's screen (chara): the training menus the user holds
 // (User["training"]: capacity and menus by man id), used on a player or sold, from the training master
-// (db/training_menu_data_m). Reply keys are the ones the client's callers read.
+// (db/training_menu_data_m); the looks a player holds (its appearance_list), worn and given favour, from the looks'
+// master (db/chara_appearance_data_m). Reply keys are the ones the client's callers read.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -73,6 +74,78 @@ namespace GameServer
 				held.Remove(id);
 			}
 			return new JsonObject { ["user_data2"] = UserDataStr() };
+		}
+
+		static readonly string[] AppearanceParams = { "shoot", "dribble", "pass", "technic", "stamina", "recovery", "company", "stadium", "clubhouse" };
+
+		// CharaAppearance.ExeAppearanceEquipCoroutine: man_id, appearance (StdChara.CharaFormat: pose, costume). A look the
+		// player holds unlocked is worn: its pose and costume, its master's params as the player's appearance params.
+		[Web("web/chara/exe_chara_appearance.php")]
+		JsonObject ExeCharaAppearance(Dictionary<string, string> req)
+		{
+			JsonObject chara = User["boot"]["chara_data"][req["man_id"]].AsObject();
+			JsonObject look = HeldLook(chara, req["appearance"]);
+			if (look != null && (int)look["lock"] == 0)
+			{
+				chara["pose"] = (int)look["pose"];
+				chara["costume"] = (int)look["costume"];
+				JsonObject m = LookMaster(look);
+				foreach (string k in AppearanceParams)
+				{
+					chara[k] = (int)chara[k] + (int)m[k] - (int)chara["appearance_" + k];
+					chara["appearance_" + k] = (int)m[k];
+				}
+			}
+			return WithCharas(new JsonObject());
+		}
+
+		// ConfirmCharaFavor: man_id, appearance, and transfer (favour moved from the player's base look "0000", down to
+		// that look's stage top) or item_id and num (favour items held, their effect each). The look takes it up to its
+		// stage top (its master's stage_data: "favour,story|..."). result: the stories of the stages reached (-1: none).
+		[Web("web/chara/exe_chara_favor.php")]
+		JsonObject ExeCharaFavor(Dictionary<string, string> req)
+		{
+			JsonObject chara = User["boot"]["chara_data"][req["man_id"]].AsObject();
+			JsonObject to = HeldLook(chara, req["appearance"]), from = HeldLook(chara, "0000");
+			int before = (int)to["favor"], room = Stages(to).Select(s => s.Item1).DefaultIfEmpty(0).Max() - before, amount;
+			if (req.ContainsKey("transfer"))
+			{
+				int floor = Stages(from).Select(s => s.Item1).DefaultIfEmpty(0).Max();
+				amount = Math.Max(0, Math.Min(int.Parse(req["transfer"]), Math.Min(room, (int)from["favor"] - floor)));
+				from["favor"] = (int)from["favor"] - amount;
+			}
+			else
+			{
+				int num = Math.Min(int.Parse(req["num"]), ItemNum(req["item_id"]));
+				SetItemNum(req["item_id"], ItemNum(req["item_id"]) - num);
+				amount = Math.Max(0, Math.Min(room, num * (int)MasterRowOf("db/item_data_m.json", "item_id", int.Parse(req["item_id"]))["effect"]));
+			}
+			to["favor"] = before + amount;
+			int opened = Stages(to).Count(s => s.Item1 > before && s.Item1 <= before + amount && s.Item2 != "-1");
+			return WithCharas(new JsonObject { ["result"] = opened });
+		}
+
+		// The player's look of that key ("ppcc") in its appearance_list (null: not held).
+		static JsonObject HeldLook(JsonObject chara, string appearance)
+		{
+			foreach (KeyValuePair<string, JsonNode> l in chara["appearance_list"] as JsonObject ?? new JsonObject())
+			{
+				if (((int)l.Value["pose"]).ToString("D2") + ((int)l.Value["costume"]).ToString("D2") == appearance) return l.Value.AsObject();
+			}
+			return null;
+		}
+
+		JsonObject LookMaster(JsonObject look)
+		{
+			return MasterRows("db/chara_appearance_data_m.json").First(m => (int)m["chara_id"] == (int)look["chara_id"]
+				&& (int)m["pose"] == (int)look["pose"] && (int)m["costume"] == (int)look["costume"]);
+		}
+
+		// A look's stages: the favour each needs and its story.
+		IEnumerable<Tuple<int, string>> Stages(JsonObject look)
+		{
+			string stages = (string)LookMaster(look)["stage_data"] ?? "";
+			return stages.Split('|', StringSplitOptions.RemoveEmptyEntries).Select(s => Tuple.Create(int.Parse(s.Split(',')[0]), s.Split(',')[1]));
 		}
 	}
 }
