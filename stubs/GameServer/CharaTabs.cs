@@ -1,7 +1,7 @@
 // Stand-in for the game's server: the tabs of a player's screen (chara): the training menus the user holds
 // (User["training"]: capacity and menus by man id), used on a player or sold, from the training master
 // (db/training_menu_data_m); the looks a player holds (its appearance_list), worn and given favour, from the looks'
-// master (db/chara_appearance_data_m). Reply keys are the ones the client's callers read.
+// master (db/chara_appearance_data_m); skill items sold for gold. Reply keys are the ones the client's callers read.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -74,6 +74,21 @@ namespace GameServer
 				held.Remove(id);
 			}
 			return new JsonObject { ["user_data2"] = UserDataStr() };
+		}
+
+		// ConfirmCharaSkillBuy (the skill list's sale mode, "converts the skills picked to gold"): item_id, num. The items
+		// held are sold, each for its master's g_ball in gold; more than are held: refused (error, error_messsage).
+		[Web("web/chara/exe_chara_skill_buy.php")]
+		JsonObject ExeCharaSkillBuy(Dictionary<string, string> req)
+		{
+			int num = int.Parse(req["num"]);
+			if (num < 1 || num > ItemNum(req["item_id"]))
+			{
+				return WithItems(new JsonObject { ["error"] = 1, ["error_messsage"] = "Not enough of this skill to sell." });
+			}
+			SetItemNum(req["item_id"], ItemNum(req["item_id"]) - num);
+			User["user"]["gold"] = (int)User["user"]["gold"] + num * (int)MasterRowOf("db/item_data_m.json", "item_id", int.Parse(req["item_id"]))["g_ball"];
+			return WithItems(new JsonObject { ["error"] = 0, ["user_data2"] = UserDataStr() });
 		}
 
 		static readonly string[] AppearanceParams = { "shoot", "dribble", "pass", "technic", "stamina", "recovery", "company", "stadium", "clubhouse" };

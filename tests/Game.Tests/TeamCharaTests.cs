@@ -256,7 +256,7 @@ namespace Game.Tests
 			TapNth("CharaManager/_chara_skill/_skill_equip/_list/_obj_parent/CharaSkillEquipUnit(Clone)#1/_button0");
 			TapNth("DialogCharaSkillEquip(Clone)/_button_equip_after");
 			Assert.True(RunUntil(() => GameMgr.GetInstance().GetCharaData(21)._lern_skill[0]._skill_id == 101, 600), "the skill is equipped " + last);
-			Assert.Equal("Shoot up 1", Program.Active("CharaManager/_chara_skill/_skill_status/_skill_frame1/_text_skill_name").GetComponent<TextUnit>()._text);
+			Assert.Equal("Shoot up 1", Program.Active("CharaManager/_chara_skill/_skill_status/_skill_frame1/_obj_equip/_text_skill_name").GetComponent<TextUnit>()._text);
 			// back on the status tab: the skill's shoot +3 (its master) shows, in the total too
 			TapNth("MenuVer5Canvas(Clone)/HiddenFooterCommon(Clone)/bar_black/footerButton_back");
 			Assert.Equal("+3", Program.Active("CharaManager/_chara_status/_status_info/_param/_text_param_skill0").GetComponent<TextUnit>()._text);
