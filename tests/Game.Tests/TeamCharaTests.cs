@@ -269,6 +269,116 @@ namespace Game.Tests
 			Assert.Equal(0, Engine.Exceptions);
 		}
 
+		const string Footer = "MenuVer5Canvas(Clone)/HiddenFooter_chara(Clone)/bar_black/buttons/";
+
+		// A player's screen as the player reaches it: the players list's row, its detail's button, the introduction a
+		// line a tap.
+		static void ToPlayer(int row)
+		{
+			Open<ConditionManager>("chara_list");
+			TapNth("ConditionManager/_list/_obj_parent/use_icon_obj(Clone)#" + row);
+			TapNth("ConditionManager/_detail/_button_chara");
+			for (int i = 0; i < 50 && !(Application.loadedLevelName == "chara" && Started()); i++)
+			{
+				if (Program.Active("AdvManager/_message") != null && Started()) Input.Tap(Program.Active("AdvManager/_message"));
+				RunUntil(() => false, 60);
+			}
+			Assert.True(Application.loadedLevelName == "chara" && Started(), "the players' screen is reached " + last);
+		}
+
+		static string Text(string path)
+		{
+			Assert.True(Program.Active(path) != null, "no active object " + path + last);
+			return Program.Active(path).GetComponent<TextUnit>()._text;
+		}
+
+		// Aoi's training tab lists the user's menus (the newest first): a shoot drill (+10) and a pass drill (+5) picked
+		// raise her shoot 60 -> 70 and pass 55 -> 60 as the dialog shows them, the menus used; a shoot drill sold on the
+		// sale tab brings its price, 500 G.
+		[Fact]
+		public void The_training_tab_trains_a_player_by_the_menus_picked_and_sells_a_menu()
+		{
+			Boot();
+			ToPlayer(1);
+			const string rows = "CharaManager/_chara_training/_list/_obj_parent/CharaTrainingMenuUnit(Clone)(Clone)#";
+			TapNth(Footer + "footerButton_training/button_content");
+			Assert.True(RunUntil(() => Program.Active(rows + "4") != null, 600), "the menus are listed " + last);
+			TapNth(rows + "1/_obj_training/_button_training_off");
+			TapNth(rows + "4/_obj_training/_button_training_off");
+			TapNth("CharaManager/_chara_training/_training_btn_obj/btn_sell");
+			Assert.Equal("70", Text("DialogCharaTraining(Clone)/_text_param_after0"));
+			TapNth("DialogCharaTraining(Clone)/Dialog/btn_submit/btn_submit");
+			Assert.True(RunUntil(() => Program.Active("DialogCharaTrainingResult(Clone)/_obj_result_alone") != null, 1200), "the result shows " + last);
+			Assert.Equal("60", Text("DialogCharaTrainingResult(Clone)/_obj_result_alone/_text_result_alone_param_after2"));
+			Assert.Equal(70, GameMgr.GetInstance().GetCharaData(1)._shoot);
+			Assert.Equal(3, server.User["training"]["menu"].AsObject().Count);
+			TapNth("DialogCharaTrainingResult(Clone)/_obj_result_alone/_button_result_alone_ok");
+
+			int gold = (int)server.User["user"]["gold"];
+			TapNth("CharaManager/_chara_training/_tab_buy1");
+			TapNth(rows + "2/_obj_buy/_button_buy_off");
+			Assert.Equal("500", Text("CharaManager/_chara_training/_text_total_sale"));
+			TapNth("CharaManager/_chara_training/_button_sale");
+			TapNth("CharaManager/_chara_training/_confirm_buy/_button_buy");
+			Assert.True(RunUntil(() => UserData.GetGold() == gold + 500, 600), "the sale brings its price " + last);
+			Assert.Equal(2, server.User["training"]["menu"].AsObject().Count);
+			Assert.Equal(0, Engine.Exceptions);
+		}
+
+		// Beni holds her away kit (favour 0 of 300) besides her base look (favour 400): dressed in it, she wears it (its
+		// pass +3: 50 -> 53); the "+" of the favour transfer held past the kit's top moves 300, leaving 100.
+		[Fact]
+		public void The_appearance_tab_dresses_a_player_in_a_look_held_and_moves_favour_to_it()
+		{
+			Boot();
+			ToPlayer(2);
+			const string kit = "CharaManager/_chara_appearance/_list/_obj_parent/CharaAppearanceUnit(Clone)#2/";
+			TapNth(Footer + "footerButton_clothes/button_content");
+			TapNth(kit + "_button_equip");
+			Assert.True(RunUntil(() => GameMgr.GetInstance().GetCharaData(2)._costume == 1 && Program.Active(kit + "_button_used") != null, 600), "Beni wears the kit " + last);
+			Assert.Equal(53, GameMgr.GetInstance().GetCharaData(2)._pass);
+			TapNth(kit + "_button_transfer");
+			Input.Hold(Program.Active("CharaManager/_chara_appearance/_transfer/_obj_favor_to_favor/_favor_plus_minus/_plus_minus/_plus/_longTouchCb"), 200);
+			TapNth("CharaManager/_chara_appearance/_transfer/_obj_favor_to_favor/_button_favor_convert");
+			Assert.True(RunUntil(() => GameMgr.GetInstance().GetCharaData(2).favor == 100, 600), "the favour moves " + last);
+			Assert.Equal(300, GameMgr.GetInstance().GetCharaData(2)._appearance_data["0001"]._favor);
+			Assert.Equal(0, Engine.Exceptions);
+		}
+
+		// The skill list's sale mode sells skill items for their gold: two "Shoot up 1" (300 G each) bring 600 G; a sale
+		// of two "Pass up 1" when one is left on the server (used elsewhere) is refused with the server's message.
+		[Fact]
+		public void The_skill_list_sells_skill_items_held_for_their_gold()
+		{
+			Boot();
+			server.SetItemNum("201", 3);
+			server.SetItemNum("202", 2);
+			ToPlayer(1);
+			const string skill = "CharaManager/_chara_skill/", rows = skill + "_skill_equip/_list/_obj_parent/CharaSkillEquipUnit(Clone)#";
+			TapNth(Footer + "footerButton_skill/button_content");
+			TapNth(skill + "_skill_status/_skill_frame0/_obj_equip/_button_remove");
+			Assert.True(RunUntil(() => Program.Active(rows + "2") != null, 600), "the skills are listed " + last);
+			TapNth(skill + "_button_mode_buy");
+			int gold = (int)server.User["user"]["gold"];
+			TapNth(rows + "1/_obj_buy/_button_buy");
+			TapNth(skill + "_confirm_buy/_obj_select_num/_plus_minus/_plus_minus/_plus/_longTouchCb");
+			TapNth(skill + "_confirm_buy/_obj_select_num/_button_select_num");
+			Assert.Equal("600", Text(skill + "_confirm_buy/_obj_buy_confirm/_text_buy_total_price"));
+			TapNth(skill + "_confirm_buy/_obj_buy_confirm/_button_buy");
+			Assert.True(RunUntil(() => UserData.GetGold() == gold + 600, 600), "the sale brings its gold " + last);
+			Assert.Equal(1, server.ItemNum("201"));
+
+			TapNth(rows + "2/_obj_buy/_button_buy");
+			server.SetItemNum("202", 1);
+			TapNth(skill + "_confirm_buy/_obj_select_num/_plus_minus/_plus_minus/_plus/_longTouchCb");
+			TapNth(skill + "_confirm_buy/_obj_select_num/_button_select_num");
+			TapNth(skill + "_confirm_buy/_obj_buy_confirm/_button_buy");
+			Assert.True(RunUntil(() => Program.Active("ErrorPanelGeneral-purpose(Clone)") != null, 600), "the sale is refused " + last);
+			Assert.Equal("Not enough of this skill to sell.", Field<TextUnit>(Program.Active("ErrorPanelGeneral-purpose(Clone)").GetComponent<ErrorPanelGeneralPurpose>(), "_msg")._text);
+			Assert.Equal(gold + 600, (int)server.User["user"]["gold"]);
+			Assert.Equal(0, Engine.Exceptions);
+		}
+
 		// How many exp balls (100 exp each) a player may take: no more than are held, none without one, and no more
 		// than the exp to the top level (lv 30: 2900 exp) needs.
 		[Fact]
