@@ -325,23 +325,23 @@ namespace Game.Tests
 			Assert.Equal(0, Engine.Exceptions);
 		}
 
-		// Beni holds her away kit (favour 0 of 300) besides her base look (favour 400): dressed in it, she wears it (its
-		// pass +3: 50 -> 53); the "+" of the favour transfer held past the kit's top moves 300, leaving 100.
+		// Dai holds his away kit (favour 0 of 300) besides his base look (favour 400): dressed in it, he wears it (its
+		// pass +3: 52 -> 55); the "+" of the favour transfer held past the kit's top moves 300, leaving 100.
 		[Fact]
 		public void The_appearance_tab_dresses_a_player_in_a_look_held_and_moves_favour_to_it()
 		{
 			Boot();
-			ToPlayer(2);
+			ToPlayer(4);
 			const string kit = "CharaManager/_chara_appearance/_list/_obj_parent/CharaAppearanceUnit(Clone)#2/";
 			TapNth(Footer + "footerButton_clothes/button_content");
 			TapNth(kit + "_button_equip");
-			Assert.True(RunUntil(() => GameMgr.GetInstance().GetCharaData(2)._costume == 1 && Program.Active(kit + "_button_used") != null, 600), "Beni wears the kit " + last);
-			Assert.Equal(53, GameMgr.GetInstance().GetCharaData(2)._pass);
+			Assert.True(RunUntil(() => GameMgr.GetInstance().GetCharaData(4)._costume == 1 && Program.Active(kit + "_button_used") != null, 600), "Dai wears the kit " + last);
+			Assert.Equal(55, GameMgr.GetInstance().GetCharaData(4)._pass);
 			TapNth(kit + "_button_transfer");
 			Input.Hold(Program.Active("CharaManager/_chara_appearance/_transfer/_obj_favor_to_favor/_favor_plus_minus/_plus_minus/_plus/_longTouchCb"), 200);
 			TapNth("CharaManager/_chara_appearance/_transfer/_obj_favor_to_favor/_button_favor_convert");
-			Assert.True(RunUntil(() => GameMgr.GetInstance().GetCharaData(2).favor == 100, 600), "the favour moves " + last);
-			Assert.Equal(300, GameMgr.GetInstance().GetCharaData(2)._appearance_data["0001"]._favor);
+			Assert.True(RunUntil(() => GameMgr.GetInstance().GetCharaData(4).favor == 100, 600), "the favour moves " + last);
+			Assert.Equal(300, GameMgr.GetInstance().GetCharaData(4)._appearance_data["0001"]._favor);
 			Assert.Equal(0, Engine.Exceptions);
 		}
 
