@@ -70,7 +70,7 @@ namespace GameServer
 			foreach (string id in req["training"].Split(',').Where(held.ContainsKey))
 			{
 				JsonObject menu = MasterRowOf("db/training_menu_data_m.json", "menu", (int)held[id]["menu"]);
-				User["user"]["gold"] = (int)User["user"]["gold"] + (int)menu["sale_price"];
+				User["user"]["gold"] = int.Parse(User["user"]["gold"].ToString()) + (int)menu["sale_price"];
 				held.Remove(id);
 			}
 			return new JsonObject { ["user_data2"] = UserDataStr() };
@@ -87,7 +87,7 @@ namespace GameServer
 				return WithItems(new JsonObject { ["error"] = 1, ["error_messsage"] = "Not enough of this skill to sell." });
 			}
 			SetItemNum(req["item_id"], ItemNum(req["item_id"]) - num);
-			User["user"]["gold"] = (int)User["user"]["gold"] + num * (int)MasterRowOf("db/item_data_m.json", "item_id", int.Parse(req["item_id"]))["g_ball"];
+			User["user"]["gold"] = int.Parse(User["user"]["gold"].ToString()) + num * (int)MasterRowOf("db/item_data_m.json", "item_id", int.Parse(req["item_id"]))["g_ball"];
 			return WithItems(new JsonObject { ["error"] = 0, ["user_data2"] = UserDataStr() });
 		}
 
