@@ -227,8 +227,7 @@ namespace Game.Tests
 			Assert.True((int)server.User["boot"]["scenario_user"]["90010004"]["read_flg"] == 1, "the introduction was played");
 			Assert.Equal(3001, GameMgr.GetInstance().GetCharaData(StdChara._man_id)._chara_id);
 
-			const string footer = "MenuVer5Canvas(Clone)/HiddenFooter_chara(Clone)/bar_black/buttons/";
-			TapNth(footer + "footerButton_present/button_content");
+			TapNth(Footer + "footerButton_present/button_content");
 			Engine.Run(120);
 			TapNth("CharaManager/_chara_present/_list/_obj_parent/CharaItemUnit(Clone)/_button_use");
 			TapNth("DialogCharaPresent(Clone)/_plus_minus/_plus_minus/_plus/_longTouchCb");
@@ -241,15 +240,15 @@ namespace Game.Tests
 			TapNth("DialogCharaResult(Clone)/_button_close");
 			TapNth("MenuVer5Canvas(Clone)/HiddenFooterCommon(Clone)/bar_black/footerButton_back");
 
-			TapNth(footer + "footerButton_skill/button_content");
+			TapNth(Footer + "footerButton_skill/button_content");
 			// the skill screen's counters: the gold and hearts held
 			Assert.Equal(((int)server.User["user"]["gold"]).ToString("#,0"), Program.Active("CharaManager/_chara_skill/_num_g/_textUnit").GetComponent<TextUnit>()._text);
 			Assert.Equal(server.ItemNum("1").ToString("#,0"), Program.Active("CharaManager/_chara_skill/_skill_status/_token/_textUnit").GetComponent<TextUnit>()._text);
-			TapNth("CharaManager/_chara_skill/_skill_status/_skill_frame1/_button_equip");
+			TapNth("CharaManager/_chara_skill/_skill_status/_skill_frame1/_obj_empty/_button_equip");
 			TapNth("CharaManager/_chara_skill/_skill_equip/_list/_obj_parent/CharaSkillEquipUnit(Clone)#1/_button0");
 			TapNth("DialogCharaSkillEquip(Clone)/_button_equip_after");
 			Assert.True(RunUntil(() => GameMgr.GetInstance().GetCharaData(21)._lern_skill[0]._skill_id == 101, 600), "the skill is equipped " + last);
-			Assert.Equal("Shoot up 1", Program.Active("CharaManager/_chara_skill/_skill_status/_skill_frame1/_text_skill_name").GetComponent<TextUnit>()._text);
+			Assert.Equal("Shoot up 1", Program.Active("CharaManager/_chara_skill/_skill_status/_skill_frame1/_obj_equip/_text_skill_name").GetComponent<TextUnit>()._text);
 			// back on the status tab: the skill's shoot +3 (its master) shows, in the total too
 			TapNth("MenuVer5Canvas(Clone)/HiddenFooterCommon(Clone)/bar_black/footerButton_back");
 			Assert.Equal("+3", Program.Active("CharaManager/_chara_status/_status_info/_param/_text_param_skill0").GetComponent<TextUnit>()._text);
@@ -261,6 +260,8 @@ namespace Game.Tests
 			Assert.Empty(Field<List<ItemManager.ItemData>>(present, "_item_list"));
 			Assert.Equal(0, Engine.Exceptions);
 		}
+
+		const string Footer = "MenuVer5Canvas(Clone)/HiddenFooter_chara(Clone)/bar_black/buttons/";
 
 		// The player's screen from the detail open in the players' list (the first visit plays the introduction, a line a tap).
 		static void ToPlayersScreen()
@@ -274,6 +275,20 @@ namespace Game.Tests
 			Assert.True(Application.loadedLevelName == "chara" && Started(), "the players' screen is reached " + Application.loadedLevelName + " " + Started() + last);
 		}
 
+		// A player's screen as the player reaches it: the players list's row, its detail's button, the introduction.
+		static void ToPlayer(int row)
+		{
+			Open<ConditionManager>("chara_list");
+			TapNth("ConditionManager/_list/_obj_parent/use_icon_obj(Clone)#" + row);
+			ToPlayersScreen();
+		}
+
+		static string Text(string path)
+		{
+			Assert.True(Program.Active(path) != null, "no active object " + path + last);
+			return Program.Active(path).GetComponent<TextUnit>()._text;
+		}
+
 		static int Kept(int man_id, string key)
 		{
 			return (int)server.User["boot"]["chara_data"][man_id.ToString()][key];
@@ -284,10 +299,9 @@ namespace Game.Tests
 		[Fact]
 		public void Favourite_marks_turned_on_the_players_screen_and_in_the_players_list_are_kept_when_they_are_left()
 		{
-			Open<ConditionManager>("chara_list");
+			Boot();
 			int aoi = (Kept(1, "favorite") + 1) % 4, beni = (Kept(2, "favorite") + 1) % 4, chika = Kept(3, "favorite");
-			TapNth("ConditionManager/_list/_obj_parent/use_icon_obj(Clone)#1");
-			ToPlayersScreen();
+			ToPlayer(1);
 			TapNth("CharaManager/_chara_status/_button_status_favorite");
 			TapNth("MenuVer5Canvas(Clone)/HiddenFooter_chara(Clone)/bar_black/footerButton_charas");
 			Assert.True(RunUntil(() => Application.loadedLevelName == "chara_list" && Started(), 3000), "the list is reached " + last);
@@ -309,14 +323,99 @@ namespace Game.Tests
 		[Fact]
 		public void The_rental_button_lends_out_the_player_on_the_screen_and_no_other()
 		{
-			Open<ConditionManager>("chara_list");
-			TapNth("ConditionManager/_list/_obj_parent/use_icon_obj(Clone)#2");
-			ToPlayersScreen();
+			ToPlayer(2);
 			TapNth("CharaManager/_chara_status/_button_rental");
 			Assert.True(RunUntil(() => Program.Active("CharaManager/_chara_status/_obj_rental") != null, 300), "Beni is lent out " + last);
 			Assert.Null(Program.Active("CharaManager/_chara_status/_button_rental"));
 			Assert.Equal(2, GameMgr.GetInstance().GetCharaData_fromRental()._man_id);
 			foreach (var c in server.User["boot"]["chara_data"].AsObject()) Assert.Equal(c.Key == "2" ? 1 : 0, (int)c.Value["rental"]);
+			Assert.Equal(0, Engine.Exceptions);
+		}
+
+		// Aoi's training tab lists the user's menus (the newest first): a shoot drill (+10) and a pass drill (+5) picked
+		// raise her shoot 60 -> 70 and pass 55 -> 60 as the dialog shows them, the menus used; a shoot drill sold on the
+		// sale tab brings its price, 500 G.
+		[Fact]
+		public void The_training_tab_trains_a_player_by_the_menus_picked_and_sells_a_menu()
+		{
+			Boot();
+			ToPlayer(1);
+			const string rows = "CharaManager/_chara_training/_list/_obj_parent/CharaTrainingMenuUnit(Clone)(Clone)#";
+			TapNth(Footer + "footerButton_training/button_content");
+			Assert.True(RunUntil(() => Program.Active(rows + "4") != null, 600), "the menus are listed " + last);
+			TapNth(rows + "1/_obj_training/_button_training_off");
+			TapNth(rows + "4/_obj_training/_button_training_off");
+			TapNth("CharaManager/_chara_training/_training_btn_obj/btn_sell");
+			Assert.Equal("70", Text("DialogCharaTraining(Clone)/_text_param_after0"));
+			TapNth("DialogCharaTraining(Clone)/Dialog/btn_submit/btn_submit");
+			Assert.True(RunUntil(() => Program.Active("DialogCharaTrainingResult(Clone)/_obj_result_alone") != null, 1200), "the result shows " + last);
+			Assert.Equal("60", Text("DialogCharaTrainingResult(Clone)/_obj_result_alone/_text_result_alone_param_after2"));
+			Assert.Equal(70, GameMgr.GetInstance().GetCharaData(1)._shoot);
+			Assert.Equal(3, server.User["training"]["menu"].AsObject().Count);
+			TapNth("DialogCharaTrainingResult(Clone)/_obj_result_alone/_button_result_alone_ok");
+
+			int gold = (int)server.User["user"]["gold"];
+			TapNth("CharaManager/_chara_training/_tab_buy1");
+			TapNth(rows + "2/_obj_buy/_button_buy_off");
+			Assert.Equal("500", Text("CharaManager/_chara_training/_text_total_sale"));
+			TapNth("CharaManager/_chara_training/_button_sale");
+			TapNth("CharaManager/_chara_training/_confirm_buy/_button_buy");
+			Assert.True(RunUntil(() => UserData.GetGold() == gold + 500, 600), "the sale brings its price " + last);
+			Assert.Equal(2, server.User["training"]["menu"].AsObject().Count);
+			Assert.Equal(0, Engine.Exceptions);
+		}
+
+		// Dai holds his away kit (favour 0 of 300) besides his base look (favour 400): dressed in it, he wears it (its
+		// pass +3: 52 -> 55); the "+" of the favour transfer held past the kit's top moves 300, leaving 100.
+		[Fact]
+		public void The_appearance_tab_dresses_a_player_in_a_look_held_and_moves_favour_to_it()
+		{
+			Boot();
+			ToPlayer(4);
+			const string kit = "CharaManager/_chara_appearance/_list/_obj_parent/CharaAppearanceUnit(Clone)#2/";
+			TapNth(Footer + "footerButton_clothes/button_content");
+			TapNth(kit + "_button_equip");
+			Assert.True(RunUntil(() => GameMgr.GetInstance().GetCharaData(4)._costume == 1 && Program.Active(kit + "_button_used") != null, 600), "Dai wears the kit " + last);
+			Assert.Equal(55, GameMgr.GetInstance().GetCharaData(4)._pass);
+			TapNth(kit + "_button_transfer");
+			Input.Hold(Program.Active("CharaManager/_chara_appearance/_transfer/_obj_favor_to_favor/_favor_plus_minus/_plus_minus/_plus/_longTouchCb"), 200);
+			TapNth("CharaManager/_chara_appearance/_transfer/_obj_favor_to_favor/_button_favor_convert");
+			Assert.True(RunUntil(() => GameMgr.GetInstance().GetCharaData(4).favor == 100, 600), "the favour moves " + last);
+			Assert.Equal(300, GameMgr.GetInstance().GetCharaData(4)._appearance_data["0001"]._favor);
+			Assert.Equal(0, Engine.Exceptions);
+		}
+
+		// The skill list's sale mode sells skill items for their gold: two "Shoot up 1" (300 G each) bring 600 G; a sale
+		// of two "Pass up 1" when one is left on the server (used elsewhere) is refused with the server's message.
+		[Fact]
+		public void The_skill_list_sells_skill_items_held_for_their_gold()
+		{
+			Boot();
+			server.SetItemNum("201", 3);
+			server.SetItemNum("202", 2);
+			ToPlayer(1);
+			const string skill = "CharaManager/_chara_skill/", rows = skill + "_skill_equip/_list/_obj_parent/CharaSkillEquipUnit(Clone)#";
+			TapNth(Footer + "footerButton_skill/button_content");
+			TapNth(skill + "_skill_status/_skill_frame0/_obj_equip/_button_remove");
+			Assert.True(RunUntil(() => Program.Active(rows + "2") != null, 600), "the skills are listed " + last);
+			TapNth(skill + "_button_mode_buy");
+			int gold = (int)server.User["user"]["gold"];
+			TapNth(rows + "1/_obj_buy/_button_buy");
+			TapNth(skill + "_confirm_buy/_obj_select_num/_plus_minus/_plus_minus/_plus/_longTouchCb");
+			TapNth(skill + "_confirm_buy/_obj_select_num/_button_select_num");
+			Assert.Equal("600", Text(skill + "_confirm_buy/_obj_buy_confirm/_text_buy_total_price"));
+			TapNth(skill + "_confirm_buy/_obj_buy_confirm/_button_buy");
+			Assert.True(RunUntil(() => UserData.GetGold() == gold + 600, 600), "the sale brings its gold " + last);
+			Assert.Equal(1, server.ItemNum("201"));
+
+			TapNth(rows + "2/_obj_buy/_button_buy");
+			server.SetItemNum("202", 1);
+			TapNth(skill + "_confirm_buy/_obj_select_num/_plus_minus/_plus_minus/_plus/_longTouchCb");
+			TapNth(skill + "_confirm_buy/_obj_select_num/_button_select_num");
+			TapNth(skill + "_confirm_buy/_obj_buy_confirm/_button_buy");
+			Assert.True(RunUntil(() => Program.Active("ErrorPanelGeneral-purpose(Clone)") != null, 600), "the sale is refused " + last);
+			Assert.Equal("Not enough of this skill to sell.", Field<TextUnit>(Program.Active("ErrorPanelGeneral-purpose(Clone)").GetComponent<ErrorPanelGeneralPurpose>(), "_msg")._text);
+			Assert.Equal(gold + 600, (int)server.User["user"]["gold"]);
 			Assert.Equal(0, Engine.Exceptions);
 		}
 
