@@ -117,6 +117,31 @@ namespace GameServer
 			});
 		}
 
+		// Main_League2Select.tmp_DivisionChangeMsg: another division of the league is challenged, so the league's run
+		// ends: its plays go, and its divisions' count and points start again (a clear stays).
+		[Web("web/league2/exe_reset_league.php")]
+		JsonObject ExeResetLeague(Dictionary<string, string> req)
+		{
+			JsonObject league2 = League2();
+			string league = string.Format("{0:D4}", int.Parse(req["reset_league_id"]));
+			JsonObject plays = new JsonObject();
+			if (league2["plays"] is JsonObject)
+			{
+				foreach (KeyValuePair<string, JsonNode> p in league2["plays"].AsObject())
+				{
+					if (((string)p.Value["league_man_id"]).Substring(2, 4) != league) plays[plays.Count.ToString()] = p.Value.DeepClone();
+				}
+			}
+			league2["plays"] = plays;
+			foreach (KeyValuePair<string, JsonNode> d in league2["divisions"].AsObject())
+			{
+				if ((int)d.Value["league_id"] != int.Parse(league)) continue;
+				d.Value["now_division_cnt"] = 0;
+				d.Value["now_win_point"] = 0;
+			}
+			return new JsonObject();
+		}
+
 		// SubWnd_RentalSelect: one rental player on offer, the user's first player lent by another owner.
 		[Web("web/league2/get_rental_data.php")]
 		JsonObject GetRentalData(Dictionary<string, string> req)
