@@ -13,8 +13,8 @@ namespace GameServer
 	{
 		// The NPC the league matches are played against (League2UserInfoData.OWNER_TYPE.NPC).
 		const int LeagueNpcId = 9001;
-		// The owner of the rental player on offer.
-		const int LeagueRentalId = 9002;
+		// The owners of the rental players on offer: LeagueRentalId and the ids after it.
+		const int LeagueRentalId = 9002, LeagueRentalOwners = 2;
 
 		// DIVISION_UNLOCK_TYPE
 		const int UnlockAlwaysOpen = 1, UnlockDivisionClear = 3;
@@ -142,29 +142,35 @@ namespace GameServer
 			return new JsonObject();
 		}
 
-		// SubWnd_RentalSelect: one rental player on offer, the user's first player lent by another owner.
+		// SubWnd_RentalSelect: the rental players on offer, one from each owner who lends.
 		[Web("web/league2/get_rental_data.php")]
 		JsonObject GetRentalData(Dictionary<string, string> req)
 		{
-			JsonObject owner = RentalOwner();
+			JsonObject owners = new JsonObject(), charas = new JsonObject();
+			for (int i = 0; i < LeagueRentalOwners; i++)
+			{
+				owners[i.ToString()] = RentalOwner(LeagueRentalId + i);
+				charas[i.ToString()] = RentalChara(LeagueRentalId + i);
+			}
 			return new JsonObject
 			{
 				["friend_user_id_ary"] = new JsonObject(),
-				["rental_user_data_ary"] = new JsonObject { ["0"] = owner },
+				["rental_user_data_ary"] = owners,
 				["rental_user_id_deepest_division_id_map"] = new JsonObject(),
-				["rental_chara_data_ary"] = new JsonObject { ["0"] = RentalChara() },
+				["rental_chara_data_ary"] = charas,
 			};
 		}
 
-		// The rental player on offer: the user's first player, lent by LeagueRentalId.
-		JsonObject RentalChara()
+		// The rental player an owner lends: the user's n-th player from the n-th owner (the first from LeagueRentalId).
+		JsonObject RentalChara(int owner_id)
 		{
 			JsonObject chara = null;
+			int n = owner_id - LeagueRentalId;
 			foreach (KeyValuePair<string, JsonNode> c in User["boot"]["chara_data"].AsObject())
 			{
-				chara = chara ?? c.Value.DeepClone().AsObject();
+				if (n-- == 0) chara = c.Value.DeepClone().AsObject();
 			}
-			chara["user_id"] = LeagueRentalId;
+			chara["user_id"] = owner_id;
 			chara["captain"] = 0;
 			chara["rental"] = 1;
 			chara["proper"] = LeagueProper();
@@ -208,13 +214,27 @@ namespace GameServer
 			return new JsonObject { ["total"] = total };
 		}
 
-		JsonObject RentalOwner()
+		JsonObject RentalOwner(int owner_id)
 		{
 			JsonObject owner = League2UserInfo(false);
-			owner["owner_user_id"] = LeagueRentalId;
-			owner["owner_name"] = "Rental";
-			owner["owner_team_name"] = "Rental";
+			owner["owner_user_id"] = owner_id;
+			owner["owner_name"] = owner_id == LeagueRentalId ? "Rental" : "Rental " + (owner_id - LeagueRentalId + 1);
+			owner["owner_team_name"] = owner["owner_name"].DeepClone();
 			return owner;
+		}
+
+		// The owner whose player the match's line-up borrowed (League2DeckNode.OWNER_ID_TYPE.RENTAL_USER), else the first.
+		int RentalOwnerId()
+		{
+			JsonObject start = User["league2"]["start"] as JsonObject;
+			if (start != null && start["node_list"] is JsonArray)
+			{
+				foreach (JsonNode n in start["node_list"].AsArray())
+				{
+					if ((int)n["owner_id_type"] == 1 && (int)n["chara_man_id"] > 0) return (int)n["owner_user_id"];
+				}
+			}
+			return LeagueRentalId;
 		}
 
 		// SubWnd_TeamEdit.ReceiveEnemyData: the NPC's players (the user's, under the NPC's id) and deck.
@@ -485,7 +505,7 @@ namespace GameServer
 				["division_data_i"] = row.DeepClone(),
 				// The rental player's owner (get_rental_data), the user's rental points and their reward chain,
 				// and the friend counts (SubWnd4, SubWnd6).
-				["rental_owner_data"] = RentalOwner(),
+				["rental_owner_data"] = RentalOwner(RentalOwnerId()),
 				["rental_point_data"] = new JsonObject
 				{
 					["user_id"] = (int)User["user"]["user_id"],
@@ -501,7 +521,7 @@ namespace GameServer
 				{
 					["0"] = new JsonObject { ["reward_id"] = 1, ["reward_next_id"] = 1, ["reward_list"] = "2,13,1", ["max_rental_point"] = 100 },
 				},
-				["friend_data"] = new JsonObject { ["friend_num"] = (int)User["friend_num"], ["friend_max"] = 50, ["is_friend"] = 0 },
+				["friend_data"] = new JsonObject { ["friend_num"] = (int)User["friend_num"], ["friend_max"] = FriendMax, ["is_friend"] = 0 },
 				["user_data2"] = UserDataStr(),
 			};
 			if (exhibition) reply["exhibition_data"] = div_m.DeepClone();
@@ -552,7 +572,7 @@ namespace GameServer
 			{
 				bool rental = int.Parse(p["is_rental"].ToString()) != 0;
 				rental_played |= rental;
-				JsonObject chara = rental ? RentalChara() : User["boot"]["chara_data"][p["man_id"].ToString()].AsObject();
+				JsonObject chara = rental ? RentalChara(int.Parse(((string)p["global_man_id"]).Split('-')[0])) : User["boot"]["chara_data"][p["man_id"].ToString()].AsObject();
 				int before = (int)chara["exp"];
 				int after = rental ? before : before + (int)div_m["reward_chara_exp_base"];
 				if (!rental)

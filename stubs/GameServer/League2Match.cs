@@ -148,7 +148,7 @@ namespace GameServer
 				JsonObject row;
 				if ((int)n["owner_id_type"] == 1)
 				{
-					row = RentalChara();
+					row = RentalChara((int)n["owner_user_id"]);
 					row["user_id"] = (int)n["owner_user_id"];
 				}
 				else
