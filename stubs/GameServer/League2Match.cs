@@ -227,6 +227,40 @@ namespace GameServer
 			return new JsonObject();
 		}
 
+		// StaminaConfirmWindow.NEED_HEART: the hearts (item 1) the half-time recovery takes.
+		const int HarftimeStaminaHearts = 30;
+
+		// StaminaConfirmWindow.ExeStaminaRecoveryCoroutine: the players' staminas after the recovery
+		// ("|owner-man,stamina|" a player), bought with hearts (short hearts are refused); they are kept in the saved
+		// match, whose play data the second half starts from. The hearts go back (virtual_currancy_data).
+		[Web("web/deck/exe_harftime_stamina_recovery.php")]
+		JsonObject ExeHarftimeStaminaRecovery(Dictionary<string, string> req)
+		{
+			if (ItemNum("1") < HarftimeStaminaHearts)
+			{
+				return new JsonObject { ["res_code"] = ERROR, ["err_message"] = "not enough hearts" };
+			}
+			SetItemNum("1", ItemNum("1") - HarftimeStaminaHearts);
+			Dictionary<string, string> staminas = new Dictionary<string, string>();
+			foreach (string player in req["man_id_stamina_list"].Split(new[] { '|' }, StringSplitOptions.RemoveEmptyEntries))
+			{
+				string[] f = player.Split(',');
+				staminas[f[0]] = f[1];
+			}
+			JsonObject match = LeagueMatch();
+			if (!string.IsNullOrEmpty((string)match["play_data_str"]))
+			{
+				JsonNode play_data = JsonNode.Parse((string)match["play_data_str"]);
+				foreach (JsonNode p in play_data["player_ary"].AsArray())
+				{
+					string stamina;
+					if (p != null && staminas.TryGetValue((string)p["global_man_id"], out stamina)) p["stamina"] = stamina;
+				}
+				match["play_data_str"] = play_data.ToJsonString();
+			}
+			return WithItems(new JsonObject());
+		}
+
 		// Fire-and-forget save of the match state (LeagueGame2.SendSaveData_forMetaObj).
 		[Web("web/league2/exe_save_league.php")]
 		JsonObject ExeSaveLeague(Dictionary<string, string> req)
