@@ -232,12 +232,9 @@ namespace Game.Tests
             RunUntil(() => Find<SubWnd_GameSkipSSP>() != null && Find<SubWnd_GameSkipSSP>().gameObject.activeInHierarchy);
         }
 
-        // Half time: the screen shows the first half the client saved; the auto fill sends the bench on, and the
-        // second half is played with it.
-        [Fact]
-        public void HalfTimeAutoFillPlaysTheBenchInTheSecondHalf()
+        // Half time of a match of 14 players (the 1st tired: 12 of 50 stamina, 2-1 up): the screen as the game loads it.
+        static Team.HarfTimeEditManager ToHalfTime(GameServer.Server server)
         {
-            GameServer.Server server = Boot();
             LoadSelect();
             JsonArray nodes = new JsonArray();
             for (int i = 0; i < 14; i++)
@@ -249,12 +246,22 @@ namespace Game.Tests
             server.User["league2_match"] = new JsonObject
             {
                 ["state"] = 2, ["score_1p"] = 2, ["score_2p"] = 1, ["rand_seed"] = 1,
-                ["play_data_str"] = new JsonObject { ["player_ary"] = new JsonArray(tired) }.ToJsonString(),
+                ["play_data_str"] = new JsonObject { ["save_data_ver"] = 1, ["player_ary"] = new JsonArray(tired) }.ToJsonString(),
             };
             FadeManager.Instance.LoadLevel("league_game_halftime");
             Engine.Run(1);
             RunUntil(() => Application.loadedLevelName == "league_game_halftime" && Started());
-            Team.HarfTimeEditManager halftime = Find<Team.HarfTimeEditManager>();
+            return Find<Team.HarfTimeEditManager>();
+        }
+
+        // Half time: the screen shows the first half the client saved; the auto fill sends the bench on, and the
+        // second half is played with it.
+        [Fact]
+        public void HalfTimeAutoFillPlaysTheBenchInTheSecondHalf()
+        {
+            GameServer.Server server = Boot();
+            Team.HarfTimeEditManager halftime = ToHalfTime(server);
+            JsonArray nodes = server.User["league2"]["start"]["node_list"].AsArray();
             Assert.Equal("2", Shown(halftime.transform, "_dytext_player_score").GetComponent<TextUnit>()._text);
 
             Engine.Exceptions = 0;
@@ -267,6 +274,26 @@ namespace Game.Tests
             List<StdChara.CharaDataEx> played = (List<StdChara.CharaDataEx>)typeof(LeagueGame2.LeagueGame2)
                 .GetField("_load_my_deck_chara_data_list", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Find<LeagueGame2.LeagueGame2>());
             Assert.Contains("1001-12", played.Take(11).Select(c => c.GetGlobalManId()));
+        }
+
+        // Half time's stamina: the recovery window's OK buys a quarter of each player's stamina for 30 hearts, and the
+        // second half starts with the staminas bought (the tired player's 12 of 50 now 24).
+        [Fact]
+        public void HalfTimeStaminaBoughtWithHeartsStartsTheSecondHalf()
+        {
+            GameServer.Server server = Boot();
+            Team.HarfTimeEditManager halftime = ToHalfTime(server);
+            Engine.Exceptions = 0;
+            Engine.Run(300);
+            Tap(halftime, "_btnStamina");
+            GameObject ok = null;
+            RunUntil(() => (ok = global::Start.Program.Active("ConfirmStaminaCureWindow(Clone)/_btnOk")) != null);
+            Input.Tap(ok);
+            RunUntil(() => server.ItemNum("1") == 3000 - 30 && !ok.activeInHierarchy);
+            Assert.Equal(0, Engine.Exceptions);
+            Tap(halftime, "_btn_next");
+            RunUntil(() => Find<LeagueGame2.LeagueGame2>() != null && Started());
+            Assert.Equal(24, Find<LeagueGame2.LeagueGame2>().GetPlayerAry().Single(c => c.GetGlobalManId() == "1001-1").GetStamina());
         }
 
         // What the select screen's row of a division offers: the one of its cases that shows.
@@ -301,6 +328,69 @@ namespace Game.Tests
             root = LoadSelect();
             Assert.Equal("_case_retry", Offered(root.GetDivisionDataM(1, 1)));
             Assert.Equal("_case_challenge", Offered(root.GetDivisionDataM(1, 2)));
+        }
+
+        // The challenge of the next division: with the first cleared while its run goes on (two matches played), the
+        // second's challenge asks first; its confirm ends the league's run, and the select opens the second's confirm
+        // with the first's matches and points gone.
+        [Fact]
+        public void TheNextDivisionChallengedEndsTheLeaguesRunAndOpensIt()
+        {
+            GameServer.Server server = Boot();
+            LoadSelect();
+            JsonObject first = server.User["league2"]["divisions"]["1-1"].AsObject();
+            first["clear_flg"] = 1;
+            first["now_division_cnt"] = 2;
+            first["now_win_point"] = 6;
+            JsonObject plays = new JsonObject();
+            foreach (string man_id in new[] { "0000010101", "0000010102" })
+            {
+                plays[plays.Count.ToString()] = new JsonObject { ["user_id"] = 1001, ["league_man_id"] = man_id, ["result"] = 1, ["result_score_str"] = "1-0", ["win_point_get"] = 3 };
+            }
+            server.User["league2"]["plays"] = plays;
+            Main_League2Select root = LoadSelect();
+            Tap(Array.Find(UnityEngine.Object.FindObjectsOfType<League2DivisionOne>(), r => r.GetDivisionDataM() == root.GetDivisionDataM(1, 2)), "btn_challenge");
+            GameObject dialog = null;
+            RunUntil(() => (dialog = Shown(root.transform, "Challenge Dialog")) != null);
+            Tap(dialog.transform, "ButtonChallenge");
+
+            RunUntil(() => (root = Find<Main_League2Select>()) != null && Active(root) is SubWnd_DivisionConfirm);
+            Assert.Equal(2, root.GetSelectDivisionId());
+            Assert.Equal(0, root.GetDivisionDataI(1, 1).GetDivisionCnt());
+            Assert.Equal(0, root.GetDivisionDataI(1, 1)._now_win_point);
+            Assert.True(root.GetDivisionDataI(1, 1).IsClear());
+        }
+
+        // The result's friend request goes to the owner whose player the line-up borrowed, once: the request is kept and
+        // its button goes; a second request to that owner, after another match, is refused with the game's message.
+        [Fact]
+        public void FriendRequestFromTheResultGoesOnceToTheRentalOwner()
+        {
+            GameServer.Server server = Boot();
+            LoadSelect();
+            JsonObject rental = new JsonObject { ["deck_index"] = 11, ["user_id"] = 1001, ["chara_man_id"] = 2, ["owner_user_id"] = 9003, ["owner_id_type"] = 1 };
+            server.User["league2"]["start"] = new JsonObject { ["play_mode"] = 1, ["node_list"] = new JsonArray(rental) };
+            foreach (bool first in new[] { true, false })
+            {
+                server.User["league2"]["counted"] = false;
+                server.User["league2_match"] = new JsonObject { ["state"] = 5, ["score_1p"] = 1, ["score_2p"] = 0, ["result"] = "1", ["score"] = "1-0", ["rand_seed"] = 1, ["play_data_str"] = "" };
+                Application.LoadLevel("league2_result");
+                Engine.Run(1);
+                RunUntil(() => Application.loadedLevelName == "league2_result" && Started());
+                Main_League2Result root = Find<Main_League2Result>();
+                foreach (string page in new[] { "GameEndSet 1", "CharaConfirmSet", "RewardConfirmSet" })
+                {
+                    Input.Tap(TapThrough(root, page, "btn_next"));
+                }
+                Transform owner = root.transform.Find("FriendRequestSet 2/_case_not_friend_rentaled/friend_owner");
+                Input.Tap(TapThrough(root, "FriendRequestSet 2", "btn_applicate"));
+                Assert.Equal("Rental 2", Shown(owner, "_dytext_friend_name").GetComponent<TextUnit>()._text);
+                ErrorPanelGeneralPurpose refused = null;
+                RunUntil(() => Shown(owner, "btn_applicate") == null || (refused = Find<ErrorPanelGeneralPurpose>()) != null);
+                Assert.Equal(first, refused == null);
+                if (!first) Assert.Equal("フレンドの枠が上限に達しており、\nフレンド申請できません。", NewPlayer.Field<TextUnit>(refused, "_msg")._text);
+                Assert.Equal(new[] { 9003 }, server.User["friend_request"].AsArray().Select(n => (int)n));
+            }
         }
 
         // A won match: the result shows the score, the join and win rewards of the division, and the
