@@ -308,19 +308,15 @@ namespace GameServer
 		}
 
 		// TreatmentManager.FriendApplicateCoroutine (a log row's friend button, then its dialog's apply): {target_user_id,
-		// scene}. The request is kept in the user's list of the owners asked (User["friend_request"]); to a friend, or an
-		// owner asked before, it is refused. message, and update_state the row's state now.
+		// scene}. The request is kept as the result page's (Friend.cs, FriendApplicate); to a friend, or an owner asked
+		// before, or with the user's friends full, it is refused. message, and update_state the row's state now.
 		[Web("web/treatment/exe_friend_applicate.php")]
 		JsonObject ExeTreatmentFriendApplicate(Dictionary<string, string> req)
 		{
 			int user_id = int.Parse(req["target_user_id"]);
 			int state = FriendState(user_id);
-			if (state == 0)
-			{
-				if (!(User["friend_request"] is JsonArray)) User["friend_request"] = new JsonArray();
-				User["friend_request"].AsArray().Add(user_id);
-			}
-			string message = state == 0 ? "Friend request sent." : state == 1 ? "You are friends already." : "You asked this owner before.";
+			bool kept = state == 0 && FriendApplicate(user_id);
+			string message = kept ? "Friend request sent." : state == 1 ? "You are friends already." : state == 2 ? "You asked this owner before." : "Your friends are full.";
 			return new JsonObject { ["message"] = message, ["update_state"] = FriendState(user_id) };
 		}
 

@@ -1,5 +1,6 @@
 // Stand-in for the game's server: the friend requests (web/friend/...). The owners the user has asked to be friends are
-// kept in User["friend_request"], a list of their user ids; the user's friends are only counted (User["friend_num"]).
+// kept in User["friend_request"], a list of their user ids; the user's friends are counted (User["friend_num"]), those
+// the screens show are the treatment's owners marked friend (Facilities.cs).
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
 

@@ -1,8 +1,9 @@
 // Stand-in for the game's server: the friend match (exhibition 5001) of league2_select's exhibition mode: the list of
 // owners added by their ID (SubWnd_FriendMatchRegist), the friends' list (SubWnd_FriendMatchFriend), today's matches
 // (SubWnd_FriendMatchResult) and the list's changes sent on leaving (Main_League2Select.StartEndScene).
-// The owners an ID names are the other owners the rankings list (RoomMenu.cs, RankingRows: user id 2000 + k, "Owner"
-// k + 1, level 10, 120 of them); the user has no friends here (friend_num). The user's list is kept in
+// The owners an ID names are the user's friends (the treatment's owners marked friend, Facilities.cs) and the other
+// owners the rankings list (RoomMenu.cs, RankingRows: user id 2000 + k, "Owner" k + 1, level 10, 120 of them). The
+// user's list is kept in
 // User["friendmatch"]["regist"] (ids, in the order added), the matches played in User["friendmatch"]["results"].
 // Each request sends the list's changes made since the last one (update_id: "add" or "del", id, unix time; joined by
 // '|'), applied first.
@@ -35,16 +36,19 @@ namespace GameServer
 			return User["friendmatch"].AsObject();
 		}
 
-		// League2UserInfoData of the owner of that ID (null when no owner has it): the user's captain leads its team.
+		// League2UserInfoData of the owner of that ID (null when no owner has it): a friend (the treatment's owners,
+		// Facilities.cs) or a ranking's owner; the user's captain leads its team.
 		JsonObject FriendMatchOwner(int id)
 		{
 			int k = id - RankingOwnerId;
-			if (k < 0 || k >= RankingOwners) return null;
+			JsonNode friend = FriendState(id) == 1 ? User["treatment"]["owners"][id.ToString()] : null;
+			if (friend == null && (k < 0 || k >= RankingOwners)) return null;
 			JsonObject owner = League2UserInfo(false);
 			owner["owner_user_id"] = id;
-			owner["owner_lv"] = RankingOwnerLv;
-			owner["owner_name"] = "Owner" + (k + 1);
-			owner["owner_team_name"] = owner["owner_name"].DeepClone();
+			owner["owner_lv"] = friend != null ? int.Parse((string)friend["owner_lv"]) : RankingOwnerLv;
+			owner["owner_name"] = friend != null ? (string)friend["owner_name"] : "Owner" + (k + 1);
+			owner["owner_team_name"] = friend != null ? (string)friend["team_name"] : "Owner" + (k + 1);
+			if (friend != null) owner["owner_login_time"] = (string)friend["last_login"];
 			return owner;
 		}
 
@@ -85,7 +89,12 @@ namespace GameServer
 		JsonObject GetFriendmatchFriendData(Dictionary<string, string> req)
 		{
 			FriendMatch(req);
-			return new JsonObject { ["friendmatch_user_data"] = FriendMatchOwners(new int[0]) };
+			List<int> ids = new List<int>();
+			foreach (KeyValuePair<string, JsonNode> owner in User["treatment"]["owners"].AsObject())
+			{
+				if (FriendState(int.Parse(owner.Key)) == 1) ids.Add(int.Parse(owner.Key));
+			}
+			return new JsonObject { ["friendmatch_user_data"] = FriendMatchOwners(ids) };
 		}
 
 		// SubWnd_FriendMatchResult: today's matches, newest first (FriendMatchResultData), and their owners; no other
