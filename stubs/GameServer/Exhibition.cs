@@ -25,6 +25,7 @@ namespace GameServer
 				active[active.Count.ToString()] = ((int)m["exhibition_id"]).ToString();
 			}
 			reply["active_exhibition_data_m_id_ary"] = active;
+			AddTeamBtls(reply);
 			return reply;
 		}
 
@@ -55,7 +56,7 @@ namespace GameServer
 		// AI level + n - 1, led by the user's n-th player.
 		JsonObject ExhibitionTarget(int exhibition_id, int n)
 		{
-			JsonObject ex_m = MasterRowOf("db/exhibition_data_m.json", "exhibition_id", exhibition_id);
+			JsonObject ex_m = ExhibitionRow(exhibition_id);
 			List<JsonObject> charas = new List<JsonObject>();
 			foreach (KeyValuePair<string, JsonNode> c in User["boot"]["chara_data"].AsObject())
 			{

@@ -104,7 +104,7 @@ namespace GameServer
 				}
 			}
 			// The user's items with it: the skip dialog counts its tickets.
-			return WithItems(new JsonObject
+			return AddLeagueEvents(WithItems(new JsonObject
 			{
 				["active_league_data_id_ary"] = active,
 				["active_exhibition_data_m_id_ary"] = new JsonObject(),
@@ -114,7 +114,7 @@ namespace GameServer
 				["league_division_play_data_i_ary"] = league2["plays"] is JsonObject ? league2["plays"].DeepClone() : new JsonObject(),
 				["adv_data_ary"] = new JsonObject(),
 				["game_first_win_flg"] = 0,
-			});
+			}));
 		}
 
 		// SubWnd_RentalSelect: one rental player on offer, the user's first player lent by another owner.
@@ -240,9 +240,9 @@ namespace GameServer
 			JsonObject league2 = League2();
 			// An exhibition's match (league_type 1) takes its use_act from the exhibition's master row.
 			bool exhibition = req["league_type"] == "1";
-			JsonObject div_m = exhibition ? MasterRowOf("db/exhibition_data_m.json", "exhibition_id", int.Parse(req["exhibition_id"]))
+			JsonObject div_m = exhibition ? ExhibitionRow(int.Parse(req["exhibition_id"]))
 				: MasterRow("db/league2_division_data_m.json", int.Parse(req["league_id"]), int.Parse(req["division_id"]));
-			int use_act = !exhibition && (int)league2["divisions"][(int)div_m["league_id"] + "-" + (int)div_m["division_id"]]["now_division_cnt"] >= (int)div_m["max_games"] - 1 ? 0 : (int)div_m["use_act"];
+			int use_act = !exhibition && (int)league2["divisions"][(int)div_m["league_id"] + "-" + (int)div_m["division_id"]]["now_division_cnt"] >= (int)div_m["max_games"] - 1 ? 0 : UseAct(div_m);
 			if (req.ContainsKey("is_double_try") && req["is_double_try"] == "1")
 			{
 				use_act *= 2;
@@ -358,7 +358,7 @@ namespace GameServer
 			// the user's row of that exhibition (Exhibition.cs).
 			int exhibition_id = league2["exhibition_id"] == null ? 0 : (int)league2["exhibition_id"];
 			bool exhibition = exhibition_id != 0;
-			JsonObject div_m = exhibition ? MasterRowOf("db/exhibition_data_m.json", "exhibition_id", exhibition_id) : MasterRow("db/league2_division_data_m.json", league_id, division_id);
+			JsonObject div_m = exhibition ? ExhibitionRow(exhibition_id) : MasterRow("db/league2_division_data_m.json", league_id, division_id);
 			JsonObject reward_m = exhibition ? MasterRowOf("db/exhibition_reward_data_m.json", "exhibition_id", exhibition_id) : MasterRow("db/league2_reward_data_m.json", league_id, division_id);
 			JsonObject row = exhibition ? ExhibitionDivision(exhibition_id) : league2["divisions"][league_id + "-" + division_id].AsObject();
 			string man_id = exhibition ? string.Format("01{0:D4}0000", exhibition_id) : null;
@@ -410,6 +410,7 @@ namespace GameServer
 				}
 				User["user"]["gold"] = gold_before + gold;
 				league2["last_result"] = CountResultExp(match, div_m);
+				CountLeagueEvent(exhibition_id, league_id, result, point, start);
 			}
 			else
 			{
@@ -480,6 +481,7 @@ namespace GameServer
 				["user_data2"] = UserDataStr(),
 			};
 			if (exhibition) reply["exhibition_data"] = div_m.DeepClone();
+			AddLeagueEventResult(reply);
 			return reply;
 		}
 

@@ -62,7 +62,7 @@ namespace GameServer
 			JsonObject my_deck = start == null || !start.ContainsKey("node_list") ? LeagueDeck((int)User["user"]["user_id"], 0) : LineUp(start);
 			// An exhibition's match: its man id (type 01), AI, stamina rates, commentators and ground from its master row.
 			JsonObject ex_m = User["league2"] == null || User["league2"]["exhibition_id"] == null ? null
-				: MasterRowOf("db/exhibition_data_m.json", "exhibition_id", (int)User["league2"]["exhibition_id"]);
+				: ExhibitionRow((int)User["league2"]["exhibition_id"]);
 			string man_id = ex_m == null ? LeagueManId : string.Format("01{0:D4}0000", (int)ex_m["exhibition_id"]);
 			// Its opponent: the NPC, or the exhibition's opponent exe_start_league kept (target_id), as the result names it.
 			JsonObject target = ex_m == null ? League2UserInfo(true) : ExhibitionTarget((int)ex_m["exhibition_id"], (int)User["league2"]["target_id"] % 10);

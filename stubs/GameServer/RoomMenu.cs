@@ -401,26 +401,33 @@ namespace GameServer
 		}
 
 		// RankingEvent.InitLoad / InitCreate: record_num, event_ids, now_event_ids_no, record_datas, my_data,
-		// total_record_num, event_banner_data, date, jump_data, event_name.
+		// total_record_num, event_banner_data, date, jump_data, event_name. The events of event_data_m, the one asked
+		// (event_id) or the first; the user's row by its event points (EventLeague.cs).
 		[Web("web/ranking_event/get_ranking_event_init.php")]
 		JsonObject GetRankingEventInit(Dictionary<string, string> req)
 		{
 			RankingRequests.Add(req);
+			JsonObject ids = new JsonObject();
+			foreach (JsonObject m in MasterRows("db/event_data_m.json")) ids[ids.Count.ToString()] = m["event_id"].DeepClone();
+			int event_id = req.ContainsKey("event_id") ? int.Parse(req["event_id"]) : (int)ids["0"];
+			JsonObject own = OwnEventRow(event_id);
+			JsonObject my_data = own == null ? new JsonObject() : own.DeepClone().AsObject();
+			if (own != null) my_data["ranking_no"] = RankingOwnRank(own, "point");
 			return new JsonObject
 			{
 				["record_num"] = 20,
-				["event_ids"] = new JsonObject { ["0"] = 1 },
+				["event_ids"] = ids,
 				["now_event_ids_no"] = 0,
-				["record_datas"] = RankingRows(req, "point", null),
-				["my_data"] = new JsonObject(),
-				["total_record_num"] = 120,
+				["record_datas"] = RankingRows(req, "point", own),
+				["my_data"] = my_data,
+				["total_record_num"] = RankingTotal(own),
 				["event_banner_data"] = new JsonObject
 				{
 					["open"] = new JsonObject { ["banner_img"] = "0001.png" }, ["result"] = new JsonObject(), ["teaser"] = new JsonObject(),
 				},
 				["date"] = Period(),
 				["jump_data"] = new JsonObject(),
-				["event_name"] = "イベント",
+				["event_name"] = (string)MasterRowOf("db/event_data_m.json", "event_id", event_id)["name"],
 			};
 		}
 
@@ -619,8 +626,19 @@ namespace GameServer
 		JsonObject GetRankingTeamBtl(Dictionary<string, string> req)
 		{
 			RankingRequests.Add(req);
+			// The team battles of team_btl_data_m, the one asked (exhibition_id) or the first; the user's row by its
+			// points there (TeamBtl.cs).
+			JsonObject ids = new JsonObject();
+			foreach (JsonObject m in MasterRows("db/team_btl_data_m.json")) ids[ids.Count.ToString()] = m["exhibition_id"].DeepClone();
+			JsonObject team_btl_m = ExhibitionRow(req.ContainsKey("exhibition_id") ? int.Parse(req["exhibition_id"]) : (int)ids["0"]);
+			int point = (int)TeamBtlUser((int)team_btl_m["exhibition_id"])["team_btl_point"];
+			JsonObject own = point == 0 ? null : new JsonObject
+			{
+				["user_id"] = User["user"]["user_id"].DeepClone(), ["point"] = point, ["owner_name"] = User["user"]["owner_name"].DeepClone(),
+				["rental_chara_id"] = 0, ["rental_chara_pose"] = null, ["rental_chara_costume"] = null, ["rank"] = null, ["team_name"] = null,
+			};
 			// A row's owner rank and team are given once the battle has a result: none yet.
-			JsonObject rows = RankingRows(req, "point", null);
+			JsonObject rows = RankingRows(req, "point", own);
 			foreach (KeyValuePair<string, JsonNode> row in rows)
 			{
 				row.Value["rank"] = null;
@@ -629,16 +647,17 @@ namespace GameServer
 			return new JsonObject
 			{
 				["record_num"] = 20,
-				["exhibition_ids"] = new JsonObject { ["0"] = 1 },
+				["exhibition_ids"] = ids,
 				["now_exhibition_ids_no"] = 0,
 				["record_datas"] = rows,
-				["my_data"] = new JsonObject(),
-				["total_record_num"] = 120,
+				["my_data"] = own ?? new JsonObject(),
+				["my_ranking_no"] = RankingOwnRank(own, "point"),
+				["total_record_num"] = RankingTotal(own),
 				["date"] = Period(),
 				["jump_data"] = new JsonObject(),
 				["team_data"] = new JsonObject
 				{
-					["team1"] = new JsonObject { ["team_name"] = "赤組" }, ["team2"] = new JsonObject { ["team_name"] = "白組" },
+					["team1"] = new JsonObject { ["team_name"] = team_btl_m["team1_name"].DeepClone() }, ["team2"] = new JsonObject { ["team_name"] = team_btl_m["team2_name"].DeepClone() },
 				},
 			};
 		}
