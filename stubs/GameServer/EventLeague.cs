@@ -126,6 +126,19 @@ namespace GameServer
 			}
 		}
 
+		// A match's battle points (or those a pick adds) counted into its stage (the match's division) and the event's
+		// total; the stage's best is the match's if higher.
+		void CountBattlePoint(JsonObject ev, int add, int point)
+		{
+			string stage = User["league2"]["division_id"].ToString();
+			JsonObject kept = ev["stages"][stage] as JsonObject ?? new JsonObject { ["max_point"] = 0, ["total_point"] = 0 };
+			kept["best_record_flg"] = point > (int)kept["max_point"] ? 1 : 0;
+			kept["max_point"] = Math.Max(point, (int)kept["max_point"]);
+			kept["total_point"] = (int)kept["total_point"] + add;
+			ev["stages"][stage] = kept;
+			ev["battle_point"] = (int)ev["battle_point"] + add;
+		}
+
 		// get_league_result_data, once a match: a team battle's points (TeamBtl.cs), or the score attack's counts of an
 		// event league's match: its battle points (the result's points), the stage's best and sum, the event points
 		// they bring; after a win in a type-5 event, the pick is offered (select_index -1 until picked).
@@ -136,14 +149,8 @@ namespace GameServer
 			JsonObject event_m = exhibition_id != 0 ? null : LeagueEvent(league_id);
 			if (event_m == null || !IsScoreAttack(event_m)) return;
 			int event_id = (int)event_m["event_id"];
-			int stage = (int)User["league2"]["division_id"];
 			JsonObject ev = EventUser(event_id);
-			JsonObject kept = ev["stages"][stage.ToString()] as JsonObject ?? new JsonObject { ["max_point"] = 0, ["total_point"] = 0 };
-			kept["best_record_flg"] = point > (int)kept["max_point"] ? 1 : 0;
-			kept["max_point"] = Math.Max(point, (int)kept["max_point"]);
-			kept["total_point"] = (int)kept["total_point"] + point;
-			ev["stages"][stage.ToString()] = kept;
-			ev["battle_point"] = (int)ev["battle_point"] + point;
+			CountBattlePoint(ev, point, point);
 			int base_point = CnvEventPoint(event_id, point);
 			bool pick = (int)event_m["event_type"] == EventTypeArche && (result == ResultWin || result == ResultPkWin);
 			last["event"] = new JsonObject
@@ -195,8 +202,8 @@ namespace GameServer
 		}
 
 		// Item_Event_Type5_Effect2: the panel picked after a type-5 win; its multiplier on the match's battle points
-		// gives the event points (conversion table) in place of those counted before the pick. A match picked once
-		// keeps its pick. Its result again (result_data_i) and the rewards the match reached.
+		// gives its battle points and the event points they bring (conversion table) in place of those counted before the
+		// pick. A match picked once keeps its pick. Its result again (result_data_i) and the rewards the match reached.
 		[Web("web/league2/exe_result_event_type5_select.php")]
 		JsonObject ExeResultEventType5Select(Dictionary<string, string> req)
 		{
@@ -209,6 +216,7 @@ namespace GameServer
 				int event_point = CnvEventPoint((int)ev["event_id"], after);
 				ev["select_index"] = select;
 				ev["after_point"] = after;
+				CountBattlePoint(EventUser((int)ev["event_id"]), after - (int)ev["battle_point"], after);
 				AddEventPoint(EventUser((int)ev["event_id"]), ev, event_point - (int)ev["event_point"]);
 				ev["event_point"] = event_point;
 				result = GetLeagueResultData(req);
