@@ -25,7 +25,7 @@ namespace Game.Tests
             Engine.Run(1);
             RunUntil(() => Application.loadedLevelName == "league2_select" && NewPlayer.Started() && Find<Exhibition2SymbolOne>() != null);
             Main_League2Select root = Find<Main_League2Select>();
-            Assert.Equal(new[] { 1001, 1002 }, root.GetExhibitionDataMList().Select(m => m._exhibition_id));
+            Assert.Equal(new[] { 1001, 1002 }, root.GetExhibitionDataMList().Select(m => m._exhibition_id).Take(2));
             Tap(Find<Exhibition2SymbolOne>(), "league_symbol");
             Exhibition2One opponent = null;
             RunUntil(() => Active(root) is SubWnd_ExhibitionTop && (opponent = Find<Exhibition2One>()) != null);
@@ -54,6 +54,71 @@ namespace Game.Tests
             Assert.Equal(exhibition._reward_g_base * 2, Common.GetCalcSum(result.GetRewardGoldAry()));
             Assert.Contains(result.GetRewardItemAllList(), r => r._type == ObjectManager.OBJ_TYPE.G && r._num == 300);   // the win's reward
             Assert.Equal(1, Find<Main_League2Result>().GetDivisionDataI()._total_win);
+        }
+
+        // The team battles: 6002, in its entry phase, takes the team picked, then its symbol shows the team and takes no
+        // second pick; 6001, in its battle phase with the user in team 1 (the seed), plays its match, and the result's team
+        // battle window shows its points: the row's 30 for a win and the bonus (team_btl_chara_sp_data_m) of Aoi, a starter.
+        [Fact]
+        public void TeamBattleTakesOnePickAndItsMatchBringsPoints()
+        {
+            GameServer.Server server = Boot();
+            LoadSelect();
+            FadeManager.Instance.LoadLevel("league2_select%1");
+            Engine.Run(1);
+            RunUntil(() => Application.loadedLevelName == "league2_select" && NewPlayer.Started() && Find<Exhibition2SymbolOne>() != null);
+            Main_League2Select root = Find<Main_League2Select>();
+            int picks = 0;
+            var pick = server.Handlers["web/league2/exe_team_btl_select_team.php"];
+            server.Handlers["web/league2/exe_team_btl_select_team.php"] = req => { picks++; return pick(req); };
+            Tap(Focus(root, 6002), "league_symbol");
+            SubWnd_TeamBtlTeamSelect select = null;
+            RunUntil(() => (select = Active(root) as SubWnd_TeamBtlTeamSelect) != null);
+            Tap(select, "team_2");
+            Tap(select, "btn_yes");
+            GameObject team = null;
+            RunUntil(() => Active(root) is SubWnd_ExhibitionSelect && (team = Shown(Find<Exhibition2SymbolOne>().transform, "_dytext_team_name")) != null);
+            Assert.Equal("所属:Moon", team.GetComponent<TextUnit>()._text);
+            Tap(Find<Exhibition2SymbolOne>(), "league_symbol");
+            Engine.Run(60);
+            Assert.True(Active(root) is SubWnd_ExhibitionSelect);
+            server.Handlers["web/league2/exe_team_btl_select_team.php"] = pick;
+            Assert.Equal(1, picks);
+
+            Tap(Focus(root, 6001), "league_symbol");
+            RunUntil(() => Active(root) is SubWnd_TeamEdit);
+            Tap(root.GetSubWndClass<SubWnd_TeamEdit>(), "btn_submit");
+            RunUntil(() => Active(root) is SubWnd_GameStarting);
+            Tap(root.GetSubWndClass<SubWnd_GameStarting>(), "btn_gamestart");
+            CaptainStarts(root.GetSubWndClass<SubWnd_GameStarting>());
+            server.User["league2_match"]["result"] = "1";
+            server.User["league2_match"]["score"] = "1-0";
+            Application.LoadLevel("league2_result");
+            Engine.Run(1);
+            RunUntil(() => Application.loadedLevelName == "league2_result" && NewPlayer.Started());
+            Main_League2Result result = Find<Main_League2Result>();
+            Input.Tap(TapThrough(result, "GameEndSet 1", "btn_next"));
+            Input.Tap(TapThrough(result, "CharaConfirmSet", "btn_next"));
+            GameObject window = null;
+            RunUntil(() => (window = Shown(result.transform, "TeamBtl_result")) != null);
+            Assert.Equal("Red", Shown(window.transform, "_dytext_team_name").GetComponent<TextUnit>()._text);
+            Assert.Equal("30", Shown(window.transform, "_dytext_base").GetComponent<TextUnit>()._text);
+            Assert.Equal("80", Shown(window.transform, "_dytext_event_point").GetComponent<TextUnit>()._text);
+            // The device's exhibition back to the first, which the other tests start from.
+            GameLib.GameMgr.GetInstance().Loacl_data._select_exhibition_id = 1001;
+        }
+
+        // The exhibition select's symbols one at a time (its right arrow) until the exhibition's shows.
+        static Exhibition2SymbolOne Focus(Main_League2Select root, int exhibition_id)
+        {
+            RunUntil(() =>
+            {
+                if (Find<Exhibition2SymbolOne>().GetExhibitionDataM()._exhibition_id == exhibition_id) return true;
+                Input.Tap(root.transform.Find("Exhivition Select/SymbolList/Symbol Camera/Interface/Csr/Csr_R/arrow").gameObject);
+                Engine.Run(60);
+                return false;
+            });
+            return Find<Exhibition2SymbolOne>();
         }
 
         // The refill window of league select: it shows the hearts held, and its OK buys the missing stamina at the

@@ -109,7 +109,7 @@ namespace Game.Tests
         }
 
         // Taps the result screen where it takes a tap (which skips or ends an animation) until the page's button shows.
-        static GameObject TapThrough(Main_League2Result root, string page, string button)
+        internal static GameObject TapThrough(Main_League2Result root, string page, string button)
         {
             GameObject shown = null;
             RunUntil(() =>
@@ -123,10 +123,11 @@ namespace Game.Tests
             return shown;
         }
 
-        // From a division's row to the line-up screen: its challenge, the confirm's start, the first rental player, the deck.
-        internal static SubWnd_GameStarting ToGameStarting(Main_League2Select root)
+        // From a division's row (league 1's first, or the league's given) to the line-up screen: its challenge, the confirm's
+        // start, the first rental player, the deck.
+        internal static SubWnd_GameStarting ToGameStarting(Main_League2Select root, int league_id = 1)
         {
-            Tap(Array.Find(UnityEngine.Object.FindObjectsOfType<League2DivisionOne>(), r => r.GetDivisionDataM() == root.GetDivisionDataM(1, 1)), "btn_challenge");
+            Tap(Array.Find(UnityEngine.Object.FindObjectsOfType<League2DivisionOne>(), r => r.GetDivisionDataM() == root.GetDivisionDataM(league_id, 1)), "btn_challenge");
             RunUntil(() => Active(root) is SubWnd_DivisionConfirm);
             Tap(root.GetSubWndClass<SubWnd_DivisionConfirm>(), "btn_game_start");
             League2RentalOne rental = null;
@@ -380,6 +381,69 @@ namespace Game.Tests
             };
         }
 
+
+        // The event league (league 2, for event_data_m's type-5 event): after a won match the result offers five panels,
+        // and the one picked (x3) multiplies the match's battle points (the stage's 10 for a win): its event point window
+        // shows the event points 30 bring (event_point_cnv_data_m: 50) over those of 10 (30), and the stage's confirm the
+        // score attack's best and sum, 30.
+        [Fact]
+        public void EventLeagueWinPicksAPanelThatMultipliesItsPoints()
+        {
+            GameServer.Server server = Boot();
+            try
+            {
+                SubWnd_GameStarting starting = ToGameStarting(ToEventLeague(LoadSelect()), 2);
+                Tap(starting, "btn_gamestart");
+                CaptainStarts(starting);
+                server.User["league2_match"]["result"] = "1";
+                server.User["league2_match"]["score"] = "1-0";
+                Application.LoadLevel("league2_result");
+                Engine.Run(1);
+                RunUntil(() => Application.loadedLevelName == "league2_result" && Started());
+                Main_League2Result result = Find<Main_League2Result>();
+                Input.Tap(TapThrough(result, "GameEndSet 1", "btn_next"));
+                Input.Tap(TapThrough(result, "CharaConfirmSet", "btn_next"));
+                GameObject panel = null;
+                RunUntil(() => Shown(result.transform, "introduction") != null && (panel = Shown(result.transform, "select_4")) != null);
+                Input.Tap(panel);
+                // The pick's animation, then the conversion table: each ends at a tap.
+                GameObject window = null;
+                RunUntil(() =>
+                {
+                    GameObject tap = Shown(result.transform, "tap_collider") ?? Shown(result.transform, "touch_mask");
+                    if (tap != null) Input.Tap(tap);
+                    return (window = Shown(result.transform, "Event_result")) != null;
+                });
+                Assert.Equal("50", Shown(window.transform, "_dytext_event_point").GetComponent<TextUnit>()._text);
+                Assert.Equal("30", Shown(window.transform, "_dytext_base").GetComponent<TextUnit>()._text);
+                Assert.Equal("+200%", Shown(window.transform, "_dytext_all").GetComponent<TextUnit>()._text);
+
+                Main_League2Select root = ToEventLeague(LoadSelect());
+                Tap(Array.Find(UnityEngine.Object.FindObjectsOfType<League2DivisionOne>(), r => r.GetDivisionDataM() == root.GetDivisionDataM(2, 1)), "btn_challenge");
+                GameObject arche = null;
+                RunUntil(() => (arche = Shown(root.GetSubWndClass<SubWnd_DivisionConfirm>().transform, "_if_arche")) != null);
+                Assert.Equal("30", Shown(arche.transform, "_dytext_highest").GetComponent<TextUnit>()._text);
+                Assert.Equal("30", Shown(arche.transform, "_dytext_amount").GetComponent<TextUnit>()._text);
+            }
+            finally
+            {
+                // The device's league back to league 1, which the other tests start from.
+                GameLib.GameMgr.GetInstance().Loacl_data._select_league_id = 1;
+            }
+        }
+
+        // The league select's symbols one at a time (its right arrow) until league 2's shows.
+        static Main_League2Select ToEventLeague(Main_League2Select root)
+        {
+            RunUntil(() =>
+            {
+                if (Array.Exists(UnityEngine.Object.FindObjectsOfType<League2DivisionOne>(), r => r.GetDivisionDataM() == root.GetDivisionDataM(2, 1))) return true;
+                Input.Tap(root.transform.Find("League2Select/Scroll Camera/Interface/Csr/Csr_R/arrow").gameObject);
+                Engine.Run(60);
+                return false;
+            });
+            return root;
+        }
 
         // A reply with an error code: the game's error panel opens with the server's message.
         [Fact]
