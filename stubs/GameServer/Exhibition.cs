@@ -1,6 +1,6 @@
 // Stand-in for the game's server: the exhibition's paths of league2_select (its exhibition mode, league2_select%1).
 // The exhibitions open are the rows of db/exhibition_data_m (the client reads them and their rewards,
-// db/exhibition_reward_data_m, itself); each offers NPC opponents made from the master's AI level and the user's
+// db/exhibition_reward_data_m, itself), then the team battles of db/team_btl_data_m (TeamBtl.cs); each offers NPC opponents made from the master's AI level and the user's
 // players. The exhibition picked for a match is kept in User["league2"]["exhibition_id"] (the match and its result
 // are League.cs's and League2Match.cs's, read from the exhibition's master row), and the user's counts per
 // exhibition in User["league2"]["exhibitions"] (League2DivisionDataI's fields, league_type 1).

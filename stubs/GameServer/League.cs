@@ -103,7 +103,7 @@ namespace GameServer
 					reached[d.Key] = d.Value.DeepClone();
 				}
 			}
-			// The user's items with it: the skip dialog counts its tickets.
+			// The user's items with it: the skip dialog counts its tickets; and the events (EventLeague.cs).
 			return AddLeagueEvents(WithItems(new JsonObject
 			{
 				["active_league_data_id_ary"] = active,
@@ -238,7 +238,7 @@ namespace GameServer
 		JsonObject ExeStartLeague(Dictionary<string, string> req)
 		{
 			JsonObject league2 = League2();
-			// An exhibition's match (league_type 1) takes its use_act from the exhibition's master row.
+			// An exhibition's match (league_type 1) takes its use_act from the exhibition's master row (UseAct).
 			bool exhibition = req["league_type"] == "1";
 			JsonObject div_m = exhibition ? ExhibitionRow(int.Parse(req["exhibition_id"]))
 				: MasterRow("db/league2_division_data_m.json", int.Parse(req["league_id"]), int.Parse(req["division_id"]));
@@ -346,7 +346,8 @@ namespace GameServer
 		// promote_point), the match added to the division's count and plays, gold from the reward base (doubled on a
 		// full win), the owner's and the players' exp (reward_owner_exp_base, reward_chara_exp_base, levels from
 		// the grow masters), the MVP (most goals, then fans), rental points when a rental player played; rewards from
-		// the reward master (join always, win on a win, the play mode's).
+		// the reward master (join always, win on a win, the play mode's); a team battle's or an event's parts
+		// (EventLeague.cs).
 		[Web("web/league2/get_league_result_data.php")]
 		JsonObject GetLeagueResultData(Dictionary<string, string> req)
 		{

@@ -17,7 +17,7 @@ namespace GameServer
 		// TeamSelectManager.onGetPHPResponse: "team_edit_res" is tab-separated, field 1 the released
 		// formation ids ("1,4,7"): those of the release master whose owner level the user has reached;
 		// "team_btl_data" (TeamBtlData: "i" the user's, "w" the world's rows, '|'-separated)
-		// is read on the way in (none running here).
+		// is read on the way in (sent empty: the team battles' rows go with the exhibitions, TeamBtl.cs).
 		[Web("web/deck/get_deck_data.php")]
 		JsonObject GetDeckData(Dictionary<string, string> req)
 		{
