@@ -162,8 +162,8 @@ namespace GameServer
 		}
 
 		// The result's event parts: a team battle's points (result_etc_data's team_btl_info_data); an event league's
-		// score attack counts, its event points (reward_event_special, a point node: battle points, event points before
-		// and after the pick, the pick's % up), the pick (result_etc_data's event_type5_data), the conversion table and
+		// score attack counts, its event points (reward_event_special, a point node: EventSpecialNode's version 3,
+		// TYPE_POINT 1, battle points, event points before and after the pick, the pick's % up), the pick (result_etc_data's event_type5_data), the conversion table and
 		// the rewards the match reached.
 		void AddLeagueEventResult(JsonObject reply)
 		{
