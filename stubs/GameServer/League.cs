@@ -103,8 +103,8 @@ namespace GameServer
 					reached[d.Key] = d.Value.DeepClone();
 				}
 			}
-			// The user's items with it: the skip dialog counts its tickets.
-			return WithItems(new JsonObject
+			// The user's items with it: the skip dialog counts its tickets; and the events (EventLeague.cs).
+			return AddLeagueEvents(WithItems(new JsonObject
 			{
 				["active_league_data_id_ary"] = active,
 				["active_exhibition_data_m_id_ary"] = new JsonObject(),
@@ -114,7 +114,7 @@ namespace GameServer
 				["league_division_play_data_i_ary"] = league2["plays"] is JsonObject ? league2["plays"].DeepClone() : new JsonObject(),
 				["adv_data_ary"] = new JsonObject(),
 				["game_first_win_flg"] = 0,
-			});
+			}));
 		}
 
 		// Main_League2Select.tmp_DivisionChangeMsg: another division of the league is challenged, so the league's run
@@ -283,11 +283,11 @@ namespace GameServer
 		JsonObject ExeStartLeague(Dictionary<string, string> req)
 		{
 			JsonObject league2 = League2();
-			// An exhibition's match (league_type 1) takes its use_act from the exhibition's master row.
+			// An exhibition's match (league_type 1) takes its use_act from the exhibition's master row (UseAct).
 			bool exhibition = req["league_type"] == "1";
-			JsonObject div_m = exhibition ? MasterRowOf("db/exhibition_data_m.json", "exhibition_id", int.Parse(req["exhibition_id"]))
+			JsonObject div_m = exhibition ? ExhibitionRow(int.Parse(req["exhibition_id"]))
 				: MasterRow("db/league2_division_data_m.json", int.Parse(req["league_id"]), int.Parse(req["division_id"]));
-			int use_act = !exhibition && (int)league2["divisions"][(int)div_m["league_id"] + "-" + (int)div_m["division_id"]]["now_division_cnt"] >= (int)div_m["max_games"] - 1 ? 0 : (int)div_m["use_act"];
+			int use_act = !exhibition && (int)league2["divisions"][(int)div_m["league_id"] + "-" + (int)div_m["division_id"]]["now_division_cnt"] >= (int)div_m["max_games"] - 1 ? 0 : UseAct(div_m);
 			if (req.ContainsKey("is_double_try") && req["is_double_try"] == "1")
 			{
 				use_act *= 2;
@@ -391,7 +391,8 @@ namespace GameServer
 		// promote_point), the match added to the division's count and plays, gold from the reward base (doubled on a
 		// full win), the owner's and the players' exp (reward_owner_exp_base, reward_chara_exp_base, levels from
 		// the grow masters), the MVP (most goals, then fans), rental points when a rental player played; rewards from
-		// the reward master (join always, win on a win, the play mode's).
+		// the reward master (join always, win on a win, the play mode's); a team battle's or an event's parts
+		// (EventLeague.cs).
 		[Web("web/league2/get_league_result_data.php")]
 		JsonObject GetLeagueResultData(Dictionary<string, string> req)
 		{
@@ -403,7 +404,7 @@ namespace GameServer
 			// the user's row of that exhibition (Exhibition.cs).
 			int exhibition_id = league2["exhibition_id"] == null ? 0 : (int)league2["exhibition_id"];
 			bool exhibition = exhibition_id != 0;
-			JsonObject div_m = exhibition ? MasterRowOf("db/exhibition_data_m.json", "exhibition_id", exhibition_id) : MasterRow("db/league2_division_data_m.json", league_id, division_id);
+			JsonObject div_m = exhibition ? ExhibitionRow(exhibition_id) : MasterRow("db/league2_division_data_m.json", league_id, division_id);
 			JsonObject reward_m = exhibition ? MasterRowOf("db/exhibition_reward_data_m.json", "exhibition_id", exhibition_id) : MasterRow("db/league2_reward_data_m.json", league_id, division_id);
 			JsonObject row = exhibition ? ExhibitionDivision(exhibition_id) : league2["divisions"][league_id + "-" + division_id].AsObject();
 			string man_id = exhibition ? string.Format("01{0:D4}0000", exhibition_id) : null;
@@ -457,6 +458,7 @@ namespace GameServer
 				league2["last_result"] = CountResultExp(match, div_m);
 				if (exhibition_id == FriendMatchId) FriendMatchCount(target, score, PkScore(match));
 				if (IsDragonLeague(exhibition_id)) DragonLeagueCount(point);
+				CountLeagueEvent(exhibition_id, league_id, result, point, start);
 			}
 			else
 			{
@@ -528,6 +530,7 @@ namespace GameServer
 			};
 			if (exhibition) reply["exhibition_data"] = div_m.DeepClone();
 			if (IsDragonLeague(exhibition_id)) reply["dragon_league_result_data"] = DragonLeagueResult();
+			AddLeagueEventResult(reply);
 			return reply;
 		}
 
