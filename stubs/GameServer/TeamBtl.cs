@@ -104,7 +104,7 @@ namespace GameServer
 			{
 				int man_id = (int)n["chara_man_id"];
 				if ((int)n["deck_index"] > 10 || man_id <= 0) continue;
-				JsonObject chara = (int)n["owner_id_type"] == 1 ? RentalChara() : User["boot"]["chara_data"][man_id.ToString()].AsObject();
+				JsonObject chara = (int)n["owner_id_type"] == 1 ? RentalChara((int)n["owner_user_id"]) : User["boot"]["chara_data"][man_id.ToString()].AsObject();
 				string pose_costume = ((int)chara["pose"]).ToString("D2") + ((int)chara["costume"]).ToString("D2");
 				foreach (JsonObject sp in MasterRows("db/team_btl_chara_sp_data_m.json"))
 				{

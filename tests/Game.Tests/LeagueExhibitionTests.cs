@@ -170,7 +170,7 @@ namespace Game.Tests
 
         // The team battles: 6002, in its entry phase, takes the team picked, then its symbol shows the team and takes no
         // second pick; 6001, in its battle phase with the user in team 1 (the seed), plays its match, and the result's team
-        // battle window shows its points: the row's 30 for a win and the bonus (team_btl_chara_sp_data_m) of Aoi, a starter.
+        // battle window shows its points: the row's 30 for a win and the bonus (team_btl_chara_sp_data_m) of Beni, a starter.
         [Fact]
         public void TeamBattleTakesOnePickAndItsMatchBringsPoints()
         {
@@ -212,7 +212,7 @@ namespace Game.Tests
             RunUntil(() => (window = Shown(result.transform, "TeamBtl_result")) != null);
             Assert.Equal("Red", Shown(window.transform, "_dytext_team_name").GetComponent<TextUnit>()._text);
             Assert.Equal("30", Shown(window.transform, "_dytext_base").GetComponent<TextUnit>()._text);
-            Assert.Equal("80", Shown(window.transform, "_dytext_event_point").GetComponent<TextUnit>()._text);
+            Assert.Equal("90", Shown(window.transform, "_dytext_event_point").GetComponent<TextUnit>()._text);
             // The device's exhibition back to the first, which the other tests start from.
             GameLib.GameMgr.GetInstance().Loacl_data._select_exhibition_id = 1001;
         }
