@@ -134,24 +134,35 @@ namespace GameServer
 		// An injured character ("injury" above 0) heals at its injury_time; one seeded without a time was hurt just
 		// before the server started and heals "injury" hours later (StdChara.GetInjuryTimeSec: an hour a step).
 		// Curing it now costs a heart (item 1) an hour left or part of one (TREATMENT_TOKEN_BASE_TIME, 3600 s).
+		// Injured: whether it still is (its time set, or its injury ended, as the server meets it).
+		bool Injured(JsonNode chara)
+		{
+			if ((int)chara["injury"] == 0)
+			{
+				return false;
+			}
+			if (chara["injury_time"] == null)
+			{
+				chara["injury_time"] = DateTime.Now.AddHours((int)chara["injury"]).ToString(TimeFormat);
+			}
+			if (CureCost(chara) == 0)
+			{
+				chara["injury"] = 0;
+				chara["injury_time"] = null;
+				return false;
+			}
+			return true;
+		}
+
+		// The user's injured players as the treatment lists them.
 		JsonObject InjuredCharas()
 		{
 			JsonObject list = new JsonObject();
 			foreach (KeyValuePair<string, JsonNode> entry in User["boot"]["chara_data"].AsObject())
 			{
 				JsonNode chara = entry.Value;
-				if ((int)chara["injury"] == 0)
+				if (!Injured(chara))
 				{
-					continue;
-				}
-				if (chara["injury_time"] == null)
-				{
-					chara["injury_time"] = DateTime.Now.AddHours((int)chara["injury"]).ToString(TimeFormat);
-				}
-				if (CureCost(chara) == 0)
-				{
-					chara["injury"] = 0;
-					chara["injury_time"] = null;
 					continue;
 				}
 				JsonObject row = new JsonObject { ["use_account_num"] = CureCost(chara), ["owner_name"] = User["user"]["owner_name"].DeepClone() };
@@ -182,18 +193,8 @@ namespace GameServer
 			{
 				JsonNode chara = entry.Value;
 				JsonNode owner = User["treatment"]["owners"][chara["user_id"].ToString()];
-				if ((int)chara["injury"] == 0 || (int)owner["friend"] != 1)
+				if ((int)owner["friend"] != 1 || !Injured(chara))
 				{
-					continue;
-				}
-				if (chara["injury_time"] == null)
-				{
-					chara["injury_time"] = DateTime.Now.AddHours((int)chara["injury"]).ToString(TimeFormat);
-				}
-				if (CureCost(chara) == 0)
-				{
-					chara["injury"] = 0;
-					chara["injury_time"] = null;
 					continue;
 				}
 				JsonObject row = chara.DeepClone().AsObject();

@@ -31,11 +31,7 @@ namespace Game.Tests
             RunUntil(() => Active(root) is SubWnd_ExhibitionTop && (opponent = Find<Exhibition2One>()) != null);
             string name = Shown(opponent.transform, "_dytext_owner_name").GetComponent<TextUnit>()._text;
             Tap(opponent, "btn_exivision_submit");
-            RunUntil(() => Active(root) is SubWnd_TeamEdit);
-            Tap(root.GetSubWndClass<SubWnd_TeamEdit>(), "btn_submit");
-            RunUntil(() => Active(root) is SubWnd_GameStarting);
-            Tap(root.GetSubWndClass<SubWnd_GameStarting>(), "btn_gamestart");
-            LeagueGame2.LeagueGame2 match = CaptainStarts(root.GetSubWndClass<SubWnd_GameStarting>());
+            LeagueGame2.LeagueGame2 match = DeckToMatch(root);
             Exhibition2DataM exhibition = root.GetExhibitionDataM(1001);
             Assert.Equal("0110010000", match.GetLeagueManId());
             Assert.Equal(name, match.GetTargetTeamName());
@@ -43,17 +39,33 @@ namespace Game.Tests
             Assert.Equal(UserData.GetTeamName().Substring(0, 3), match.transform.Find("_main_ui/Footer/Scoreboard/left/text_teamName").GetComponent<TextUnit>()._text);
             Assert.Equal(5 - exhibition._use_act, UserData.GetMotivationNow(false));
 
-            server.User["league2_match"]["result"] = "1";
-            server.User["league2_match"]["score"] = "2-0";
-            Application.LoadLevel("league2_result");
-            Engine.Run(1);
-            RunUntil(() => Application.loadedLevelName == "league2_result" && NewPlayer.Started());
+            WonToResult(server, "2-0");
             League2ResultDataI result = Find<Main_League2Result>().GetLeagueResultData();
             Assert.True(result.IsExhibition() && result.IsWinResult());
             Assert.Equal(name, Find<Main_League2Result>().GetTargetUserData().GetOwnerName());
             Assert.Equal(exhibition._reward_g_base * 2, Common.GetCalcSum(result.GetRewardGoldAry()));
             Assert.Contains(result.GetRewardItemAllList(), r => r._type == ObjectManager.OBJ_TYPE.G && r._num == 300);   // the win's reward
             Assert.Equal(1, Find<Main_League2Result>().GetDivisionDataI()._total_win);
+        }
+
+        // The deck window's submit, the line-up's start and the captain's word: the match.
+        static LeagueGame2.LeagueGame2 DeckToMatch(Main_League2Select root)
+        {
+            RunUntil(() => Active(root) is SubWnd_TeamEdit);
+            Tap(root.GetSubWndClass<SubWnd_TeamEdit>(), "btn_submit");
+            RunUntil(() => Active(root) is SubWnd_GameStarting);
+            Tap(root.GetSubWndClass<SubWnd_GameStarting>(), "btn_gamestart");
+            return CaptainStarts(root.GetSubWndClass<SubWnd_GameStarting>());
+        }
+
+        // The match won by that score, as the server counts it: its result screen.
+        static void WonToResult(GameServer.Server server, string score)
+        {
+            server.User["league2_match"]["result"] = "1";
+            server.User["league2_match"]["score"] = score;
+            Application.LoadLevel("league2_result");
+            Engine.Run(1);
+            RunUntil(() => Application.loadedLevelName == "league2_result" && NewPlayer.Started());
         }
 
         // The exhibition select (league2_select%1), its symbols shown.
@@ -110,17 +122,9 @@ namespace Game.Tests
             RunUntil(() => Shown(regist.transform, "btn_partner_decision") != null);
             Assert.Equal("Owner4", Text(regist.transform, "_dytext_owner_name"));
             Tap(regist, "btn_partner_decision");
-            RunUntil(() => Active(root) is SubWnd_TeamEdit);
-            Tap(root.GetSubWndClass<SubWnd_TeamEdit>(), "btn_submit");
-            RunUntil(() => Active(root) is SubWnd_GameStarting);
-            Tap(root.GetSubWndClass<SubWnd_GameStarting>(), "btn_gamestart");
-            Assert.Equal("Owner4", CaptainStarts(root.GetSubWndClass<SubWnd_GameStarting>()).GetTargetTeamName());
+            Assert.Equal("Owner4", DeckToMatch(root).GetTargetTeamName());
 
-            server.User["league2_match"]["result"] = "1";
-            server.User["league2_match"]["score"] = "2-1";
-            Application.LoadLevel("league2_result");
-            Engine.Run(1);
-            RunUntil(() => Application.loadedLevelName == "league2_result" && NewPlayer.Started());
+            WonToResult(server, "2-1");
             root = LoadExhibitions();
             TapSymbol(root, 5001);
             RunUntil(() => Active(root) is SubWnd_FriendMatchTop);
@@ -147,17 +151,9 @@ namespace Game.Tests
             SubWnd_DragonLeagueTop dragon = root.GetSubWndClass<SubWnd_DragonLeagueTop>();
             Assert.NotNull(Shown(dragon.transform, "_if_not_join"));
             Tap(dragon, "btn_game_start");
-            RunUntil(() => Active(root) is SubWnd_TeamEdit);
-            Tap(root.GetSubWndClass<SubWnd_TeamEdit>(), "btn_submit");
-            RunUntil(() => Active(root) is SubWnd_GameStarting);
-            Tap(root.GetSubWndClass<SubWnd_GameStarting>(), "btn_gamestart");
-            CaptainStarts(root.GetSubWndClass<SubWnd_GameStarting>());
+            DeckToMatch(root);
 
-            server.User["league2_match"]["result"] = "1";
-            server.User["league2_match"]["score"] = "1-0";
-            Application.LoadLevel("league2_result");
-            Engine.Run(1);
-            RunUntil(() => Application.loadedLevelName == "league2_result" && NewPlayer.Started());
+            WonToResult(server, "1-0");
             Assert.Equal(3, Find<Main_League2Result>().GetDragonLeagueResultData().GetLatestPoint());
             root = LoadExhibitions();
             TapSymbol(root, 4001);
@@ -195,16 +191,8 @@ namespace Game.Tests
             Assert.Equal(1, picks);
 
             TapSymbol(root, 6001);
-            RunUntil(() => Active(root) is SubWnd_TeamEdit);
-            Tap(root.GetSubWndClass<SubWnd_TeamEdit>(), "btn_submit");
-            RunUntil(() => Active(root) is SubWnd_GameStarting);
-            Tap(root.GetSubWndClass<SubWnd_GameStarting>(), "btn_gamestart");
-            CaptainStarts(root.GetSubWndClass<SubWnd_GameStarting>());
-            server.User["league2_match"]["result"] = "1";
-            server.User["league2_match"]["score"] = "1-0";
-            Application.LoadLevel("league2_result");
-            Engine.Run(1);
-            RunUntil(() => Application.loadedLevelName == "league2_result" && NewPlayer.Started());
+            DeckToMatch(root);
+            WonToResult(server, "1-0");
             Main_League2Result result = Find<Main_League2Result>();
             Input.Tap(TapThrough(result, "GameEndSet 1", "btn_next"));
             Input.Tap(TapThrough(result, "CharaConfirmSet", "btn_next"));
