@@ -76,6 +76,10 @@ namespace UnityEngine
         // mark and gauge for each of seven rarities).
         internal static readonly Dictionary<Type, int> Parts = new Dictionary<Type, int>();
 
+        // The fields whose arrays hold another number of parts in every scene (the start names them: a player icon's
+        // condition mark for each of six conditions): type -> field -> parts.
+        internal static readonly Dictionary<Type, Dictionary<string, int>> FieldParts = new Dictionary<Type, Dictionary<string, int>>();
+
         static bool MakesScript(Type t)
         {
             if (t.IsArray) t = t.GetElementType();
@@ -98,7 +102,8 @@ namespace UnityEngine
                 IList list = (IList)value;
                 if (list == null || (t.IsArray && list.Count == 0))
                 {
-                    int n = !Made(e) ? 0 : !t.IsArray ? 1 : Parts.ContainsKey(b.GetType()) ? Parts[b.GetType()] : ArrayParts;
+                    int n = !Made(e) ? 0 : !t.IsArray ? 1 : FieldParts.TryGetValue(b.GetType(), out var fields) && fields.TryGetValue(f.Name, out int k) ? k
+                        : Parts.ContainsKey(b.GetType()) ? Parts[b.GetType()] : ArrayParts;
                     list = t.IsArray ? Array.CreateInstance(e, n) : (IList)Activator.CreateInstance(t);
                     for (int i = 0; i < n; i++)
                         if (t.IsArray) list[i] = Blank(b, e, f.Name + i); else list.Add(Blank(b, e, f.Name + i));

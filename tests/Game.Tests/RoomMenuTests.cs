@@ -393,6 +393,8 @@ namespace Game.Tests
             // button, leaves them), then all the players again.
             string all = Listed();
             Assert.Equal(GameLib.GameMgr.GetInstance().GetCharaDataArray().Count, all.Split(',').Length);
+            // its rows' condition marks: silver (Fumi, 80) and gold (Gin, 95) too
+            Assert.True(RoomMenuTests.Part("ConditionManager/_list/_obj_parent/use_icon_obj(Clone)/_icon/_obj_condition4") != null && RoomMenuTests.Part("ConditionManager/_list/_obj_parent/use_icon_obj(Clone)/_icon/_obj_condition5") != null);
             Filter("_chara_filter_list1", "_chara_button");
             Assert.Equal("Dana,Jun,Kei,Luna,Nao,Olga", Listed());
             Filter("_chara_filter_list4", "_chara_button");
