@@ -253,6 +253,9 @@ namespace Game.Tests
 			TapNth("MenuVer5Canvas(Clone)/HiddenFooterCommon(Clone)/bar_black/footerButton_back");
 			Assert.Equal("+3", Program.Active("CharaManager/_chara_status/_status_info/_param/_text_param_skill0").GetComponent<TextUnit>()._text);
 			Assert.Equal("56", Program.Active("CharaManager/_chara_status/_status_info/_param/_text_param_total0").GetComponent<TextUnit>()._text);
+			// the skill tab opened again shows its frames, not the equip list
+			TapNth(Footer + "footerButton_skill/button_content");
+			Assert.True(Program.Active("CharaManager/_chara_skill/_skill_equip") == null && Program.Active("CharaManager/_chara_skill/_skill_status/_skill_frame1") != null);
 
 			// the other player: no exp ball to give
 			var present = Field<Chara.CharaPresent>(CommonManager.Instance, "_chara_present");
