@@ -125,11 +125,21 @@ namespace UnityEngine
         // buttons inside the part that shows them): type -> field (an array's: each part) -> the part's field.
         internal static readonly Dictionary<Type, Dictionary<string, string>> Inside = new Dictionary<Type, Dictionary<string, string>>();
 
+        // The fields whose component a type keeps on the object of another of its parts (the start names them: a window's
+        // confirm script on the window's own object): type -> field -> the part's field.
+        internal static readonly Dictionary<Type, Dictionary<string, string>> On = new Dictionary<Type, Dictionary<string, string>>();
+
         // A placeholder child object (with the component asked for; one of a framed type inside "<name>_frame") or a blank
         // asset; null for what is no engine object.
         static object Blank(MonoBehaviour b, Type t, string name)
         {
             if (!Made(t)) return null;
+            if (On.TryGetValue(b.GetType(), out var own) && own.TryGetValue(name, out string holder))
+            {
+                FieldInfo p = b.GetType().GetField(holder, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                FillField(b, p);
+                return ((GameObject)p.GetValue(b)).GetComponent(t);
+            }
             if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
             {
                 var g = new GameObject(name) { placeholder = true };

@@ -164,9 +164,10 @@ namespace Game.Tests
             Assert.Null(Shown(dragon.transform, "_if_not_join"));
         }
 
-        // The team battles: 6002, in its entry phase, takes the team picked, then its symbol shows the team and takes no
-        // second pick; 6001, in its battle phase with the user in team 1 (the seed), plays its match, and the result's team
-        // battle window shows its points: the row's 30 for a win and the bonus (team_btl_chara_sp_data_m) of Beni, a starter.
+        // The team battles: 6002, in its entry phase, takes the team picked, then its symbol shows the team (its bonus
+        // players' list hidden until its button) and takes no second pick; 6001, in its battle phase with the user in team 1
+        // (the seed), plays its match, and the result's team battle window shows its points: the row's 30 for a win and the
+        // bonus (team_btl_chara_sp_data_m) of Beni, a starter.
         [Fact]
         public void TeamBattleTakesOnePickAndItsMatchBringsPoints()
         {
@@ -184,6 +185,7 @@ namespace Game.Tests
             GameObject team = null;
             RunUntil(() => Active(root) is SubWnd_ExhibitionSelect && (team = Shown(Find<Exhibition2SymbolOne>().transform, "_dytext_team_name")) != null);
             Assert.Equal("所属:Moon", team.GetComponent<TextUnit>()._text);
+            Assert.Null(Shown(root.transform, "LeagueSpCharaList"));
             Tap(Find<Exhibition2SymbolOne>(), "league_symbol");
             Engine.Run(60);
             Assert.True(Active(root) is SubWnd_ExhibitionSelect);
@@ -205,8 +207,8 @@ namespace Game.Tests
             GameLib.GameMgr.GetInstance().Loacl_data._select_exhibition_id = 1001;
         }
 
-        // The refill window of league select: it shows the hearts held, and its OK buys the missing stamina at the
-        // cure's price a point; at full stamina its button takes no tap.
+        // The refill window of league select: closed, it shows no OK, and its close button closes it; it shows the hearts
+        // held, and its OK buys the missing stamina at the cure's price a point; at full stamina its button takes no tap.
         [Fact]
         public void RefillBuysTheMissingStaminaWithHearts()
         {
@@ -217,6 +219,10 @@ namespace Game.Tests
             UserData.UpdSetUserData(new Dictionary<string, object> { { "motivation", 2 }, { "motivation_time", later } });
             LoadSelect();
             MotivationManager refill = Find<MotivationManager>();
+            Assert.Null(Shown(refill.transform, "_button_ok"));
+            Tap(refill, "_button");
+            Tap(refill, "_button_close");
+            Assert.Null(Shown(refill.transform, "_obj_confirm"));
             Tap(refill, "_button");
             GameObject confirm = NewPlayer.Field<GameObject>(refill, "_obj_confirm");
             Assert.Equal("3,000", Shown(confirm.transform, "_dytext_heart_before").GetComponent<TextUnit>()._text);
