@@ -60,10 +60,10 @@ namespace GameServer
 			int play_mode = start == null ? 1 : (int)start["play_mode"];
 			int formation_id = start == null || !start.ContainsKey("formation_id") ? 1 : (int)start["formation_id"];
 			JsonObject my_deck = start == null || !start.ContainsKey("node_list") ? LeagueDeck((int)User["user"]["user_id"], 0) : LineUp(start);
-			// An exhibition's match: its man id (type 01), AI, stamina rates, commentators and ground from its master row.
+			// An exhibition's match: its AI, stamina rates, commentators and ground from its master row.
 			JsonObject ex_m = User["league2"] == null || User["league2"]["exhibition_id"] == null ? null
 				: ExhibitionRow((int)User["league2"]["exhibition_id"]);
-			string man_id = ex_m == null ? LeagueManId : string.Format("01{0:D4}0000", (int)ex_m["exhibition_id"]);
+			string man_id = MatchManId();
 			// Its opponent: the NPC, or the exhibition's opponent exe_start_league kept (target_id), as the result names it.
 			JsonObject target = ex_m == null ? League2UserInfo(true) : ExhibitionOpponent((int)ex_m["exhibition_id"], (int)User["league2"]["target_id"]);
 			// A cheered team (exe_start_league's cheer_flag) spends CheerStaminaRate % of the stamina it would.
@@ -166,8 +166,20 @@ namespace GameServer
 		// The cheered team's stamina spent, in % of the uncheered.
 		const int CheerStaminaRate = 80;
 
-		// LeagueUtil.CreateLeagueManId: league type 00 (NORMAL), league 0001, division 01, count 01.
+		// LeagueUtil.CreateLeagueManId: league type 00 (NORMAL), league 0001, division 01, count 01 (the tutorial's match).
 		const string LeagueManId = "0000010101";
+
+		// The man id of the match in play, as its result names it: an exhibition's (type 01, its id), else the league
+		// and division picked and the division's count of this match (the next, until its result counts it).
+		string MatchManId()
+		{
+			JsonObject league2 = User["league2"] as JsonObject;
+			if (league2 == null) return LeagueManId;
+			if (league2["exhibition_id"] != null) return string.Format("01{0:D4}0000", (int)league2["exhibition_id"]);
+			int league_id = (int)league2["league_id"], division_id = (int)league2["division_id"];
+			int count = (int)league2["divisions"][league_id + "-" + division_id]["now_division_cnt"];
+			return League2ManId(league_id, division_id, (bool)league2["counted"] ? count : count + 1);
+		}
 
 		// Eleven players and five on the bench: the user's characters repeated, each with its own man id.
 		JsonObject LeagueDeck(int user_id, int man_id_base)

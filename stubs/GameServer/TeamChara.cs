@@ -125,7 +125,7 @@ namespace GameServer
 				["league_game_data"] = new JsonObject
 				{
 					["user_id"] = (int)User["user"]["user_id"],
-					["league_man_id"] = LeagueManId,
+					["league_man_id"] = MatchManId(),
 					["select_deck_id"] = 1,
 					["select_formation_id"] = start == null || !start.ContainsKey("formation_id") ? 1 : (int)start["formation_id"],
 					["play_data_str"] = play_data.ToJsonString(),

@@ -522,6 +522,31 @@ namespace Game.Tests
             }
         }
 
+        // Half time reads its league from the match's man id: league 1's shows no event part; the event league's match,
+        // picked on the select, is played as the event's, and its half time shows the event part, the bonus on Beni's unit
+        // alone (event2_league_chara_sp_data_m: 20 at her rarity 2).
+        [Fact]
+        public void EventLeagueHalfTimeShowsTheEventBonusOfItsPlayers()
+        {
+            GameServer.Server server = Boot();
+            Assert.Null(Shown(ToHalfTime(server).transform, "_specialNumObj"));
+            try
+            {
+                SubWnd_GameStarting starting = ToGameStarting(ToEventLeague(LoadSelect()), 2);
+                Tap(starting, "btn_gamestart");
+                Assert.True(CaptainStarts(starting).IsArcheMiraEvent());
+                Team.HarfTimeEditManager halftime = ToHalfTime(server);
+                Assert.NotNull(Shown(halftime.transform, "_specialNumObj"));
+                Team.HarfTimeCharaUnit unit = UnityEngine.Object.FindObjectsOfType<Team.HarfTimeCharaUnit>().Single(u => Shown(u.transform, "_specialPointUpObj") != null);
+                Assert.Equal(3102, NewPlayer.Field<StdChara.CharaDataEx>(unit, "_charaData")._chara_id);
+                Assert.Equal(20, NewPlayer.Field<int>(unit, "_specialTotalParam"));
+            }
+            finally
+            {
+                GameLib.GameMgr.GetInstance().Loacl_data._select_league_id = 1;
+            }
+        }
+
         // The league select's symbols one at a time (its right arrow) until league 2's shows.
         static Main_League2Select ToEventLeague(Main_League2Select root)
         {
