@@ -107,6 +107,10 @@ namespace Game.Tests
 			var decks = Field<Dictionary<int, Deck2.DeckData>>(team, "_userDeckDataList");
 			server.LastDeckUpdate = null;
 			TapNth(Pitch + "_formationPosRoot/TeamCharaUnit(Clone)#1");
+			// its player's detail shows the condition's mark (Aoi, 30: red, the sixth)
+			TapNth("TeamSelectManager/_rightSelectCharaDetail/_btnDetail");
+			Assert.NotNull(Program.Active("TeamSelectManager/_charaDetailWindow/_obj_condition_max5"));
+			TapNth("TeamSelectManager/_charaDetailWindow/Confirm/Close");
 			TapNth("TeamSelectManager/_btnPosChange");
 			TapNth(Pitch + "_formationPosRoot/TeamCharaUnit(Clone)#1");
 			Assert.Equal("1,2,3,4,5,6,7,8,9,10,11", Members(decks[1]));
