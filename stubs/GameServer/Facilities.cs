@@ -676,7 +676,7 @@ namespace GameServer
 				return new JsonObject { ["res_code"] = ERROR, ["err_message"] = "This special item can not be used now." };
 			}
 			User["chara_item"][req["chara_id"]][req["item_id"]] = CharaItemNum(req["chara_id"], req["item_id"]) - num;
-			User["user"]["gold"] = gold - cost;
+			User["user"]["gold"] = (int)(gold - cost);
 			chara["rarity"] = rarity + num;
 			return SpecialItemReply(req["man_id"]);
 		}

@@ -418,7 +418,7 @@ namespace GameServer
 			bool win = result == ResultWin || result == ResultPkWin;
 			int point = (int)div_m[result == ResultWin ? "point_win" : result == ResultDraw || result == ResultPkWin ? "point_draw" : "point_lose"];
 			int gold = (int)div_m["reward_g_base"] * (result == ResultWin ? 2 : 1);
-			long gold_before = (long)User["user"]["gold"];
+			int gold_before = (int)User["user"]["gold"];
 			if (!(bool)league2["counted"])
 			{
 				league2["counted"] = true;
