@@ -508,7 +508,7 @@ namespace GameServer
 				["target_user_info_data"] = target,
 				["division_data_i"] = row.DeepClone(),
 				// The rental player's owner (get_rental_data), the user's rental points and their reward chain,
-				// and the friend counts (SubWnd4, SubWnd6).
+				// the friend counts and whether that owner is a friend (SubWnd4, SubWnd6).
 				["rental_owner_data"] = RentalOwner(RentalOwnerId()),
 				["rental_point_data"] = new JsonObject
 				{
@@ -525,7 +525,7 @@ namespace GameServer
 				{
 					["0"] = new JsonObject { ["reward_id"] = 1, ["reward_next_id"] = 1, ["reward_list"] = "2,13,1", ["max_rental_point"] = 100 },
 				},
-				["friend_data"] = new JsonObject { ["friend_num"] = (int)User["friend_num"], ["friend_max"] = FriendMax, ["is_friend"] = 0 },
+				["friend_data"] = new JsonObject { ["friend_num"] = (int)User["friend_num"], ["friend_max"] = FriendMax, ["is_friend"] = FriendState(RentalOwnerId()) == 1 ? 1 : 0 },
 				["user_data2"] = UserDataStr(),
 			};
 			if (exhibition) reply["exhibition_data"] = div_m.DeepClone();
