@@ -25,7 +25,7 @@ namespace Game.Tests
             Engine.Run(1);
             RunUntil(() => Application.loadedLevelName == "league2_select" && NewPlayer.Started() && Find<Exhibition2SymbolOne>() != null);
             Main_League2Select root = Find<Main_League2Select>();
-            Assert.Equal(new[] { 1001, 1002, 5001, 4001, 6001, 6002 }, root.GetExhibitionDataMList().Select(m => m._exhibition_id));
+            Assert.Equal(new[] { 1001, 1002, 5001, 4001, 6002, 6001 }, root.GetExhibitionDataMList().Select(m => m._exhibition_id));
             Tap(Find<Exhibition2SymbolOne>(), "league_symbol");
             Exhibition2One opponent = null;
             RunUntil(() => Active(root) is SubWnd_ExhibitionTop && (opponent = Find<Exhibition2One>()) != null);
@@ -80,6 +80,11 @@ namespace Game.Tests
         // The symbol of an exhibition, tapped once the list's right arrow has brought it to the front.
         static void TapSymbol(Main_League2Select root, int exhibition_id)
         {
+            Tap(ShowSymbol(root, exhibition_id), "league_symbol");
+        }
+
+        static Exhibition2SymbolOne ShowSymbol(Main_League2Select root, int exhibition_id)
+        {
             Exhibition2SymbolOne symbol = null;
             RunUntil(() =>
             {
@@ -88,7 +93,7 @@ namespace Game.Tests
                 if (symbol == null && Shown(csr, "arrow") != null) Tap(csr, "arrow");
                 return symbol != null;
             });
-            Tap(symbol, "league_symbol");
+            return symbol;
         }
 
         static string Text(Transform under, string name)
@@ -166,8 +171,8 @@ namespace Game.Tests
 
         // The team battles: 6002, in its entry phase, takes the team picked, then its symbol shows the team (its bonus
         // players' list hidden until its button) and takes no second pick; 6001, in its battle phase with the user in team 1
-        // (the seed), plays its match, and the result's team battle window shows its points: the row's 30 for a win and the
-        // bonus (team_btl_chara_sp_data_m) of Beni, a starter.
+        // (the seed), lists Beni's bonus (team_btl_chara_sp_data_m) behind its button, plays its match, and the result's team
+        // battle window shows its points: the row's 30 for a win and that bonus of Beni, a starter.
         [Fact]
         public void TeamBattleTakesOnePickAndItsMatchBringsPoints()
         {
@@ -192,6 +197,11 @@ namespace Game.Tests
             server.Handlers["web/league2/exe_team_btl_select_team.php"] = pick;
             Assert.Equal(1, picks);
 
+            Tap(Shown(ShowSymbol(root, 6001).transform, "LeagueSpCharaBtn").transform, "btn");
+            Transform list = Shown(root.transform, "LeagueSpCharaList").transform;
+            Assert.Equal("Beni", Text(list, "_dytext_name"));
+            Assert.Equal("+60", Text(list, "_text_bonus"));
+            Tap(list, "close");
             TapSymbol(root, 6001);
             DeckToMatch(root);
             WonToResult(server, "1-0");
