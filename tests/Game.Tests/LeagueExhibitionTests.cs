@@ -208,7 +208,8 @@ namespace Game.Tests
         }
 
         // The refill window of league select: closed, it shows no OK, and its close button closes it; it shows the hearts
-        // held, and its OK buys the missing stamina at the cure's price a point; at full stamina its button takes no tap.
+        // held, and its OK buys the missing stamina at the cure's price a point; at full stamina its button takes no tap and
+        // its time is hidden, and the select's hearts counter shows the hearts left.
         [Fact]
         public void RefillBuysTheMissingStaminaWithHearts()
         {
@@ -217,7 +218,7 @@ namespace Game.Tests
             server.User["user"]["motivation"] = 2;
             server.User["user"]["motivation_time"] = later;
             UserData.UpdSetUserData(new Dictionary<string, object> { { "motivation", 2 }, { "motivation_time", later } });
-            LoadSelect();
+            Main_League2Select root = LoadSelect();
             MotivationManager refill = Find<MotivationManager>();
             Assert.Null(Shown(refill.transform, "_button_ok"));
             Tap(refill, "_button");
@@ -232,6 +233,8 @@ namespace Game.Tests
             Assert.Equal(2994, server.ItemNum("1"));
             Assert.Equal(2994, GameLib.GameMgr.GetInstance().GetVirtualCurrancySum());
             Assert.True(NewPlayer.Field<ButtonAction>(refill, "_button")._invalid_flg);
+            Assert.Null(Shown(refill.transform, "_text_time"));
+            Assert.Equal("2,994", NewPlayer.Field<TextUnit>(Shown(root.transform, "heart").GetComponent<NumberDisp>(), "_textUnit")._text);
         }
 
         // The cheer: its dialog shows the hearts it takes; taken, the start sends it and the game holds that many hearts
