@@ -5,6 +5,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using GameLib;
 using Manage;
@@ -554,6 +555,33 @@ namespace Game.Tests
 			TapNth("DialogSort(Clone)/_obj_type_team_edit/_team_filter_list1");
 			TapNth("DialogSort(Clone)/_team_button");
 			Assert.Equal("Olga,Dana", names());
+			Assert.Equal(0, Engine.Exceptions);
+		}
+
+		// Aoi's training tab (its drills as seeded: the training test may have used and sold some), newest first, by its
+		// sort dialog: type, highest first (a button's first press), puts the pass drill first and the shoot drills last;
+		// the filter shoot keeps the three shoot drills.
+		[Fact]
+		public void Sort_dialog_training()
+		{
+			Open<ConditionManager>("chara_list");
+			server.User["training"] = new GameServer.Server().User["training"].DeepClone();
+			TapNth("ConditionManager/_list/_obj_parent/use_icon_obj(Clone)#1");
+			ToPlayersScreen();
+			const string tab = "CharaManager/_chara_training/", rows = tab + "_list/_obj_parent/CharaTrainingMenuUnit(Clone)(Clone)#";
+			Func<string> drills = () => string.Join(",", Enumerable.Range(1, 5).Where(i => Program.Active(rows + i) != null).Select(i => Text(rows + i + "/_text_menu_name").Split(' ')[0]));
+			TapNth(Footer + "footerButton_training/button_content");
+			Assert.True(RunUntil(() => Program.Active(rows + "5") != null, 600), "the drills are listed " + last);
+			Assert.Equal("Shoot,Dribble,Shoot,Pass,Shoot", drills());
+			TapNth(tab + "_button_sort");
+			TapNth(tab + "_confirm_sort/_sort_list1");
+			TapNth(tab + "_confirm_sort/_button");
+			Assert.Equal("Pass,Dribble,Shoot,Shoot,Shoot", drills());
+			Assert.Equal("種類[▼]", Text(tab + "_text_sort"));
+			TapNth(tab + "_button_sort");
+			TapNth(tab + "_confirm_sort/_filter_list0");
+			TapNth(tab + "_confirm_sort/_button");
+			Assert.Equal("Shoot,Shoot,Shoot", drills());
 			Assert.Equal(0, Engine.Exceptions);
 		}
 
