@@ -557,6 +557,29 @@ namespace Game.Tests
 			Assert.Equal(0, Engine.Exceptions);
 		}
 
+		// The skill list's sort dialog: value, lowest first (a second press turns the button's order), puts Pass up 1 (+2)
+		// before Shoot up 1 (+3), which the type order it starts in (a tie) leaves by skill id.
+		[Fact]
+		public void Sort_dialog_skill_list()
+		{
+			Open<ConditionManager>("chara_list");
+			server.SetItemNum("201", 3);
+			server.SetItemNum("202", 2);
+			TapNth("ConditionManager/_list/_obj_parent/use_icon_obj(Clone)#15");
+			ToPlayersScreen();
+			TapNth(Footer + "footerButton_skill/button_content");
+			TapNth("CharaManager/_chara_skill/_skill_status/_skill_frame0/_obj_equip/_button_remove");
+			var list = Field<ScrollControlList>(Field<Chara.CharaSkillEquip>(Field<Chara.CharaSkill>(CommonManager.Instance, "_chara_skill"), "_skill_equip"), "_list");
+			Func<string> names = () => string.Join(",", (Field<List<GameObject>>(list, "_obj_list") ?? new List<GameObject>()).ConvertAll(o => Field<SkillData>(o.GetComponent<Chara.CharaSkillEquipUnit>(), "_skill_data")._skill_name));
+			Assert.True(RunUntil(() => names() == "Shoot up 1,Pass up 1", 600), "the skills are listed: " + names() + last);
+			TapNth("CharaManager/_chara_skill/_skill_equip/_sort_frame/_button_sort");
+			TapNth("DialogSkillSort(Clone)/_sort_list3");
+			TapNth("DialogSkillSort(Clone)/_sort_list3");
+			TapNth("DialogSkillSort(Clone)/_button");
+			Assert.Equal("Pass up 1,Shoot up 1", names());
+			Assert.Equal(0, Engine.Exceptions);
+		}
+
 	}
 
 	// The rules the management screen rests on, from the manage data as StdManage reads it (a class of its own: its
