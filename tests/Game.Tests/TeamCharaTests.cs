@@ -582,6 +582,21 @@ namespace Game.Tests
 			TapNth(tab + "_confirm_sort/_filter_list0");
 			TapNth(tab + "_confirm_sort/_button");
 			Assert.Equal("Shoot,Shoot,Shoot", drills());
+			Open<ConditionManager>("chara_list");
+			server.SetItemNum("201", 3);
+			server.SetItemNum("202", 2);
+			TapNth("ConditionManager/_list/_obj_parent/use_icon_obj(Clone)#15");
+			ToPlayersScreen();
+			TapNth(Footer + "footerButton_skill/button_content");
+			TapNth("CharaManager/_chara_skill/_skill_status/_skill_frame0/_obj_equip/_button_remove");
+			var list = Field<ScrollControlList>(Field<Chara.CharaSkillEquip>(Field<Chara.CharaSkill>(CommonManager.Instance, "_chara_skill"), "_skill_equip"), "_list");
+			Func<string> names = () => string.Join(",", (Field<List<GameObject>>(list, "_obj_list") ?? new List<GameObject>()).ConvertAll(o => Field<SkillData>(o.GetComponent<Chara.CharaSkillEquipUnit>(), "_skill_data")._skill_name));
+			Assert.True(RunUntil(() => names() == "Shoot up 1,Pass up 1", 600), "the skills are listed: " + names() + last);
+			TapNth("CharaManager/_chara_skill/_skill_equip/_sort_frame/_button_sort");
+			TapNth("DialogSkillSort(Clone)/_sort_list3");
+			TapNth("DialogSkillSort(Clone)/_sort_list3");
+			TapNth("DialogSkillSort(Clone)/_button");
+			Assert.Equal("Pass up 1,Shoot up 1", names());
 			Assert.Equal(0, Engine.Exceptions);
 		}
 
