@@ -557,6 +557,25 @@ namespace Game.Tests
 			Assert.Equal(0, Engine.Exceptions);
 		}
 
+		// The skill mixer's list by its sort dialog: value, lowest first (a second press turns the button's order), puts
+		// "Pass up 1" (+2) before "Shoot up 1" (+3), which the type's order (the screen's first) lists first.
+		[Fact]
+		public void Sort_dialog_skill_mixer()
+		{
+			Boot();
+			server.SetItemNum("201", 3);
+			server.SetItemNum("202", 2);
+			SkillMixer.SkillMixerManager mixer = Open<SkillMixer.SkillMixerManager>("skill_mixer");
+			Func<string> names = () => string.Join(",", Field<ScrollControlList>(mixer, "_scroll_list").GetObjectList().ConvertAll(o => o.GetComponent<SkillMixer.SkillCompositionUnit>().GetSkillData()._skill_name));
+			Assert.Equal("Shoot up 1,Pass up 1", names());
+			TapNth("SkillMixerManager/_sort_btn");
+			TapNth("SkillMixerManager/_sort_dialog/_sort_list1");
+			TapNth("SkillMixerManager/_sort_dialog/_sort_list1");
+			TapNth("SkillMixerManager/_sort_dialog/_button");
+			Assert.Equal("Pass up 1,Shoot up 1", names());
+			Assert.Equal(0, Engine.Exceptions);
+		}
+
 	}
 
 	// The rules the management screen rests on, from the manage data as StdManage reads it (a class of its own: its
