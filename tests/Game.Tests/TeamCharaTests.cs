@@ -558,11 +558,13 @@ namespace Game.Tests
 			Assert.Equal(0, Engine.Exceptions);
 		}
 
-		// Aoi's training tab (its drills as seeded: the training test may have used and sold some), newest first, by its
-		// sort dialog: type, highest first (a button's first press), puts the pass drill first and the shoot drills last;
-		// the filter shoot keeps the three shoot drills.
+		// The sort dialogs of the training tab, the skill list and the skill mixer. Aoi's drills (as seeded: the training
+		// test may have used and sold some), newest first: type, highest first (a button's first press), puts the pass
+		// drill first and the shoot drills last; the filter shoot keeps the three shoot drills. Dana's skill list and the
+		// mixer's: value, lowest first (a second press turns the button's order), puts Pass up 1 (+2) before Shoot up 1
+		// (+3), which the type order they start in (a tie) leaves by skill id.
 		[Fact]
-		public void Sort_dialog_training()
+		public void Sort_dialogs_reorder_the_drills_the_skill_list_and_the_mixers_list_by_the_key_picked()
 		{
 			Open<ConditionManager>("chara_list");
 			server.User["training"] = new GameServer.Server().User["training"].DeepClone();
@@ -582,6 +584,7 @@ namespace Game.Tests
 			TapNth(tab + "_confirm_sort/_filter_list0");
 			TapNth(tab + "_confirm_sort/_button");
 			Assert.Equal("Shoot,Shoot,Shoot", drills());
+			Assert.Equal(0, Engine.Exceptions);
 			Open<ConditionManager>("chara_list");
 			server.SetItemNum("201", 3);
 			server.SetItemNum("202", 2);
@@ -596,6 +599,15 @@ namespace Game.Tests
 			TapNth("DialogSkillSort(Clone)/_sort_list3");
 			TapNth("DialogSkillSort(Clone)/_sort_list3");
 			TapNth("DialogSkillSort(Clone)/_button");
+			Assert.Equal("Pass up 1,Shoot up 1", names());
+			Assert.Equal(0, Engine.Exceptions);
+			SkillMixer.SkillMixerManager mixer = Open<SkillMixer.SkillMixerManager>("skill_mixer");
+			names = () => string.Join(",", Field<ScrollControlList>(mixer, "_scroll_list").GetObjectList().ConvertAll(o => o.GetComponent<SkillMixer.SkillCompositionUnit>().GetSkillData()._skill_name));
+			Assert.Equal("Shoot up 1,Pass up 1", names());
+			TapNth("SkillMixerManager/_sort_btn");
+			TapNth("SkillMixerManager/_sort_dialog/_sort_list1");
+			TapNth("SkillMixerManager/_sort_dialog/_sort_list1");
+			TapNth("SkillMixerManager/_sort_dialog/_button");
 			Assert.Equal("Pass up 1,Shoot up 1", names());
 			Assert.Equal(0, Engine.Exceptions);
 		}
