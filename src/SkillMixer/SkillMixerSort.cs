@@ -168,9 +168,9 @@ namespace SkillMixer {
 						// 所持数
 						var l_v = l_val_a - l_val_b;
 						if( l_v > 0 ) {
-							return -1;
-						} else if( l_v < 0 ) {
 							return 1;
+						} else if( l_v < 0 ) {
+							return -1;
 						}
 						
 						// 順
@@ -183,7 +183,7 @@ namespace SkillMixer {
 						var l_val_b = dic_mixer_skill_data[ b._item_id ]._num;
 
 						// 所持数
-						var l_v = l_val_b - l_val_a;
+						var l_v = l_val_a - l_val_b;
 						if( l_v > 0 ) {
 							return -1;
 						} else if( l_v < 0 ) {

@@ -560,9 +560,10 @@ namespace Game.Tests
 
 		// The sort dialogs of the training tab, the skill list and the skill mixer. Aoi's drills (as seeded: the training
 		// test may have used and sold some), newest first: type, highest first (a button's first press), puts the pass
-		// drill first and the shoot drills last; the filter shoot keeps the three shoot drills. Dana's skill list and the
-		// mixer's: value, lowest first (a second press turns the button's order), puts Pass up 1 (+2) before Shoot up 1
-		// (+3), which the type order they start in (a tie) leaves by skill id.
+		// drill first and the shoot drills last; the filter shoot keeps the three shoot drills. Dana's skill list: value,
+		// lowest first (a second press turns the button's order), puts Pass up 1 (+2) before Shoot up 1 (+3), which the
+		// type order it starts in (a tie) leaves by skill id; the mixer's: number held, fewest first, puts Pass up 1 (2)
+		// before Shoot up 1 (3).
 		[Fact]
 		public void Sort_dialogs_reorder_the_drills_the_skill_list_and_the_mixers_list_by_the_key_picked()
 		{
@@ -605,8 +606,8 @@ namespace Game.Tests
 			names = () => string.Join(",", Field<ScrollControlList>(mixer, "_scroll_list").GetObjectList().ConvertAll(o => o.GetComponent<SkillMixer.SkillCompositionUnit>().GetSkillData()._skill_name));
 			Assert.Equal("Shoot up 1,Pass up 1", names());
 			TapNth("SkillMixerManager/_sort_btn");
-			TapNth("SkillMixerManager/_sort_dialog/_sort_list1");
-			TapNth("SkillMixerManager/_sort_dialog/_sort_list1");
+			TapNth("SkillMixerManager/_sort_dialog/_sort_list3");
+			TapNth("SkillMixerManager/_sort_dialog/_sort_list3");
 			TapNth("SkillMixerManager/_sort_dialog/_button");
 			Assert.Equal("Pass up 1,Shoot up 1", names());
 			Assert.Equal(0, Engine.Exceptions);
