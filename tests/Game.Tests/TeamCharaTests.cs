@@ -596,19 +596,15 @@ namespace Game.Tests
 			var list = Field<ScrollControlList>(Field<Chara.CharaSkillEquip>(Field<Chara.CharaSkill>(CommonManager.Instance, "_chara_skill"), "_skill_equip"), "_list");
 			Func<string> names = () => string.Join(",", (Field<List<GameObject>>(list, "_obj_list") ?? new List<GameObject>()).ConvertAll(o => Field<SkillData>(o.GetComponent<Chara.CharaSkillEquipUnit>(), "_skill_data")._skill_name));
 			Assert.True(RunUntil(() => names() == "Shoot up 1,Pass up 1", 600), "the skills are listed: " + names() + last);
-			TapNth("CharaManager/_chara_skill/_skill_equip/_sort_frame/_button_sort");
-			TapNth("DialogSkillSort(Clone)/_sort_list3");
-			TapNth("DialogSkillSort(Clone)/_sort_list3");
-			TapNth("DialogSkillSort(Clone)/_button");
+			// the dialog's fourth key (the skill list's value, the mixer's number held), lowest first, decided
+			Action<string, string> fourthKeyLowestFirst = (button, dialog) => { TapNth(button); TapNth(dialog + "_sort_list3"); TapNth(dialog + "_sort_list3"); TapNth(dialog + "_button"); };
+			fourthKeyLowestFirst("CharaManager/_chara_skill/_skill_equip/_sort_frame/_button_sort", "DialogSkillSort(Clone)/");
 			Assert.Equal("Pass up 1,Shoot up 1", names());
 			Assert.Equal(0, Engine.Exceptions);
 			SkillMixer.SkillMixerManager mixer = Open<SkillMixer.SkillMixerManager>("skill_mixer");
 			names = () => string.Join(",", Field<ScrollControlList>(mixer, "_scroll_list").GetObjectList().ConvertAll(o => o.GetComponent<SkillMixer.SkillCompositionUnit>().GetSkillData()._skill_name));
 			Assert.Equal("Shoot up 1,Pass up 1", names());
-			TapNth("SkillMixerManager/_sort_btn");
-			TapNth("SkillMixerManager/_sort_dialog/_sort_list3");
-			TapNth("SkillMixerManager/_sort_dialog/_sort_list3");
-			TapNth("SkillMixerManager/_sort_dialog/_button");
+			fourthKeyLowestFirst("SkillMixerManager/_sort_btn", "SkillMixerManager/_sort_dialog/");
 			Assert.Equal("Pass up 1,Shoot up 1", names());
 			Assert.Equal(0, Engine.Exceptions);
 		}
