@@ -707,7 +707,7 @@ namespace Adv
 			Dictionary<string, object> itr = _scenario_data[_scenario_no++];
 			
 			//背景
-			if(int.Parse(itr["bg"].ToString()) != -1)
+			if(itr["bg"] != null && itr["bg"].ToString() != string.Empty && int.Parse(itr["bg"].ToString()) != -1)
 			{
 				bg = int.Parse(itr["bg"].ToString());
 			}
