@@ -301,9 +301,13 @@ public class ConfirmAdvInputName : ConfirmBase {
     // データ取得
     Dictionary<string,object> ret_data  = _http_loader.GetResponceData("exe_name_change");
 
-    // A missing "is_update" key or a non-numeric value throws here, and the dialog stays without
-    // its text field.
-    is_update = int.Parse(ret_data["is_update"].ToString());
+    // A missing "is_update" key or a non-numeric value leaves is_update at 0, so the failure
+    // dialog opens.
+    object is_update_obj;
+    if(ret_data != null && ret_data.TryGetValue("is_update", out is_update_obj) && is_update_obj != null)
+    {
+      int.TryParse(is_update_obj.ToString(), out is_update);
+    }
 
     // 更新完了
     if(is_update == 1)

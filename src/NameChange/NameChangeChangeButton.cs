@@ -67,13 +67,17 @@ namespace NameChange
         {
             Dictionary<string,object> response = leader.GetResponceData( "php1" );
 
-            // Only "is_update" equal to 1 counts as success; any other value shows an error
-            // dialog.
-            int is_updated = int.Parse( response[ "is_update" ].ToString() );
+            // Only "is_update" equal to 1 counts as success; any other value, an error reply or
+            // a missing key shows an error dialog.
+            int is_updated = 0;
+            if( response != null && response.ContainsKey( "is_update" ) && response[ "is_update" ] != null )
+            {
+                int.TryParse( response[ "is_update" ].ToString(), out is_updated );
+            }
             if( is_updated != 1 )
             {
                 string message = _text_error;
-                if( response.ContainsKey( "error_message" ) )
+                if( response != null && response.ContainsKey( "error_message" ) )
                 {
                     if( response[ "error_message" ] != null )
                     {
