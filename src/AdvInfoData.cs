@@ -93,7 +93,10 @@ public class AdvInfoData : Singleton<AdvInfoData> {
         if(!string.IsNullOrEmpty(www.error)){
             Common.Log2("ERROR!!:AdvInfoData:"+www.error, 1);
 
-            // On a read error the flag stays true and the callback never runs.
+            // On a read error the ids are freed so a later request can load them, and the callback still runs.
+            foreach (string adv_id in a_adv_id_list) { _scenario_info_request.Remove(adv_id); }
+            _reading_scenario_info = false;
+            if( a_callback != null ) { a_callback(); }
             yield break;
         }
         
