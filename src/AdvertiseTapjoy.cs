@@ -432,9 +432,6 @@ public class AdvertiseTapjoy
 	{
 		Common.Log2 ("Tapjoy: HandleEarnedCurrency: currencyName: " + currencyName + ", amount: " + amount, 1);
 		_sceneDelegate.HandleEarnedCurrency (currencyName, amount);
-
-		// 通貨獲得時のデフォルトアラートを表示
-		Tapjoy.ShowDefaultEarnedCurrencyAlert();
 	}
 
 	public void HandleVideoStart()
