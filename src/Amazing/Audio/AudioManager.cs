@@ -169,7 +169,7 @@ namespace Amazing.Audio
         public bool IsPlayingVOICE(int charaId, string defineIndex)
         {
             int cueNumber = GetIndexVOICEFromCharaId(charaId, defineIndex);
-            string cueName = string.Empty;
+            string cueName = cueNumber.ToString();
             return IsPlayingVOICE(cueName);
         }
 
@@ -305,7 +305,7 @@ namespace Amazing.Audio
         public void PlayVOICE(int charaId, string defineIndex, MonoBehaviour belong = null, Action callback = null)
         {
             int cueNumber = GetIndexVOICEFromCharaId(charaId, defineIndex);
-            string cueName = string.Empty;
+            string cueName = cueNumber.ToString();
             if(belong != null && callback != null)
             {
                 PlayVOICE(cueName, belong, callback);
@@ -356,7 +356,7 @@ namespace Amazing.Audio
         public void StopVOICE(int charaId, string defineIndex)
         {
             int cueNumber = GetIndexVOICEFromCharaId(charaId, defineIndex);
-            string cueName = string.Empty;
+            string cueName = cueNumber.ToString();
             StopVOICE(cueName);
         }
 
@@ -422,7 +422,7 @@ namespace Amazing.Audio
         public void PauseVOICE(int charaId, string defineIndex)
         {
             int cueNumber = GetIndexVOICEFromCharaId(charaId, defineIndex);
-            string cueName = string.Empty;
+            string cueName = cueNumber.ToString();
             PauseVOICE(cueName);
         }
         #endregion
@@ -464,7 +464,7 @@ namespace Amazing.Audio
         public void ResumeVOICE(int charaId, string defineIndex)
         {
             int cueNumber = GetIndexVOICEFromCharaId(charaId, defineIndex);
-            string cueName = string.Empty;
+            string cueName = cueNumber.ToString();
             ResumeVOICE(cueName);
         }
         #endregion
@@ -525,7 +525,7 @@ namespace Amazing.Audio
         public void ControlVolumeVOICE(int charaId, string defineIndex, float volume)
         {
             int cueNumber = GetIndexVOICEFromCharaId(charaId, defineIndex);
-            string cueName = string.Empty;
+            string cueName = cueNumber.ToString();
             ControlVolumeVOICE(cueName, volume);
         }
 
@@ -568,7 +568,7 @@ namespace Amazing.Audio
         public void ControlPitchVOICE(int charaId, string defineIndex, float pitch)
         {
             int cueNumber = GetIndexVOICEFromCharaId(charaId, defineIndex);
-            string cueName = string.Empty;
+            string cueName = cueNumber.ToString();
             ControlPitchVOICE(cueName, pitch);
         }
 
@@ -608,7 +608,7 @@ namespace Amazing.Audio
         public void SetFadeInVOICE(int charaId, string defineIndex, int fadeTime)
         {
             int cueNumber = GetIndexVOICEFromCharaId(charaId, defineIndex);
-            string cueName = string.Empty;
+            string cueName = cueNumber.ToString();
             SetFadeInVOICE(cueName, fadeTime);
         }
 
@@ -633,7 +633,7 @@ namespace Amazing.Audio
         public void SetFadeOutVOICE(int charaId, string defineIndex, int fadeTime)
         {
             int cueNumber = GetIndexVOICEFromCharaId(charaId, defineIndex);
-            string cueName = string.Empty;
+            string cueName = cueNumber.ToString();
             SetFadeOutVOICE(cueName, fadeTime);
         }
 
@@ -680,7 +680,7 @@ namespace Amazing.Audio
         public bool IsFadingVOICE(int charaId, string defineIndex)
         {
             int cueNumber = GetIndexVOICEFromCharaId(charaId, defineIndex);
-            string cueName = string.Empty;
+            string cueName = cueNumber.ToString();
             return IsFadingVOICE(cueName);
         }
 
