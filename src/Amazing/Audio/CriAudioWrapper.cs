@@ -182,8 +182,12 @@ namespace Amazing.Audio
             foreach (var data in dictionary)
             {
                 // A paused playback does not count as playing here, unlike IsPlaying.
-                result = (data.Value.GetStatus() == CriAtomExPlayback.Status.Playing && 
-                    data.Value.IsPaused() == false) ? true : false;
+                if (data.Value.GetStatus() == CriAtomExPlayback.Status.Playing && 
+                    data.Value.IsPaused() == false)
+                {
+                    result = true;
+                    break;
+                }
             }
             return result;
         }
@@ -233,9 +237,11 @@ namespace Amazing.Audio
         /// <returns></returns>
         private IEnumerator PlayingCallback(AudioTypeEnum type, string cueName, System.Action callback)
         {
-            // Polls once per frame until the playback is removed; the lookup throws if the cue is
-            // dropped from tracking first.
-            while (_playingDictionary[type][cueName].GetStatus() != CriAtomExPlayback.Status.Removed)
+            // Polls once per frame until the playback is removed or the cue is dropped from
+            // tracking.
+            CriAtomExPlayback playback;
+            while (_playingDictionary[type].TryGetValue(cueName, out playback) &&
+                playback.GetStatus() != CriAtomExPlayback.Status.Removed)
             {
                 yield return null;
             }
