@@ -114,8 +114,8 @@ namespace Amazing.Audio
                     break;
 
                 case "acb":                    
-                    // A sheet is treated as loaded when a player exists under its name.
-                    if (_playSoundDictionary.ContainsKey(fileOnlyName))
+                    // A sheet is treated as loaded when its cues are registered under its name.
+                    if (_cueSheetNameDictionary.ContainsValue(fileOnlyName))
                     {
                         break;
                     }
@@ -125,7 +125,7 @@ namespace Amazing.Audio
                     break;
 
                 case "awb":                   
-                    if (_playSoundDictionary.ContainsKey(fileOnlyName))
+                    if (_cueSheetNameDictionary.ContainsValue(fileOnlyName))
                     {
                         break;
                     }
