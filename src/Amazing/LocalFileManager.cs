@@ -192,7 +192,7 @@ namespace Amazing
 		/// </summary>
 		private void cancelLoad()
 		{
-			// Always decrements the foreground counter, even for a load counted as background;
+			// Decrements the foreground counter (a background load goes through cancelLoad( true ));
 			// clamping at zero keeps the value from going negative.
 			_loadingCnt -- ;
 
@@ -207,6 +207,27 @@ namespace Amazing
 		
 		
 		
+		
+		/// <summary>
+		/// 登録時のロード種別に応じてキャンセル時のカウントを戻します
+		/// </summary>
+		private void cancelLoad( bool background )
+		{
+			if( background == false )
+			{
+				cancelLoad() ;
+				return ;
+			}
+			
+			_backgroundLoadingCnt -- ;
+			
+			if( _backgroundLoadingCnt < 0 )
+			{
+				_backgroundLoadingCnt = 0 ;
+			}
+			
+			Debug.Log( "_backgroundLoadingCnt = " + _backgroundLoadingCnt ) ;
+		}
 		
 		/// <summary>
 		/// 書き込みカウントを足します
@@ -398,7 +419,8 @@ namespace Amazing
 			// ref update must come before the call.
 			entryLoadingEnd( ref endCallBack ) ;
 			
-		    localFileIO.readAsyncFileByteArray( path , belong , endCallBack , cancelLoad ) ;
+			bool background = isBackground ;
+		    localFileIO.readAsyncFileByteArray( path , belong , endCallBack , () => cancelLoad( background ) ) ;
 		}
 
 		/// <summary>
@@ -414,7 +436,8 @@ namespace Amazing
 			
 			entryLoadingEnd( ref endCallBack ) ;
 			
-		    localFileIO.readAsyncFileString( path , belong , endCallBack , cancelLoad ) ;
+			bool background = isBackground ;
+		    localFileIO.readAsyncFileString( path , belong , endCallBack , () => cancelLoad( background ) ) ;
 		}
 		
 		/// <summary>
@@ -429,7 +452,8 @@ namespace Amazing
 			
 			entryLoadingEnd( ref endCallBack ) ;
 			
-		    localFileIO.readAsyncFileStringLine( path , belong , lineCallBack , endCallBack , cancelLoad ) ;
+			bool background = isBackground ;
+		    localFileIO.readAsyncFileStringLine( path , belong , lineCallBack , endCallBack , () => cancelLoad( background ) ) ;
 		}
 
 
@@ -446,7 +470,8 @@ namespace Amazing
 			
 			entryLoadingEnd( ref endCallBack ) ;
 			
-		    localFileIO.readAsyncFileTexture2D( path , belong , endCallBack , cancelLoad , format , mipmap , linear ) ;
+			bool background = isBackground ;
+		    localFileIO.readAsyncFileTexture2D( path , belong , endCallBack , () => cancelLoad( background ) , format , mipmap , linear ) ;
 		}
 
 
@@ -462,7 +487,8 @@ namespace Amazing
 			
 			entryLoadingEnd( ref endCallBack ) ;
 			
-		    localFileIO.readAsyncFileSprite( path , rect , pivot , belong , endCallBack , cancelLoad , format , mipmap , linear ) ;
+			bool background = isBackground ;
+		    localFileIO.readAsyncFileSprite( path , rect , pivot , belong , endCallBack , () => cancelLoad( background ) , format , mipmap , linear ) ;
 		}
 		
 		/// <summary>
@@ -476,7 +502,8 @@ namespace Amazing
 			
 			entryLoadingEnd( ref endCallBack ) ;
 			
-		    localFileIO.readAsyncFileSprite( path , rect , DEFAULT_PIVOT , belong , endCallBack , cancelLoad , format , mipmap , linear ) ;
+			bool background = isBackground ;
+		    localFileIO.readAsyncFileSprite( path , rect , DEFAULT_PIVOT , belong , endCallBack , () => cancelLoad( background ) , format , mipmap , linear ) ;
 		}
 
 		/// <summary>
@@ -490,7 +517,8 @@ namespace Amazing
 			
 			entryLoadingEnd( ref endCallBack ) ;
 			 
-		    localFileIO.readAsyncFileSprite( path , new Rect( 0 , 0 , 0 , 0 ) , DEFAULT_PIVOT , belong , endCallBack , cancelLoad , format , mipmap , linear ) ;
+			bool background = isBackground ;
+		    localFileIO.readAsyncFileSprite( path , new Rect( 0 , 0 , 0 , 0 ) , DEFAULT_PIVOT , belong , endCallBack , () => cancelLoad( background ) , format , mipmap , linear ) ;
 		}
 		
 
