@@ -109,10 +109,12 @@ namespace Amazing
 			}
 			if( _taskWaitList != null && _taskWaitList.Count > 0 )
 			{
-				EntryThreadPool( _taskWaitList[0] );
-				_taskWaitList[0].StartThread( _searchTaskIndex );
-				_taskWaitList.RemoveAt(0);
-				Debug.Log("順番待ちスレッドの動作開始");
+				if( EntryThreadPool( _taskWaitList[0] ) )
+				{
+					_taskWaitList[0].StartThread( _searchTaskIndex );
+					_taskWaitList.RemoveAt(0);
+					Debug.Log("順番待ちスレッドの動作開始");
+				}
 			}
 		}
 		
@@ -352,6 +354,8 @@ namespace Amazing
 			if( IsThreadEnd() )
 			{
 				Debug.Log("AbortThread() Ended");
+				_index = -1;
+				_isRunning = false;
 				return;
 			}
 			_index = -1;	
