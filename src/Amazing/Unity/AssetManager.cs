@@ -150,7 +150,7 @@ namespace Amazing.Unity
 			filePath = filePath.Substring( 0, ( index + 1 ) );
 			string writePath = _localPath + filePath;
 			Singleton<LocalFileManager>.Instance.writeFileData( writePath, urlFileName, www.bytes, true ); 
-			string key = filePath + urlFileName;
+			string key = urlFileName;
 			string fileHash = _loadAssets[key].FileHash;
 			SaveFileHash( key, fileHash );
 		}
