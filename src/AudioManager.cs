@@ -49,6 +49,7 @@ public class AudioManager : SingletonMonoBehaviour2<AudioManager>
 
     string _reload_prev_name = string.Empty;
     bool _reloading_bgm;
+    int _bgm_load_serial;
 
     class AudioSourceEx
     {
@@ -980,9 +981,10 @@ public class AudioManager : SingletonMonoBehaviour2<AudioManager>
             }
 
             // A non-looping replay of the same name stops and unregisters the old source, then
-            // reuses that object and adds it to _playing_loop_se again if it loops.
+            // registers that object again for reuse and adds it to _playing_loop_se again if it loops.
             StopSEPrivate(source._resourceId);
             RemoveAudioSource(source);
+            _audio_sources.Add(source);
         }
 
         source.SetNameSe(se_name);
@@ -1156,7 +1158,7 @@ public class AudioManager : SingletonMonoBehaviour2<AudioManager>
 
         List<AudioSourceEx> list = AudioManager.GetAudioSourceList(AudioSourceEx.TYPE.VOICE);
         // An existing source for this key replaces the free one chosen above. It is unregistered
-        // and then reused, so its old callback runs first.
+        // and registered again for reuse, so its old callback runs first.
         foreach (AudioSourceEx s in list)
         {
             if (s._name != key)
@@ -1166,6 +1168,7 @@ public class AudioManager : SingletonMonoBehaviour2<AudioManager>
             source = s;
             StopVoicePrivate(source._resourceId);
             RemoveAudioSource(source);
+            _audio_sources.Add(source);
             break;
         }
 
@@ -1202,6 +1205,10 @@ public class AudioManager : SingletonMonoBehaviour2<AudioManager>
                 break;
             yield return 0;
         }
+        if (!_audio_sources.Contains(source))
+        {
+            yield break;
+        }
         _audioAndroidObj.PlayVoice(source._resourceId, source._volume);
 
         source._isPlay = true;
@@ -1214,9 +1221,9 @@ public class AudioManager : SingletonMonoBehaviour2<AudioManager>
     private AudioSourceEx GetSoundVoiceSource(bool a_overwrite)
     {
         List<AudioSourceEx> list = AudioManager.GetAudioSourceList(AudioSourceEx.TYPE.VOICE);
-        // A source that is no longer playing is reused first. New ones are created only up to
+        // A source that has started and is no longer playing is reused first. New ones are created only up to
         // MAX_VOICE (5); beyond that null means the voice is dropped.
-        AudioSourceEx result = list.FirstOrDefault(s => !s.IsPlaying());
+        AudioSourceEx result = list.FirstOrDefault(s => s._isPlay && !s.IsPlaying());
 
         if (result == null)
         {
@@ -1535,6 +1542,7 @@ public class AudioManager : SingletonMonoBehaviour2<AudioManager>
 
     protected IEnumerator sub_func_load_bgm()
     {
+        int serial = ++_bgm_load_serial;
         while (!IsLoadBGM())
         {
             yield return 0;
@@ -1548,7 +1556,10 @@ public class AudioManager : SingletonMonoBehaviour2<AudioManager>
         if (_reloading_bgm)
         {
             //  前のリソースは解放する
-            Release_Bgm(_reload_prev_name);
+            if (_reload_prev_name != null)
+            {
+                Release_Bgm(_reload_prev_name);
+            }
 
             StartLoad_Bgm(_bgm_load_name, 0.0f);
             yield break;
@@ -1587,11 +1598,16 @@ public class AudioManager : SingletonMonoBehaviour2<AudioManager>
             // any overshoot from the last step.
             _bgm_source._volume = 0;
             PlaySoundBgm(_bgm_play, 0.0f, _bgm_loop);
-            while (_bgm_source._volume < _volume_bgm)
+            while (_bgm_source._volume < _volume_bgm && serial == _bgm_load_serial)
             {
                 _bgm_source._volume += Time.deltaTime / _bgm_play_fade;
                 SetVolumeSoundBgm(_bgm_source._volume);
                 yield return 0;
+            }
+
+            if (serial != _bgm_load_serial)
+            {
+                yield break;
             }
 
             _bgm_source._volume = _volume_bgm;
