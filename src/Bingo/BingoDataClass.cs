@@ -839,8 +839,11 @@ namespace Bingo
                     // Gold always uses item id 4 (GP) regardless of the decoded id.
                     _obj_data = new GameLib.ObjectData(o_data._type, 4, null);
                 }
-                // For types other than the three handled, _obj_data is still null here and this
-                // throws.
+                else
+                {
+                    _obj_data = new GameLib.ObjectData(o_data._type, (int)o_data._id, null);
+                }
+                // Every type has _obj_data set by this point.
                 _obj_data._num = o_data._num;
             }
 
