@@ -88,7 +88,7 @@ namespace Bingo{
             foreach( string se in _load_se ) {
                 AudioManager.UnloadSe(se);
             }
-            _open_response_data.LoadSe();
+            _open_response_data.UnloadSe();
         }
 
         private IEnumerator GetOpenResponseDataCoroutine(){
