@@ -201,9 +201,13 @@ namespace Bingo
 			Animator[] animator_ary = _line_clear_anim_obj.GetComponentsInChildren<Animator>();
 
 			bool is_anim = true;
-			// Unlike the line effect, this loop has no active check, so after a skip it ends only
+			// Like the line effect, this loop ends when a skip has deactivated the object, or
 			// once every animator reads normalized time 1 or more.
 			while( is_anim ) {
+				if ( !_line_clear_anim_obj.activeSelf ) {
+					break;
+				}
+
 				yield return null;
 				
 				is_anim = false;
