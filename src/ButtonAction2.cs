@@ -426,9 +426,9 @@ public class ButtonAction2 : MonoBehaviour
 	public virtual void ChangeStateInvalid()
 	{
 		bool flag = this.IsEnableScalingAction();
-		if (this._scale_flg && flag && base.transform.localScale != Vector3.one)
+		if (this._scale_flg && flag && base.transform.localScale != this._start_scale)
 		{
-			base.transform.localScale = Vector3.one;
+			base.transform.localScale = this._start_scale;
 		}
 		if (this._color_flg)
 		{
