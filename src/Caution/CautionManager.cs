@@ -320,9 +320,10 @@ namespace Caution
                 // データ内容による分岐
                 string url_scheme_id = URLSchemeReader.GetURLSchemeParam("id");
 
-                // IDs from 2000 up to but not including 3000 show the push info panel. int.Parse
-                // throws on a missing or non-numeric id.
-                if( int.Parse(url_scheme_id) >= 2000 && int.Parse(url_scheme_id) < 3000)
+                // IDs from 2000 up to but not including 3000 show the push info panel. A missing
+                // or non-numeric id shows nothing.
+                int url_scheme_num;
+                if( int.TryParse(url_scheme_id, out url_scheme_num) && url_scheme_num >= 2000 && url_scheme_num < 3000)
                 {
                     if (push)
                     {
