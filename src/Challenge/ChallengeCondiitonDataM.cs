@@ -54,9 +54,10 @@ public class ChallengeCondiitonDataM
       } else if ( obj._type == 3 ) {
         //パラメーターの設定
         _reward_obj_data = new GameLib.ObjectData( obj._type, 4, null );
+      } else {
+        _reward_obj_data = new GameLib.ObjectData( obj._type, (int)obj._id, null );
       }
-			// If the type is not 1, 2 or 3, _reward_obj_data is never set here and this line
-			// fails.
+			// Every type has _reward_obj_data set by this point.
 			_reward_obj_data._num = obj._num;
     }
 	}
