@@ -218,7 +218,7 @@ namespace Challenge
 				List<int> out_challenge_ids = new List<int>();
 				foreach(KeyValuePair<string, object> e in out_challenge_id_ary)
 				{
-					out_challenge_ids.Add( (int)e.Value );
+					out_challenge_ids.Add( int.Parse( e.Value.ToString() ) );
 				}
 				DateTime now = TimeManager.GetNowDateTime();
 				List<ChallengeCondiitonDataM> challenge_condition_data_m_list = ChallengeCondiitonDataM.LoadGetChallengeCondiitonDataMList_fromFile( now, out_challenge_ids );	
