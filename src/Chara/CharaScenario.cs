@@ -118,7 +118,7 @@ namespace Chara
 					float height = 0f;
 
 					// 特別枠はビビッドボード.
-					if( key == "9999" )
+					if( key.StartsWith( "9999_" ) )
 					{
 						height = _list_data[ key ].UpdateData( chara_data );
 					}
@@ -127,9 +127,9 @@ namespace Chara
 						height = _list_data[ key ].UpdateData( chara_data._appearance_data[ key ] );
 					}
 
-					// Rows are re-added in dictionary key order with their returned height, which
-					// is the height Init stored.
-					_list.AddNum( _list_data[ key ].gameObject, 0, height );
+					// Rows are re-added in dictionary key order with their returned height, negated
+					// as in the initial build.
+					_list.AddNum( _list_data[ key ].gameObject, 0, -height );
 				}
 
 				// スクロールバー設定
@@ -369,7 +369,7 @@ namespace Chara
 	                    _list.AddNum(content.gameObject, 0, -height);
 
 						// データ保持に使用
-						_list_data.Add( "9999" , content );
+						_list_data.Add( "9999_" + data._board_number , content );
 					}
 				}
 			}
