@@ -204,7 +204,7 @@ namespace Chara
             {
                 Adv.StdAdv.ScenarioUserInfo p_user_info = GameLib.GameMgr.GetInstance().GetScenarioUserInfoData(adv_info._premise_adv_id);
                 // An empty premise id leaves the row playable.
-                if (string.IsNullOrEmpty(adv_info._premise_adv_id))
+                if (string.IsNullOrEmpty(adv_info._premise_adv_id) || adv_info._premise_adv_id == "-1")
                 {
                     lock_flg = true;
                 }
