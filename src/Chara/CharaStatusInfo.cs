@@ -656,6 +656,7 @@ namespace Chara
             // Reads the character stored by SetParam rather than a_chara_id; only the currently
             // visible page is filled, so switching pages re-runs this.
             GameLib.CharaProfData data = GameLib.GameMgr.GetInstance().GetCharaProfData(_chara_data._chara_id);
+            if (data == null) return;
             if (_index == 4)
             {
                 _text_profile_name.SetText(_chara_data._name, 0, false);
