@@ -87,6 +87,7 @@ namespace Chara
 				GameObject obj = Instantiate( Resources.Load( "Prefabs/Common/Icon" ) ) as GameObject;
 				obj.transform.parent = _obj_icon.transform;
 				obj.transform.localPosition = Vector3.zero;
+				obj.transform.localScale = Vector3.one;
 				_icon = obj.GetComponent<ObjectIcon>();
 				_icon.SetLayer( "List", "middle", 30 );
 			}
