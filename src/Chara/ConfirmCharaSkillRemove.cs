@@ -100,9 +100,8 @@ public class ConfirmCharaSkillRemove : ConfirmBase
 		_parent.UpdateData(a_chara_man_id);
 		
 		Off();
-		// Starts the indicator panel but ends the loading panel, unlike the buy and equip flows,
-		// which end the indicator panel.
-		GameLib.GameMgr.GetInstance().EndLoadingPanel();
+		// Ends the indicator panel started before the request, like the buy and equip flows.
+		GameLib.GameMgr.GetInstance().EndIndicatorPanel();
 	}
 	
 	#region MonoBehaviour
