@@ -146,7 +146,7 @@ namespace Chara {
 
 		/// <summary>
 		/// Walks the steps above the starting extend while the running cost is affordable; returns
-		/// the last affordable extend, or 0 when even the first step in the table is too costly.
+		/// the last affordable extend, or the starting extend when even the first step in the table is too costly.
 		/// </summary>
 		private int GetExtendMax() {
 			UserItemHolder user_item_holder = Singleton<UserItemHolder>.GetInstance();
@@ -166,7 +166,7 @@ namespace Chara {
 					// When the first unaffordable row is a later row, the previous row's extend is
 					// returned even if that row sits at or below the starting extend, which the
 					// clamp in UpdateExtend then raises.
-					return n > 0 ? extend_array[n - 1]["extend"] : 0;
+					return n > 0 ? extend_array[n - 1]["extend"] : _init_extend;
 				}
 			}
 
