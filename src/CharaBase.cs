@@ -46,6 +46,7 @@ public class CharaBase : MonoBehaviour
 	protected bool _animation_mouth_init = false;
 
 	private Dictionary<string, Sprite> _sprite_cache = new Dictionary<string, Sprite>();
+	private string _face_folder = null;
 
 	void OnValidate()
 	{
@@ -215,7 +216,7 @@ public class CharaBase : MonoBehaviour
 		else if( a_update == true || format != chara )
 		{
 			_obj_base.SetActive( true );
-			_obj_dere.SetActive( true );
+			_obj_dere.SetActive( _animation_dere );
 			_obj_eye.SetActive( true );
 			_obj_mouth.SetActive( true );
 
@@ -258,12 +259,13 @@ public class CharaBase : MonoBehaviour
 		if( update == true || ( _chara != -1 && face != string.Empty && face != null && face != "-1" ) )
 		{
 			StdChara.FACE now_face = (StdChara.FACE)int.Parse( face );
-			if( update == true || _face != now_face )
+			// The dere, eye and mouth layers all read from this one folder.
+			string folder = Resource.GetPath( Resource.Type.CharaExtra, Resource.Kind.AdvFace, _chara, _pose, _costume );
+			if( update == true || _face != now_face || _face_folder != folder )
 			{
 				_face = now_face;
+				_face_folder = folder;
 
-				// The dere, eye and mouth layers all read from this one folder.
-				string folder = Resource.GetPath( Resource.Type.CharaExtra, Resource.Kind.AdvFace, _chara, _pose, _costume );
 				_anim_dere.Init( folder );
 				_anim_eye.Init( folder );
 				_anim_mouth.Init( folder );
@@ -400,6 +402,10 @@ public class CharaBase : MonoBehaviour
 	public void UpdateSprite()
 	{
 		// Forces a reload with the current ids and face.
+		if( GetChara() == -1 )
+		{
+			return;
+		}
 		InitBase(GetChara(), GetPose(), GetCostume(), true);
 		InitFace((StdChara.FACE)GetFace(), true);
 	}
