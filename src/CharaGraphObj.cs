@@ -90,7 +90,7 @@ public class CharaGraph : MonoBehaviour
         this._conditionList.Clear();
         this._lastSelectNodeInfo = null;
         this._nodeScenarioList.Clear();
-        this._lastSelectNodeInfo = null;
+        this._lastHighLight = null;
         this._releasedNodeNum = 0;
         this._nodeNumExpectOpened = 0;
     }
