@@ -151,6 +151,7 @@ namespace CharaIconListNp
             {
                 if (i < _dispIconNum)
                 {
+                    _charaIconAry[i].gameObject.SetActive(true);
                     var data = scoutCharaDataList[i];
                     // Type 1 is shown as a character; every other type is shown as an item icon.
                     if (data.DataType == 1)
@@ -180,8 +181,8 @@ namespace CharaIconListNp
                 }
                 else
                 {
-                    // Hidden slots stay inactive; setup never reactivates them, so a longer list
-                    // later still shows only the earlier count.
+                    // Hidden slots stay inactive until a later setup with a longer list shows
+                    // them again.
                     HideIcon(_charaIconAry[i]);
                 }
             }
