@@ -42,6 +42,11 @@ public class ConfirmConstitution : ConfirmBase
 			//yesnoを消去
 			_confirm.Off();
 
+			//確認書を消去
+			// Agreeing does not run the close callback, which reopens the new-or-takeover choice.
+			SetFunctionDisable(null);
+			Off();
+
 			//同意書を消去
 			_obj_confirm.SetActive(false);
 		
