@@ -48,6 +48,7 @@ public class ConfirmSkillItemSort : ConfirmBase
 	{
 		_action = a_action;
 		_item_id_list = a_item_id_list;
+		_filter_now = a_filter;
 
 		// フィルタボタンの設定。
 		foreach (var a_filter_life in _filter_list) {
