@@ -107,12 +107,12 @@ public class ConfirmSort : ConfirmBase
 			// フィルター
 			foreach( ConfirmFilterButton _btn in _chara_filter_list )
 			{
-				// The character list and team edit branches light the matching filter button but
-				// leave _filter_now unchanged, so GetFilter returns whatever was set earlier (the
-				// enum default on first use) until SetFilter is called.
+				// The character list and team edit branches light the matching filter button and
+				// record it in _filter_now, so GetFilter returns the filter given to Init.
 				if( _btn.GetFilter() == a_filter )
 				{
 					_btn.Init( this, ConfirmFilterButton.FILTER_STATE.ON );
+					_filter_now = a_filter;
 				}
 				else
 				{
@@ -166,7 +166,7 @@ public class ConfirmSort : ConfirmBase
 			// フィルター
 			foreach( ConfirmFilterButton _btn in _manage_filter_list )
 			{
-				// Only this branch records the incoming filter in _filter_now.
+				// This branch also records the incoming filter in _filter_now.
 				if( _btn.GetFilter() == a_filter )
 				{
 					_btn.Init( this, ConfirmFilterButton.FILTER_STATE.ON );
@@ -219,6 +219,7 @@ public class ConfirmSort : ConfirmBase
 				if( _btn.GetFilter() == a_filter )
 				{
 					_btn.Init( this, ConfirmFilterButton.FILTER_STATE.ON );
+					_filter_now = a_filter;
 				}
 				else
 				{
