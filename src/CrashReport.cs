@@ -34,7 +34,10 @@ public class CrashReport{
 		currentDomain.UnhandledException += new System.UnhandledExceptionEventHandler( MyHandler );
 		// Device info is read once at Init through the Android activity, so GetDeviceInfo runs
 		// only on Android.
-		_deviceInfo = GetDeviceInfo();
+		_deviceInfo = string.Empty;
+		if( UnityEngine.Application.platform == UnityEngine.RuntimePlatform.Android ) {
+			_deviceInfo = GetDeviceInfo();
+		}
 		// httpsの証明書を検証する
 		System.Net.ServicePointManager.ServerCertificateValidationCallback =
 			( sendr, cert, cinfo, sslPolicyErrors ) =>

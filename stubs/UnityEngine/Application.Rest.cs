@@ -12,6 +12,9 @@ namespace UnityEngine
 
         public static int targetFrameRate { get; set; } = -1;
 
+        // The phone this stand-in plays is an Android one (see AndroidJava.cs).
+        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
+
         // No browser here: the address is printed.
         public static void OpenURL(string url) { Console.WriteLine("OpenURL: " + url); }
 
@@ -37,4 +40,6 @@ namespace UnityEngine
             return p;
         }
     }
+
+    public enum RuntimePlatform { Android }
 }
