@@ -149,6 +149,13 @@ public class CriAudioAssetManager
             _downLoadedDic.Remove (cueName);
         }
         _cashCueSheetNameDic[type].Clear ();
+        if (type == AudioTypeEnum.BGM) {
+            _bgmList.Clear ();
+        } else if (type == AudioTypeEnum.SE) {
+            _seList.Clear ();
+        } else if (type == AudioTypeEnum.VOICE) {
+            _voiceList.Clear ();
+        }
         _audioManager.DestroyEntryType (type);
     }
     /// <summary>
@@ -159,6 +166,9 @@ public class CriAudioAssetManager
             item.Value.Clear ();
         }
         _downLoadedDic.Clear ();
+        _bgmList.Clear ();
+        _seList.Clear ();
+        _voiceList.Clear ();
         _audioManager.DestroyEntryFileAll ();
     }
 
@@ -590,6 +600,12 @@ public class CriAudioAssetManager
         string cueSheetName = splitPaths[splitPaths.Length - 2];
 
         _voiceList.Remove (headerPath);
+        foreach (string key in _voiceList.Keys) {
+            string[] keyPaths = key.Split (splitChars);
+            if (keyPaths.Length >= 2 && keyPaths[keyPaths.Length - 2] == cueSheetName) {
+                return;
+            }
+        }
         DestoryAudio (cueSheetName);
     }
 
