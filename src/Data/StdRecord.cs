@@ -62,8 +62,7 @@ namespace Data
         /// <returns></returns>
         public List<RecordSkillData> GetSkillRecordData()
         {
-            // Returns the live list; data from a second load is appended to it, never replacing
-            // what is there.
+            // Returns the live list; a second load clears it and fills it again.
             return _user_record_skill_data;
         }
 
@@ -135,15 +134,16 @@ namespace Data
             }
 
             // アイテム戦歴データの作成.
+            _user_record_item_data.Clear();
             foreach (Dictionary<string, object> data in ((Dictionary<string, object>)ret_data["pos_item_data"]).Values)
             {
                 RecordItemData item_data = new RecordItemData(data);
-                // Appends without clearing first, so calling LoadRecordData twice duplicates the
-                // item and skill entries.
+                // The item and skill lists are cleared first, so each load replaces their entries.
                 _user_record_item_data.Add(item_data);
             }
 
             // スキル戦歴データの作成.
+            _user_record_skill_data.Clear();
             foreach (Dictionary<string, object> data in ((Dictionary<string, object>)ret_data["pos_skill_data"]).Values)
             {
                 RecordSkillData tmp_skill_data = new RecordSkillData(data);
