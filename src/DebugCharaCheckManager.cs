@@ -54,7 +54,7 @@ public class DebugCharaCheckManager : CommonManager {
 				string data2A = data_list[i][0];
 				// Each scale is the reciprocal of the sprite suffix, so x1.25 becomes 0.8 and x2
 				// becomes 0.5, which should make every entry display at the same size.
-				float data2B = float.Parse(data_list[i][1]);
+				float data2B = float.Parse(data_list[i][1], System.Globalization.CultureInfo.InvariantCulture);
 
 				GameObject obj = new GameObject(data2A);
 
