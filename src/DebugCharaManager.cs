@@ -904,8 +904,8 @@ public class DebugCharaManager : CommonManager
 	//--------------------------------------------------------------------------------
 	private void setNavichara(StdChara.FACE _c_f = StdChara.FACE.BASIC)
 	{
-		// Empty pose and costume fields are turned into "0" in place. The character field must
-		// already hold a number, or int.Parse throws.
+		// Empty pose and costume fields are turned into "0" in place. An empty character field
+		// uses the same default id as GetCharaId.
 		if (_input_pose_num == string.Empty)
 		{
 			_input_pose_num = "0";
@@ -916,9 +916,9 @@ public class DebugCharaManager : CommonManager
 			_input_cos_num = "0";
 		}
 
-		_navichara.SetChara(int.Parse(_input_chara_num.ToString()), int.Parse(_input_pose_num.ToString()), int.Parse(_input_cos_num.ToString()), _c_f, _dere_flg, false);
+		_navichara.SetChara(GetCharaId(), int.Parse(_input_pose_num.ToString()), int.Parse(_input_cos_num.ToString()), _c_f, _dere_flg, false);
 
-		_navi_chara_zoom.SetChara(int.Parse(_input_chara_num.ToString()), int.Parse(_input_pose_num.ToString()), int.Parse(_input_cos_num.ToString()), _c_f, _dere_flg, false);
+		_navi_chara_zoom.SetChara(GetCharaId(), int.Parse(_input_pose_num.ToString()), int.Parse(_input_cos_num.ToString()), _c_f, _dere_flg, false);
 	}
 
 	//--------------------------------------------------------------------------------
@@ -942,7 +942,7 @@ public class DebugCharaManager : CommonManager
 			// 2 -> "cutin_0102_00". If the sprite is missing, the old one is left in place.
 			string resobjName = string.Format("cutin_{0:D2}{1:D2}_{2:D2}", pose, costume, 0);
 			{
-				Sprite spr = _charaCutinImgDLC.GetResource<Sprite>(resobjName);
+				Sprite spr = (_charaCutinImgDLC != null) ? _charaCutinImgDLC.GetResource<Sprite>(resobjName) : null;
 				SpriteRenderer spr_rend = _cutin_obj.GetComponent<SpriteRenderer>();
 				if (spr != null)
 				{
@@ -1238,7 +1238,7 @@ public class DebugCharaManager : CommonManager
 			_input_cos_num = "0";
 		}
 
-		_navi_chara_zoom.SetChara(int.Parse(_input_chara_num.ToString()), int.Parse(_input_pose_num.ToString()), int.Parse(_input_cos_num.ToString()), _chara_face, false, false);
+		_navi_chara_zoom.SetChara(GetCharaId(), int.Parse(_input_pose_num.ToString()), int.Parse(_input_cos_num.ToString()), _chara_face, false, false);
 
 		_navi_chara_zoom.gameObject.transform.localPosition = Vector3.zero;
 		_navi_chara_zoom.gameObject.transform.localScale = Vector3.one;
