@@ -136,10 +136,11 @@ public class DebugLeague : DebugInputBase {
 		Dictionary<string,object> ret_data 
 			= http_loader.GetResponceData("php1");
 		// Division and play lists are cleared before they are refilled so they are not duplicated.
-		// _league_data_list is not cleared, so every response appends to it again.
+		// _league_data_list is cleared in onGetPHPResponse when the response carries league data.
 		this._division_data_i_list.Clear();
 		this._league_divison_play_data_i_list.Clear();
 		onGetPHPResponse(ret_data);
+		this._resetDivisionId = this._divisionId;
 	}
 	
 	IEnumerator chg_division()
@@ -203,6 +204,7 @@ public class DebugLeague : DebugInputBase {
 		if(ret_data.ContainsKey("league_data_i") )
 		{
 			IDictionary<string,object> league_data_i_obj = ret_data["league_data_i"] as IDictionary<string,object>;
+			_league_data_list.Clear();
 			foreach( KeyValuePair<string,object> pair in league_data_i_obj)
 			{
 				Dictionary<string, object> value = (Dictionary<string, object>)(pair.Value as Dictionary<string, object>);	
@@ -478,8 +480,7 @@ public class DebugLeague : DebugInputBase {
 				
 				http_loader.StartRequest();
 				// Reload does not wait for the unlock request, so the list may still show the
-				// state from before the unlock. The reload also adds a second copy of the league
-				// entries.
+				// state from before the unlock. The reload replaces the league entries.
 				StartCoroutine( load_league() );	
 			}
 			start_y +=70;
