@@ -287,8 +287,7 @@ public class DelaySprite : MonoBehaviour
                 Texture2D[] textures = assetBundle.LoadAllAssets<Texture2D>();
                 Sprite[] objs = assetBundle.LoadAllAssets<Sprite>();
 
-                // The coroutine pauses one frame here and then carries on, so an empty bundle
-                // still reaches textures[0].
+                // The coroutine pauses one frame here and then carries on without a texture.
                 if (textures.Length <= 0)
                 {
                     // テクスチャがない？
@@ -297,7 +296,7 @@ public class DelaySprite : MonoBehaviour
                 }
 
                 // 後に設定メソッドに参照を持たせるため、スプライトを作る前にTex2D取得
-                tex2D = textures[0];
+                tex2D = textures.Length > 0 ? textures[0] : null;
                 // AssetBundle内のスプライトを名前で登録する
                 spriteDic = new Dictionary<string, Sprite>();
                 for (int i = 0; i < objs.Length; i++)
@@ -307,9 +306,12 @@ public class DelaySprite : MonoBehaviour
                 }
             }
 
-            // The result is cached even after a load error, with a null texture and sprite table;
-            // later requests then hit that entry.
-            _dataHolder.SetSpriteAssetBundle(imgFileName, tex2D, spriteDic, assetBundle);
+            // The result is cached only when the load succeeded; after a load error a later
+            // request loads the file again.
+            if (spriteDic != null)
+            {
+                _dataHolder.SetSpriteAssetBundle(imgFileName, tex2D, spriteDic, assetBundle);
+            }
 
             // 待ち状態に登録されていた要求にも返信
             List<SpriteWaitData> spriteWaitDataList = _spriteWaitList[imgFileName];
@@ -333,9 +335,8 @@ public class DelaySprite : MonoBehaviour
                     continue;
                 }
                 string spriteName = spriteWaitDataList[i]._spriteName;
-                // spriteDic is null after a load error, so this lookup is only reached safely on
-                // success.
-                if (spriteDic.ContainsKey(spriteName))
+                // spriteDic is null after a load error, so it is checked before the lookup.
+                if (spriteDic != null && spriteDic.ContainsKey(spriteName))
                 {
                     Sprite sp = spriteDic[spriteName];
                     caller.LoadEndImgCallback(sp);
@@ -508,9 +509,9 @@ public class DelaySprite : MonoBehaviour
         {
             if (IsExist(filePath) == true)
             {
-                // The entry is freed but stays in the cache, so IsExist still reports it
-                // afterwards.
+                // The entry is freed and removed from the cache.
                 _holdData[filePath].Discard();
+                _holdData.Remove(filePath);
             }
         }
 
