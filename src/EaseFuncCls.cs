@@ -103,8 +103,7 @@ public class EaseCircular : EaseFuncCls
     ) {
         float a = endVal-startVal;
 
-        // t is first divided by endVal, so t only sweeps 0 to 1 when t runs up to endVal; t past
-        // that makes the square root NaN.
-        return (- a * (Mathf.Sqrt(1 - (t = t / (endVal)) * t) - 1) + startVal);
+        // t is meant to run from 0 to 1; t past 1 makes the square root NaN.
+        return (- a * (Mathf.Sqrt(1 - t * t) - 1) + startVal);
     }
 };
