@@ -25,6 +25,7 @@ public class FadeManager : MonoBehaviour
 	private Texture2D	_texture;//texture;
 	private float fadeAlpha = 0;
 	private bool	isFading	= false;		// フェード中か否か
+	private bool	isLoading	= false;		// フェード中のシーン読み込みが始まったか
 
 
 	/// <summary>
@@ -285,10 +286,19 @@ public class FadeManager : MonoBehaviour
 		_blackback_sprite_render.gameObject.SetActive(true);
 
 		//暗転
+		// A second call while the running transition still fades out ends here, and that transition
+		// loads the latest _scene_next. One that comes after the load began waits for it to end.
+		if( isFading && isLoading == false )
+		{
+			yield break;
+		}
+		//既に暗転中の時はループで待つ
+		while( isFading )
+		{
+			yield return 0;
+		}
 		if( isFading == false )
 		{
-			// A second call during a fade does not restart it. It waits in the branch below until
-			// the first call reaches full black.
 			isFading = true;
 			
 			float out_time	= 0.0f;
@@ -303,15 +313,6 @@ public class FadeManager : MonoBehaviour
 			
 			// The last Lerp step can stop short of 1, so full black is forced here.
 			fadeAlpha = 1.0f;
-		}
-		else
-		{
-			//既に暗転中の時はループで待つ
-			while( fadeAlpha < 1.0f )
-			{
-				yield return 0;
-			}
-
 		}
 
 		//.._commonシーン以外では読み込みパネルを表示
@@ -374,6 +375,7 @@ public class FadeManager : MonoBehaviour
 		
 		// シーンのロード開始
 		DelaySprite.StartNewScene();
+		isLoading = true;
 		// Also parses '%' parameters into _param_list and clears the load state, so a state left
 		// over from the last screen cannot hold this one.
 		SetLoadLevel(_scene_next);
@@ -450,6 +452,7 @@ public class FadeManager : MonoBehaviour
 		
 		// Cleared last so isFade() stays true for the whole transition.
 		isFading = false;
+		isLoading = false;
 	}
 
 	// 指定したシーンの読み込みを開始
