@@ -35,6 +35,10 @@ public class FlagManager {
 
 		if(a_init)
 		{
+			if(!_flag_data_prev.ContainsKey(a_type))
+			{
+				_flag_data_prev[a_type] = new Dictionary<int, string>();
+			}
 			_flag_data_prev[a_type][a_index] = _flag_data[a_type][a_index];
 		}
 	}
