@@ -46,8 +46,8 @@ public class Footer : MonoBehaviour {
 	[SerializeField, Header("■ヘルプid")] private int _help_id = -1;
 	public int	help_id
 	{
-		get;
-		set;
+		get	{	return	_help_id;	}
+		set	{	_help_id	 = value;	}
 	}
 
 	public void Start()

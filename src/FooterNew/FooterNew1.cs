@@ -183,10 +183,10 @@ namespace FooterNew
             set { _help_url = value; }
         }
 
-        /// <summary>
-        /// This auto-property is separate from _help_id, which is what Init actually gives the help
-        /// button.
-        /// </summary>
-        public int help_id { get; set; }
+        public int help_id
+        {
+            get { return _help_id; }
+            set { _help_id = value; }
+        }
     }
 }

@@ -182,7 +182,11 @@ namespace FooterNew
             set { _help_url = value; }
         }
 
-        public int help_id { get; set; }
+        public int help_id
+        {
+            get { return _help_id; }
+            set { _help_id = value; }
+        }
 
         /// <summary>
         /// メニューを表示しているか確認
