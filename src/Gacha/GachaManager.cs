@@ -310,7 +310,7 @@ namespace Gacha
             }
 
             //メダル交換ボタンの設定
-            if (ret_data.ContainsKey("open_medal"))
+            if (ret_data != null && ret_data.ContainsKey("open_medal"))
             {
                 _btnToMedalExchange.gameObject.SetActive(true);
 
@@ -326,13 +326,13 @@ namespace Gacha
             }
 
             //ミラーガチャのリセットアニメーション
-            if(ret_data.ContainsKey("is_reset_anim"))
+            if(ret_data != null && ret_data.ContainsKey("is_reset_anim"))
             {
                 _is_reset_anim = (bool)ret_data["is_reset_anim"];
             }
 
             //ミラーガチャのステップアップアニメーション
-            if (ret_data.ContainsKey("is_step_up_anim"))
+            if (ret_data != null && ret_data.ContainsKey("is_step_up_anim"))
             {
                 _is_step_up_anim = (bool)ret_data["is_step_up_anim"];
             }
