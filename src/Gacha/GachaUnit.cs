@@ -163,7 +163,7 @@ namespace Gacha
                     else
                     {
                         this._button_detail.gameObject.SetActive(false);
-                        this._button_detail2.gameObject.SetActive(false);
+                        if (this._button_detail2 != null) this._button_detail2.gameObject.SetActive(false);
                     }
 
                     if (this._btn_box_reset != null)
@@ -452,8 +452,8 @@ namespace Gacha
                 if (this._scout_pass_obj != null)
                 {
                     this._scout_pass_obj.SetActive(false);
-                    // Only the unused pass object is checked for null here, not the used one.
-                    this._used_scout_pass_obj.SetActive(false);
+                    // Both pass objects are checked for null here.
+                    if (this._used_scout_pass_obj != null) this._used_scout_pass_obj.SetActive(false);
                 }
 
                 a_gacha_data._is_free_single = false;
@@ -705,11 +705,11 @@ namespace Gacha
             else
             {
                 // Expiry hides both marks and clears the free single draw in the shared data. Both
-                // objects are used without a null check.
+                // objects are checked for null.
                 limit_str = "後0分";
 
-                this._scout_pass_obj.SetActive(false);
-                this._used_scout_pass_obj.SetActive(false);
+                if (this._scout_pass_obj != null) this._scout_pass_obj.SetActive(false);
+                if (this._used_scout_pass_obj != null) this._used_scout_pass_obj.SetActive(false);
 
                 this._gacha_data._is_free_single = false;
             }
