@@ -381,7 +381,7 @@ namespace Gacha
             else
             {
                 // エラー
-                String error_message = ret_data["error_message"].ToString();
+                String error_message = ret_data.ContainsKey("error_message") ? ret_data["error_message"].ToString() : string.Empty;
                 OpenError(error_message);
             }
 
