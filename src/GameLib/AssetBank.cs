@@ -526,7 +526,7 @@ namespace GameLib
         {
             for (int i = 0; i < _node_list.Count; i++)
             {
-                if (_node_list[i].IsCmp())
+                if (_node_list[i].IsCmp() && _node_list[i].asset != null)
                 {
                     Common.Log("AssetBank:DeleteAll:Unload:" + _node_list[i].name);
                     _node_list[i].asset.Unload(true);
@@ -767,7 +767,10 @@ namespace GameLib
                     Debug.Log("ssp_shader load error :" + www.error);
                 }
                 // LoadAllAssets pulls every asset from the shader bundle into memory at startup.
-                www.assetBundle.LoadAllAssets();
+                else if (www.assetBundle != null)
+                {
+                    www.assetBundle.LoadAllAssets();
+                }
             }
             _isBootEnd = true;
             yield break;
