@@ -228,19 +228,10 @@ namespace GameLib
                         {
                             exception = e.GetType().ToString() + ":" + e.Message;
                             stackCall = e.StackTrace;
-                            // A delete that failed but left no folder behind counts as a
-                            // reportable error. If the folder is still there, the exception is
-                            // rethrown and ends the coroutine; _isSaveCoroutineAlive then stays
-                            // true.
-                            if (!checkOneCharaDataExist(delCharaId))
-                            {
-                                isError = true;
-                                errorCharaIds = errorCharaIds + delCharaId + ":";
-                            }
-                            else
-                            {
-                                throw;
-                            }
+                            // A delete that failed counts as a reportable error, whether or not
+                            // the folder is still there; the loop goes on with the next chara.
+                            isError = true;
+                            errorCharaIds = errorCharaIds + delCharaId + ":";
                         }
 
                         // Yields after every second delete (i = 0, 2, 4 …) to spread the disk work
@@ -351,7 +342,7 @@ namespace GameLib
             // With no server list, every cached chara is treated as outdated and removed.
             if (string.IsNullOrEmpty(serverCacheFile))
             {
-                delCharaList = charaIdList;
+                delCharaList = new List<string>(charaIdList);
             }
             else
             {
@@ -377,7 +368,7 @@ namespace GameLib
                 // An empty or fully unparsable server list also clears the whole cache.
                 if (charaTimeDict.Count == 0)
                 {
-                    delCharaList = charaIdList;
+                    delCharaList = new List<string>(charaIdList);
                 }
                 else
                 {
