@@ -234,7 +234,7 @@ namespace GameLib
 			// With no server list, every cached chara is dropped.
 			if( string.IsNullOrEmpty( serverCacheFile ) )
 			{
-				delCharaList = charaIdList;
+				delCharaList = new List<string>( charaIdList );
 			}
 			else
 			{
@@ -260,15 +260,19 @@ namespace GameLib
 				// If nothing parsed, the whole cache is dropped.
 				if( charaTimeDict.Count == 0 )
 				{
-					delCharaList = charaIdList;
+					delCharaList = new List<string>( charaIdList );
 				}
 				else
 				{
 					for( int i=0;i<charaIdList.Count;i++ )
 					{
 						string charaId = charaIdList[i];
+						if( ! charaTimeDict.ContainsKey( charaId ) )
+						{
+							continue;
+						}
 
-						// Every cached chara must appear in the server list and both times must
+						// Charas absent from the server list are kept; both times must
 						// parse as longs, or this throws.
 						long serverCharaTime = long.Parse(charaTimeDict[charaId]);
 						long cacheCharaTime = long.Parse( _eventDataCache.GetCharaCacheDate( charaId ) );
@@ -310,8 +314,8 @@ namespace GameLib
 
 		public bool IsEndUpdateCache()
 		{
-			// This returns true while the update is still running, not when it has ended.
-			return _isCacheUpdate;
+			// This returns true once the update has ended.
+			return ! _isCacheUpdate;
 		}
 
 		private void DeleteOneCharaData( string delCharaId )
@@ -320,8 +324,11 @@ namespace GameLib
 			string charaForderPath = GameAssetMgr.GetCharaCacheForder(delCharaId);
 			string delForderPath = cacheDirPath + charaForderPath;
 
-			// Deletion is recursive and throws if the folder is missing.
-			Directory.Delete( delForderPath, true );
+			// Deletion is recursive and skipped if the folder is missing.
+			if( Directory.Exists( delForderPath ) )
+			{
+				Directory.Delete( delForderPath, true );
+			}
 
 			LogAddFile("DeleteOneCharaData  : "+delCharaId);
 		}
