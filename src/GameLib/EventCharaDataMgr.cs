@@ -77,9 +77,9 @@ namespace GameLib
         /// </summary>
         public void SetEventCharaData( EventCharaData a_data )
         {
-            // GetEventCharaData only matches entries inside their active period, so an expired
-            // duplicate is not removed and the new entry is added beside it.
-            EventCharaData target_data = this.GetEventCharaData( a_data._chara_id, a_data._event_id, a_data._type, a_data._pose, a_data._costume );
+            // An existing entry with the same keys is replaced whether or not it is inside its
+            // active period.
+            EventCharaData target_data = this._event_chara_data_ary.Find( d => d._chara_id == a_data._chara_id && d._event_id == a_data._event_id && d._type == a_data._type && d._pose == a_data._pose && d._costume == a_data._costume );
             if( target_data != null )
             {//すでにある場合
                 //一度削除
@@ -102,6 +102,7 @@ namespace GameLib
                 if( data._type != a_type ) continue;
                 // Entries outside the event's active period are never returned.
                 if( data.IsPeriod() == false ) continue;
+                data._param_adj_value = 100;//パラ調整値初期化
                 return data;
             }
             return null;
