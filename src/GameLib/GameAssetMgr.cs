@@ -1460,9 +1460,8 @@ namespace GameLib {
 
         //管理クラス
         public T Load2_manage<T>(int type_id, int manage_id) where T : class {
-            // The manage id is also run through GetPath_manage_type, so the object name becomes
-            // "manage_NN" and not the four-digit form from GetPath_manage.
-            return Load<T>(GetPath_manage_type(type_id) + "/" + GetPath_manage_type(manage_id));
+            // The object name is the four-digit form from GetPath_manage.
+            return Load<T>(GetPath_manage_type(type_id) + "/" + GetPath_manage(manage_id));
         }
 
         //リーグssp
