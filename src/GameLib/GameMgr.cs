@@ -3209,6 +3209,7 @@ namespace GameLib
 						if( ary[charaID].Contains(vo_suffix) ) {
 							continue;
 						}
+						ary[charaID].Add(vo_suffix);
 					} else if(voics.Count == 2) {
 						int key		= int.Parse(voics[0]);
 						int value	= int.Parse(voics[1]) < 5000 ? 1 : 2;
@@ -3395,7 +3396,7 @@ namespace GameLib
 				int wh_num				= int.Parse( tmp_wh_1[2] );	// 数.
 				int wh_extra_data	    = tmp_wh_1.Count >= 4 ? int.Parse( tmp_wh_1[3] ) : -1;	// 追加情報.
 				long wh_probability		= tmp_wh_1.Count >= 5 ? long.Parse(tmp_wh_1[4]) : (long)10000;	// 当選確率(万分率)
-				tmp.Add(GetObjectData2(wh_type, wh_id, wh_num, wh_extra_data, wh_probability,a_clone_flg));
+				tmp.Add(GetObjectData2(wh_type, wh_id, wh_num, wh_extra_data, wh_probability, a_clone_flg || tmp_wh.Count > 1));
 			}
 			
 			return tmp;
