@@ -57,15 +57,15 @@ public class LocalData {
 		this._data_ver = int.Parse(dic["data_ver"].ToString());
         if (dic.ContainsKey("volume_bgm"))
         {
-            this._volume_bgm = float.Parse(dic["volume_bgm"].ToString());
+            this._volume_bgm = float.Parse(dic["volume_bgm"].ToString().Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
         }
         if (dic.ContainsKey("volume_se"))
         {
-            this._volume_se = float.Parse(dic["volume_se"].ToString());
+            this._volume_se = float.Parse(dic["volume_se"].ToString().Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
         }
         if (dic.ContainsKey("volume_voice"))
         {
-            this._volume_voice = float.Parse(dic["volume_voice"].ToString());
+            this._volume_voice = float.Parse(dic["volume_voice"].ToString().Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
         }
         if (dic.ContainsKey("mute_bgm"))
         {
@@ -151,9 +151,9 @@ public class LocalData {
 	public IDictionary CreateDictionary() {
 		Dictionary<string, object>	dic=new Dictionary<string, object>();
 		dic.Add("data_ver", this._data_ver.ToString());
-		dic.Add("volume_bgm", this._volume_bgm.ToString());
-		dic.Add("volume_se", this._volume_se.ToString());
-		dic.Add("volume_voice", this._volume_voice.ToString());
+		dic.Add("volume_bgm", this._volume_bgm.ToString(System.Globalization.CultureInfo.InvariantCulture));
+		dic.Add("volume_se", this._volume_se.ToString(System.Globalization.CultureInfo.InvariantCulture));
+		dic.Add("volume_voice", this._volume_voice.ToString(System.Globalization.CultureInfo.InvariantCulture));
 		dic.Add("mute_bgm", this._mute_bgm.ToString());
 		dic.Add("mute_se", this._mute_se.ToString());
 		dic.Add("mute_voice", this._mute_voice.ToString());
