@@ -30,6 +30,8 @@ public class HttpLoader
         public Dictionary<string, object>               _query = new Dictionary<string,object>();
     }
 
+    private class CoroutineHost : MonoBehaviour { }
+
     protected MonoBehaviour                             _mono_behaviour;
     protected GameObject                                _game_obj;
     protected List<DATA>                                _data_list = new List<DATA>();
@@ -100,7 +102,7 @@ public class HttpLoader
         // Startup must come before StartRequest because the coroutine host is created here;
         // earlier requests and callbacks are cleared, so call it before AddRequest and setting
         // callbacks.
-        _mono_behaviour = _game_obj.AddComponent<MonoBehaviour>();
+        _mono_behaviour = _game_obj.AddComponent<CoroutineHost>();
         _is_cmp = false;
         _data_list.Clear();
         _error_callback = null;
@@ -252,10 +254,9 @@ public class HttpLoader
     public string GetResponceData_SimpleMode(string ctrl_key)
     {
         DATA data = GetData(ctrl_key);
-        if(data != null)
+        if(data != null && data._status == DATA_STATUS.CMP && data._error == false)
         {
-            // Returns the simple-mode data without checking status or error, and a request that
-            // never ran has no request object.
+            // Returns the simple-mode data only for a request that completed without error.
             return data._http_req.GetReturnData_SimpleMode();
         }
 

@@ -149,6 +149,8 @@ public class HttpRequest2
 	//ユーザ指定用パラメーター
 	private object _user_param = null;
 
+	private class CoroutineHost : MonoBehaviour { }
+
 	// HTTPクラス関係
 	protected WWW _www;
 	private float _timeOut = 20.0f;
@@ -243,7 +245,7 @@ public class HttpRequest2
 		// Startup must run before ConnectionWithRequest. It creates the host object whose
 		// MonoBehaviour runs every coroutine here, and the on...End methods delete that object.
 		_game_obj = game_mgr.CreateSysObj("sys:" + GetType().Name);
-		_mono_behaviour = _game_obj.AddComponent<MonoBehaviour>();
+		_mono_behaviour = _game_obj.AddComponent<CoroutineHost>();
 		// Ids come from a static counter and rise by 1 per Startup, for example 0, 1, 2, and they
 		// are sent as "ri".
 		_req_id = CreateReqID();

@@ -10,6 +10,7 @@ public class TwitterMenuDlg : MonoBehaviour {
     private bool _is_end;
 
     private MonoBehaviour _sys_mono;
+    private class CoroutineHost : MonoBehaviour { }
 
     public static TwitterMenuDlg CreateTwitterMenuDlg(GameObject parent_obj = null) {
         var obj = Resources.Load<GameObject>("Prefabs/TwitterConnection/TwitterConnection");
@@ -62,7 +63,7 @@ public class TwitterMenuDlg : MonoBehaviour {
         GameObject obj = game_mgr.CreateSysObj("twitter_coroutine");
         // This component sits on a separate system object so that coroutines started on it keep
         // running while this dialog is deactivated during linking.
-        _sys_mono = obj.AddComponent<MonoBehaviour>();
+        _sys_mono = obj.AddComponent<CoroutineHost>();
 
         TwitterMgr twitter_mgr = Singleton<TwitterMgr>.GetInstance();
 
