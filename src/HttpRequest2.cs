@@ -362,9 +362,16 @@ public class HttpRequest2
 	{
 		_token = string.Empty;
 		_error_id = 0;
-		// The shared busy flag is cleared so the new coroutine does not wait on the request that
-		// failed. The kept next_token is left as it is.
+		// The shared busy and error flags are cleared so the new coroutine neither waits on nor is
+		// discarded because of the request that failed. The kept next_token is left as it is.
 		s_is_exec = false;
+		s_is_error = false;
+
+		if( _game_obj == null )
+		{
+			_game_obj = GameMgr.GetInstance().CreateSysObj("sys:" + GetType().Name);
+			_mono_behaviour = _game_obj.AddComponent<CoroutineHost>();
+		}
 
 		ConnectionWithRequest();
 	}
@@ -816,6 +823,11 @@ public class HttpRequest2
 					{
 						SetErrorPanelRetry(true);
 						yield return _mono_behaviour.StartCoroutine(StartError_Panel(0));
+						if( _error_panel_result == 2 )
+						{
+							onErrorEnd();
+							yield break;
+						}
 						retryNum = 0;
 					}
 					is_cmp = false;
@@ -866,9 +878,16 @@ public class HttpRequest2
 			}
 			else
 			{
-				// Without an error panel, every outcome, including success, goes to the fail
-				// callback and clears s_is_error.
-				onErrorEnd_notErrorPanel();
+				// Without an error panel, success goes to the success callback and every other
+				// outcome goes to the fail callback and clears s_is_error.
+				if( _error_id == (int)ERROR_ID.NONE )
+				{
+					onCmpEnd();
+				}
+				else
+				{
+					onErrorEnd_notErrorPanel();
+				}
 			}
 			break;
 		}
@@ -1149,6 +1168,11 @@ public class HttpRequest2
 
 
 		//メタデータ検索
+		if( datagrambytes == null || datagrambytes.Length < 4 )
+		{
+			res_data[ResponceCodeName] = (int)RESPONSE_CODE.ERROR;
+			return res_data;
+		}
 		string data_head = System.Text.Encoding.UTF8.GetString( datagrambytes ,0 , 4 );
 		if( data_head == "MPRF" )
 		{
@@ -1156,8 +1180,8 @@ public class HttpRequest2
 			{
 				// Payloads that start with the four bytes "MPRF" are decrypted from byte 4 onward
 				// and unpacked as MsgPack; anything else is taken as encrypted text after the same
-				// 4-byte header. The header is read before checking the length, so a reply shorter
-				// than 4 bytes throws here.
+				// 4-byte header. A reply shorter than 4 bytes has already been turned into an
+				// ERROR result above.
 				byte[] response = TextUtil.DecryptServerRes( datagrambytes, 4, datagrambytes.Length - 4, "YOUR_RESPONSE_KEY", out key_color);
 				MsgPacker packer = new MsgPacker();
 				object data = packer.Unpack(response, 0, response.Length);
