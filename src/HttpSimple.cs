@@ -203,7 +203,7 @@ public class HttpSimple
 		// success; check IsError as well.
 		_is_cmp = true;
 		//データ通信成功か？
-		if (!isTimeOut && string.IsNullOrEmpty(mWww.error))
+		if (!mDisposed && !isTimeOut && string.IsNullOrEmpty(mWww.error))
 		{
 			_is_error = false;
 			if(mOnDone != null) mOnDone(mWww);
@@ -212,7 +212,7 @@ public class HttpSimple
 		else
 		{
 			//完了
-			if(mWww.error != null)
+			if(!mDisposed && mWww.error != null)
 			{
 				Common.Log2("httpSimple:error" + mWww.error ,Common.LogLv.BASIC);
 			}
@@ -294,8 +294,8 @@ public class HttpSimple
 			}
 		}
 		
-		// Also leaves when Dispose is called mid-request, which is then reported through the same
-		// success or failure path as a finished request.
+		// Also leaves when Dispose is called mid-request, which is then reported through the
+		// failure path.
 		yield return null;
 	}
 
