@@ -61,9 +61,9 @@ namespace League
 				// keeping it.
 				_boost_team_flg = 0;
 				if(a_game_setup_user_data["boost_team_flg"] != null && a_game_setup_user_data["boost_team_flg"].ToString() != string.Empty){
-					// Unboxed with (int), unlike the int.Parse fields above, so a numeric string
-					// here throws InvalidCastException.
-					_boost_team_flg = (int)a_game_setup_user_data["boost_team_flg"];
+					// Parsed from its text form, like the int.Parse fields above, so a numeric string
+					// or a boxed long is accepted.
+					_boost_team_flg = int.Parse(a_game_setup_user_data["boost_team_flg"].ToString());
 				}
 				// Runs whenever the key is present, even when the value fell back to 0.
 				StdLeague.SetBoostTeamFlg(_boost_team_flg.ToString());
