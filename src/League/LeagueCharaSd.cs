@@ -103,21 +103,21 @@ namespace League
 			}
 			
 			_ssp[(int)a_animation_type] = null;
-			// Replaces the slot, but the character is always parented, placed and scaled under the
-			// RUN parent, whatever the type.
+			// Replaces the slot, and the character is parented, placed and scaled under the
+			// parent that belongs to the given type.
 			_ssp[(int)a_animation_type] = a_ssp;
 			
 			_animation_type = a_animation_type;
 
-			GetCharaParent(ANIMATION_TYPE.RUN).transform.localPosition = a_chara_position;
-			GetCharaParent(ANIMATION_TYPE.RUN).transform.localScale = a_chara_scale;
-			a_parent_obj.transform.parent = GetCharaParent(ANIMATION_TYPE.RUN).transform;
+			GetCharaParent(a_animation_type).transform.localPosition = a_chara_position;
+			GetCharaParent(a_animation_type).transform.localScale = a_chara_scale;
+			a_parent_obj.transform.parent = GetCharaParent(a_animation_type).transform;
 			a_parent_obj.transform.localPosition = new Vector3(0f,0f,0f);
 			a_parent_obj.transform.localScale = new Vector3(1f,1f,1f);
 			// The inner "SSP_Parent" is scaled by 100. The parent object must contain a child with
 			// that name.
 			Common.GetFindGameObj(a_parent_obj,"SSP_Parent").transform.localScale = new Vector3(100f,100f,100f);
-			_ssp[(int)a_animation_type].SetLayer(GetCharaParent(ANIMATION_TYPE.RUN));
+			_ssp[(int)a_animation_type].SetLayer(GetCharaParent(a_animation_type));
 		}
 		
 		/// <summary>
@@ -179,7 +179,7 @@ namespace League
 				_ssp[(int)a_animation_type].SetTexture( "player_uf_00_01", a_body_texture2 );
 			}
 
-			// Unlike SetSSP, this overload uses the parent that belongs to the requested type.
+			// Like SetSSP, this overload uses the parent that belongs to the requested type.
 			a_parent_obj.transform.parent = GetCharaParent(a_animation_type).transform;
 			a_parent_obj.transform.localPosition = new Vector3(0f,0f,0f);
 			a_parent_obj.transform.localScale = new Vector3(1f,1f,1f);
