@@ -469,12 +469,11 @@ namespace League
             //キャプテンが0から10の数値じゃないとき,つまりは上記で決まっていない場合はランダムに決める
             if (_captain_idx == -1)
             {
-                // Random fallback over 0..10. If it lands on the rental slot, the next slot is
-                // used instead, or slot 9 when the rental slot is the last one (10).
-                int captain_id = UnityEngine.Random.Range(0, 11);
+                // Random fallback over the filled slots. If it lands on the rental slot, the next
+                // slot is used instead, or the one before when the rental slot is the last filled one.
+                int captain_id = UnityEngine.Random.Range(0, deck_chara_list.Length);
 
-                // The loop only serves to find slot captain_id. If the deck has fewer members than
-                // that index, deck_chara_list throws.
+                // The loop only serves to find slot captain_id, which stays within the deck.
                 for (int i = 0; i < _starting_chara_list.Length; i++)
                 {
 
@@ -482,9 +481,9 @@ namespace League
                     {
                         if (captain_id == rental_data._rental_chara_deck_idx)
                         {
-                            if (captain_id == _starting_chara_list.Length - 1)
+                            if (captain_id == deck_chara_list.Length - 1)
                             {
-                                captain_id = _starting_chara_list.Length - 2;
+                                captain_id = deck_chara_list.Length - 2;
                             }
                             else
                             {
@@ -751,8 +750,8 @@ namespace League
 
         /// <summary>
         /// Update stops once _destroy_flg is set, so it never touches the freed views. Every cell
-        /// of the 11 by 3 arrays is visited, so a cell left null because its slot was empty or NONE
-        /// is passed to Delete and Destroy as well.
+        /// of the 11 by 3 arrays is visited; a cell left null because its slot was empty or NONE
+        /// is skipped for Delete but still passed to Destroy.
         /// </summary>
         public void Destroy()
         {
@@ -764,7 +763,10 @@ namespace League
                 foreach (var element in _starting_sd_chara)
                 {
                     SSPUnit element_img = element;
-                    element_img.Delete();
+                    if (element_img != null)
+                    {
+                        element_img.Delete();
+                    }
                 }
             }
 
