@@ -1222,7 +1222,7 @@ namespace League
                     bool set_flg = false;
                     
                     //マッチングと再挑戦で有利なリーグ(eventかどうかの判定も付加
-                    if(league_matching_data._league_id == league_data._league_id)
+                    if(league_matching_data != null && league_matching_data._league_id == league_data._league_id)
                     {
                         if( (StdLeague.GetFromEventBannerFlg() && league_data._event_flg == 1)||
                             (!StdLeague.GetFromEventBannerFlg() && league_data._event_flg == 0) )
@@ -1282,7 +1282,7 @@ namespace League
                 // the list.
                 if (_select_league_idx == -1)
                 {
-                    SetSelectLeagueIdx(0, 0);
+                    SetSelectLeagueIdx(0, league_list[0]._league_id);
                 }
             }
             _select_league_idx_before = GetSelectLeagueIdx();
@@ -1549,7 +1549,8 @@ namespace League
                         {
                             StdChara.CharaDataEx chara_data = chara_data_list[j];
 
-                            if (chara_data._user_id == UserData.GetUserId() &&
+                            if (chara_data != null &&
+                                chara_data._user_id == UserData.GetUserId() &&
                                 chara_data._man_id == boost_data["man_id"])
                             {
                                 captain_idx = j;
