@@ -174,8 +174,8 @@ namespace League
 			_bench_member.SetLayerName("Default");
 			_bench_member.SetSortingName("middle");
 			_bench_member.SetSortingOrder(12);
-			// Both bench panels start hidden. Each button then shows one panel and hides the
-			// other.
+			// The closed bench panel starts shown and the open one hidden. Each button then shows
+			// one panel and hides the other.
 			_bench_member.SetBenchMember(l_deck_data._bench_list);
 
 			_bench_case_open_set.SetActive(false);
@@ -185,7 +185,7 @@ namespace League
 					_bench_case_close_set.SetActive(false);
 				});
 
-			_bench_case_close_set.SetActive(false);
+			_bench_case_close_set.SetActive(true);
 			_bench_close_button.SetActionFunction(delegate
 				{
 					_bench_case_open_set.SetActive(false);
