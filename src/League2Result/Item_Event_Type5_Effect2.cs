@@ -37,9 +37,9 @@ namespace League2Result
 			EventDataMgr.OneEventData					atv_one_event_data				= event_data_Mgr.GetActiveEventDataOne_formEventTypeScoreAttack();
 
 			List<int>		ls = event_type5_data.GetValueList();
-			// Panel count follows the server value list rather than SELECT_NUM; missing panel
-			// objects are still added as null so list indexes stay aligned with value indexes.
-			for (int i = 0; i < ls.Count; ++i) {
+			// Panel count is fixed at SELECT_NUM; missing panel objects are still added as null
+			// so list indexes stay aligned with value indexes.
+			for (int i = 0; i < SELECT_NUM; ++i) {
 				GameObject		select_pushin_obj	= Common.GetFindGameObj_formPath(this.gameObject, "Canvas/btn_push/select_" + (i+1) );
 				GameObject		select_open_obj	= Common.GetFindGameObj_formPath(this.gameObject, "Canvas/btn/select_" + (i+1) );
 
@@ -51,7 +51,8 @@ namespace League2Result
 				if (select_open_obj == null)
 					continue;
 
-				Common.SetFindUITextVal(select_open_obj, "magnification", "x" + ls[i].ToString() );
+				if (i < ls.Count)
+					Common.SetFindUITextVal(select_open_obj, "magnification", "x" + ls[i].ToString() );
 				ButtonAction2		btn_act	= select_pushin_obj.GetComponent<ButtonAction2>();
 				// Left disabled here; taps reach this handler only after the colliders are turned
 				// on in StartWnd_Coroutine.
