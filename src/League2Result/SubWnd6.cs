@@ -422,19 +422,23 @@ namespace League2Result
 			// 上限前から上限をオーバーしていたら、初期位置を変更する
 			// 初期化時に上限チェックを行う
 			_start_over_max_cnt = 0;
-			// Subtracts from start_point, end_point and the current point every stage maximum that
-			// start_point exceeds. Example: start 120, end 180, maxima 100,150 gives start 20, end
+			// Subtracts from start_point, end_point and the current point each stage maximum in turn
+			// that the remaining start point exceeds. Example: start 120, end 180, maxima 100,150 gives start 20, end
 			// 80.
 			for( int i=0; i<_point_max_list.Count; i++ )
 			{
 				int		max_point 		= _point_max_list[ i ];
 				
-				if( start_point > max_point )
+				if( _start_point > max_point )
 				{
 					_start_over_max_cnt++;
 					_start_point		-= max_point;
 					_point 				= _start_point;
 					_end_point 			-= max_point;
+				}
+				else
+				{
+					break;
 				}
 			}
 			
