@@ -116,7 +116,10 @@ namespace League2Select
                 GameObject text_costume = Common.GetFindGameObj_formPath(node_obj, "chara_name_set/texts/_dytext_costume");
                 TextUnit costume_text = text_costume.GetComponent<TextUnit>();
                 costume_text.SetColor(new Color(1f, 0f, 0f, 1f));
-                costume_text.SetText(costume_data._name, 0);
+                if (costume_data != null)
+                {
+                    costume_text.SetText(costume_data._name, 0);
+                }
             }
 
             GameObject node_lv = Common.GetFindGameObj_formPath(node_obj, "chara_name_set/texts/lv");
@@ -208,7 +211,7 @@ namespace League2Select
         {
             if (_coroutine_load_char_sp_info != null)
             {
-                StopCoroutine(_coroutine_load_char_sp_info);
+                _root.StopCoroutine(_coroutine_load_char_sp_info);
                 _coroutine_load_char_sp_info = null;
             }
             GameLib.GameAssetMgr asset_mgr = GameLib.GameAssetMgr.GetInstance();
