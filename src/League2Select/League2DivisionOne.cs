@@ -192,7 +192,7 @@ namespace League2Select
         public void SetAlpha( float a )
         {
             ColorSetter cs = Common.Add_OR_GetComponent<ColorSetter>( _grade_info );
-            cs.SetColor( new Color( 0.5f, 0.5f, 0.5f, 1f ) );
+            cs.SetColor( new Color( 1f, 1f, 1f, a ) );
         }
 
         public void UpdateParam()
