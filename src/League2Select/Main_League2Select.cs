@@ -817,14 +817,14 @@ namespace League2Select
                 League2DataM league_m = _league_data_m_list[i];
                 // When no division is being played, the highest-id division that has user data is
                 // used instead. If there is none, the result is null and the SetPrePlaying call
-                // below throws for a non score-attack league.
+                // below is skipped.
                 League2DivisionDataM playing_division_m = GetPlayingDivisionDataM(league_m);
                 if (playing_division_m == null)
                 {
                     playing_division_m = GetDeepestDivisionDataM(league_m);
                 }
 
-                if (league_m.IsEvent_ScoreAttack() == false)
+                if (league_m.IsEvent_ScoreAttack() == false && playing_division_m != null)
                 {
                     playing_division_m.GetDivisionDataI().SetPrePlaying(true);
                 }
@@ -1865,8 +1865,9 @@ namespace League2Select
             submit_btn.SetActionFunction(() =>
             {
                 // The reset request uses the league of the division being played. If
-                // play_division_data_i is null, this throws when the button is pressed.
-                StartCoroutine(tmp_DivisionChangeMsg(play_division_data_i._league_id, msg_obj, division_data_m));
+                // play_division_data_i is null, the league of the chosen division is used.
+                int reset_league_id = (play_division_data_i != null) ? play_division_data_i._league_id : division_data_m._league_id;
+                StartCoroutine(tmp_DivisionChangeMsg(reset_league_id, msg_obj, division_data_m));
                 return;
             });
         }
