@@ -150,6 +150,7 @@ namespace League2Select
 			if( reward_data.IsEmpty() ) {
 				// 空っぽ表示
 				empty_obj.SetActive( true );
+				reward_icon_obj.GetComponent< ButtonAction >().SetActionFunction( () => {} );
 			} else {
 				icon_obj.SetActive( true );
 
@@ -170,8 +171,8 @@ namespace League2Select
 
 				// アイテム情報のセット
 				ButtonAction bai = reward_icon_obj.GetComponent< ButtonAction >();
-				// Only filled slots get a click action. Empty slots keep whatever action the
-				// button already had.
+				// Only filled slots get a click action that opens the popup. Empty slots get one
+				// that does nothing.
 				bai.SetActionFunction( () => {
 					SetRewardWindow( reward_data );
 				} );
