@@ -208,10 +208,11 @@ namespace League2Select
 				_team_btl_point_obj.SetActive (true);
 			}
 			//======================================================================
+			if (_active_index >= _team_edit_team_ary.Length) {_active_index = 0;}
 			UpdateParam ();
 			// Called once at the end so the listener sees the initially active team. _active_index
-			// is not reset here, so a value left from an earlier call carries over and must still
-			// be in range for the new deck count.
+			// is not reset here, so a value left from an earlier call carries over while it is
+			// still in range for the new deck count; otherwise it starts again at 0.
 			if (_change_team_act != null) {
 				_change_team_act.Invoke (GetActiveTeamEditTeam ());
 			}
