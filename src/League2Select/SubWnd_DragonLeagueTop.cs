@@ -281,7 +281,7 @@ namespace League2Select
 		private void SetDragonLeagueUpDownInfo(DragonLeague2Data a_dragon_league_data)
 		{
 			string str = "";
-			str = Common.GetValueCommaStr(a_dragon_league_data.GetMaxPoint());
+			str = Common.GetValueCommaStr(a_dragon_league_data.GetNowPoint());
 
 			int myRank  = a_dragon_league_data.GetRank();
 			int myPer   = a_dragon_league_data.GetMyPer();               //自分のポイント%
@@ -454,8 +454,8 @@ namespace League2Select
 				// できれば読み込み完了待ちを他画面に飛んでも動かしておきたい
 				var res_data = http_loader.GetResponceData("exe_matching_exhibition_game");
 				// Only a response carrying the opponent list is cached; otherwise response stays
-				// null into the loop below.
-				if ( res_data.ContainsKey("target_user_data_ary") )
+				// null and matching ends before the loop below.
+				if ( res_data != null && res_data.ContainsKey("target_user_data_ary") )
 				{
 					response = res_data["target_user_data_ary"];
 					_root.SetCacheData(league_man_id, response);
@@ -464,6 +464,10 @@ namespace League2Select
 
 			_target_user_data_list.Clear();
 			var work_ary = response as IDictionary<string, object>;
+			if ( work_ary == null )
+			{
+				yield break;
+			}
 			foreach ( var node in work_ary )
 			{
 				League2UserInfoData data = new League2UserInfoData();
