@@ -76,12 +76,12 @@ namespace League2Select
 					yield return null;
 				}
 
-				Dictionary< string, object > res_data = http_loader.GetResponceData( "exe_matching_exhibition_game" );
+				Dictionary< string, object > res_data = http_loader.GetResponceData( "exe_matching_exhibition_game" ) ?? new Dictionary<string, object>();
 
 				Dictionary< string, object > response_data = new Dictionary<string, object>();
 
-				// Only these two keys are kept in the cache. Later steps index both of them
-				// directly, so a response missing either key will throw when it is parsed.
+				// Only these two keys are kept in the cache. A response missing either key is
+				// not cached, and the missing part is read as empty.
 				if( res_data.ContainsKey( "target_user_data_ary" ) ) {
 					response_data[ "target_user_data_ary" ] = res_data[ "target_user_data_ary" ];
 				}
@@ -91,11 +91,13 @@ namespace League2Select
 
 				response = response_data;
 
-				_root.SetCacheData( league_man_id, response );
+				if( response_data.Count == 2 ) {
+					_root.SetCacheData( league_man_id, response );
+				}
 			}
 
 			_target_user_data_list.Clear();
-			IDictionary< string, object > work_ary = ( response as Dictionary< string, object > )[ "target_user_data_ary" ] as IDictionary< string, object >;
+			IDictionary< string, object > work_ary = GetResponseAry( response, "target_user_data_ary" );
 			foreach( KeyValuePair<string, object> node in work_ary ) {
 				League2UserInfoData user_data = new League2UserInfoData();
 				user_data.SetData_fromMetaObj( node.Value as IDictionary< string, object > );
@@ -103,7 +105,7 @@ namespace League2Select
 			}
 
 			_target_user_id_deepest_division_id_map.Clear();
-			IDictionary< string, object > work_ary2 = ( response as Dictionary< string, object > )[ "target_user_id_deepest_division_id_map" ] as IDictionary< string, object >;
+			IDictionary< string, object > work_ary2 = GetResponseAry( response, "target_user_id_deepest_division_id_map" );
 			foreach( KeyValuePair<string, object> node in work_ary2 ) {
 				// The JSON object keys are strings, so they are turned back into int user ids. A
 				// duplicate id would make Add throw.
@@ -127,6 +129,16 @@ namespace League2Select
 			yield return null;
 
 			_is_setup = true;
+		}
+
+		//------------------------------------------------------------------------
+		private static IDictionary< string, object > GetResponseAry( object response, string key ) {
+			Dictionary< string, object > dict = response as Dictionary< string, object >;
+			object val;
+			if( dict == null || dict.TryGetValue( key, out val ) == false ) {
+				return new Dictionary< string, object >();
+			}
+			return ( val as IDictionary< string, object > ) ?? new Dictionary< string, object >();
 		}
 
 		//------------------------------------------------------------------------
