@@ -196,7 +196,10 @@ namespace League2Select
                     _regist_max = int.Parse(ret_data[ "regist_max" ].ToString());
                 }
                     
-                _regist_max = 5;
+                else
+                {
+                    _regist_max = 5;
+                }
                 
                 foreach( League2UserInfoData data in _target_list )
                 {
