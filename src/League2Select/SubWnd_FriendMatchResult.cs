@@ -78,6 +78,9 @@ namespace League2Select
         List<FriendMatchResultData> _attack_log = null;
         List<FriendMatchResultData> _defense_log = null;
         
+        List<League2UserInfoData> _user_info_list = new List<League2UserInfoData>();
+        bool _icon_released = false;
+        
         TabUnit _tab1 = null;
         TabUnit _tab2 = null;
         List<FriendMatchResultOne> _result_list = new List<FriendMatchResultOne>();
@@ -148,8 +151,8 @@ namespace League2Select
         }
         
         /// <summary>
-        /// Data is fetched once, on the first open; later opens only wait for icons and reload the
-        /// dialogue.
+        /// Data is fetched once, on the first open; later opens reload the icons released on close,
+        /// wait for icons and reload the dialogue.
         /// </summary>
         IEnumerator tmp_startup_loading()
         {
@@ -217,9 +220,19 @@ namespace League2Select
                         // User data is cached on the root so the result rows and the register
                         // screen can reuse it without another request.
                         _root.SetUserDataCache( user_info_data );
+                        _user_info_list.Add( user_info_data );
                         
                         GameLib.GameAssetMgr.GetInstance().StartLoadAsset_CharaIcon( GameLib.GameMgr.GetInstance().GetSystemMonobehaviour(), user_info_data.GetCaptainCharaId(), user_info_data.GetCaptainCharaPose(), user_info_data.GetCaptainCharaCostume(), ASSET_CTRL_KEY );
                     }
+                }
+            }
+            
+            if( _icon_released )
+            {
+                _icon_released = false;
+                foreach( League2UserInfoData user_info_data in _user_info_list )
+                {
+                    GameLib.GameAssetMgr.GetInstance().StartLoadAsset_CharaIcon( GameLib.GameMgr.GetInstance().GetSystemMonobehaviour(), user_info_data.GetCaptainCharaId(), user_info_data.GetCaptainCharaPose(), user_info_data.GetCaptainCharaCostume(), ASSET_CTRL_KEY );
                 }
             }
             
@@ -272,6 +285,7 @@ namespace League2Select
             base.DestoryWnd();
             
             GameLib.GameAssetMgr.GetInstance().ReleaseAsset( ASSET_CTRL_KEY );
+            _icon_released = true;
             NaviChara.ReleaseAssetSerifData();
         }
         
