@@ -280,11 +280,10 @@ namespace League2Select
             NaviChara navi_chara_cls = navi_chara.GetComponent<NaviChara>();
             navi_chara_cls.gameObject.SetActive(false);
 
-            // The full character asset is loaded on request and kept hidden until the manager
-            // stops reporting a character load, so a half-loaded model is never shown.
+            // The full character asset is loaded on request and kept hidden until every load
+            // under this window's key has ended, so a half-loaded model is never shown.
             GameLib.GameAssetMgr.GetInstance().StartLoadAsset_Chara(this._root, chara_data._chara_id, chara_data._pose, chara_data._costume, SubWnd_RentalSelect.ASSET_CTRL_KEY);
-            var game_mgr = GameLib.GameMgr.GetInstance();
-            while (game_mgr.IsLoading_Chara() == true)
+            while (GameLib.GameAssetMgr.GetInstance().IsEndLoadAsset(SubWnd_RentalSelect.ASSET_CTRL_KEY) == false)
             {
                 yield return 0;
             }
