@@ -38,6 +38,9 @@ public class SubWnd_TeamEdit : SubWnd, ICharaGetter
     /// <summary>セットアップフラグ.</summary>
     private bool _is_setup = false;
 
+    /// <summary>チーム対抗戦マッチング成立フラグ.</summary>
+    private bool _is_team_btl_matched = false;
+
     /// <summary>
     /// メイン側をセットアップします.
     /// </summary>
@@ -363,7 +366,10 @@ public class SubWnd_TeamEdit : SubWnd, ICharaGetter
 
             TextUnit costume_text = costume_obj.GetComponent<TextUnit>();
             costume_text.SetColor(new Color(1.0f, 0.0f, 0.0f, 1.0f));
-            costume_text.SetText(costume_data._name);
+            if (costume_data != null)
+            {
+                costume_text.SetText(costume_data._name);
+            }
         }
 
 
@@ -1092,7 +1098,14 @@ public class SubWnd_TeamEdit : SubWnd, ICharaGetter
         }
         
         // Only the first matched user becomes the selected opponent. An empty target_user_data_ary
-        // leaves the list empty, and indexing element 0 then throws.
+        // leaves the list empty, and the flow stops without selecting anyone.
+        _is_team_btl_matched = target_user_info_list.Count > 0;
+        if (_is_team_btl_matched == false)
+        {
+            _root.RemoveCacheData(cache_key);
+            game_mgr.EndIndicatorPanel();
+            yield break;
+        }
         _root.SetSelectExhibitionUserData(target_user_info_list[0]);
         
 
@@ -1131,7 +1144,14 @@ public class SubWnd_TeamEdit : SubWnd, ICharaGetter
         game_mgr.StartIndicatorPanel(0.5f);
 
         // マッチングリクエスト.
+        _is_team_btl_matched = false;
         yield return _root.StartCoroutine(tmp_team_btl_matching_coroutine());
+
+        if (_is_team_btl_matched == false)
+        {
+            game_mgr.EndIndicatorPanel();
+            yield break;
+        }
 
         // 探索リクエストシーケンスをキック.
         yield return _root.StartCoroutine(tmp_end_send_data_exhibition());
