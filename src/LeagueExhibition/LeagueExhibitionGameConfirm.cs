@@ -451,9 +451,14 @@ namespace LeagueExhibition {
 			//万が一キャプテンキャラがいなかったらランダムにキャプテン決める
 			if( _captain_idx == -1 ){
 				
-				// Picks a slot from 0 to 10 without checking deck size or owner, so a short deck
-				// can make the deck index throw and a rented character can be chosen.
-				int select = UnityEngine.Random.Range( 0, 11 );
+				// Picks a random slot among the player's own characters shown in the line-up.
+				System.Collections.Generic.List<int> own_idx_list = new System.Collections.Generic.List<int>();
+				for( int j = 0; j < deck_chara_list.Length && j < _starting_chara_list.Length; j ++ ){
+					if( deck_chara_list[j]._user_id == UserData.GetUserId() ){
+						own_idx_list.Add( j );
+					}
+				}
+				int select = own_idx_list.Count > 0 ? own_idx_list[ UnityEngine.Random.Range( 0, own_idx_list.Count ) ] : -1;
 				
 				for( int i = 0; i < _starting_chara_list.Length; i ++ ){
 					
