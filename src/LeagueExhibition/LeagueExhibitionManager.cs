@@ -301,8 +301,8 @@ namespace LeagueExhibition
             GameLib.GameAssetMgr asset_mgr = GameLib.GameAssetMgr.GetInstance();
             asset_mgr.ReleaseAsset( ASSET_CTRL_KEY_BG, false );
             // Team icons are loaded under the key "EXHIBITON_TEAM", and this line releases
-            // "EXHIBITION_TEAM". The key strings are spelled differently.
-            asset_mgr.ReleaseAsset( "EXHIBITION_TEAM", false );
+            // that same key.
+            asset_mgr.ReleaseAsset( "EXHIBITON_TEAM", false );
             asset_mgr.ReleaseAsset( "TARGET_CAPTAIN", false );
             asset_mgr.ReleaseAsset( "NAVI_CHARA", false );
             NaviChara.ReleaseAssetSerifData();
