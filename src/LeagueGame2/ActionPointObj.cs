@@ -244,9 +244,9 @@ namespace LeagueGame2
             }
             if (is_force)
             {
-                // The force path hides the whole combo object at once, with no out animation.
+                // The force path hides the combo motion root at once, with no out animation.
                 GameObject anim_obj = Common.GetFindGameObj_formPath(_action_combo_obj, "motion_root");
-                _action_combo_obj.SetActive(false);
+                anim_obj.SetActive(false);
             }
             else
             {
