@@ -3492,8 +3492,8 @@ namespace LeagueGame2
         }
 
         /// <summary>
-        /// Adds each active skill's current use count into the stored dictionary on every call, so
-        /// calling it twice counts the same uses twice. The a_update argument is never read.
+        /// Writes each active skill's current use count into the stored dictionary, so calling it
+        /// twice gives the same counts. The a_update argument is never read.
         /// </summary>
         public Dictionary<int, int> GetUseSkillCount(bool a_update = true)
         {
@@ -3512,7 +3512,7 @@ namespace LeagueGame2
                     _temp_use_skill_ary.Add(skill._skill_id, 0);
                 }
 
-                _temp_use_skill_ary[skill._skill_id] += skill.GetUseCount();
+                _temp_use_skill_ary[skill._skill_id] = skill.GetUseCount();
             }
 
             return _temp_use_skill_ary;
