@@ -370,7 +370,7 @@ namespace LeagueGame2
         var wTC = wTCs[ i ];
 
 
-        var wGVec = _chara._target_pos - _chara._target_pos;
+        var wGVec = _chara._target_pos - _chara._pos;
         var wGVecT = _chara._pos - wTC._pos;
         if ( wGVecT.sqrMagnitude > Common.GetSqr( range ) )
         {
