@@ -122,9 +122,9 @@ public class CharaAI_FW : CharaAI
 		bool isBall = _chara.IsBall();
 
 		// A candidate from the attack list always wins; the other checks run only when it returns
-		// null.
+		// null or an empty list.
 		etcList = CreatePassListAttack();
-		if(etcList != null){
+		if(etcList != null && etcList.Count > 0){
 			return Common.GetRandamListNode(etcList);
 		}
 

@@ -136,10 +136,9 @@ namespace LeagueGame2 {
             if (this.IsSingleAttack()) {
                 return null;
             }
-            // A non-null list is used even when it is empty, so what a random pick returns on an
-            // empty list decides the result here.
+            // An empty list goes on to the steps below, as a null one does.
             passListEx = this.CreatePassListAttack();
-            if (passListEx != null) {
+            if (passListEx != null && passListEx.Count > 0) {
                 return this._league.GetRandamListNode<Chara>(passListEx);
             }
             Chara findNearPositionChara = this.GetFind_NearPositionChara(new Vector2(this._chara.GetGoalDir_X(-1f), 0f));
@@ -153,7 +152,7 @@ namespace LeagueGame2 {
                 }
             }
             // When advantage is 0.7 or more, the list from the attacking-pass step is kept, and it
-            // is null at this point.
+            // is null or empty at this point.
             if (teamAdvantageVal < 0.7f) {
                 passListEx = this.CreatePassListReset();
             }

@@ -126,7 +126,7 @@ namespace LeagueGame2 {
                 return null;
             }
             passListEx = this.CreatePassListAttack();
-            if (passListEx != null) {
+            if (passListEx != null && passListEx.Count > 0) {
                 return this._league.GetRandamListNode<Chara>(passListEx);
             }
             Chara findNearPositionChara = this.GetFind_NearPositionChara(new Vector2(this._chara.GetGoalDir_X(-1f), 0f));

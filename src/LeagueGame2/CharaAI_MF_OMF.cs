@@ -87,15 +87,15 @@ namespace LeagueGame2 {
                 }
             }
             // A non-null list is returned even when it is empty, so the reset step below is
-            // reached only when the attacking list is null.
+            // reached when the attacking list is null or empty.
             passListEx = this.CreatePassListAttack();
-            if (passListEx != null) {
+            if (passListEx != null && passListEx.Count > 0) {
                 return this._league.GetRandamListNode<Chara>(passListEx);
             }
             if (teamAdvantageVal < 0.7f) {
                 passListEx = this.CreatePassListReset();
             }
-            if (passListEx != null) {
+            if (passListEx != null && passListEx.Count > 0) {
                 return this._league.GetRandamListNode<Chara>(passListEx);
             }
             return null;
