@@ -110,7 +110,7 @@ namespace LeagueGame2{
 					_corutine = Exe_Wait();
 				}
 				else if( _ai_status == CHARA_AI_STATUS.FORMATION_KEEP_ATK ){
-					_corutine = Exe_FormationKeep();
+					_corutine = Exe_FormationKeep_Atk();
 				}
 				else if( _ai_status == CHARA_AI_STATUS.FORMATION_KEEP ){
 					_corutine = Exe_FormationKeep();
