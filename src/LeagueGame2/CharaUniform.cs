@@ -145,13 +145,14 @@ namespace LeagueGame2 {
         public IEnumerator StartLoadReqCharaUniformCoroutineFunc( MonoBehaviour mono )
         {
             GameLib.GameAssetMgr asset_mgr = Singleton<GameLib.GameAssetMgr>.GetInstance();
-            // The flag goes false at the start of a batch; ids added during the wait join the list
-            // and are moved over with it, but their loads are never started here.
+            // The flag goes false at the start of a batch; ids added during the wait join the list,
+            // have their loads started each frame and are moved over with it.
             this._is_load_cmp = false;
 
-            for ( int i =0; i < this._load_req_chara_uniform_list.Count; ++ i)
+            int started = 0;
+            for ( ; started < this._load_req_chara_uniform_list.Count; ++ started)
             {
-                CharaUniform data   = this._load_req_chara_uniform_list[ i ];
+                CharaUniform data   = this._load_req_chara_uniform_list[ started ];
                 int uniform_id      = data.GetUniformId();
                 asset_mgr.StartLoadAsset_CharaUniform2( mono, uniform_id, CreateAssetKey( uniform_id ) );
             }
@@ -159,6 +160,12 @@ namespace LeagueGame2 {
             while ( this.tmp_IsEndLoadAsset() == false )
             {
                 yield return null;
+                for ( ; started < this._load_req_chara_uniform_list.Count; ++ started)
+                {
+                    CharaUniform data   = this._load_req_chara_uniform_list[ started ];
+                    int uniform_id      = data.GetUniformId();
+                    asset_mgr.StartLoadAsset_CharaUniform2( mono, uniform_id, CreateAssetKey( uniform_id ) );
+                }
             }
             // Each entry receives the textures "uniform_00" and "uniform_01" in that order, and
             // only then moves to the loaded list.
