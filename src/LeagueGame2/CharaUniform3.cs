@@ -147,13 +147,14 @@ namespace LeagueGame2 {
         public IEnumerator StartLoadReqCharaUniformCoroutineFunc( MonoBehaviour mono )
         {
             GameLib.GameAssetMgr asset_mgr = Singleton<GameLib.GameAssetMgr>.GetInstance();
-            // The flag goes false at the start of a batch; ids added during the wait join the list
-            // and are moved over with it, but their loads are never started here.
+            // The flag goes false at the start of a batch; ids added during the wait join the list,
+            // have their loads started here, and are moved over with it.
             this._is_load_cmp = false;
 
-            for ( int i =0; i < this._load_req_chara_uniform_list.Count; ++ i)
+            int started = 0;
+            for ( ; started < this._load_req_chara_uniform_list.Count; ++ started)
             {
-                CharaUniform3 data   = this._load_req_chara_uniform_list[ i ];
+                CharaUniform3 data   = this._load_req_chara_uniform_list[ started ];
                 string uniform_id      = data.GetUniformId();
                 asset_mgr.StartLoadAsset_CharaUniform3( mono, uniform_id, CreateAssetKey( uniform_id ) );
             }
@@ -161,6 +162,11 @@ namespace LeagueGame2 {
             while ( this.tmp_IsEndLoadAsset() == false )
             {
                 yield return null;
+                for ( ; started < this._load_req_chara_uniform_list.Count; ++ started)
+                {
+                    string new_id = this._load_req_chara_uniform_list[ started ].GetUniformId();
+                    asset_mgr.StartLoadAsset_CharaUniform3( mono, new_id, CreateAssetKey( new_id ) );
+                }
             }
             // Each entry receives the textures "uniform_00" and "uniform_01" in that order, and
             // only then moves to the loaded list.
