@@ -720,7 +720,7 @@ namespace LeagueGame2
 				ButtonAction action = LeagueUtil.CreateButtonAction( btn_obj, "se_0001" );
 				if ( target_stamina >= dribble_down_cost )
 				{
-					_cmd_mgr.AddSelectNode( new CmdNode_DribbleMove("dribble_up", string.Empty, dribble_down_cost, CmdNode_DribbleMove.MOVE_TYPE.DOWN ) );
+					_cmd_mgr.AddSelectNode( new CmdNode_DribbleMove("dribble_up", string.Empty, dribble_down_cost, CmdNode_DribbleMove.MOVE_TYPE.UP ) );
 					action.SetActionFunction( delegate() {
 						_cmd_mgr.SetResultNode_forNodeId( "dribble_up" );
 						SetEnable(false);
@@ -747,7 +747,7 @@ namespace LeagueGame2
 				ButtonAction action = LeagueUtil.CreateButtonAction( btn_obj, "se_0001" );
 				if ( target_stamina >= dribble_down_cost )
 				{
-					_cmd_mgr.AddSelectNode( new CmdNode_DribbleMove("dribble_center", string.Empty, dribble_down_cost, CmdNode_DribbleMove.MOVE_TYPE.DOWN) );
+					_cmd_mgr.AddSelectNode( new CmdNode_DribbleMove("dribble_center", string.Empty, dribble_down_cost, CmdNode_DribbleMove.MOVE_TYPE.CENTER) );
 					action.SetActionFunction( delegate() {
 						_cmd_mgr.SetResultNode_forNodeId( "dribble_center" );
 						SetEnable(false);
