@@ -119,7 +119,7 @@ namespace LeagueGame2
             {
                 // Shoot skills are skipped when out of range, which keeps the buttons in line with
                 // AddSelectNodeSkill registering no node for them.
-                if (skill.IsSkill_Shoot() && !_target_chara.IsShootRange(false, 1.0f))
+                if ((skill.IsSkill_Shoot() || skill.IsSkill_DirectShoot()) && !_target_chara.IsShootRange(false, 1.0f))
                     continue;
                 
                 var create_obj = GameObject.Instantiate(root_skill_icon_obj) as GameObject;
