@@ -231,8 +231,8 @@ namespace LeagueGame2
                 _title = play_skill._skill_name;
 
                 LeagueDemoPlayer demo = CreateAddDemo(play_skill.GetDemoName(0), _league.IsDemoRev(offence_chara));
-                // The SP point is taken for the defender's side, based on the first defender.
-                demo.SetSkill(offence_chara, play_skill, _league.GetSPPoint(_defence_chara_ary[0].IsEnemy()));
+                // The SP point is taken for the attacker's own side.
+                demo.SetSkill(offence_chara, play_skill, _league.GetSPPoint(offence_chara.IsEnemy()));
                 demo.SetDemoTitle(_title);
                 demo.SetDemo_1P(new Chara[] { offence_chara });
                 demo.SetDemo_2P(new Chara[] { _defence_chara_ary[0] });
