@@ -427,7 +427,7 @@ namespace LeagueGame2
             if (_is_stray_pass)
             {
 		        //	流れるパスです (dummy以外ならokです)(「流れる」でないとイベントが進まないです).
-                punching_chara.SetCmdNode(new CmdNode_Pass("dummy", string.Empty, -1, _pass_chara, true, false, false));
+                punching_chara.SetCmdNode(new CmdNode_Pass("流れる", string.Empty, -1, _pass_chara, true, false, false));
 	        }
         }
 
