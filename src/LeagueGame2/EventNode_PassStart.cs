@@ -117,7 +117,7 @@ namespace LeagueGame2 {
 			CmdNode node = owner_chara.GetCmdNode();
 			SkillDataActive skill = node.GetSkillData();
 			CmdUIMgr cmd_mgr = _league.GetCmdUIMgr ();
-			Chara target_chara = GetEventParamChara ( 0 );
+			Chara target_chara = _pass_chara;
 			LeagueDemoPlayer demo;
 
 			// Becomes a name prefix such as "pass_back_hi_start" for a back pass and
