@@ -534,12 +534,12 @@ public class LeagueDemoPlayer
 	public void Setup(string demo_name, bool is_revers, string sort_layer_name, int sort_val, int my_layer)
 	{
 		string demo_data_key = demo_name;
-		// On missing data an error is logged but execution continues, and the next line then
-		// dereferences the null data.
+		// On missing data an error is logged and setup is skipped.
 		DATA a_play_data = _league.GetDemoData_rand(demo_data_key);
 		if (a_play_data == null)
 		{
 			Debug.LogError("demo data NULL :" + demo_data_key);
+			return;
 		}
 		Common.Log2("demo data setup:" + a_play_data.name + ":" + a_play_data.demo_id, 1);
 		Setup_from_DemoData(a_play_data, is_revers, sort_layer_name, sort_val, my_layer);
@@ -550,6 +550,7 @@ public class LeagueDemoPlayer
 		if (a_play_data == null)
 		{
 			Debug.LogError("demo data demo_id NULL :" + demo_id);
+			return;
 		}
 		Common.Log2("demo data setup:" + a_play_data.name + ":" + a_play_data.demo_id, 1);
 		Setup_from_DemoData(a_play_data, is_revers, sort_layer_name, sort_val, my_layer);
@@ -871,6 +872,11 @@ public class LeagueDemoPlayer
 	// 再生を始める
 	public void PlayDemo()
 	{
+		// A demo whose setup was skipped for missing data has nothing to play.
+		if (_play_data == null)
+		{
+			return;
+		}
 		DemoCmdData a_cmd_data = _league.GetDemoDataMgr().GetDemoCommandData(_play_data.demo_id);
 		if (a_cmd_data != null)
 		{
