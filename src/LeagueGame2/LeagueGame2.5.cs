@@ -574,13 +574,11 @@ namespace LeagueGame2
 
         private void tmp_EndTicketSkipGame()
         {
-            HttpLoader tmp_http_loader = new HttpLoader();
-
             Dictionary<string, object> dataToPost = new Dictionary<string, object>();
 
-            tmp_http_loader.Startup();
-            tmp_http_loader.AddRequest("LeagueGame2", Common.GetWebServerURL("web/league2/exe_result_league_game.php"), dataToPost);
-            tmp_http_loader.StartRequest();
+            this._http_loader.Startup();
+            this._http_loader.AddRequest("LeagueGame2", Common.GetWebServerURL("web/league2/exe_result_league_game.php"), dataToPost);
+            this._http_loader.StartRequest();
         }
 
 		private void tmp_EndFirstHalfGame()
@@ -758,11 +756,16 @@ namespace LeagueGame2
 			bool check_api_load_end = this._http_loader.IsCmpAll();
 
 			// Result data is stored only after every request is done. That happens for a second
-			// half without PK, or for the tutorial.
+			// half without PK, for the tutorial, or for a ticket-skip game.
 			if (check_api_load_end)
 			{
+				if (this._league_game_data.IsSkipGamePlayMode())
+				{
+					Dictionary<string, object> response_data = this._http_loader.GetResponceData("LeagueGame2");
+					League.StdLeagueResult.SetLeagueResultDBData(response_data);
+				}
 				//前半で返ってきたLeagueResultのデータを格納しておく
-				if (this._is_second_half)
+				else if (this._is_second_half)
 				{
 					//PKを伴う場合ではなければ、後半の終わり
 					if (this._pk_manager == null)
