@@ -963,7 +963,7 @@ namespace LeagueGame2
 				Chara ball_chara = GetBallChara();
 
 				// セーブリトライ
-				IDictionary meta_obj = CreateDictionary( _turn_cnt, _turn_phase_no, _is_second_half, !ball_chara.IsEnemy(), false, event_node );
+				IDictionary meta_obj = CreateDictionary( _turn_cnt, _turn_phase_no, _is_second_half, ball_chara != null && !ball_chara.IsEnemy(), false, event_node );
 				SendSaveData_forMetaObj( meta_obj, GetLeagueManId() );
 			}
 
