@@ -1007,9 +1007,10 @@ namespace LeagueGame2
 			if(se_data != null)
 			{
 				PlaySe(league_se_data.GetSeId(),null,false);
+				yield break;
 			}
 
-			// The SE is loaded, played and unloaded within this coroutine. It waits for loading to
+			// Otherwise the SE is loaded, played and unloaded within this coroutine. It waits for loading to
 			// finish and for playback to end before unloading.
 			AudioManager.LoadSe(league_se_data.GetSeId());
 			
