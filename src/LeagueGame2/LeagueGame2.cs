@@ -223,10 +223,10 @@ namespace LeagueGame2
 			bool is_play=false;
 			switch((PLAY_CTRL)_play_ctrl){
 				case PLAY_CTRL.NONE:is_play=true;break;
-				// The PLAYER_PLAY and ENEMEY_PLAY checks index chara_ary before the length check
-				// below, so the index must already be in range here.
-				case PLAY_CTRL.PLAYER_PLAY:if(chara_ary[_player_index].IsEnemy()==false){is_play=true;}break;
-				case PLAY_CTRL.ENEMEY_PLAY:if(chara_ary[_player_index].IsEnemy()==true){is_play=true;}break;
+				// The PLAYER_PLAY and ENEMEY_PLAY checks test the index against the array length
+				// before indexing chara_ary; an index out of range leaves is_play false.
+				case PLAY_CTRL.PLAYER_PLAY:if(_player_index<chara_ary.Length && chara_ary[_player_index].IsEnemy()==false){is_play=true;}break;
+				case PLAY_CTRL.ENEMEY_PLAY:if(_player_index<chara_ary.Length && chara_ary[_player_index].IsEnemy()==true){is_play=true;}break;
 				// FATE_CHARA replaces the side array, so _player_index is then counted in the fate
 				// array instead.
 				case PLAY_CTRL.FATE_CHARA:chara_ary=demo.GetFateCharaAry();is_play=true;break;
