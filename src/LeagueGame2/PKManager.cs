@@ -240,9 +240,9 @@ namespace LeagueGame2
 					// 引き分けの場合５回づつキッカーに回ってきて回数が同じならワンプレイヤーの勝ち
 					if( turn == 4 && i == 1 )
 					{
-						// The last kick of round five scores only if it levels the count, which
-						// can only happen when the first side is one goal ahead; the shootout then
-						// ends level and _result stays -1.
+						// The last kick of round five scores only when the count is level, so the
+						// second side wins; with the first side one goal ahead it misses and the
+						// first side wins. The shootout never ends level.
 						if( send_card_score[0] == send_card_score[1] )
 						{
 							is_goal = 1;
@@ -264,16 +264,16 @@ namespace LeagueGame2
 					}
 
 					ResultData result_data = new ResultData();
-					// Assumes slot 0 is the player only when first_player is true; when the enemy
-					// shoots first every shot is marked as enemy.
-					result_data._is_enemy = ( this.first_player == true && check_i == 0 )? 0 : 1;
+					// Slot 0 is the player when first_player is true, and slot 1 when the enemy
+					// shoots first.
+					result_data._is_enemy = ( ( this.first_player == true ) == ( check_i == 0 ) )? 0 : 1;
 					result_data._kicker = kicker;
 					result_data._keeper = keeper;
 					result_data._is_goal = ( is_goal > 0 )?1:0;
 					result_data._index = turn;
 					result_data._turn = i;
 					result_data._shoot_success_rate = shoot_success_rate;
-					result_data._ball_orbit = ball_orbit;
+					result_data._ball_orbit = GetBallOrbit( keeper_motion, result_data._is_goal );
 					result_data._keeper_motion = keeper_motion;
 					_result_data.Add( result_data );
 
@@ -311,8 +311,8 @@ namespace LeagueGame2
 
 			_pk_demo_core_tex_ary = asset_mgr.LoadAll_league_pk_ssp_texutre();
 
-			_text_team_name[0].SetText( ( _first_player == true )? a_parent.GetMyTeamName() : a_parent.GetTargetTeamName() );
-			_text_team_name[1].SetText( ( _first_player == true )? a_parent.GetTargetTeamName() : a_parent.GetMyTeamName() );
+			_text_team_name[0].SetText( ( a_first_player == true )? a_parent.GetMyTeamName() : a_parent.GetTargetTeamName() );
+			_text_team_name[1].SetText( ( a_first_player == true )? a_parent.GetTargetTeamName() : a_parent.GetMyTeamName() );
 
 			_obj_score_bord.SetActive( false );
 			SetKickerParam( false );
