@@ -115,19 +115,21 @@ namespace LeagueGame2
 			for(int idx = 0; idx < _bar_sprite_ary.Length; idx++)
 			{
 				// Full balls swap the bar for the glowing MAX object. Balls past the filling one
-				// are only zeroed, and they keep the inactive state set at startup.
+				// are only zeroed; a ball is shown from the first time the gauge reaches it.
 				if(idx < full_num)
 				{
 					// 満タン
 					_bar_sprite_ary[idx].Val = 100f;
 					_bar_sprite_ary[idx].gameObject.SetActive(false);
 					_max_ball_ary[idx].SetActive(true);
+					_bar_sprite_ary[idx].transform.parent.gameObject.SetActive(true);
 				}
 				else if(full_num == idx)
 				{
 					// 貯め中
 					_bar_sprite_ary[idx].Val = remain_val;
 					_bar_sprite_ary[idx].gameObject.SetActive(true);
+					_bar_sprite_ary[idx].transform.parent.gameObject.SetActive(true);
 				}
 				else
 				{
