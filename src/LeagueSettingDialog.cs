@@ -264,12 +264,12 @@ public class LeagueSettingDialog : MonoBehaviour
 			}
 
 			// Locked buttons stay tappable. When no server data exists the stored parameter is
-			// null, and the tap handler then calls IsUnlock on it.
+			// null, and the tap handler treats that as locked.
 			btn_act.SetUserParamObj(uniform_unlock_data);
 			btn_act.SetActionFunction2( delegate( ButtonAction tmp_btn_act)
 			{
 				UniformUnlockData	tmp_uniform_unlock_data = (UniformUnlockData)tmp_btn_act.GetUserParamObj();
-				if( tmp_uniform_unlock_data.IsUnlock() )
+				if( tmp_uniform_unlock_data != null && tmp_uniform_unlock_data.IsUnlock() )
 				{
 					this.SetSelectUniformIconObj( tmp_btn_act.gameObject);
 				}
@@ -336,6 +336,7 @@ public class LeagueSettingDialog : MonoBehaviour
 	/// </summary>
 	void	tmp_EndFunc()
 	{
+		_is_end = true;
 		if( _coroutine != null )
 		{
 			StopCoroutine( _coroutine );
