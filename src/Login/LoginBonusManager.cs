@@ -459,7 +459,8 @@ public class LoginBonusManager : CommonManager {
 		Dictionary<string, object> todayData = (Dictionary<string, object>)rewardData["today_data"];
 
 		if (todayData == null) {
-			return false;
+			_loginBonusKeyId = bonus_id + 1;
+			return ChangeBonusType(_loginBonusKeyId);
 		}
 
 		Dictionary<string, object> tomorrowData = (Dictionary<string, object>)rewardData["tomorrow_data"];
@@ -597,9 +598,12 @@ public class LoginBonusManager : CommonManager {
 		}
 
 		if (_titleDataList.ContainsKey( bonus_id )) {
-			// If the download failed, the entry still holds the placeholder Texture and this cast
-			// to Texture2D throws.
-			Texture2D diaTex = (Texture2D)(_titleDataList[ bonus_id ][ "texture" ]);
+			// If the download failed, the entry still holds the placeholder Texture and the
+			// current title image is kept.
+			Texture2D diaTex = _titleDataList[ bonus_id ][ "texture" ] as Texture2D;
+			if (diaTex == null) {
+				return;
+			}
 
 			Sprite sprite = Sprite.Create(diaTex, new Rect(0,0,(float)diaTex.width, (float)diaTex.height),new Vector2(0.5f,0.5f));
 
