@@ -782,6 +782,7 @@ namespace Manage
 				Debug.Log("fnc_Sucess_change_staff call_back!!");
 				
 			}else{
+				_chk_scene_flg = false;
 				yield return 1;
 			}
 			
