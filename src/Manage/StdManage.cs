@@ -775,8 +775,8 @@ public class StdManage
 				m_manage_build_user_data._type =  (int)data[ "type" ];
 				m_manage_build_user_data._lv =  (int)data[ "lv" ];
 				m_manage_build_user_data._staff_num =  (int)data[ "staff_num" ];
-				// release_lv is not read here, so entries rebuilt by this method keep release_lv
-				// 0.
+				// release_lv is read here as in the other loaders.
+				m_manage_build_user_data._release_lv = (int)data ["release_lv"];
 				m_manage_build_user_data._build_start_time =  (string)data[ "build_start_time" ];
 				m_manage_build_user_data._build_update_time =  (string)data[ "update_time" ];
 				m_manage_build_user_data._rest_time =  (int)data[ "rest_time" ];
@@ -1213,9 +1213,9 @@ public class StdManage
 					}
 
 					// This check runs once for every filled slot, so the previous holder is
-					// rewritten several times with the same result. If the previous holder was
-					// also placed by an earlier slot, its placement is overwritten to NONE.
-					if(_user_chara_list[j]._man_id == _deck_reference_data._deck_chara_man_id)
+					// rewritten several times with the same result. A previous holder who still
+					// fills a slot keeps its placement.
+					if(_user_chara_list[j]._man_id == _deck_reference_data._deck_chara_man_id && !IsInManage(_user_chara_list[j]._man_id))
 					{
 						//前回管理者置く場所.
 						ManageDeckCharaData m_prev_manage_user_data = new ManageDeckCharaData();
