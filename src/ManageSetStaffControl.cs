@@ -69,6 +69,8 @@ public class ManageSetStaffControl : MonoBehaviour
             {
                 int lv = 1;
 
+                _staff_obj[index].SetActive( true );
+
                 // Slots 0 and 1 always show level 1. From index 2 on, each slot takes the next
                 // list value. For example, with the list {2,3}, slot 2 shows level 2, slot 3 shows
                 // level 3, and slot 4 is hidden.
