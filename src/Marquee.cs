@@ -92,7 +92,7 @@ public class Marquee : MonoBehaviour {
 					this._text._trans.SetWaitTime( 0.0f );
 					
 					// Mirror of the start point, so the text moves fully off the left edge.
-					float	distance		= -5.69f + this._text.GetComponent<Renderer>().bounds.size.x / 2;
+					float	distance		= -(5.69f + this._text.GetComponent<Renderer>().bounds.size.x / 2);
 					
 					BoxCollider2D boxCollider = GetComponent<BoxCollider2D>();
 					if(boxCollider != null)
@@ -140,7 +140,7 @@ public class Marquee : MonoBehaviour {
 					// The pause before leaving comes from the wait time set here.
 					this._text._trans.SetWaitTime( this._wait_time );
 					
-					float	distance		= -5.69f + this._text.GetComponent<Renderer>().bounds.size.x / 2;
+					float	distance		= -(5.69f + this._text.GetComponent<Renderer>().bounds.size.x / 2);
 					
 					BoxCollider2D boxCollider = GetComponent<BoxCollider2D>();
 					if(boxCollider != null)
