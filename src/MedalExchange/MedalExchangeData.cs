@@ -94,9 +94,10 @@ namespace MedalExchange
 
 		public	bool	IsOnlyItem()
 		{
-			// Throws when the campaign has no rewards (list null). True only when every reward is
+			// A campaign with no rewards (list null) counts as an empty list. True only when every reward is
 			// type 2; one character or type 3 reward makes it false.
-			return _medal_exchange_item_data_m_list.Count == _medal_exchange_item_data_m_list_only_item.Count; 
+			int count = ( _medal_exchange_item_data_m_list != null ) ? _medal_exchange_item_data_m_list.Count : 0;
+			return count == _medal_exchange_item_data_m_list_only_item.Count; 
 		}
 	}
 }
