@@ -62,9 +62,10 @@ namespace MedalExchange {
                     // Type 3 always maps to object id 4, whatever _id the data holds.
                     _item_obj_data = new GameLib.ObjectData( object_data._type , 4, null );
                 }
-                // For any type other than 1, 2 or 3, _item_obj_data stays null here and this
-                // assignment throws.
-                _item_obj_data._num = object_data._num;
+                // For any type other than 1, 2 or 3, _item_obj_data stays null here, so the
+                // count is only set when it exists.
+                if( _item_obj_data != null )
+                    _item_obj_data._num = object_data._num;
 			}
 		}
 
@@ -101,7 +102,8 @@ namespace MedalExchange {
 					MedalExchangeItemDataM data = new MedalExchangeItemDataM();
 					data.SetData_fromMetaObj( value.Value as IDictionary<string, object> );
 
-					if(data.IsInPeriod( time ))
+					// A row whose reward could not be built is left out; the rows after it still load.
+					if(data._item_obj_data != null && data.IsInPeriod( time ))
 					{
 						datas.Add( data );
 					}
