@@ -410,6 +410,14 @@ public class MedalExchangeSortDialog : ConfirmBase
         base.Off();
         _select_filter = _before_filter;
         _select_sort = _before_sort;
+        foreach( SortBtnData data in _btn_sort_list )
+        {
+            if( data.ChkSort( _select_sort ) && data.GetSort() != _select_sort )
+            {
+                data.Select( true );
+                data.SelectAndSwitch( true );
+            }
+        }
     }
 
     private void FilterBtnOn(FILTER_BTN target )
