@@ -305,7 +305,7 @@ public class MenuBanner : MonoBehaviour {
 		}
 		
 		// Waits for every queued loader request, not only the ones made here. A failed load leaves
-		// _img null, and the later Texture2D cast and Sprite.Create need a loaded image.
+		// _img null, and the banner then keeps the image it has.
 		while (!Singleton<DataLoaderMgr>.GetInstance().isLoadingEnd())
 		{
 			yield return 0;
@@ -422,7 +422,7 @@ public class MenuBanner : MonoBehaviour {
 
             // Keeps the lowest _banner_view_sort; on a tie the earlier entry stays, since only a
             // strictly smaller value replaces it.
-            if (convertEventBannerData != null && convertEventBannerData._eventDataM._banner_view_sort >= banner_view_sort)
+            if (convertEventBannerData != null && convertEventBannerData._eventDataM._banner_view_sort <= banner_view_sort)
             {
                 continue;
             }
@@ -719,8 +719,11 @@ public class MenuBannerCollabo {
 		
 		//画像を継ぎなおす
 		Texture2D tex = (Texture2D)bannerData._img;
-		Sprite spTex = Sprite.Create(tex, new Rect(0.0f, 0.0f, tex.width, tex.height), new Vector2(0.5f, 0.5f) );
-		_obj.GetComponent<Image>().sprite = spTex;
+		if (tex != null)
+		{
+			Sprite spTex = Sprite.Create(tex, new Rect(0.0f, 0.0f, tex.width, tex.height), new Vector2(0.5f, 0.5f) );
+			_obj.GetComponent<Image>().sprite = spTex;
+		}
 
 		ButtonAction2 action = _obj.GetComponent<ButtonAction2>();
 		
@@ -771,8 +774,11 @@ public class MenuBannerData {
 		Texture2D tex = (Texture2D)bannerData._img;
 		string url = bannerData._bannerDataM.Transition;
 		
-		Sprite spTex = Sprite.Create(tex, new Rect(0.0f, 0.0f, tex.width, tex.height), new Vector2(0.5f, 0.5f) );
-		Common.GetFindGameObj(_bannerObj, "banner_").GetComponent<Image>().sprite = spTex;
+		if (tex != null)
+		{
+			Sprite spTex = Sprite.Create(tex, new Rect(0.0f, 0.0f, tex.width, tex.height), new Vector2(0.5f, 0.5f) );
+			Common.GetFindGameObj(_bannerObj, "banner_").GetComponent<Image>().sprite = spTex;
+		}
 		
 		_url = url;
 		
@@ -850,8 +856,11 @@ public class SubBannerData {
 
 		//画像を継ぎなおす
 		Texture2D tex = (Texture2D)bannerData._img;
-		Sprite spTex = Sprite.Create(tex, new Rect(0.0f, 0.0f, tex.width, tex.height), new Vector2(0.5f, 0.5f) );
-		_bannerObj.GetComponent<Image>().sprite = spTex;
+		if (tex != null)
+		{
+			Sprite spTex = Sprite.Create(tex, new Rect(0.0f, 0.0f, tex.width, tex.height), new Vector2(0.5f, 0.5f) );
+			_bannerObj.GetComponent<Image>().sprite = spTex;
+		}
 
 		//バナーロック用のオブジェクト
 		GameObject objLock = Common.GetFindGameObj(bannerObj, "Lock");
