@@ -141,5 +141,7 @@ public class MenuOther : MonoBehaviour
 	public void ResetOwnerRoomSetting()
 	{
 		this.SetActiveOwnerRoomBtn(false);
+		this._btnNews._obj.SetActive(true);
+		this._menu.SwitchWindowDraw(true);
 	}
 }
