@@ -1331,11 +1331,15 @@ public class NaviChara : ButtonAction
 						SetAction(ACTION.NONE);
 						_reaction = false;
 					});
-				// The mouth is opened only if playback started. Otherwise the callback is expected
-				// never to clear _reaction.
+				// The mouth is opened only if playback started. Otherwise the callback never runs,
+				// so _reaction is cleared here.
 				if(is_play)
 				{
 					_chara.SetMouthAnim(a_mouth_anim);
+				}
+				else
+				{
+					_reaction = false;
 				}
 			}
 		}
