@@ -231,7 +231,7 @@ public class NoticeCodeResult : MonoBehaviour
         for (int i = 0; i < reward_list.Count; i++)
         {
             // Icons are created only when the pool is too small and reused afterwards; extra
-            // pooled icons are left as they were.
+            // pooled icons are hidden below.
             if (i >= _icon_list.Count)
             {
                 // プレハブを生成
@@ -251,6 +251,11 @@ public class NoticeCodeResult : MonoBehaviour
             _icon_list[i].SetIcon(reward_list[i], ObjectIcon.SIZE.SIZE_96, ObjectIcon.FRAME.NOT_TOUCH);
             // Icons sit 1.26 units apart: the third reward is at x = 2.52.
             _icon_list[i].transform.localPosition = new Vector3(i * 1.26f, 0.0f, 0.0f);
+            _icon_list[i].gameObject.SetActive(true);
+        }
+        for (int i = reward_list.Count; i < _icon_list.Count; i++)
+        {
+            _icon_list[i].gameObject.SetActive(false);
         }
 
         // アニメーションコールバック
