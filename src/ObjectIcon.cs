@@ -862,7 +862,7 @@ public class ObjectIcon : MonoBehaviour
             }
         }
 
-        if ( a_frame != FRAME.NONE && _size != SIZE.SIZE_48 )
+        if ( a_frame != FRAME.NONE && _size != SIZE.SIZE_48 && _size != SIZE.NONE )
         {
             // Frame slots are grouped three per size, indexed as size*3 + frame; for example
             // SIZE_96 (1) with NOT_TOUCH (2) gives slot 5. SIZE_48 is excluded above because it
