@@ -22,6 +22,7 @@ public class ObjectIconCursor : MonoBehaviour
 			_obj_cursor = Instantiate( Resources.Load( "Prefabs/TemplateScene/Cursor_c120" ) ) as GameObject;
 		}
 
+		if( _flg ) Off();
 		_select_icon = a_target;
 
 		// 継承
@@ -33,7 +34,7 @@ public class ObjectIconCursor : MonoBehaviour
 		SpriteManager.SetSortingOrder( _obj_cursor, a_target.init_base_sorting_order + 21 );
 
 		_obj_cursor.transform.parent = a_target.gameObject.transform;
-		_obj_cursor.transform.localPosition = a_target.gameObject.transform.localPosition;
+		_obj_cursor.transform.localPosition = Vector3.zero;
 		_obj_cursor.transform.localScale = Vector3.one;
 
 		// BackON/OFF切り替え
