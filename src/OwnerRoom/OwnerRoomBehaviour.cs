@@ -935,6 +935,7 @@ namespace OwnerRoom
 				}else{
 					_anime_view_start_flg = false;
 					_notice_view_type = -1;
+					_anime_view_set_flg = false;
 				}
 			}
 			
