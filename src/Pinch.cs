@@ -19,9 +19,9 @@ public class Pinch : MonoBehaviour
 	/// </summary>
 	private Rect _rect = new Rect(-1000,-1000,2000,2000);
 	/// <summary>
-	/// Starts at 0 until SetPinchRate runs, and drag divides by it.
+	/// Starts at 1 until SetPinchRate runs, and drag divides by it.
 	/// </summary>
-	private float _pinch_rate;
+	private float _pinch_rate = 1f;
 	private float _pinch_rate_min = 0.5f;
 	private float _pinch_rate_max = 5f;
 	
