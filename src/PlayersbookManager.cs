@@ -306,8 +306,9 @@ public class PlayersbookManager : CommonManager
   {
     GameLib.GameMgr.GetInstance().StartIndicatorPanel(0.5f);
 
-    // Throws if the selected page has no entries, for example when no athletes were loaded.
-    List<int> chara_list = _chara_page_list[_page_index];
+    // A page with no entries is shown as empty, for example when no athletes were loaded.
+    List<int> chara_list;
+    if (!_chara_page_list.TryGetValue(_page_index, out chara_list)) chara_list = new List<int>();
     foreach (int chara_id in chara_list)
     {
       // Icons are loaded only for athletes with character data; the rest are shown as empty slots.
