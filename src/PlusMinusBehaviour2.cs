@@ -45,8 +45,8 @@ public class PlusMinusBehaviour2 : MonoBehaviour
 	// 無効化
 	public void SetInvalid( bool isEnable )
 	{
-		_plus.SetValid( false );
-		_minus.SetValid( false );
+		_plus.SetValid( isEnable );
+		_minus.SetValid( isEnable );
 	}
 
 	//------------------------------
