@@ -105,7 +105,6 @@ public class PositionPanel : MonoBehaviour
 	}
 	public void SetProper( int[] a_proper, int a_position = -1 )
 	{
-		a_position = -1;
 		int position_proper = 0;
 		for( int i=0; i<_proper.Length; i++ )
 		{
