@@ -123,7 +123,8 @@ namespace Present
         _img_icon.SetIcon(ObjectIcon.TYPE.CHARA_ICON, ObjectIcon.SIZE.SIZE_76, chara_id, pose, costume, ObjectIcon.FRAME.NOT_TOUCH);
         break;
       default:
-        // Unknown types drop the reference, so the next Init creates a new icon object.
+        // Unknown types remove the icon, so the next Init creates a new icon object.
+        GameObject.Destroy(_img_icon.gameObject);
         _img_icon = null;
         break;
       }
