@@ -464,6 +464,7 @@ namespace Present
             if (!ret_data.ContainsKey("receive_man_id"))
             {
                 this.ShowOverConfirmWindow();
+                GameMgr.GetInstance().EndIndicatorPanel();
                 yield break;
             }
 
