@@ -48,7 +48,7 @@ namespace Ranking {
             string user_ranking_no = row_data["user_ranking_no"].ToString();
 
             // Fails if the text is not a whole number. After this point ranking_no holds comma
-            // text, so the later int.Parse of it throws once the rank reaches 1,000.
+            // text, so the rank number is read again from row_data where a number is needed.
             ranking_no = Common.GetValueCommaStr(long.Parse(ranking_no));
 
             string ranking_no_yesterday = "";
@@ -94,7 +94,7 @@ namespace Ranking {
             _name.GetComponent<TextUnit>().SetText(name);
             _user_ranking_no.GetComponent<TextUnit>().SetText(user_ranking_no);
             _fan_point.GetComponent<TextUnit>().SetText(fan_point);
-            _ranking_no.GetComponent<RankingCharaRank>().SetRank(int.Parse(ranking_no));
+            _ranking_no.GetComponent<RankingCharaRank>().SetRank(int.Parse(row_data["ranking_no"].ToString()));
             _prev_ranking_no.GetComponent<TextUnit>().SetText(ranking_no_yesterday);
             _chara_btn.GetComponent<RankingCharaBtn>().SetCharaId(int.Parse(chara_id));
         }
