@@ -60,8 +60,9 @@ namespace Ranking
 			
 			if (_prev_month_flg) {
 				EnablePush (SingletonMonoBehaviour<RankingSaveData>.Instance._this_month_flg);
-				// A month of 1 gives 0 here, and Change then receives -1.
+				// A month of 1 wraps round to 12, December of the previous year.
 				_month--;
+				if (_month < 1) _month = 12;
 			} else {
 				EnablePush (!SingletonMonoBehaviour<RankingSaveData>.Instance._this_month_flg);
 			}
