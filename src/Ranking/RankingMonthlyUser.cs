@@ -185,17 +185,18 @@ public class RankingMonthlyUser : SingletonMonoBehaviour<RankingMonthlyUser>
 
 		//キャラの順位
 		string ranking_no = "";
+		int rank_value = 0;
 		// A null rank or a rank of 0 means the character is unranked and is shown as "-".
 		if(chara_data["ranking_no"] == null || chara_data["ranking_no"].ToString() == "0"){
 			ranking_no = "-";
 		}
 		else{
 			ranking_no = chara_data["ranking_no"].ToString();
+			rank_value = int.Parse(ranking_no);
 			ranking_no = Common.GetValueCommaStr (long.Parse(ranking_no));
 		}
-		// The rank is parsed again as an int, so it must still be plain digits here; "-" or a
-		// comma-grouped value such as "1,234" will not parse.
-		_chara_ranking_no.GetComponent<RankingCharaRank>().SetRank (int.Parse(ranking_no));
+		// The rank is passed as the integer read before comma grouping, with 0 when unranked.
+		_chara_ranking_no.GetComponent<RankingCharaRank>().SetRank (rank_value);
 		
 		//キャラの昨日の順位
 		string ranking_no_yesterday = "";
@@ -229,10 +230,13 @@ public class RankingMonthlyUser : SingletonMonoBehaviour<RankingMonthlyUser>
 		_user_ranking_no.GetComponent<TextUnit> ().SetText (user_ranking_no);
 
 		int month = SingletonMonoBehaviour<RankingSaveData>.Instance._month;
-		// For the previous month the stored month is lowered by one, and the month image index is
+		// For the previous month the stored month is lowered by one (January becomes December), and the month image index is
 		// zero-based, so month 3 selects index 2.
 		if(!SingletonMonoBehaviour<RankingSaveData>.Instance._this_month_flg){
 			month -= 1;
+			if(month < 1){
+				month = 12;
+			}
 		}
 		_this_month.GetComponent<RankingPrefabChange>().Change(month-1);
 
@@ -248,8 +252,8 @@ public class RankingMonthlyUser : SingletonMonoBehaviour<RankingMonthlyUser>
 				// A reward row matches when the character's rank lies within
 				// fan_rank_top..fan_rank_bottom inclusive; if several rows match, the last one
 				// wins.
-				if(int.Parse(row_data["fan_rank_top"].ToString()) <= int.Parse(ranking_no) &&
-				   int.Parse(row_data["fan_rank_bottom"].ToString()) >= int.Parse(ranking_no)){
+				if(int.Parse(row_data["fan_rank_top"].ToString()) <= rank_value &&
+				   int.Parse(row_data["fan_rank_bottom"].ToString()) >= rank_value){
 					_get_reward_no.GetComponent<TextUnit> ().SetText (row_data["contribute_rank_bottom"].ToString());
 					Dictionary<string,object> item_data = (Dictionary<string,object>)row_data["item_data"];
 					_reward_name.GetComponent<TextUnit> ().SetText (item_data["name"].ToString());
