@@ -810,8 +810,8 @@ namespace Ranking
 		
 		
 		/// <summary>
-		/// _is_success is set before the icons are queued, so SuccessScrollLoadSprite can rebuild
-		/// the rows in the same frame, before the icons finish loading.
+		/// _is_success is set before the icons are queued. SuccessScrollLoadSprite waits until the
+		/// icons finish loading before it rebuilds the rows.
 		/// </summary>
 		private void SuccessScrollLoad(HttpLoader http_loader)
 		{
@@ -851,6 +851,7 @@ namespace Ranking
 			// Rows are rebuilt on the main thread in Update, once per completed scroll load.
 			if(!_is_scroll_load){return;}
 			if(!isCompleteLoad()){return;}
+			if(!GameAssetMgr.GetInstance().IsEndLoadAsset("RankingTeamBtl")){return;}
 			
 			ScrollCreate();
 			_is_scroll_load = false;
