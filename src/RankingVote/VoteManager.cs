@@ -1200,7 +1200,7 @@ namespace RankingVote
 			Dictionary<string, object> ret_data = _http_loader.GetResponceData( "exe_ranking_vote" );
 			// On failure, the dialog still closes and the pending vote data is still reset; both
 			// happen below, outside this branch.
-			if( bool.Parse( ret_data["is_success"].ToString() ) )
+			if( ret_data != null && bool.Parse( ret_data["is_success"].ToString() ) )
 			{
 				var user_base_data = ret_data["user_base_data"] as Dictionary<string, object>;
 
@@ -1295,7 +1295,7 @@ namespace RankingVote
 				                       _vote_result.SetActive( false ); 
 			                       } );
 			}
-			else
+			else if( ret_data != null )
 			{
 				var error_message = ret_data["error_message"] as Dictionary<string, object>;
 				string title_text = error_message["title"].ToString();
@@ -1339,6 +1339,13 @@ namespace RankingVote
 			}
 
 			Dictionary<string, object> ret_data = _http_loader.GetResponceData( "exe_buy_vote_ticket" );
+			if( ret_data == null || ! ret_data.ContainsKey( "fan_point" ) || ! ret_data.ContainsKey( "user_ticket_data" ) )
+			{
+				_loaded = true;
+				_multi_buy_ticket_data.Reset();
+				_dialog_change_vote.Off();
+				yield break;
+			}
 
 
 
