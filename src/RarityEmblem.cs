@@ -62,6 +62,7 @@ public class RarityEmblem : MonoBehaviour {
 					bool b = _obj_rarity[rarity2index[7]].activeSelf;
 					_obj_rarity[rarity2index[7]].SetActive(false);
 					_obj_rarity[rarity2index[7]] = new_obj;
+					_bar_gauge[rarity2index[7]] = new_obj.GetComponentInChildren<SpriteUtil.BarSpriteRenderer>(true);
 					_obj_rarity[rarity2index[7]].SetActive(b);
 				}
 				else
@@ -135,6 +136,7 @@ public class RarityEmblem : MonoBehaviour {
 					obj.sortingOrder = _init_base_sorting_order;
 				}
 			}
+			plus_obj.SetActive(b_dic[plus_obj]);
 		}
 	}
     public void InitRarity()

@@ -17,9 +17,11 @@ namespace UnityEngine
 
         public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
 
-        public T GetComponentInChildren<T>()
+        public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
+
+        public T GetComponentInChildren<T>(bool includeInactive)
         {
-            T[] all = GetComponentsInChildren<T>();
+            T[] all = GetComponentsInChildren<T>(includeInactive);
             if (all.Length > 0) return all[0];
             return gameObject.placeholder ? gameObject.GetComponent<T>() : default(T);
         }

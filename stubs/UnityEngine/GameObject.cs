@@ -111,6 +111,8 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>() { return transform.GetComponentInChildren<T>(); }
 
+        public T GetComponentInChildren<T>(bool includeInactive) { return transform.GetComponentInChildren<T>(includeInactive); }
+
         public T GetComponentInParent<T>() { return transform.GetComponentInParent<T>(); }
 
         public T[] GetComponentsInChildren<T>() { return transform.GetComponentsInChildren<T>(); }
