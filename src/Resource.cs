@@ -213,8 +213,9 @@ public class Resource
 	{
 		string[] rst = new string[]{ string.Empty, string.Empty };
 		rst[ 0 ]	= GetPath( aType, aKind ) + GetFileName( aType, aKind, -1, new int[0] );
-		// The sprite name does not depend on aJob: every call gives "type_s001".
-		rst[ 1 ]	= string.Format( "type_s{0:D3}", 1 );
+		// The job number plus one is padded to three digits: PLAYER (0) gives "type_s001",
+		// DIRECTOR (1) "type_s002".
+		rst[ 1 ]	= string.Format( "type_s{0:D3}", (int)aJob + 1 );
 
 		return rst;
 	}
