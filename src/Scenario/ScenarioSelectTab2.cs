@@ -154,9 +154,9 @@ namespace Scenario
 			});
 			UnityEngine.Object.Destroy(temp);
 
-			// Runs before SetMode fills the scenario list, so it reads the count left by
-			// SetNum(0).
-			_tab_check.SetNum(_scenario_list.GetNum());
+			// Runs before SetMode fills the scenario list, so it reads the count of the main
+			// scenario list fetched above.
+			_tab_check.SetNum(scenario_list.Count);
 
 			SetMode(MODE.CATEGORY);
 		}
