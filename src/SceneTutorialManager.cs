@@ -112,11 +112,11 @@ public class SceneTutorialManager : Singleton<SceneTutorialManager> {
 			// シナリオが進んでいる
 			// ただし、進んでいたら無理やり差し替える
 			int counter = 0;
-			// Walks every key but only counts when num_<counter> exists; with owner_lv present,
-			// its value can also be read as a step if it falls before a num_ key.
+			// Walks every key but only counts when num_<counter> exists; the step is read by its
+			// num_ key, so owner_lv is never read as a step.
 			foreach (string key in dataSet.Keys) {
 				if (dataSet.ContainsKey("num_" + counter)) {
-					int num = (int)dataSet[key];
+					int num = (int)dataSet["num_" + counter];
 					if (dayoScenaNo < num) {
 						return true;
 					}
@@ -145,7 +145,7 @@ public class SceneTutorialManager : Singleton<SceneTutorialManager> {
 			int counter = 0;
 			foreach (string key in dataSet.Keys) {
 				if (dataSet.ContainsKey("num_" + counter)) {
-					int num = (int)dataSet[key];
+					int num = (int)dataSet["num_" + counter];
 					if (dayoScenaNo < num) {
 						SetUpdateSceneNum(num);
 						SetUpdateSceneName(sceneName);
@@ -277,9 +277,11 @@ public class SceneTutorialManager : Singleton<SceneTutorialManager> {
 
 		// Mid-stream tutorials use separate setting rows whose screen names end in "_midstream".
 		curSceneName += "_midstream";
-		// subSceneName is never empty from here on, so the sub check always runs; an unpaired
-		// screen needs a "_midstream" row of its own or nothing plays.
-		subSceneName += "_midstream";
+		// subSceneName stays empty for an unpaired screen, so the sub check runs only for the
+		// paired ones; an unpaired screen needs a "_midstream" row of its own or nothing plays.
+		if (!string.IsNullOrEmpty(subSceneName)) {
+			subSceneName += "_midstream";
+		}
 
 		SceneTutorialManager sceneTutorialMgr = SceneTutorialManager.GetInstance();
 		// 初期化してない時はそもそも見れないぜ
