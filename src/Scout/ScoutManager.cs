@@ -172,8 +172,8 @@ namespace Scout
             object loadingData,
             object cbParam)
         {
-            // On failure, nothing is stored, so the entry has no "img" and the display code fails
-            // when it builds the sprite.
+            // On failure, nothing is stored, so the entry has no "img" and StartScene leaves that
+            // banner out.
             if (isSuccess)
             {
                 System.Collections.IDictionary scoutData = cbParam as System.Collections.IDictionary;
@@ -223,8 +223,13 @@ namespace Scout
 
             foreach (Dictionary<string, object> dic in _banner_data_list)
             {
+                object img;
+                if (!dic.TryGetValue("img", out img) || !(img is Texture2D))
+                {
+                    continue;
+                }
                 GameObject obj = new GameObject("banner");
-                Texture2D tex = dic["img"] as Texture2D;
+                Texture2D tex = img as Texture2D;
                 Rect rect = new Rect(0, 0, tex.width, tex.height);
                 Sprite sprite = Sprite.Create(tex, rect, new Vector2(0.5f, 0.5f));
                 obj.AddComponent<SpriteRenderer>().sprite = sprite;
