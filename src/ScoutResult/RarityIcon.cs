@@ -76,6 +76,10 @@ namespace ScoutResult
             _rarityIconF.SetActive(false);
             _rarityIconLr.SetActive(false);
             _rarityIconVr.SetActive(false);
+            foreach (var plus in _obj_rarity_plus.Values)
+            {
+                plus.SetActive(false);
+            }
             switch (rarity)
             {
                 case (int)StdChara.RARITY.ROOKIE:
@@ -112,8 +116,7 @@ namespace ScoutResult
                 // hidden above.
                 default:
                     {
-                        // Clones are not hidden at the top, so one enabled by an earlier call
-                        // stays visible when a later call shows another badge.
+                        // Clones are hidden at the top, so only the matching one is shown.
                         if (_obj_rarity_plus.ContainsKey(rarity))
                         {
                             _obj_rarity_plus[rarity].SetActive(true);
