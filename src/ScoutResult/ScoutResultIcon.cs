@@ -293,6 +293,7 @@ namespace ScoutResult
             if (_nowRarity >= int.Parse(GameLib.Def.GetConstData(GameLib.Def.MAX_CHARA_RARITY)))
             {
                 SetBarValueMaxRarity();
+                ret = true;
             }
             else
             {
