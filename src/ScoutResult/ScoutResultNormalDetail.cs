@@ -87,6 +87,7 @@ namespace ScoutResult
 			findGameObj3.SetActive(false);
 			findGameObj4.SetActive(false);
 			this.a_new = false;
+			this.a_view = false;
 			StdChara.CharaDataEx prevCharaData = scoutCharaData.PrevCharaData;
 			this._new_cloth_skill_obj.SetActive(false);
 			GameObject findGameObj5 = Common.GetFindGameObj(this._new_cloth_skill_obj, "text_new_skill");
