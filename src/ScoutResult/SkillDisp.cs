@@ -25,6 +25,8 @@ namespace ScoutResult
 
 		private bool _isFukidasiVisible;
 
+		private int _fukidasiOpenFrame;
+
 		/// <summary>
 		/// Creates the icon object once. setData also calls Init, so it works even before Start has
 		/// run.
@@ -48,6 +50,7 @@ namespace ScoutResult
 				{
 					this._fukidasi.SetActive(true);
 					this._isFukidasiVisible = true;
+					this._fukidasiOpenFrame = Time.frameCount;
 				});
 			}
 		}
@@ -63,7 +66,7 @@ namespace ScoutResult
 		}
 
 		/// <summary>
-		/// Any touch while the balloon is visible hides it, including the touch that follows the
+		/// Any new touch while the balloon is visible hides it, including the touch that follows the
 		/// one that opened it.
 		/// </summary>
 		private void Update()
@@ -72,7 +75,7 @@ namespace ScoutResult
 			{
 				return;
 			}
-			if (this._isFukidasiVisible && Input.touchCount > 0)
+			if (this._isFukidasiVisible && Input.touchCount > 0 && Time.frameCount > this._fukidasiOpenFrame && Input.GetTouch(0).phase == TouchPhase.Began)
 			{
 				this._fukidasi.SetActive(false);
 				this._isFukidasiVisible = false;

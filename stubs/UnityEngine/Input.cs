@@ -26,7 +26,11 @@ namespace UnityEngine
 
         public static int touchCount { get { return held || upFrame == Time.frameCount ? 1 : 0; } }
 
-        public static Touch GetTouch(int index) { return new Touch { position = mousePosition }; }
+        public static Touch GetTouch(int index)
+        {
+            TouchPhase phase = downFrame == Time.frameCount ? TouchPhase.Began : upFrame == Time.frameCount ? TouchPhase.Ended : TouchPhase.Stationary;
+            return new Touch { position = mousePosition, phase = phase };
+        }
 
         public static bool GetKey(KeyCode key) { return false; }
 
@@ -165,5 +169,9 @@ namespace UnityEngine
     public struct Touch
     {
         public Vector2 position { get; set; }
+
+        public TouchPhase phase { get; set; }
     }
+
+    public enum TouchPhase { Began, Stationary, Ended }
 }
