@@ -665,7 +665,7 @@ public class Banner : Flick
         // ポーズ解除
         Pauser.Resume("BannerList");
         // ボタン表示
-        SetButtonActive(true);
+        SetButtonActive(_scroll_active);
         // インタフェース表示
         SetInterfaceActive(true);
 

@@ -782,7 +782,7 @@ public class ScrollControl : Flick
         Pauser.Resume( "ScrollList" ) ;
 
         // ボタン表示状態切り替え
-        SetButtonActive( true );
+        SetButtonActive( _scroll_active );
         SetInterfaceActive( true );
         SetListCameraActive( true );
         UpdatePosIcon( _list_index );
