@@ -238,6 +238,8 @@ public class ScrollControlList : MonoBehaviour
         // Resets the item lists and focus row; a zero count also moves the scroll back to the top
         // without updating objects.
         this._num = a_num;
+        this._interval_list.Clear();
+        this._interval_flg = false;
         if (this._obj_list != null)
         {
             this._obj_list.Clear();
@@ -479,6 +481,8 @@ public class ScrollControlList : MonoBehaviour
     /// </summary>
     public void ClearObjectList()
     {
+        this._interval_list.Clear();
+        this._interval_flg = false;
         if (this._obj_list != null)
         {
             this._obj_list.Clear();
