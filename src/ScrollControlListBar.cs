@@ -183,9 +183,8 @@ public class ScrollControlListBar : ButtonAction
 	{
 		Vector2 t_rate = new Vector2();
 		t_rate.x = Mathf.InverseLerp( _obj_min.transform.localPosition.x, _obj_max.transform.localPosition.x, a_pos.x );
-		// The max end here reads the world position while the min end reads the local one. The
-		// rate only lines up with GetRate() when both spaces agree.
-		t_rate.y = Mathf.InverseLerp( _obj_min.transform.localPosition.y - GetGap(), _obj_max.transform.position.y + GetGap(), a_pos.y );
+		// Both ends here read the local position, so the rate lines up with GetRate().
+		t_rate.y = Mathf.InverseLerp( _obj_min.transform.localPosition.y - GetGap(), _obj_max.transform.localPosition.y + GetGap(), a_pos.y );
 
 		return t_rate;
 	}
