@@ -47,6 +47,7 @@ public class ScrollControlListCamera : MonoBehaviour
 	///初期化
 	private void Awake()
 	{
+		_camera_rect = GetComponent<Camera>().rect;
 	}
 
 	//--------------------------------------------------------
@@ -105,8 +106,8 @@ public class ScrollControlListCamera : MonoBehaviour
 	///カメラ設定リセット
 	public void ResetCameraRect()
 	{
-		// Sets the rect back to its own current value.
-		GetComponent<Camera>().rect = GetComponent<Camera>().rect;
+		// Sets the rect back to the value saved at startup.
+		GetComponent<Camera>().rect = _camera_rect;
 	}
 	
 	//--------------------------------------------------------
