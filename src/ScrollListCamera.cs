@@ -134,6 +134,7 @@ public class ScrollListCamera : MonoBehaviour
 				else
 				{
 					_speed_count++;
+					_speed_scroll_flg = ( _speed.y == 0f );
 				}
 				
 				_trans.SetPos( _trans.GetPos(gameObject).x, t_pos_y );
@@ -388,8 +389,8 @@ public class ScrollListCamera : MonoBehaviour
 		if( _num > _cols * _rows )
 		{
 			// Number of rows past the first page. With 30 items, 5 columns and 4 rows that is
-			// floor((30-8)/5), which is 4.
-			max = Mathf.FloorToInt( (float)(_num - ( _cols + ( _rows - 1 ) ) ) / (float)_cols);
+			// ceil((30-20)/5), which is 2.
+			max = Mathf.CeilToInt( (float)(_num - ( _cols * _rows ) ) / (float)_cols);
 		}
 		
 		return max;
