@@ -256,6 +256,7 @@ public class SettingControlIcon : MonoBehaviour
 		if(0 < _tmp_volume_level){
 			_sound_icon_on.Active();
 			SetAudioMute_dic[_myparent.name](false);
+			SetAudioVolume_dic[_myparent.name](_tmp_volume_level/10.0f);
 		}
 	}
 }
