@@ -41,8 +41,8 @@ public class SkillDataPassive : SkillData
 			_param[(int)GameLogicData.PARAM.DRIBBLE]	= int.Parse(a_data["param_dribble"].ToString());
 			_param[(int)GameLogicData.PARAM.PASS]		= int.Parse(a_data["param_pass"].ToString());
 			_param[(int)GameLogicData.PARAM.TECHNIC]	= int.Parse(a_data["param_technic"].ToString());
-			// Keys 100 and 101 sit beside the four stats, so GetParamSum and GetParamMax also
-			// include them (default -1 and 0).
+			// Keys 100 and 101 sit beside the four stats; GetParamSum and GetParamMax skip
+			// them (default -1 and 0).
 			_param[100]	= a_data.ContainsKey("param_event_id")	? int.Parse(a_data["param_event_id"].ToString())	: -1;
 			_param[101]	= a_data.ContainsKey("param_event")	? int.Parse(a_data["param_event"].ToString())		: 0;
 			_skill_lv	= int.Parse(a_data["skill_lv"].ToString());
@@ -57,9 +57,10 @@ public class SkillDataPassive : SkillData
 	public int GetParamSum()
 	{
 		int param_sum = 0;
-		foreach (int p in _param.Values)
+		foreach (KeyValuePair<int, int> kv in _param)
 		{
-			param_sum += p;
+			if(kv.Key == 100 || kv.Key == 101) continue;
+			param_sum += kv.Value;
 		}
 		return param_sum;
 	}
@@ -72,8 +73,10 @@ public class SkillDataPassive : SkillData
 	{
 		// Starts at 0, so an all-negative or empty set returns 0.
 		int param_max = 0;
-		foreach (int p in _param.Values)
+		foreach (KeyValuePair<int, int> kv in _param)
 		{
+			if(kv.Key == 100 || kv.Key == 101) continue;
+			int p = kv.Value;
 			if(p >= param_max)
 			{
 				param_max = p;
