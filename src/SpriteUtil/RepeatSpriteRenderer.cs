@@ -12,6 +12,7 @@ namespace SpriteUtil
 
         SpriteRenderer _spr;
         float _nowDx;
+        Sprite _lastSprite;
 
         Texture2D _useTexture;
         Rect _defaultRect;
@@ -31,10 +32,14 @@ namespace SpriteUtil
             Rect newRect = _defaultRect;
             _nowDx += _dx;
             // Wraps the offset after one full width so the rect stays near the source. A negative
-            // _dx is never wrapped.
+            // _dx wraps back by one full width as well.
             if (_nowDx > newRect.width)
             {
                 _nowDx -= newRect.width;
+            }
+            else if (_nowDx < 0f)
+            {
+                _nowDx += newRect.width;
             }
             float dx = _nowDx;
             newRect.x += dx;
@@ -42,6 +47,11 @@ namespace SpriteUtil
             Sprite src = _spr.sprite;
             Sprite newSprite = Sprite.Create(_useTexture, newRect, new Vector2(0.5f, 0.5f), src.pixelsPerUnit);
             _spr.sprite = newSprite;
+            if (_lastSprite != null)
+            {
+                Destroy(_lastSprite);
+            }
+            _lastSprite = newSprite;
         }
 
     }
