@@ -444,16 +444,16 @@ public class StdChara
 	/// <returns>計算したLv.</returns>
 	public static int GetLvExp(int a_exp, int a_max_lv)
 	{
-		// Table is keyed by level; a level between 1 and a_max_lv-1 missing from it throws
+		// Table is keyed by level; a level between 1 and a_max_lv missing from it throws
 		// KeyNotFoundException.
 		Dictionary<int, StdChara.GrowData> growdata = GameLib.GameMgr.GetInstance().GetCharaGrowData();
 
 		int lv = 1;
 
 		// Stops at the first level whose cumulative threshold exceeds the exp. The answer is one
-		// less than that level. If exp never falls short, the loop ends at a_max_lv and yields
-		// a_max_lv-1.
-		for (; lv < a_max_lv; lv++)
+		// less than that level. If exp never falls short, the loop ends at a_max_lv+1 and yields
+		// a_max_lv.
+		for (; lv <= a_max_lv; lv++)
 		{
 			if (a_exp < growdata[lv]._exp)
 			{
@@ -461,8 +461,8 @@ public class StdChara
 			}
 		}
 
-		// With exp below the level-1 threshold the result is 0. a_max_lv of 1 or less also returns
-		// 0, so a fully-levelled character can never report a_max_lv itself.
+		// With exp below the level-1 threshold the result is 0. a_max_lv of 0 or less also returns
+		// 0.
 		return lv - 1;
 	}
 
@@ -496,9 +496,9 @@ public class StdChara
 		}
 
 		List<StdChara.CharaDataEx> chara_data_list = new List<StdChara.CharaDataEx>();
-		// ALL skips the bit test because PrecomputeFilter never sets bit 0, so testing it would
-		// drop everyone.
-		if (a_filter == StdChara.FILTER.ALL)
+		// ALL and NONE skip the bit test because PrecomputeFilter never sets bit 0, so testing it
+		// would drop everyone.
+		if (a_filter == StdChara.FILTER.ALL || a_filter == StdChara.FILTER.NONE)
 		{
 			foreach (StdChara.CharaDataEx chara_data in a_chara_data.Values)
 			{
@@ -516,8 +516,7 @@ public class StdChara
 			foreach (StdChara.CharaDataEx chara_data in a_chara_data.Values)
 			{
 				// Depends on PrecomputeFilter having filled _filter. A character never precomputed
-				// has _filter 0 and is excluded from every non-ALL filter. NONE (-1) shifts by 31
-				// under C# masking, so it matches only characters whose bit 31 happens to be set.
+				// has _filter 0 and is excluded from every filter other than ALL and NONE.
 				long chara_filter = chara_data._filter & (1 << (int)a_filter);
 				if (chara_filter == 0)
 				{
@@ -3595,9 +3594,9 @@ public class StdChara
 			// 上限値で上書き
             foreach (int param in param_list)
 			{
-                // Board values are inside the capped sum and added again on the next step, so they
-                // count twice.
-                this._param[param] = Mathf.Min(GetParamMax(param), this._limit_over_param[param]);
+                // Board values are taken out before the cap and added on the next step, so they
+                // count once.
+                this._param[param] = Mathf.Min(GetParamMax(param), this._limit_over_param[param] - GetBoardParam(param));
 			}
 			// パラメーターにボード補正を反映
             foreach (int param in param_list)
