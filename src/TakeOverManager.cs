@@ -107,7 +107,7 @@ public class TakeOverManager : MonoBehaviour
 				}
 				_send_button.SetActionFunction(delegate
                 {
-						// All three failures clear both fields and show the same message, so the
+						// Every failure clears both fields and shows an error message, so the
 						// player must re-enter both. _error stops OnGUI from drawing the fields
 						// while the dialog is open.
 						if(TakeOver.StdTakeOver.CheckEn(_takeover_pass) == false)
@@ -132,6 +132,14 @@ public class TakeOverManager : MonoBehaviour
 								_takeover_pass_chk = string.Empty;
 								_confirm_error.SetActive(true);
 								_confirm_error_text.SetText("入力ﾃﾞｰﾀが正しくありません｡\r\n半角英数字6～12文字以内で入力してください｡");
+								_error = true;
+						}
+						else if(_takeover_pass != _takeover_pass_chk)
+						{
+								_takeover_pass = string.Empty;
+								_takeover_pass_chk = string.Empty;
+								_confirm_error.SetActive(true);
+								_confirm_error_text.SetText("入力ﾃﾞｰﾀが正しくありません｡\r\nﾊﾟｽﾜｰﾄﾞが一致しません｡");
 								_error = true;
 						}
 						else if(_pass_re_setting == true)
