@@ -96,8 +96,8 @@ namespace Team
 
 		private bool _injuryFlg = false;				// 負傷していたかどうか
 		/// <summary>
-		/// Once set, updateCondition stops refreshing the recovery timer; nothing shown here clears
-		/// it, so reusing the window keeps the "全快" state.
+		/// Once set, updateCondition stops refreshing the recovery timer; SetCharaDetailData clears
+		/// it when the window is reused.
 		/// </summary>
 		private bool _conditionCureFlg = false;			// 調整値が回復しきったかどうか
 
@@ -113,6 +113,11 @@ namespace Team
 			_charaSkillSet.SetActive(false);
 
 			_isHalfTime = is_half_time;
+			_conditionCureFlg = false;
+			if( !_isHalfTime )
+			{
+				SetActiveConditionTimeText(true);
+			}
 
 			// The common manager is read once here, so the half-time position lookup below uses
 			// whichever manager is active when the window opens.
@@ -144,10 +149,14 @@ namespace Team
 			{
 
 				int now_stamina = _charaData._stamina;
-				// Casts CommonManager.Instance directly, so this only works while the half-time
-				// edit manager is the active instance.
-				int max_st = ((HarfTimeEditManager)CommonManager.Instance).GetMaxStamina(_charaData.GetGlobalManId(), true);
-				SetStaminaGauge( now_stamina, max_st );
+				// The stamina gauge is only set while the half-time edit manager is the active
+				// instance.
+				HarfTimeEditManager ht_mgr = CommonManager.Instance as HarfTimeEditManager;
+				if( ht_mgr != null )
+				{
+					int max_st = ht_mgr.GetMaxStamina(_charaData.GetGlobalManId(), true);
+					SetStaminaGauge( now_stamina, max_st );
+				}
 			}
 
 			// 好感度
