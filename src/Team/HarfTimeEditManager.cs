@@ -437,13 +437,13 @@ namespace Team
 
                 IDictionary<string, object> maching_data = (object)_machingObj as IDictionary<string, object>;
 
-                // The code from here on assumes _machingObj was set from play_data. If it is null,
-                // the casts and ContainsKey calls below fail.
-                SetScore(maching_data);
+                // The code from here on reads _machingObj as set from play_data. If it is null,
+                // the score and player lists are skipped.
+                if (maching_data != null) SetScore(maching_data);
 
                 // Each player_ary entry is one player in the match. member_index 0–10 are
                 // starters; higher values are bench slots.
-                if (maching_data.ContainsKey("player_ary"))
+                if (maching_data != null && maching_data.ContainsKey("player_ary"))
                 {
                     Dictionary<string, object> player_ary = (Dictionary<string, object>)maching_data["player_ary"];
                     // リーグゲームキャラデータ
@@ -776,7 +776,7 @@ namespace Team
             int s_cnt = 0;
             int b_cnt = 0;
 
-            if (maching_data.ContainsKey("player_ary"))
+            if (maching_data != null && maching_data.ContainsKey("player_ary"))
             {
                 Dictionary<string, object> player_ary = (Dictionary<string, object>)maching_data["player_ary"];
 
@@ -894,7 +894,7 @@ namespace Team
         public IDictionary UpdateLeagueCharaStamina(float point)
         {
             IDictionary<string, object> maching_data = (object)_machingObj as IDictionary<string, object>;
-            if (maching_data.ContainsKey("player_ary"))
+            if (maching_data != null && maching_data.ContainsKey("player_ary"))
             {
                 Dictionary<string, object> player_ary = (Dictionary<string, object>)maching_data["player_ary"];
 
@@ -1646,8 +1646,8 @@ namespace Team
             }
 
             // Positionの紐付け情報更新
-            int index = GetAffiliationPositionIndex(click_chara_data.GetGlobalManId());
-            SetAffiliationPositionIndex(drag_chara_data.GetGlobalManId(), index);
+            int index = GetAffiliationPositionIndex((now_swap_bench_flg ? drag_chara_data : click_chara_data).GetGlobalManId());
+            SetAffiliationPositionIndex((now_swap_bench_flg ? click_chara_data : drag_chara_data).GetGlobalManId(), index);
 
             GameObject go = _starting_member[0] as GameObject;
             TeamStartingMember sm = go.GetComponent<TeamStartingMember>();

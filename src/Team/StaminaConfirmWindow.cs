@@ -122,7 +122,7 @@ namespace Team
             List<string> stamina_list = new List<string>();
 
             // Without a player list an empty query string is sent.
-            if (maching_data.ContainsKey("player_ary"))
+            if (maching_data != null && maching_data.ContainsKey("player_ary"))
             {
                 Dictionary<string, object> player_obj_ary = (Dictionary<string, object>)maching_data["player_ary"];
                 foreach (string target_data in player_obj_ary.Keys)
