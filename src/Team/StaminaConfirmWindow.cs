@@ -72,6 +72,11 @@ namespace Team
         private float _recoveryPointRate = RECOVERY_POINT_RATE;
 
         /// <summary>
+        /// 回復リクエスト実行中
+        /// </summary>
+        private bool _isRecovering = false;
+
+        /// <summary>
         /// 初期化
         /// </summary>
         public void Init(List<StdChara.CharaDataEx> chara_list)
@@ -105,7 +110,18 @@ namespace Team
 
         public void ExeStaminaRecovery()
         {
+            if (_isRecovering)
+            {
+                return;
+            }
+            _isRecovering = true;
             StartCoroutine(ExeStaminaRecoveryCoroutine());
+        }
+
+        private void OnDisable()
+        {
+            // Hiding the window stops the request coroutine, so the next OK may send again.
+            _isRecovering = false;
         }
 
         private IEnumerator ExeStaminaRecoveryCoroutine()
@@ -177,6 +193,7 @@ namespace Team
             ((HarfTimeEditManager)HarfTimeEditManager.Instance).SetRecoveryEffect();
             ((HarfTimeEditManager)HarfTimeEditManager.Instance).SetDispHeart();
 
+            _isRecovering = false;
             Off();
         }
 
