@@ -269,11 +269,15 @@ namespace Team
                 _offence_unit.SetText(chara_data._offense.ToString());
                 _defence_unit.SetText(chara_data._defense.ToString());
                 _technic_unit.SetText(chara_data._pass.ToString());
+                _offence = chara_data._offense;
+                _defence = chara_data._defense;
+                _technic = chara_data._pass;
 
-                // A value of -1 means no position; the icon object is hidden and is not
+                // A value of -1 means no position; the icon object is hidden, and it is
                 // reactivated here for later characters.
                 if (chara_data._affiliation_position != -1)
                 {
+                    _obj_position.SetActive(true);
                     (_obj_position.GetComponent<Renderer>() as SpriteRenderer).sprite = SpriteManager.SetSprite(Resource.GetPosition((StdChara.POSITION)chara_data._affiliation_position));
                 }
                 else
@@ -337,7 +341,7 @@ namespace Team
                 _defence_arrow_up.SetActive(false);
                 _defence_arrow_down.SetActive(true);
             }
-            else if (a_defence_point < _offence)
+            else if (a_defence_point < _defence)
             {
                 _defence_arrow_up.SetActive(true);
                 _defence_arrow_down.SetActive(false);
@@ -356,7 +360,7 @@ namespace Team
                 _technic_arrow_up.SetActive(false);
                 _technic_arrow_down.SetActive(true);
             }
-            else if (a_technic_point < _offence)
+            else if (a_technic_point < _technic)
             {
                 _technic_arrow_up.SetActive(true);
                 _technic_arrow_down.SetActive(false);
