@@ -157,6 +157,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Terms_agreed_with_OK_close_the_terms_and_go_on_to_the_light_setting_without_the_choice()
+        {
+            StartGame();
+            Tap("Canvas_DefaultDisplayObj_v5(Clone)/notBG/btn_start");
+            Tap("TitleManager2/_confirm_take_over_select/button_new");
+            Tap("TitleManager2/_windowConstitution/_approval_off");
+            Tap("TitleManager2/_windowConstitution/_ok_btn");
+            Engine.Run(5);
+
+            Assert.True(UserData.GetReadConstitutionFlag());
+            Assert.False(Active("TitleManager2/_windowConstitution"), "the terms window is closed");
+            Assert.False(Active("TitleManager2/_confirm_take_over_select"), "the new-or-takeover choice stays closed");
+            Assert.True(Active("DialogLightSetting_no_close(Clone)/_confirmSetting/_btnOk"), "the light setting opens");
+        }
+
+        [Fact]
         public void Takeover_with_a_wrong_id_shows_the_wrong_id_or_password_message()
         {
             StartGame();
