@@ -331,6 +331,34 @@ namespace Game.Tests
             Assert.Equal("_case_challenge", Offered(root.GetDivisionDataM(1, 2)));
         }
 
+        // A regular league the user has never entered (no division rows of it in the reply): the select still opens on
+        // its league list.
+        [Fact]
+        public void SelectOpensWithARegularLeagueNeverEntered()
+        {
+            GameServer.Server server = Boot();
+            var handler = server.Handlers["web/league2/get_league_data.php"];
+            server.Handlers["web/league2/get_league_data.php"] = req =>
+            {
+                JsonObject reply = handler(req);
+                JsonObject rows = reply["league_division_data_i_ary"].AsObject();
+                foreach (string key in rows.Select(r => r.Key).Where(k => k.StartsWith("1-")).ToList()) rows.Remove(key);
+                return reply;
+            };
+            try
+            {
+                Engine.Exceptions = 0;
+                Main_League2Select root = LoadSelect();
+                RunUntil(() => Active(root) is SubWnd_LeagueSelect);
+                Assert.Null(root.GetDivisionDataI(1, 1));
+                Assert.Equal(0, Engine.Exceptions);
+            }
+            finally
+            {
+                server.Handlers["web/league2/get_league_data.php"] = handler;
+            }
+        }
+
         // The challenge of the next division: with the first cleared while its run goes on (two matches played), the
         // second's challenge asks first; its confirm ends the league's run, and the select opens the second's confirm
         // with the first's matches and points gone.
