@@ -160,12 +160,15 @@ namespace Game.Tests
 
             WonToResult(server, "1-0");
             Assert.Equal(3, Find<Main_League2Result>().GetDragonLeagueResultData().GetLatestPoint());
+            // A best run of 9 kept from before: the up/down bar's own marker still shows the 3 of this run.
+            server.User["dragon_league"]["max"] = new System.Text.Json.Nodes.JsonArray(5, 4);
             root = LoadExhibitions();
             TapSymbol(root, 4001);
             RunUntil(() => Active(root) is SubWnd_DragonLeagueTop);
             dragon = root.GetSubWndClass<SubWnd_DragonLeagueTop>();
             Assert.Equal("3", Text(Shown(dragon.transform, "past1").transform, "_dytext_point"));
             Assert.Equal("3", Text(Shown(dragon.transform, "past_total").transform, "_dytext_point"));
+            Assert.Equal("3", Text(Shown(dragon.transform, "myPoint").transform, "_dytext_point"));
             Assert.Null(Shown(dragon.transform, "_if_not_join"));
         }
 
