@@ -298,4 +298,20 @@ public class MatchTests
 		Assert.Equal(goals_1p > goals_2p ? 0 : 1, pk.result);
 		Assert.NotEqual(goals_1p, goals_2p);
 	}
+
+	// The save's skill-use counts (Chara.CreateDictionary's use_skill_cnt, read back on a resumed match) are the uses so
+	// far, however often the match saves.
+	[Fact]
+	public void Each_save_holds_the_skill_uses_so_far()
+	{
+		Player chara = new Player();
+		StdChara.CharaDataEx data = new StdChara.CharaDataEx { _man_id = 20, _param = new Dictionary<int, int>(), _now_appearance_data = new StdChara.AppearanceData() };
+		for (int p = 0; p < 9; p++) data._param[p] = 50;
+		SkillDataActive skill = new SkillDataActive { _skill_id = 7 };
+		data._lern_skill.Add(skill);
+		chara.SetData(data);
+		skill.AddUseCount(2);
+		Assert.Equal(2, chara.GetUseSkillCount()[7]);
+		Assert.Equal(2, chara.GetUseSkillCount()[7]);
+	}
 }
