@@ -445,5 +445,23 @@ namespace Game.Tests
             Assert.True(saved._mute_se);
             Assert.False(saved._mute_bgm);
         }
+
+        [Fact]
+        public void Settings_screen_off_icon_after_a_bar_at_0_brings_the_music_back_at_level_5()
+        {
+            BootToOwnerRoom();
+            LoadLevel("setting");
+            // The music bar pressed at its start (level 0, muted), then its "off" icon pressed.
+            Vector3 min = Camera.main.WorldToScreenPoint(global::Start.Program.Active("SettingManager/Bgm/_min").transform.position);
+            Input.Tap(global::Start.Program.Active("SettingManager/_control_icon_list0"), min);
+            Tap("SettingManager/_control_icon_list0/_sound_icon_off");
+            Assert.Equal("5", Text("SettingManager/_control_icon_list0/_volume_level_text"));
+            LoadLevel("ownerroom");
+
+            var saved = new GameLib.LocalData(Common.GetLocalFilePath("user_data.dat"));
+            saved.Load();
+            Assert.Equal(0.5f, saved._volume_bgm, 3);
+            Assert.False(saved._mute_bgm);
+        }
     }
 }
