@@ -353,6 +353,26 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Takeover_set_in_the_menu_refuses_a_confirmation_that_differs()
+        {
+            BootToOwnerRoom();
+            // No takeover set yet (another test may have set one for the server's user).
+            server.User.Remove("takeover");
+            OpenSettingWindow();
+            Tap("MenuVer5Canvas(Clone)/MenuVer5(Clone)/SubMenu/MenuWindowSetting(Clone)/window/button_takeover");
+            Assert.True(RunUntil(() => Active("Takeover(Clone)/_send_button")));
+            GUI.typed.Enqueue("Pass1234");
+            GUI.typed.Enqueue("Pass1235");
+            Engine.Run(1);
+            Tap("Takeover(Clone)/_send_button");
+            Engine.Run(60);
+
+            // Nothing is sent; the error window shows.
+            Assert.Null(server.User["takeover"]);
+            Assert.True(Active("Takeover(Clone)/_confirm_error"));
+        }
+
+        [Fact]
         public void Name_change_refuses_an_empty_name()
         {
             BootToOwnerRoom();
