@@ -30,8 +30,6 @@ public class HttpLoader
         public Dictionary<string, object>               _query = new Dictionary<string,object>();
     }
 
-    private class CoroutineHost : MonoBehaviour { }
-
     protected MonoBehaviour                             _mono_behaviour;
     protected GameObject                                _game_obj;
     protected List<DATA>                                _data_list = new List<DATA>();

@@ -149,8 +149,6 @@ public class HttpRequest2
 	//ユーザ指定用パラメーター
 	private object _user_param = null;
 
-	private class CoroutineHost : MonoBehaviour { }
-
 	// HTTPクラス関係
 	protected WWW _www;
 	private float _timeOut = 20.0f;

@@ -10,7 +10,6 @@ public class TwitterMenuDlg : MonoBehaviour {
     private bool _is_end;
 
     private MonoBehaviour _sys_mono;
-    private class CoroutineHost : MonoBehaviour { }
 
     public static TwitterMenuDlg CreateTwitterMenuDlg(GameObject parent_obj = null) {
         var obj = Resources.Load<GameObject>("Prefabs/TwitterConnection/TwitterConnection");
