@@ -84,11 +84,10 @@ namespace Team
 			_charaData = chara_data;
 
 			_specialPointUpObj.SetActive(false);
-			// The bonus runs before the null check below, so an active event with an empty slot
-			// would pass null into SetEventPointData.
+			// The bonus runs before the null check below, so an empty slot is skipped here.
 			foreach (EventDataMgr.OneEventData currentEventData in EventDataMgr.GetInstance().GetEventActiveList())
 			{
-				if (currentEventData.IsEventType_TeamEditCharaSpPoint() == true)
+				if (currentEventData.IsEventType_TeamEditCharaSpPoint() == true && chara_data != null)
 				{
 
 					SetEventPointData(chara_data);
