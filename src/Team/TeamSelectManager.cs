@@ -1809,6 +1809,7 @@ namespace Team
 				// Bench places 11–13 take the next three candidates after the starters, in sorted
 				// order.
 				for (int ban = 0; ban < setCharaNum; ban++) {
+					if (num >= paramList.Count) { break; }
 					formation_div[ (11+ban) ] = paramList[ num ].MAN_ID;
 					num++;
 				}
@@ -1939,8 +1940,10 @@ namespace Team
 				for (int i = 0; i < (11 + setCharaNum); i++) {
 					if (formation_div[i] == -1) {
 						// 最後まで到達
+						int id = -1;
 						while (true) { 
-							int id = paramList[last_cout].MAN_ID;
+							if (last_cout >= paramList.Count) { id = -1; break; }
+							id = paramList[last_cout].MAN_ID;
 							last_cout++;
 							
 							// 選ばれていたら飛ばす
@@ -1949,7 +1952,7 @@ namespace Team
 							}
 							
 						}
-						formation_div[i] = paramList[ i ].MAN_ID;
+						formation_div[i] = id;
 					}
 				}
 
@@ -2298,6 +2301,7 @@ namespace Team
 			// early return.
 			if( root_mgr.GetType() == typeof(TeamSelectManager) ) {
 				TeamSelectManager mgr = (TeamSelectManager)root_mgr;
+				if (mgr._teamBtlData == null) { return; }
 				bonus_data = mgr._teamBtlData.GetTeamBtlDataIWithIndex(0);
 				if (bonus_data == null) {
 					return;
@@ -2348,6 +2352,7 @@ namespace Team
 			}
 			
 			int tmp_total = 0;
+			if (_teamBtlData == null) { return; }
 			TeamBtlDataI bonus_data = _teamBtlData.GetTeamBtlDataIWithIndex(0);
 			if (bonus_data == null) {
 				return;
