@@ -121,6 +121,6 @@ public class TeamBtlDataW
                     _team2_result_point     = int.Parse(tmp_cols[5]);       // チーム２結果ポイント.
                                                     
                     _team1_rate    = float.Parse(tmp_cols[6]);                   // チーム１ポイント倍率.
-                    _team2_rate    = float.Parse(tmp_cols[6]);                   // チーム２ポイント倍率.
+                    _team2_rate    = float.Parse(tmp_cols[7]);                   // チーム２ポイント倍率.
     }
 }
