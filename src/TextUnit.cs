@@ -74,7 +74,7 @@ public class TextUnit : MonoBehaviour {
         }
 
 
-        for (int idx = 0; idx < _font_positions.Length; idx++) {
+        for (int idx = 0; (idx < _font_positions.Length) && (idx < _text_mesh_edge.Length); idx++) {
             TextMesh unit_mesh = _text_mesh_edge[idx];
             unit_mesh.GetComponent<MeshRenderer>().sortingLayerName = this._sorting_layer_name;
             unit_mesh.GetComponent<MeshRenderer>().sortingOrder = this._sorting_order - 1;
@@ -175,6 +175,8 @@ public class TextUnit : MonoBehaviour {
             if (a_text.IndexOf("#COLOR#") != -1) {
                 a_text = a_text.Replace("#COLOR#", "</color>");
             }
+        } else {
+            a_text = string.Empty;
         }
 
 
@@ -269,6 +271,7 @@ public class TextUnit : MonoBehaviour {
     }
 
     public void SetAlignment(TextAlignment a_alignment, TextAnchor a_anchor) {
+        if (this._text_mesh == null) { this._text_mesh = this.GetComponent<TextMesh>(); }
         this._text_mesh.alignment = a_alignment;
         this._text_mesh.anchor = a_anchor;
     }
