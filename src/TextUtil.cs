@@ -257,6 +257,9 @@ class TextUtil {
                 a_text = a_text.Replace("#COLOR#", "</color>");
             }
         }
+        if (a_text == null) {
+            return out_text;
+        }
         if (a_text.IndexOf("＠") == -1) {
             if (a_line > 0) {
                 int count = a_line;
