@@ -26,6 +26,7 @@ public class TimeCounter2Mgr : Singleton<TimeCounter2Mgr>
         node._id = CreateNodeId();
         node._name = a_name;
         node._action = a_action;
+        node._inerval = a_interval;
         node._mgr = this;
         node._coroutine = _sys_mono.StartCoroutine(node.coroutine_update());
 
