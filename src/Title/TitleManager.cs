@@ -68,6 +68,7 @@ namespace Title
 		bool _take_input = false;
 		string _input_id = string.Empty;
 		string _input_pass = string.Empty;
+		bool _deleting_cache = false;
 
 		public override void Init()
 		{
@@ -432,6 +433,8 @@ namespace Title
 		/// </summary>
 		private void DeleteCache()
 		{
+			if (_deleting_cache) return;
+			_deleting_cache = true;
 			((ConfirmEndCacheDel)_windowEndCacheDelete).Setup();
 			StartCoroutine(DeleteCacheCoroutine());
 		}
@@ -445,6 +448,7 @@ namespace Title
 			while (!gameMgr.IsEndDeleteCache()) yield return 0;
 
 			((ConfirmEndCacheDel)_windowEndCacheDelete).AfterChacheDel();
+			_deleting_cache = false;
 				
 		}
 

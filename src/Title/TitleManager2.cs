@@ -66,6 +66,7 @@ namespace Title
 		bool _take_input = false;
 		string _input_id = string.Empty;
 		string _input_pass = string.Empty;
+		bool _deleting_cache = false;
 
 		Font _font = null;
 
@@ -548,6 +549,8 @@ namespace Title
 
 		//cache削除
 		private void DeleteCache(){
+			if (_deleting_cache) return;
+			_deleting_cache = true;
 			((ConfirmEndCacheDel)_windowEndCacheDelete).Setup();
 			StartCoroutine( DeleteCacheCoroutine() );
 		}
@@ -564,6 +567,7 @@ namespace Title
 			}
 			((ConfirmEndCacheDel)_windowEndCacheDelete).AfterChacheDel();
 			Common.GetFindGameObj(_notBGObj, "title_menu").SetActive(false);
+			_deleting_cache = false;
 		}
 
 		// タイトルのオブジェクト
