@@ -190,8 +190,8 @@ public class TransUnit2D : MonoBehaviour
 
         if (_self_flg) {
             /// 自身の座標などを取得して初期化しておく
-            SetPos(gameObject);
-            // Scale is read from localScale, while position and rotation are read in world space.
+            // Position and scale are read locally, as Update writes them; rotation in world space.
+            SetPos(gameObject.transform.localPosition);
             SetScale(gameObject);
             SetRotate(gameObject);
             SetColor(Color.white);
