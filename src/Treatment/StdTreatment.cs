@@ -125,10 +125,9 @@ namespace Treatment
 					// The button is hidden once updateCure reports nLeft equal to nMax.
 					btn_obj.SetActive(!(nLeft == nMax));
 				}
-				// The first branch returns false whenever nLeft >= nMax, and the second only
-				// returns true when nLeft equals nMax, which the first branch has already caught.
-				// So as written this always returns false.
-				return (nLeft >= nMax ? false : nLeft == nMax);
+				// Returns true once updateCure reports nLeft reaching nMax, that is when the timer
+				// has finished.
+				return (nLeft >= nMax);
 			}
 		}
 
