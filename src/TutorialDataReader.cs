@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 using LitJson;
 
@@ -113,11 +114,11 @@ public class TutorialDataReader {
 	}
 
 	/// <summary>
-	/// Expects "x,y", e.g. "120,-40" gives (120, -40); parsing follows the current culture's
+	/// Expects "x,y", e.g. "120,-40" gives (120, -40); parsing uses the invariant culture's
 	/// decimal separator.
 	/// </summary>
 	private Vector2 stringToVector2(string vector2Str) {
 		string[] splitS = vector2Str.Split(",".ToCharArray());
-		return new Vector2(float.Parse(splitS[0]), float.Parse(splitS[1]));
+		return new Vector2(float.Parse(splitS[0], CultureInfo.InvariantCulture), float.Parse(splitS[1], CultureInfo.InvariantCulture));
 	}
 }
