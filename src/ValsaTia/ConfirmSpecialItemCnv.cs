@@ -20,6 +20,7 @@ public class ConfirmSpecialItemCnv : ConfirmBase
 
     private int _item1_id;
     private int _item2_id;
+    private int _chara_id;
 
     public void Init(ValsaTiaManager manager)
     {
@@ -29,9 +30,9 @@ public class ConfirmSpecialItemCnv : ConfirmBase
             {
                 UserItemHolder uih = Singleton<UserItemHolder>.GetInstance();
                 // Counts are re-read when the button is pressed, so they may differ from the
-                // values shown in SetData. Item1 is read here from the user holder, but in SetData
-                // from the character holder.
-                int myItemNum = uih.GetItemNum( _item1_id.ToString() );
+                // values shown in SetData. Item1 is read from the character holder, as in SetData.
+                CharaItemHolder cih = Singleton<CharaItemHolder>.GetInstance();
+                int myItemNum = cih.GetItemNum( _chara_id, _item1_id.ToString() );
                 int cnvItemNum = uih.GetItemNum( _item2_id.ToString() );
                 
                 this._manager.ExeCnvCharaItem( _item1_id, myItemNum, _item2_id, cnvItemNum );
@@ -76,6 +77,7 @@ public class ConfirmSpecialItemCnv : ConfirmBase
         // SetData stored.
         this._item1_id = item1_id;
         this._item2_id = item2_id;
+        this._chara_id = chara_id;
     }
 
 }

@@ -684,7 +684,7 @@ namespace GameServer
 		// ValsaTiaManager.ExeCnvCharaItemCoroutine (the convert button of a character at the top rarity,
 		// ConfirmSpecialItemCnv): {chara_id, board_number, charge_info, item_id, man_id, num}. The charges are taken; all the
 		// character holds of the item becomes as many of the board's special_item_id_2 (db/vvboard_data_m), a user item (num,
-		// the user's own count of the character's item, is not what is converted). None held: refused.
+		// the count the dialog shows, is not read: this state is). None held: refused.
 		[Web("web/valsatia/exe_cnv_special_item.php")]
 		JsonObject ExeCnvSpecialItem(Dictionary<string, string> req)
 		{
