@@ -92,13 +92,13 @@ namespace ValsaTia
 				_chargeObj.SetActive(false);
 			}
 
-			// This result replaces _valid, so a node with no points can still be charged when
-			// chargeable; the cap against _have then limits the amount.
+			// This result keeps the no-points lock, so a chargeable node can be charged only
+			// while points remain or nothing is left to pay; the cap against _have then limits the amount.
 			if (nodeInfo.canChargeNode())
 			{
 				// 必要先行ノードは開放されているので、開放可能
 				_longTouch.Valid = true;
-				_valid = true;
+				_valid = _have > 0 || _left <= 0;
 			}
 			else
 			{
