@@ -375,10 +375,10 @@ private void InitScrollList() {
     foreach (int chara_id in _create_list_unit_data_all_dic.Keys) {
         foreach (int board_number in _create_list_unit_data_all_dic[chara_id].Keys) {
             var elem = _create_list_unit_data_all_dic[chara_id][board_number];
-            if (elem._header_data == null) continue;
+            if (elem._header_data == null || elem._master_data == null) continue;
 
-            // This reads _master_data without a null check. A board known only from the server,
-            // with a header but no master row, reaches this line.
+            // A board known only from the server, with a header but no master row, is skipped above
+            // so _master_data is set here.
             ValsaTia.VVBMasterData.BOARD_TYPE board_type = elem._master_data._boardType;
             if (board_type == ValsaTia.VVBMasterData.BOARD_TYPE.CHARA) {
                 list_unit_charaboard_list.Add(elem);
