@@ -357,8 +357,13 @@ namespace Game.Tests
 			Assert.Equal(3500, Gold());
 			Assert.Equal(14, (int)server.User["boot"]["chara_data"]["1"]["rarity"]);
 			Tap("ValsaTiaManager/_itemInfo/_cnvItemBtn");
+			var cnv = server.Handlers["web/valsatia/exe_cnv_special_item.php"];
+			string sent = null;
+			server.Handlers["web/valsatia/exe_cnv_special_item.php"] = req => { sent = req["num"]; return cnv(req); };
 			Tap("ValsaTiaManager/_confirmCnvItem/_useItemBtn");
 			Assert.True(RunUntil(() => server.ItemNum("23") == stars + 1, 600), "exe_cnv_special_item " + last);
+			// the count sent is the one left with her, the one the dialog shows
+			Assert.Equal("1", sent);
 			Assert.True(RunUntil(() => global::Start.Program.Active("ValsaTiaManager/_itemInfo/_cnvItemBtn") == null, 300), "none left");
 			Assert.Equal(0, Engine.Exceptions);
 		}
