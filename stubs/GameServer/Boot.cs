@@ -1,4 +1,4 @@
-// Stand-in for the game's server: the paths of the boot sequence (01-boot-core.md, steps 10-12), the
+// Stand-in for the game's server: the paths of the boot sequence, the
 // takeover, the name change, the login bonus, the debug screen's, and the common ones. Reply keys are the ones the
 // client's callers read.
 using System;

@@ -1,5 +1,5 @@
-// Stand-in for the game's server: the paths of the league screens league2_select and league2_result
-// (05-league.md, "Current endpoints"). The user's divisions are kept in User["league2"]: one row a division of
+// Stand-in for the game's server: the paths of the league screens league2_select and league2_result.
+// The user's divisions are kept in User["league2"]: one row a division of
 // the master data (League2DivisionDataI's fields), the league and division picked for the match, and whether
 // the last match's result has been counted. The match itself is the match scene's (League2Match.cs).
 // Reply keys are the ones Main_League2Select, SubWnd_RentalSelect, SubWnd_TeamEdit and Main_League2Result read.

@@ -1,4 +1,4 @@
-// Stand-in for the game's server: the paths of the match scene league_game2 (04-league-game2.md, "Server API").
+// Stand-in for the game's server: the paths of the match scene league_game2.
 // The user's match is kept in User["league2_match"]: state (League2GameData.LEAGUE_STATE), score, seed and the
 // last play data the client saved. Reply keys are the ones LeagueGame2.PreStartup.cs / .Scene.cs / .Sound.cs read.
 using System;

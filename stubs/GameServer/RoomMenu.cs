@@ -1,5 +1,5 @@
-// Stand-in for the game's server: the owner room, story player, scenario list, records and ranking paths
-// (08-ranking-room-menu-misc.md). Reply keys are the ones the client's callers read.
+// Stand-in for the game's server: the owner room, story player, scenario list, records and ranking paths.
+// Reply keys are the ones the client's callers read.
 using System;
 using System.Collections.Generic;
 using System.IO;

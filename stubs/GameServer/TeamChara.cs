@@ -1,5 +1,5 @@
 // Stand-in for the game's server: the first steps of the team edit, character, management, treatment,
-// expedition, skill mixer, board and board list screens (06-team-chara-manage.md). Reply keys are the ones the
+// expedition, skill mixer, board and board list screens. Reply keys are the ones the
 // client's callers read.
 using System;
 using System.Collections.Generic;

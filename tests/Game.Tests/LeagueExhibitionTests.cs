@@ -1,4 +1,4 @@
-// The league's exhibition, the stamina refill, the cheer and the start's whole match (issue 25), as
+// The league's exhibition, the stamina refill, the cheer and the start's whole match, as
 // LeagueTests runs the league screens (its boot and taps). A class of its own: LeagueTests' error panel sends the game back to its title.
 using System;
 using System.Collections.Generic;

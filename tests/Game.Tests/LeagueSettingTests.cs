@@ -1,4 +1,4 @@
-// The league setting (issue 18), as the start reaches it: from the owner room to league2_select, its menu's other and
+// The league setting, as the start reaches it: from the owner room to league2_select, its menu's other and
 // setting windows, the league setting; a locked colour is refused with its tip, an open one is picked and saved, and
 // the window opens on it again; the line-up opens in it and its match starts. A class of its own: the game boots once a process.
 using Start;

@@ -1,4 +1,4 @@
-// The start's taps that let a player use the screens (issue 16): a held press charges a hold-to-charge control for as
+// The start's taps that let a player use the screens: a held press charges a hold-to-charge control for as
 // long as it is held.
 using Start;
 using UnityEngine;
