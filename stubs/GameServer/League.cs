@@ -508,7 +508,7 @@ namespace GameServer
 				["target_user_info_data"] = target,
 				["division_data_i"] = row.DeepClone(),
 				// The rental player's owner (get_rental_data), the user's rental points and their reward chain,
-				// the friend counts and whether that owner is a friend (SubWnd4, SubWnd6).
+				// the friend counts and whether that owner is a friend (SubWnd4, RentalPointItem).
 				["rental_owner_data"] = RentalOwner(RentalOwnerId()),
 				["rental_point_data"] = new JsonObject
 				{
