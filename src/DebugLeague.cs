@@ -374,16 +374,16 @@ public class DebugLeague : DebugInputBase {
 		
 		rect = _gui_scaler.GetRect(0, 0, 0, 0);
 		Rect webviewRect = _gui_scaler.GetRect(0, 0, 0, 0);
-		float test_total = 0.0f;
+		float content_height = 0.0f;
 		Dictionary<string, object> viewParam = new  Dictionary<string, object>();
 		{
 			int width = 200;
 			int height = 50;
 			int leageViewHeight = 9;
 			// Content height is 50 per league, matching the row height passed to the scroll view.
-			test_total = this._league_data_m_list.Count * 50;
+			content_height = this._league_data_m_list.Count * 50;
 			rect = _gui_scaler.GetRect(0, 70 , width, height * leageViewHeight);
-			webviewRect = _gui_scaler.GetRect(0, 0, 70, test_total);
+			webviewRect = _gui_scaler.GetRect(0, 0, 70, content_height);
 			CreateLeagueScrollView(
 					rect,
 					webviewRect,

@@ -69,9 +69,9 @@ public class DebugVoteRankingUpdate: DebugInputBase {
                                 // The second request starts only once the first one has finished,
                                 // so the two calls run in order.
                                 HttpLoader httpLoader = new HttpLoader();
-                                var qq = new Dictionary<string, object>();
+                                var query = new Dictionary<string, object>();
                                   httpLoader.Startup();
-                                  httpLoader.AddRequest("php1", Common.GetWebServerURL( _url ), qq, HttpRequest2.SIMPLE_MODE.NONE, true);
+                                  httpLoader.AddRequest("php1", Common.GetWebServerURL( _url ), query, HttpRequest2.SIMPLE_MODE.NONE, true);
                                   httpLoader.StartRequest();
                                 Common.Log(www);
 

@@ -192,8 +192,8 @@ public class InputTextField : MonoBehaviour {
         right_bottom.y = Screen.height - right_bottom.y;
 
         Vector2 rate = new Vector2(Screen.width / 1138.0f, Screen.height / 640.0f);
-        Vector2 hoge = right_bottom - left_top;
-        Rect rect = new Rect(left_top.x, left_top.y, hoge.x, hoge.y);
+        Vector2 size = right_bottom - left_top;
+        Rect rect = new Rect(left_top.x, left_top.y, size.x, size.y);
 
         // Zero or any negative max length means no limit.
         if (_max_len > 0)

@@ -340,7 +340,7 @@ namespace Chara
 		}
 
 
-		private IEnumerator test()
+		private IEnumerator TutorialStopCoroutine()
 		{
 			yield return 0;
 			Singleton<SceneTutorialManager>.GetInstance().IsTutorialStop	= true;
@@ -391,7 +391,7 @@ namespace Chara
 							// one frame later; FINISH clears it again.
 							if( Singleton<OpeningTutorial>.GetInstance().IsNowOpening() == true )
 							{
-								StartCoroutine( test() );
+								StartCoroutine( TutorialStopCoroutine() );
 							}
 							break;
 
