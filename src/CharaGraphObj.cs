@@ -143,7 +143,7 @@ public class CharaGraph : MonoBehaviour
             {
                 // Type 6 head items are collected as scenario nodes. Only the first item of each
                 // node is inspected.
-                if (item._type == 6)
+                if (item._type == ObjectManager.OBJECT_TYPE_ADV)
                 {
                     NodeScenarioInfo si = new NodeScenarioInfo();
                     si._advId = item._id;

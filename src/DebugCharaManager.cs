@@ -753,7 +753,7 @@ public class DebugCharaManager : CommonManager
 		}
 		// The on-screen layout is based on a 1138x640 reference size. OnGUI draws nothing until
 		// this scaler exists.
-		a_scaler = new GuiScaler(1138, 640, false);
+		a_scaler = new GuiScaler(Common.WINDOW_STANDARD_WIDTH, Common.WINDOW_STANDARD_HEIGHT, false);
 	}
 	//--------------------------------------------------------------------------------
 	public override void StartScene()

@@ -13,7 +13,7 @@ public class DebugFirstScout : DebugInputBase {
 	{
 		// Layout values are in a 1138 by 640 reference space and GuiScaler scales them to the
 		// screen.
-		_gui_scaler = new GuiScaler(1138, 640);
+		_gui_scaler = new GuiScaler(Common.WINDOW_STANDARD_WIDTH, Common.WINDOW_STANDARD_HEIGHT);
 
 	}
 	

@@ -24,7 +24,7 @@ public class DebugFncBaseButton : DebugInputBase {
 	// Use this for initialization
 	void Start ()
 	{
-		_gui_scaler = new GuiScaler(1138, 640);
+		_gui_scaler = new GuiScaler(Common.WINDOW_STANDARD_WIDTH, Common.WINDOW_STANDARD_HEIGHT);
 	}
 
 	// Update is called once per frame

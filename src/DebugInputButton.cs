@@ -29,7 +29,7 @@ public class DebugInputButton : DebugInputBase
 
 	void Start ()
 	{
-		_gui_scaler = new GuiScaler(1138, 640);
+		_gui_scaler = new GuiScaler(Common.WINDOW_STANDARD_WIDTH, Common.WINDOW_STANDARD_HEIGHT);
 
 	}
 	

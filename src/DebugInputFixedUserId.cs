@@ -22,7 +22,7 @@ public class DebugInputFixedUserId : DebugInputBase
 	private HttpLoader _http_loader = new HttpLoader();
 	void Start ()
 	{
-		_gui_scaler = new GuiScaler(1138, 640);
+		_gui_scaler = new GuiScaler(Common.WINDOW_STANDARD_WIDTH, Common.WINDOW_STANDARD_HEIGHT);
 		_inputText = UserData.DebugGetAssingedId();
 		// The stored assigned id may be null, so it is replaced with an empty string before the
 		// text field uses it.

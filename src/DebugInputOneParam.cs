@@ -30,7 +30,7 @@ public class DebugInputOneParam : DebugInputBase {
 	/// <summary>
 	/// The scaler is built in the field initializer, so OnGUI can use it even before Start runs.
 	/// </summary>
-	private GuiScaler _gui_scaler = new GuiScaler(1138, 640);
+	private GuiScaler _gui_scaler = new GuiScaler(Common.WINDOW_STANDARD_WIDTH, Common.WINDOW_STANDARD_HEIGHT);
 
 	void Start ()
 	{

@@ -25,7 +25,7 @@ public class DebugInputOneParam2 : DebugInputBase {
 	[SerializeField]
 	private string _url = string.Empty;
 
-	private GuiScaler _gui_scaler = new GuiScaler(1138, 640);
+	private GuiScaler _gui_scaler = new GuiScaler(Common.WINDOW_STANDARD_WIDTH, Common.WINDOW_STANDARD_HEIGHT);
 	
 	// Use this for initialization
 	void Start ()

@@ -26,7 +26,7 @@ public class DebugInputOneParam_twitter_menu : DebugInputBase {
 	[SerializeField]
 	private string _url = string.Empty;
 
-	private GuiScaler _gui_scaler = new GuiScaler(1138, 640);
+	private GuiScaler _gui_scaler = new GuiScaler(Common.WINDOW_STANDARD_WIDTH, Common.WINDOW_STANDARD_HEIGHT);
 
 	void Start ()
 	{

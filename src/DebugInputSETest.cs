@@ -23,7 +23,7 @@ public class DebugInputSETest : DebugInputBase {
 	private HttpLoader _http_loader = new HttpLoader();
 	void Start ()
 	{
-		_gui_scaler = new GuiScaler(1138, 640);
+		_gui_scaler = new GuiScaler(Common.WINDOW_STANDARD_WIDTH, Common.WINDOW_STANDARD_HEIGHT);
 		_inputText = "1";
 
 	}

@@ -26,7 +26,7 @@ public class DebugInputUserDelButton : DebugInputBase {
 	// Use this for initialization
 	void Start () {
 		// 1138x640 is the reference resolution that GetRect and GetScaleRate scale from.
-		this._gui_scaler = new GuiScaler (1138, 640, false);
+		this._gui_scaler = new GuiScaler (Common.WINDOW_STANDARD_WIDTH, Common.WINDOW_STANDARD_HEIGHT, false);
 
 		
 	}

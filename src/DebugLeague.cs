@@ -70,7 +70,7 @@ public class DebugLeague : DebugInputBase {
 		this._league_division_data_m_list
 			 = GameMgr.GetInstance().GetLeagueDivisionDataMList();
 
-		this._gui_scaler = new GuiScaler (1138, 640, false);
+		this._gui_scaler = new GuiScaler (Common.WINDOW_STANDARD_WIDTH, Common.WINDOW_STANDARD_HEIGHT, false);
 		
 		 
 		// Loads the user's league, division and play records for the whole account; the selected

@@ -18,7 +18,7 @@ public class DebugNotification : DebugInputBase {
 	
 	// Use this for initialization
 	void Start () {
-		this._gui_scaler = new GuiScaler (1138, 640, false);
+		this._gui_scaler = new GuiScaler (Common.WINDOW_STANDARD_WIDTH, Common.WINDOW_STANDARD_HEIGHT, false);
 
 		
 	}

@@ -250,9 +250,7 @@ public class DebugPresent : DebugInputBase
 		Rect action_rect = _gui_scaler.GetRect(0,0,0,0);
 		Rect action_rect2 = _gui_scaler.GetRect(0,0,0,0);
 		float view_height = 0;
-		// Literal 2 and 1 are used here, while the third branch uses the named constant; they must
-		// stay equal to the item and character type values.
-		if(_query_object_type == 2)
+		if(_query_object_type == GameDefine.PRESENT_OBJECT_TYPE_ITEM)
 		{
 			Dictionary<int, ItemManager.ItemData> tmp_dic = new Dictionary<int, ItemManager.ItemData>(ItemManager.GetItemDataArray());
 			List<int> del_list = new List<int>();
@@ -284,7 +282,7 @@ public class DebugPresent : DebugInputBase
 			
 			CreateLeagueScrollViewItem(true, tmp_dic, action_rect, action_rect2, internal_x + 350, _y + 70, 250, 50);
 		}
-		else if(_query_object_type == 1)
+		else if(_query_object_type == GameDefine.PRESENT_OBJECT_TYPE_CHARA)
 		{
 			action_rect = _gui_scaler.GetRect(internal_x + 350, _y + 70, 320, 350);
 			action_rect2 = _gui_scaler.GetRect(internal_x + 350, _y + 70, 220, GameLib.GameMgr.GetInstance().GetCharaMasterDataArray().Count * 50);

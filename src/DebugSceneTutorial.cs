@@ -25,7 +25,7 @@ public class DebugSceneTutorial : DebugInputBase {
     void Start () {
         // Layout is authored for a 1138x640 reference screen; GetRect and GetScaleRate scale from
         // it.
-        _gui_scaler = new GuiScaler(1138, 640, false);
+        _gui_scaler = new GuiScaler(Common.WINDOW_STANDARD_WIDTH, Common.WINDOW_STANDARD_HEIGHT, false);
         
        }
 

@@ -28,7 +28,7 @@ public class DebugServerConnectChange : DebugInputBase
     // Use this for initialization
     void Start()
     {
-        _gui_scaler = new GuiScaler(1138, 640, false);
+        _gui_scaler = new GuiScaler(Common.WINDOW_STANDARD_WIDTH, Common.WINDOW_STANDARD_HEIGHT, false);
         var cf = DebugConnectionFolder.GetInstance();
         int setNo = cf.GetConnectionNo();
         // The field starts at the stored connection number, so pressing go without editing leaves

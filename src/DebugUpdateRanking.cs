@@ -31,7 +31,7 @@ public class DebugUpdateRanking : DebugInputBase {
 
 
     void Start () {
-        _gui_scaler = new GuiScaler(1138, 640, false);
+        _gui_scaler = new GuiScaler(Common.WINDOW_STANDARD_WIDTH, Common.WINDOW_STANDARD_HEIGHT, false);
         _inputText = TimeManager.GetNowTime( "yyyyMMdd" );
         _oldTimeText = _inputText;
     }

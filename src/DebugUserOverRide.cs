@@ -26,7 +26,7 @@ public class DebugUserOverRide : DebugInputBase {
     private HttpLoader _http_loader = new HttpLoader();
 
 	void Start () {
-        _gui_scaler = new GuiScaler(1138, 640, false);
+        _gui_scaler = new GuiScaler(Common.WINDOW_STANDARD_WIDTH, Common.WINDOW_STANDARD_HEIGHT, false);
         // Defaults to user id 1 so the field is never empty when the panel opens.
         _inputText = "1";
     }

@@ -22,7 +22,7 @@ public class DebugVoteRankingUpdate: DebugInputBase {
 
 
     void Start () {
-        _gui_scaler = new GuiScaler(1138, 640, false);
+        _gui_scaler = new GuiScaler(Common.WINDOW_STANDARD_WIDTH, Common.WINDOW_STANDARD_HEIGHT, false);
         
        
     }
