@@ -106,7 +106,7 @@ public class Exhibition2DataM
 		/// </summary>
 		public bool IsTeamBtl ()
 		{
-				if (6001 <= _exhibition_id && _exhibition_id <= 6999) {
+				if (League2Util.EXHIBITION_ID_TEAM_BTL <= _exhibition_id && _exhibition_id <= League2Util.EXHIBITION_ID_TEAM_BTL_END) {
 						return true;
 				}
 				return false;

@@ -359,7 +359,7 @@ public class HttpRequest2
 	public void ReConnectRequest()
 	{
 		_token = string.Empty;
-		_error_id = 0;
+		_error_id = (int)ERROR_ID.NONE;
 		// The shared busy and error flags are cleared so the new coroutine neither waits on nor is
 		// discarded because of the request that failed. The kept next_token is left as it is.
 		s_is_exec = false;
@@ -527,7 +527,7 @@ public class HttpRequest2
 
 				// Without an error panel there is no way to ask the user, so any token error ends
 				// the request at once and leaves s_is_error cleared.
-				if( !_loading_error_panel_flag && _error_id != 0 )
+				if( !_loading_error_panel_flag && _error_id != (int)ERROR_ID.NONE )
 				{
 					onErrorEnd_notErrorPanel();
 					yield break;

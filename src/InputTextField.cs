@@ -33,7 +33,7 @@ public class InputTextField : MonoBehaviour {
         _collider = this.gameObject.GetComponent<BoxCollider2D>();
         // The scale is measured against an 1138 by 640 reference screen, so the configured font
         // size holds for that size and scales elsewhere.
-        _scaler = new GuiScaler(1138, 640, false);
+        _scaler = new GuiScaler(Common.WINDOW_STANDARD_WIDTH, Common.WINDOW_STANDARD_HEIGHT, false);
         GUIStyle font = new GUIStyle();
         font.fontSize    = (int)(_font_size * _scaler.GetScaleRate());
         font.normal.textColor = _font_color;
@@ -173,7 +173,7 @@ public class InputTextField : MonoBehaviour {
     {
 
         // Rebuilt each GUI pass so the scale follows the current screen size.
-        _scaler = new GuiScaler(1138, 640, false);
+        _scaler = new GuiScaler(Common.WINDOW_STANDARD_WIDTH, Common.WINDOW_STANDARD_HEIGHT, false);
         Camera cam = Camera.main;
         Vector2 left_top = GetLeftTopWorldPos(); ;
         Vector2 right_bottom = GetRightBottomWorldPos();

@@ -61,7 +61,7 @@ public class League2DivisionDataI
 	/// </summary>
 	public bool IsExhibition()
 	{
-		return ( _league_type ==  1 );
+		return ( _league_type ==  (int)LEAGUE_TYPE.EXHIBTION );
 	}
 
 	public void SetData_fromMetaObj( IDictionary<string, object> meta_obj )

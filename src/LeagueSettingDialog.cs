@@ -225,7 +225,7 @@ public class LeagueSettingDialog : MonoBehaviour
 
 		_uniform_obj_list.Clear();
 		// Seven colour slots, 0 to 6. Button paths use two digits, so slot 3 maps to "uniform_03".
-		for(int i = 0; i < 7; i++ )
+		for(int i = 0; i < (int)UNIFORM_COLOR_TYPE.TYPE_NUM; i++ )
 		{
 			UNIFORM_COLOR_TYPE	uniform_color_type = (UNIFORM_COLOR_TYPE)i;
 

@@ -234,7 +234,7 @@ public class MenuBanner : MonoBehaviour {
 			convertBannerData._bannerDataM = bannerDataM;
 			convertBannerDataList.Add(convertBannerData);
 			
-			Singleton<DataLoaderMgr>.GetInstance().requestLoad(1, url, convertBannerData, onEndLoadBannerImg);
+			Singleton<DataLoaderMgr>.GetInstance().requestLoad((int)DataLoaderMgr.DataType.IMG, url, convertBannerData, onEndLoadBannerImg);
 		}
 
 		List<ConvertEventBannerData> convertEventBannerDataList = new List<ConvertEventBannerData>();
@@ -277,7 +277,7 @@ public class MenuBanner : MonoBehaviour {
 			}
 			url = Common.GetDataServerURL(tmpPath, "cmn/", null);
 			
-			Singleton<DataLoaderMgr>.GetInstance().requestLoad(1, url, convertEventBannerData, onEndLoadEventBannerImg);
+			Singleton<DataLoaderMgr>.GetInstance().requestLoad((int)DataLoaderMgr.DataType.IMG, url, convertEventBannerData, onEndLoadEventBannerImg);
 		}
 		
 		// バナー画像のロード
@@ -301,7 +301,7 @@ public class MenuBanner : MonoBehaviour {
 			convertBannerData._bannerDataM = bannerDataM;
 			convertCollaboBannerDataList.Add(convertBannerData);
 			
-			Singleton<DataLoaderMgr>.GetInstance().requestLoad(1, url, convertBannerData, onEndLoadBannerImg);
+			Singleton<DataLoaderMgr>.GetInstance().requestLoad((int)DataLoaderMgr.DataType.IMG, url, convertBannerData, onEndLoadBannerImg);
 		}
 		
 		// Waits for every queued loader request, not only the ones made here. A failed load leaves

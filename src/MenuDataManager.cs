@@ -50,7 +50,7 @@ public class MenuDataManager
       foreach(MenuMatchData data in lst)
       {
         string url = Common.GetDataServerURL( data._menuMatchDataM._img_path, "cmn/", null );
-        Singleton<DataLoaderMgr>.GetInstance().requestLoad( 1, url, data, onEndLoadImg );
+        Singleton<DataLoaderMgr>.GetInstance().requestLoad( (int)DataLoaderMgr.DataType.IMG, url, data, onEndLoadImg );
       }
     }
     else
@@ -64,7 +64,7 @@ public class MenuDataManager
         foreach(MenuMatchData data in lst)
         {
           string url = Common.GetDataServerURL( data._menuMatchDataM._img_path, "cmn/", null );
-          Singleton<DataLoaderMgr>.GetInstance().requestLoad( 1, url, data, onEndLoadImg );
+          Singleton<DataLoaderMgr>.GetInstance().requestLoad( (int)DataLoaderMgr.DataType.IMG, url, data, onEndLoadImg );
         }
       }
       else

@@ -17,7 +17,7 @@ public class MenuMatchData
 
     if(menuMatchDataM._event_id == -1) {
       _transition = "league2_select%0%-1";
-      if(_menuMatchDataM._position_id == 3){
+      if(_menuMatchDataM._position_id == MenuMatchDataM.Position_BottomLeft){
         _transition = "league2_select%1%-1";
       }
     }

@@ -189,10 +189,10 @@ public class MenuWindowMatch : MenuWindowBase
 		// slot reads.
 		Dictionary<int , MenuMatchData> _dictPositionMatch = new Dictionary<int , MenuMatchData>();
 		
-		_dictPositionMatch.Add(1 , null);
-		_dictPositionMatch.Add(2 , null);
-		_dictPositionMatch.Add(3 , null);
-		_dictPositionMatch.Add(4 , null);
+		_dictPositionMatch.Add(MenuMatchDataM.Position_TopLeft , null);
+		_dictPositionMatch.Add(MenuMatchDataM.Position_TopRight , null);
+		_dictPositionMatch.Add(MenuMatchDataM.Position_BottomLeft , null);
+		_dictPositionMatch.Add(MenuMatchDataM.Position_BottomRight , null);
 		foreach(MenuMatchData wk_menudata in menuMatchList) {
 			MenuMatchDataM wk_dataM = 	wk_menudata._menuMatchDataM;
 			
@@ -216,10 +216,10 @@ public class MenuWindowMatch : MenuWindowBase
 		UnOpenData unOpenTerm 	= new UnOpenData(TermTex 			, "", "");
 		
 		
-		_btnLocalLeague.Init(_dictPositionMatch[1] , unOpenEvent , _menu.GetMenuDataManager().GetInitDateTime() );
-		_btnExhibition.Init(_dictPositionMatch[3] , unOpenEvent , _menu.GetMenuDataManager().GetInitDateTime() );
-		_btnEventLeague.Init(_dictPositionMatch[2] , unOpenEvent , _menu.GetMenuDataManager().GetInitDateTime()  );
-		_btnTeamBtl.Init(_dictPositionMatch[4] , unOpenTerm , _menu.GetMenuDataManager().GetInitDateTime() );
+		_btnLocalLeague.Init(_dictPositionMatch[MenuMatchDataM.Position_TopLeft] , unOpenEvent , _menu.GetMenuDataManager().GetInitDateTime() );
+		_btnExhibition.Init(_dictPositionMatch[MenuMatchDataM.Position_BottomLeft] , unOpenEvent , _menu.GetMenuDataManager().GetInitDateTime() );
+		_btnEventLeague.Init(_dictPositionMatch[MenuMatchDataM.Position_TopRight] , unOpenEvent , _menu.GetMenuDataManager().GetInitDateTime()  );
+		_btnTeamBtl.Init(_dictPositionMatch[MenuMatchDataM.Position_BottomRight] , unOpenTerm , _menu.GetMenuDataManager().GetInitDateTime() );
 
 
 		

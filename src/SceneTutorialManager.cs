@@ -188,7 +188,7 @@ public class SceneTutorialManager : Singleton<SceneTutorialManager> {
 		_isLoadEnd = false;
 
 		DataLoaderMgr.GetInstance().requestLoad(
-			2, fileName, sceneName, new DataLoaderMgr.onEndCb(this.onEndLoad));
+			(int)DataLoaderMgr.DataType.TEXT, fileName, sceneName, new DataLoaderMgr.onEndCb(this.onEndLoad));
 	}
 
 	public bool IsSceneHaveTutorial{

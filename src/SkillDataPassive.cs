@@ -43,8 +43,8 @@ public class SkillDataPassive : SkillData
 			_param[(int)GameLogicData.PARAM.TECHNIC]	= int.Parse(a_data["param_technic"].ToString());
 			// Keys 100 and 101 sit beside the four stats; GetParamSum and GetParamMax skip
 			// them (default -1 and 0).
-			_param[100]	= a_data.ContainsKey("param_event_id")	? int.Parse(a_data["param_event_id"].ToString())	: -1;
-			_param[101]	= a_data.ContainsKey("param_event")	? int.Parse(a_data["param_event"].ToString())		: 0;
+			_param[Param.EVENT_ID]	= a_data.ContainsKey("param_event_id")	? int.Parse(a_data["param_event_id"].ToString())	: -1;
+			_param[Param.EVENT_PARAM]	= a_data.ContainsKey("param_event")	? int.Parse(a_data["param_event"].ToString())		: 0;
 			_skill_lv	= int.Parse(a_data["skill_lv"].ToString());
 			_skill_type	= int.Parse(a_data["skill_type"].ToString());
 		}
@@ -59,7 +59,7 @@ public class SkillDataPassive : SkillData
 		int param_sum = 0;
 		foreach (KeyValuePair<int, int> kv in _param)
 		{
-			if(kv.Key == 100 || kv.Key == 101) continue;
+			if(kv.Key == Param.EVENT_ID || kv.Key == Param.EVENT_PARAM) continue;
 			param_sum += kv.Value;
 		}
 		return param_sum;
@@ -75,7 +75,7 @@ public class SkillDataPassive : SkillData
 		int param_max = 0;
 		foreach (KeyValuePair<int, int> kv in _param)
 		{
-			if(kv.Key == 100 || kv.Key == 101) continue;
+			if(kv.Key == Param.EVENT_ID || kv.Key == Param.EVENT_PARAM) continue;
 			int p = kv.Value;
 			if(p >= param_max)
 			{

@@ -1421,15 +1421,13 @@ public class StdChara
 			flg |= (a_filter == FILTER.MF) && !(type_data.GetPosition() == StdChara.POSITION.MF);
 			flg |= (a_filter == FILTER.DF) && !(type_data.GetPosition() == StdChara.POSITION.DF);
 			flg |= (a_filter == FILTER.GK) && !(type_data.GetPosition() == StdChara.POSITION.GK);
-			// These raw numbers are the RARITY values, from S_VENUS=14 down to ROOKIE=2; the
-			// RARITY enum must stay in step with them.
-			flg |= (a_filter == FILTER.RARITY_SV) && !(chara_data._rarity == 14);
-			flg |= (a_filter == FILTER.RARITY_V) && !(chara_data._rarity == 7);
-			flg |= (a_filter == FILTER.RARITY_L) && !(chara_data._rarity == 6);
-			flg |= (a_filter == FILTER.RARITY_F) && !(chara_data._rarity == 5);
-			flg |= (a_filter == FILTER.RARITY_G) && !(chara_data._rarity == 4);
-			flg |= (a_filter == FILTER.RARITY_E) && !(chara_data._rarity == 3);
-			flg |= (a_filter == FILTER.RARITY_R) && !(chara_data._rarity == 2);
+			flg |= (a_filter == FILTER.RARITY_SV) && !(chara_data._rarity == (int)RARITY.S_VENUS);
+			flg |= (a_filter == FILTER.RARITY_V) && !(chara_data._rarity == (int)RARITY.VENUS);
+			flg |= (a_filter == FILTER.RARITY_L) && !(chara_data._rarity == (int)RARITY.LEGEND);
+			flg |= (a_filter == FILTER.RARITY_F) && !(chara_data._rarity == (int)RARITY.FANTASISTA);
+			flg |= (a_filter == FILTER.RARITY_G) && !(chara_data._rarity == (int)RARITY.GENIUS);
+			flg |= (a_filter == FILTER.RARITY_E) && !(chara_data._rarity == (int)RARITY.ELITE);
+			flg |= (a_filter == FILTER.RARITY_R) && !(chara_data._rarity == (int)RARITY.ROOKIE);
 			if (flg == true)
 			{
 				continue;
@@ -1846,13 +1844,13 @@ public class StdChara
 			flg |= (a_filter == FILTER.MF) && !(type_data.GetPosition() == StdChara.POSITION.MF);
 			flg |= (a_filter == FILTER.DF) && !(type_data.GetPosition() == StdChara.POSITION.DF);
 			flg |= (a_filter == FILTER.GK) && !(type_data.GetPosition() == StdChara.POSITION.GK);
-			flg |= (a_filter == FILTER.RARITY_SV) && !(chara_data._rarity == 14);
-			flg |= (a_filter == FILTER.RARITY_V) && !(chara_data._rarity == 7);
-			flg |= (a_filter == FILTER.RARITY_L) && !(chara_data._rarity == 6);
-			flg |= (a_filter == FILTER.RARITY_F) && !(chara_data._rarity == 5);
-			flg |= (a_filter == FILTER.RARITY_G) && !(chara_data._rarity == 4);
-			flg |= (a_filter == FILTER.RARITY_E) && !(chara_data._rarity == 3);
-			flg |= (a_filter == FILTER.RARITY_R) && !(chara_data._rarity == 2);
+			flg |= (a_filter == FILTER.RARITY_SV) && !(chara_data._rarity == (int)RARITY.S_VENUS);
+			flg |= (a_filter == FILTER.RARITY_V) && !(chara_data._rarity == (int)RARITY.VENUS);
+			flg |= (a_filter == FILTER.RARITY_L) && !(chara_data._rarity == (int)RARITY.LEGEND);
+			flg |= (a_filter == FILTER.RARITY_F) && !(chara_data._rarity == (int)RARITY.FANTASISTA);
+			flg |= (a_filter == FILTER.RARITY_G) && !(chara_data._rarity == (int)RARITY.GENIUS);
+			flg |= (a_filter == FILTER.RARITY_E) && !(chara_data._rarity == (int)RARITY.ELITE);
+			flg |= (a_filter == FILTER.RARITY_R) && !(chara_data._rarity == (int)RARITY.ROOKIE);
 			if (flg)
 			{
 				continue;
@@ -3156,8 +3154,8 @@ public class StdChara
 				// 寄宿スキルがパッシブスキルのもの以外はスルー.
 				if (!l_skill_data.IsPassive) { continue; }
 				// スキルのパラメーターから条件と値を取得.
-				int l_condition = (l_skill_data.PassiveData._param.ContainsKey(100)) ? l_skill_data.PassiveData._param[100] : -1;
-				int l_value = (l_skill_data.PassiveData._param.ContainsKey(101)) ? l_skill_data.PassiveData._param[101] : 0;
+				int l_condition = (l_skill_data.PassiveData._param.ContainsKey(Param.EVENT_ID)) ? l_skill_data.PassiveData._param[Param.EVENT_ID] : -1;
+				int l_value = (l_skill_data.PassiveData._param.ContainsKey(Param.EVENT_PARAM)) ? l_skill_data.PassiveData._param[Param.EVENT_PARAM] : 0;
 				// 指定されたイベント種別IDと違えば合計に加算しない.
 				if (l_condition == -1 || l_condition != a_event_id) { continue; }
 				// 合計に加算.

@@ -176,7 +176,7 @@ public class TakeOverManager : MonoBehaviour
 								Destroy (gameObject);
 						});
 				_input = true;
-				a_scaler = new GuiScaler(1138, 640);
+				a_scaler = new GuiScaler(Common.WINDOW_STANDARD_WIDTH, Common.WINDOW_STANDARD_HEIGHT);
 				_font = Resources.Load("FOT-NEWRODINPRON-DB") as Font;
 		}
 

@@ -26,7 +26,7 @@ public class TeamBtlDataM
     private string  _use_act_list_str;      // 各順位に有効なアクト一覧文字列.
     private TEAM_BTL_PHASE  _phase;         // 現在の論理上のフェーズ.
 
-    private int[]       _use_act_ary = new int[8];
+    private int[]       _use_act_ary = new int[(int)TEAM_BTL_RANK.NUM];
     private Texture2D   _team_select_image_tex;     // チーム選択ボタン上の説明画像テクスチャ.
 
     /// <summary>
