@@ -184,7 +184,6 @@ public class AdvInfoData : Singleton<AdvInfoData> {
         if (!System.BitConverter.IsLittleEndian) {
             System.Array.Reverse(byteAry, index, 4);
         }
-        int val = System.BitConverter.ToInt32(byteAry, index);
-        return val;
+        return System.BitConverter.ToInt32(byteAry, index);
     }
 }

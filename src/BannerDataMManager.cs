@@ -24,8 +24,7 @@ public class BannerDataMManager {
   public bool IsValid(DateTime date_time) {
     // Valid only while date_time is strictly before the earliest upcoming banner start found by
     // Create.
-    bool isValid = date_time.CompareTo(this._nextUpdateTime) < 0;
-    return isValid;
+    return date_time.CompareTo(this._nextUpdateTime) < 0;
   }
 
   public void Create(DateTime date_time, string pageUrl) {

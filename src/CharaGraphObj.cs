@@ -607,8 +607,7 @@ public class CharaGraph : MonoBehaviour
         {
             CharaGraphResourceHolder resHolder = graphObject.GetResHolder();
             UnityEngine.Object pathTemplate = resHolder.GetPathObject(direction, distance);
-            GameObject pathObj = UnityEngine.Object.Instantiate(pathTemplate) as GameObject;
-            return pathObj;
+            return UnityEngine.Object.Instantiate(pathTemplate) as GameObject;
         }
 
         /// <summary>
@@ -774,8 +773,7 @@ public class CharaGraph : MonoBehaviour
         public int GetNeedKoukando(int charge)
         {
             // チャージ状況を元に残りスタミナを計算する
-            int nkou = this._needKoukando - charge;
-            return nkou;
+            return this._needKoukando - charge;
         }
 
         public int GetConditionNumber(int index)

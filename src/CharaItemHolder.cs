@@ -116,9 +116,7 @@ public class CharaItemHolder : Singleton<CharaItemHolder>{
             return "0";
         }
         // 過剰なフォーマットに展開しなおす必要はない
-        var timeKey = timeStr;
-
-        return timeKey;
+        return timeStr;
     }
 
     /// <summary>

@@ -121,29 +121,25 @@ public class CharaUtil
 	//---------------------------------------------
 	public int GetCharaRarityParamShoot(int chara_id, int rarity, int rank = 1)
 	{
-		int	ret_val	= GetCharaRarityParamBase(chara_id, rarity, rank, 0);
-		return(ret_val);
+		return(GetCharaRarityParamBase(chara_id, rarity, rank, 0));
 	}
 
 	//---------------------------------------------
 	public int GetCharaRarityParamDribble(int chara_id, int rarity, int rank = 1)
 	{
-		int	ret_val	= GetCharaRarityParamBase(chara_id, rarity, rank, 1);
-		return(ret_val);
+		return(GetCharaRarityParamBase(chara_id, rarity, rank, 1));
 	}
 
 	//---------------------------------------------
 	public int GetCharaRarityParamPass(int chara_id, int rarity, int rank = 1)
 	{
-		int	ret_val	= GetCharaRarityParamBase(chara_id, rarity, rank, 2);
-		return(ret_val);
+		return(GetCharaRarityParamBase(chara_id, rarity, rank, 2));
 	}
 
 	//---------------------------------------------
 	public int GetCharaRarityParamTechnic(int chara_id, int rarity, int rank = 1)
 	{
-		int	ret_val	= GetCharaRarityParamBase(chara_id, rarity, rank, 3);
-		return(ret_val);
+		return(GetCharaRarityParamBase(chara_id, rarity, rank, 3));
 	}
 
 	//-----------------------------------------------------
@@ -182,9 +178,7 @@ public class CharaUtil
 	{
 		// Colour 3, keeper, skin 2 and bust 5 give "03_000_10205", the same layout as
 		// UNIFROM3_ID_DEFAULT.
-		string	uniform_id 	= string.Format("{0:D2}_000_{1:D1}{2:D2}{3:D2}", (int)uniform_color_type, is_keeper ? 1 : 0, skin_type, bust_type);
-		
-		return	uniform_id;
+		return	string.Format("{0:D2}_000_{1:D1}{2:D2}{3:D2}", (int)uniform_color_type, is_keeper ? 1 : 0, skin_type, bust_type);
 	}
 
 }

@@ -46,8 +46,7 @@ public static class ColorManager {
 		int    bb = int.Parse(  a_color.Substring(5, 2), System.Globalization.NumberStyles.AllowHexSpecifier );
 
 		// The three-argument constructor leaves alpha at 1.
-		Color c = new Color( rr / 255f, gg / 255f, bb / 255f );
-		return c;
+		return new Color( rr / 255f, gg / 255f, bb / 255f );
 	}
 
 	public static Color GetNormalColor( string a_color_text ) {

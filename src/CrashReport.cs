@@ -199,7 +199,6 @@ public class CrashReport{
 	private static string GetDeviceInfo(){
 		UnityEngine.AndroidJavaClass jcu = new UnityEngine.AndroidJavaClass("jp.co.amazing.quadavojar.quadavoActivity");
 		UnityEngine.AndroidJavaObject joInstance = jcu.CallStatic<UnityEngine.AndroidJavaObject>("GetInstance");
-		string str = joInstance.Call<string>("GetSystemInfoStr");
-		return str;
+		return joInstance.Call<string>("GetSystemInfoStr");
 	}
 }

@@ -147,8 +147,7 @@ public class DataLoaderMgr : Singleton<DataLoaderMgr>
     /// <returns>The our data.</returns>
     /// <param name="url">URL.</param>
     public object GetHoldData(string url) {
-        object data = DataCache.GetInstance().getData(url);
-        return data;
+        return DataCache.GetInstance().getData(url);
     }
 
     // ======= private.

@@ -1956,8 +1956,7 @@ public class DebugCharaManager : CommonManager
 		// Builds a path such as chara 3001, pose 1, costume 2 ->
 		// "web/vividtown/chara/3001/0102.png", appended to the asset domain. Values too wide for
 		// the format widths are printed in full rather than cut.
-		string s = Common.RequestDomainAsset + string.Format("web/vividtown/chara/{0:D4}/{1:D2}{2:D2}.png", charaId, pose, costume);
-		return s;
+		return Common.RequestDomainAsset + string.Format("web/vividtown/chara/{0:D4}/{1:D2}{2:D2}.png", charaId, pose, costume);
 	}
 
 	//--------------------------------------------------------------------------------

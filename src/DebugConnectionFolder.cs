@@ -52,21 +52,17 @@ public class DebugConnectionFolder
 
 
 	public string	CreateInformationFolder(){
-		string url = string.Empty;
-		return url;
+		return string.Empty;
 	}
 	public string	CreateWebFolder(){
-		string url = Common.WebFolder;
-		return url;
+		return Common.WebFolder;
 	}
 
 	public string	CreateAssetFolder(){
-		string url = Common.AssetFolder;
-		return url;
+		return Common.AssetFolder;
 	}
 
 	public string	CreatePageFolder(){
-		string url = Common.PageFolder;
-		return url;
+		return Common.PageFolder;
 	}
 }

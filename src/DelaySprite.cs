@@ -23,8 +23,7 @@ public class DelaySprite : MonoBehaviour
 
     static private string GetDirectory()
     {
-        string directory = Common.ApplicationPresistentDataPath + "/" + DelaySprite.ExternalDirectory;
-        return directory;
+        return Common.ApplicationPresistentDataPath + "/" + DelaySprite.ExternalDirectory;
     }
 
     /// <summary>
@@ -56,8 +55,7 @@ public class DelaySprite : MonoBehaviour
     static public Sprite GetSprite(string imgFileName, string spriteName)
     {
             // Throws if the file is not loaded or the sprite name is absent; check IsExist first.
-            Sprite ret = _dataHolder.GetSprite(imgFileName, spriteName);
-            return ret;
+            return _dataHolder.GetSprite(imgFileName, spriteName);
     }
 
     /// <summary>

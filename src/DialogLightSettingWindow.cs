@@ -53,8 +53,7 @@ public class DialogLightSettingWindow : ConfirmBase
 		// Saving only happens on the "title" scene. Any other scene gets the go-to-title confirm
 		// and nothing is saved here.
 		_btnOk.SetActionFunction( delegate(){
-					string tmpLvlName = Application.loadedLevelName;
-					if(tmpLvlName == "title"){
+					if(Application.loadedLevelName == "title"){
 						_parentMgr.SaveLocalSettingData();
 						_parentMgr.OpenConfirm( LightSettingManager.CONFIRM_TYPE.CHANGED);
 					}else{

@@ -294,8 +294,7 @@ public class DragonLeague2Data {
 			return (_is_stage_down == 1) ? true : false;
 		}
 		public GameLib.ObjectData GetRewardOne(int a_idx1, int a_idx2) {
-			GameLib.ObjectData data = null;
-			return data;
+			return null;
 		}
 		public List<RewardNode> GetStageLadderReward() {
 			return _ladderReward;

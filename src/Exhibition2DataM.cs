@@ -118,7 +118,6 @@ public class Exhibition2DataM
 		/// </summary>
 		public TeamBtlDataM GetTeamBtlDataM ()
 		{
-				TeamBtlDataM team_btl_data_m = GameLib.GameMgr.GetInstance ().GetTeamBtlDataM (this._exhibition_id);
-				return team_btl_data_m;
+				return GameLib.GameMgr.GetInstance ().GetTeamBtlDataM (this._exhibition_id);
 		}
 }

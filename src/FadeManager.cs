@@ -487,9 +487,7 @@ public class FadeManager : MonoBehaviour
 		if( _scene_name_stack.Count <= 0 ){
 			return "ownerroom";
 		}
-		string back_scene_name = _scene_name_stack.Pop();
-
-		return back_scene_name;
+		return _scene_name_stack.Pop();
 	}
 	
 	/// <summary>
