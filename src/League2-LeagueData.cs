@@ -163,8 +163,7 @@ public class League2DeckNode
     /// <returns></returns>
     public League2DeckNode Clone()
     {
-        League2DeckNode clone = (League2DeckNode)MemberwiseClone();
-        return clone;
+        return (League2DeckNode)MemberwiseClone();
     }
 
     public bool IsCaptain()
@@ -214,8 +213,7 @@ public class League2DeckNode
     {
         GameLib.FormationMasterData.NODE spot = _deck_data.GetFormationData();
         // Formation position indexes start at 1 while deck indexes start at 0, hence the +1.
-        StdChara.POSITION calc_pos = spot.GetPosition_fromPositionIndex(_deck_index + 1);
-        return calc_pos;
+        return spot.GetPosition_fromPositionIndex(_deck_index + 1);
     }
     public IDictionary CreateDictionary()
     {
@@ -332,8 +330,7 @@ public class League2DeckData
         foreach (KeyValuePair<int, Deck2.DeckData> pair in data_dic)
         {
             League2DeckData cp_deck_data = new League2DeckData();
-            Deck2.DeckData data = pair.Value;
-            cp_deck_data.SetData_fromDeckData(user_id, data);
+            cp_deck_data.SetData_fromDeckData(user_id, pair.Value);
             data_list.Add(cp_deck_data);
         }
         return data_list;
@@ -634,8 +631,7 @@ public class League2DivisionDataM
     /// <returns></returns>
     public League2DivisionDataM Clone()
     {
-        League2DivisionDataM clone = (League2DivisionDataM)MemberwiseClone();
-        return clone;
+        return (League2DivisionDataM)MemberwiseClone();
     }
     public void ClearILink()
     {
@@ -733,8 +729,7 @@ public class League2DivisionDataM
     public GameLib.EventDataMgr.OneEventData getEventData()
     {
         EventDataMgr instance = Singleton<EventDataMgr>.GetInstance();
-        EventDataMgr.OneEventData data = instance.GetEventData(_league_data_m._event_id);
-        return data;
+        return instance.GetEventData(_league_data_m._event_id);
     }
 
     public GameLib.EventMasterDataHolder.EventMasterData GetEventDataM()
@@ -744,8 +739,7 @@ public class League2DivisionDataM
             return null;
         }
         EventMasterDataHolder instance = Singleton<GameLib.EventMasterDataHolder>.GetInstance();
-        EventMasterDataHolder.EventMasterData data = instance.GetData(_league_data_m._event_id);
-        return data;
+        return instance.GetData(_league_data_m._event_id);
     }
 }
 

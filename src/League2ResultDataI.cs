@@ -222,8 +222,7 @@ public class League2ResultDataI
 	{
 		// The first two characters of _league_man_id are read as the league type, 1 meaning
 		// exhibition. An id shorter than 2 characters, or non-numeric, throws.
-		string tmp_str = _league_man_id.Substring( 0 , 2 );
-		if ( int.Parse( tmp_str ) == 1 ) 
+		if ( int.Parse( _league_man_id.Substring( 0 , 2 ) ) == 1 ) 
 		{
 			return true;
 		}

@@ -25,8 +25,7 @@ public static class LocalFlags {
 	//Get
 	public static bool GetFlag(FlagType flagType)
 	{
-		bool isOn = Flag.GetFlag(_flagDic, (int)flagType);
-		return isOn;
+		return Flag.GetFlag(_flagDic, (int)flagType);
 	}
 
 	//Set

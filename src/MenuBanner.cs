@@ -74,8 +74,7 @@ public class NotificationHelpBtn
 			UserData.setViewInfoDatetime(dtNow);
 			
 			//ブート時刻も更新
-			string tmp = TimeManager.GetNowTime("yyyyMMdd");
-			UserData.setBootTime(tmp);
+			UserData.setBootTime(TimeManager.GetNowTime("yyyyMMdd"));
 			
 			//未読アイコン終了
 			_notificationIcon.SetNum(0);

@@ -236,8 +236,7 @@ public class MenuDataManager
 
     public bool IsValid( System.DateTime dateTime )
     {
-      bool isValid = dateTime.CompareTo( _nextUpdateTime ) < 0;
-      return isValid;
+      return dateTime.CompareTo( _nextUpdateTime ) < 0;
     }
   }
 

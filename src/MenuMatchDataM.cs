@@ -34,8 +34,7 @@ public class MenuMatchDataM
 
     bool is_start = ( start_time.CompareTo( time ) <= 0 );
     bool is_end = !( end_time.CompareTo( time ) < 0 );
-    bool ret = ( is_start && is_end );
-    return ret;
+    return ( is_start && is_end );
   }
 
   /// <summary>

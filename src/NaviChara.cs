@@ -508,9 +508,7 @@ public class NaviChara : ButtonAction
 		{
 			lot_list.Add(a_serif_list[i], a_serif_list[i]._rate);
 		}
-		SerifData lot = Common.DrawLot(lot_list);
-		
-		return lot;
+		return Common.DrawLot(lot_list);
 	}
 
 

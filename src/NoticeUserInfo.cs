@@ -41,8 +41,6 @@ public class NoticeUserInfo : MonoBehaviour
     public List<Dictionary<string, object>> NoticeInit()
     {
         NoticeDataInfo noticeData = new NoticeDataInfo();
-        List<Dictionary<string, object>> NoticeDicList = noticeData.getNoticeData();
-
-        return NoticeDicList;
+        return noticeData.getNoticeData();
     }
 }

@@ -80,8 +80,7 @@ public static class PushNotification
         {
             return null;
         }
-        string retStr = cls_taltarenRac.Call<string>( "getGCMToken" );
-        return retStr;
+        return cls_taltarenRac.Call<string>( "getGCMToken" );
 
     }
     private static void RunOnUiThreadgetTokenSub_Android()

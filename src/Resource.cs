@@ -483,8 +483,7 @@ public class Resource
 	{
 		// Kind.None with an empty param array: valid only for types whose file name needs just the
 		// id, such as Bg, Goods or Scenario.
-		string rst	= GetPath( aType, Kind.None ) + GetFileName( aType, Kind.None, aId, new int[0] );
-		return rst;
+		return GetPath( aType, Kind.None ) + GetFileName( aType, Kind.None, aId, new int[0] );
 	}
 	//=====================================================
 	/// <summary>
@@ -497,8 +496,7 @@ public class Resource
 	{
 		// Two zeroed params, so Chara file names end in "0000", for example id 12 with Small gives
 		// "chara/chara_0012/0000".
-		string	rst	= GetPath( aType, aKind ) + GetFileName( aType, aKind, aId, new int[2] );
-		return rst;
+		return GetPath( aType, aKind ) + GetFileName( aType, aKind, aId, new int[2] );
 	}
 	//=====================================================
 	/// <summary>
@@ -509,8 +507,7 @@ public class Resource
 	//=====================================================
 	static public string GetPath( Type aType, Kind aKind, int aId, int param0 )
 	{
-		string rst	= GetPath( aType, aKind ) + GetFileName( aType, aKind, aId, new int[]{ param0, 0 } );
-		return rst;
+		return GetPath( aType, aKind ) + GetFileName( aType, aKind, aId, new int[]{ param0, 0 } );
 	}
 	//=====================================================
 	/// <summary>
@@ -521,8 +518,7 @@ public class Resource
 	//=====================================================
 	static public string GetPath( Type aType, Kind aKind, int aId, int param0, int param1 )
 	{
-		string rst	= GetPath( aType, aKind ) + GetFileName( aType, aKind, aId, new int[]{ param0, param1 } );
-		return rst;
+		return GetPath( aType, aKind ) + GetFileName( aType, aKind, aId, new int[]{ param0, param1 } );
 	}
 	//=====================================================
 	/// <summary>
@@ -535,8 +531,7 @@ public class Resource
 	{
 		// Folder and file are chosen separately, so a file name built for one type can be placed
 		// under another type's folder.
-		string rst	= GetPath( aFolderType, aFolderKind ) + GetFileName( aFileType, aFileKind, aId, new int[]{ param0, param1 } );
-		return rst;
+		return GetPath( aFolderType, aFolderKind ) + GetFileName( aFileType, aFileKind, aId, new int[]{ param0, param1 } );
 	}
 	//=====================================================
 	/// <summary>
