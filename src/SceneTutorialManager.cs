@@ -172,8 +172,7 @@ public class SceneTutorialManager : Singleton<SceneTutorialManager> {
 		Dictionary<string, object> dataSet = _sceneList[sceneName];
 		if (dataSet.ContainsKey("owner_lv")) {
 			int ownerLv = (int)dataSet["owner_lv"];
-			int tmpOwnerLv = UserData.GetOwnerLv();
-			if (ownerLv <= tmpOwnerLv) {
+			if (ownerLv <= UserData.GetOwnerLv()) {
 				raiseFlg = true;
 			}
 		} else {

@@ -130,8 +130,7 @@ public class ScoutProductionSaveData : Singleton<ScoutProductionSaveData> {
 	private List<GameLib.ScoutResultData.ScoutCharaData> GetGetList() {
 		//リストの取り出し
 		GameLib.GameMgr game_mgr = GameLib.GameMgr.GetInstance();
-		List<GameLib.ScoutResultData.ScoutCharaData> result_list = game_mgr.ScoutResultData._getList;
-		return result_list;
+		return game_mgr.ScoutResultData._getList;
 	}
 
 	/// <summary>
@@ -165,8 +164,7 @@ public class ScoutProductionSaveData : Singleton<ScoutProductionSaveData> {
 
 	public List<Texture2D> GetNowCharaUniformTexutreList() {
 		ProductionOneData now_data = GetProductionOneData( _scout_cnt );
-		List<Texture2D> list = _chara_uniform_mgr.GetCharaUniformTextueList( now_data.GetUniformId() );
-		return list;
+		return _chara_uniform_mgr.GetCharaUniformTextueList( now_data.GetUniformId() );
 	}
 
 	public bool IsNowCharaAtari() {
@@ -235,8 +233,7 @@ public class ScoutProductionSaveData : Singleton<ScoutProductionSaveData> {
 		var load_data = _productionList[index];
 		//本当のユニフォームのlistを取る
 		string uniform_id = load_data.GetUniformId();
-		var list = _chara_uniform_mgr.GetCharaUniformTextueList( uniform_id );
-		return list;
+		return _chara_uniform_mgr.GetCharaUniformTextueList( uniform_id );
 	}
 
 	/// <summary>

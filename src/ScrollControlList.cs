@@ -942,8 +942,7 @@ public class ScrollControlList : MonoBehaviour
         Camera _camera_1 = _camera.GetComponent<Camera>();
         // Height in world units from the orthographic size, scaled so that size 3.2 gives 640
         // pixels at 100 pixels per unit, so 6.4.
-        float camera_hight = 640.0f * (_camera_1.orthographicSize / 3.2f) / 100.0f;
-        return camera_hight;
+        return 640.0f * (_camera_1.orthographicSize / 3.2f) / 100.0f;
     }
 
     /// <summary>

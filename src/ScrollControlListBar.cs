@@ -173,8 +173,7 @@ public class ScrollControlListBar : ButtonAction
 		float t_max_y = _obj_max.transform.localPosition.y + GetGap();
 		float t_pos_y = gameObject.transform.localPosition.y;
 
-		float t_rate = Mathf.InverseLerp( t_min_y, t_max_y, t_pos_y );
-		return t_rate;
+		return Mathf.InverseLerp( t_min_y, t_max_y, t_pos_y );
 	}
 
 	//--------------------------------------------------------------------------------------------
@@ -280,8 +279,7 @@ public class ScrollControlListBar : ButtonAction
 
 			// Re-reads the rate after the gap has changed so the thumb stays inside the new
 			// narrower range.
-			Vector2 tmp_rate = GetRate( gameObject.transform.localPosition );
-			SetPos_fromRate( tmp_rate.y );
+			SetPos_fromRate( GetRate( gameObject.transform.localPosition ).y );
 		}
 	}
 
@@ -329,8 +327,7 @@ public class ScrollControlListBar : ButtonAction
 	private float GetGap( float a_base = 0.0f )
 	{
 		// Gap is 0 at scale 1 and grows in a straight line with the scale.
-		float ans = a_base + ( _bar_scale - 1.0f ) * UNIT_RATE;
-		return ans;
+		return a_base + ( _bar_scale - 1.0f ) * UNIT_RATE;
 	}
 	
 	//--------------------------------------------------------------------------------------------

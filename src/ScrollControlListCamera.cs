@@ -291,8 +291,7 @@ public class ScrollControlListCamera : MonoBehaviour
 			
 			if( tmp_bar != null )
 			{
-				float tmp_rate = _scroll_list.GetRate( _end_pos ).y;
-				tmp_bar.SetPos_fromRate( tmp_rate );
+				tmp_bar.SetPos_fromRate( _scroll_list.GetRate( _end_pos ).y );
 			}
 		}
 	}

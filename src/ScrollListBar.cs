@@ -47,24 +47,21 @@ public class ScrollListBar : ButtonAction
 	///座標設定
 	public void SetPos( float rate )
 	{
-		Vector3 tmp_pos = Vector3.Lerp( _obj_min.transform.localPosition, _obj_max.transform.localPosition, rate );
-		gameObject.transform.localPosition = tmp_pos;
+		gameObject.transform.localPosition = Vector3.Lerp( _obj_min.transform.localPosition, _obj_max.transform.localPosition, rate );
 	}
 	
 	//--------------------------------------------------------
 	///座標から割合を求める
 	public float GetRateY( Vector3 pos )
 	{
-		float rate = Mathf.InverseLerp( _obj_min.transform.localPosition.y, _obj_max.transform.localPosition.y, pos.y );
-		return rate;
+		return Mathf.InverseLerp( _obj_min.transform.localPosition.y, _obj_max.transform.localPosition.y, pos.y );
 	}
 
 	//--------------------------------------------------------
 	///座標から割合を求める
 	public float GetRateX( Vector3 pos )
 	{
-		float rate = Mathf.InverseLerp( _obj_min.transform.localPosition.x, _obj_max.transform.localPosition.x, pos.x );
-		return rate;
+		return Mathf.InverseLerp( _obj_min.transform.localPosition.x, _obj_max.transform.localPosition.x, pos.x );
 	}
 	
 	//--------------------------------------------------------

@@ -367,16 +367,14 @@ public class ScrollListCamera : MonoBehaviour
 	///現在位置から割合を求める
 	public float GetRateX()
 	{
-		float rate = Mathf.InverseLerp( 0f, _length * GetMaxIndex(), _trans.GetPos( gameObject ).x );
-		return rate;
+		return Mathf.InverseLerp( 0f, _length * GetMaxIndex(), _trans.GetPos( gameObject ).x );
 	}
 
 	//--------------------------------------------------------
 	///現在位置から割合を求める
 	public float GetRateY()
 	{
-		float rate = Mathf.InverseLerp( 0f, _length * GetMaxIndex(), _trans.GetPos( gameObject ).y );
-		return rate;
+		return Mathf.InverseLerp( 0f, _length * GetMaxIndex(), _trans.GetPos( gameObject ).y );
 	}
 
 	//--------------------------------------------------------

@@ -120,8 +120,7 @@ public class SkillDataActive : SkillData
 	{
 		// The key joins the raw type number and effect id, e.g. type 2, effect 5 gives ASSET_KEY +
 		// "_skill_2_5"; load, completion check and release must all build it the same way.
-		string asset_key = LeagueGame2.LeagueGame2.ASSET_KEY + "_skill_" + _skill_type + "_" + _effect_id;
-		return asset_key;
+		return LeagueGame2.LeagueGame2.ASSET_KEY + "_skill_" + _skill_type + "_" + _effect_id;
 	}
 
 	string tmp_GetDemoSSPObjName(int index)
@@ -428,9 +427,7 @@ public class SkillDataActive : SkillData
 
 		// CeilToInt rounds toward positive, so val 201 at -50% gives ceil(-100.5) = -100, i.e. the
 		// penalty rounds down in size.
-		int calc_val = Mathf.CeilToInt(_val * (percentage / 100f));
-
-		return calc_val;
+		return Mathf.CeilToInt(_val * (percentage / 100f));
 	}
 
 	/// <summary>

@@ -310,8 +310,7 @@ public class SkillDataSubPassive : SkillData {
 			SkillData src = GameLib.GameMgr.GetInstance().GetSkillData(_skill_id);
 			if (src != null)
 			{
-				SkillDataSubPassive data_2 = src.SubPassiveData;
-				Copy(data_2);
+				Copy(src.SubPassiveData);
 			}
 		}
 	}

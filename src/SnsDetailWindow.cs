@@ -88,8 +88,7 @@ public class SnsDetailWindow : ConfirmBase
 		int idx = 0;
 		foreach( KeyValuePair<int, string> pair in _inviteList )
 		{
-			string work = pair.Value;
-			List<string> enc_list = Common.SplitText( work,"|" );			
+			List<string> enc_list = Common.SplitText( pair.Value,"|" );			
 			// Each reward string is "cmd,item_id,count" entries split by "|"; only the first entry
 			// is shown because of the break below.
 			foreach( string cmb_list in enc_list )

@@ -410,8 +410,7 @@ public class StdChara
 			// Remaining exp to the next level. If level 5 needs a cumulative 1200 and current exp
 			// is 1000, the result is 200. The table _exp is compared against total exp, so it is
 			// cumulative.
-			int nex_exp = max_exp - a_now_exp;
-			return nex_exp;
+			return max_exp - a_now_exp;
 		}
 		else
 		{
@@ -1955,8 +1954,7 @@ public class StdChara
 		}
 		// _exp_max is the cumulative exp cap of the current rank tier, so this is the remaining
 		// amount.
-		int nex_rank_exp = now_rarity_growdata._exp_max - a_exp;
-		return nex_rank_exp;
+		return now_rarity_growdata._exp_max - a_exp;
 	}
 
 	/// <summary>寄宿スキルのランク上限を超えるかを確認.</summary>
@@ -3040,9 +3038,7 @@ public class StdChara
 
 			// Common.updateCure moves both the value and its time by elapsed intervals; the two
 			// refs must be passed together.
-			bool flg = Common.updateCure(ref this._condition, max_condition, ref this._condition_time, interval);
-
-			return flg;
+			return Common.updateCure(ref this._condition, max_condition, ref this._condition_time, interval);
 		}
 
 		/// <summary>怪我しているか?.</summary>
@@ -3108,9 +3104,7 @@ public class StdChara
 
 			// Counts injury down toward 0 in steps of GetInjuryTimeSec seconds, which is an hour
 			// each.
-			bool flg = Common.updateCureRev(ref _injury, 0, ref _injury_time, StdChara.GetInjuryTimeSec((StdChara.RARITY)this._rarity, this._rank, this._lv));
-
-			return flg;
+			return Common.updateCureRev(ref _injury, 0, ref _injury_time, StdChara.GetInjuryTimeSec((StdChara.RARITY)this._rarity, this._rank, this._lv));
 		}
 
 		/// <summary>キャラに対するスキル装着可能か.</summary>

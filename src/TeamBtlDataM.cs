@@ -78,8 +78,7 @@ public class TeamBtlDataM
     {
         // Exhibition id is zero-padded to four digits in the path, so 12 becomes
         // "team_btl/0012_team_select.png".
-        string str = string.Format("team_btl/{0:D4}_team_select.png", _exhibition_id);
-        return str;
+        return string.Format("team_btl/{0:D4}_team_select.png", _exhibition_id);
     }
 
     // DL画像設定.

@@ -50,9 +50,7 @@ class TextUtil {
     public static string LoadTextFile_Cryptography(string file_path, string password, out int error_id) {
         string load_text = LoadTextFile(file_path);
 
-        string ret_text = DecryptText(load_text, password, out error_id);
-
-        return ret_text;
+        return DecryptText(load_text, password, out error_id);
     }
 
 
@@ -92,9 +90,7 @@ class TextUtil {
 
         byte[] work_byteary = EncryptTextReturnByteAry(str, password);
 
-        string ret = System.Convert.ToBase64String(work_byteary);
-
-        return ret;
+        return System.Convert.ToBase64String(work_byteary);
     }
     public static byte[] EncryptTextReturnByteAry(string str, string password) {
         string crc32 = GetCalcCRC32(str);
@@ -136,9 +132,7 @@ class TextUtil {
             ms.Write(body_byte_ary, 0, body_byte_ary.Length);
 
 
-            string ret = System.Convert.ToBase64String(ms.ToArray());
-
-            return ret;
+            return System.Convert.ToBase64String(ms.ToArray());
         }
     }
 

@@ -33,8 +33,7 @@ public class TutorialDataReader {
 		Dictionary<string, object> tmpData = (Dictionary<string, object>)_dataList[_counter.ToString()];
 		_counter++;
 		
-		GameObject obj = ReadData(tmpData);
-		return obj;
+		return ReadData(tmpData);
 	}
 
 	private GameObject ReadData(Dictionary<string, object> oneLineData) {

@@ -47,8 +47,7 @@ public class TwitterMenuDlg : MonoBehaviour {
         
         yield return StartCoroutine(twitter_mgr.ClearData_Coroutine());
 
-        GameLib.LocalData local_data = game_mgr.Loacl_data;
-        local_data.Save();
+        game_mgr.Loacl_data.Save();
 
         // Refreshes the panels after clearing so that the PIN entry side is shown again.
         UpdateParam();
