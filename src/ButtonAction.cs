@@ -469,8 +469,8 @@ public class ButtonAction : MonoBehaviour
 			float num = (Time.time - this._scale_time) * 16f;
 			if (num > 1f && num <= 2f)
 			{
-				float num2 = Mathf.PingPong(num, 1f);
-				base.transform.localScale = Vector3.Lerp(new Vector3(1f, 1f, 1f), new Vector3(this._scale_rate[this._scale_rate_lv], this._scale_rate[this._scale_rate_lv], 1f), num2);
+				float t = Mathf.PingPong(num, 1f);
+				base.transform.localScale = Vector3.Lerp(new Vector3(1f, 1f, 1f), new Vector3(this._scale_rate[this._scale_rate_lv], this._scale_rate[this._scale_rate_lv], 1f), t);
 			}
 			else
 			{
@@ -512,8 +512,8 @@ public class ButtonAction : MonoBehaviour
 			// changes.
 			if (num <= 1f)
 			{
-				float num2 = Mathf.PingPong(num, 1f);
-				base.transform.localScale = Vector3.Lerp(new Vector3(1f, 1f, 1f), new Vector3(this._scale_rate[this._scale_rate_lv], this._scale_rate[this._scale_rate_lv], 1f), num2);
+				float t = Mathf.PingPong(num, 1f);
+				base.transform.localScale = Vector3.Lerp(new Vector3(1f, 1f, 1f), new Vector3(this._scale_rate[this._scale_rate_lv], this._scale_rate[this._scale_rate_lv], 1f), t);
 			}
 		}
 		if (this._color_flg)
@@ -530,8 +530,8 @@ public class ButtonAction : MonoBehaviour
 			float num = (Time.time - this._scale_time) * 16f;
 			if (num > 1f && num <= 2f)
 			{
-				float num2 = Mathf.PingPong(num, 1f);
-				base.transform.localScale = Vector3.Lerp(new Vector3(1f, 1f, 1f), new Vector3(this._scale_rate[this._scale_rate_lv], this._scale_rate[this._scale_rate_lv], 1f), num2);
+				float t = Mathf.PingPong(num, 1f);
+				base.transform.localScale = Vector3.Lerp(new Vector3(1f, 1f, 1f), new Vector3(this._scale_rate[this._scale_rate_lv], this._scale_rate[this._scale_rate_lv], 1f), t);
 			}
 			else
 			{

@@ -465,7 +465,7 @@ public class ButtonAction2 : MonoBehaviour
 		bool flag = this.IsEnableScalingAction();
 		if (this._scale_flg && flag)
 		{
-			Vector3 vector = new Vector3(this._start_scale.x, this._start_scale.y, 1f);
+			Vector3 from = new Vector3(this._start_scale.x, this._start_scale.y, 1f);
 			Vector3 to = new Vector3(this._start_scale.x * this._scale_rate[this._scale_rate_lv], this._start_scale.y * this._scale_rate[this._scale_rate_lv], 1f);
 			// In the first 1/16 s the scale grows linearly toward the peak. For example, start
 			// (2,2,1) at level 1 reaches (2.3,2.3,1).
@@ -473,7 +473,7 @@ public class ButtonAction2 : MonoBehaviour
 			if (num <= 1f)
 			{
 				float t = Mathf.PingPong(num, 1f);
-				base.transform.localScale = Vector3.Lerp(vector, to, t);
+				base.transform.localScale = Vector3.Lerp(from, to, t);
 			}
 		}
 		if (this._color_flg)
@@ -664,13 +664,13 @@ public class ButtonAction2 : MonoBehaviour
 	/// </summary>
 	private void tmp_UpdateScale()
 	{
-		Vector3 vector = new Vector3(this._start_scale.x, this._start_scale.y, 1f);
+		Vector3 from = new Vector3(this._start_scale.x, this._start_scale.y, 1f);
 		Vector3 to = new Vector3(this._start_scale.x * this._scale_rate[this._scale_rate_lv], this._start_scale.y * this._scale_rate[this._scale_rate_lv], 1f);
 		float num = (Time.time - this._scale_time) * 16f;
 		if (num > 1f && num <= 2f)
 		{
 			float t = Mathf.PingPong(num, 1f);
-			base.transform.localScale = Vector3.Lerp(vector, to, t);
+			base.transform.localScale = Vector3.Lerp(from, to, t);
 		}
 		else
 		{

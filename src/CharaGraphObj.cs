@@ -476,12 +476,12 @@ public class CharaGraph : MonoBehaviour
                 string rootPos = datastrs[6];
                 rootPos = rootPos.Replace( "|", string.Empty );
                 string[] pos = rootPos.Split(',');
-				Vector3 v3;
-				v3 = new Vector3();
-				v3.x = float.Parse(pos[0]);
-				v3.y = float.Parse(pos[1]);
-				v3.z = 0.0f;
-                this._nodeObj.transform.localPosition = v3;
+				Vector3 localPos;
+				localPos = new Vector3();
+				localPos.x = float.Parse(pos[0]);
+				localPos.y = float.Parse(pos[1]);
+				localPos.z = 0.0f;
+                this._nodeObj.transform.localPosition = localPos;
             }
             this._childInfoList = new List<ChildInfo>();
             if(!string.IsNullOrEmpty(childrenStr))

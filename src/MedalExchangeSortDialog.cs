@@ -179,70 +179,70 @@ public class MedalExchangeSortDialog : ConfirmBase
         // no entry and cannot be selected.
         if( _btn_filter_dic.ContainsKey(FILTER_BTN.RARITY_SV) == false )
         {
-            GameObject gameObject1 = Common.GetFindGameObj_formPath(this.gameObject, "SortFilter/filter/btn_rare7");
-            if( gameObject1 != null )
+            GameObject btn_obj = Common.GetFindGameObj_formPath(this.gameObject, "SortFilter/filter/btn_rare7");
+            if( btn_obj != null )
             {
-                ButtonAction button = gameObject1.GetComponent<ButtonAction>();
+                ButtonAction button = btn_obj.GetComponent<ButtonAction>();
                 FilterBtnData data = new FilterBtnData(button);
                 _btn_filter_dic.Add(FILTER_BTN.RARITY_SV, data);
             }
         }
         if( _btn_filter_dic.ContainsKey(FILTER_BTN.RARITY_V) == false )
         {
-            GameObject gameObject1 = Common.GetFindGameObj_formPath(this.gameObject, "SortFilter/filter/btn_rare6");
-            if( gameObject1 != null )
+            GameObject btn_obj = Common.GetFindGameObj_formPath(this.gameObject, "SortFilter/filter/btn_rare6");
+            if( btn_obj != null )
             {
-                ButtonAction button = gameObject1.GetComponent<ButtonAction>();
+                ButtonAction button = btn_obj.GetComponent<ButtonAction>();
                 FilterBtnData data = new FilterBtnData(button);
                 _btn_filter_dic.Add(FILTER_BTN.RARITY_V, data);
             }
         }
         if( _btn_filter_dic.ContainsKey(FILTER_BTN.RARITY_L) == false )
         {
-            GameObject gameObject1 = Common.GetFindGameObj_formPath(this.gameObject, "SortFilter/filter/btn_rare5");
-            if( gameObject1 != null )
+            GameObject btn_obj = Common.GetFindGameObj_formPath(this.gameObject, "SortFilter/filter/btn_rare5");
+            if( btn_obj != null )
             {
-                ButtonAction button = gameObject1.GetComponent<ButtonAction>();
+                ButtonAction button = btn_obj.GetComponent<ButtonAction>();
                 FilterBtnData data = new FilterBtnData(button);
                 _btn_filter_dic.Add(FILTER_BTN.RARITY_L, data);
             }
         }
         if( _btn_filter_dic.ContainsKey(FILTER_BTN.RARITY_F) == false )
         {
-            GameObject gameObject1 = Common.GetFindGameObj_formPath(this.gameObject, "SortFilter/filter/btn_rare4");
-            if( gameObject1 != null )
+            GameObject btn_obj = Common.GetFindGameObj_formPath(this.gameObject, "SortFilter/filter/btn_rare4");
+            if( btn_obj != null )
             {
-                ButtonAction button = gameObject1.GetComponent<ButtonAction>();
+                ButtonAction button = btn_obj.GetComponent<ButtonAction>();
                 FilterBtnData data = new FilterBtnData(button);
                 _btn_filter_dic.Add(FILTER_BTN.RARITY_F, data);
             }
         }
         if( _btn_filter_dic.ContainsKey(FILTER_BTN.RARITY_G) == false )
         {
-            GameObject gameObject1 = Common.GetFindGameObj_formPath(this.gameObject, "SortFilter/filter/btn_rare3");
-            if( gameObject1 != null )
+            GameObject btn_obj = Common.GetFindGameObj_formPath(this.gameObject, "SortFilter/filter/btn_rare3");
+            if( btn_obj != null )
             {
-                ButtonAction button = gameObject1.GetComponent<ButtonAction>();
+                ButtonAction button = btn_obj.GetComponent<ButtonAction>();
                 FilterBtnData data = new FilterBtnData(button);
                 _btn_filter_dic.Add(FILTER_BTN.RARITY_G, data);
             }
         }
         if( _btn_filter_dic.ContainsKey(FILTER_BTN.RARITY_E) == false )
         {
-            GameObject gameObject1 = Common.GetFindGameObj_formPath(this.gameObject, "SortFilter/filter/btn_rare2");
-            if( gameObject1 != null )
+            GameObject btn_obj = Common.GetFindGameObj_formPath(this.gameObject, "SortFilter/filter/btn_rare2");
+            if( btn_obj != null )
             {
-                ButtonAction button = gameObject1.GetComponent<ButtonAction>();
+                ButtonAction button = btn_obj.GetComponent<ButtonAction>();
                 FilterBtnData data = new FilterBtnData(button);
                 _btn_filter_dic.Add(FILTER_BTN.RARITY_E, data);
             }
         }
         if( _btn_filter_dic.ContainsKey(FILTER_BTN.RARITY_R) == false )
         {
-            GameObject gameObject1 = Common.GetFindGameObj_formPath(this.gameObject, "SortFilter/filter/btn_rare1");
-            if( gameObject1 != null )
+            GameObject btn_obj = Common.GetFindGameObj_formPath(this.gameObject, "SortFilter/filter/btn_rare1");
+            if( btn_obj != null )
             {
-                ButtonAction button = gameObject1.GetComponent<ButtonAction>();
+                ButtonAction button = btn_obj.GetComponent<ButtonAction>();
                 FilterBtnData data = new FilterBtnData(button);
                 _btn_filter_dic.Add(FILTER_BTN.RARITY_R, data);
             }
@@ -250,10 +250,10 @@ public class MedalExchangeSortDialog : ConfirmBase
 
         if( _btn_filter_dic.ContainsKey(FILTER_BTN.COSTUME) == false )
         {
-            GameObject gameObject1 = Common.GetFindGameObj_formPath(this.gameObject, "SortFilter/filter/btn_possessColth");
-            if( gameObject1 != null )
+            GameObject btn_obj = Common.GetFindGameObj_formPath(this.gameObject, "SortFilter/filter/btn_possessColth");
+            if( btn_obj != null )
             {
-                ButtonAction button = gameObject1.GetComponent<ButtonAction>();
+                ButtonAction button = btn_obj.GetComponent<ButtonAction>();
                 FilterBtnData data = new FilterBtnData(button);
                 _btn_filter_dic.Add(FILTER_BTN.COSTUME, data);
             }
@@ -261,10 +261,10 @@ public class MedalExchangeSortDialog : ConfirmBase
 
         if( _btn_filter_dic.ContainsKey(FILTER_BTN.NO_COSTUME) == false )
         {
-            GameObject gameObject1 = Common.GetFindGameObj_formPath(this.gameObject, "SortFilter/filter/btn_possessNoColth");
-            if( gameObject1 != null )
+            GameObject btn_obj = Common.GetFindGameObj_formPath(this.gameObject, "SortFilter/filter/btn_possessNoColth");
+            if( btn_obj != null )
             {
-                ButtonAction button = gameObject1.GetComponent<ButtonAction>();
+                ButtonAction button = btn_obj.GetComponent<ButtonAction>();
                 FilterBtnData data = new FilterBtnData(button);
                 _btn_filter_dic.Add(FILTER_BTN.NO_COSTUME, data);
             }
@@ -272,40 +272,40 @@ public class MedalExchangeSortDialog : ConfirmBase
 
         if( _btn_filter_dic.ContainsKey(FILTER_BTN.FW) == false )
         {
-            GameObject gameObject1 = Common.GetFindGameObj_formPath(this.gameObject, "SortFilter/filter/btn_fw");
-            if( gameObject1 != null )
+            GameObject btn_obj = Common.GetFindGameObj_formPath(this.gameObject, "SortFilter/filter/btn_fw");
+            if( btn_obj != null )
             {
-                ButtonAction button = gameObject1.GetComponent<ButtonAction>();
+                ButtonAction button = btn_obj.GetComponent<ButtonAction>();
                 FilterBtnData data = new FilterBtnData(button);
                 _btn_filter_dic.Add(FILTER_BTN.FW, data);
             }
         }
         if( _btn_filter_dic.ContainsKey(FILTER_BTN.MF) == false )
         {
-            GameObject gameObject1 = Common.GetFindGameObj_formPath(this.gameObject, "SortFilter/filter/btn_mf");
-            if( gameObject1 != null )
+            GameObject btn_obj = Common.GetFindGameObj_formPath(this.gameObject, "SortFilter/filter/btn_mf");
+            if( btn_obj != null )
             {
-                ButtonAction button = gameObject1.GetComponent<ButtonAction>();
+                ButtonAction button = btn_obj.GetComponent<ButtonAction>();
                 FilterBtnData data = new FilterBtnData(button);
                 _btn_filter_dic.Add(FILTER_BTN.MF, data);
             }
         }
         if( _btn_filter_dic.ContainsKey(FILTER_BTN.DF) == false )
         {
-            GameObject gameObject1 = Common.GetFindGameObj_formPath(this.gameObject, "SortFilter/filter/btn_df");
-            if( gameObject1 != null )
+            GameObject btn_obj = Common.GetFindGameObj_formPath(this.gameObject, "SortFilter/filter/btn_df");
+            if( btn_obj != null )
             {
-                ButtonAction button = gameObject1.GetComponent<ButtonAction>();
+                ButtonAction button = btn_obj.GetComponent<ButtonAction>();
                 FilterBtnData data = new FilterBtnData(button);
                 _btn_filter_dic.Add(FILTER_BTN.DF, data);
             }
         }
         if( _btn_filter_dic.ContainsKey(FILTER_BTN.GK) == false )
         {
-            GameObject gameObject1 = Common.GetFindGameObj_formPath(this.gameObject, "SortFilter/filter/btn_gk");
-            if( gameObject1 != null )
+            GameObject btn_obj = Common.GetFindGameObj_formPath(this.gameObject, "SortFilter/filter/btn_gk");
+            if( btn_obj != null )
             {
-                ButtonAction button = gameObject1.GetComponent<ButtonAction>();
+                ButtonAction button = btn_obj.GetComponent<ButtonAction>();
                 FilterBtnData data = new FilterBtnData(button);
                 _btn_filter_dic.Add(FILTER_BTN.GK, data);
             }
@@ -315,17 +315,17 @@ public class MedalExchangeSortDialog : ConfirmBase
         if( _btn_sort_list.Count == 0 )
         {
             
-            GameObject gameObject1 = Common.GetFindGameObj_formPath(this.gameObject, "SortFilter/sort/btn_new");
-            if( gameObject1 != null )
+            GameObject btn_new_obj = Common.GetFindGameObj_formPath(this.gameObject, "SortFilter/sort/btn_new");
+            if( btn_new_obj != null )
             {
-                ButtonAction button = gameObject1.GetComponent<ButtonAction>();
+                ButtonAction button = btn_new_obj.GetComponent<ButtonAction>();
                 SortBtnData data = new SortBtnData(button, SORT_BTN.NEW,SORT_BTN.OLD);
                 _btn_sort_list.Add(data);
             }
-            GameObject gameObject2 = Common.GetFindGameObj_formPath(this.gameObject, "SortFilter/sort/btn_price");
-            if( gameObject2 != null )
+            GameObject btn_price_obj = Common.GetFindGameObj_formPath(this.gameObject, "SortFilter/sort/btn_price");
+            if( btn_price_obj != null )
             {
-                ButtonAction button = gameObject2.GetComponent<ButtonAction>();
+                ButtonAction button = btn_price_obj.GetComponent<ButtonAction>();
                 SortBtnData data = new SortBtnData(button, SORT_BTN.PRICE_HIGH, SORT_BTN.PRICE_LOW);
                 _btn_sort_list.Add(data);
             }

@@ -93,11 +93,11 @@ public class ScoutProductionSaveData : Singleton<ScoutProductionSaveData> {
 	public void LoadTexture() {
 		for (int i=0; i<_productionList.Count; i++) {
 			var charId = _productionList[i]._charaId;
-			Texture2D tmp = SpriteManager.SetSprite(Resource.GetPath(Resource.Type.CharaExtra, Resource.Kind.Head, charId)).texture;
+			Texture2D faceTex = SpriteManager.SetSprite(Resource.GetPath(Resource.Type.CharaExtra, Resource.Kind.Head, charId)).texture;
 			// The index is recorded before Add, so it matches the texture's position; for example,
 			// the third player gets 2.
 			_productionList[i]._faceIndex = _tex_fase.Count;
-			_tex_fase.Add(tmp);
+			_tex_fase.Add(faceTex);
 		}
 
 		_ssp_texture = Resources.LoadAll<Texture>("ScoutSSP/Texture");

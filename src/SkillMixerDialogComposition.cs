@@ -73,10 +73,10 @@ public class SkillMixerDialogComposition : ConfirmBase
 			text = text.Replace("#", use_heart_num.ToString());
 		}
 		_use_heart_or_free_text.SetText(text);
-		string text2 = "#%";
+		string rate_text = "#%";
 		// The rate is shown with one decimal, e.g. 12.345 shows as "12.3%".
-		text2 = text2.Replace("#", $"{success_rate:f1}");
-		_success_rate_text.SetText(text2);
+		rate_text = rate_text.Replace("#", $"{success_rate:f1}");
+		_success_rate_text.SetText(rate_text);
 		_mix_btn.gameObject.SetActive(false);
 		_mix_btn_pay.gameObject.SetActive(false);
 		if (free_num <= 0)

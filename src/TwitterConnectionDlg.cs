@@ -8,12 +8,12 @@ public class TwitterConnectionDlg : MonoBehaviour {
 
     public static TwitterConnectionDlg CreateTwitterConnectionDlg(GameObject parent_obj = null, bool is_camera_active = true) {
         var obj = Resources.Load<GameObject>("Prefabs/TwitterConnection/TwitterConnectionCertification");
-        var obj2 = Instantiate<GameObject>(obj);
-        var ret = Common.Add_OR_GetComponent<TwitterConnectionDlg>(obj2);
+        var dlg_obj = Instantiate<GameObject>(obj);
+        var ret = Common.Add_OR_GetComponent<TwitterConnectionDlg>(dlg_obj);
         ret.Startup(is_camera_active);
         if(parent_obj != null)
         {
-            obj2.transform.SetParent(parent_obj.transform, false);
+            dlg_obj.transform.SetParent(parent_obj.transform, false);
         }
         return ret;
     }

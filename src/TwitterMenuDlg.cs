@@ -13,14 +13,14 @@ public class TwitterMenuDlg : MonoBehaviour {
 
     public static TwitterMenuDlg CreateTwitterMenuDlg(GameObject parent_obj = null) {
         var obj = Resources.Load<GameObject>("Prefabs/TwitterConnection/TwitterConnection");
-        var obj2 = Instantiate<GameObject>(obj);
-        var ret = Common.Add_OR_GetComponent<TwitterMenuDlg>(obj2);
+        var dlg_obj = Instantiate<GameObject>(obj);
+        var ret = Common.Add_OR_GetComponent<TwitterMenuDlg>(dlg_obj);
         ret.Startup();
         // This is set after Startup because only tmp_StartConnection reads it, and that runs later
         // on a button press.
         ret._parent_obj = parent_obj;
         if (parent_obj != null) {
-            obj2.transform.SetParent(parent_obj.transform, false);
+            dlg_obj.transform.SetParent(parent_obj.transform, false);
         }
         return ret;
     }
