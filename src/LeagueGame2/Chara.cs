@@ -281,8 +281,7 @@ namespace LeagueGame2
 
         public static string GetWorkAssetCtrlKey(int lgman_id)
         {
-            string tag_name = LeagueGame2.ASSET_KEY + "_chara_" + lgman_id;
-            return tag_name;
+            return LeagueGame2.ASSET_KEY + "_chara_" + lgman_id;
         }
 
         public string GetWorkAssetCtrlKey()

@@ -622,8 +622,7 @@ namespace LeagueGame2
       // returned as is.
       if ( wAdvVal > 0.8f )
       {
-        var wPL = _chara.GetPassListEx( null, Chara.PASS_FLG.SHOOT_RANGE );
-        return wPL;
+        return _chara.GetPassListEx( null, Chara.PASS_FLG.SHOOT_RANGE );
       }
 
       List<Chara> wPL2;

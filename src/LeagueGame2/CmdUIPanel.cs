@@ -50,8 +50,7 @@ namespace LeagueGame2
 			GameObject obj = Common.GetFindGameObj_formPath( _main_obj, obj_path );
 			
 			if ( obj != null ){
-				ButtonAction act = obj.GetComponent<ButtonAction>();
-				return act;
+				return obj.GetComponent<ButtonAction>();
 			}
 
 			// Null when the path finds no object.

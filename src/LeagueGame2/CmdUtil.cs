@@ -41,8 +41,7 @@ namespace LeagueGame2
 		// スキルノードの生成
 		private static CmdNode tmp_CreateNode_Skill( Chara skill_chara, SkillDataActive skill )
 		{
-			CmdNode pass_node_skill = new CmdNode_Skill( "skill_"+skill._skill_id, skill._skill_name, skill.GetSkillStaminaCost(), skill_chara, skill );
-			return pass_node_skill;
+			return new CmdNode_Skill( "skill_"+skill._skill_id, skill._skill_name, skill.GetSkillStaminaCost(), skill_chara, skill );
 		}
 
 		// 必殺パスパネル作成

@@ -355,81 +355,59 @@ namespace LeagueGame2{
 		// 味方PosCを選出（パス最高）
 		private Chara tmp_GetElect_MyTeam_PosC( List<Chara> chara_list ){
 			// パス最高
-			Chara best_chara = null;
-			best_chara = tmp_GetPassMost( chara_list );
-			return best_chara;
+			return tmp_GetPassMost( chara_list );
 		}
 
 		// 味方PosDを選出（シュート最高）
 		private Chara tmp_GetElect_MyTeam_PosD( List<Chara> chara_list ){
-			Chara best_chara = null;
-			best_chara = tmp_GetShootMost( chara_list );
-			return best_chara;
+			return tmp_GetShootMost( chara_list );
 		}
 
 		// 味方PosEを選出（ポジション指定）
 		private Chara tmp_GetElect_MyTeam_PosE( List<Chara> chara_list ){
-			Chara best_chara = null;
-			best_chara = tmp_GetPositionChara( chara_list, POSITION_TYPE.MF_DMF, POSITION_TYPE.DF_SB, POSITION_TYPE.DF_CB );
-			return best_chara;
+			return tmp_GetPositionChara( chara_list, POSITION_TYPE.MF_DMF, POSITION_TYPE.DF_SB, POSITION_TYPE.DF_CB );
 		}
 
 		// 味方PosFを選出（ポジション指定）
 		private Chara tmp_GetElect_MyTeam_PosF( List<Chara> chara_list ){
-			Chara best_chara = null;
-			best_chara = tmp_GetPositionChara( chara_list, POSITION_TYPE.DF_SB, POSITION_TYPE.DF_CB, POSITION_TYPE.MF_SMF, POSITION_TYPE.MF_DMF, POSITION_TYPE.MF_OMF );
-			return best_chara;
+			return tmp_GetPositionChara( chara_list, POSITION_TYPE.DF_SB, POSITION_TYPE.DF_CB, POSITION_TYPE.MF_SMF, POSITION_TYPE.MF_DMF, POSITION_TYPE.MF_OMF );
 		}
 
 		// 味方PosGを選出（ポジション指定）
 		private Chara tmp_GetElect_MyTeam_PosG( List<Chara> chara_list ){
-			Chara best_chara = null;
-			best_chara = tmp_GetPositionChara( chara_list, POSITION_TYPE.DF_SB, POSITION_TYPE.MF_SMF, POSITION_TYPE.MF_DMF, POSITION_TYPE.MF_OMF );
-			return best_chara;
+			return tmp_GetPositionChara( chara_list, POSITION_TYPE.DF_SB, POSITION_TYPE.MF_SMF, POSITION_TYPE.MF_DMF, POSITION_TYPE.MF_OMF );
 		}
 
 		// 敵チームGKを選出
 		private Chara tmp_GetElect_TgtTeam_PosGoalDef( List<Chara> chara_list ){
 			// GKはここに来る前に除外しているので、除外。
 			// なので、DF
-			Chara best_chara = null;
-			best_chara = tmp_GetPositionChara( chara_list, POSITION_TYPE.DF_SB, POSITION_TYPE.DF_CB );
-			return best_chara;
+			return tmp_GetPositionChara( chara_list, POSITION_TYPE.DF_SB, POSITION_TYPE.DF_CB );
 		}
 
 		// 敵チームを選出（ポジション指定）
 		private Chara tmp_GetElect_TgtTeam_PosA( List<Chara> chara_list ){
-			Chara best_chara = null;
-			best_chara = tmp_GetPositionChara( chara_list, POSITION_TYPE.DF_CB );
-			return best_chara;
+			return tmp_GetPositionChara( chara_list, POSITION_TYPE.DF_CB );
 		}
 
 		// 敵チームを選出（ポジション指定）
 		private Chara tmp_GetElect_TgtTeam_PosB( List<Chara> chara_list ){
-			Chara best_chara = null;
-			best_chara = tmp_GetPositionChara( chara_list, POSITION_TYPE.DF_CB );
-			return best_chara;
+			return tmp_GetPositionChara( chara_list, POSITION_TYPE.DF_CB );
 		}
 
 		// 敵チームを選出（ポジション指定）
 		private Chara tmp_GetElect_TgtTeam_PosC( List<Chara> chara_list ){
-			Chara best_chara = null;
-			best_chara = tmp_GetPositionChara( chara_list, POSITION_TYPE.MF_DMF, POSITION_TYPE.DF_SB );
-			return best_chara;
+			return tmp_GetPositionChara( chara_list, POSITION_TYPE.MF_DMF, POSITION_TYPE.DF_SB );
 		}
 
 		// 敵チームを選出（ポジション指定）
 		private Chara tmp_GetElect_TgtTeam_PosD( List<Chara> chara_list ){
-			Chara best_chara = null;
-			best_chara = tmp_GetPositionChara( chara_list, POSITION_TYPE.FW_CF, POSITION_TYPE.FW_WG, POSITION_TYPE.MF_OMF, POSITION_TYPE.MF_DMF );
-			return best_chara;
+			return tmp_GetPositionChara( chara_list, POSITION_TYPE.FW_CF, POSITION_TYPE.FW_WG, POSITION_TYPE.MF_OMF, POSITION_TYPE.MF_DMF );
 		}
 
 		// 敵チームを選出（ポジション指定）
 		private Chara tmp_GetElect_TgtTeam_PosE( List<Chara> chara_list ){
-			Chara best_chara = null;
-			best_chara = tmp_GetPositionChara( chara_list, POSITION_TYPE.FW_CF, POSITION_TYPE.FW_WG );
-			return best_chara;
+			return tmp_GetPositionChara( chara_list, POSITION_TYPE.FW_CF, POSITION_TYPE.FW_WG );
 		}
 
 

@@ -377,8 +377,7 @@ public partial class LeagueGame2 : CommonManager
 	
 	private SE_DATA GetSeData(string se_id)
 	{
-		SE_DATA se_data = _se_data_list.Find(new System.Predicate<SE_DATA>(delegate(SE_DATA t_tmp){ return (t_tmp._se_id == se_id); }));
-		return se_data;
+		return _se_data_list.Find(new System.Predicate<SE_DATA>(delegate(SE_DATA t_tmp){ return (t_tmp._se_id == se_id); }));
 	}
 	
 	public void PlaySe(string se_id, string group=null,bool loop=false)

@@ -581,8 +581,7 @@ namespace LeagueGame2
 		public TEAM_STRATEGY GetTeamStrategyNext( TEAM_STRATEGY a_strategy ) {
 			// Cycles through the strategies. Any value of 2 or more wraps back to
 			// CENTRAL_BREAK_THROUGH, which assumes the enum runs 0..2 in toggle order.
-			TEAM_STRATEGY tmp_strategy = ( (int)a_strategy >= 2 ) ? TEAM_STRATEGY.CENTRAL_BREAK_THROUGH : a_strategy + 1;
-			return tmp_strategy;
+			return ( (int)a_strategy >= 2 ) ? TEAM_STRATEGY.CENTRAL_BREAK_THROUGH : a_strategy + 1;
 		}
 
 		protected void SetMapStrategyIcon( TEAM_STRATEGY strategy ) {

@@ -65,9 +65,7 @@ namespace LeagueGame2
         /// </summary>
         protected static float GetCalcVal_Defence( float main_val, float sub_val, float skill_val, float rare_val, float base_rate )
         {
-            float val = 0;
-            val = (main_val * 0.75f + sub_val * 0.25f) * skill_val * rare_val * base_rate;
-            return val;
+            return (main_val * 0.75f + sub_val * 0.25f) * skill_val * rare_val * base_rate;
         }
 
 
@@ -76,9 +74,7 @@ namespace LeagueGame2
         /// </summary>
         protected static float GetCalcVal_Offence(float main_val, float skill_val, float rare_val, float base_rate)
         {
-            float val = 0;
-            val = main_val * skill_val * rare_val * base_rate;
-            return val;
+            return main_val * skill_val * rare_val * base_rate;
         }
 
         /// <summary>
