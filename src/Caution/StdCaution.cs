@@ -81,8 +81,7 @@ namespace Caution
 		// Android
 		private static string GetAppVersionName_Android() {
 			AndroidJavaObject pi = GetPackageInfo();
-			string versionName = pi.Get<string> ("versionName");
-			return versionName;
+			return pi.Get<string> ("versionName");
 		}
 		
 		private static AndroidJavaObject GetPackageInfo() {

@@ -104,8 +104,7 @@ namespace Challenge
 				if( NaviChara.IsLoadingSerifData() ){ return false; }
 
 				GameAssetMgr	asset_mgr = Singleton<GameAssetMgr>.GetInstance();
-				bool ret = asset_mgr.IsEndLoadAsset( "ChallengeSceneManager" );
-				return ret;
+				return asset_mgr.IsEndLoadAsset( "ChallengeSceneManager" );
 			}
 			return false;
 		}

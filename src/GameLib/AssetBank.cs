@@ -1012,8 +1012,7 @@ namespace GameLib
         //リクエスト数取得
         private int GetRequestNum()
         {
-            int num = _reqQueue.Count + _reqQueueLowPrio.Count;
-            return num;
+            return _reqQueue.Count + _reqQueueLowPrio.Count;
         }
 
         /// <summary>

@@ -460,8 +460,7 @@ namespace GameLib
             string cacheDir = Common.GetDataCacheDirPath();
             string charaDir = GameAssetMgr.GetCharaCacheForder(charaIdStr);
             string path = cacheDir + charaDir;
-            bool isExist = Directory.Exists(path);
-            return isExist;
+            return Directory.Exists(path);
         }
 
         /// <summary>

@@ -27,8 +27,7 @@ namespace GameLib
         /// </summary>
         public static bool IsExistRequest()
         {
-            var ret = (_flag != 0);
-            return ret;
+            return (_flag != 0);
         }
 
         /// <summary>

@@ -261,8 +261,7 @@ namespace GameLib
 
 		public static string GetFilePath()
 		{
-			string localPath = Common.GetLocalFilePath(  fileName );
-			return localPath ;
+			return Common.GetLocalFilePath(  fileName ) ;
 		}
 
 		public  FileListNoFile()

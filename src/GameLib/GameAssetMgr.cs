@@ -1766,8 +1766,7 @@ namespace GameLib {
             }
             
             //直接ファイルを指定するパターンssp用
-            T asset = asset_b.LoadAsset(fileName, typeof(T)) as T;
-            return asset;
+            return asset_b.LoadAsset(fileName, typeof(T)) as T;
         }
 
         //全部消す

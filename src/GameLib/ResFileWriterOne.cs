@@ -131,8 +131,7 @@ namespace GameLib
 				Array.Reverse(byteAry, index, 4);
 			}
 
-			int value = BitConverter.ToInt32(byteAry, index);
-			return value;
+			return BitConverter.ToInt32(byteAry, index);
 		}
 	}
 }

@@ -52,8 +52,7 @@ namespace Amazing.Audio
         /// <returns></returns>
         public bool EntrySoundFile(string fileName)
         {
-            bool result = _audioWrapper.Entry(fileName);
-            return result;
+            return _audioWrapper.Entry(fileName);
         }
 
         /// <summary>
@@ -63,8 +62,7 @@ namespace Amazing.Audio
         /// <returns></returns>
         public bool EntryStreamingSoundFile(string fileName)
         {
-            bool result = _audioWrapper.EntryStreaming(fileName);
-            return result;
+            return _audioWrapper.EntryStreaming(fileName);
         }
 
         /// <summary>
@@ -696,8 +694,7 @@ namespace Amazing.Audio
             string numStr = string.Format("{0}{1}", charaId, str);
             // int.Parse throws if str holds non-digit characters or if the joined digits exceed
             // int range.
-            int num = int.Parse(numStr);
-            return num;
+            return int.Parse(numStr);
         }
     }
 }
