@@ -261,8 +261,7 @@ namespace League2Result
 		
 		public League2ResultCharaInfoData.Node GetLeagueResultCharaInfoNode(string globa_man_id)
 		{
-			League2ResultCharaInfoData.Node node = _league_result_data.GetResultCharaInfoData().GetCharaInfoNode(globa_man_id);
-			return node ;
+			return _league_result_data.GetResultCharaInfoData().GetCharaInfoNode(globa_man_id) ;
 		}
 
 		//! リーグリザルトキャラ情報を取得

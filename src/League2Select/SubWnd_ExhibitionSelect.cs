@@ -318,8 +318,7 @@ namespace League2Select
 		private Exhibition2DataM GetExhibitionDataM_fromExhibitionIndex( int exhibition_index )
 		{
 			Exhibition2SymbolOne symbolOne = _exhibition_symbol_node_list[ exhibition_index ].GetComponent<Exhibition2SymbolOne>();
-			Exhibition2DataM exData = symbolOne.GetExhibitionDataM();
-			return exData;
+			return symbolOne.GetExhibitionDataM();
 		}
 
 		/* ------------------------------------------------------------ */

@@ -320,8 +320,7 @@ namespace League2Select
             // No bounds check, so callers must pass an index that is inside the node list.
             League2SymbolOne ls_one = this._league_symbol_node_list[league_index].GetComponent<League2SymbolOne>();
 
-            League2DataM mc_league_data = ls_one.GetLeagueDataM();
-            return mc_league_data;
+            return ls_one.GetLeagueDataM();
         }
 
         /***********************************************************

@@ -1060,11 +1060,8 @@ public class StdManage
 	//所属中の選手キャラリストIDを返却.
 	public static List<ManageDeckUserData> getAllStaffDeckData()
 	{
-		// The new list is replaced right away, so this returns the live deck list itself, not a
-		// copy.
-		List<ManageDeckUserData> m_return_data_list = new List<ManageDeckUserData>();
-		m_return_data_list = _manage_build_user_deck_list;
-		return m_return_data_list;
+		// This returns the live deck list itself, not a copy.
+		return _manage_build_user_deck_list;
 	}
 
 	//所属中の選手キャラリストIDを返却.

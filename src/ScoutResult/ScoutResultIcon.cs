@@ -231,8 +231,7 @@ namespace ScoutResult
         {
             GameLib.GameMgr mgr = GameLib.GameMgr.GetInstance();
             // Grow rarity data is always requested with 1 as the second argument.
-            GameLib.RarityData data = mgr.GetGrowRarityData(rarity, 1);
-            return data;
+            return mgr.GetGrowRarityData(rarity, 1);
         }
 
         /// <summary>

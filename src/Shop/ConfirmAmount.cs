@@ -413,8 +413,7 @@ namespace Shop {
 		private int GetAmount()
 		{
 			string key = TimeManager.GetNowTime("yyyyMM");
-			int get_amount = (_amount_total.ContainsKey(key)) ? _amount_total[key] : 0;
-			return get_amount;
+			return (_amount_total.ContainsKey(key)) ? _amount_total[key] : 0;
 		}
 
 		/// <summary>

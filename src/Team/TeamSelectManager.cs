@@ -773,8 +773,7 @@ namespace Team
 
 		bool IsDeckCopyMode()
 		{
-			bool ret = _deckCopyObj.activeSelf;
-			return ret;
+			return _deckCopyObj.activeSelf;
 		}
 
 		public void SetDeckCopyList(int deckId)
@@ -925,8 +924,7 @@ namespace Team
 
 		public int GetNowDeckNum()
 		{
-			int num = _deckMemberList.GetSelectDeckId();
-			return num;
+			return _deckMemberList.GetSelectDeckId();
 		}
 
 		/// <summary>
@@ -966,8 +964,7 @@ namespace Team
 		int _deckId = 1;
 		public int GetFormationId()
 		{
-			int formation = _userDeckDataList[_deckId]._formation_id;
-			return formation;
+			return _userDeckDataList[_deckId]._formation_id;
 		}
 
 		public GameLib.FormationMasterData.NODE GetFormationData()

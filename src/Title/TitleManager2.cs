@@ -746,8 +746,7 @@ namespace Title
 		}
 
 		GameObject DefaultDisplayObjParent(){
-			GameObject resultObj = GameObject.Instantiate( Resources.Load<GameObject>( "Prefabs/Title/Canvas_DefaultDisplayObj_v5" ) );
-			return resultObj;
+			return GameObject.Instantiate( Resources.Load<GameObject>( "Prefabs/Title/Canvas_DefaultDisplayObj_v5" ) );
 		}
 
 		/// <summary>

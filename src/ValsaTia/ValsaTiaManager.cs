@@ -1284,8 +1284,7 @@ namespace ValsaTia {
         /// <returns>The item number.</returns>
         /// <param name="itemId">Item identifier.</param>
         public int GetItemNum(int itemId){
-            int itemNum = Singleton<UserItemHolder>.GetInstance().GetItemNum(itemId.ToString());
-            return itemNum;
+            return Singleton<UserItemHolder>.GetInstance().GetItemNum(itemId.ToString());
         }
         
         /// <summary>
@@ -1417,8 +1416,7 @@ namespace ValsaTia {
         /// <returns>The advi info.</returns>
         /// <param name="scenarioId">Scenario identifier.</param>
         public Adv.StdAdv.ScenarioInfo GetAdvInfo(string scenarioId) {
-            Adv.StdAdv.ScenarioInfo info = GameLib.GameMgr.GetInstance().GetScenarioInfo(scenarioId);
-            return info;
+            return GameLib.GameMgr.GetInstance().GetScenarioInfo(scenarioId);
         }
 		
 		/// <summary>
