@@ -304,7 +304,7 @@ namespace LeagueGame2
                 team_id = ball_chara.GetTeamId();
             }
             // Team 0 is the user's side; only its actions extend the combo, and only in MIRA mode.
-            if (team_id == 0)
+            if (team_id == (int)LeagueGame2.TEAM_ID.TEAM_1P)
             {// ユーザ選手.
                 if (_league.IsLeagueGameModeMira())
                 {

@@ -130,7 +130,7 @@ namespace LeagueGame2
 			_league.SetBallChara(targetTeamKeeper);
 			// Picks a random strategy from enum values 0 to 2, since the upper bound is excluded
 			// when GetRandVal follows the usual int range rule.
-			_league.SetTeamStrategy((TEAM_STRATEGY)_league.GetRandVal(0, 3), 1, true);
+			_league.SetTeamStrategy((TEAM_STRATEGY)_league.GetRandVal(0, 3), (int)LeagueGame2.TEAM_ID.TEAM_2P, true);
 			SetReqCmdNodeClear(null);
 		}
 

@@ -196,7 +196,7 @@ namespace LeagueGame2
 			ButtonAction team_strategy_btn_cls = LeagueUtil.CreateButtonAction(this._team_strategy_btn, "se_0003");
 			team_strategy_btn_cls.SetActionFunction(() =>
 			{
-				this.SetTeamStrategy(this.GetTeamStrategyNext(this._team_strategy), 0, false);
+				this.SetTeamStrategy(this.GetTeamStrategyNext(this._team_strategy), (int)TEAM_ID.TEAM_1P, false);
 			});
 
 			//SPアクションボタン
@@ -236,7 +236,7 @@ namespace LeagueGame2
 			this._enable_side_attack.Startup(this, GameObject.Find("enable_side_attack"));
 			this._enable_side_attack.GetBtnAction().SetActionFunction(() =>
 			{
-				this.SetTeamStrategy(this.GetTeamStrategyNext(this._team_strategy), 0, false);
+				this.SetTeamStrategy(this.GetTeamStrategyNext(this._team_strategy), (int)TEAM_ID.TEAM_1P, false);
 			});
 
 			//チームのフォーメーションを提示
@@ -451,7 +451,7 @@ namespace LeagueGame2
 			skill_ui_cls.Startup(this);
 
 			// 戦術をセッティング
-			this.SetTeamStrategy(_team_strategy, 0, true);
+			this.SetTeamStrategy(_team_strategy, (int)TEAM_ID.TEAM_1P, true);
 
 			//ロストボールとボールを持っていな陣地を規定数タッチしていない場合が事象は直っていない状態で苦肉の策
 			//2012.06.28
@@ -544,7 +544,7 @@ namespace LeagueGame2
 			GameLib.LocalData local_data_ = game_mgr.Loacl_data;
 			local_data_._league_hi_speed_mode = this.IsHiSpeedMode();
 			local_data_._league_enable_sp_action = this.IsEnableSPAction();
-			local_data_._league_team_strategy = this.GetTeamStrategy(0);
+			local_data_._league_team_strategy = this.GetTeamStrategy((int)TEAM_ID.TEAM_1P);
 			local_data_.Save();
 
 			Common.Log(string.Format("game_end:cnt={0}:formation_id=[1P:{1},2P:{2}]", _debug_play_cnt, this._player_ary[0].GetFormationData().GetFormationId(), this._enemy_ary[0].GetFormationData().GetFormationId()));

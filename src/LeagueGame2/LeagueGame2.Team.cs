@@ -632,7 +632,7 @@ namespace LeagueGame2
 
 		public void SetTeamStrategy( TEAM_STRATEGY a_strategy, int team_id, bool a_force = false ) {
 			// 敵は判定しない
-			if( team_id != 0 ) {
+			if( team_id != (int)TEAM_ID.TEAM_1P ) {
 				_team_strategy_enemy = a_strategy;
 				return;
 			}
@@ -690,7 +690,7 @@ namespace LeagueGame2
 		}
 
 		public TEAM_STRATEGY GetTeamStrategy( int team_id ) {
-			if( team_id == 0 ) {
+			if( team_id == (int)TEAM_ID.TEAM_1P ) {
 				return _team_strategy;
 			}
 			return _team_strategy_enemy;
@@ -840,7 +840,7 @@ namespace LeagueGame2
 			if( value ) {
 				// Re-showing the UI forces the strategy button and icon back to the current state,
 				// since its animator may have been reset while hidden.
-				SetTeamStrategy( _team_strategy, 0, true );
+				SetTeamStrategy( _team_strategy, (int)TEAM_ID.TEAM_1P, true );
 			}
 		}
 
