@@ -500,7 +500,7 @@ namespace Manage
 			switch( _mg_scene_type )
 			{
 				// 管理画面選択中
-				case 0:
+				case (int)StdManage.SceneType.SCENE_SELECT:
 					if( _scene_change_flg ) {
 						StartCoroutine("CheakUpdateManageData");
 						// Setting this to -1 means no facility is selected on the select screen,
@@ -522,7 +522,7 @@ namespace Manage
 					}
 					break;
 				// 管理詳細画面中
-				case 1:
+				case (int)StdManage.SceneType.SCENE_MAIN:
 					if( _scene_change_flg ) {
 						int chk_manage_type = StdManage.getAppManageType();
 						if( _mg_manage_type != chk_manage_type ) {
@@ -551,7 +551,7 @@ namespace Manage
 					}
 					break;
 				// 要員設定画面
-				case 2:
+				case (int)StdManage.SceneType.SCENE_STAFF:
 					TabControl tab_control = _staff_select_tab.gameObject.GetComponent<TabControl> ();
 					// Runs once on entering staff setup. It syncs the tab to the current facility,
 					// rebuilds the sort dialog and rebuilds the list.
@@ -799,13 +799,13 @@ namespace Manage
 		
 			// Update type 1 (select screen) skips the server check. Type 0 (detail and staff
 			// screens) runs it.
-			if( _mg_scene_type == 0 ) {
+			if( _mg_scene_type == (int)StdManage.SceneType.SCENE_SELECT ) {
 				set_update_type = 1;
 			}else
-				if( _mg_scene_type == 1 ) {
+				if( _mg_scene_type == (int)StdManage.SceneType.SCENE_MAIN ) {
 				set_update_type = 0;
 			}else
-				if( _mg_scene_type == 2 ) {
+				if( _mg_scene_type == (int)StdManage.SceneType.SCENE_STAFF ) {
 				set_update_type = 0;
 			}
 			
@@ -988,16 +988,16 @@ namespace Manage
 			staffUnit._in_stadium_obj.SetActive(false);
 			staffUnit._in_clubhouse_obj.SetActive(false);
 			switch (src_data._equip_deck_type) {
-			case 0:	staffUnit._in_company_obj.SetActive(true); break;
-			case 1:	staffUnit._in_stadium_obj.SetActive(true); break;
-			case 2:	staffUnit._in_clubhouse_obj.SetActive(true); break;
+			case (int)STAFF_TYPE.STAFF_COMPANY:	staffUnit._in_company_obj.SetActive(true); break;
+			case (int)STAFF_TYPE.STAFF_STADIUM:	staffUnit._in_stadium_obj.SetActive(true); break;
+			case (int)STAFF_TYPE.STAFF_CLUBHOUSE:	staffUnit._in_clubhouse_obj.SetActive(true); break;
 			default:	break;
 			}
 
 
 			
 			// A character already placed in a facility cannot be chosen again.
-			if( src_data._equip_deck_type != -1 )
+			if( src_data._equip_deck_type != (int)STAFF_TYPE.NONE )
 			{
 				icon_button._invalid_flg = true;
 
@@ -1023,8 +1023,8 @@ namespace Manage
 
 			// The detail button is hidden for characters that cannot be chosen: listed as placed
 			// or injured, in a facility, or on an expedition.
-			if (src_data._view_list_flg != 0 ||
-				src_data._equip_deck_type != -1 ||
+			if (src_data._view_list_flg != (int)STAFF_LIST_FLG.VIEW_ENABLE ||
+				src_data._equip_deck_type != (int)STAFF_TYPE.NONE ||
 				is_expedition) {
 				staffUnit._detail_btn.gameObject.SetActive (false);
 			} else {
@@ -1032,7 +1032,7 @@ namespace Manage
 			}
 
 			// 配置済みスタッフ
-			if( src_data._view_list_flg == 1 )
+			if( src_data._view_list_flg == (int)STAFF_LIST_FLG.VIEW_NOT )
 			{
 				icon_button._invalid_flg = true;
 
@@ -1040,7 +1040,7 @@ namespace Manage
 				staffUnit._no_select_list_obj.SetActive(true);
 			// ケガ中
 			}else
-			if( src_data._view_list_flg == 2 )
+			if( src_data._view_list_flg == (int)STAFF_LIST_FLG.VIEW_INJURY )
 			{
 				icon_button._invalid_flg = true;
 
@@ -1342,7 +1342,7 @@ namespace Manage
 
 			// On the staff screen, a stored sort result takes priority over the default order, so
 			// the player's sort survives a data reload.
-			if( _mg_scene_type == 2 ) {
+			if( _mg_scene_type == (int)StdManage.SceneType.SCENE_STAFF ) {
 				// ソート情報が設定されている場合はソート情報を利用する
 				if(0 < sortChara_list.Count ) {
 
@@ -1446,7 +1446,7 @@ namespace Manage
 		private void fnc_SetSceneData( int a_scene_type )
 		{
 			switch( a_scene_type ) {
-				case 0:
+				case (int)StdManage.SceneType.SCENE_SELECT:
 					_manage_select.SetActive(true);
 					_manage_detail.SetActive(false);		
 					_manage_staff.SetActive(false);
@@ -1456,7 +1456,7 @@ namespace Manage
 					
 					_update_manage = false;
 					break;
-				case 1:
+				case (int)StdManage.SceneType.SCENE_MAIN:
 					_manage_select.SetActive(false);
 					_manage_detail.SetActive(true);	
 					_manage_staff.SetActive(false);
@@ -1465,14 +1465,14 @@ namespace Manage
 					GameLib.GameMgr.GetInstance().GetFooterManager().GetNowFooter().SetReturnActionFunction(
 						() =>
 						{
-							StdManage.setAppSceneType( 0 );
+							StdManage.setAppSceneType( (int)StdManage.SceneType.SCENE_SELECT );
 							ManageUpdate(true);
 						}
 					);
 					
 					_update_manage = false;
 					break;
-				case 2:
+				case (int)StdManage.SceneType.SCENE_STAFF:
 					_manage_select.SetActive(false);
 					_manage_detail.SetActive(false);	
 					_manage_staff.SetActive(true);
@@ -1481,7 +1481,7 @@ namespace Manage
 					GameLib.GameMgr.GetInstance().GetFooterManager().GetNowFooter().SetReturnActionFunction(
 						() =>
 						{
-							StdManage.setAppSceneType( 1 );
+							StdManage.setAppSceneType( (int)StdManage.SceneType.SCENE_MAIN );
 							ManageUpdate(true);
 						}
 					);
@@ -1497,20 +1497,20 @@ namespace Manage
 		private void fnc_setManageParamViewData()
 		{
 			switch( _mg_scene_type ) {
-				case 0:
+				case (int)StdManage.SceneType.SCENE_SELECT:
 					fnc_SetManageSelectViewData();
 					break;
 				
-				case 1:
+				case (int)StdManage.SceneType.SCENE_MAIN:
 					string text = string.Empty;
 					switch( _mg_manage_type ) {
-						case 0:
+						case (int)StdManage.Type.COMPANY:
 							text = "会社を強化すると施設レベルが上がり、試合後に獲得するゴールドが増加します";	// 通常説明文
 							break;
-						case 1:
+						case (int)StdManage.Type.STADIUM:
 							text = "スタジアムを強化すると施設レベルが上がり、試合後に獲得するファンの人数が増加します";	// 通常説明文
 							break;
-						case 2:
+						case (int)StdManage.Type.CLUBHOUSE:
 							text = "クラブハウスを強化すると施設レベルが上がり、試合後に獲得する経験値が増加します";	// 通常説明文
 							break;
 					}
@@ -1523,7 +1523,7 @@ namespace Manage
 					fncSetManageBuildViewData();
 					break;
 				
-				case 2:
+				case (int)StdManage.SceneType.SCENE_STAFF:
 					GameLib.GameMgr.GetInstance().GetFooterManager().GetNowFooter().SetMessageText( "セットしたい場所を指定してから、選手を選択してください" );
 					
 					fnc_SetManageStaffViewData();
@@ -1621,7 +1621,7 @@ namespace Manage
 				symbol_lv.setSymbolObgect( symbol_obj_list );
 
 				symbol_lv.setSymbolLv( _mg_manage_user_data_list[a_manage_type]._lv );
-				symbol_lv.setSymbolData( 1 );
+				symbol_lv.setSymbolData( (int)StdManage.SymbolType.SPRITE );
 
 				count.SetActive(true);
 			}else{
@@ -1671,7 +1671,7 @@ namespace Manage
 			if( null_check < _mg_manage_user_data_list[a_manage_type]._lv )  {	// 作成前か
 				mg_act.SetPlaySe("se_0001");
 				mg_act._invalid_flg = false;
-				mg_act.setBtnType( 0 );
+				mg_act.setBtnType( (int)StdManage.BtnActionType.SELECT );
 				mg_act.setSceneType( _mg_scene_type );
 				mg_act.setManageType( a_manage_type );
 				
@@ -1872,7 +1872,7 @@ namespace Manage
                 if (_extend_btn_view_flg == true)
                 {
                     ManageButtonAction completing_act = btn_completing_o.GetComponent<ManageButtonAction>();
-                    completing_act.setBtnType(8);
+                    completing_act.setBtnType((int)StdManage.BtnActionType.MAIN_SHORT);
                     completing_act.setSceneType(_mg_scene_type);
                     btn_completing_o.SetActive(true);
                     Debug.Log("拡張用ボタン表示");
@@ -1889,12 +1889,12 @@ namespace Manage
 				symbol_lv.setSymbolManageType( _mg_manage_type );
 				symbol_lv.setSymbolObgect( symbol_obj_list );
 				symbol_lv.setSymbolLv( _mg_manage_user_data_list[_mg_manage_type]._lv );
-				symbol_lv.setSymbolData( 1 );
+				symbol_lv.setSymbolData( (int)StdManage.SymbolType.SPRITE );
 			}
 			
 			// 左側の強化ボタン
 			ManageButtonAction mg_act = add_staff_m.GetComponent<ManageButtonAction>();
-			mg_act.setBtnType( 6 );
+			mg_act.setBtnType( (int)StdManage.BtnActionType.STAFF_VIEW_SELECT );
 			// No upgrade button is shown while a build is in progress.
 			if( 0 < _mg_manage_user_data_list[_mg_manage_type]._rest_time ){
 				after_available_lv_m.SetActive(false);
@@ -1910,7 +1910,7 @@ namespace Manage
 					{
 						after_available_lv_m.SetActive(true);
 						ManageButtonAction mg_act2 = after_available_lv_m.GetComponent<ManageButtonAction>();
-						mg_act2.setBtnType( 2 );
+						mg_act2.setBtnType( (int)StdManage.BtnActionType.MAIN_EXTEND );
 						mg_act2.setSceneType( _mg_scene_type );
 					}else{
 						//　お金が足りない
@@ -2033,7 +2033,7 @@ namespace Manage
 			// add a staff slot, and they are passed to the panel.
 			for( int i = 0; i < tmp_build_list.Count; i++ )
 			{
-				if( tmp_build_list[i]._extend_flg == 1 )
+				if( tmp_build_list[i]._extend_flg == (int)SET_EXTEND_FLG.UP )
 				{
 					extend_list.Add( tmp_build_list[i]._lv );
 				}
@@ -2190,11 +2190,11 @@ namespace Manage
 					GameObject extend_ok_btn = Common.GetFindGameObj(b, "manage_btn");
 					GameObject extend_ok_btn_no = Common.GetFindGameObj(b, "ButtonClose");
 					ManageButtonAction mg_btn = extend_ok_btn.GetComponent<ManageButtonAction>();
-					mg_btn.setBtnType( 3 );
+					mg_btn.setBtnType( (int)StdManage.BtnActionType.DIALOG_EXTEND );
 					mg_btn.setSceneType( _mg_scene_type );
 					
 					ManageButtonAction mg_btn_no = extend_ok_btn_no.GetComponent<ManageButtonAction>();
-					mg_btn_no.setBtnType( 4 );
+					mg_btn_no.setBtnType( (int)StdManage.BtnActionType.DIALOG_BACK );
 					mg_btn_no.setSceneType( _mg_scene_type );
 					mg_btn_no.SetPlaySe("se_0002");
 					_manage_dialog.SetActive(true);
@@ -2241,7 +2241,7 @@ namespace Manage
 						if (diff < 0)
 						{
 							ManageButtonAction shop = shop_button.GetComponent<ManageButtonAction>();
-							shop.setBtnType( 10 );
+							shop.setBtnType( (int)StdManage.BtnActionType.DIALOG_SHOP );
 							shop.setSceneType( _mg_scene_type );
 
 							GameObject money = Common.GetFindGameObj(b, "money");	//　ハートが足りないので残数の部分は非表示
@@ -2253,7 +2253,7 @@ namespace Manage
 
 							
 							ManageButtonAction mg_btn = cbutton.GetComponent<ManageButtonAction>();
-							mg_btn.setBtnType( 9 );
+							mg_btn.setBtnType( (int)StdManage.BtnActionType.DIALOG_SHORT );
 							mg_btn.setSceneType( _mg_scene_type );
 							// The OK button also follows _extend_btn_view_flg, so it disappears
 							// once the build has finished.
@@ -2262,7 +2262,7 @@ namespace Manage
 						}
 
 						ManageButtonAction mg_btn_no = noButton.GetComponent<ManageButtonAction>();
-						mg_btn_no.setBtnType( 4 );
+						mg_btn_no.setBtnType( (int)StdManage.BtnActionType.DIALOG_BACK );
 						mg_btn_no.setSceneType( _mg_scene_type );
 						mg_btn_no.SetPlaySe("se_0002");
 						
@@ -2291,7 +2291,7 @@ namespace Manage
 				dialog_after_base_val	= _mg_next_manage_base_data._base_val;
 				dialog_after_lv			= _mg_manage_user_data._lv + 1;
 				int	staff_val			= _mg_manage_user_data._staff_num;
-				if( _mg_next_manage_base_data._extend_flg == 1 ) {
+				if( _mg_next_manage_base_data._extend_flg == (int)SET_EXTEND_FLG.UP ) {
 					staff_val++;
 				}
 				dialog_after_staff_num	= staff_val.ToString("#,0");		
@@ -2309,7 +2309,7 @@ namespace Manage
 
 
 
-			symbol_lv.setSymbolData( 1 );	
+			symbol_lv.setSymbolData( (int)StdManage.SymbolType.SPRITE );	
 			
 			// Lv設定
 			GameObject lv = Common.GetFindGameObj(a_obj, "Lv");
@@ -2714,7 +2714,7 @@ namespace Manage
             GameLib.ExpeditionData.ExditionUserData eud = Singleton<GameLib.UserDataManager>.GetInstance()._expeditionData;
             bool is_expedition = eud.IsExpeditionMember(chara_data._man_id);
 
-            return GameLib.GameMgr.GetInstance().IsInDeck(chara_data._man_id) || is_expedition || chara_data._affiliation == 3 || chara_data._affiliation == 2 || chara_data._affiliation == 1;
+            return GameLib.GameMgr.GetInstance().IsInDeck(chara_data._man_id) || is_expedition || chara_data._affiliation == (int)StdChara.AFFILIATION.CLUBHOUSE || chara_data._affiliation == (int)StdChara.AFFILIATION.STADIUM || chara_data._affiliation == (int)StdChara.AFFILIATION.COMPANY;
         }
         /// <summary>
         /// Converts the deck data to a list of characters, dropping those that are out when the

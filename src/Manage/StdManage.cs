@@ -1729,19 +1729,19 @@ public class StdManage
 
 		switch (a_type) 
 		{
-			case 0:
+			case (int)Type.COMPANY:
 				a_company_obj.SetActive (true);
 				ManageSymbolControl tmp_manage_symbol_company = a_company_obj.gameObject.GetComponent<ManageSymbolControl> ();
 				tmp_manage_symbol_company.setSymbolLv ( a_lv );
 				tmp_manage_symbol_company.setSymbolData ((int)SymbolType.SPRITE);
 				break;
-			case 1:
+			case (int)Type.STADIUM:
 				a_stadium_obj.SetActive (true);
 				ManageSymbolControl tmp_manage_symbol_stadium = a_stadium_obj.gameObject.GetComponent<ManageSymbolControl> ();
 				tmp_manage_symbol_stadium.setSymbolLv ( a_lv );
 				tmp_manage_symbol_stadium.setSymbolData ((int)SymbolType.SPRITE);
 				break;
-			case 2:
+			case (int)Type.CLUBHOUSE:
 				a_clubhouse_obj.SetActive (true);
 				ManageSymbolControl tmp_manage_symbol_clubhouse = a_clubhouse_obj.gameObject.GetComponent<ManageSymbolControl> ();
 				tmp_manage_symbol_clubhouse.setSymbolLv ( a_lv );
@@ -1769,17 +1769,17 @@ public class StdManage
 
 		UserInfo tmp_infoseed = Singleton<UserInfo>.GetInstance();
 		switch (tmp_m_user_data._type) {
-		case 0:
+		case (int)Type.COMPANY:
 			tmp_infoseed.ManageCompanyLv = tmp_m_user_data._lv;
 			tmp_infoseed.ManageCompanyStartTime = tmp_m_user_data._build_start_time;
 			tmp_infoseed.ManageCompanyRestTime = tmp_m_user_data._rest_time.ToString ();
 			break;
-		case 1:
+		case (int)Type.STADIUM:
 			tmp_infoseed.ManageStadiumLv = tmp_m_user_data._lv;
 			tmp_infoseed.ManageStadiumStartTime = tmp_m_user_data._build_start_time;
 			tmp_infoseed.ManageStadiumRestTime = tmp_m_user_data._rest_time.ToString ();
 			break;
-		case 2:
+		case (int)Type.CLUBHOUSE:
 			tmp_infoseed.ManageClubhouseLv = tmp_m_user_data._lv;
 			tmp_infoseed.ManageClubhouseStartTime = tmp_m_user_data._build_start_time;
 			tmp_infoseed.ManageClubhouseRestTime = tmp_m_user_data._rest_time.ToString ();
