@@ -141,9 +141,9 @@ namespace Expedition
             _caseExpedition.SetActive(false);
 
             //!< スタッフの場合 マスク表示
-            if (chara_data._affiliation == 3 
-                || chara_data._affiliation == 2
-                || chara_data._affiliation == 1)
+            if (chara_data._affiliation == (int)StdChara.AFFILIATION.CLUBHOUSE 
+                || chara_data._affiliation == (int)StdChara.AFFILIATION.STADIUM
+                || chara_data._affiliation == (int)StdChara.AFFILIATION.COMPANY)
             {
                 ret = true;
                 _canNotSelectMask.SetActive(true);

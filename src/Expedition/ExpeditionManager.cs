@@ -1679,17 +1679,17 @@ Common.Log2("update_chara_id:" + update_chara_id);
             return true;
         }
 
-        if (chara_data._affiliation == 3)
+        if (chara_data._affiliation == (int)StdChara.AFFILIATION.CLUBHOUSE)
         {
             return true;
         }
 
-        if (chara_data._affiliation == 2)
+        if (chara_data._affiliation == (int)StdChara.AFFILIATION.STADIUM)
         {
             return true;
         }
 
-        if (chara_data._affiliation == 1) //v1.6.0
+        if (chara_data._affiliation == (int)StdChara.AFFILIATION.COMPANY) //v1.6.0
         {
             return true;
         }

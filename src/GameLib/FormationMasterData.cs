@@ -41,11 +41,11 @@ namespace GameLib
 			/// <summary>
 			/// Indexed 0 to 10 for positions 1 to 11.
 			/// </summary>
-			public readonly string[] _postion_id_ary = new string[11] ;
+			public readonly string[] _postion_id_ary = new string[FORMATION_MEMBER_NUM] ;
 
-			public readonly Vector2[] _pos_ary = new Vector2[11];
+			public readonly Vector2[] _pos_ary = new Vector2[FORMATION_MEMBER_NUM];
 
-			StdChara.POSITION[] _position_list = new StdChara.POSITION[11] ;
+			StdChara.POSITION[] _position_list = new StdChara.POSITION[FORMATION_MEMBER_NUM] ;
 
 			public NODE( IDictionary<string,object> dic_data  )
 			{
@@ -164,7 +164,7 @@ namespace GameLib
 			/// </summary>
 			public string GetPositionId_fromPositionIndex( int pos_index )
 			{
-				if( pos_index <= 0 || pos_index > 11 )
+				if( pos_index <= 0 || pos_index > FORMATION_MEMBER_NUM )
 				{
 					return string.Empty ;
 				}
@@ -174,7 +174,7 @@ namespace GameLib
 
 			public StdChara.POSITION GetPosition_fromPositionIndex( int pos_index )
 			{
-				if( pos_index <= 0 || pos_index > 11 )
+				if( pos_index <= 0 || pos_index > FORMATION_MEMBER_NUM )
 				{
 					return StdChara.POSITION.NONE ;
 				}

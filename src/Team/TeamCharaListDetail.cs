@@ -168,7 +168,7 @@ namespace Team
 			GameLib.ExpeditionData.ExditionUserData data = GameLib.UserDataManager.GetInstance()._expeditionData;
 
 			// 所属会社の場合
-			if (chara_data._affiliation == 3 || chara_data._affiliation == 2 || chara_data._affiliation == 1)
+			if (chara_data._affiliation == (int)StdChara.AFFILIATION.CLUBHOUSE || chara_data._affiliation == (int)StdChara.AFFILIATION.STADIUM || chara_data._affiliation == (int)StdChara.AFFILIATION.COMPANY)
 			{
 				_caseStaff.SetActive(true);
 				isEdit = true;

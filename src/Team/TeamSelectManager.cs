@@ -1674,42 +1674,42 @@ namespace Team
 				// Each preset sorts by its main stat first, then by the listed tie-breakers.
 				// Character id is always the last key, which keeps the order stable between runs.
 				switch (edit_num) {
-					case 2: //シュート
+					case (int)AUTO_EDIT_TYPE.SHOOT: //シュート
 						ArrayExtensions.Sort<Param, float>(ary, cp => cp.SHOOT, true, cp => cp.RARITY, true, cp => cp.LV, true, cp => cp.ID, false);
 						foreach (var data in ary)
 							paramList.Add (data);
 						break;
-					case 3: // ドリブル
+					case (int)AUTO_EDIT_TYPE.DRIBBLE: // ドリブル
 						ArrayExtensions.Sort<Param, float>(ary, cp => cp.DRIBBLE, true, cp => cp.RARITY, true, cp => cp.LV, true, cp => cp.ID, false);
 						foreach (var data in ary)
 							paramList.Add (data);
 						break;
-					case 4: //パス
+					case (int)AUTO_EDIT_TYPE.PASS: //パス
 						ArrayExtensions.Sort<Param, float>(ary, cp => cp.PASS, true, cp => cp.RARITY, true, cp => cp.LV, true, cp => cp.ID, false);
 						foreach (var data in ary)
 							paramList.Add (data);
 						break;
-					case 5: //技術
+					case (int)AUTO_EDIT_TYPE.TECHNIC: //技術
 						ArrayExtensions.Sort<Param, float>(ary, cp => cp.TECHNIC, true, cp => cp.RARITY, true, cp => cp.LV, true, cp => cp.ID, false);
 						foreach (var data in ary)
 							paramList.Add (data);
 						break;
-					case 6: //レベル
+					case (int)AUTO_EDIT_TYPE.LV: //レベル
 						ArrayExtensions.Sort<Param, float>(ary, cp => cp.LV, true, cp => cp.RARITY, true, cp => cp.ID, false);
 						foreach (var data in ary)
 							paramList.Add (data);
 						break;
-					case 7: //レアリティ
+					case (int)AUTO_EDIT_TYPE.RARITY: //レアリティ
 						ArrayExtensions.Sort<Param, float>(ary, cp => cp.RARITY, true, cp => cp.LV, true, cp => cp.ID, false);
 						foreach (var data in ary)
 							paramList.Add (data);
 						break;
-					case 1: // お気に入り
+					case (int)AUTO_EDIT_TYPE.FAVOR: // お気に入り
 						ArrayExtensions.Sort<Param, int>(ary, cp => cp.FAVOR, true, cp => cp.BALANCE, true, cp => cp.LV, true, cp => cp.ID, false);
 						foreach (var data in ary)
 							paramList.Add (data);
 						break;
-					case 0: // おまかせ
+					case (int)AUTO_EDIT_TYPE.RECOMMEND: // おまかせ
 						ArrayExtensions.Sort<Param, float>(ary, cp => cp.BALANCE, true, cp => cp.RARITY, true, cp => cp.LV, true, cp => cp.ID, false);
 						foreach (var data in ary)
 							paramList.Add (data);
