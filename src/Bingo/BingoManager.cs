@@ -129,15 +129,15 @@ namespace Bingo{
                 List<ObjectData> obj_data_list = _open_response_data.GetRewardObjDataList(_now_bingo_data_index);
                 foreach (ObjectData obj_data in obj_data_list)
                 {
-                    if (obj_data._type == 1)
+                    if (obj_data._type == ObjectManager.OBJECT_TYPE_CHARA)
                     {
                         asset_mgr.StartLoadAsset_CharaIcon(this, obj_data._id, obj_data._chara_pose, obj_data._chara_costume, ASSET_KEY);
                     }
-                    else if( obj_data._type == 2)
+                    else if( obj_data._type == ObjectManager.OBJECT_TYPE_ITEM)
                     {
                         asset_mgr.StartLoadAsset_Item(this, obj_data._id, ASSET_KEY);
                     }
-                    else if (obj_data._type == 3)
+                    else if (obj_data._type == ObjectManager.OBJECT_TYPE_G)
                     {
                         asset_mgr.StartLoadAsset_Item(this, 4, ASSET_KEY);
                     }
@@ -607,15 +607,15 @@ namespace Bingo{
             List<ObjectData> obj_data_list = _open_response_data.GetRewardObjDataList(next_index);
             foreach (ObjectData obj_data in obj_data_list)
             {
-                if (obj_data._type == 1)
+                if (obj_data._type == ObjectManager.OBJECT_TYPE_CHARA)
                 {
                     asset_mgr.StartLoadAsset_CharaIcon(this, obj_data._id, obj_data._chara_pose, obj_data._chara_costume, ASSET_KEY);
                 }
-                else if( obj_data._type == 2)
+                else if( obj_data._type == ObjectManager.OBJECT_TYPE_ITEM)
                 {
                     asset_mgr.StartLoadAsset_Item(this, obj_data._id, ASSET_KEY);
                 }
-                else if( obj_data._type == 3)
+                else if( obj_data._type == ObjectManager.OBJECT_TYPE_G)
                 {
                     asset_mgr.StartLoadAsset_Item(this, 4, ASSET_KEY);
                 }
@@ -700,15 +700,15 @@ namespace Bingo{
             List<ObjectData> obj_data_list = _open_response_data.GetRewardObjDataList(next_bingo_index);
             foreach (ObjectData obj_data in obj_data_list)
             {
-                if (obj_data._type == 1)
+                if (obj_data._type == ObjectManager.OBJECT_TYPE_CHARA)
                 {
                     asset_mgr.StartLoadAsset_CharaIcon(this, obj_data._id, obj_data._chara_pose, obj_data._chara_costume, ASSET_KEY);
                 }
-                else if( obj_data._type == 2)
+                else if( obj_data._type == ObjectManager.OBJECT_TYPE_ITEM)
                 {
                     asset_mgr.StartLoadAsset_Item(this, obj_data._id, ASSET_KEY);
                 }
-                else if( obj_data._type == 3)
+                else if( obj_data._type == ObjectManager.OBJECT_TYPE_G)
                 {
                     asset_mgr.StartLoadAsset_Item(this, 4, ASSET_KEY);
                 }

@@ -42,16 +42,16 @@ public class ChallengeCondiitonDataM
       // file loader's catch absorbs.
       ObjectManager.ObjectData obj = object_list[0];
 
-      if ( obj._type == 1 ) {
+      if ( obj._type == ObjectManager.OBJECT_TYPE_CHARA ) {
         Dictionary<string, int>ret = StdChara.CharaFormat( (int)obj._id );
         //パラメーターの設定
         _reward_obj_data = new GameLib.ObjectData( obj._type, ret["chara_id"], null );
         _reward_obj_data._chara_costume = ret["costume"];
         _reward_obj_data._chara_pose = ret["pose"];
-      } else if ( obj._type == 2 ) {
+      } else if ( obj._type == ObjectManager.OBJECT_TYPE_ITEM ) {
         //パラメーターの設定
         _reward_obj_data = new GameLib.ObjectData( obj._type, (int)obj._id, null );
-      } else if ( obj._type == 3 ) {
+      } else if ( obj._type == ObjectManager.OBJECT_TYPE_G ) {
         //パラメーターの設定
         _reward_obj_data = new GameLib.ObjectData( obj._type, 4, null );
       } else {

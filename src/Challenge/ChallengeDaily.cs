@@ -316,7 +316,7 @@ public class ChallengeDaily : MonoBehaviour {
 		}
 
 		// For character rewards, the character id replaces the object id as the icon.
-		if( condition_data_m._reward_obj_data._type == 1 ) {
+		if( condition_data_m._reward_obj_data._type == ObjectManager.OBJECT_TYPE_CHARA ) {
 			data._chara_position		= condition_data_m._reward_obj_data._chara_data._job_id.ToString();
 			data._icon_id				= condition_data_m._reward_obj_data._chara_data._chara_id;
 			data._icon_costume			= condition_data_m._reward_obj_data._chara_costume;

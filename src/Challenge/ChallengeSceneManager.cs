@@ -544,11 +544,11 @@ namespace Challenge
 				foreach(ChallengeCondiitonDataM challenge in challenge_contidion_data_m_list)
 				{
 					ObjectData object_data = challenge._reward_obj_data;
-					if(object_data._type == 1)
+					if(object_data._type == ObjectManager.OBJECT_TYPE_CHARA)
 					{
 						asset_mgr.StartLoadAsset_CharaIcon(this, object_data._id, object_data._chara_pose, object_data._chara_costume, "ChallengeSceneManager" );
 					}
-					else if(object_data._type == 3)
+					else if(object_data._type == ObjectManager.OBJECT_TYPE_G)
 					{
 						asset_mgr.StartLoadAsset_Item(this, 4, "ChallengeSceneManager" );
 					}

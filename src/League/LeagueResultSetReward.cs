@@ -288,7 +288,7 @@ namespace League{
 				string _item_text = string.Empty;
 				// Types 2 and 3 are items and G, which carry _item_data; character entries leave
 				// the text empty.
-				if( _data[key]._type == 2 || _data[key]._type == 3 ){
+				if( _data[key]._type == ObjectManager.OBJECT_TYPE_ITEM || _data[key]._type == ObjectManager.OBJECT_TYPE_G ){
 					_item_text = _data[key]._item_data._item_text;
 				}
 				RewardItemData _reward_item_data = new RewardItemData();
@@ -380,17 +380,17 @@ namespace League{
 			// 1 is a character (96 size, with pose and costume), 2 is an item and 3 is G (both
 			// size 76). Any other type is drawn as a character with pose 0.
 			switch(a_objct_data._type){
-			case 1:		// キャラ
+			case ObjectManager.OBJECT_TYPE_CHARA:		// キャラ
 				_type = ObjectIcon.TYPE.CHARA;
 				_size = ObjectIcon.SIZE.SIZE_96;
 				_pos  = a_objct_data._chara_pose;
 				_cos  = a_objct_data._chara_costume;
 				break;
-			case 2:		// アイテム
+			case ObjectManager.OBJECT_TYPE_ITEM:		// アイテム
 				_type = ObjectIcon.TYPE.ITEM;
 				_size = ObjectIcon.SIZE.SIZE_76;
 				break;
-			case 3:		// G
+			case ObjectManager.OBJECT_TYPE_G:		// G
 				_type = ObjectIcon.TYPE.G;
 				_size = ObjectIcon.SIZE.SIZE_76;
 				break;

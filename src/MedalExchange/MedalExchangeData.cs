@@ -34,11 +34,11 @@ namespace MedalExchange
 				foreach(MedalExchangeItemDataM value in _medal_exchange_item_data_m_list)
 				{
 					// Type 3 and other rewards stay in the full list but go into neither split.
-					if(value._item_obj_data._type == 1)
+					if(value._item_obj_data._type == ObjectManager.OBJECT_TYPE_CHARA)
 					{
 						_medal_exchange_chara_data_dic.Add(value);
 					}
-					else if(value._item_obj_data._type == 2)
+					else if(value._item_obj_data._type == ObjectManager.OBJECT_TYPE_ITEM)
 					{
 						_medal_exchange_item_data_m_list_only_item.Add(value);
 					}

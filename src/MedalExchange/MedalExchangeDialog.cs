@@ -39,7 +39,7 @@ namespace MedalExchange{
 		    _icon_obj.transform.localScale  = new Vector3( ObjectIcon.SIZE_RATE[ObjectIcon.SIZE.SIZE_96] , ObjectIcon.SIZE_RATE[ObjectIcon.SIZE.SIZE_96] , 1 );
 			
 			// キャラの名前など
-			if(medal_exchange_item_data_m._item_obj_data._type == 1)
+			if(medal_exchange_item_data_m._item_obj_data._type == ObjectManager.OBJECT_TYPE_CHARA)
 			{
 				_chara_draw_data.SetActive( true );
 				_item_draw_data.SetActive( false );

@@ -45,7 +45,7 @@ namespace MedalExchange {
 
                 // Type 1 ids pack chara id, costume and pose into one value, which CharaFormat
                 // splits apart.
-                if( object_data._type == 1 )    // キャラ
+                if( object_data._type == ObjectManager.OBJECT_TYPE_CHARA )    // キャラ
                 {
                     Dictionary<string, int> format = StdChara.CharaFormat( (int)object_data._id );
                     _item_obj_data = new GameLib.ObjectData( object_data._type , (int)format["chara_id"], null );
@@ -53,11 +53,11 @@ namespace MedalExchange {
                     _item_obj_data._chara_pose = format["pose"];
                     _item_obj_data._extra = object_data._extra;
                 }
-                else if( object_data._type == 2 )   // アイテム
+                else if( object_data._type == ObjectManager.OBJECT_TYPE_ITEM )   // アイテム
                 {
                     _item_obj_data = new GameLib.ObjectData( object_data._type , (int)object_data._id, null );
                 }
-                else if( object_data._type == 3 )   // マテリアル
+                else if( object_data._type == ObjectManager.OBJECT_TYPE_G )   // マテリアル
                 {
                     // Type 3 always maps to object id 4, whatever _id the data holds.
                     _item_obj_data = new GameLib.ObjectData( object_data._type , 4, null );
@@ -73,7 +73,7 @@ namespace MedalExchange {
         public  Sprite  getIconSprite()
         {
             // Every type other than 1 is drawn as an item icon, so it needs _item_data to be set.
-            if( _item_obj_data._type == 1 )
+            if( _item_obj_data._type == ObjectManager.OBJECT_TYPE_CHARA )
             {
                 return SpriteManager.SetSprite_CharaIcon( _item_obj_data._id , _item_obj_data._chara_pose , _item_obj_data._chara_costume );
             }

@@ -181,12 +181,12 @@ namespace MedalExchange
 			
 				foreach( var medal_exchange_item_data_m in medal_exchange_item_data_m_list )
 				{
-					if ( medal_exchange_item_data_m._item_obj_data._type == 1 )
+					if ( medal_exchange_item_data_m._item_obj_data._type == ObjectManager.OBJECT_TYPE_CHARA )
 					{
 						asset_mgr.StartLoadAsset_CharaIcon(this, medal_exchange_item_data_m._item_obj_data._id,  medal_exchange_item_data_m._item_obj_data._chara_pose,  medal_exchange_item_data_m._item_obj_data._chara_costume, ASSET_KEY);
 					}
 					else
-					if ( medal_exchange_item_data_m._item_obj_data._type == 2 )
+					if ( medal_exchange_item_data_m._item_obj_data._type == ObjectManager.OBJECT_TYPE_ITEM )
 					{
 						//アイテム系のサムネ
 						ItemManager.ItemData temp_item_data = ItemManager.GetItemData( medal_exchange_item_data_m._item_obj_data._id );
@@ -195,7 +195,7 @@ namespace MedalExchange
 					}
 			
 					else
-					if ( medal_exchange_item_data_m._item_obj_data._type == 3 )
+					if ( medal_exchange_item_data_m._item_obj_data._type == ObjectManager.OBJECT_TYPE_G )
 					{
 						//スカウトアイテムのサムネ
 						asset_mgr.StartLoadAsset_Item(this, 4, ASSET_KEY );

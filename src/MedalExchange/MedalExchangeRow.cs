@@ -168,7 +168,7 @@ namespace MedalExchange
             
             // Type 1 is handled as a character entry; every other type is drawn as an item icon
             // cast to ObjectIcon.TYPE.
-            if( medal_exchange_item_data_m._item_obj_data._type == 1 )
+            if( medal_exchange_item_data_m._item_obj_data._type == ObjectManager.OBJECT_TYPE_CHARA )
             {
                 _icon.SetIcon(medal_exchange_item_data_m._item_obj_data, ObjectIcon.SIZE.SIZE_76, ObjectIcon.FRAME.NOT_TOUCH );
                 _name.SetText(medal_exchange_item_data_m._item_obj_data._chara_data._name);

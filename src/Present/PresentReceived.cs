@@ -51,7 +51,7 @@ namespace Present
 			// always ends on "ConfirmList"/"middle" order 10.
 			_icon.SetLayer("ConfirmList", "middle", 10);
 			
-			if (a_data._type == 1)
+			if (a_data._type == ObjectManager.OBJECT_TYPE_CHARA)
 			{
 				_obj_chara.SetActive(true);
 				_obj_other.SetActive(false);

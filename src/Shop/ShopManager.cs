@@ -788,21 +788,21 @@ namespace Shop
                         Common.Log2("@@@@tmp_reward_data:" + tmp_reward_data_tmp, 1);
                         List<string> reward_item_data = Common.SplitText(tmp_reward_data_tmp, ",");
                         GameLib.ObjectData reward_object_data = GameMgr.GetInstance().GetObjectData2(int.Parse(reward_item_data[0].ToString()), int.Parse(reward_item_data[1].ToString()), int.Parse(reward_item_data[2].ToString()), -1, 10000, false);
-                        if (reward_object_data._type == 1) //キャラクター
+                        if (reward_object_data._type == ObjectManager.OBJECT_TYPE_CHARA) //キャラクター
                         {
                             if (!addIconChara.Contains(reward_object_data._id))
                             {
                                 addIconChara.Add(reward_object_data._id);
                             }
                         }
-                        else if (reward_object_data._type == 2) //アイテム
+                        else if (reward_object_data._type == ObjectManager.OBJECT_TYPE_ITEM) //アイテム
                         {
                             if (!addIconObject.Contains(reward_object_data._item_data._item_id))
                             {
                                 addIconObject.Add(reward_object_data._item_data._item_id);
                             }
                         }
-                        else if (reward_object_data._type == 3) //ゴールド
+                        else if (reward_object_data._type == ObjectManager.OBJECT_TYPE_G) //ゴールド
                         {
                             // Gold rewards (type 3) use item icon 4.
                             if (!addIconObject.Contains(4))
@@ -867,14 +867,14 @@ namespace Shop
                     Common.Log2("@@@@tmp_reward_data:" + tmp_reward_data_tmp, 1);
                     List<string> reward_item_data = Common.SplitText(tmp_reward_data_tmp, ",");
                     GameLib.ObjectData reward_object_data = GameMgr.GetInstance().GetObjectData2(int.Parse(reward_item_data[0].ToString()), int.Parse(reward_item_data[1].ToString()), int.Parse(reward_item_data[2].ToString()), -1, 10000, false);
-                    if (reward_object_data._type == 1) //キャラクター
+                    if (reward_object_data._type == ObjectManager.OBJECT_TYPE_CHARA) //キャラクター
                     {
                         if (!addIconChara.Contains(reward_object_data._id))
                         {
                             addIconChara.Add(reward_object_data._id);
                         }
                     }
-                    else if (reward_object_data._type == 2) //アイテム
+                    else if (reward_object_data._type == ObjectManager.OBJECT_TYPE_ITEM) //アイテム
                     {
                         if (!addIconObject.Contains(reward_object_data._item_data._item_id))
                         {
@@ -2507,7 +2507,7 @@ namespace Shop
                         ObjectManager.ObjectData val = objData[i];
                         // Only type 5 entries count. Id 0 is the bonus heart amount; any other id
                         // is the paid heart amount.
-                        if(val._type != 5){
+                        if(val._type != ObjectManager.OBJECT_TYPE_VC){
                             continue;
                         }
                         

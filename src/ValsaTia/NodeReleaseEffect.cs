@@ -58,7 +58,7 @@ namespace ValsaTia {
             string itemName = manager.GetItemObjectName(itemData);
             
             // キャラクターアイコン
-            if (itemData._type == 1) {
+            if (itemData._type == ObjectManager.OBJECT_TYPE_CHARA) {
                 // Type 1 is a character illustration. Its id packs character, pose and costume,
                 // which CharaFormat splits apart.
                 this._characterObj.SetActive(true);
