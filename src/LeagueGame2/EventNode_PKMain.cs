@@ -40,42 +40,42 @@ namespace LeagueGame2
             LeagueDemoPlayer model;
 
             // ゴールするかどうかのデモ.
-            string d = string.Empty;
+            string shoot_dir = string.Empty;
             // Any orbit other than left or center is shown as right, and the same holds for the
             // keeper motion below.
             if (_result_data._ball_orbit == PKManager.BALL_ORBIT.LEFT)
             {
-                d = "left";
+                shoot_dir = "left";
             }
             else if (_result_data._ball_orbit == PKManager.BALL_ORBIT.CENTER)
             {
-                d = "center";
+                shoot_dir = "center";
             }
             else
             {
-                d = "right";
+                shoot_dir = "right";
             }
             // Scenes are named from the orbit, e.g. "pk_shoot_left".
-            demo_name = string.Format("pk_shoot_{0}", d);
+            demo_name = string.Format("pk_shoot_{0}", shoot_dir);
             model = CreateAddDemo(demo_name, false);
             model.SetDemo_1P(new Chara[] { own });
             model.SetDemo_2P(new Chara[] { param });
 
             // キーパーのデモ.
-            string b = string.Empty;
+            string keeper_dir = string.Empty;
             if (_result_data._keeper_motion == PKManager.KEEPER_MOTION.PUNCHING_LEFT)
             {
-                b = "left";
+                keeper_dir = "left";
             }
             else if (_result_data._keeper_motion == PKManager.KEEPER_MOTION.PUNCHING_CENTER)
             {
-                b = "center";
+                keeper_dir = "center";
             }
             else
             {
-                b = "right";
+                keeper_dir = "right";
             }
-            demo_name = string.Format("pk_gk_{0}", b);
+            demo_name = string.Format("pk_gk_{0}", keeper_dir);
             model = CreateAddDemo(demo_name, false);
             model.SetDemo_1P(null);
             model.SetDemo_2P(new Chara[] { param });
