@@ -473,15 +473,15 @@ namespace Challenge
 			//基準日(毎週月曜日AM3時)
 			DateTime milestone = new DateTime(2015, 11, 16, 3, 0, 0);
 			//基準日と本日の秒数の差
-			int b1 = (int)TimeManager.convDateTimeToUnixTime (milestone);
-			int b2 = (int)TimeManager.convDateTimeToUnixTime (date);
-			// Seconds since the reference Monday 03:00. 604800 is 7×86400, so a is the number of
-			// whole weeks elapsed. Integer division truncates toward zero.
-			int btmp = b2-b1;
+			int milestone_sec = (int)TimeManager.convDateTimeToUnixTime (milestone);
+			int date_sec = (int)TimeManager.convDateTimeToUnixTime (date);
+			// Seconds since the reference Monday 03:00. 604800 is 7×86400, so week_num is the number
+			// of whole weeks elapsed. Integer division truncates toward zero.
+			int diff_sec = date_sec-milestone_sec;
 			//基準日と本日の差を週で求める
-			int a = btmp/604800;
+			int week_num = diff_sec/604800;
 			//直近のイベント更新時間を秒数で求める
-			int day = b1+a*604800;
+			int day = milestone_sec+week_num*604800;
 			//直近のイベント更新時間の日時を返す
 			return TimeManager.convUnixTimeToDateTime(day);
 		}

@@ -867,12 +867,12 @@ namespace GameLib
 
                     // At WORK_FILE_LIMIT (5) or more loads in flight, the loop stops issuing
                     // requests and waits in 1-second steps until the count falls below the limit.
-                    int a;
-                    a = GetWorkingFileCount();
-                    if( a >= WORK_FILE_LIMIT ){
+                    int work_count;
+                    work_count = GetWorkingFileCount();
+                    if( work_count >= WORK_FILE_LIMIT ){
                         // キャッシュも考慮しないと遅かった
 
-                        Common.Log2 ("InstallMgr LoadWait  work :" + a );  
+                        Common.Log2 ("InstallMgr LoadWait  work :" + work_count );  
  
 
                         yield return StartCoroutine( tmp_wait_work_file_limit () );
@@ -882,8 +882,8 @@ namespace GameLib
                         // that has not arrived yet.
                         SaveFileList(_install_file);   
 
-                        int d = GetWorkingFileCount () ;
-                        Common.Log2 ("InstallMgr LoadWait End  work :" + d);
+                        int work_count_after = GetWorkingFileCount () ;
+                        Common.Log2 ("InstallMgr LoadWait End  work :" + work_count_after);
                     }
                 }
 
@@ -952,10 +952,10 @@ namespace GameLib
 
         private IEnumerator tmp_wait_work_file_limit () {
             while (true){
-                int a;
+                int work_count;
 
-                a = GetWorkingFileCount ();
-                if (a < WORK_FILE_LIMIT) {
+                work_count = GetWorkingFileCount ();
+                if (work_count < WORK_FILE_LIMIT) {
                     yield break;
                 }
 

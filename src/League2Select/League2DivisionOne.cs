@@ -47,23 +47,23 @@ namespace League2Select
             _case_retry             = Common.GetFindGameObj_formPath( this.gameObject, "_case_retry" );
             _case_cannot_challenge  = Common.GetFindGameObj_formPath( this.gameObject, "_case_cannot_challenge" );
 
-            GameObject  n1          = Common.GetFindGameObj_formPath( _grade_info, "grade_num" );
-            _grade_num  = Common.Add_OR_GetComponent<NumericObj>(n1);
+            GameObject  grade_num_obj = Common.GetFindGameObj_formPath( _grade_info, "grade_num" );
+            _grade_num  = Common.Add_OR_GetComponent<NumericObj>(grade_num_obj);
 
-            GameObject  n2          = Common.GetFindGameObj_formPath( _grade_info, "plus_grade_num" );
-            _plus_grade_num  = Common.Add_OR_GetComponent<NumericObj>(n2);
+            GameObject  plus_grade_num_obj = Common.GetFindGameObj_formPath( _grade_info, "plus_grade_num" );
+            _plus_grade_num  = Common.Add_OR_GetComponent<NumericObj>(plus_grade_num_obj);
             _plus_grade_num.SetLeftPacking( true );
 
 
             GameObject  btn_challenge   = Common.GetFindGameObj_formPath( _case_challenge, "btn_challenge" );
-            ButtonAction a1 = btn_challenge.GetComponent<ButtonAction>();
+            ButtonAction challenge_act = btn_challenge.GetComponent<ButtonAction>();
             // Challenge and retry share one handler; which one is visible depends on the current
             // button mode.
-            a1.AddActionFunction( OnOkAction );
+            challenge_act.AddActionFunction( OnOkAction );
 
             GameObject  btn_retry       = Common.GetFindGameObj_formPath( _case_retry, "btn_retry" );
-            ButtonAction a2 = btn_retry.GetComponent<ButtonAction>();
-            a2.AddActionFunction( OnOkAction );
+            ButtonAction retry_act = btn_retry.GetComponent<ButtonAction>();
+            retry_act.AddActionFunction( OnOkAction );
             
 
             UpdateParam();
