@@ -3267,8 +3267,8 @@ namespace GameLib
 			
 			// タイプ7は内部的にタイプ2として扱い、返す時に7に戻す.
 			bool clone_stamina = false;
-			if( a_type == 7 ){
-				a_type = 2;
+			if( a_type == ObjectManager.OBJECT_TYPE_CHARA_ITEM ){
+				a_type = ObjectManager.OBJECT_TYPE_ITEM;
 				clone_stamina = true;
 			}
 			
@@ -3277,15 +3277,15 @@ namespace GameLib
 				int id = a_id;
 				int chara_pose = -1;
 				int chara_costume = -1;
-				if(a_type == 1 || a_type == 9) {
-					if(a_type == 1) {
+				if(a_type == ObjectManager.OBJECT_TYPE_CHARA || a_type == ObjectManager.OBJECT_TYPE_CHARA_APPEARANCE) {
+					if(a_type == ObjectManager.OBJECT_TYPE_CHARA) {
 						id = StdChara.CharaFormat(a_id)["chara_id"];
 					}
 					// キャラデータの場合はpose,costumeを別に持つ.
 					chara_pose = StdChara.CharaFormat(a_id)["pose"];
 					chara_costume = StdChara.CharaFormat(a_id)["costume"];
 				}
-				if( a_type == 3 || a_type == 5 || a_type == 10 ) {
+				if( a_type == ObjectManager.OBJECT_TYPE_G || a_type == ObjectManager.OBJECT_TYPE_VC || a_type == ObjectManager.OBJECT_TYPE_RENTAL_POINT ) {
 					id = 0;
 				}
 				
@@ -3293,10 +3293,10 @@ namespace GameLib
 					boc = a_clone_flg ? (ObjectData)_object_data2_ary[ a_type ][ id ].Clone() : _object_data2_ary[ a_type ][ id ];
 					
 					if(clone_stamina){
-						boc._type = 7;
+						boc._type = ObjectManager.OBJECT_TYPE_CHARA_ITEM;
 					}
 					
-					if(a_type == 1 || a_type == 9) {
+					if(a_type == ObjectManager.OBJECT_TYPE_CHARA || a_type == ObjectManager.OBJECT_TYPE_CHARA_APPEARANCE) {
 						boc._chara_pose = chara_pose;
 						boc._chara_costume = chara_costume;
 					}
@@ -3314,7 +3314,7 @@ namespace GameLib
 			if(boc == null) {
 				switch(a_type) {
 					// キャラ.
-					case 1:
+					case ObjectManager.OBJECT_TYPE_CHARA:
 						Dictionary<string, int> charaFormat = StdChara.CharaFormat(a_id);
 						boc = new ObjectData(a_type, charaFormat["chara_id"], null);
 						boc._num = a_num;
@@ -3328,7 +3328,7 @@ namespace GameLib
 						boc._object_unit = "人";
 						break;
 					// キャラ外見.
-					case 9:
+					case ObjectManager.OBJECT_TYPE_CHARA_APPEARANCE:
 						Dictionary<string, int> charaFormat1 = StdChara.CharaFormat(a_id);
 						boc = new ObjectData(a_type, a_id, null);
 						boc._num = a_num;
@@ -3341,7 +3341,7 @@ namespace GameLib
 						boc._object_unit = string.Empty;
 						break;
 					// アイテム.
-					case 2:
+					case ObjectManager.OBJECT_TYPE_ITEM:
 						boc = new ObjectData(a_type, a_id, null);
 						boc._num = a_num;
 						boc._extra = a_extra;
@@ -3349,7 +3349,7 @@ namespace GameLib
 						boc._object_unit = string.Empty;
 						break;
 					// ゲーム内通貨.
-					case 3:
+					case ObjectManager.OBJECT_TYPE_G:
 						boc = new ObjectData(a_type, 4, null);
 						boc._num = a_num;
 						boc._extra = a_extra;
@@ -3357,7 +3357,7 @@ namespace GameLib
 						boc._id = 0;
 						boc._object_unit = "G";
 						break;
-					case 5:
+					case ObjectManager.OBJECT_TYPE_VC:
 						boc = new ObjectData(a_type, 1, null);
 						boc._num = a_num;
 						boc._extra = a_extra;
@@ -3366,7 +3366,7 @@ namespace GameLib
 						boc._object_unit = "個";
 						break;
 					// ポイント.
-					case 10:
+					case ObjectManager.OBJECT_TYPE_RENTAL_POINT:
 						boc = new ObjectData(a_type, 13, (object)a_num);
 						boc._extra = a_extra;
 						boc._probability = a_probability;

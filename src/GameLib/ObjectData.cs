@@ -60,12 +60,12 @@ namespace GameLib
 
             _type = a_type;
             _id = a_id;
-            if (_type == 1)
+            if (_type == ObjectManager.OBJECT_TYPE_CHARA)
             {
                 _chara_data = ((Dictionary<string, object>)data == null) ? GameMgr.GetInstance().GetCharaMasterData(_id) : new CharaMasterData(data);
                 _object_name = _chara_data._name;
             }
-            else if ( _type == 2 || _type == 3 || _type == 5)
+            else if ( _type == ObjectManager.OBJECT_TYPE_ITEM || _type == ObjectManager.OBJECT_TYPE_G || _type == ObjectManager.OBJECT_TYPE_VC)
             {
                 _item_data = ((Dictionary<string, object>)data == null) ? ItemManager.GetItemData(_id) : new ItemManager.ItemData(data);
                 _object_name = _item_data._item_name;
