@@ -481,9 +481,9 @@ namespace Challenge
 			//基準日と本日の差を週で求める
 			int week_num = diff_sec/604800;
 			//直近のイベント更新時間を秒数で求める
-			int day = milestone_sec+week_num*604800;
+			int update_sec = milestone_sec+week_num*604800;
 			//直近のイベント更新時間の日時を返す
-			return TimeManager.convUnixTimeToDateTime(day);
+			return TimeManager.convUnixTimeToDateTime(update_sec);
 		}
 
 

@@ -1628,8 +1628,7 @@ Common.Log2("update_chara_id:" + update_chara_id);
             // can never be true as written.
             if (set_chara_data_no == 5 && use_expedition_member_data.Count == 4)
             {
-                int MaxLv = _use_npc_chara_id;
-                Texture2D face_tex = Singleton<GameLib.GameAssetMgr>.GetInstance().Load2_chara_league_face<Texture2D>(MaxLv, "sd_face_00");
+                Texture2D face_tex = Singleton<GameLib.GameAssetMgr>.GetInstance().Load2_chara_league_face<Texture2D>(_use_npc_chara_id, "sd_face_00");
                 _ssp.SetTexture( "player_04_00", face_tex );
             }
         }

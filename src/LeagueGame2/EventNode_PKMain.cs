@@ -33,8 +33,8 @@ namespace LeagueGame2
         // ------------------------------------
         public override void OnExeEvent()
         {
-            Chara own = _result_data._kicker;
-            Chara param = _result_data._keeper;
+            Chara kicker = _result_data._kicker;
+            Chara keeper = _result_data._keeper;
 
             string demo_name;
             LeagueDemoPlayer model;
@@ -58,8 +58,8 @@ namespace LeagueGame2
             // Scenes are named from the orbit, e.g. "pk_shoot_left".
             demo_name = string.Format("pk_shoot_{0}", shoot_dir);
             model = CreateAddDemo(demo_name, false);
-            model.SetDemo_1P(new Chara[] { own });
-            model.SetDemo_2P(new Chara[] { param });
+            model.SetDemo_1P(new Chara[] { kicker });
+            model.SetDemo_2P(new Chara[] { keeper });
 
             // キーパーのデモ.
             string keeper_dir = string.Empty;
@@ -78,7 +78,7 @@ namespace LeagueGame2
             demo_name = string.Format("pk_gk_{0}", keeper_dir);
             model = CreateAddDemo(demo_name, false);
             model.SetDemo_1P(null);
-            model.SetDemo_2P(new Chara[] { param });
+            model.SetDemo_2P(new Chara[] { keeper });
             // The success rate is shown on the keeper scene.
             model.SetSuccessPer(_result_data._shoot_success_rate);
 
@@ -92,8 +92,8 @@ namespace LeagueGame2
                 demo_name = "pk_nogoal";
             }
             model = CreateAddDemo(demo_name, false);
-            model.SetDemo_1P(new Chara[] { own });
-            model.SetDemo_2P(new Chara[] { param });
+            model.SetDemo_1P(new Chara[] { kicker });
+            model.SetDemo_2P(new Chara[] { keeper });
         }
 
         // ------------------------------------
