@@ -860,9 +860,9 @@ namespace Bingo
 			// item icon by id.
 			if ( _obj_data._type == (int)ObjectManager.OBJ_TYPE.CHARA )
 			{
-				return SpriteManager.SetSprite_CharaIcon( (int)(_obj_data._id), _obj_data._chara_pose, _obj_data._chara_costume );
+				return SpriteManager.SetSprite_CharaIcon( _obj_data._id, _obj_data._chara_pose, _obj_data._chara_costume );
 			}
-			return SpriteManager.SetSprite( Resource.GetPath( Resource.Type.Item, Resource.Kind.Icon, (int)(_obj_data._id) ), 0 );
+			return SpriteManager.SetSprite( Resource.GetPath( Resource.Type.Item, Resource.Kind.Icon, _obj_data._id ), 0 );
 		}
 
 		/// <summary>

@@ -51,7 +51,7 @@ public class BingoPeriodDataM
 			Dictionary<string,object> file_dic = ObretiaFile.LoadLocalDBFile_toDicionary(data_file_path, "YOUR_DB_FILE_KEY", out read_ret);
 			if( read_ret != (int)FILE_ERR_CHK.CHK_SUCCESS ){	return ret_list;	}
 
-			IDictionary<string, object> period_dic = (IDictionary<string, object>)file_dic;
+			IDictionary<string, object> period_dic = file_dic;
 			foreach(KeyValuePair<string, object> pair in period_dic){
 				BingoPeriodDataM	data = new BingoPeriodDataM();
 					// A value that is not a dictionary is passed on as null by the "as" cast; any
@@ -105,7 +105,7 @@ public class BingoDataM
 			Dictionary<string,object> file_dic = ObretiaFile.LoadLocalDBFile_toDicionary(data_file_path, "YOUR_DB_FILE_KEY", out read_ret);
 			if( read_ret != (int)FILE_ERR_CHK.CHK_SUCCESS ){	return ret_list;	}
 
-			IDictionary<string, object> period_dic = (IDictionary<string, object>)file_dic;
+			IDictionary<string, object> period_dic = file_dic;
 			foreach(KeyValuePair<string, object> pair in period_dic){
 				BingoDataM	data = new BingoDataM();
 					data.SetData_fromMetaObj(pair.Value as IDictionary<string, object>);
@@ -148,7 +148,7 @@ public class BingoLineDataM
 			Dictionary<string,object> file_dic = ObretiaFile.LoadLocalDBFile_toDicionary(data_file_path, "YOUR_DB_FILE_KEY", out read_ret);
 			if( read_ret != (int)FILE_ERR_CHK.CHK_SUCCESS ){	return ret_list;	}
 
-			IDictionary<string, object> period_dic = (IDictionary<string, object>)file_dic;
+			IDictionary<string, object> period_dic = file_dic;
 			foreach(KeyValuePair<string, object> pair in period_dic){
 				BingoLineDataM	data = new BingoLineDataM();
 					data.SetData_fromMetaObj(pair.Value as IDictionary<string, object>);
@@ -196,7 +196,7 @@ public class BingoUnitDataM
 			Dictionary<string,object> file_dic = ObretiaFile.LoadLocalDBFile_toDicionary(data_file_path, "YOUR_DB_FILE_KEY", out read_ret);
 			if( read_ret != (int)FILE_ERR_CHK.CHK_SUCCESS ){	return ret_list;	}
 
-			IDictionary<string, object> period_dic = (IDictionary<string, object>)file_dic;
+			IDictionary<string, object> period_dic = file_dic;
 			foreach(KeyValuePair<string, object> pair in period_dic){
 				BingoUnitDataM	data = new BingoUnitDataM();
 					data.SetData_fromMetaObj(pair.Value as IDictionary<string, object>);

@@ -225,7 +225,7 @@ namespace Bingo{
             GameObject period_btn_base = (UnityEngine.GameObject)Resources.Load("Prefabs/Bingo/BingoThumbnail");
             int cnt = 0;
             foreach ( KeyValuePair<int, BingoPeriodData> bingo_period_data in _open_response_data._bingo_period_data_dic ) {
-                var period_btn_copy = (GameObject)GameObject.Instantiate(period_btn_base );
+                var period_btn_copy = GameObject.Instantiate(period_btn_base );
 
                 Texture2D temp_no_select_tex = (Texture2D)(((IDictionary)_img_data_list[bingo_period_data.Value._icon_img_path])["img"]);
                 Sprite no_select_sprite = Sprite.Create( temp_no_select_tex, new Rect(0, 0, temp_no_select_tex.width, temp_no_select_tex.height), new Vector2(0.5f,0.5f));
@@ -350,16 +350,16 @@ namespace Bingo{
         private void CreateBingoPrefab() {
             GameObject bingo_prefab = (UnityEngine.GameObject)Resources.Load("Prefabs/Bingo/BingoOne");
             GameObject period_slide_prefab = (UnityEngine.GameObject)Resources.Load("Prefabs/Bingo/BingoSlideObj");
-            var now_prefab_obj = (GameObject)UnityEngine.GameObject.Instantiate(bingo_prefab );
+            var now_prefab_obj = UnityEngine.GameObject.Instantiate(bingo_prefab );
             BingoOne now_logic = now_prefab_obj.GetComponent<BingoOne>();
             now_logic.Init(_open_response_data._bingo_data_list[_now_bingo_data_index], false);
             now_logic.SetOpenDialog(_detail_dialog);
             now_logic.SetSeAry( _open_response_data._load_se_ary);
             _bingo_prefab_now = now_logic;
-            _period_slide_obj_now = (GameObject)UnityEngine.GameObject.Instantiate(period_slide_prefab);
+            _period_slide_obj_now = UnityEngine.GameObject.Instantiate(period_slide_prefab);
             Common.SetFindTextVal2(_period_slide_obj_now, "bingo_title/dytext_bingo_title", _open_response_data._bingo_data_list[_now_bingo_data_index]._parent_period_data._name + _open_response_data._bingo_data_list[_now_bingo_data_index]._bingo_id);
 
-            var next_prefab_obj = (GameObject)UnityEngine.GameObject.Instantiate(bingo_prefab );
+            var next_prefab_obj = UnityEngine.GameObject.Instantiate(bingo_prefab );
             BingoOne next_logic = next_prefab_obj.GetComponent<BingoOne>();
             next_logic.Init(_open_response_data._bingo_data_list[_now_bingo_data_index], false);
             next_logic.SetOpenDialog(_detail_dialog);
@@ -367,7 +367,7 @@ namespace Bingo{
             _bingo_prefab_next = next_logic;
             next_prefab_obj.SetActive(false);
 
-            _period_slide_obj_next = (GameObject)UnityEngine.GameObject.Instantiate(period_slide_prefab);
+            _period_slide_obj_next = UnityEngine.GameObject.Instantiate(period_slide_prefab);
             _period_slide_obj_next.SetActive(false);
         }
 

@@ -127,7 +127,7 @@ namespace Bingo
 						break;
 					}
 			
-			        GameObject tmp_obj = (GameObject)GameObject.Instantiate(bingo_unit_prefab);
+			        GameObject tmp_obj = GameObject.Instantiate(bingo_unit_prefab);
 			        tmp_obj.transform.parent = tmp_parent.transform;
 					tmp_obj.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
 			        BingoUnit tmp_cls = tmp_obj.GetComponent<BingoUnit>();
