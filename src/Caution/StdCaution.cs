@@ -124,9 +124,9 @@ namespace Caution
 		}
 		
 		
-		public static void setTitleDBData(Dictionary<string, object> a_result_data, int a_type = (int)DB_TYPE_START)
+		public static void setTitleDBData(Dictionary<string, object> a_result_data, int a_type = DB_TYPE_START)
 		{
-			if(a_type == (int)DB_TYPE_START)
+			if(a_type == DB_TYPE_START)
 			{
 				// 未招待者が存在有無
 				int _chk_invite_user =  0;
@@ -145,7 +145,7 @@ namespace Caution
 					// _review_cnt "1" 初期値開始で「ゲームを終了しました」を表示させる
 					Dictionary<string, object> add_data = new Dictionary<string, object>();
 					// Stored as 1 whatever the count from the server was.
-					add_data["chk_review"] = (int)1;
+					add_data["chk_review"] = 1;
 					UserData.UpdSetUserData(add_data);
 				}
 				
@@ -154,7 +154,7 @@ namespace Caution
 				setFriendInviteNum( (int)a_result_data["invite_num"] );
 				setRequestRecieveNum( (int)a_result_data["request_receive_num"] );				
 			}
-			else if(a_type == (int)DB_TYPE_INVITE)
+			else if(a_type == DB_TYPE_INVITE)
 			{
 				int result = (int)a_result_data["exe_result"];
 				setInviteResult( result );
