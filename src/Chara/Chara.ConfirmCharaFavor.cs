@@ -423,7 +423,7 @@ namespace Chara
 				int deferment = chara_data._appearance_data[_to_appearance]._max_favor - chara_data._appearance_data[_to_appearance]._favor;
 				// The number of items needed to fill the outfit, rounded up. For example, 25
 				// points left with an effect of 10 gives 3, and the last item partly overflows.
-				_use_max = Mathf.CeilToInt((float)deferment / (float)item_data._effect);
+				_use_max = Mathf.CeilToInt(deferment / (float)item_data._effect);
 
 				_use_favor_base = chara_data._appearance_data[_to_appearance]._favor;
 				_use_favor_base_max = chara_data._appearance_data[_to_appearance]._max_favor;

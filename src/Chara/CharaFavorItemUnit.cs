@@ -44,7 +44,7 @@ namespace Chara
 
 			ItemManager.ItemData item_data = ItemManager.GetItemData(_item_id);
 			// The held count is looked up by the item id as a string and truncated to int.
-			int num = (int)UserItemHolder.GetInstance().GetItemNum(_item_id.ToString());
+			int num = UserItemHolder.GetInstance().GetItemNum(_item_id.ToString());
 			_icon.SetIcon(item_data, ObjectIcon.SIZE.SIZE_120, ObjectIcon.FRAME.NOT_TOUCH);
 			_text_name.SetText(item_data._item_name + "×" + num);
 			_text_convert.SetText("(衣装P+" + item_data._effect + ")");
@@ -57,7 +57,7 @@ namespace Chara
 		public void UpdateData()
 		{
 			ItemManager.ItemData item_data = ItemManager.GetItemData(_item_id);
-			int num = (int)UserItemHolder.GetInstance().GetItemNum(_item_id.ToString());
+			int num = UserItemHolder.GetInstance().GetItemNum(_item_id.ToString());
 			_text_name.SetText(item_data._item_name + "×" + num);
 		}
 	}

@@ -204,7 +204,7 @@ public class ConfirmCharaPresent : ConfirmBase
 
 		// Icons are created once and reused on later opens; only their content is reset.
 		if(_item_icon == null){
-			GameObject t_obj = Instantiate((GameObject)Resources.Load("Prefabs/Common/Icon")) as GameObject;
+			GameObject t_obj = Instantiate((GameObject)Resources.Load("Prefabs/Common/Icon"));
 			t_obj.transform.parent = _obj_item_icon.transform;
 			t_obj.transform.localPosition = Vector3.zero;
 			_item_icon = t_obj.GetComponent<ObjectIcon>();
@@ -299,7 +299,7 @@ public class ConfirmCharaPresent : ConfirmBase
 			int t_next_exp = StdChara.GetNextRarityExp(t_exp);
 
 			if(_rank_up_icon == null){
-				GameObject t_obj = Instantiate((GameObject)Resources.Load("Prefabs/Common/Icon")) as GameObject;
+				GameObject t_obj = Instantiate((GameObject)Resources.Load("Prefabs/Common/Icon"));
 				t_obj.transform.parent = _obj_rank_up_icon.transform;
 				t_obj.transform.localPosition = Vector3.zero;
 				_rank_up_icon = t_obj.GetComponent<ObjectIcon>();
@@ -321,7 +321,7 @@ public class ConfirmCharaPresent : ConfirmBase
 			int t_after_lv = StdChara.GetLvExp(t_exp, a_chara_data._max_lv);
 
 			if(_exp_up_icon == null){
-				GameObject t_obj = Instantiate((GameObject)Resources.Load("Prefabs/Common/Icon")) as GameObject;
+				GameObject t_obj = Instantiate((GameObject)Resources.Load("Prefabs/Common/Icon"));
 				t_obj.transform.parent = _obj_exp_up_icon.transform;
 				t_obj.transform.localPosition = Vector3.zero;
 				_exp_up_icon = t_obj.GetComponent<ObjectIcon>();
@@ -365,7 +365,7 @@ public class ConfirmCharaPresent : ConfirmBase
 			int t_after_favor = Mathf.Min(t_app_data._max_favor, t_favor);
 
 			if(_favor_up_icon == null){
-				GameObject t_obj = Instantiate((GameObject)Resources.Load("Prefabs/Common/Icon")) as GameObject;
+				GameObject t_obj = Instantiate((GameObject)Resources.Load("Prefabs/Common/Icon"));
 				t_obj.transform.parent = _obj_favor_up_icon.transform;
 				t_obj.transform.localPosition = Vector3.zero;
 				_favor_up_icon = t_obj.GetComponent<ObjectIcon>();
@@ -400,7 +400,7 @@ public class ConfirmCharaPresent : ConfirmBase
 		}
 		else if(_type == TYPE.TYPE_CHANGE){
 			if(_type_change_icon == null){
-				GameObject t_obj = Instantiate((GameObject)Resources.Load("Prefabs/Common/Icon")) as GameObject;
+				GameObject t_obj = Instantiate((GameObject)Resources.Load("Prefabs/Common/Icon"));
 				t_obj.transform.parent = _obj_type_change_icon.transform;
 				t_obj.transform.localPosition = Vector3.zero;
 				_type_change_icon = t_obj.GetComponent<ObjectIcon>();
