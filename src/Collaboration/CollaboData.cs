@@ -233,7 +233,7 @@ namespace Collaboration
         {
             if (_obj_data._type == ((int)ObjectManager.OBJ_TYPE.CHARA))
             {
-                return SpriteManager.SetSprite_CharaIcon((int)_obj_data._id, _obj_data._chara_pose, _obj_data._chara_costume);
+                return SpriteManager.SetSprite_CharaIcon(_obj_data._id, _obj_data._chara_pose, _obj_data._chara_costume);
             }
             // Non-character rewards take their icon by type and id through the resource path.
             return SpriteManager.SetSprite(Resource.GetPath((Resource.Type)_obj_data._type, Resource.Kind.Icon, _obj_data._id));
