@@ -69,7 +69,7 @@ namespace DebugCom
 				_debugPageAry[i].SetAction((DebugInputBase btn)=>{
 					for(int a = 0; a < _debugPageAry.Length; a++)
 					{
-						if(btn==(DebugInputBase)_debugPageAry[a])
+						if(btn==_debugPageAry[a])
 						{
 							_now_page_index = a;
 							_debugPageAry[a].SetPageActive(true);
