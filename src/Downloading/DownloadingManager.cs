@@ -284,10 +284,10 @@ namespace Downloading
 			float _n = UnityEngine.Random.Range(0.0f, 1000.0f);
 			float hit_j_multi = 1.0f;
 			if(hit_num>0){
-				hit_j_multi = 1.0f + ((float)hit_num/100.0f);
+				hit_j_multi = 1.0f + (hit_num/100.0f);
 			}
-			float _g_jack = (float)jackpot * hit_j_multi;
-			float _g_g_jack = (float)g_jackpot * hit_j_multi;
+			float _g_jack = jackpot * hit_j_multi;
+			float _g_g_jack = g_jackpot * hit_j_multi;
 			if(_n <= (float)_g_jack){
 				if(_n <= (float)_g_g_jack){
 					return 2;
@@ -308,10 +308,10 @@ namespace Downloading
 			float _n = UnityEngine.Random.Range(0.0f, 1000.0f);
 			float hit_j_multi = 1.0f;
 			if(hit_num>0){
-				hit_j_multi = 1.0f + ((float)hit_num/100.0f);
+				hit_j_multi = 1.0f + (hit_num/100.0f);
 			}
-			float _g_jack = (float)jackpot * hit_j_multi;
-			float _g_g_jack = (float)g_jackpot * hit_j_multi;
+			float _g_jack = jackpot * hit_j_multi;
+			float _g_g_jack = g_jackpot * hit_j_multi;
 			if(_n <= (float)_g_jack){
 				if(_n <= (float)_g_g_jack){
 					// ゴールド
