@@ -207,7 +207,7 @@ public class ExpeditionManager : CommonManager
 		scrollCotrol.SetNum(0);
 		scrollCotrol.SetUseBaseObject(true);
 		scrollCotrol.SetReverseOffset(1);
-		scrollCotrol.CreateBaseObject((GameObject)character_node, 8,
+		scrollCotrol.CreateBaseObject(character_node, 8,
 			(_self, temp) =>
 			{
 				// 生成callback
@@ -910,7 +910,7 @@ Common.Log2("update_chara_id:" + update_chara_id);
 		// set.
 		for (int i = 0; i < EXPEDITION_STAFF_MAX; i++)
 		{
-			GameObject node = GameObject.Instantiate(_expedition_member_node) as GameObject;
+			GameObject node = GameObject.Instantiate(_expedition_member_node);
 			// Lays the 11 slots out in rows of 3; e.g. i=4 gives column 1, row 1, which is
 			// (START_POS_X + 1.19, START_POS_Y - 0.945).
 			node.transform.parent = _expedition_member_list_obj.transform;
