@@ -187,7 +187,7 @@ namespace Gacha
 						this._multi_count = 0;
 						// Rounds up so a final partial batch still counts, e.g. 25 left in batches
 						// of 10 allows 3 multi-draws.
-						this._multi_limit_count = Mathf.CeilToInt((float)num / (float)num3);
+						this._multi_limit_count = Mathf.CeilToInt(num / (float)num3);
 						this._multi_price = singlePrice * num3;
 					}
 				}

@@ -79,7 +79,7 @@ namespace Gacha
         /// </summary>
         public void UpdateData(int a_index, bool a_init = false)
         {
-            this.gameObject.transform.localPosition = new Vector3(-this._interval * (float)a_index, 0.0f, 0.0f);
+            this.gameObject.transform.localPosition = new Vector3(-this._interval * a_index, 0.0f, 0.0f);
             if(this._parent.now_set_id == this._set_id)
             {
                 if (a_init == false)
