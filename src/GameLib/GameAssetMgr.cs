@@ -1762,7 +1762,7 @@ namespace GameLib {
         private T LoadSSPAsset<T>(string asset_name, string fileName) where T : class {
             AssetBundle asset_b = _asset_bank.GetAsset(asset_name);
             if (asset_b == null) {
-                return (T)null;
+                return null;
             }
             
             //直接ファイルを指定するパターンssp用

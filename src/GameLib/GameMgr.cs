@@ -866,7 +866,7 @@ namespace GameLib
 		 */
 		public GameObject CreateSysObj(GameObject org_obj)
 		{
-			GameObject ret_obj = (GameObject)GameObject.Instantiate(org_obj);
+			GameObject ret_obj = GameObject.Instantiate(org_obj);
 			AddChildGameObj(ret_obj);
 			return ret_obj;
 		}
@@ -1862,7 +1862,7 @@ namespace GameLib
 			}
 			// イベント情報のステートを作成する時に、キャラデータを参照してるファイルがあるのでSetCharaMasterData後で.
 			EventMasterDataHolder eventMasterDataHolder = Singleton<EventMasterDataHolder>.GetInstance();
-			eventMasterDataHolder.SetData((Dictionary<string, object>)meta_data, _loadMasterExeTime);
+			eventMasterDataHolder.SetData(meta_data, _loadMasterExeTime);
 
 			if(checkSleepTime(sleepUntilTime)) {
 				sleepUntilTime = System.DateTime.Now;
@@ -1875,7 +1875,7 @@ namespace GameLib
 			if( error_id != 0 ) {
 				return;
 			}
-			EventCharaDataMgr.GetInstance().SetEventCharaData( (Dictionary<string, object>)meta_data );
+			EventCharaDataMgr.GetInstance().SetEventCharaData( meta_data );
 			if(checkSleepTime(sleepUntilTime)) {
 				sleepUntilTime = System.DateTime.Now;
 				System.Threading.Thread.Sleep(0);
@@ -3256,7 +3256,7 @@ namespace GameLib
 				_object_data2_ary[a_type].Add( a_id, null );
 			}
 			
-			_object_data2_ary[ a_type ][ a_id ] = new ObjectData( a_type, a_id, (object) src );
+			_object_data2_ary[ a_type ][ a_id ] = new ObjectData( a_type, a_id, src );
 		}
 		/// <summary>
 		/// オブジェクト2データ取得.
@@ -3367,7 +3367,7 @@ namespace GameLib
 						break;
 					// ポイント.
 					case ObjectManager.OBJECT_TYPE_RENTAL_POINT:
-						boc = new ObjectData(a_type, 13, (object)a_num);
+						boc = new ObjectData(a_type, 13, a_num);
 						boc._extra = a_extra;
 						boc._probability = a_probability;
 						boc._id = 0;
@@ -3395,7 +3395,7 @@ namespace GameLib
 				int wh_id    	   		= int.Parse( tmp_wh_1[1] );	// ID.
 				int wh_num				= int.Parse( tmp_wh_1[2] );	// 数.
 				int wh_extra_data	    = tmp_wh_1.Count >= 4 ? int.Parse( tmp_wh_1[3] ) : -1;	// 追加情報.
-				long wh_probability		= tmp_wh_1.Count >= 5 ? long.Parse(tmp_wh_1[4]) : (long)10000;	// 当選確率(万分率)
+				long wh_probability		= tmp_wh_1.Count >= 5 ? long.Parse(tmp_wh_1[4]) : 10000;	// 当選確率(万分率)
 				tmp.Add(GetObjectData2(wh_type, wh_id, wh_num, wh_extra_data, wh_probability, a_clone_flg || tmp_wh.Count > 1));
 			}
 			
@@ -4476,7 +4476,7 @@ namespace GameLib
 		/// </summary>
 		/// <param name="a_src">シーンごとの経過番号が記されたDictionary</param>
 		public void SetTutorialSceneData(System.Collections.IDictionary a_src) {
-			if( (object) a_src == null ) {
+			if( a_src == null ) {
 				return;
 			}
 			
@@ -4551,7 +4551,7 @@ namespace GameLib
 			foreach( string key in tmp_src.Keys )
 			{
 				Dictionary<string,object> tmp_list = tmp_src[key] as Dictionary<string,object>;
-				SpecialUserData data = new SpecialUserData( (object) tmp_list );
+				SpecialUserData data = new SpecialUserData( tmp_list );
 				
 				int id = data._chara_id;
 				
@@ -4592,7 +4592,7 @@ namespace GameLib
 			foreach( string key in tmp_src.Keys )
 			{
 				Dictionary<string,object> tmp_list = tmp_src[key] as Dictionary<string,object>;
-				ManageBuildReleaseData data = new ManageBuildReleaseData( (object) tmp_list );
+				ManageBuildReleaseData data = new ManageBuildReleaseData( tmp_list );
 				
 				int id = data._man_id;
 				
@@ -5162,7 +5162,7 @@ namespace GameLib
 				if(_menuCanvasObj != null){
 					return _menuCanvasObj;
 				}
-				_menuCanvasObj = GameObject.Instantiate (Resources.Load<GameObject>("Prefabs/MenuVer5/MenuVer5Canvas")) as GameObject;
+				_menuCanvasObj = GameObject.Instantiate (Resources.Load<GameObject>("Prefabs/MenuVer5/MenuVer5Canvas"));
 				GameObject.DontDestroyOnLoad(_menuCanvasObj);
 				return _menuCanvasObj;
 			}
@@ -5214,7 +5214,7 @@ namespace GameLib
 
 			//re create
 			if(_menu == null){
-				GameObject obj = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/MenuVer5/MenuVer5")) as GameObject;
+				GameObject obj = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/MenuVer5/MenuVer5"));
 				GameObject.DontDestroyOnLoad (obj);
 				_menu = obj.GetComponent<MenuVer5>();
 				_menu.transform.SetParent(MenuCanvasObj.transform,false);

@@ -47,7 +47,7 @@ namespace GameLib
         public void InitMetaData(object meta_obj)
         {
             Dictionary<string, object> dic = meta_obj as Dictionary<string, object>;
-            if ((Dictionary<string, object>)dic == null) return;
+            if (dic == null) return;
 
             if (dic.ContainsKey("man_id")) this._man_id = (int)dic["man_id"];
             if (dic.ContainsKey("owner_lv")) this._owner_lv = (int)dic["owner_lv"];

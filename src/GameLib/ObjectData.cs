@@ -62,12 +62,12 @@ namespace GameLib
             _id = a_id;
             if (_type == ObjectManager.OBJECT_TYPE_CHARA)
             {
-                _chara_data = ((Dictionary<string, object>)data == null) ? GameMgr.GetInstance().GetCharaMasterData(_id) : new CharaMasterData(data);
+                _chara_data = (data == null) ? GameMgr.GetInstance().GetCharaMasterData(_id) : new CharaMasterData(data);
                 _object_name = _chara_data._name;
             }
             else if ( _type == ObjectManager.OBJECT_TYPE_ITEM || _type == ObjectManager.OBJECT_TYPE_G || _type == ObjectManager.OBJECT_TYPE_VC)
             {
-                _item_data = ((Dictionary<string, object>)data == null) ? ItemManager.GetItemData(_id) : new ItemManager.ItemData(data);
+                _item_data = (data == null) ? ItemManager.GetItemData(_id) : new ItemManager.ItemData(data);
                 _object_name = _item_data._item_name;
             }
         }

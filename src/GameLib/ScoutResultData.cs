@@ -112,7 +112,7 @@ namespace GameLib
 
 
 
-			if ((Dictionary<string, object>)dic == null) return;
+			if (dic == null) return;
 
 			if (dic.ContainsKey("scout_id")) this._scout_id = (int)dic["scout_id"];
 

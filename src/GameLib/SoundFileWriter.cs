@@ -39,7 +39,7 @@ namespace GameLib
 			index += sizes[0];
 
 			// Names are separated by a space followed by CRLF.
-			byte[] splitBytes = { (byte)' ', (byte)(13), (byte)(10) };
+			byte[] splitBytes = { (byte)' ', 13, 10 };
 			string del = System.Text.Encoding.UTF8.GetString(splitBytes);
 			string[] divdString = { del };
 			string[] allFileNames = names.Split(divdString, System.StringSplitOptions.RemoveEmptyEntries);
