@@ -54,7 +54,7 @@ namespace GameRecord
             {
                 // The base row is cloned and activated per record. An empty record list leaves the
                 // list empty, with a count of zero.
-                GameObject _node = (GameObject)Object.Instantiate(_base_list_obj);
+                GameObject _node = Object.Instantiate(_base_list_obj);
                 _node.SetActive(true);
                 fnc_setupListNode(_node, src_list[_i]);
                 // The current count is read before AddNum, so each new row takes the next index in

@@ -55,7 +55,7 @@ namespace GameRecord
             {
                 // Each row's index comes from the count before AddNum, so rows are numbered in the
                 // order of the records.
-                GameObject _node = (GameObject)Object.Instantiate(_base_list_obj);
+                GameObject _node = Object.Instantiate(_base_list_obj);
                 _node.SetActive(true);
                 fnc_setupListNode(_node, src_list[_i]);
                 _skillList.SetObjectParam(ref _node, _skillList.GetNum());
