@@ -78,7 +78,7 @@ namespace League
             {
 
                 // テキストオブジェクトを生成
-                var _listText = Instantiate(pre_text) as GameObject;
+                var _listText = Instantiate(pre_text);
                 TextUnit _listTextUnit = _listText.GetComponent<TextUnit>();
 
                 // The ConfirmList layer is set on each new line and again on the parent after the

@@ -110,7 +110,7 @@ namespace League
 				// Score arrives as "mine-theirs", e.g. "3-1" gives myself=3, target=1. Parts after
 				// the second are ignored, and a missing second part leaves "target" absent, not
 				// zero.
-				List<string> SCORE_DATA_1 = Common.SplitText((string)a_league_result_data["score"].ToString(), Def.SIGN_HYPHEN);
+				List<string> SCORE_DATA_1 = Common.SplitText(a_league_result_data["score"].ToString(), Def.SIGN_HYPHEN);
 				_score = new Dictionary<string, int>();
 				int i = 0;
 				foreach(string _DATA_1 in SCORE_DATA_1)
@@ -129,7 +129,7 @@ namespace League
 			}
 
 			//押し出し勝負
-			if (a_league_result_data.ContainsKey("pk_result") && a_league_result_data["pk_result"] != null && (string)a_league_result_data["pk_result"].ToString() != string.Empty)
+			if (a_league_result_data.ContainsKey("pk_result") && a_league_result_data["pk_result"] != null && a_league_result_data["pk_result"].ToString() != string.Empty)
 			{
 				// Each kick is a comma group separated by vertical bars; index 0 is the side (0 =
 				// own side) and index 3 is 1 when the kick was decided. Groups with fewer than
@@ -169,60 +169,60 @@ namespace League
 			//獲得報酬 G
 			if(a_league_result_data.ContainsKey("reward_g"))
 			{
-				_reward_g = (string)a_league_result_data["reward_g"].ToString();
+				_reward_g = a_league_result_data["reward_g"].ToString();
 			}
 			//獲得報酬 応援団
 			if(a_league_result_data.ContainsKey("reward_fan"))
 			{
-				_reward_fan = (string)a_league_result_data["reward_fan"].ToString();
+				_reward_fan = a_league_result_data["reward_fan"].ToString();
 			}
 			//獲得報酬 選手経験値
 			if(a_league_result_data.ContainsKey("reward_exp"))
 			{
-				_reward_exp = (string)a_league_result_data["reward_exp"].ToString();
+				_reward_exp = a_league_result_data["reward_exp"].ToString();
 			}
 			
 			if(a_league_result_data.ContainsKey("reward_join"))
 			{
 				// Unlike reward_g, reward_fan and reward_exp above, these keys tolerate a null
 				// value and fall back to empty.
-				this._reward_join = a_league_result_data["reward_join"] != null ? (string)a_league_result_data["reward_join"].ToString() : string.Empty;
+				this._reward_join = a_league_result_data["reward_join"] != null ? a_league_result_data["reward_join"].ToString() : string.Empty;
 			}
 			if(a_league_result_data.ContainsKey("reward_win"))
 			{
-				this._reward_win = a_league_result_data["reward_win"] != null ? (string)a_league_result_data["reward_win"].ToString() : string.Empty;
+				this._reward_win = a_league_result_data["reward_win"] != null ? a_league_result_data["reward_win"].ToString() : string.Empty;
 			}
 			if(a_league_result_data.ContainsKey("reward_championship"))
 			{
-				this._reward_championship = a_league_result_data["reward_championship"] != null ? (string)a_league_result_data["reward_championship"].ToString() : string.Empty;
+				this._reward_championship = a_league_result_data["reward_championship"] != null ? a_league_result_data["reward_championship"].ToString() : string.Empty;
 			}
 			if(a_league_result_data.ContainsKey("reward_event_join"))
 			{
-				this._reward_event_join = a_league_result_data["reward_event_join"] != null ? (string)a_league_result_data["reward_event_join"].ToString() : string.Empty;
+				this._reward_event_join = a_league_result_data["reward_event_join"] != null ? a_league_result_data["reward_event_join"].ToString() : string.Empty;
 			}
 			if(a_league_result_data.ContainsKey("reward_event_win"))
 			{
-				this._reward_event_win = a_league_result_data["reward_event_win"] != null ? (string)a_league_result_data["reward_event_win"].ToString() : string.Empty;
+				this._reward_event_win = a_league_result_data["reward_event_win"] != null ? a_league_result_data["reward_event_win"].ToString() : string.Empty;
 			}
 			if(a_league_result_data.ContainsKey("reward_event_championship"))
 			{
-				this._reward_event_championship = a_league_result_data["reward_event_championship"] != null ? (string)a_league_result_data["reward_event_championship"].ToString() : string.Empty;
+				this._reward_event_championship = a_league_result_data["reward_event_championship"] != null ? a_league_result_data["reward_event_championship"].ToString() : string.Empty;
 			}
 			if(a_league_result_data.ContainsKey("reward_event_special"))
 			{
-				this._reward_event_special = a_league_result_data["reward_event_special"] != null ? (string)a_league_result_data["reward_event_special"].ToString() : string.Empty;
+				this._reward_event_special = a_league_result_data["reward_event_special"] != null ? a_league_result_data["reward_event_special"].ToString() : string.Empty;
 			}
 			if(a_league_result_data.ContainsKey("reward_event_point"))
 			{
-				this._reward_event_point = a_league_result_data["reward_event_point"] != null ? (string)a_league_result_data["reward_event_point"].ToString() : string.Empty;
+				this._reward_event_point = a_league_result_data["reward_event_point"] != null ? a_league_result_data["reward_event_point"].ToString() : string.Empty;
 			}
 			if(a_league_result_data.ContainsKey("reward_play_mode"))
 			{
-				this._reward_play_mode = a_league_result_data["reward_play_mode"] != null ? (string)a_league_result_data["reward_play_mode"].ToString() : string.Empty;
+				this._reward_play_mode = a_league_result_data["reward_play_mode"] != null ? a_league_result_data["reward_play_mode"].ToString() : string.Empty;
 			}
 			if(a_league_result_data.ContainsKey("reward_vip"))
 			{
-				this._reward_vip = a_league_result_data["reward_vip"] != null ? (string)a_league_result_data["reward_vip"].ToString() : string.Empty;
+				this._reward_vip = a_league_result_data["reward_vip"] != null ? a_league_result_data["reward_vip"].ToString() : string.Empty;
 			}
 			
 			//レンタル点ログ
@@ -253,30 +253,30 @@ namespace League
 				// Per-player lists use the format "id,value|id,value"; e.g. "12,3|15,1" gives
 				// {12:3, 15:1}. An empty string is passed to int.Parse as-is, so it is not treated
 				// as an empty list here.
-				List<string> CHARA_SCORE_DATA_1 = Common.SplitText((string)a_league_result_data["chara_score"].ToString(), Def.SIGN_VERTICAL);
+				List<string> CHARA_SCORE_DATA_1 = Common.SplitText(a_league_result_data["chara_score"].ToString(), Def.SIGN_VERTICAL);
 				foreach(string _DATA_1 in CHARA_SCORE_DATA_1)
 				{
-					List<string> CHARA_SCORE_DATA_2 = Common.SplitText((string)_DATA_1, Def.SIGN_COMMA);
+					List<string> CHARA_SCORE_DATA_2 = Common.SplitText(_DATA_1, Def.SIGN_COMMA);
 					_chara_score.Add(int.Parse(CHARA_SCORE_DATA_2[0]), int.Parse(CHARA_SCORE_DATA_2[1]));
 				}
 			}
 			//選手応援団
 			if(a_league_result_data.ContainsKey("chara_fan"))
 			{
-				List<string> CHARA_FAN_DATA_1 = Common.SplitText((string)a_league_result_data["chara_fan"].ToString(), Def.SIGN_VERTICAL);
+				List<string> CHARA_FAN_DATA_1 = Common.SplitText(a_league_result_data["chara_fan"].ToString(), Def.SIGN_VERTICAL);
 				foreach(string _DATA_1 in CHARA_FAN_DATA_1)
 				{
-					List<string> CHARA_FAN_DATA_2 = Common.SplitText((string)_DATA_1, Def.SIGN_COMMA);
+					List<string> CHARA_FAN_DATA_2 = Common.SplitText(_DATA_1, Def.SIGN_COMMA);
 					_chara_fan.Add(int.Parse(CHARA_FAN_DATA_2[0]), int.Parse(CHARA_FAN_DATA_2[1]));
 				}
 			}
 			//選手経験値
 			if(a_league_result_data.ContainsKey("chara_exp"))
 			{
-				List<string> CHARA_EXP_DATA_1 = Common.SplitText((string)a_league_result_data["chara_exp"].ToString(), Def.SIGN_VERTICAL);
+				List<string> CHARA_EXP_DATA_1 = Common.SplitText(a_league_result_data["chara_exp"].ToString(), Def.SIGN_VERTICAL);
 				foreach(string _DATA_1 in CHARA_EXP_DATA_1)
 				{
-					List<string> CHARA_EXP_DATA_2 = Common.SplitText((string)_DATA_1, Def.SIGN_COMMA);
+					List<string> CHARA_EXP_DATA_2 = Common.SplitText(_DATA_1, Def.SIGN_COMMA);
 					_chara_exp.Add(int.Parse(CHARA_EXP_DATA_2[0]), int.Parse(CHARA_EXP_DATA_2[1]));
 
 					// 先にskill補正前の値が入っているかチェック
@@ -289,30 +289,30 @@ namespace League
 			//選手活躍
 			if(a_league_result_data.ContainsKey("chara_mvp"))
 			{
-				List<string> CHARA_MVP_DATA_1 = Common.SplitText((string)a_league_result_data["chara_mvp"].ToString(), Def.SIGN_VERTICAL);
+				List<string> CHARA_MVP_DATA_1 = Common.SplitText(a_league_result_data["chara_mvp"].ToString(), Def.SIGN_VERTICAL);
 				foreach(string _DATA_1 in CHARA_MVP_DATA_1)
 				{
-					List<string> CHARA_MVP_DATA_2 = Common.SplitText((string)_DATA_1, Def.SIGN_COMMA);
+					List<string> CHARA_MVP_DATA_2 = Common.SplitText(_DATA_1, Def.SIGN_COMMA);
 					_chara_mvp.Add(int.Parse(CHARA_MVP_DATA_2[0]), int.Parse(CHARA_MVP_DATA_2[1]));
 				}
 			}
 			//経験値レベルアップ選手
 			if(a_league_result_data.ContainsKey("chara_level_up"))
 			{
-				List<string> CHARA_LEVEL_UP_DATA_1 = Common.SplitText((string)a_league_result_data["chara_level_up"].ToString(), Def.SIGN_VERTICAL);
+				List<string> CHARA_LEVEL_UP_DATA_1 = Common.SplitText(a_league_result_data["chara_level_up"].ToString(), Def.SIGN_VERTICAL);
 				foreach(string _DATA_1 in CHARA_LEVEL_UP_DATA_1)
 				{
-					List<string> CHARA_LEVEL_UP_DATA_2 = Common.SplitText((string)_DATA_1, Def.SIGN_COMMA);
+					List<string> CHARA_LEVEL_UP_DATA_2 = Common.SplitText(_DATA_1, Def.SIGN_COMMA);
 					_chara_level_up.Add(int.Parse(CHARA_LEVEL_UP_DATA_2[0]), int.Parse(CHARA_LEVEL_UP_DATA_2[1]));
 				}
 			}
 			//「怪我したかどうか」を送ってくる
 			if(a_league_result_data.ContainsKey("chara_injury"))
 			{
-				List<string> CHARA_INJURY_DATA_1 = Common.SplitText((string)a_league_result_data["chara_injury"].ToString(), Def.SIGN_VERTICAL);
+				List<string> CHARA_INJURY_DATA_1 = Common.SplitText(a_league_result_data["chara_injury"].ToString(), Def.SIGN_VERTICAL);
 				foreach(string _DATA_1 in CHARA_INJURY_DATA_1)
 				{
-					List<string> CHARA_INJURY_DATA_2 = Common.SplitText((string)_DATA_1, Def.SIGN_COMMA);
+					List<string> CHARA_INJURY_DATA_2 = Common.SplitText(_DATA_1, Def.SIGN_COMMA);
 					_chara_injury.Add(int.Parse(CHARA_INJURY_DATA_2[0]), int.Parse(CHARA_INJURY_DATA_2[1]));
 				}
 			}
@@ -328,7 +328,7 @@ namespace League
 				if (a_league_result_data["game_play_mode"] != null) {
 					if (a_league_result_data["game_play_mode"].ToString() != string.Empty)
 					{
-						List<string> _SAVE = Common.SplitText ((string)a_league_result_data ["game_play_mode"].ToString (), Def.SIGN_COMMA);
+						List<string> _SAVE = Common.SplitText (a_league_result_data ["game_play_mode"].ToString (), Def.SIGN_COMMA);
 						this._game_play_mode = int.Parse (_SAVE [0]);
 						// The bonus is sent as a percentage, e.g. "2,150" stores mode 2 and bonus
 						// 1.5. The second field is required once the string is non-empty.
@@ -353,7 +353,7 @@ namespace League
 				if (a_league_result_data["game_first_win"] != null) {
 					if (a_league_result_data["game_first_win"].ToString() != string.Empty)
 					{
-						List<string> _SAVE = Common.SplitText ((string)a_league_result_data ["game_first_win"].ToString (), Def.SIGN_COMMA);
+						List<string> _SAVE = Common.SplitText (a_league_result_data ["game_first_win"].ToString (), Def.SIGN_COMMA);
 						this._game_first_win = int.Parse (_SAVE [0]);
 						// Same "flag,percent" form as the play mode; e.g. "1,20" gives a first-win
 						// flag of 1 and a bonus of 0.2. Both null and empty mean not a first win.
