@@ -60,7 +60,7 @@ public class SubWnd2 : SubWnd
 
       // The target is capped at the experience required for the character's max level, so the
       // animation never runs past it.
-      int max_exp = _grow_data[(int)_chara_info_node.GetMaxLv()]._exp;
+      int max_exp = _grow_data[_chara_info_node.GetMaxLv()]._exp;
       if(_end_exp > max_exp) _end_exp = max_exp;
       // At the last level in the table there is no next threshold, so the span ends at _end_exp
       // instead.
@@ -121,7 +121,7 @@ public class SubWnd2 : SubWnd
       _now_lv += add_lv;
       // The level is clamped to the character's own max level, which can be lower than the highest
       // level in the grow table.
-      if(_now_lv > _chara_info_node.GetMaxLv()) _now_lv = (int)_chara_info_node.GetMaxLv();
+      if(_now_lv > _chara_info_node.GetMaxLv()) _now_lv = _chara_info_node.GetMaxLv();
       _lv_start_exp = _grow_data[_now_lv]._exp;
       if(_grow_data.ContainsKey(_now_lv+1)) {
         _next_lv_exp = _grow_data[_now_lv+1]._exp;
@@ -486,7 +486,7 @@ public class SubWnd2 : SubWnd
 
     //setting------------------------------
     UserGrowDataM user_graw_data = game_mgr.GetUserGrowDataM_fromExp(before_exp);
-    UserGrowDataM next_user_graw_data = game_mgr.GetUserGrowDataM((int)user_graw_data._lv + 1);
+    UserGrowDataM next_user_graw_data = game_mgr.GetUserGrowDataM(user_graw_data._lv + 1);
     if(next_user_graw_data == null) {	//MAX
       bar_exp_text.text = string.Format("MAX");
       bar_exp_img.fillAmount = 1.0f;
@@ -497,7 +497,7 @@ public class SubWnd2 : SubWnd
       bar_exp_text.text = string.Format("{0}/{1}", tmp_exp1, tmp_exp2);
       // The fill is the progress within the current level. For example, before 150, level start
       // 100, next 300 gives 50/200, a fill of 0.25.
-      bar_exp_img.fillAmount = (float)tmp_exp1 / (float)tmp_exp2;
+      bar_exp_img.fillAmount = tmp_exp1 / (float)tmp_exp2;
     }
 
     //lv表示
@@ -539,8 +539,8 @@ public class SubWnd2 : SubWnd
     UserGrowDataM before_user_graw_data = game_mgr.GetUserGrowDataM_fromExp(before_exp);
     UserGrowDataM after_user_graw_data = game_mgr.GetUserGrowDataM_fromExp(after_exp);
     Common.SetFindUITextVal(_root.gameObject, "Canvas_exp_gage/banner_bg/text_exp/_dytext_lv", "<i>" + before_user_graw_data._lv.ToString() + "</i>");
-    int lv_up_num = (int)(after_user_graw_data._lv - before_user_graw_data._lv);
-    int lv = (int)before_user_graw_data._lv;
+    int lv_up_num = after_user_graw_data._lv - before_user_graw_data._lv;
+    int lv = before_user_graw_data._lv;
     long tmp_now_exp = before_exp;
     // Runs one iteration per level crossed, plus one for the final partial level.
     for(int i = 0 ; i < lv_up_num+1 ; i++) {
@@ -607,13 +607,13 @@ public class SubWnd2 : SubWnd
     AudioManager.PlaySe("se_0080", null, true, null);
     for(long i = 0 ; i < len_exp ; i += speed) {
       long tmp_exp = i + start_exp;
-      bar_img.fillAmount = (float)tmp_exp / (float)max_exp;
+      bar_img.fillAmount = tmp_exp / (float)max_exp;
       exp_text.text = string.Format("{0}/{1}", tmp_exp, max_exp);
       yield return null;
     }
     // The loop's last value can fall short of end_exp, so the exact end value is set afterwards.
     exp_text.text = string.Format("{0}/{1}", end_exp, max_exp);
-    bar_img.fillAmount = (float)end_exp / (float)max_exp;
+    bar_img.fillAmount = end_exp / (float)max_exp;
     AudioManager.StopSe("se_0080");
     yield return null;
   }

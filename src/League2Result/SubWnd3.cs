@@ -335,7 +335,7 @@ namespace League2Result
 					Vector3 localPosition = gameObject2.transform.localPosition;
 					// Moves the "by" mark left by 0.24 units per digit so it stays next to the
 					// count; for example, a count of 150 has 3 digits and gives x = -0.72.
-					localPosition.Set ((float)text2.Length * -0.24f, localPosition.y, localPosition.z);
+					localPosition.Set (text2.Length * -0.24f, localPosition.y, localPosition.z);
 					gameObject2.transform.localPosition = localPosition;
 					gameObject2.SetActive (true);
 				}
@@ -427,7 +427,7 @@ namespace League2Result
 				// Places the rarity sprite after the name, moving right from the position saved at
 				// Startup by 0.493 units per character; for example, a 4-character name shifts it
 				// by 1.972. The saved base position keeps repeated openings from adding up.
-				findGameObj_formPath.transform.localPosition = new Vector3 (this._chara_rarity_obj_base_pos.x + (float)charaMaster._name.Length * 0.493f, findGameObj_formPath.transform.localPosition.y, findGameObj_formPath.transform.localPosition.z);
+				findGameObj_formPath.transform.localPosition = new Vector3 (this._chara_rarity_obj_base_pos.x + charaMaster._name.Length * 0.493f, findGameObj_formPath.transform.localPosition.y, findGameObj_formPath.transform.localPosition.z);
 				findGameObj_formPath.SetActive (true);
 				rewardChara.SetActive (true);
 				rewardItem.SetActive (false);
