@@ -73,7 +73,7 @@ namespace League2Select
                 CharaMasterData chara_data_m = game_mgr.GetCharaMasterData(data_m.GetCharaId());
                 CharaDataEx chara_data = game_mgr.GetCharaData_fromCharaId(data_m.GetCharaId());
 
-                GameObject new_obj = (GameObject)Instantiate(src_node);
+                GameObject new_obj = Instantiate(src_node);
                 tmp_SetupSpCharaListNode(new_obj, data_m, chara_data_m, chara_data);
 
                 new_obj.SetActive(true);

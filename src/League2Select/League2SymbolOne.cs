@@ -69,7 +69,7 @@ namespace League2Select
 
             for( int i = 0; i < m_list.Count; i++ ){
                 League2DivisionDataM    m   = m_list[ i ];
-                GameObject              sn  = (GameObject)GameObject.Instantiate( _src_list_node );
+                GameObject              sn  = GameObject.Instantiate( _src_list_node );
                 sn.SetActive( true );
 
                 // The current count is used as the index, so rows are placed in list order.
@@ -116,7 +116,7 @@ namespace League2Select
 
 
             // Each row is 0.895 apart, so for example play_idx 3 scrolls to 2.685.
-            float               posY    = ( float )( ( float )( play_idx ) * 0.895 );
+            float               posY    = ( float )( play_idx * 0.895 );
             _division_sclist.SetPosY( posY, false, true );
 
 

@@ -237,7 +237,7 @@ namespace League2Select
 			for ( int i = 0; i < exhibition_list.Count; i++)
 			{
 				Exhibition2DataM exhibition_data = exhibition_list[i];
-				GameObject exhibition_symbol_one = UnityEngine.Object.Instantiate(src_exhibition_symbol_one) as GameObject;
+				GameObject exhibition_symbol_one = UnityEngine.Object.Instantiate(src_exhibition_symbol_one);
 
 				exhibition_symbol_one.SetActive(true);
 				Exhibition2SymbolOne exhibition_symbol_comp = exhibition_symbol_one.AddComponent<Exhibition2SymbolOne>();

@@ -176,7 +176,7 @@ namespace League2Select
 			_target_sclist.SetNum( 0 );
 			GameObject src_exhibition_obj = _root.GetSrcExhibitionOne();
 			for( int num=0; num<_target_user_data_list.Count; num++ ) {
-				GameObject clone_exhibition_obj = GameObject.Instantiate( src_exhibition_obj ) as GameObject;
+				GameObject clone_exhibition_obj = GameObject.Instantiate( src_exhibition_obj );
 				clone_exhibition_obj.SetActive( true );
 
 				// 位置合わせ

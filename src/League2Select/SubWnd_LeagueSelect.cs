@@ -126,7 +126,7 @@ namespace League2Select
                     continue;
                 }
 
-                GameObject node = GameObject.Instantiate(src_league_symbol_one) as GameObject;
+                GameObject node = GameObject.Instantiate(src_league_symbol_one);
                 node.SetActive(true);
 
                 League2SymbolOne ls_one = node.AddComponent<League2SymbolOne>();

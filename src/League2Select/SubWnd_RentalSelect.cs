@@ -206,7 +206,7 @@ namespace League2Select
 
             for (int i = 0; i < this._rental_chara_data_list.Count; ++i)
             {
-                GameObject rental_node = GameObject.Instantiate(src_rental_one) as GameObject;
+                GameObject rental_node = GameObject.Instantiate(src_rental_one);
                 rental_node.SetActive(true);
 
                 // Each row is positioned at the current count before AddNum increments it, so the

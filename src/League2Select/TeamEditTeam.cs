@@ -100,15 +100,15 @@ namespace League2Select
 			//======================================================================
 			GameObject icon_item = Common.GetFindGameObj_formPath (_items, "icon_item");
 			// ポジションオブジェクト取得
-			GameObject position_root = Common.GetFindGameObj_formPath(this.gameObject, "Base/position_root") as GameObject;         // 編成
+			GameObject position_root = Common.GetFindGameObj_formPath(this.gameObject, "Base/position_root");         // 編成
 			// ベンチユニットオブジェクト取得
-			GameObject bench_member = Common.GetFindGameObj_formPath(this.gameObject, "Base/bench_member") as GameObject; // 控え
+			GameObject bench_member = Common.GetFindGameObj_formPath(this.gameObject, "Base/bench_member"); // 控え
 			// ベンチポジションオブジェクト取得   // 控えユニット
 			GameObject bench_root = null;
 			if (bench_member != null) {
 				// The bench root is created on demand when the prefab lacks it, so bench chips
 				// always have a parent.
-				bench_root = Common.GetFindGameObj_formPath(bench_member, "position_root") as GameObject;
+				bench_root = Common.GetFindGameObj_formPath(bench_member, "position_root");
 				// 配置するものが見つからない場合は作る
 				if (bench_root == null) {
 					bench_root = new GameObject("position_root");
