@@ -398,7 +398,7 @@ namespace LeagueGame2
 
             // The rate is applied before the combo multiplier and truncated toward zero, e.g. 15
             // at rate 1.5 gives 22.
-            int new_val = (int)((float)val * _action_point_rate);
+            int new_val = (int)(val * _action_point_rate);
 
             // The popup receives the raw combo count, so a count of 0 hides the multiplier mark
             // even though the total below uses 1.

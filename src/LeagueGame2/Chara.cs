@@ -1144,7 +1144,7 @@ namespace LeagueGame2
         /// </summary>
         public float GetStaminaRate()
         {
-            return (float)GetStamina() / (float)GetStaminaMax();
+            return GetStamina() / (float)GetStaminaMax();
         }
 
         public bool IsStaminaPinch()

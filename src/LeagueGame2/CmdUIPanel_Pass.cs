@@ -208,7 +208,7 @@ namespace LeagueGame2
 
             foreach (var chara in chara_ary)
             {
-                var tmp_obj = GameObject.Instantiate(face_obj) as GameObject;
+                var tmp_obj = GameObject.Instantiate(face_obj);
                 tmp_obj.SetActive(true);
 
 
@@ -238,7 +238,7 @@ namespace LeagueGame2
                 const int GET_IDX_ERROR = -1;
                 // Matches by reference, not by equality, so only the exact Chara instances in the
                 // pass list are marked.
-                var bef_idx = pass_chara_list.FindIndex(t_tmp_chara => (object)t_tmp_chara == (object)chara);
+                var bef_idx = pass_chara_list.FindIndex(t_tmp_chara => t_tmp_chara == chara);
                 if (bef_idx != GET_IDX_ERROR)
                 {
                     is_pass = true;

@@ -122,7 +122,7 @@ namespace LeagueGame2
                 if ((skill.IsSkill_Shoot() || skill.IsSkill_DirectShoot()) && !_target_chara.IsShootRange(false, 1.0f))
                     continue;
                 
-                var create_obj = GameObject.Instantiate(root_skill_icon_obj) as GameObject;
+                var create_obj = GameObject.Instantiate(root_skill_icon_obj);
                 create_obj.name = "SkillButton_" + count;
                 var create_node = Common.Add_OR_GetComponent<SkillNode>(create_obj);
                 create_node.Startup(_league, _cmd_mgr, _target_chara, skill);

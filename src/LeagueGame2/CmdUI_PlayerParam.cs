@@ -99,10 +99,10 @@ namespace LeagueGame2{
 		{
 			if( _status != null ){		
 				// Slots 0 to 3 map to shoot, dribble, pass and tec; values are cut to int.
-				tmp_SetStatusVal( 0 , (int)_chara.GetShoot() );
-				tmp_SetStatusVal( 1 , (int)_chara.GetDribble() );
-				tmp_SetStatusVal( 2 , (int)_chara.GetPass() );
-				tmp_SetStatusVal( 3 , (int)_chara.GetTec() );
+				tmp_SetStatusVal( 0 , _chara.GetShoot() );
+				tmp_SetStatusVal( 1 , _chara.GetDribble() );
+				tmp_SetStatusVal( 2 , _chara.GetPass() );
+				tmp_SetStatusVal( 3 , _chara.GetTec() );
 			}
 
 			if( _unit != null ){

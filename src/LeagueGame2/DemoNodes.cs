@@ -552,7 +552,7 @@ namespace LeagueGame2
 			Common.DeleteChildAll(_map_base_obj);
 			for(int i=0;i<chara_list.Count;i++){
 				Chara c=chara_list[i];
-				GameObject create_obj=UnityEngine.Object.Instantiate(_gauge_org_obj) as GameObject;
+				GameObject create_obj=UnityEngine.Object.Instantiate(_gauge_org_obj);
 				CharaGauge2 cg=Common.Add_OR_GetComponent<CharaGauge2>(create_obj);
 				cg.Startup(c);
 				_map_node_list.Add(cg);

@@ -41,7 +41,7 @@ namespace LeagueGame2
 		public void AddCmd_UseStamina( Chara target_chara, string cmd_name, int id, int use_stamina, params object[] param_ary  )
 		{
 			//ノード複製
-			GameObject obj = GameObject.Instantiate( _command_node_org ) as GameObject;
+			GameObject obj = GameObject.Instantiate( _command_node_org );
 			obj.transform.SetParent( _item_root_obj.transform );
 		
 			//テキスト調整

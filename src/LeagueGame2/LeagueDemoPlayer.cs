@@ -112,7 +112,7 @@ public class LeagueDemoPlayer
 		GameObject a_obj = null;
 
 		a_obj = Common.GetFindGameObj(debug_obj, "text");
-		_debug_text_unit = (TextUnit)a_obj.GetComponent<TextUnit>();
+		_debug_text_unit = a_obj.GetComponent<TextUnit>();
 	}
 
 	public void SetDebugStr(string debug_str)

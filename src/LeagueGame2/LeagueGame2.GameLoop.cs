@@ -1497,11 +1497,11 @@ namespace LeagueGame2
 			// attacking rightward or 0.2 attacking leftward.
 			if (chara.GetGoalDir_X(1.0f) >= 0.0f)
 			{
-				result = ball_pos.x / (float)(350 * 3);
+				result = ball_pos.x / (350 * 3);
 			}
 			else
 			{
-				result = 1.0f - (ball_pos.x / (float)(350 * 3));
+				result = 1.0f - (ball_pos.x / (350 * 3));
 			}
 
 			return result;

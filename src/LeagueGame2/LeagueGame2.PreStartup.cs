@@ -647,13 +647,13 @@ public partial class LeagueGame2 : CommonManager
 		if( _exe_start_league_res.ContainsKey("stamina_rate_1p") )
 		{
 			// The server sends stamina rates as integer percentages. For example, 80 becomes 0.8f.
-			_stamina_rate_1p	 =  (float)int.Parse(_exe_start_league_res["stamina_rate_1p"].ToString()) * 0.01f;
+			_stamina_rate_1p	 =  int.Parse(_exe_start_league_res["stamina_rate_1p"].ToString()) * 0.01f;
 
 		}
 
 		if( _exe_start_league_res.ContainsKey("stamina_rate_2p") )
 		{
-			_stamina_rate_2p = (float)int.Parse(_exe_start_league_res["stamina_rate_2p"].ToString() )* 0.01f;
+			_stamina_rate_2p = int.Parse(_exe_start_league_res["stamina_rate_2p"].ToString() )* 0.01f;
 		}
 
 		if( _exe_start_league_res.ContainsKey("league_union_data") )

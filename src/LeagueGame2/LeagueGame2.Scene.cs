@@ -333,7 +333,7 @@ namespace LeagueGame2
 				string play_data_str = _league_game_data._play_data_str;
 				if( !String.IsNullOrEmpty( play_data_str ) )
 				{
-					IDictionary meta_obj = Common.JsonData2DictionaryEx( LitJson.JsonMapper.ToObject( play_data_str ) ) as IDictionary;
+					IDictionary meta_obj = Common.JsonData2DictionaryEx( LitJson.JsonMapper.ToObject( play_data_str ) );
 					Load_SaveData( meta_obj as IDictionary<string, object> );
 				}
 			}

@@ -127,7 +127,7 @@ public partial class LeagueGame2 : CommonManager {
 		List<SkillDataActive> skill_list = chara.GetActiveTypeSkillList();
 		int num = 0;
 		foreach(SkillDataActive skill in skill_list ){
-			GameObject obj = (GameObject)Instantiate( skill_base_obj );
+			GameObject obj = Instantiate( skill_base_obj );
 			obj.transform.SetParent( workarea.transform );
 			// Rows stack upward by 0.43 units each from the template, e.g. the third skill (num =
 			// 2) sits 0.86 above it.
@@ -587,7 +587,7 @@ public partial class LeagueGame2 : CommonManager {
 		while ( asset_mgr.IsEndLoadAsset( pk_key ) == false ){
 			yield return null;
 		}
-		GameObject obj_pk = (GameObject)Instantiate( Resources.Load("League/DialogPK2")) as GameObject;
+		GameObject obj_pk = (GameObject)Instantiate( Resources.Load("League/DialogPK2"));
 		obj_pk.transform.localPosition = Vector3.zero;
 		_pk_manager = obj_pk.GetComponent <PKManager>();
 		_pk_manager.Init(this,true);
@@ -827,7 +827,7 @@ public partial class LeagueGame2 : CommonManager {
 	/// <summary>
 	/// Normalised against 14 turns, e.g. turn 7 gives 0.5.
 	/// </summary>
-	public float GetTurnCntNormalize(){ return ((float)_turn_cnt)/ 14.0f; }
+	public float GetTurnCntNormalize(){ return _turn_cnt/ 14.0f; }
 
 	public void UpdateActionComboResetCheck(Chara ball_chara = null){
 		_action_point_obj.UpdateActionComboResetCheck(ball_chara);

@@ -70,7 +70,7 @@ namespace LeagueGame2
 				}
 			}
 
-			_rect_obj.transform.localScale = new Vector3( (float)text_len * _font_size.x, (float)line_len * _font_size.y, 1.0f );
+			_rect_obj.transform.localScale = new Vector3( text_len * _font_size.x, line_len * _font_size.y, 1.0f );
 		}
 
 		// スクロール処理で使用

@@ -51,7 +51,7 @@ namespace LeagueGame2
 			for(int idx = 0; idx < BALL_MAX; idx++)
 			{
 				// 複製する
-				GameObject new_game_obj = (GameObject)Instantiate(skill_ball_obj);
+				GameObject new_game_obj = Instantiate(skill_ball_obj);
 				
 				// 子の要素取得
 				GameObject gage_game_obj		= Common.GetFindGameObj_formPath(new_game_obj, "gage");

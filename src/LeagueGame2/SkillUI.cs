@@ -147,7 +147,7 @@ namespace LeagueGame2
 					break;
 				}
 				
-				GameObject new_game_obj = (GameObject)Instantiate(skill_ball_on_effect_obj);
+				GameObject new_game_obj = Instantiate(skill_ball_on_effect_obj);
 				new_game_obj.transform.SetParent(ball_list_work_obj.transform);
 				
 				// X座標だけスライド
