@@ -605,7 +605,7 @@ public class LoginBonusManager : CommonManager {
 				return;
 			}
 
-			Sprite sprite = Sprite.Create(diaTex, new Rect(0,0,(float)diaTex.width, (float)diaTex.height),new Vector2(0.5f,0.5f));
+			Sprite sprite = Sprite.Create(diaTex, new Rect(0,0,diaTex.width, diaTex.height),new Vector2(0.5f,0.5f));
 
 			_textLoginBonus.GetComponent<SpriteRenderer>().sprite = sprite;
 		}
