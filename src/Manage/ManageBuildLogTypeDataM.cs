@@ -59,7 +59,7 @@ namespace Manage{
 		
 		public void SetData_fromMetaObj(IDictionary<string,System.Object> meta_obj)
 		{
-			Common.SetMemberValue_fromMetaObj((object)this, meta_obj, new string[]{});
+			Common.SetMemberValue_fromMetaObj(this, meta_obj, new string[]{});
 		}
 
 

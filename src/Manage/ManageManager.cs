@@ -1083,7 +1083,7 @@ namespace Manage
 
 			for( int i = 0; i < src_list.Count; i++ ) {
 				if( 0 < src_list[i]._chara_id ) {
-					GameObject obj = GameObject.Instantiate( _manage_act_log_node_org ) as GameObject;
+					GameObject obj = GameObject.Instantiate( _manage_act_log_node_org );
 					
 					// Keeps the node on the data item so that it can be found from the log data
 					// later.
@@ -1414,7 +1414,7 @@ namespace Manage
 			float	param_clb_max	= 0.03f;		// クラブハウスパラメータLv最大値
 			float[]	lv_rate_list	= { param_lv_max, param_sta_max, param_clb_max };
 		
-			float lv_rate 			= (float)a_param / (float)lv_max;		// Lv比率
+			float lv_rate 			= a_param / (float)lv_max;		// Lv比率
 			float chara_boost_rate	= lv_rate * lv_rate_list[a_type];	// キャラ強化比率
 			
 			float param_rate 		= _mg_manage_base_data_list[a_type]._base_val * chara_boost_rate;
