@@ -79,9 +79,9 @@ namespace MedalExchange{
 
 			// コンテンツ表示
 			// 交換用のアイテム残りと消費されたあとの数(この時点のアイテム数 - 消費アイテム数)
-			int before_item_num = (int)Singleton<UserItemHolder>.GetInstance().GetItemNum( medal_exchange_data_m._use_item_id.ToString() );
+			int before_item_num = Singleton<UserItemHolder>.GetInstance().GetItemNum( medal_exchange_data_m._use_item_id.ToString() );
 			int after_item_num = before_item_num - medal_exchange_item_data_m._use_item_num;
-			string contents_number = exchange_item_data._item_name + "(残:" + Common.GetValueCommaStr((long)before_item_num) + "→<color=#FEEF00FF>" + Common.GetValueCommaStr((long)after_item_num) + "</color>)"; 
+			string contents_number = exchange_item_data._item_name + "(残:" + Common.GetValueCommaStr(before_item_num) + "→<color=#FEEF00FF>" + Common.GetValueCommaStr(after_item_num) + "</color>)"; 
 			_text_item_num.SetText( contents_number, 0, false );
 
 			//交換用のアイテムが足りなかったら非活性に

@@ -48,7 +48,7 @@ namespace MedalExchange {
                 if( object_data._type == ObjectManager.OBJECT_TYPE_CHARA )    // キャラ
                 {
                     Dictionary<string, int> format = StdChara.CharaFormat( (int)object_data._id );
-                    _item_obj_data = new GameLib.ObjectData( object_data._type , (int)format["chara_id"], null );
+                    _item_obj_data = new GameLib.ObjectData( object_data._type , format["chara_id"], null );
                     _item_obj_data._chara_costume = format["costume"];
                     _item_obj_data._chara_pose = format["pose"];
                     _item_obj_data._extra = object_data._extra;
