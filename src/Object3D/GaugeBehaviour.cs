@@ -60,7 +60,7 @@ namespace Object3D {
     private void setGage () {
 
       // A zero _maxVal makes this ratio infinite or NaN.
-      float per = (float)_val / (float)_maxVal;
+      float per = _val / (float)_maxVal;
 
       Vector3 pos = _3dPlane.transform.localPosition;
       // This keeps the right edge of the plane fixed at half the full width. With _gageW 2 and per
@@ -85,7 +85,7 @@ namespace Object3D {
       render.material = new Material(Shader.Find("Custom/ZWriteOnly"));
       
       // メッシュフィルタの追加
-      MeshFilter filter = _3dPlane.AddComponent<MeshFilter>() as MeshFilter;
+      MeshFilter filter = _3dPlane.AddComponent<MeshFilter>();
       filter.mesh = new Mesh();
       
       Mesh mesh = filter.sharedMesh;
