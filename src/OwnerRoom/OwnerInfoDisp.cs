@@ -120,7 +120,7 @@ namespace OwnerRoom
         /// </summary>
         public static IEnumerator CreateCoroutine()
         {
-            GameObject obj = (GameObject)Instantiate(Resources.Load<GameObject>("Prefabs/OwnerRoom/owner_info_window"));
+            GameObject obj = Instantiate(Resources.Load<GameObject>("Prefabs/OwnerRoom/owner_info_window"));
             OwnerInfoDisp ownerInfoDisp = obj.GetComponent<OwnerInfoDisp>();
             ownerInfoDisp.Setup();
             obj.SetActive(true);

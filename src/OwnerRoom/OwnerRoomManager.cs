@@ -283,7 +283,7 @@ namespace OwnerRoom
                 data.Add("banner_default", "banner/320x160/9999.png");
                 data.Add("end_time", null);
                 data.Add("banner_unlock_lv", 0);
-                _bannerEventDataList.Add((IDictionary) data);
+                _bannerEventDataList.Add(data);
 
                 var urlBanner = Common.GetDataServerURL(data["banner_default"].ToString(), "cmn/");
                 Singleton<DataLoaderMgr>.GetInstance().requestLoad(1, urlBanner, data, onEndLoadImg);
