@@ -462,7 +462,7 @@ namespace OwnerRoomVer5 {
         }
 
         private IEnumerator NotificationCoroutine() {
-            GameObject animObj = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/OwnerRoom/Notification/NotificationExpedition")) as GameObject;
+            GameObject animObj = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/OwnerRoom/Notification/NotificationExpedition"));
             Animator anim = animObj.GetComponent<Animator>();
             animObj.SetActive(true);
             AudioManager.PlaySe("se_0112");
