@@ -686,9 +686,9 @@ namespace Ranking {
 		/** スクロールのバーの割合を自身で計算 */
 		private void CalcScrollRate(bool up_scroll_flg) {
 			if(up_scroll_flg) {
-				_scroll_rate = (float)((float)_load_record_num - (float)((_load_record_margin - 1) / 2)) / (float)_load_record_num;
+				_scroll_rate = (float)(_load_record_num - (float)((_load_record_margin - 1) / 2)) / _load_record_num;
 			}else {
-				_scroll_rate = (float)((float)((_load_record_margin - 1) / 2)) / (float)_load_record_num;
+				_scroll_rate = (float)((float)((_load_record_margin - 1) / 2)) / _load_record_num;
 			}
 		}
 
@@ -865,7 +865,7 @@ namespace Ranking {
 			this.CalcScrollRate(up_scroll_flg);
 
 			//指定行へ
-			_scroll_rate = 1.0f * (1f/(_load_record_num)) * ((float)(select_record - 1 + (_load_record_margin - 2)) - 0.5f);
+			_scroll_rate = 1.0f * (1f/(_load_record_num)) * (select_record - 1 + (_load_record_margin - 2) - 0.5f);
 
 			//この時点でuiの操作を止める
 			_is_scroll = false;

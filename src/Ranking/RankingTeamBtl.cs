@@ -654,7 +654,7 @@ namespace Ranking
             if(isSuccess) {
                 IDictionary data = cbParam as IDictionary;
                 Texture res = loadingData as Texture;
-                data["img"] = (Object)res;
+                data["img"] = res;
             }
         }
         
@@ -980,7 +980,7 @@ namespace Ranking
             if(isSuccess) {
                 IDictionary data = cbParam as IDictionary;
                 Texture res = loadingData as Texture;
-                data["img"] = (Object)res;
+                data["img"] = res;
                 
                 // This reads the logo dictionary, not cbParam, so it works only when the load was
                 // requested with _team_btl_logo_data as its parameter.
