@@ -130,7 +130,7 @@ namespace RankingVote
             GameMgr.GetInstance().GetFooterManager().GetNowFooter().EnableBtnBack();
 			
             Dictionary<string, object> ret_data = null;
-            ret_data = (Dictionary<string, object>)_http_loader.GetResponceData("get_top_chara_ranking");
+            ret_data = _http_loader.GetResponceData("get_top_chara_ranking");
             if (ret_data != null)
             {
                 // Every chara icon is queued under ASSET_KEY first. The loop below then waits for
@@ -298,7 +298,7 @@ namespace RankingVote
             }
 
             Dictionary<string, object> ret_data = null;
-            ret_data = (Dictionary<string, object>)_http_loader.GetResponceData("get_top_chara_ranking");
+            ret_data = _http_loader.GetResponceData("get_top_chara_ranking");
             if (ret_data != null)
             {
                 foreach (object val in ((Dictionary<string, object>)ret_data["announce_chara_data"]).Values)

@@ -772,7 +772,7 @@ namespace RankingVote
 			// Integer division runs before the cast, so the float and ceiling change nothing: 0 to
 			// 18 entries give 1 page, 19 to 36 give 2, 37 give 3. An empty list still counts as
 			// one page.
-			_page_max = Mathf.CeilToInt( (float)( ( _chara_list_cnt - 1 )/ PAGE_NUM ) ) + 1;
+			_page_max = Mathf.CeilToInt( ( _chara_list_cnt - 1 )/ PAGE_NUM ) + 1;
 
 			// Only an index above the count is pulled back; an index equal to _page_max passes
 			// unchanged, so SetPage can select a page that has no list.
@@ -792,7 +792,7 @@ namespace RankingVote
 			// This is integer division as well, so the float and floor change nothing: 9 pages
 			// give 2. Any offset above that is set to one below it, not to it, so asking for
 			// offset 3 with 9 pages leaves offset 1.
-			int max = Mathf.FloorToInt( (float)( _page_max / PAGE_OFFSET_NUM ) );
+			int max = Mathf.FloorToInt( _page_max / PAGE_OFFSET_NUM );
 			if( max < _page_offset )
 			{
 				_page_offset = max - 1;
@@ -805,7 +805,7 @@ namespace RankingVote
 		public void SetPageOffset_fromPage()
 		{
 			// ページのオフセットを設定
-			var offset = Mathf.FloorToInt( (float)( _page_index / PAGE_OFFSET_NUM ) );
+			var offset = Mathf.FloorToInt( _page_index / PAGE_OFFSET_NUM );
 			SetPageOffset( offset );
 		}
 
