@@ -81,7 +81,7 @@ namespace Scout
 
 		void Update () {
 			if ( this._call_func != null && this._animation_flg ) {
-				float rate = (float)this._ssp._ssspr.FrameNoNow / (float)this._ssp._ssspr.FrameNoEnd;
+				float rate = this._ssp._ssspr.FrameNoNow / (float)this._ssp._ssspr.FrameNoEnd;
 				bool ret_value = this._call_func.CallFunction ( rate );
 				if ( ret_value )
 				{

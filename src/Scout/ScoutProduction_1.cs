@@ -505,7 +505,7 @@ namespace Scout {
             string resource_path = "prefabs/scout/scout_button";
             var prefab  = Resources.Load( resource_path) as GameObject;
 
-            _touch_button = Instantiate( prefab) as GameObject;
+            _touch_button = Instantiate( prefab);
 
             _buttonNext.gameObject.SetActive( false);
             _buttonRupin.gameObject.SetActive( false);
