@@ -47,7 +47,7 @@ namespace ScoutResult
                 var copy_base = _rarityIconVr;
                 foreach(var key in rarity2path.Keys)
                 {
-                    GameObject new_obj = Instantiate(copy_base) as GameObject;
+                    GameObject new_obj = Instantiate(copy_base);
                     // Copying parent, position and scale makes each clone sit exactly where the Vr
                     // badge sits.
                     new_obj.transform.parent = copy_base.transform.parent;
