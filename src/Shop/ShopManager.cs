@@ -1153,7 +1153,7 @@ namespace Shop
             {
                 //タップジョイイベント送信する
                 AdvertiseTapjoy.GetInstance().TrackPurchase(_buyStoreItem.StoreId, _buyStoreItem.SalePrice);
-                Advertise.PartyTrackPaymentObserve((string)_buyStoreItem.SaleName, 1, (double)_buyStoreItem.SalePrice, 0);
+                Advertise.PartyTrackPaymentObserve(_buyStoreItem.SaleName, 1, _buyStoreItem.SalePrice, 0);
 
                 Common.Log2("ShopManager PaymentCallback  Successed:", 1);
 
@@ -1330,7 +1330,7 @@ namespace Shop
             long have_gold_num = UserData.GetGold(false);
             // Multiplied as long, so large gold totals do not overflow int. The VHeart dialog
             // multiplies in int.
-            long set_price = (long)_buyStoreItem.SalePrice * (long)set_buy_num;
+            long set_price = _buyStoreItem.SalePrice * (long)set_buy_num;
             long lave_gold_num = have_gold_num - set_price;
 
 
