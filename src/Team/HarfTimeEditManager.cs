@@ -739,7 +739,7 @@ namespace Team
                     // 編成画面側処理
                     //------------------------------
                     //スタメン
-                    GameObject starting_member_obj = _starting_member[0] as GameObject;
+                    GameObject starting_member_obj = _starting_member[0];
                     TeamStartingMember starting_member = starting_member_obj.GetComponent<TeamStartingMember>();
                     //ベンチ
                     HarfTimeBenchMember bench_chara_icon = _bench_chara_icon.GetComponent<HarfTimeBenchMember>();
@@ -780,7 +780,7 @@ namespace Team
             {
                 Dictionary<string, object> player_ary = (Dictionary<string, object>)maching_data["player_ary"];
 
-                GameObject go = _starting_member[0] as GameObject;
+                GameObject go = _starting_member[0];
                 go.SetActive(true);
 
                 for (int idx = 0; idx < _league_deck_data.Count; idx++)
@@ -898,7 +898,7 @@ namespace Team
             {
                 Dictionary<string, object> player_ary = (Dictionary<string, object>)maching_data["player_ary"];
 
-                GameObject go = _starting_member[0] as GameObject;
+                GameObject go = _starting_member[0];
                 TeamStartingMember sm = go.GetComponent<TeamStartingMember>();
 
                 foreach (string key in player_ary.Keys)
@@ -1041,7 +1041,7 @@ namespace Team
 
             SetLeagueCharaStamina();
 
-            GameObject go = _starting_member[0] as GameObject;
+            GameObject go = _starting_member[0];
             go.SetActive(true);
             TeamStartingMember sm = go.GetComponent<TeamStartingMember>();
 
@@ -1299,7 +1299,7 @@ namespace Team
         // デッキ編成位置のカーソルを移動させる
         public void SetSelectDeckCursor(int num, bool is_bench)
         {
-            GameObject go = _starting_member[0] as GameObject;
+            GameObject go = _starting_member[0];
             TeamStartingMember sm = go.GetComponent<TeamStartingMember>();
 
             HarfTimeBenchMember bcm = _bench_chara_icon.GetComponent<HarfTimeBenchMember>();
@@ -1513,7 +1513,7 @@ namespace Team
 
             StdChara.CharaDataEx drag_chara_data = new StdChara.CharaDataEx();
             StdChara.CharaDataEx click_chara_data = new StdChara.CharaDataEx();
-            GameObject go = _starting_member[0] as GameObject;
+            GameObject go = _starting_member[0];
             TeamStartingMember sm = go.GetComponent<TeamStartingMember>();
             HarfTimeBenchMember bcm = _bench_chara_icon.GetComponent<HarfTimeBenchMember>();
             List<StdChara.CharaDataEx> overCharaList = bcm.GetCharaDataList();
@@ -1649,7 +1649,7 @@ namespace Team
             int index = GetAffiliationPositionIndex((now_swap_bench_flg ? drag_chara_data : click_chara_data).GetGlobalManId());
             SetAffiliationPositionIndex((now_swap_bench_flg ? click_chara_data : drag_chara_data).GetGlobalManId(), index);
 
-            GameObject go = _starting_member[0] as GameObject;
+            GameObject go = _starting_member[0];
             TeamStartingMember sm = go.GetComponent<TeamStartingMember>();
             HarfTimeBenchMember bcm = _bench_chara_icon.GetComponent<HarfTimeBenchMember>();
             HarfTimeBenchDetail bcdm = _bench_chara_info.GetComponent<HarfTimeBenchDetail>();
@@ -1708,7 +1708,7 @@ namespace Team
         public void ChangeDeck(StdChara.CharaDataEx chara_data, int bench_deck_num)
         {
             int update_num = GetSelectDeckNum();
-            GameObject go = _starting_member[0] as GameObject;
+            GameObject go = _starting_member[0];
             TeamStartingMember sm = go.GetComponent<TeamStartingMember>();
             sm.SetMemberDetailHarfTime(chara_data, update_num);
 
@@ -1724,7 +1724,7 @@ namespace Team
 
         public void ChangeDeckAutoOne(int change_deck_num, StdChara.CharaDataEx chara_data, int bench_deck_num)
         {
-            GameObject go = _starting_member[0] as GameObject;
+            GameObject go = _starting_member[0];
             TeamStartingMember sm = go.GetComponent<TeamStartingMember>();
             sm.SetMemberDetailHarfTime(chara_data, change_deck_num);
             HarfTimeBenchMember bcm = _bench_chara_icon.GetComponent<HarfTimeBenchMember>();
@@ -1824,7 +1824,7 @@ namespace Team
                     if (cond_time < 0) { return -1; }
 
                     //キャラID取得
-                    return ((int)StdChara.CharaId2SortId(a._chara_id) - (int)StdChara.CharaId2SortId(b._chara_id));
+                    return (StdChara.CharaId2SortId(a._chara_id) - StdChara.CharaId2SortId(b._chara_id));
                 });
             }
             return a_chara_data;
@@ -1855,7 +1855,7 @@ namespace Team
 
             //メンバー
             List<StdChara.CharaDataEx> recoverLeagueDeckData = new List<StdChara.CharaDataEx>(_copyData._copyLeagueDeckData);
-            GameObject go = _starting_member[0] as GameObject;
+            GameObject go = _starting_member[0];
             TeamStartingMember sm = go.GetComponent<TeamStartingMember>();
             for (int idx = 0; idx < recoverLeagueDeckData.Count; idx++)
             {
@@ -1913,7 +1913,7 @@ namespace Team
             StdChara.CharaDataEx charaData;
 
             // メンバー
-            GameObject go = _starting_member[0] as GameObject;
+            GameObject go = _starting_member[0];
             TeamStartingMember sm = go.GetComponent<TeamStartingMember>();
             for (int idx = 0; idx < deck_data.Count; idx++)
             {
@@ -1963,7 +1963,7 @@ namespace Team
 
         public void UpdateRecoveryEffect()
         {
-            GameObject go = _recoverEffectObj as GameObject;
+            GameObject go = _recoverEffectObj;
             Animator anim = go.GetComponent<Animator>();
 
             // The effect stays visible until the first animator layer passes normalizedTime 3,

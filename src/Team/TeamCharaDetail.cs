@@ -58,7 +58,7 @@ namespace Team
 				int	affiliationPosIndex = -1;
 				if (commonMgr.GetType() == typeof(TeamSelectManager))
 				{
-					affiliationPosIndex = (int)affiliation_position;
+					affiliationPosIndex = affiliation_position;
 				}
 				else if (commonMgr.GetType() == typeof(HarfTimeEditManager))
 				{
@@ -119,7 +119,7 @@ namespace Team
 				{
 					// The lambda reads the _charaData field rather than the parameter, so a later
 					// SetCharaDetail call changes which character this button opens.
-					_btnDetail.SetActionFunction((ButtonAction.DelegateFunc)(() => {
+					_btnDetail.SetActionFunction(() => {
 						if (isharftime)
 						{
 							(HarfTimeEditManager.Instance as HarfTimeEditManager).ShowCharaDetailWindow(_charaData);
@@ -128,7 +128,7 @@ namespace Team
 						{
 							(TeamSelectManager.Instance as TeamSelectManager).ShowCharaDetailWindow(_charaData);
 						}
-					}));
+					});
 				}
 
 				// In half time the bonus points appear whenever the manager's event is enabled.

@@ -95,19 +95,19 @@ namespace Team
 					_btn_change._invalid_flg = false;
 					if (_btn_change != null)
 					{
-						_btn_change.SetActionFunction((ButtonAction.DelegateFunc)(() =>
+						_btn_change.SetActionFunction(() =>
 						{
 							(TeamSelectManager.Instance as TeamSelectManager).ChangeDeckChara(_chara_data);
 							AudioManager.PlaySe("se_0009");
-						}));
+						});
 					}
 
 					_btnDetail.SetVisible(true);
 					if (_btnDetail != null)
 					{
-						_btnDetail.SetActionFunction((ButtonAction.DelegateFunc)(() => {
+						_btnDetail.SetActionFunction(() => {
 							(TeamSelectManager.Instance as TeamSelectManager).ShowCharaDetailWindow(_chara_data);
-						}));
+						});
 					}
 				}
 				else
@@ -214,10 +214,10 @@ namespace Team
 			// 「外す」処理を付け替え
 			if (btnAction != null)
 			{
-				btnAction.SetActionFunction((ButtonAction.DelegateFunc)(() =>
+				btnAction.SetActionFunction(() =>
 				{
 					onRemoveOtherMember();
-				}));
+				});
 
 				_presetParam.gameObject.SetActive(false);
 			}
