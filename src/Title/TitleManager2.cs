@@ -716,7 +716,7 @@ namespace Title
 
 			// プレハブから読み込んだタイトル画面オブジェクトがあれば
 			if( this._load_title_display_obj_base != null ){
-				target_display_obj = ( GameObject.Instantiate( this._load_title_display_obj_base ) ) as GameObject;
+				target_display_obj = GameObject.Instantiate( this._load_title_display_obj_base );
 			}else{
 				target_display_obj = this._title_display_obj;
 			}
