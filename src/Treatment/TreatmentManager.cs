@@ -600,7 +600,7 @@ namespace Treatment
                 inif_scroll_ctrl_list.SetNum(0);
                 foreach (StdTreatment.InjuryLogData log_data in log_data_list)
                 {
-                    GameObject log_obj = (GameObject)GameObject.Instantiate(src_obj);
+                    GameObject log_obj = GameObject.Instantiate(src_obj);
                     TreatmentLogUnit treat_log_unit = log_obj.GetComponent<TreatmentLogUnit>();
 
                     StdChara.CharaDataEx treatmen_chara_data
@@ -642,7 +642,7 @@ namespace Treatment
                 inif_scroll_ctrl_list.SetNum(0);
                 for (int i = 0; i < src_list.Count; i++)
                 {
-                    GameObject injury_node = (GameObject)UnityEngine.Object.Instantiate(bg);
+                    GameObject injury_node = UnityEngine.Object.Instantiate(bg);
                     StdTreatment.InjuryData injury_data = src_list[i];
                     // The created node is stored on the data entry so its countdown can update
                     // that row later.
