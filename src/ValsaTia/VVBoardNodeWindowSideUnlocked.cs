@@ -147,7 +147,7 @@ namespace ValsaTia
 
 			// Maps hold progress 0..1 to 1.._need; with _need 100 and val 0.5, charge is 1 + 49 =
 			// 50.
-			int charge = 1 + (int)(val * (float)(_need - 1));
+			int charge = 1 + (int)(val * (_need - 1));
 
 			// 必要ポイント超えてないかをチェック(プレイヤー所持ポイントは_have)
 			if (charge > _left)

@@ -1331,7 +1331,7 @@ namespace ValsaTia {
             if(charaData == null) {
                 return 0;
             }
-            return (int)charaData.favor;
+            return charaData.favor;
         }
 
         /// <summary>
