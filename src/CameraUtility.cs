@@ -18,11 +18,11 @@ public class CameraUtility : MonoBehaviour
 
 	public void Calc()
 	{
-		float width_volume = (float)Common.WINDOW_STANDARD_WIDTH;
-		float height_volume = (float)Common.WINDOW_STANDARD_HEIGHT;
+		float width_volume = Common.WINDOW_STANDARD_WIDTH;
+		float height_volume = Common.WINDOW_STANDARD_HEIGHT;
 
 		//スマーフォン上のアスペクト比 / ゲームのアスペクト比 = 画面のリサイズ比
-		float ratio = ((float)Screen.width / (float)Screen.height) / (width_volume / height_volume);
+		float ratio = (Screen.width / (float)Screen.height) / (width_volume / height_volume);
 
 		Rect mask_rect = new Rect(0, 0, 1, 1);
 		// Below 1 the screen is narrower than the design: width fits and bars go above and below.
@@ -30,14 +30,14 @@ public class CameraUtility : MonoBehaviour
 		{
 			mask_rect.y = (1 - ratio) / 2;
 			mask_rect.height = ratio;
-			resolutionScale = ((float)Screen.width) / width_volume;
+			resolutionScale = Screen.width / width_volume;
 		}
 		else
 		{
 			ratio = 1 / ratio;
 			mask_rect.x = (1 - ratio) / 2;
 			mask_rect.width = ratio;
-			resolutionScale = ((float)Screen.height) / height_volume;
+			resolutionScale = Screen.height / height_volume;
 		}
 
 		Camera cam = this.GetComponent<Camera>();

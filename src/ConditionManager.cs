@@ -148,7 +148,7 @@ public class ConditionManager : CommonManager {
 			}
 			_select_man_id = -1;
 
-			((_button_sort as UnityEngine.Component).transform.parent as UnityEngine.Component).gameObject.SetActive(true);
+			_button_sort.transform.parent.gameObject.SetActive(true);
 			_list_camera.ResetSlideParam();
 			// Re-sorts only when the house changed inside the detail and a house filter is active,
 			// since the visible set may change.
@@ -459,7 +459,7 @@ public class ConditionManager : CommonManager {
 
 			var chara_list = GameLib.GameMgr.GetInstance().GetCharaDataArray();
 			foreach (var chara_data in chara_list.Values) {
-				UnityEngine.GameObject icon_obj = UnityEngine.Object.Instantiate(use_icon_obj) as UnityEngine.GameObject;
+				UnityEngine.GameObject icon_obj = UnityEngine.Object.Instantiate(use_icon_obj);
 
 				// Places each new icon at the next slot index given by the running list count.
 				_list.SetObjectParam(ref icon_obj, _list.GetNum());
@@ -544,7 +544,7 @@ public class ConditionManager : CommonManager {
 		}
 		_chara_list[a_man_id]._invalid_flg = true;
 		_select_man_id = a_man_id;
-		((_button_sort as UnityEngine.Component).transform.parent as UnityEngine.Component).gameObject.SetActive(false);
+		_button_sort.transform.parent.gameObject.SetActive(false);
 		_list_camera.ResetSlideParam();
 	}
 

@@ -68,7 +68,7 @@ public class ConfirmAdvReward : ConfirmBase {
         GameObject prefab = Resources.Load( "Prefabs/Present/SetReceived" ) as GameObject;
         // A new row is made from the prefab only when the pool is short. E.g. 3 pooled rows and 5
         // rewards creates 2 more; 5 pooled rows and 2 rewards reuses 2 and hides 3.
-        GameObject add_obj = Instantiate( prefab ) as GameObject;
+        GameObject add_obj = Instantiate( prefab );
         _create_list.Add( add_obj );
       }
       

@@ -54,7 +54,7 @@ public abstract class ConfirmSortButtonBase : ButtonAction
 	{
 		// Example: asc ID 3, desc ID 4, order ASC returns 3; after one press on an ON button it
 		// returns 4.
-		return ( int )_order_state == ( int )ORDER_STATE.ASC ? GetSortAsc() : GetSortDesc();
+		return _order_state == ( int )ORDER_STATE.ASC ? GetSortAsc() : GetSortDesc();
 	}
 
 	/// <summary>
