@@ -38,14 +38,14 @@ public class DebugFirstScout : DebugInputBase {
 		int x = 0;
 
 		//ラベル短形
-		int y = (int)(_y);
+		int y = _y;
 		Rect rect = _gui_scaler.GetRect(x, y + 2, _labelLabelWidth, 30);
 		GUI.Label(rect, _labelText, style);
 		x += _labelLabelWidth;
 
 		int buttonwidth = 120;
 
-		Rect buttonrect = _gui_scaler.GetRect(x+30, (int)(_y), buttonwidth,120);
+		Rect buttonrect = _gui_scaler.GetRect(x+30, _y, buttonwidth,120);
 		if (GUI.Button(buttonrect, "go"))
 		{
 			if (! string.IsNullOrEmpty(_url))

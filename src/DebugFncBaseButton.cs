@@ -41,7 +41,7 @@ public class DebugFncBaseButton : DebugInputBase {
 		int x = _x;
 
 		//ラベル短形
-		int y = (int)(_y);
+		int y = _y;
 		Rect rect = _gui_scaler.GetRect(x, y + 2, _labelLabelWidth, 30);
 		GUI.Label(rect, _labelText, style);
 		x += _labelLabelWidth;

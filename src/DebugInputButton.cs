@@ -55,7 +55,7 @@ public class DebugInputButton : DebugInputBase
 			// With no callback set, a click does nothing.
 			if (_btn_action!=null)
 			{
-				_btn_action((DebugInputBase)this);
+				_btn_action(this);
 			}
 
 		}

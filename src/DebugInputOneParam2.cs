@@ -46,7 +46,7 @@ public class DebugInputOneParam2 : DebugInputBase {
     	
     	int x = _x;
 
-		int y = (int)(_y);
+		int y = _y;
     	
     	//ラベル短形
     	Rect rect = _gui_scaler.GetRect(x, y+2, _labelLabelWidth, 90);

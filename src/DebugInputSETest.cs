@@ -40,10 +40,10 @@ public class DebugInputSETest : DebugInputBase {
     	style.normal.textColor = Color.white;
 
 
-		int x = (int)(_x);
+		int x = _x;
 
 
-		int y = (int)(_y) ;
+		int y = _y ;
     	
     	//ラベル短形
     	Rect rect = _gui_scaler.GetRect(x, y+2, _labelLabelWidth, 90);

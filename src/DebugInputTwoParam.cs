@@ -48,7 +48,7 @@ public class DebugInputTwoParam : DebugInputBase
     	
     	int x = _x;
 
-		int y = (int)(_y);
+		int y = _y;
     	
     	//ラベル短形
 

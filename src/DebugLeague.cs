@@ -207,7 +207,7 @@ public class DebugLeague : DebugInputBase {
 			_league_data_list.Clear();
 			foreach( KeyValuePair<string,object> pair in league_data_i_obj)
 			{
-				Dictionary<string, object> value = (Dictionary<string, object>)(pair.Value as Dictionary<string, object>);	
+				Dictionary<string, object> value = pair.Value as Dictionary<string, object>;	
 				
 				League2DataI data = new League2DataI();
 				data._league_id 	= int.Parse( value["league_id"].ToString() );	

@@ -105,7 +105,7 @@ public class DragonLeague2Data {
 		if(_rank >= 1) {		// ランキングに参加している時だけ位置を割る
 			// There is no guard for _join_num of 0 or -1 while ranked. Float division then yields
 			// Infinity or a negative value, and the clamp below only covers values under 0.
-			float place = (float)(_rank - 1) / (float)_join_num;
+			float place = (_rank - 1) / (float)_join_num;
 			per = 100 - Mathf.FloorToInt(place * 100);
 			per = (per < 0) ? 0 : per;
 		}
