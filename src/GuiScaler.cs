@@ -20,15 +20,15 @@ public class GuiScaler
     private void Calc(int a_width, int a_height, bool a_is_portrait)
     {
         //ここからもらうWIDTHとHEIGHTはセーブされているWIDTHとHEIGHT(Android:1024*576, iPhone:960*640)
-        float width_volume = (a_is_portrait) ? (float)a_height : (float)a_width;
+        float width_volume = (a_is_portrait) ? a_height : a_width;
         // In portrait mode width and height are swapped before the aspect ratio is worked out.
-        float height_volume = (a_is_portrait) ? (float)a_width : (float)a_height;
+        float height_volume = (a_is_portrait) ? a_width : a_height;
 
         //ゲームのユーザー指定アスペクト比(縦横比)  
         float game_aspect_ratio = width_volume / height_volume;
 
         //スマーフォン上のアスペクト比(縦横比)
-        float smart_phone_aspect_ratio = (float)Screen.width / (float)Screen.height;
+        float smart_phone_aspect_ratio = Screen.width / (float)Screen.height;
 
         //ゲームのユーザー指定アスペクト比 / スマーフォン上のアスペクト比 = 画面のリサイズ比
         float ratio = smart_phone_aspect_ratio / game_aspect_ratio;
@@ -47,7 +47,7 @@ public class GuiScaler
             mask_rect.width = 1;
             mask_rect.y = (1 - ratio) / 2;
             mask_rect.height = ratio;
-            _scale = ((float)Screen.width) / width_volume;
+            _scale = Screen.width / width_volume;
         }
         else
         {
@@ -57,7 +57,7 @@ public class GuiScaler
             mask_rect.width = ratio;
             mask_rect.y = 0;
             mask_rect.height = 1; 
-            _scale = ((float)Screen.height) / height_volume; 
+            _scale = Screen.height / height_volume; 
         }
 
 		//_offsetの取得

@@ -3,5 +3,5 @@
 /// </summary>
 public enum ITEM_BONUS_TYPE
 {
-	HOME_UP = (int)ItemManager.ITEM_ID.HOUSE,	// 家(住める家の数)
+	HOME_UP = ItemManager.ITEM_ID.HOUSE,	// 家(住める家の数)
 }

@@ -93,7 +93,7 @@ public class InputTextField : MonoBehaviour {
             Camera cam = cameras[i];
             Vector3 pos = GetScreenColliderPos(Camera.main);
             Vector2 size = GetScreenColliderSize(Camera.main);
-            pos = (Vector3)cam.ScreenToWorldPoint(pos);
+            pos = cam.ScreenToWorldPoint(pos);
             Vector3 srccol_pos = Camera.main.WorldToScreenPoint(_collider.transform.position);
             size = Camera.main.ScreenToWorldPoint(size);
             bool hit = false;
@@ -132,7 +132,7 @@ public class InputTextField : MonoBehaviour {
             Camera cam = cameras[i];
             Vector3 pos = GetScreenColliderPos(Camera.main);
             Vector2 size = GetScreenColliderSize(Camera.main);
-            pos = (Vector3)cam.ScreenToWorldPoint(pos);
+            pos = cam.ScreenToWorldPoint(pos);
             Vector3 srccol_pos = cam.ScreenToWorldPoint(_collider.transform.position);
             size = Camera.main.ScreenToWorldPoint(size);
 

@@ -109,7 +109,7 @@ public class ItemManager {
 				int favorDiffNum	= favorMaxValue - charaDataFavor.favor;
 				// Rounds up so the last item may overshoot the cap, e.g. cap 100, favor 75, effect
 				// 10 gives ceil(25/10) = 3. An _effect of 0 divides to infinity in float.
-				useNum	= Mathf.CeilToInt((float)favorDiffNum / (float)a_item_data._effect );
+				useNum	= Mathf.CeilToInt(favorDiffNum / (float)a_item_data._effect );
 
 			}
 			break;
@@ -133,7 +133,7 @@ public class ItemManager {
 				int				rankUpNeedExp		= rarityData._exp - charaDataRank._rank_exp;
 				// Example: target exp 500, current rank exp 120, effect 100 gives ceil(380/100) =
 				// 4.
-				useNum	= Mathf.CeilToInt((float)rankUpNeedExp / (float)a_item_data._effect );
+				useNum	= Mathf.CeilToInt(rankUpNeedExp / (float)a_item_data._effect );
 
 			}
 			break;
@@ -175,7 +175,7 @@ public class ItemManager {
 			int				expLvMaxNeedExp		= growLvMax._exp - charaDataExp._exp;
 			// Counts exp to the character's own max level; no guard for exp already at or past it,
 			// the clamp below turns a negative result into 0.
-			useNum	= Mathf.CeilToInt((float)expLvMaxNeedExp / (float)a_item_data._effect );
+			useNum	= Mathf.CeilToInt(expLvMaxNeedExp / (float)a_item_data._effect );
 			break;
 
 		case CATEGORY.RARITY_FRAGMENT:

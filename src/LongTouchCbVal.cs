@@ -134,7 +134,7 @@ public class LongTouchCbVal : MonoBehaviour {
 		if( !_isStart ) return;
 		// Normalised progress, e.g. frame 50 of 100 gives 0.5 before easing. With over-charge it
 		// can exceed 1.
-		float val = (((float)_cnt)/((float)_maxFrame));
+		float val = (_cnt/((float)_maxFrame));
 		float result = _easeFunc.func( val, 0.0f, 1.0f );
 		if( !_isOverCharge && result > 1.0f ) {
 			result = 1.0f;
