@@ -359,7 +359,7 @@ public class MenuBanner : MonoBehaviour {
 		foreach(ConvertBannerData convertBannerData in convertBannerDataList)
 		{
 			//インスタンス作成
-			GameObject bannerObj = GameObject.Instantiate(baseObj) as GameObject;
+			GameObject bannerObj = GameObject.Instantiate(baseObj);
 			//非表示にする（あとで差し替える）
 			bannerObj.SetActive(false);
 			

@@ -82,7 +82,7 @@ public class MenuHiddenFooterManager
 				}
 
 				var obj = Resources.Load<GameObject> ("Prefabs/MenuVer5/MenuFooter/HiddenFooterCommon");
-				var headerObj = UnityEngine.GameObject.Instantiate (obj) as GameObject;
+				var headerObj = UnityEngine.GameObject.Instantiate (obj);
 			
 				footer = headerObj.GetComponent<MenuHiddenFooter> ();
 
@@ -105,7 +105,7 @@ public class MenuHiddenFooterManager
 				}
 
 				var obj = Resources.Load<GameObject> ("Prefabs/MenuVer5/MenuFooter/HiddenFooter_chara");
-				var headerObj = UnityEngine.GameObject.Instantiate (obj) as GameObject;
+				var headerObj = UnityEngine.GameObject.Instantiate (obj);
 		
 				footer = headerObj.GetComponent<MenuHiddenFooter_Chara> ();
 			
@@ -128,7 +128,7 @@ public class MenuHiddenFooterManager
 				}
 
 				var obj = Resources.Load<GameObject> ("Prefabs/MenuVer5/MenuFooter/HiddenFooter_halfTImeShop");
-				var headerObj = UnityEngine.GameObject.Instantiate (obj) as GameObject;
+				var headerObj = UnityEngine.GameObject.Instantiate (obj);
 		
 				footer = headerObj.GetComponent<MenuHiddenFooter_HalfTimeShop> ();
 		
@@ -152,7 +152,7 @@ public class MenuHiddenFooterManager
 				}
 				
 				var obj = Resources.Load<GameObject> ("Prefabs/MenuVer5/MenuFooter/HiddenFooter_playersbook");
-				var headerObj = UnityEngine.GameObject.Instantiate (obj) as GameObject;
+				var headerObj = UnityEngine.GameObject.Instantiate (obj);
 		
 				footer = headerObj.GetComponent<MenuHiddenFooter_Playersbook> ();
 		
@@ -175,7 +175,7 @@ public class MenuHiddenFooterManager
 				}
 
 				var obj = Resources.Load<GameObject> ("Prefabs/MenuVer5/MenuFooter/HiddenFooter_scout");
-				var headerObj = UnityEngine.GameObject.Instantiate (obj) as GameObject;
+				var headerObj = UnityEngine.GameObject.Instantiate (obj);
 		
 				footer = headerObj.GetComponent<MenuHiddenFooter_Scout> ();
 		

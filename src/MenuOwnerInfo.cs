@@ -78,7 +78,7 @@ public class MenuOwnerInfo : MonoBehaviour
 			this._textResetTime.text		= timeText;
 			this._textMotivation.text		= motivationNow.ToString() + "/" + motivationMax.ToString();
 
-			float fillAmount				= (float)motivationNow / (float)motivationMax;
+			float fillAmount				= motivationNow / (float)motivationMax;
 			this._imageMotivation.fillAmount	= fillAmount;
 		}
 	}
@@ -126,7 +126,7 @@ public class MenuOwnerInfo : MonoBehaviour
 			// start - level start). E.g. start 100, next 300, exp 150 gives 0.25.
 			long	diffMax				= nextData._exp - data._exp;
 			long	diffNow				= UserData.GetUserExp() - data._exp;
-			float	fillAmount			= (float)diffNow / (float)diffMax;
+			float	fillAmount			= diffNow / (float)diffMax;
 			this._imageExp.fillAmount	= fillAmount;
 		}
 

@@ -81,7 +81,7 @@ public class NumberDisp : MonoBehaviour {
       now_value = Singleton<UserItemHolder>.GetInstance().GetItemNum(((int)ItemManager.ITEM_ID.VENUS_BALL).ToString());
       break;
     case DispType.GOLD:
-      now_value = (long)UserData.GetGold(false);
+      now_value = UserData.GetGold(false);
       break;
     // BALL and any other type fall through here and show 0.
     default:

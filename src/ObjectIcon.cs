@@ -1446,7 +1446,7 @@ public class ObjectIcon : MonoBehaviour
             {
                 // The extra team badge is cloned once from the first position icon, reusing its
                 // parent and local position, and is then only toggled on later calls.
-                _obj_position_extra = Object.Instantiate(_obj_position_icon[0]) as GameObject;
+                _obj_position_extra = Object.Instantiate(_obj_position_icon[0]);
                 _obj_position_extra.transform.parent = _obj_position_icon[0].transform.parent;
                 _obj_position_extra.transform.localPosition = _obj_position_icon[0].transform.localPosition;
                 _obj_position_extra.GetComponent<SpriteRenderer>().sprite = SpriteManager.SetSprite( "Texture/Icon/icondata", "posi_team" );

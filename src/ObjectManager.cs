@@ -241,7 +241,7 @@ public class ObjectManager : MonoBehaviour {
 					// Character ids carry more than the character, so with the flag set two ids
 					// that differ only in the other fields CharaFormat returns count as one
 					// character.
-					if( data._type == (int)OBJECT_TYPE_CHARA )
+					if( data._type == OBJECT_TYPE_CHARA )
 					{
 						// キャラクタ
 						if( a_chara_id_flag )

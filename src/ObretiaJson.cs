@@ -46,7 +46,7 @@ internal class ObretiaJson
 		List<object> key_names_list = new List<object>(key_names_dic.Values);
 
 		int key_count = 0;
-		foreach ( KeyValuePair<string, object> values_kvp in ( IDictionary<string, object> )values_dic ) {
+		foreach ( KeyValuePair<string, object> values_kvp in values_dic ) {
 			IDictionary<string, object> key_value_data = new Dictionary<string, object>();
 			for ( int values_index = 0; values_index < key_names_list.Count; values_index++ ) {
 				string key_name = key_names_list[values_index].ToString();

@@ -25,7 +25,7 @@ public class OnlyOneObjManager
 		}
 
 		DATA data = new DATA();
-		data.original = original_obj as GameObject;
+		data.original = original_obj;
 		data.instance = null;
 		_data_map[key] = data;
 	}
@@ -41,7 +41,7 @@ public class OnlyOneObjManager
 		if( data.instance == null )
 		{
 			// 作成
-			data.instance = Object.Instantiate( data.original ) as GameObject;
+			data.instance = Object.Instantiate( data.original );
 			// The instance survives scene loads and lives until its count falls to zero.
 			Object.DontDestroyOnLoad( data.instance );
 		}
