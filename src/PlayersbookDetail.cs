@@ -586,7 +586,7 @@ public class PlayersbookDetail : ConfirmBase {
 					});
 
 					//ssp再生時にサイズが0or1で動くため一旦非表示にしておく
-					((Component)this._league_chara).gameObject.SetActive(false);
+					this._league_chara.gameObject.SetActive(false);
 				}
 			}
 		}
@@ -605,7 +605,7 @@ public class PlayersbookDetail : ConfirmBase {
 		// built.
 		if (this._load_league_ssp == true)
 		{
-			((Component)this._league_chara).gameObject.SetActive(true);
+			this._league_chara.gameObject.SetActive(true);
 		}
 	}
 

@@ -764,7 +764,7 @@ public class PresetParam : MonoBehaviour {
 			// missing key leaves the value unchanged.
 			if (prop_key == "position" + (select_deck_num+1) && chara_data._proper[prop_key] >= 1)
 			{
-				float add_param = (float)param;
+				float add_param = param;
 				float temp_param = 0.0f;
 
 				// Aptitude 1 adds 5% and any higher level adds 10%, cut to an integer. For

@@ -43,7 +43,7 @@ public class ProgressGauge : MonoBehaviour
 		_now = in_now;
 		
 		// A max of zero would divide to NaN or infinity, so the rate is forced to full.
-		float _rate = (float)_now / (float)_max;
+		float _rate = _now / (float)_max;
 		
 		if(_max==0){
 			_rate = 1.0f;

@@ -116,15 +116,15 @@ public class ProgressNumber : MonoBehaviour {
 		GameObject.Destroy(_numbers[in_keta]);
 
 		if(in_num == 0)_numbers[in_keta]  = GameObject.Instantiate(Resources.Load("Prefabs/Downloading/Num_0")) as GameObject;
-		else if(in_num == 1)_numbers[in_keta] = (GameObject)GameObject.Instantiate(Resources.Load("Prefabs/Downloading/Num_1")) as GameObject;
-		else if(in_num == 2)_numbers[in_keta] = (GameObject)GameObject.Instantiate(Resources.Load("Prefabs/Downloading/Num_2")) as GameObject;
-		else if(in_num == 3)_numbers[in_keta] = (GameObject)GameObject.Instantiate(Resources.Load("Prefabs/Downloading/Num_3")) as GameObject;
-		else if(in_num == 4)_numbers[in_keta] = (GameObject)GameObject.Instantiate(Resources.Load("Prefabs/Downloading/Num_4")) as GameObject;
-		else if(in_num == 5)_numbers[in_keta] = (GameObject)GameObject.Instantiate(Resources.Load("Prefabs/Downloading/Num_5")) as GameObject;
-		else if(in_num == 6)_numbers[in_keta] = (GameObject)GameObject.Instantiate(Resources.Load("Prefabs/Downloading/Num_6")) as GameObject;
-		else if(in_num == 7)_numbers[in_keta] = (GameObject)GameObject.Instantiate(Resources.Load("Prefabs/Downloading/Num_7")) as GameObject;
-		else if(in_num == 8)_numbers[in_keta] = (GameObject)GameObject.Instantiate(Resources.Load("Prefabs/Downloading/Num_8")) as GameObject;
-		else if(in_num == 9)_numbers[in_keta] = (GameObject)GameObject.Instantiate(Resources.Load("Prefabs/Downloading/Num_9")) as GameObject;
+		else if(in_num == 1)_numbers[in_keta] = (GameObject)GameObject.Instantiate(Resources.Load("Prefabs/Downloading/Num_1"));
+		else if(in_num == 2)_numbers[in_keta] = (GameObject)GameObject.Instantiate(Resources.Load("Prefabs/Downloading/Num_2"));
+		else if(in_num == 3)_numbers[in_keta] = (GameObject)GameObject.Instantiate(Resources.Load("Prefabs/Downloading/Num_3"));
+		else if(in_num == 4)_numbers[in_keta] = (GameObject)GameObject.Instantiate(Resources.Load("Prefabs/Downloading/Num_4"));
+		else if(in_num == 5)_numbers[in_keta] = (GameObject)GameObject.Instantiate(Resources.Load("Prefabs/Downloading/Num_5"));
+		else if(in_num == 6)_numbers[in_keta] = (GameObject)GameObject.Instantiate(Resources.Load("Prefabs/Downloading/Num_6"));
+		else if(in_num == 7)_numbers[in_keta] = (GameObject)GameObject.Instantiate(Resources.Load("Prefabs/Downloading/Num_7"));
+		else if(in_num == 8)_numbers[in_keta] = (GameObject)GameObject.Instantiate(Resources.Load("Prefabs/Downloading/Num_8"));
+		else if(in_num == 9)_numbers[in_keta] = (GameObject)GameObject.Instantiate(Resources.Load("Prefabs/Downloading/Num_9"));
 
 		_numbers[in_keta].GetComponent<Renderer> ().sortingOrder = 1;
 	}

@@ -50,7 +50,7 @@ public class RarityEmblem : MonoBehaviour {
 			GameObject org_obj = _obj_rarity[0];
 			foreach(int index in rarity2path.Keys)
 			{
-				GameObject new_obj = GameObject.Instantiate(org_obj) as GameObject;
+				GameObject new_obj = GameObject.Instantiate(org_obj);
 				new_obj.transform.parent = org_obj.transform.parent;
 				new_obj.transform.localPosition = org_obj.transform.localPosition;
 				new_obj.transform.localScale = org_obj.transform.localScale;
