@@ -105,7 +105,7 @@ public class SceneTutorialManager : Singleton<SceneTutorialManager> {
 		if (_sceneList.ContainsKey(sceneName)) {
 			// 自分のチュートリアルの消化数を見る
 			GameMgr gameMgr = GameMgr.GetInstance();
-			int dayoScenaNo = (int)gameMgr.GetTutorialSceneNum(sceneName);
+			int dayoScenaNo = gameMgr.GetTutorialSceneNum(sceneName);
 			Dictionary<string, object> dataSet = _sceneList[sceneName];
 
 			// チュートリアル番が大きければ
@@ -136,7 +136,7 @@ public class SceneTutorialManager : Singleton<SceneTutorialManager> {
 		if (_sceneList.ContainsKey(sceneName)) {
 			// 自分のチュートリアルの消化数を見る
 			GameMgr gameMgr = GameMgr.GetInstance();
-			int dayoScenaNo = (int)gameMgr.GetTutorialSceneNum(sceneName);
+			int dayoScenaNo = gameMgr.GetTutorialSceneNum(sceneName);
 			Dictionary<string, object> dataSet = _sceneList[sceneName];
 
 			// チュートリアル番が大きければ

@@ -225,7 +225,7 @@ public class Scout_1 : MonoBehaviour {
 			for ( int j = 0; j < tex_list.Count; ++j ) {
 				// Builds names like "player_uf_01_00", "player_uf_01_01": two-digit group number
 				// then two-digit texture index.
-				string addr = string.Format( "player_uf_{0:D2}_{1:D2}", (i + 1), (int)j );
+				string addr = string.Format( "player_uf_{0:D2}_{1:D2}", (i + 1), j );
 				_ssp.SetTexture( addr, tex_list[j] );
 			}
 		}
@@ -247,7 +247,7 @@ public class Scout_1 : MonoBehaviour {
 			for ( int j = 0; j < tex_list.Count; ++j ) {
 				// Back slot i also writes "player_uf_{i+1}", so back slot 0 writes the same names
 				// as the front group and the later write wins.
-				string addr = string.Format( "player_uf_{0:D2}_{1:D2}", (i + 1), (int)j );
+				string addr = string.Format( "player_uf_{0:D2}_{1:D2}", (i + 1), j );
 				_ssp.SetTexture( addr, tex_list[j] );
 			}
 		}

@@ -93,7 +93,7 @@ public class Scout_2 : MonoBehaviour {
 			System.Collections.Generic.List<Texture2D> tex_list = save_data.GetUniformTextureList( 0 );
 
 			for ( int i = 0; i < tex_list.Count; ++i ) {
-					string addr = string.Format( "player_uf_{0:D2}_{1:D2}", (0), (int)i );
+					string addr = string.Format( "player_uf_{0:D2}_{1:D2}", (0), i );
 					_ssp_scout3.SetTexture( addr, tex_list[i] );
 			}
 
@@ -109,7 +109,7 @@ public class Scout_2 : MonoBehaviour {
 			for ( int i = 0; i < tex_list_2.Count; ++i ) {
 				// With id 0 this writes slot "player_uf_01_xx"; SetActive later overwrites slot 01
 				// with the drawn character.
-				string addr = string.Format( "player_uf_{0:D2}_{1:D2}", (id + 1), (int)i );
+				string addr = string.Format( "player_uf_{0:D2}_{1:D2}", (id + 1), i );
 				_ssp_scout3.SetTexture( addr, tex_list_2[i] );
 			}
 		}
@@ -130,7 +130,7 @@ public class Scout_2 : MonoBehaviour {
 			System.Collections.Generic.List<Texture2D> tex_list = save_data.GetNowCharaUniformTexutreList();
 			for ( int i = 0; i < tex_list.Count; ++i ) {
 				
-				string addr = string.Format( "player_uf_{0:D2}_{1:D2}", (1), (int)i );
+				string addr = string.Format( "player_uf_{0:D2}_{1:D2}", (1), i );
 				// Although in the scout_4 block, this writes to scout_3; scout_4 receives slot 01
 				// in SetActive.
 				_ssp_scout3.SetTexture( addr, tex_list[i] );
@@ -236,7 +236,7 @@ public class Scout_2 : MonoBehaviour {
 			// UFを変更してガチャ仕様にする
 			System.Collections.Generic.List<Texture2D> tex_list_2 = save_data.GetNowCharaUniformTexutreList();
 			for ( int i = 0; i < tex_list_2.Count; ++i ) {
-				string addr = string.Format( "player_uf_{0:D2}_{1:D2}", (1), (int)i );
+				string addr = string.Format( "player_uf_{0:D2}_{1:D2}", (1), i );
 				_ssp_scout3.SetTexture( addr, tex_list_2[i] );
 				_ssp_scout4.SetTexture( addr, tex_list_2[i] );
 

@@ -894,7 +894,7 @@ public class ScrollControlList : MonoBehaviour
             // visible camera height is subtracted and the result is clamped at zero so short lists
             // do not scroll.
             int cols = Mathf.Min(this.GetCols(), this.GetNum());
-            int rows = Mathf.CeilToInt(((float)this.GetNum() / (float)this.GetCols()));
+            int rows = Mathf.CeilToInt((this.GetNum() / (float)this.GetCols()));
 
             limit.x = this._interval.x * cols;
             limit.y = this._interval.y * rows;

@@ -237,7 +237,7 @@ public class ScrollControlListBar : ButtonAction
 			int tmp_num = _scroll_list.GetNum();
 			float max_scale = Mathf.Abs( _obj_max.transform.localPosition.y - _obj_min.transform.localPosition.y) * 10.0f + 1.0f;
 			
-			float tmp_div = (float)tmp_num / (float)tmp_page;
+			float tmp_div = tmp_num / (float)tmp_page;
 			// Older path that measures items over one page. With 30 items and 10 per page the div
 			// is 3, so the scale is max/3. Fewer items than a page hide the bar.
 			float tmp_scale = ( tmp_div < 1.0f ) ? max_scale : Mathf.Max( 1.0f, max_scale / tmp_div );

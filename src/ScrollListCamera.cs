@@ -388,7 +388,7 @@ public class ScrollListCamera : MonoBehaviour
 		{
 			// Number of rows past the first page. With 30 items, 5 columns and 4 rows that is
 			// ceil((30-20)/5), which is 2.
-			max = Mathf.CeilToInt( (float)(_num - ( _cols * _rows ) ) / (float)_cols);
+			max = Mathf.CeilToInt( (_num - ( _cols * _rows ) ) / (float)_cols);
 		}
 		
 		return max;

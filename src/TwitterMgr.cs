@@ -285,7 +285,7 @@ public class TwitterMgr : Singleton<TwitterMgr>
 
 		// Tweet確認画面
 		GameObject	src_tweet_dlg_obj	= Resources.Load<GameObject>("Prefabs/TwitterConnection/TweetDlg_VH100");
-		GameObject	tweet_dlg_obj		= (GameObject)UnityEngine.Object.Instantiate(src_tweet_dlg_obj);
+		GameObject	tweet_dlg_obj		= UnityEngine.Object.Instantiate(src_tweet_dlg_obj);
 
 		if (parent_obj != null) {
 			tweet_dlg_obj.transform.SetParent(parent_obj.transform, false);

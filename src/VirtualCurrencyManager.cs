@@ -21,7 +21,7 @@ public class VirtualCurrencyManager : MonoBehaviour
 		if (dialog_camera_dipth >=0) {
 			GameObject dialog_camera		= Common.GetFindGameObj_formPath (gameObject, "Dialog Camera");
 			
-			Camera	   dialog_cam_cmp		= dialog_camera.GetComponent<Camera>() as Camera;
+			Camera	   dialog_cam_cmp		= dialog_camera.GetComponent<Camera>();
 			
 			dialog_cam_cmp.depth			= dialog_camera_dipth;
 		}

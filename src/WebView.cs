@@ -59,7 +59,7 @@ public class WebView : MonoBehaviour
 		marginH = (int)( width * 0.08f );
 		// The vertical margin is half the gap between the screen and camera heights plus the set
 		// margin, so 1080 and 960 give 60 + 50 = 110.
-		int marginV = ( height - height_cm ) / 2 + (int)_marginVertical;
+		int marginV = ( height - height_cm ) / 2 + _marginVertical;
 
 
 		Common.Log("WebView sc_width: " + width);
