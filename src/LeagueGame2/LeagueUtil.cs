@@ -52,7 +52,7 @@ namespace LeagueGame2
         protected static int GetCalcCriticalVal( float main_val, float sub_val )
         {
             // どっちも100 だと、クリティカル成功率20%
-            float per = (main_val + sub_val) * 0.2f / 200f;
+            float per = (main_val + sub_val) * 20f / 200f;
             return (int)per;
         }
 

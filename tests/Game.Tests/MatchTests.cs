@@ -240,6 +240,19 @@ public class MatchTests
 		Assert.True(player.GetCmdNode().IsCmdType(CMD_TYPE.DRIBBLE));
 	}
 
+	class Util : LeagueUtil
+	{
+		public static int Critical(float main_val, float sub_val) { return GetCalcCriticalVal(main_val, sub_val); }
+	}
+
+	// The critical chance in percent: 20 when both stats are 100, as its comment says.
+	[Fact]
+	public void Critical_chance_is_a_fifth_of_the_mean_stat()
+	{
+		Assert.Equal(20, Util.Critical(100, 100));
+		Assert.Equal(10, Util.Critical(60, 40));
+	}
+
 	// A side for the shoot-out: ten outfielders (shoot 10, 20, ... 100, technic 0) and a keeper with the given technic.
 	static LeagueGame2.Chara[] PKSide<T>(int man_id_base, int shoot, int keeper_technic) where T : LeagueGame2.Chara, new()
 	{
