@@ -16,9 +16,9 @@ namespace LeagueGame2 {
             if (!flag || flag1 || teamAdvantageVal < 0.5f) {
                 if (flag) {
                     if (teamAdvantageVal > 0.7f * this._individual_val) {
-                        // Here the advantage value itself, at most around 1, is passed as the
-                        // offset, unlike the 700 used in the next tier.
-                        this._base_pos = this.GetCaleBasePos_OffsetX(teamAdvantageVal);
+                        // Here the advantage is taken as a rate of the pitch length, as the first
+                        // move does above 0.7.
+                        this._base_pos = this.GetCaleBasePos_OffsetXRate(teamAdvantageVal);
                     }
                     else if (teamAdvantageVal > 0.6f * this._individual_val) {
                         this._base_pos = this.GetCaleBasePos_OffsetX(700f);

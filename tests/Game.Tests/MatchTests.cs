@@ -253,6 +253,35 @@ public class MatchTests
 		Assert.Equal(10, Util.Critical(60, 40));
 	}
 
+	class Winger : CharaAI_FW_WG
+	{
+		public Vector2 BasePos(LeagueGame2.LeagueGame2 league, LeagueGame2.Chara chara, float individual_val)
+		{
+			_league = league;
+			_chara = chara;
+			_individual_val = individual_val;
+			Update_BasePos();
+			return _base_pos;
+		}
+	}
+
+	// A winger off the ball while a teammate holds it at 520 of 1050 toward goal (advantage 0.495, over 0.7 x his 0.7):
+	// his base point is that rate of the pitch, 520, not his formation spot moved by 0.495.
+	[Fact]
+	public void A_winger_in_the_top_tier_goes_to_the_advantage_rate_of_the_pitch()
+	{
+		LeagueGame2.LeagueGame2 league = NewLeague(1);
+		Player winger = NewChara<Player>(league, 1, 50, 50, 50, 50);
+		winger._formation_data.Set(300, 200, POSITION_TYPE.FW_WG, Vector2.zero, "position1", 0);
+		Player mate = NewChara<Player>(league, 2, 50, 50, 50, 50);
+		mate._pos = new Vector2(520, 300);
+		typeof(LeagueGame2.LeagueGame2).GetField("_is_atk_right", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(league, true);
+		typeof(LeagueGame2.LeagueGame2).GetField("_ball", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(league, new Ball { _parent = mate });
+		Vector2 pos = new Winger().BasePos(league, winger, 0.7f);
+		Assert.Equal(520f, pos.x, 2);
+		Assert.Equal(200f, pos.y);
+	}
+
 	// A side for the shoot-out: ten outfielders (shoot 10, 20, ... 100, technic 0) and a keeper with the given technic.
 	static LeagueGame2.Chara[] PKSide<T>(int man_id_base, int shoot, int keeper_technic) where T : LeagueGame2.Chara, new()
 	{
