@@ -306,7 +306,7 @@ namespace Ranking
                 }
 
                 // Rows are instantiated only the first time; later calls rebind the existing
-                // objects.
+                // objects and create the rows still missing.
                 if (_scroll_obj.Count == 0)
                 { // もし表示物が１つも無かったらプレハブの呼び出しからはじめる
 
@@ -319,10 +319,15 @@ namespace Ranking
                 }
                 else
                 {
-                    // Assumes the already created rows cover _scrol_bottom_id; a larger later
-                    // dataset than the first would index past _scroll_obj.
+                    // Rows past those already created are created, as for the first list.
                     for (int i = 0; i < _scrol_bottom_id; i++)
                     {
+                        if (i >= _scroll_obj.Count)
+                        {
+                            InitList((Dictionary<string, object>)chara_ranking_data_ary[i.ToString()], reward_data_ary);
+                            continue;
+                        }
+
                         _scroll_obj[i].SetActive(true);
                         
                         Dictionary<string, object> row_data = (Dictionary<string, object>)chara_ranking_data_ary[i.ToString()];

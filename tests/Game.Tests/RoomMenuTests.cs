@@ -535,6 +535,38 @@ namespace Game.Tests
             Assert.NotNull(RoomMenuTests.Part("RankingSceneManager/_prev_month_btn/_hide"));
         }
 
+        // The character ranking, opened on the server's lists as the edit given changes them.
+        static void OpenCharaRanking(Action<System.Text.Json.Nodes.JsonObject> edit)
+        {
+            GameServer.Server server = Booted();
+            var get = server.Handlers["web/ranking/get_ranking_data.php"];
+            server.Handlers["web/ranking/get_ranking_data.php"] = req => { var reply = get(req); edit(reply["get_ranking"].AsObject()); return reply; };
+            try
+            {
+                Open("ranking_chara");
+            }
+            finally
+            {
+                server.Handlers["web/ranking/get_ranking_data.php"] = get;
+            }
+        }
+
+        // A list longer than the one the screen opened on (the stand-in ranks its 24 characters, a server may rank more):
+        // the previous month's 40 fill the 30 rows shown at once, the 24 made for this month's and 6 more.
+        [Fact]
+        public void The_character_ranking_fills_a_longer_list_than_the_one_it_opened_on()
+        {
+            OpenCharaRanking(ranking =>
+            {
+                var rows = ranking["get_chara_ranking_prev"]["chara_ranking_data"].AsObject();
+                for (int i = rows.Count; i < 40; i++) rows[i.ToString()] = rows["0"].DeepClone();
+            });
+            int exceptions = Engine.Exceptions;
+            RoomMenuTests.Tap("RankingSceneManager/_prev_month_btn/_button");
+            Assert.Equal(exceptions, Engine.Exceptions);
+            Assert.Equal(30, NewPlayer.Field<ScrollControlList>(SingletonMonoBehaviour<Ranking.RankingMonth>.Instance, "_scroll_list").GetNum());
+        }
+
         const string Vote = "VoteManager/";
 
         static void TapPlus(string dialog, int times)
