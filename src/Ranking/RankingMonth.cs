@@ -392,9 +392,8 @@ namespace Ranking
 			}
 
 
-			// Reward items are collected only when a previous-month ranking exists, but the
-			// rewards are read from the current month.
-			if(chara_ranking_prev != null && chara_ranking_prev.Count != 0) {
+			// Reward items are collected from the current month, when its ranking exists.
+			if(chara_ranking != null && chara_ranking.Count != 0) {
 				Dictionary<string,object> reward_data_ary = (Dictionary<string,object>)chara_ranking["reward_data"];
 
 				if(reward_data_ary != null) {

@@ -567,6 +567,16 @@ namespace Game.Tests
             Assert.Equal(30, NewPlayer.Field<ScrollControlList>(SingletonMonoBehaviour<Ranking.RankingMonth>.Instance, "_scroll_list").GetNum());
         }
 
+        // At a month's start the server may have no ranking of this month, only the previous month's: the screen starts.
+        [Fact]
+        public void The_character_ranking_starts_with_no_ranking_of_this_month()
+        {
+            Booted();
+            int exceptions = Engine.Exceptions;
+            OpenCharaRanking(ranking => ranking["get_chara_ranking"] = new System.Text.Json.Nodes.JsonObject());
+            Assert.Equal(exceptions, Engine.Exceptions);
+        }
+
         const string Vote = "VoteManager/";
 
         static void TapPlus(string dialog, int times)
