@@ -136,8 +136,7 @@ public class DataLoaderMgr : Singleton<DataLoaderMgr>
 
     public bool isNowLoading()
     {
-        // Returns true when nothing is loading, which is the opposite of what the name suggests.
-        if (_nowLoadingList.Count == 0) return true;
+        if (_nowLoadingList.Count != 0) return true;
         return false;
     }
 

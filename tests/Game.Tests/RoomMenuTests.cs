@@ -318,6 +318,19 @@ namespace Game.Tests
             Assert.True(RunUntil(() => Application.loadedLevelName == "ranking", 300));
         }
 
+        // The download queue the banners' images go through (DataLoaderMgr) is loading from a request on, not before.
+        [Fact]
+        public void The_data_loader_is_loading_from_a_request_on_and_not_before()
+        {
+            Engine.Reset();
+            DataLoaderMgr loader = new DataLoaderMgr();
+            loader.setup(new GameObject("loader").AddComponent<MonoBehaviour>());
+            Assert.False(loader.isNowLoading());
+
+            loader.requestLoad((int)DataLoaderMgr.DataType.IMG, StartServer().Url + "/banner.png", null, (ok, type, url, data, param) => { });
+            Assert.True(loader.isNowLoading());
+        }
+
         [Fact]
         public void The_banner_strip_turns_a_page_every_240_frames_and_starts_again_after_the_last()
         {
