@@ -58,6 +58,7 @@ namespace GameLib
 		
 		// DB情報の読み込み.
 		private bool _loaded_db_master = false;
+		private bool _is_load_master_error = false;
 		private bool _isEndLoadMasterData = false;
 		
 		private FormationMasterData _formation_master_data = new FormationMasterData();
@@ -1481,10 +1482,9 @@ namespace GameLib
 				CrashReport.ReportLocalLogicalError( exp.GetType().ToString(), exp.StackTrace );
 				System.Console.Write("LoadMasterData2Sub Thread ocuured an Exception:"+exp.GetType() + Environment.NewLine + exp.StackTrace);
 				Common.Log("LoadMasterData2Sub Thread ocuured an Exception:"+exp.GetType() + Environment.NewLine + exp.StackTrace);
-				while( true ) {
-					System.Threading.Thread.Sleep(1000);
-				}
 			}
+			// 読み込みが最後まで終わらなければ、起動処理にエラーを知らせる.
+			GetInstance()._is_load_master_error = !GetInstance()._loaded_db_master;
 		}
 
 		private void LoadMasterData2Sub() {
@@ -2043,6 +2043,13 @@ namespace GameLib
 					th.Priority = System.Threading.ThreadPriority.BelowNormal;
 					th.Start();
 					while( _loaded_db_master == false ) {
+						if( _is_load_master_error ) {
+							// 読み込みエラー: インストールからやり直すようにしてTOPへ戻す.
+							_is_load_master_error = false;
+							inst_mgr.onLoadReset();
+							Singleton<ErrorPanelCtrl>.GetInstance().StartErrorPanel_gotoTop( 0 );
+							yield break;
+						}
 						yield return 0;
 					}
 				}
