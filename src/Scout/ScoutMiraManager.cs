@@ -72,10 +72,6 @@ namespace Scout {
 			//レスポンス取得
 			onGetPHPResonse(ret_data);
 
-			// Set before the asset load starts, so IsStartSceneOK also has to wait on the asset
-			// key; both conditions must hold before the main scene begins.
-			_is_end_get_response = true;
-
 			// Both animations come from this one asset, so it must finish loading before
 			// LoadAddSspUnitMap runs.
 			asset_mgr.StartLoadAsset_Ssp(this, SSP_NAME, ASSET_LOAD_KEY);
@@ -88,6 +84,10 @@ namespace Scout {
 			// StartSSPCoroutine indexes the map by these two names; if either load returned null
 			// the name is absent and the lookup throws.
 			LoadAddSspUnitMap("MiraFoutain_2");
+
+			// Set only once both animations are in the map, so IsStartSceneOK cannot let the main
+			// scene begin in a frame between the asset load ending and this coroutine resuming.
+			_is_end_get_response = true;
 		}
 
 		/// <summary>
