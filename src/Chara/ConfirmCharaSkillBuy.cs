@@ -69,6 +69,8 @@ public class ConfirmCharaSkillBuy : ConfirmBase
 			UpdateNum(a_num);
 		});
 		
+		_isLoading = false;
+		
 		Stop();
 		
 		_obj_select_num.SetActive(true);
@@ -157,7 +159,7 @@ public class ConfirmCharaSkillBuy : ConfirmBase
 	//=========================================================================================
 	private void ExeBuy()
 	{
-		// _isLoading drops repeat taps while a purchase request is still open.
+		// _isLoading drops repeat taps once the sale is sent, until the next Open.
 		if(!_isLoading){
 			GameLib.GameMgr.GetInstance().StartIndicatorPanel(0.5f);
 			StartCoroutine(ExeBuyCoroutine());
@@ -207,8 +209,6 @@ public class ConfirmCharaSkillBuy : ConfirmBase
 			Off();
 			_parent.OpenError(error_msg);
 		}
-		
-		_isLoading = false;
 	}
 
 	#region ---[MonoBehaviour]---

@@ -110,6 +110,8 @@ public class ConfirmCharaTrainingBuy : ConfirmBase {
 		}
 		_text_total_price.SetText(total_price.ToString(), 0, true);
 
+		_isLoading = false;
+
 		Stop();
 
 		On();
@@ -146,7 +148,7 @@ public class ConfirmCharaTrainingBuy : ConfirmBase {
 	//---------------------------------------------------------------------------------
 	public void ExeBuy()
 	{
-		// Ignores presses while a sale request is in flight.
+		// Ignores presses once this list's sale is sent, until the next Open.
 		if (_isLoading == false)
 		{
 			// インジケータ出す
@@ -188,13 +190,12 @@ public class ConfirmCharaTrainingBuy : ConfirmBase {
 
 		GameMgr.GetInstance().EndIndicatorPanel();
 
-		// The dialog closes only after the sale effect finishes, but _isLoading is cleared right
-		// away.
+		// The dialog closes only after the sale effect finishes; _isLoading stays set until the next
+		// Open, so the list sold is not sent again.
 		Play(delegate()
 		{
 			Off();
 		});
-		_isLoading = false;
 	}
 	
 }

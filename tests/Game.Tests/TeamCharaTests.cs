@@ -342,7 +342,7 @@ namespace Game.Tests
 
 		// Aoi's training tab lists the user's menus (the newest first): a shoot drill (+10) and a pass drill (+5) picked
 		// raise her shoot 60 -> 70 and pass 55 -> 60 as the dialog shows them, the menus used; a shoot drill sold on the
-		// sale tab brings its price, 500 G.
+		// sale tab brings its price, 500 G, and the sale pressed again while its effect plays sends nothing more.
 		[Fact]
 		public void The_training_tab_trains_a_player_by_the_menus_picked_and_sells_a_menu()
 		{
@@ -367,8 +367,17 @@ namespace Game.Tests
 			TapNth(rows + "2/_obj_buy/_button_buy_off");
 			Assert.Equal("500", Text("CharaManager/_chara_training/_text_total_sale"));
 			TapNth("CharaManager/_chara_training/_button_sale");
-			TapNth("CharaManager/_chara_training/_confirm_buy/_button_buy");
-			Assert.True(RunUntil(() => UserData.GetGold() == gold + 500, 600), "the sale brings its price " + last);
+			int sales = 0;
+			var sale = server.Handlers["web/chara/exe_chara_training_buy.php"];
+			server.Handlers["web/chara/exe_chara_training_buy.php"] = req => { sales++; return sale(req); };
+			Input.Tap(Program.Active("CharaManager/_chara_training/_confirm_buy/_button_buy"));
+			Assert.True(RunUntil(() => Program.Active("CharaManager/_chara_training/_confirm_buy/_obj_effect") != null, 600), "the sale's effect plays " + last);
+			Input.Tap(Program.Active("CharaManager/_chara_training/_confirm_buy/_button_buy"));
+			Assert.True(RunUntil(() => Program.Active("CharaManager/_chara_training/_confirm_buy") == null, 600), "the dialog closes " + last);
+			RunUntil(() => false, 30);
+			server.Handlers["web/chara/exe_chara_training_buy.php"] = sale;
+			Assert.Equal(1, sales);
+			Assert.Equal(gold + 500, UserData.GetGold());
 			Assert.Equal(2, server.User["training"]["menu"].AsObject().Count);
 			Assert.Equal(0, Engine.Exceptions);
 		}
@@ -393,13 +402,14 @@ namespace Game.Tests
 			Assert.Equal(0, Engine.Exceptions);
 		}
 
-		// The skill list's sale mode sells skill items for their gold: two "Shoot up 1" (300 G each) bring 600 G; a sale
-		// of two "Pass up 1" when one is left on the server (used elsewhere) is refused with the server's message.
+		// The skill list's sale mode sells skill items for their gold: two "Shoot up 1" (300 G each) bring 600 G, once
+		// though the sale is pressed again while its effect plays; a sale of two "Pass up 1" when one is left on the
+		// server (used elsewhere) is refused with the server's message.
 		[Fact]
 		public void The_skill_list_sells_skill_items_held_for_their_gold()
 		{
 			Boot();
-			server.SetItemNum("201", 3);
+			server.SetItemNum("201", 5);
 			server.SetItemNum("202", 2);
 			ToPlayer(1);
 			const string skill = "CharaManager/_chara_skill/", rows = skill + "_skill_equip/_list/_obj_parent/CharaSkillEquipUnit(Clone)#";
@@ -412,9 +422,13 @@ namespace Game.Tests
 			TapNth(skill + "_confirm_buy/_obj_select_num/_plus_minus/_plus_minus/_plus/_longTouchCb");
 			TapNth(skill + "_confirm_buy/_obj_select_num/_button_select_num");
 			Assert.Equal("600", Text(skill + "_confirm_buy/_obj_buy_confirm/_text_buy_total_price"));
-			TapNth(skill + "_confirm_buy/_obj_buy_confirm/_button_buy");
-			Assert.True(RunUntil(() => UserData.GetGold() == gold + 600, 600), "the sale brings its gold " + last);
-			Assert.Equal(1, server.ItemNum("201"));
+			Input.Tap(Program.Active(skill + "_confirm_buy/_obj_buy_confirm/_button_buy"));
+			Assert.True(RunUntil(() => Program.Active(skill + "_confirm_buy/_obj_effect") != null, 600), "the sale's effect plays " + last);
+			Input.Tap(Program.Active(skill + "_confirm_buy/_obj_buy_confirm/_button_buy"));
+			Assert.True(RunUntil(() => Program.Active(skill + "_confirm_buy") == null, 600), "the dialog closes " + last);
+			RunUntil(() => false, 30);
+			Assert.Equal(gold + 600, UserData.GetGold());
+			Assert.Equal(3, server.ItemNum("201"));
 
 			TapNth(rows + "2/_obj_buy/_button_buy");
 			server.SetItemNum("202", 1);
