@@ -68,10 +68,11 @@ namespace Expedition
         {
             _chara_data = chara_data;
             _manager = manager;
-            _man_id = chara_data._man_id;
 
             if (_chara_data != null)
             {
+                _man_id = _chara_data._man_id;
+
                 // The mask must be decided before the buttons are wired, because the result
                 // chooses between enabling selection and hiding the detail button.
                 bool isInvlid = this.SetSelectMask(_chara_data);
