@@ -1131,11 +1131,11 @@ Common.Log2("update_chara_id:" + update_chara_id);
 
 	private List<StdChara.CharaDataEx> ExeSortList(StdChara.SORT a_sort, StdChara.FILTER a_filter, int[] a_sort_resut)
 	{
-		// When sort and filter are unchanged, the current display list is returned and
+		// When sort and filter are unchanged, the current sorted list is returned and
 		// a_sort_resut is ignored.
 		if (_sort == a_sort && _filter == a_filter)
 		{
-			return _dispCharaDataList;
+			return _sortedCharaList;
 		}
 		_sort = a_sort;
 		_filter = a_filter;	//v1.6.0

@@ -245,6 +245,23 @@ namespace Game.Tests
 			Assert.True(Engine.Exceptions == 0, last);
 		}
 
+		// The narrowing on hides the players who cannot go (in a deck, on the staff); the sort dialog then confirmed as it
+		// stands, the narrowing off lists every player again.
+		[Fact]
+		public void Expedition_list_narrowed_and_sorted_as_it_stands_lists_every_player_again_when_widened()
+		{
+			NoExpedition();
+			Expedition.ExpeditionManager expedition = Open<Expedition.ExpeditionManager>("expedition");
+			int all = Field<List<StdChara.CharaDataEx>>(expedition, "_dispCharaDataList").Count;
+			Tap("ExpeditionManager/_btn_can_put");
+			Assert.True(Field<List<StdChara.CharaDataEx>>(expedition, "_dispCharaDataList").Count < all, "the deck's players hidden");
+			Tap("ExpeditionManager/_button_sort");
+			Tap("DialogSort(Clone)/_manage_button");
+			Tap("ExpeditionManager/_btn_can_put");
+			Assert.Equal(all, Field<List<StdChara.CharaDataEx>>(expedition, "_dispCharaDataList").Count);
+			Assert.True(Engine.Exceptions == 0, last);
+		}
+
 		// The skill mixer with three "shoot up 1" and two "pass up 1" held; n materials chosen with the rows' "+".
 		static SkillMixer.SkillMixerManager Mixer(int n)
 		{
