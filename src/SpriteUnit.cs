@@ -43,10 +43,11 @@ public class SpriteUnit {
 	}
 
 	public RectUnit GetHalf(bool flip_flg = false) {
-		// RectUnit is a class, so with flip_flg this swaps left and right on the stored _half
-		// itself, and each flipped call toggles it again.
+		// With flip_flg a new RectUnit is returned with left and right swapped; the stored _half
+		// stays as it is.
 		RectUnit res = _half;
 		if (flip_flg) {
+			res = new RectUnit(_half.width, _half.height, _half.center);
 			res.left = _half.right;
 			res.right = _half.left;
 		}
