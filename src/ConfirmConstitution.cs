@@ -30,6 +30,8 @@ public class ConfirmConstitution : ConfirmBase
 
 		_confirm.On();
 		_web_view.gameObject.SetActive(true);
+		//同意書を表示
+		_obj_confirm.SetActive(true);
 
 		//イベント登録
 		//ok

@@ -148,6 +148,7 @@ namespace Game.Tests
 
             Assert.False(Active("TitleManager2/_windowConstitution"));
             Tap("TitleManager2/_confirm_take_over_select/button_new");
+            Assert.True(Active("TitleManager2/_windowConstitution/_obj_confirm"), "the terms panel shows again");
             Tap("TitleManager2/_windowConstitution/_approval_off");
             Tap("TitleManager2/_windowConstitution/_close_btn");
 
