@@ -169,6 +169,7 @@ public class ProgressNumber : MonoBehaviour {
 	}
 
 	public void EraseStart() {
+		_erase_material = this.gameObject.AddComponent<EraseMaterial>();
 		_erase_material.UpdateOn(this.gameObject.GetComponent<Renderer> ().material);
 	}
 	
@@ -178,6 +179,9 @@ public class ProgressNumber : MonoBehaviour {
 	/// then this object; slot 0 is parented here, so it goes with this object.
 	/// </summary>
 	protected void EraseDelete() {
+		if(_erase_material == null) {
+			return;
+		}
 		if(_erase_material.IsErased()) {
 			for(int i = 1; i < _keta; i++)
 			{

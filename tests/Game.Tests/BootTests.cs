@@ -173,6 +173,24 @@ namespace Game.Tests
             Assert.True(Active("DialogLightSetting_no_close(Clone)/_confirmSetting/_btnOk"), "the light setting opens");
         }
 
+        // The download's number drawer (Progress.eType.NUM): its digits wait for the erase, then fade and go with it.
+        [Fact]
+        public void The_download_number_drawer_and_its_digits_fade_out_on_erase()
+        {
+            BootToOwnerRoom();
+            GameObject obj = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/Downloading/ProgressDrawObj")) as GameObject;
+            ProgressDrawNum draw = obj.AddComponent<ProgressDrawNum>();
+            draw.Initialize(Vector2.zero, 25);
+            draw.SetNow(7);
+            Engine.Run(3);
+            draw.EraseStart();
+            Engine.Run(5);
+
+            Assert.Equal(0, Engine.Exceptions);
+            Assert.True(obj == null, "the drawer is destroyed");
+            Assert.Empty(UnityEngine.Object.FindObjectsOfType<ProgressNumber>());
+        }
+
         [Fact]
         public void Takeover_with_a_wrong_id_shows_the_wrong_id_or_password_message()
         {
