@@ -98,7 +98,7 @@ public class SkillDataActive : SkillData
 
 	public string GetSkillTypeName()
 	{
-		// TACKLE and NUM have no case and yield "null", which then flows into asset and sound
+		// NUM and UNIQUE have no case and yield "null", which then flows into asset and sound
 		// names.
 		string ret = "null";
 		switch ((SKILL_TYPE)GetSkillType())
@@ -109,6 +109,7 @@ public class SkillDataActive : SkillData
 		case SKILL_TYPE.SHOOT: ret = "shoot"; break;
 		case SKILL_TYPE.DIRECT_SHOOT: ret = "shootdirect"; break;
 		case SKILL_TYPE.SLIDING: ret = "sliding"; break;
+		case SKILL_TYPE.TACKLE: ret = "tackle"; break;
 		case SKILL_TYPE.DRIBBLE: ret = "dribble"; break;
 		case SKILL_TYPE.KEEPER_CATCH: ret = "catch"; break;
 		case SKILL_TYPE.KEEPER_PUNCHING: ret = "punching"; break;

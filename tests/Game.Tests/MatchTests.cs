@@ -341,6 +341,15 @@ public class MatchTests
 		Assert.NotEqual(goals_1p, goals_2p);
 	}
 
+	// A tackle skill's demo, effect and sound are named for the tackle, as the other types' are for theirs.
+	[Fact]
+	public void A_tackle_skills_demo_and_effect_are_named_for_the_tackle()
+	{
+		SkillDataActive skill = new SkillDataActive { _skill_type = (int)SkillDataActive.SKILL_TYPE.TACKLE, _effect_id = 3 };
+		Assert.Equal("sp_tackle_0003", skill.GetEffectResID());
+		Assert.Equal("sp_tackle_0003_01", skill.GetDemoName(1));
+	}
+
 	// The save's skill-use counts (Chara.CreateDictionary's use_skill_cnt, read back on a resumed match) are the uses so
 	// far, however often the match saves.
 	[Fact]
