@@ -1553,10 +1553,10 @@ public class StdManage
 				{
 					if(_act_log_base_data_list[j]._type == a_type)
 					{
-						// Activity entries are matched only on facility type and action-staff id,
-						// not on level. Every matching master row adds its own log line for the
-						// same record.
-						if(_act_log_base_data_list[j]._man_id == tmp_log_base_list[i]._act_man_id)
+						// Activity entries are matched on facility type, action-staff id and the
+						// level row whose exp range holds the exp the record gained.
+						if(_act_log_base_data_list[j]._man_id == tmp_log_base_list[i]._act_man_id
+						&& _act_log_base_data_list[j]._min_exp <= tmp_log_base_list[i]._get_exp && tmp_log_base_list[i]._get_exp <= _act_log_base_data_list[j]._max_exp)
 						{
 							CharaMasterData tmp_chara_master = GameMgr.GetInstance().GetCharaMasterData( tmp_log_base_list[ i ]._chara_id );
 							DateTime tmp_time = TimeManager.String2DateTime(tmp_log_base_list[ i ]._create_time);

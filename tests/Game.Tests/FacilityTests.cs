@@ -141,6 +141,29 @@ namespace Game.Tests
 			Assert.Equal(0, Engine.Exceptions);
 		}
 
+		// The staff log: the stadium's staff 3 has a master row a level (exp 1-10 and 11-20); a record that gained 15 exp
+		// is one line, with the action of the row its exp falls in.
+		[Fact]
+		public void A_staff_log_record_is_one_line_with_the_action_of_its_exp_row()
+		{
+			Boot();
+			Func<object[], Dictionary<string, object>> row = kv => { var d = new Dictionary<string, object>(); for (int i = 0; i < kv.Length; i += 2) d[(string)kv[i]] = kv[i + 1]; return d; };
+			Func<Dictionary<string, object>[], Dictionary<string, object>> list = rows => { var d = new Dictionary<string, object>(); for (int i = 0; i < rows.Length; i++) d[i.ToString()] = rows[i]; return d; };
+			var none = new Dictionary<string, object>();
+			var master = list(new[] { row(new object[] { "man_id", 3, "type", 1, "lv", 1, "min_exp", 1, "max_exp", 10, "chara_action", "受付" }),
+				row(new object[] { "man_id", 3, "type", 1, "lv", 2, "min_exp", 11, "max_exp", 20, "chara_action", "郵送" }) });
+			var log = list(new[] { row(new object[] { "type", 1, "act_man_id", 3, "chara_id", 3101, "get_exp", 15, "create_time", "2016-04-01 12:00:00" }) });
+			global::Manage.StdManage.initManageDBData();
+			global::Manage.StdManage.setManageDBData(row(new object[] { "manage_build_user_data", none, "manage_deck_data", none, "user_chara_data", none, "log_act_base_data", master }));
+			global::Manage.StdManage.cheakManageDBData(row(new object[] { "manage_build_user_data", none, "log_user_data", log }));
+
+			List<global::Manage.StdManage.ManageCharaActLogData> lines = global::Manage.StdManage.getCharaActLogDataList(1);
+			Assert.Single(lines);
+			Assert.Equal("郵送", lines[0]._act_message_02);
+			Assert.Equal("exp +15", lines[0]._act_message_03);
+			global::Manage.StdManage.initManageDBData();
+		}
+
 		// Player 25 (two hours left: two hearts) is the list's first row.
 		static Treatment.TreatmentManager Treatment(int hearts)
 		{
