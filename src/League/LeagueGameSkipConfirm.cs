@@ -47,13 +47,12 @@ namespace League
 			// 報酬詰め
 			if(reward_list.ContainsKey("reward_join") && reward_list["reward_join"] != null)
 			{
-				// At most the first two "reward_join" entries are examined, so with two entries
-				// the second one's texts overwrite the first.
+				// At most the first two "reward_join" entries are examined; a second guaranteed entry
+				// replaces the first one's icon and texts.
 				for(int i=0;i<reward_list["reward_join"].Count && i<2;++i)
 				{
 					GameLib.ObjectData2 reward = reward_list["reward_join"][i];
-					// Only rewards with probability 10000 are shown as the icon, but the name and
-					// explanation texts are written for every entry examined.
+					// Only rewards with probability 10000 are shown, icon, name and explanation alike.
 					if(reward._probability == 10000)
 					{
 						obj_reward.SetActive (true);
@@ -79,9 +78,9 @@ namespace League
 							_reward_icon.SetIcon(ObjectIcon.TYPE.G, ObjectIcon.SIZE.SIZE_76, -1, 0, 0, ObjectIcon.FRAME.NOT_TOUCH );
 							break;
 						}
+						_reward_name_text_unit.SetText(reward._item_data._item_name + "×" + reward._num, 0, false );
+						_reward_explain_text_unit.SetText(reward._item_data._item_text, 0, false );
 					}
-					_reward_name_text_unit.SetText(reward._item_data._item_name + "×" + reward._num, 0, false );
-					_reward_explain_text_unit.SetText(reward._item_data._item_text, 0, false );
 				}
 			}
 
