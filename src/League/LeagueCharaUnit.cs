@@ -87,9 +87,8 @@ namespace League {
                 // A non-negative man id takes priority over the rental data, so the rental branch
                 // is used only while _man_id is -1.
                 if(_man_id >= 0) {
-                    // The stats here come from a freshly constructed CharaDataEx, not from a
-                    // lookup of _man_id, so they are whatever its constructor sets.
-                    var chara_data = new StdChara.CharaDataEx();
+                    // The stats come from the held character of _man_id.
+                    var chara_data = GameMgr.GetInstance().GetCharaData(_man_id);
 
                     if(a_param == ObjectIcon.DECK_PARAM.RARITY) {			// レアリティ表示する場合
                         if(a_is_enable_condition == true) {

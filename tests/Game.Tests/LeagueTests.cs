@@ -588,6 +588,23 @@ namespace Game.Tests
             return root;
         }
 
+        // A line-up unit given a held player's man id shows that player's stat (Aoi, man id 1: shoot 60).
+        [Fact]
+        public void LineUpUnitShowsTheStatOfItsPlayer()
+        {
+            Boot();
+            Application.LoadLevel("league2_select");
+            RunUntil(() => GameLib.GameMgr.GetInstance().GetCharaData(1) != null);
+            ObjectIcon icon = new GameObject("Icon") { placeholder = true }.AddComponent<ObjectIcon>();
+            icon.SetIcon(ObjectIcon.TYPE.CHARA, ObjectIcon.SIZE.SIZE_76, GameLib.GameMgr.GetInstance().GetCharaData(1)._chara_id, 0, 0, ObjectIcon.FRAME.NOT_TOUCH);
+            League.LeagueCharaUnit unit = new GameObject("unit").AddComponent<League.LeagueCharaUnit>();
+            unit.SetIcon(icon);
+            unit.SetManId(1);
+            unit.SetParam(ObjectIcon.DECK_PARAM.SHOOT);
+            TextUnit text = (TextUnit)typeof(ObjectIcon).GetField("_text_deck_param", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(icon);
+            Assert.Equal("60", text._text);
+        }
+
         // A reply with an error code: the game's error panel opens with the server's message.
         [Fact]
         public void ErrorReplyOpensTheErrorPanel()
