@@ -154,7 +154,8 @@ namespace Amazing
 		}
 
 		/// <summary>
-		/// Aborts pooled and waiting tasks whose owner is gone or whose index is -1. The wait list
+		/// Aborts pooled tasks whose owner is gone or whose index is -1, and waiting tasks whose
+		/// owner is gone (a waiting task has not started, so its index is always -1). The wait list
 		/// is walked backwards so a removal does not shift entries not yet visited.
 		/// </summary>
 		public static void CleanThread()
@@ -181,13 +182,13 @@ namespace Amazing
 			{
 				int index = _taskWaitList[i].ThreadIndex;
 				MonoBehaviour belong = _taskWaitList[i].Belong;
-				if( index == -1 || belong == null )
+				if( belong == null )
 				{
 					if( _taskWaitList[i] != null )
 					{
 						int status = _taskWaitList[i].ThreadIndex;
 						MonoBehaviour ent = _taskWaitList[i].Belong;
-						if( status == -1 || ent == null )
+						if( ent == null )
 						{
 							_taskWaitList[i].AbortThread();
 							_taskWaitList.Remove(_taskWaitList[i]);

@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Threading;
+using Amazing;
 using Xunit;
 
 // Rules carried by the game's core classes: the game clock and its periods, item expiry,
-// the copy of reply keys into fields, and the server URLs.
+// the copy of reply keys into fields, the server URLs and the thread pool's queue.
 public class CoreRulesTests
 {
     static readonly DateTime Base = new DateTime(2016, 4, 1, 12, 0, 0);
@@ -145,5 +147,30 @@ public class CoreRulesTests
         Assert.Equal("http://127.0.0.1:18080/game/web/a.php", Common.GetWebServerURL("web/a.php"));
 
         Common.ResetDomain();
+    }
+
+    class Owner : UnityEngine.MonoBehaviour { }
+
+    [Fact]
+    public void Cleaning_threads_drops_only_the_waiting_tasks_whose_owner_is_gone()
+    {
+        Owner alive = new UnityEngine.GameObject("alive").AddComponent<Owner>();
+        Owner gone = new UnityEngine.GameObject("gone").AddComponent<Owner>();
+        var ran = new ManualResetEventSlim();
+        ThreadManager.SetMaxTask(1);
+        ThreadTask first = ThreadManager.EntryThread(alive, t => { while (t.IsThreadStart()) Thread.Sleep(1); });
+        ThreadManager.EntryThread(alive, t => ran.Set());  // waits for the one slot
+        ThreadManager.EntryThread(gone, t => { });
+        UnityEngine.Object.DestroyImmediate(gone.gameObject);
+
+        ThreadManager.CleanThread();
+        Assert.Equal(1, ThreadManager.TaskNum);
+        Assert.Equal(1, ThreadManager.TaskWaitNum);
+
+        // Once the slot is free, the kept task runs.
+        ThreadManager.AbortThread(first);
+        Assert.True(ran.Wait(5000));
+        ThreadManager.AbortThreadAll();
+        ThreadManager.SetMaxTask(20);
     }
 }
