@@ -121,7 +121,13 @@ namespace Amazing.Audio
                     }
 
                     CriAtom.AddCueSheet(fileOnlyName, filePath, null);
-                    AddSoundPlayer(fileOnlyName, filePath);
+                    // Without a registered acf no players are made: the sheet is removed again and
+                    // the entry fails.
+                    if (!AddSoundPlayer(fileOnlyName, filePath))
+                    {
+                        CriAtom.RemoveCueSheet(fileOnlyName);
+                        return false;
+                    }
                     break;
 
                 case "awb":                   
@@ -139,7 +145,11 @@ namespace Amazing.Audio
                     }
 
                     CriAtom.AddCueSheet(fileOnlyName, acbFileName, filePath);
-                    AddSoundPlayer(fileOnlyName, acbFileName, filePath);
+                    if (!AddSoundPlayer(fileOnlyName, acbFileName, filePath))
+                    {
+                        CriAtom.RemoveCueSheet(fileOnlyName);
+                        return false;
+                    }
                     break;
 
                 default:
@@ -329,8 +339,8 @@ namespace Amazing.Audio
 
         private bool AddSoundPlayer(string cueSheetName, string acbFilePath, string awbFilePath = "")
         {
-            // Sheets cannot be used until an acf is registered; the sheet added before this call
-            // stays added.
+            // Sheets cannot be used until an acf is registered; the caller then removes the sheet
+            // it added before this call.
             if (_criAtom.acfFile == string.Empty)
             {
                 return false;
