@@ -725,6 +725,7 @@ public class HttpRequest2
 			// one more "ri=" query.
 			_url = Common.AddURLGetQuery( _url ,  "ri=" + _req_id  );
 			HttpSimple http = new HttpSimple( _mono_behaviour , _url );
+			http.Headers = new Dictionary<string, string>( Header );
 			http.LoadingPanel = _loading_panel_flag;
 			http.Timeout = TimeOutSecond;
 
@@ -979,6 +980,7 @@ public class HttpRequest2
 			// The request id is appended again on every retry, as in the main request.
 			url = Common.AddURLGetQuery( url , "ri=" + _req_id );
 			HttpSimple http = new HttpSimple( _mono_behaviour , url );
+			http.Headers = new Dictionary<string, string>( Header );
 			http.LoadingPanel = _loading_panel_flag;
 			http.AddData( BinVersionName, Common.GetBinVersion().ToString() );
 			http.Timeout = TimeOutSecond;
@@ -1277,7 +1279,8 @@ public class HttpRequest2
 		if( _base_args.Count > 0 )
 		{
 			// Both USER and PASS must have been set through SetBasicArgs, or the lookup throws.
-			// The header is built, for example, as "Basic " + base64("u:p").
+			// The header is built, for example, as "Basic " + base64("u:p"), and sent with the request
+			// and its token request.
 			string auth = _base_args[BASIC_KEY.USER] + ":" + _base_args[BASIC_KEY.PASS];
 			Header["Authorization"] = "Basic " + System.Convert.ToBase64String(System.Text.Encoding.ASCII.GetBytes(auth));
 		}
