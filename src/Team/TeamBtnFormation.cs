@@ -25,13 +25,13 @@ namespace Team
 
         public void SetData(int formation_id = 0)
         {
+            ((TeamSelectManager)CommonManager.Instance).SetFormationID(formation_id);
             // フォーメーション表記更新
             GameLib.FormationMasterData.NODE format_data = ((TeamSelectManager)CommonManager.Instance).GetFormationData(); ;
-            // The label comes from the manager's current formation data, read before the new id is
-            // stored on the manager.
+            // The label comes from the manager's formation data, read after the new id is stored on
+            // the manager.
             string type = format_data._type.ToString();
             _formation_text.SetText(type);
-            ((TeamSelectManager)CommonManager.Instance).SetFormationID(formation_id);
             // A value of -1 makes Action ignore presses.
             _formation_id = formation_id;
         }

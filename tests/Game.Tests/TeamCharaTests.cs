@@ -214,6 +214,21 @@ namespace Game.Tests
 			Assert.Equal(0, Engine.Exceptions);
 		}
 
+		// The formation button given another formation (4-4-2 is 1, 4-3-3 is 2) shows that one and sets the deck on it.
+		[Fact]
+		public void The_formation_button_shows_the_formation_it_sets()
+		{
+			TeamSelectManager team = Open<TeamSelectManager>("team_edit");
+			var decks = Field<Dictionary<int, Deck2.DeckData>>(team, "_userDeckDataList");
+			int other = 3 - decks[1]._formation_id;
+			TeamBtnFormation btn = new GameObject("_btnFormation") { placeholder = true }.AddComponent<TeamBtnFormation>();
+			btn.Init(decks[1]._formation_id);
+			btn.SetData(other);
+			Assert.Equal(other, decks[1]._formation_id);
+			Assert.Equal(other == 1 ? "4-4-2" : "4-3-3", Field<TextUnit>(btn, "_formation_text")._text);
+			Assert.Equal(0, Engine.Exceptions);
+		}
+
 		// A player's screen from the players' list: the first visit plays the introduction; the player is levelled up
 		// by two exp balls (the count's plus stops at the two held) and takes a skill in its empty slot, whose param
 		// bonus the status then shows; the other
