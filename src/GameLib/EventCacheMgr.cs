@@ -493,9 +493,9 @@ namespace GameLib
 					charaInfo = new EventCacheInfo();
 					_charaCacheDict[ charaId ]  = charaInfo;
 					charaInfo._fileList = new Dictionary<string, int>();
-					// The format uses 12-hour "hh", so the stamp is compared as a number against
-					// server times in CacheUpdateCoroutine.
-					charaInfo._cacheDate = TimeManager.GetNowTime("yyyyMMddhhmmss");
+					// The 24-hour stamp is compared as a number against the server times in
+					// CacheUpdateCoroutine.
+					charaInfo._cacheDate = TimeManager.GetNowTime("yyyyMMddHHmmss");
 
 					InsertChara( charaId , charaInfo );
 				}

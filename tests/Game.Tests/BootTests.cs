@@ -312,6 +312,28 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Event_cache_update_drops_a_chara_cached_before_its_server_update_and_keeps_one_cached_after()
+        {
+            BootToOwnerRoom();
+            GameLib.EventCacheMgr cache = GameLib.EventCacheMgr.GetInstance();
+            // 3101 cached at 15:00, 3102 at 00:30 the next day (the game's clock), each its stand image.
+            TimeManager.SetTimeOffset(0f, 0, 1f);
+            TimeManager.SetBaseTime(new DateTime(2016, 4, 1, 15, 0, 0));
+            GameLib.GameAssetMgr.GetInstance().StartLoadAsset_Chara_ToDisk(3101, 0, 0, "event_cache_test", null, true);
+            Assert.True(RunUntil(cache.IsLoadEnd), "3101 is cached");
+            TimeManager.SetBaseTime(new DateTime(2016, 4, 2, 0, 30, 0));
+            GameLib.GameAssetMgr.GetInstance().StartLoadAsset_Chara_ToDisk(3102, 0, 0, "event_cache_test", null, true);
+            Assert.True(RunUntil(cache.IsLoadEnd), "3102 is cached");
+            TimeManager.SetBaseTime(DateTime.Now);
+
+            // The server's list: 3101 updated at 14:00 (before it was cached), 3102 at 10:00 (after).
+            cache.StartCacheUpdate("3101,20160401140000\n3102,20160402100000\n");
+            Assert.True(RunUntil(cache.IsEndUpdateCache), "the update ends");
+            Assert.True(cache.Exist(3101, "chara_3101_0000.dat"));
+            Assert.False(cache.Exist(3102, "chara_3102_0000.dat"));
+        }
+
+        [Fact]
         public void Debug_screen_commands_change_the_owners_level_and_fetch_the_user_again()
         {
             BootToOwnerRoom();
