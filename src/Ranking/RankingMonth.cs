@@ -112,7 +112,7 @@ namespace Ranking
 		/// <summary>
 		/// Queues the ranking request and the two texture loads, then starts the request; Success
 		/// runs when the HTTP requests finish, while the texture callbacks fill their dictionaries
-		/// separately.
+		/// separately (the scene starts once both have loaded).
 		/// </summary>
 		public void InitStart (System.Action<HttpLoader> Success)
 		{
@@ -175,8 +175,8 @@ namespace Ranking
 
 				_rule_item_name.GetComponent<TextUnit>().SetText(item_data["name"].ToString());
 
-				// Reads the image stored by onEndLoadImg, so the pedestal texture must have
-				// finished loading before this runs.
+				// Reads the image stored by onEndLoadImg; the scene starts only after the pedestal
+				// texture has loaded.
 				Texture2D tex = _costume_data["img"] as Texture2D;
 				Rect rect = new Rect(0, 0, tex.width, tex.height); 
 				Sprite sprite = Sprite.Create(tex, rect, new Vector2(0.5f, 0.5f));

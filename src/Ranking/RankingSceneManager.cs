@@ -47,10 +47,11 @@ public class RankingSceneManager : CommonManager
 	public override bool IsStartSceneOK()
 	{
         // The scene starts only after the sound effects have loaded, the ranking request has
-        // succeeded, and the background and character assets are ready.
+        // succeeded, the pedestal and icon textures have loaded (a failed one waits on its retry
+        // panel), and the background and character assets are ready.
         if (!AudioManager.GetInstance().IsLoadingEnd()) return false;
 		// 成功フラグがTRUEならBGアセットの読み込み状態を取得
-		if(_success_flg){
+		if(_success_flg && Singleton<DataLoaderMgr>.GetInstance().isLoadingEnd()){
 			GameAssetMgr assetMgr = GameAssetMgr.GetInstance ();
 			return assetMgr.IsEndLoadAsset ("RankingSceneManager");
 		}

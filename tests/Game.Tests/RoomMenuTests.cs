@@ -590,6 +590,45 @@ namespace Game.Tests
             Assert.Equal(exceptions, Engine.Exceptions);
         }
 
+        // A pedestal as this month's top reward shows the pedestal's picture, a download of its own: when it fails the
+        // screen waits on the retry panel and, retried, starts with the picture and its month buttons.
+        [Fact]
+        public void The_character_ranking_waits_for_its_pedestal_picture_through_a_retry()
+        {
+            GameServer.Server server = Booted();
+            int exceptions = Engine.Exceptions;
+            var get = server.Handlers["web/ranking/get_ranking_data.php"];
+            server.Handlers["web/ranking/get_ranking_data.php"] = req =>
+            {
+                var reply = get(req);
+                reply["get_ranking"]["get_chara_ranking"]["reward_data"] = System.Text.Json.Nodes.JsonNode.Parse(
+                    "{\"0\":{\"item_data\":{\"id\":10000001,\"type\":1,\"name\":\"台座\"}}}");
+                return reply;
+            };
+            server.Handlers["cmn/costume/0001.png"] = req => throw new InvalidOperationException("no picture");
+            DataCache.GetInstance().removeCache(Common.GetDataServerURL("costume/0001.png", "cmn/"));
+            try
+            {
+                Application.LoadLevel("_common");
+                Assert.True(RoomMenuTests.RunUntil(() => Application.loadedLevelName == "title", 6000));
+                FadeManager.GetInstance().LoadLevel("ranking_chara");
+                Assert.True(RoomMenuTests.RunUntil(() => RoomMenuTests.Part("sys:GameMgr/ErrorPanel(Clone)/_retry_btn") != null, 3000), "the retry panel");
+                Engine.Run(300);
+                server.Handlers.Remove("cmn/costume/0001.png");
+                RoomMenuTests.Tap("sys:GameMgr/ErrorPanel(Clone)/_retry_btn");
+                Assert.True(RoomMenuTests.RunUntil(() => RoomMenuTests.Started(), 3000), "ranking_chara starts");
+            }
+            finally
+            {
+                server.Handlers["web/ranking/get_ranking_data.php"] = get;
+                server.Handlers.Remove("cmn/costume/0001.png");
+            }
+            Assert.Equal(exceptions, Engine.Exceptions);
+            Assert.NotNull(RoomMenuTests.Part("RankingSceneManager/_rule_item_image").GetComponent<SpriteRenderer>().sprite);
+            RoomMenuTests.Tap("RankingSceneManager/_prev_month_btn/_button");
+            Assert.StartsWith(DateTime.Now.AddMonths(-1).Month + "月1日から", Text("RankingSceneManager/_navi/_text"));
+        }
+
         const string Vote = "VoteManager/";
 
         static void TapPlus(string dialog, int times)
