@@ -210,13 +210,24 @@ namespace Ranking
             _scroll_list.ClearObjectList();
             _scroll_list.SetPosY_fromRate(0);
 
+            // 描いてるキャラランキング全て消しこむ
+            for (int i = 0; i < _scroll_obj.Count; i++)
+            {
+                _scroll_obj[i].SetActive(false);
+            }
+
+            _total_record_num = 0;
+
             // HTTP 取得
             Dictionary<string, object> ret_json = _http_loader.GetResponceData("get_ranking");
             Dictionary<string, object> get_ranking = (Dictionary<string, object>)ret_json["get_ranking"];
             Dictionary<string, object> get_chara_ranking = (Dictionary<string, object>)get_ranking[_responce_name];
 
+            // With no ranking of this month or tab no rows are left and the no-data object shows.
             if (get_chara_ranking == null || get_chara_ranking.Count == 0)
-            { //何もしない
+            {
+                _no_data_obj.SetActive(true);
+                _bar.SetScale();
                 return;
             }
 
@@ -283,14 +294,6 @@ namespace Ranking
             Dictionary<string, object> chara_ranking_data_ary = (Dictionary<string, object>)get_chara_ranking["chara_ranking_data"];
             Dictionary<string, object> reward_data_ary = (Dictionary<string, object>)get_chara_ranking["reward_data"];
 
-
-            // 描いてるキャラランキング全て消しこむ
-            for (int i = 0; i < _scroll_obj.Count; i++)
-            {
-                _scroll_obj[i].SetActive(false);
-            }
-
-            _total_record_num = 0;
 
             if (chara_ranking_data_ary != null && hide == false)
             {

@@ -590,6 +590,32 @@ namespace Game.Tests
             Assert.Equal(exceptions, Engine.Exceptions);
         }
 
+        // A tab or month with no ranking from the server (the user's own of the previous month here) shows no rows and the
+        // no-data note, not the rows of the list shown before (the previous month's 40 of all users, a list that pages);
+        // back on that list, its rows show again.
+        [Fact]
+        public void The_character_ranking_shows_no_rows_for_a_list_the_server_has_not()
+        {
+            OpenCharaRanking(ranking =>
+            {
+                var rows = ranking["get_chara_ranking_prev"]["chara_ranking_data"].AsObject();
+                for (int i = rows.Count; i < 40; i++) rows[i.ToString()] = rows["0"].DeepClone();
+                ranking["get_my_chara_ranking_prev"] = new System.Text.Json.Nodes.JsonObject();
+            });
+            int exceptions = Engine.Exceptions;
+            var shown = NewPlayer.Field<List<GameObject>>(SingletonMonoBehaviour<Ranking.RankingMonth>.Instance, "_scroll_obj");
+            RoomMenuTests.Tap("RankingSceneManager/_prev_month_btn/_button");
+            Assert.Equal(30, shown.FindAll(row => row.activeSelf).Count);
+            RoomMenuTests.Tap("RankingSceneManager/_ranking_button_personal");
+            Assert.Empty(shown.FindAll(row => row.activeSelf));
+            Assert.NotNull(RoomMenuTests.Part("RankingSceneManager/_no_data_obj"));
+            // All users' again: its rows, no note.
+            RoomMenuTests.Tap("RankingSceneManager/_ranking_button_all_user");
+            Assert.Equal(30, shown.FindAll(row => row.activeSelf).Count);
+            Assert.Null(RoomMenuTests.Part("RankingSceneManager/_no_data_obj"));
+            Assert.Equal(exceptions, Engine.Exceptions);
+        }
+
         // A pedestal as this month's top reward shows the pedestal's picture, a download of its own: when it fails the
         // screen waits on the retry panel and, retried, starts with the picture and its month buttons.
         [Fact]
