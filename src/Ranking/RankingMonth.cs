@@ -160,13 +160,9 @@ namespace Ranking
 			Dictionary<string,object> get_ranking = (Dictionary<string,object>)ret_json["get_ranking"];
 			Dictionary<string,object> get_chara_ranking = (Dictionary<string,object>)get_ranking["get_chara_ranking"];
 			
-			// With no current ranking the reward panel, month buttons and saved month are left
-			// untouched.
-			if(get_chara_ranking == null || get_chara_ranking.Count == 0) {
-				return;
-			}
-
-			Dictionary<string,object> reward_data_ary = (Dictionary<string,object>)get_chara_ranking["reward_data"];
+			// With no current ranking the reward panel is left untouched; the month buttons and
+			// saved month are still set.
+			Dictionary<string,object> reward_data_ary = (get_chara_ranking == null || get_chara_ranking.Count == 0) ? null : (Dictionary<string,object>)get_chara_ranking["reward_data"];
 			
 			if(reward_data_ary != null && reward_data_ary.Count != 0) {
 				

@@ -580,7 +580,8 @@ namespace Game.Tests
             Assert.Equal(30, NewPlayer.Field<ScrollControlList>(SingletonMonoBehaviour<Ranking.RankingMonth>.Instance, "_scroll_list").GetNum());
         }
 
-        // At a month's start the server may have no ranking of this month, only the previous month's: the screen starts.
+        // At a month's start the server may have no ranking of this month, only the previous month's: the screen starts,
+        // and its month button shows the previous month's.
         [Fact]
         public void The_character_ranking_starts_with_no_ranking_of_this_month()
         {
@@ -588,6 +589,8 @@ namespace Game.Tests
             int exceptions = Engine.Exceptions;
             OpenCharaRanking(ranking => ranking["get_chara_ranking"] = new System.Text.Json.Nodes.JsonObject());
             Assert.Equal(exceptions, Engine.Exceptions);
+            RoomMenuTests.Tap("RankingSceneManager/_prev_month_btn/_button");
+            Assert.StartsWith(DateTime.Now.AddMonths(-1).Month + "月1日から", Text("RankingSceneManager/_navi/_text"));
         }
 
         // A tab or month with no ranking from the server (the user's own of the previous month here) shows no rows and the
